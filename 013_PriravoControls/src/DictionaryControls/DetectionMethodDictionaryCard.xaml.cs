@@ -1,0 +1,97 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+using Torsalin.GenUI.Controls;
+using Torsalin.UI.MVVM;
+
+using Priravo.Client.ViewModel;
+
+namespace Priravo.Controls.DictionaryControls
+{
+    /// <summary>
+    /// Класс карточки типа метода обнаружения
+    /// </summary>
+    public partial class DetectionMethodDictionaryCard : UIPageContent
+    {
+        #region Fields
+
+        private ICommand cancelCommand;		
+
+        #endregion Fields
+
+
+        #region Constructors
+
+        public DetectionMethodDictionaryCard()
+        {
+            InitializeComponent();
+        }
+
+        #endregion Constructors
+
+
+        #region Base Overrides Functions
+
+        /// <summary>
+        /// Only a DetectionMethodViewModel is accepted; any other data leaves the card without a
+        /// title or a data context.
+        /// </summary>
+        public override void Initialize(object data)
+        {
+            DetectionMethodViewModel viewModel = data as DetectionMethodViewModel;
+            if (viewModel == null)
+                return;
+            DetectionMethod = viewModel;
+            Title = "Просмотр записи";
+            // The card is its own data context, so the XAML binds Title, DetectionMethod and
+            // CancelCommand on one object. This is set last, so the bindings read properties that
+            // are already filled.
+            DataContext = this;
+        }
+
+        #endregion Base Overrides Functions
+
+
+        #region Commands
+
+        /// <summary>
+        /// The command is created on first read and then reused, so the button always holds the
+        /// same instance.
+        /// </summary>
+        public ICommand CancelCommand
+        {
+            get
+            {
+                if (cancelCommand == null)
+                    cancelCommand = new RelayCommand(CancelAll);
+
+                return cancelCommand;
+            }
+        }
+
+        #endregion Commands
+
+
+        #region Properties
+
+        public string Title { get; private set; }
+
+        public DetectionMethodViewModel DetectionMethod { get; private set; }
+
+        #endregion Properties
+
+
+        #region Methods
+
+        /// <summary>
+        /// Closing only hides the hosting control; the card stays in place.
+        /// </summary>
+        private void CancelAll()
+        {
+            (Parent as Control).Visibility = Visibility.Hidden;
+        }
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,60 @@
+using System.Windows;
+using System.Windows.Input;
+using Priravo.Client.ViewModel;
+using Torsalin.GenUI.Controls;
+using Torsalin.UI.MVVM;
+
+namespace Priravo.Controls.DictionaryControls
+{
+    /// <summary>
+    /// Логика взаимодействия для ForestFundHolderDictionaryCard.xaml
+    /// </summary>
+    public partial class ForestFundHolderDictionaryCard : UIPageContent
+    {
+        /// <summary>
+        /// Accepts only a ForestFundHolderViewModel; any other value, including null, leaves the
+        /// card unchanged. The card binds to itself, so XAML bindings go through ForestFundHolder
+        /// and Title.
+        /// </summary>
+        public override void Initialize(object data)
+        {
+            if (!(data is ForestFundHolderViewModel forestfundholder))
+            {
+                return;
+            }
+            ForestFundHolder = forestfundholder;
+            Title = "Просмотр записи";
+            DataContext = this;
+        }
+
+        #region Реализация карточки Землевладельца
+
+        /// <summary>
+        /// Created on first access and reused afterwards.
+        /// </summary>
+        public ICommand CancelCommand
+        {
+            get { return cancelCommand ?? (cancelCommand = new RelayCommand(CancelAll)); }
+        }
+        private ICommand cancelCommand;
+
+        public string Title { get; private set; }
+        public ForestFundHolderViewModel ForestFundHolder { get; private set; }
+
+        public ForestFundHolderDictionaryCard()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Hides the parent control instead of closing the card; the parent must be a Control.
+        /// </summary>
+        private void CancelAll()
+        {
+            (Parent as System.Windows.Controls.Control).Visibility = Visibility.Collapsed;
+        }
+
+
+        #endregion
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Threading;
+using Priravo.Common.ViewModel;
+using Priravo.Controls.FireControls.ViewModels;
+using Torsalin.GenUI.Controls;
+using Torsalin.UI.WPF.Behaviors;
+
+namespace Priravo.Controls.FireControls
+{
+    /// <summary>
+    /// Логика взаимодействия для FireXList.xaml
+    /// </summary>
+    public partial class FireXList : UIPageContent
+    {
+        FireXListViewModel viewModel;
+
+        public FireXList()
+        {
+            InitializeComponent();
+            // Clears the grid's begin-edit key gestures for every Xceed grid in the application,
+            // not just this one, because the gesture collection is static.
+            Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures.Clear();
+
+            // The view model is the instance declared in XAML resources, so XAML bindings and this
+            // code share one object.
+            viewModel = (FireXListViewModel)FindResource("viewModel");
+            viewModel.Columns = ctrGrid.Columns;
+        }
+
+        /// <summary>
+        /// Item values are compared as strings, so a cell matches only when its text form equals
+        /// the literal exactly.
+        /// </summary>
+        private void onDataRowSizeChanged(object sender, RoutedEventArgs e)
+        {
+            var row = sender as Xceed.Wpf.DataGrid.DataRow;
+            var item = row.DataContext as DataRowView;
+            if (item["equity"].ToString() == "0")
+            {
+                row.Cells["equity"].Background = Brushes.Red;
+            }
+            if (item["balance"].ToString() == "0")
+            {
+                row.Cells["balance"].Background = Brushes.LightGreen;
+            }
+            if (item["longvalue"].ToString() == "2282508")
+            {
+                row.Cells["longvalue"].Background = Brushes.Green;
+                row.Cells["longvalue"].Foreground = Brushes.Blue;
+            }
+        }
+
+        public override string GetPageTitle()
+        {
+            return "Пожары";
+        }
+
+        private void Cell_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var cmd = viewModel.DataGridDoubleClickCommand;
+            if (cmd.CanExecute(null))
+            {
+                cmd.Execute(null);
+            }
+        }
+
+        /// <summary>
+        /// Counts and picks the first selection across all grid groups, not only the current one.
+        /// </summary>
+        private void Cell_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var dinamikaze = ctrGrid.GlobalSelectedItems.OfType<DinamikaViewModel>().ToList();
+            viewModel.SelectedDinamikaCount = dinamikaze.Count();
+            viewModel.SelectedDinamika = dinamikaze.FirstOrDefault();
+        }
+
+        private void DateRangeExtendedControl_OnFinished(object sender, RoutedEventArgs e)
+        {
+            viewModel.RefreshCommand.Execute(null);
+        }
+
+        private void ButtonRefresh_Click(object sender, RoutedEventArgs e)
+        {
+            // Auto filters are saved before each refresh or filter change so the user's column
+            // filters survive the reload.
+            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
+            viewModel.RefreshCommand.Execute(null);
+        }
+        private void FilterCheckBox_Checked(object sender, RoutedEventArgs e)
+        {
+            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
+            viewModel.UpdateCheckBoxFilters();
+        }
+
+        private void FilterCheckBox_Unchecked(object sender, RoutedEventArgs e)
+        {
+            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
+            viewModel.UpdateCheckBoxFilters();
+        }
+
+        private void StateFilterCheckBox_Checked(object sender, RoutedEventArgs e)
+        {
+            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
+            viewModel.UpdateCheckBoxStateFilters();
+        }
+
+        private void StateFilterCheckBox_Unchecked(object sender, RoutedEventArgs e)
+        {
+            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
+            viewModel.UpdateCheckBoxStateFilters();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using Torsalin.Common.Math;
+
+namespace Priravo.Controls.FireControls.Model
+{
+    /// <summary>
+    /// Carries a latitude and longitude pair, both plain doubles with no range checks.
+    /// </summary>
+    public class NeedGisCoordinateEventArgs: EventArgs
+    {
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+}

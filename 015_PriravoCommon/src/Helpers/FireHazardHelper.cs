@@ -1,0 +1,11 @@
+using Data.Galretia.Model.Old;
+
+namespace Priravo.Common.Helpers
+{
+    /// <summary>
+    /// Declared static, so it cannot be instantiated and holds only static members.
+    /// </summary>
+    public static class FireHazardHelper
+    {
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Data.Galretia.Model.Old;
+using Torsalin.Common.Querying;
+using Priravo.Common.Logic;
+using System.Runtime.CompilerServices;
+
+namespace Priravo.Common.Logic
+{
+	public partial class UIAccessManager
+	{
+	    /// <summary>
+	    /// Keys are entity type names in lower case, so lookups must lower the name first to match.
+	    /// </summary>
+	    private Dictionary<string, List<AccessList>> accessListDictionary;
+
+	    [MethodImpl(MethodImplOptions.NoInlining)]
+	    public bool IsHasRight(string entityTypeName, AccessActionType accessActionType)
+	    {
+	        // A missing key or a null list both end as an empty list, so the check returns false,
+	        // never throws.
+	        List<AccessList> list = null;
+	        string key = "";
+	        // A null type name is looked up under the empty key rather than failing in ToLower.
+	        if (entityTypeName == null)
+	            key = string.Empty;
+	        else
+	            key = entityTypeName.ToLower();
+	        if (accessListDictionary.ContainsKey(key))
+	            list = accessListDictionary[key];
+
+	        list = list ?? new List<AccessList>();
+	        // The right is granted if any entry for the type allows the action.
+	        return list.Any(x => IsActionAllowed(x, accessActionType));
+
+	    }
+	}
+}

@@ -1,0 +1,49 @@
+using Data.Galretia.Model.Old;
+using Newtonsoft.Json;
+using System;
+using System.Xml.Serialization;
+
+namespace Priravo.Common.Model.GpsTrackSerializableProxy
+{
+    /// <summary>
+    /// Serialisable copy of a BKPOFlight. The lowercase property names become the XML and JSON
+    /// field names, so renaming them changes the exchanged format.
+    /// </summary>
+    public class BkpoFlightProxy
+    {
+        /// <summary>
+        /// Holds the source flight for local use but is left out of both XML and JSON output.
+        /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public BKPOFlight BkpoFlight { get; private set; }
+
+        public string id { get; set; }
+
+        public DateTime dDate { get; set; }
+
+        public string cComment { get; set; }
+
+        public int? nLength { get; set; }
+
+        public int? ntime { get; set; }
+
+        public bool lAct { get; set; }
+
+        public string id_evbegin { get; set; }
+
+        public string id_evend { get; set; }
+
+        public BkpoFlightProxy(BKPOFlight bkpoFlight)
+        {
+            this.BkpoFlight = bkpoFlight;
+            this.id = bkpoFlight.Id;
+            this.dDate = bkpoFlight.DDate;
+            this.cComment = bkpoFlight.CComment;
+            this.nLength = bkpoFlight.NLength;
+            this.ntime = bkpoFlight.NTime;
+            this.lAct = bkpoFlight.LAct;
+            this.id_evbegin = bkpoFlight.Id_evbegin;
+            this.id_evend = bkpoFlight.Id_evend;
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using Priravo.Common.Extensions;
+using Data.Galretia.Model.Old;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Priravo.Common.ViewModel
+{
+	/// <summary>
+	/// Each Select method takes the Fires from the view models, filters them with a Fires
+	/// extension, then maps the result back to the same view model instances.
+	/// </summary>
+	public static class FireViewModelExtensions
+	{
+		/// <summary>
+		/// поиск по списку объектов таблицы связей загорания. возвращает список объектов модели данных загорания, подходящих по условию
+		/// </summary>
+		static IEnumerable<FireViewModel> filterVMList(this IEnumerable<Fires> fires, IEnumerable<FireViewModel> firesVM)
+		{
+			// Keeps each view model whose Fires is in the filtered set, matched by Fires equality.
+			// Input order and duplicates are kept. The query is deferred, so it runs again on each
+			// enumeration.
+			IEnumerable<FireViewModel> ret = firesVM.Where(x => fires.Contains(x.Fires));
+			// Count() enumerates the whole query once just to test for a match.
+			if (ret.Count() > 0)
+			{
+				return ret;
+			}
+
+			// Returns null, not an empty sequence, when nothing matches, so callers must check for
+			// null.
+			return null;
+		}
+
+
+		/// <summary>
+		/// Получение списка ликвидированных загораний на указанную дату.
+		/// </summary>
+		/// <param name="q">Список загораний</param>
+		public static IQueryable<FireViewModel> SelectFiresLikvidForDate(this IEnumerable<FireViewModel> q, DateTime date)
+		{
+			return q.Select(x => x.Fires).IncludeActiveFires().filterVMList(q).AsQueryable();
+		}
+
+
+		/// <summary>
+		/// Получение списка активных загораний на указанную дату.
+		/// </summary>
+		public static IQueryable<FireViewModel> SelectFiresActiveForDate(this IEnumerable<FireViewModel> q, DateTime date)
+		{
+			return q.Select(x => x.Fires).FiresActiveForDate(date).filterVMList(q).AsQueryable();
+		}
+
+		/// <summary>
+		/// Получение списка активных загораний на указанную дату.
+		/// </summary>
+		public static IQueryable<FireViewModel> SelectFiresActiveForDateIncludeLiquid(this IEnumerable<FireViewModel> q, DateTime date)
+		{
+			return q.Select(x => x.Fires).FiresActiveForDateIncludeLiquid(date).filterVMList(q).AsQueryable();
+		}
+
+
+		/// <summary>
+		/// Получение списка активных загораний на указанный период.
+		/// </summary>
+		public static IQueryable<FireViewModel> SelectFiresForPeriod(this IEnumerable<FireViewModel> q, DateTime date1, DateTime date2)
+		{
+			// Which ends of the date1 to date2 range count is decided by FiresForPeriod.
+			return q.Select(x => x.Fires).FiresForPeriod(date1, date2).filterVMList(q).AsQueryable();
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using Torsalin.Common.Exceptions;
+using Torsalin.Server.Services.Reporting;
+using System;
+using System.Data.Entity;
+using System.Data.SqlClient;
+using Priravo.Server.Core;
+using System.Runtime.InteropServices;
+using Priravo.Common.DataServices;
+using Priravo.Common.Entities;
+using Priravo.Regional.Server.BriefReport;
+using Priravo.Regional.Server.Report.Providers;
+using Priravo.ServerCore.DistributedServices.Generic.Report;
+using Data.Galretia.Model.Old;
+
+namespace Priravo.Regional.Server.Report
+{
+    /// <summary>
+    /// The Guid attribute pins this type's GUID, so Type.GUID stays the same if the class is
+    /// renamed or moved to another namespace.
+    /// </summary>
+    [Guid("0405F985-053E-4023-B97A-CF447D7F2ED0")]
+    public sealed class RegionalEmergencyServerReportTask : MessageDrivenBaseReport
+    {
+    
+        public override void GenerateReport()
+        {
+                   
+        }
+
+    }
+
+    
+}

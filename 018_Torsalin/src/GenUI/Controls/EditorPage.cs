@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Printing;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Threading;
+using Torsalin.Common;
+using Torsalin.Common.Arm;
+using Torsalin.Common.BO;
+using Torsalin.Common.Build;
+using Torsalin.Common.Logic;
+using Torsalin.Common.MutableReference;
+using Torsalin.Common.Odata;
+using Torsalin.Common.Querying.Filters;
+using Torsalin.Common.UI;
+using Torsalin.GenUI.Controls.ControlTypes;
+using Torsalin.GenUI.Helper;
+using Torsalin.GenUI.Interfaces;
+using Torsalin.GenUI.Parts;
+using Torsalin.MetaData.Configuration.DataSource;
+using Torsalin.MetaData.Configuration.Editor;
+using Torsalin.MetaData.Configuration.Editor.Part;
+using Torsalin.MetaData.Configuration.Editor.Part.Association;
+using Torsalin.MetaData.Configuration.Editor.Part.Association.KeyedCollection;
+using Torsalin.MetaData.Configuration.Editor.Part.DataBound;
+using Torsalin.MetaData.Configuration.Editor.Part.FreeContent;
+using Torsalin.MetaData.Configuration.Editor.Part.Item;
+using Torsalin.MetaData.Configuration.Editor.Part.Lookup;
+using Torsalin.MetaData.Configuration.Editor.Part.OptionSet;
+using Torsalin.MetaData.Providers;
+using Torsalin.Security;
+using Microsoft.Win32;
+using Torsalin.GenUI.UserControls;
+using Torsalin.GenUI.Parts._Menu;
+using Torsalin.MetaData.Configuration.Editor.Part.Header;
+using Torsalin.GenUI.UserControls.FilterControls;
+using Torsalin.GenUI.Helper.Exceptions;
+
+using Process = System.Diagnostics.Process;
+using Torsalin.Server.Management;
+using Torsalin.MetaData.Configuration.DataSource.ActionMapping;
+using Stimulsoft.Report;
+using Stimulsoft.Report.Wpf;
+using Stimulsoft.Report.Dictionary;
+using Stimulsoft.Report.Components.Table;
+using Xceed.Wpf.DataGrid;
+
+
+
+using Xceed.Wpf.DataGrid.Styles;
+using Stimulsoft.Report.Export;
+
+namespace Torsalin.GenUI.Controls
+{
+	public class EditorPageSpecialManager : IEditorPageSpecialManager
+	{
+		/// <summary>
+		/// To all RFP control in EditorPage
+		///     (ControlType == ControlType.Lookup) ||
+		///     (ControlType == ControlType.LookupEditable) ||
+		///     (ControlType == ControlType.LookupSearch)
+		/// sets the visibility of CREATE menu button accordingly to
+		///     LookupBinding.DisableCreate
+		/// </summary>
+		public void SetPartVisibility(List<IPartHolder> parts, EditorDefinition editorDefinition)
+		{
+			var c = parts.Where(p => p is LookupControlPart || p is LookupEditableControlPart
+					|| p is LookupControlPart || p is LookupEditableControlPart
+					|| p is HierarchicalLookupControlPart || p is HierarchicalComboControlPart);
+			foreach (var part in c)
+			{
+				// First throws if the editor definition has no part with this id, and the cast
+				// gives null for parts that are not LookupControlPart, so the Binding access would
+				// then throw.
+				var lookupBindingPart = editorDefinition.Parts.First(p => p.Id == part.Part.Id) as LookupControlPart;
+				if (lookupBindingPart.Binding != null && lookupBindingPart.Binding.DisableCreate)
+				{
+					(part as LookupControlPart).lMenu.Visibility = Visibility.Hidden;
+				}
+			}
+		}
+	}
+
+	public static partial class FilterHelper
+	{
+		public static void GenerateCheckBoxCondition(CheckBox box, out FilterCondition condition, out object[] values)
+		{
+			// Three states map to filters: unchecked gives NotEqual true, checked gives Equal
+			// true, indeterminate gives IsNull with no values.
+			condition = box.IsChecked == null ? FilterCondition.IsNull : (box.IsChecked == true ? FilterCondition.Equal : FilterCondition.NotEqual);
+			Type propertyType = typeof(bool);
+			// Both Equal and NotEqual compare against true, so one converted value serves both.
+			values = box.IsChecked == null ? (new object[]{}) : new object[] { ConvertEnteredString("true", ref propertyType) };
+			// Three-state mode is kept only while the box is indeterminate, so the next click
+			// leaves null and the user cannot cycle back to it.
+			box.IsThreeState = box.IsChecked == null;
+		}
+
+		public static object ComboIdToQueryId(object id)
+		{
+			// A negative int id from a combo means "no value" and becomes an IsNull condition;
+			// non-int ids pass through unchanged.
+			if (id is int i)
+				if (i < 0)
+					return FilterCondition.IsNull;
+				else
+					return i;
+
+			return id;
+		}
+	}
+}

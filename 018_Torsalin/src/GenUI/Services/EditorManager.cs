@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using System.Linq;
+using Torsalin.GenUI.Interfaces;
+using Torsalin.GenUI.Views;
+using Torsalin.MetaData.Configuration.Editor;
+using Torsalin.Server;
+
+namespace Torsalin.GenUI.Services
+{
+    public class EditorManager : IEditorManager, IActionExecutor
+    {
+        /// <summary>
+        /// Holds either a type name or an editor definition, depending on which constructor built
+        /// it; the other member stays null.
+        /// </summary>
+        private class EditorHolder
+        {
+            public EditorHolder(string name, string type)
+            {
+                Name = name;
+                Type = type;
+            }
+
+            public EditorHolder(string name, EditorDefinition configuration)
+            {
+                Name = name;
+                Configuration = configuration;
+            }
+
+            public string Name { get; private set; }
+
+            public string Type { get; private set; }
+
+            public EditorDefinition Configuration { get; private set; }
+        }
+
+        #region Fields
+
+        private readonly List<EditorHolder> editors;
+
+        #endregion
+
+        #region Constructor
+
+        public EditorManager()
+        {
+            editors = new List<EditorHolder>();
+        }
+
+        #endregion
+
+        #region Methods
+
+        public void Register(string name, string type )
+        {
+            editors.Add(new EditorHolder(name, type));
+        }
+
+        public void Unregister(string name)
+        {
+            // Removes only the first holder with this name; any duplicates stay registered.
+            var info = editors.FirstOrDefault(x => x.Name == name);
+            if (info != null)
+                editors.Remove(info);
+        }
+
+        public bool Exists(string name)
+        {
+            return true;
+        }
+
+        public void OpenEditor(string name, object data, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null)
+        {
+            // Supplies the default edit mode and an empty argument dictionary, so callers never
+            // pass null args.
+            OpenEditor(name, data, Enums.CardEditMode.Default, new Dictionary<string, object>(), customProvider, nextToActive, partName);
+        }
+
+        public void OpenEditor(string name, object data, Enums.CardEditMode editMode, Dictionary<string, object> args, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null)
+        {
+            // Only the first holder with this name is used; Register does not reject duplicates,
+            // so later ones with the same name are shadowed.
+            var editorHolder = editors.FirstOrDefault(x => x.Name == name) ?? GetConfigurationFromServer(name);
+
+            OpenEditor(editorHolder?.Configuration, data, editMode, args, customProvider, nextToActive, partName);
+        }
+
+        public void OpenEditor(string dodName, EditorKind editorKind, object data, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null)
+        {
+            OpenEditor(dodName, editorKind, data, Enums.CardEditMode.Default, new Dictionary<string, object>(), customProvider, nextToActive, partName);
+        }
+
+        public void OpenEditor(string dodName, EditorKind editorKind, object data, Enums.CardEditMode editMode, Dictionary<string, object> args, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null)
+        {
+            // A match here needs a stored Configuration; holders added through Register(name,
+            // type) have none, so they never satisfy a lookup by kind.
+            EditorHolder editorHolder = editors.FirstOrDefault(x => x.Name == dodName && x.Configuration != null && x.Configuration.Kind == editorKind) ?? GetConfigurationFromServer(dodName, editorKind);
+            OpenEditor(editorHolder?.Configuration, data, editMode, args, customProvider, nextToActive, partName);
+        }
+
+        private EditorHolder GetConfigurationFromServer(string name)
+        {
+            return null;
+        }
+
+        private EditorHolder GetConfigurationFromServer(string dodName, EditorKind editorKind)
+        {
+            return null;
+        }
+
+        private void OpenEditor(EditorDefinition editorDefinition, object data, Enums.CardEditMode editMode, Dictionary<string, object> args, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null)
+        {
+        }
+
+        public void Execute(IActionUnit action)
+        {
+            // The cast throws InvalidCastException for any action that is not an
+            // OpenEditorsAction.
+            var openEditor = (OpenEditorsAction)action;
+
+            // ToDictionary throws if two action parameters share a Name. The editor opens with
+            // nextToActive false, unlike the public overloads' default.
+            OpenEditor(openEditor.EditorName, openEditor.EditModel, openEditor.EditMode, openEditor.ActionParam.ToDictionary(x => x.Name, y => y.Value), nextToActive: false );
+
+        }
+
+        #endregion
+    }
+}

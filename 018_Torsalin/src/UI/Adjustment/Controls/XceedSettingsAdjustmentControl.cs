@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using Torsalin.Common;
+using Torsalin.Common.Helpers;
+using Torsalin.GenUI.Controls;
+using Torsalin.GenUI.Enums;
+using Torsalin.MetaData.Configuration.Part;
+using Torsalin.UI.Logs.ViewModel;
+
+namespace Torsalin.UI.Adjustment.Controls
+{
+    /// <summary>
+    /// Interaction logic for XceedSettingsAdjustmentControl.xaml
+    /// </summary>
+    public partial class XceedSettingsAdjustmentControl
+    {
+    }
+}

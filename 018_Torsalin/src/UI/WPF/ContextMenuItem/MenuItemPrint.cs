@@ -1,0 +1,29 @@
+namespace Torsalin.UI.WPF.ContextMenuItem {
+    using System.Windows;
+    using System.Windows.Controls;
+
+    using Torsalin.Controller;
+    using Torsalin.Controller.Entity;
+    using Torsalin.Controller.Reports;
+    using Torsalin.Controller.Reports.Utils;
+
+    public partial class MenuItemPrint : MenuItem {
+        public MenuItemPrint() {
+            this.objectController = ControllerFactory.GetObjectController();
+            // Style is resolved by resource key at runtime, not copied.
+            this.SetResourceReference(StyleProperty, "TorsalinMenuItemPrintStyleKey");
+            this.CreateReportList();
+        }
+
+        /// <summary>
+        /// The reports submenu is added only when the current user may run GetObjectReportListAll;
+        /// otherwise the entry has no report list.
+        /// </summary>
+        public override void OnApplyTemplate() {
+            if (this.CheckAccessRecordAction("GetObjectReportListAll")) {
+                MenuItemReports menu = new MenuItemReports(this.reportList);
+                this.Items.Add(menu);
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+namespace Torsalin.UI.WPF.ContextMenuItem
+{
+    public class MenuItemShowOnMap : System.Windows.Controls.MenuItem
+    {
+        static MenuItemShowOnMap()
+        {
+
+        }
+        /// <summary>
+        /// Empty override: the base MenuItem template handling never runs for this item.
+        /// </summary>
+        public override void OnApplyTemplate()
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Data;
+
+namespace Torsalin.UI.WPF.Converters
+{
+    /// <summary>
+    /// Multi-binding OR over booleans: true when any bound value is true, false when the array is
+    /// empty.
+    /// </summary>
+    public class BooleanOrMultiValueConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Every value must be a boxed bool; an unset or null value makes the cast throw.
+            return values.Any(x => { return (bool)x; });
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace Torsalin.UI.WPF.Converters
+{
+    public class SumArrayValuesConverter : IValueConverter, IMultiValueConverter  
+    {
+
+        /// <summary>
+        /// Adds all bound values; each must be a boxed decimal and an empty array gives 0.
+        /// </summary>
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            decimal total = 0;
+            foreach(object val in values)
+            {
+                total += (decimal)val;
+            }
+            return total;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The single-value form takes a sequence of decimals, e.g. {1.5, 2.5} gives 4.0.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            decimal total = 0;
+            // A null value or a sequence of other element types makes the cast throw.
+            foreach (decimal val in (IEnumerable<decimal>)value)
+            {
+                total += val;
+            }
+            return total;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+    }
+}

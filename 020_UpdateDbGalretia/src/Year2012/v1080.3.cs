@@ -1,0 +1,9 @@
+using ELNOVIK.Migrator.Framework;
+using UpdateDb.Galretia.Utils;
+
+namespace UpdateDb.Galretia.Year2012
+{
+    public partial class v1080 : IMigration
+    {
+    }
+}

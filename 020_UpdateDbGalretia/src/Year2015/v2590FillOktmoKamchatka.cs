@@ -1,0 +1,121 @@
+using ELNOVIK.Migrator.Framework;
+
+
+namespace UpdateDb.Galretia.Year2015 {
+    [Migration(2590)]
+    public class v2590FillOktmoKamchatka : IMigration {
+        public ITransformationProvider Database { get; set; }
+
+        public string Name {
+            get { return "Заполнение ОКТМО Камчатка"; }
+        }
+
+        public void Apply() {
+            Database.CommandTimeOut = 6000;
+            Database.ExecuteNonQuery(
+                @"update dbo.RNK set Oktmo = '30601000' where rn_kod = '30201000000'
+update dbo.RNK set Oktmo = '30604000' where rn_kod = '30204000000'
+update dbo.RNK set Oktmo = '30607000' where rn_kod = '30207000000'
+update dbo.RNK set Oktmo = '30824000' where rn_kod = '30124000000'
+update dbo.RNK set Oktmo = '30610000' where rn_kod = '30210000000'
+update dbo.RNK set Oktmo = '30827000' where rn_kod = '30127000000'
+update dbo.RNK set Oktmo = '30829000' where rn_kod = '30129000000'
+update dbo.RNK set Oktmo = '30613000' where rn_kod = '30213000000'
+update dbo.RNK set Oktmo = '30832000' where rn_kod = '30132000000'
+update dbo.RNK set Oktmo = '30616000' where rn_kod = '30216000000'
+update dbo.RNK set Oktmo = '30619000' where rn_kod = '30219000000'
+
+update dbo.Okatok set Oktmo = '30601401101' where code ='30201000001'
+update dbo.Okatok set Oktmo = '30604401101' where code ='30204000001'
+update dbo.Okatok set Oktmo = '30604402101' where code ='30204000002'
+update dbo.Okatok set Oktmo = '30607101001' where code ='30402000000'
+update dbo.Okatok set Oktmo = '30607154051' where code ='30207554000'
+update dbo.Okatok set Oktmo = '30607407101' where code ='30207000002'
+update dbo.Okatok set Oktmo = '30607407106' where code ='30207000003'
+update dbo.Okatok set Oktmo = '30607407111' where code ='30207000004'
+update dbo.Okatok set Oktmo = '30607410101' where code ='30207000006'
+update dbo.Okatok set Oktmo = '30607410106' where code ='30207000007'
+update dbo.Okatok set Oktmo = '30607410111' where code ='30207000005'
+update dbo.Okatok set Oktmo = '30607410116' where code ='30207000008'
+update dbo.Okatok set Oktmo = '30607410121' where code ='30207000009'
+update dbo.Okatok set Oktmo = '30607413101' where code ='30207000010'
+update dbo.Okatok set Oktmo = '30607413106' where code ='30207000011'
+update dbo.Okatok set Oktmo = '30607416101' where code ='30207000012'
+update dbo.Okatok set Oktmo = '30607416106' where code ='30207000013'
+update dbo.Okatok set Oktmo = '30607416111' where code ='30207000014'
+update dbo.Okatok set Oktmo = '30607416116' where code ='30207000015'
+update dbo.Okatok set Oktmo = '30607418101' where code ='30207000016'
+update dbo.Okatok set Oktmo = '30607418106' where code ='30207000017'
+update dbo.Okatok set Oktmo = '30607418111' where code ='30207000018'
+update dbo.Okatok set Oktmo = '30607419101' where code ='30207000019'
+update dbo.Okatok set Oktmo = '30607419106' where code ='30207000020'
+update dbo.Okatok set Oktmo = '30607421101' where code ='30207000021'
+update dbo.Okatok set Oktmo = '30607421106' where code ='30207000022'
+update dbo.Okatok set Oktmo = '30607421111' where code ='30207000023'
+update dbo.Okatok set Oktmo = '30607422101' where code ='30207000024'
+update dbo.Okatok set Oktmo = '30607422106' where code ='30207000025'
+update dbo.Okatok set Oktmo = '30607422111' where code ='30207000026'
+update dbo.Okatok set Oktmo = '30610401101' where code ='30210000001'
+update dbo.Okatok set Oktmo = '30610401106' where code ='30210000003'
+update dbo.Okatok set Oktmo = '30610401111' where code ='30210000002'
+update dbo.Okatok set Oktmo = '30610401116' where code ='30210000006'
+update dbo.Okatok set Oktmo = '30610401121' where code ='30210000007'
+update dbo.Okatok set Oktmo = '30610408101' where code ='30210000008'
+update dbo.Okatok set Oktmo = '30610408106' where code ='30210000004'
+update dbo.Okatok set Oktmo = '30610408111' where code ='30210000005'
+update dbo.Okatok set Oktmo = '30613401101' where code ='30213000001'
+update dbo.Okatok set Oktmo = '30613402101' where code ='30213000004'
+update dbo.Okatok set Oktmo = '30613403101' where code ='30213000003'
+update dbo.Okatok set Oktmo = '30613701902' where code ='30213000002'
+update dbo.Okatok set Oktmo = '30616157101' where code ='30216000009'
+update dbo.Okatok set Oktmo = '30616162101' where code ='30216000008'
+update dbo.Okatok set Oktmo = '30616402101' where code ='30216000002'
+update dbo.Okatok set Oktmo = '30616404101' where code ='30216000003'
+update dbo.Okatok set Oktmo = '30616407101' where code ='30216000004'
+update dbo.Okatok set Oktmo = '30616407106' where code ='30216000005'
+update dbo.Okatok set Oktmo = '30616410101' where code ='30216000001'
+update dbo.Okatok set Oktmo = '30616703902' where code ='30216000007'
+update dbo.Okatok set Oktmo = '30616703907' where code ='30216000006'
+update dbo.Okatok set Oktmo = '30619401101' where code ='30219000001'
+update dbo.Okatok set Oktmo = '30619401106' where code ='30219000007'
+update dbo.Okatok set Oktmo = '30619402101' where code ='30219000002'
+update dbo.Okatok set Oktmo = '30619405101' where code ='30219000005'
+update dbo.Okatok set Oktmo = '30619405106' where code ='30219000003'
+update dbo.Okatok set Oktmo = '30701000001' where code ='30401000000'
+update dbo.Okatok set Oktmo = '30735000001' where code ='30535000000'
+update dbo.Okatok set Oktmo = '30824151101' where code ='30124651000'
+update dbo.Okatok set Oktmo = '30824401101' where code ='30124000002'
+update dbo.Okatok set Oktmo = '30824402101' where code ='30124000005'
+update dbo.Okatok set Oktmo = '30824403101' where code ='30124000006'
+update dbo.Okatok set Oktmo = '30824404101' where code ='30124000003'
+update dbo.Okatok set Oktmo = '30824405101' where code ='30124000004'
+update dbo.Okatok set Oktmo = '30827401101' where code ='30127000003'
+update dbo.Okatok set Oktmo = '30827402101' where code ='30127000002'
+update dbo.Okatok set Oktmo = '30827403101' where code ='30127000004'
+update dbo.Okatok set Oktmo = '30827405101' where code ='30127000001'
+update dbo.Okatok set Oktmo = '30827406101' where code ='30127000006'
+update dbo.Okatok set Oktmo = '30827406101' where code ='30127000007'
+update dbo.Okatok set Oktmo = '30827407101' where code ='30127000006'
+update dbo.Okatok set Oktmo = '30827408101' where code ='30127000008'
+update dbo.Okatok set Oktmo = '30827701902' where code ='30127000005'
+update dbo.Okatok set Oktmo = '30829401101' where code ='30129000007'
+update dbo.Okatok set Oktmo = '30829402101' where code ='30129000001'
+update dbo.Okatok set Oktmo = '30829403101' where code ='30129000004'
+update dbo.Okatok set Oktmo = '30829404101' where code ='30129000006'
+update dbo.Okatok set Oktmo = '30829405101' where code ='30129000002'
+update dbo.Okatok set Oktmo = '30829701902' where code ='30129000003'
+update dbo.Okatok set Oktmo = '30829701907' where code ='30129000008'
+update dbo.Okatok set Oktmo = '30832401101' where code ='30132000003'
+update dbo.Okatok set Oktmo = '30832402101' where code ='30132000005'
+update dbo.Okatok set Oktmo = '30832403101' where code ='30132000002'
+update dbo.Okatok set Oktmo = '30832404101' where code ='30132000004'
+update dbo.Okatok set Oktmo = '30832405101' where code ='30132000001'
+update dbo.Okatok set Oktmo = '30832407101' where code ='30132000006'
+update dbo.Okatok set Oktmo = '30851000051' where code ='30132657000'
+");
+        }
+
+        public void Revert() {
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using ELNOVIK.Migrator.Framework;
+
+namespace UpdateDb.Galretia.Year2016
+{
+	/// <summary>
+	/// приведение в порядок ( нумерация ( Id ) ) таблиц <para />
+	/// 
+	/// TechnicWork <para />
+	/// PeopleWork <para />
+	/// и удаление дублирующихся записей в таблицах TechnicType, PeopleType
+	/// </summary>
+	[Migration(3110)]
+	public partial class V3110UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
+	{
+		/// <summary>
+		/// Set by the migrator before the migration runs; the partial class's other parts use it to
+		/// reach the database.
+		/// </summary>
+		public ITransformationProvider Database { get; set; }
+
+		/// <summary>
+		/// Readable description shown for migration 3110.
+		/// </summary>
+		public string Name { get { return "Обновление TechnicWork, PeopleWork, удаление дублирующихся записей в таблицах TechnicType, PeopleType"; } }
+	}
+}

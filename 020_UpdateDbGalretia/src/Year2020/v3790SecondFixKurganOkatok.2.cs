@@ -1,0 +1,16 @@
+using System.Data.SqlTypes;
+using ELNOVIK.Migrator.Framework;
+using Torsalin.Common.Data;
+
+namespace UpdateDb.Galretia.Year2020
+{
+    public partial class v3790SecondFixKurganOkatok : IMigration
+    {
+        /// <summary>
+        /// Revert does nothing, so rolling back this step leaves the database unchanged.
+        /// </summary>
+        public void Revert()
+        {
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Torsalin.Snap
+{
+    /// <summary>
+    /// Описывает событие о получении SNAP-данных
+    /// </summary>
+    public class SnapDataGotEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Полученные данные (уже распакованные из SNAP-пакета)
+        /// </summary>
+        public byte[] Data;
+
+        /// <summary>
+        /// Ключ сессии, в которой были получены данные
+        /// </summary>
+        public object Key;
+        /// <summary>
+        /// Адрес источника
+        /// </summary>
+        public int SourceAbonent;
+        /// <summary>
+        /// Адрес приемника
+        /// </summary>
+        public int DestAbonent;
+
+        /// <summary>
+        /// Создает новый экземпляр событие о получении SNAP-данных
+        /// </summary>
+        /// <param name="Key">Ключ сессии, в которой получены данные</param>
+        /// <param name="Source">Адрес источника</param>
+        /// <param name="Dest">Адрес приемника</param>
+        /// <param name="Data">Полученные данные</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SnapDataGotEventArgs(object Key, int Source, int Dest, byte[] Data)
+        {
+            // Key is kept as an object as given; the class makes no assumption about its type.
+            this.Key = Key;
+            // The array reference is stored as is, so later changes to it by the sender are
+            // visible to handlers.
+            this.Data = Data;
+
+            // Source and destination are plain ints and are stored without checks.
+            this.SourceAbonent = Source;
+            this.DestAbonent = Dest;
+        }
+    }
+}

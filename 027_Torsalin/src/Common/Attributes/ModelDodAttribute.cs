@@ -1,0 +1,43 @@
+using System;
+
+namespace Torsalin.Common.Attributes
+{
+    /// <summary>
+    /// Атрибут для класса и его свойства (аудит)
+    /// </summary>
+    public class ModelDodAttribute : Attribute
+    {
+        /// <summary>
+        /// Имя поля при подготовке документов (в таблице документов)
+        /// </summary>
+        public string FieldName { get; set; }
+
+        /// <summary>
+        /// Имя ДОДа. Уникальное в рамках одной модели данных — определяется для класса.
+        /// </summary>
+        public string DodName { get; set; }
+
+        /// <summary>
+        /// Описание поля.
+        /// </summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        /// Both arguments are optional, so a call with no arguments uses this constructor.
+        /// </summary>
+        public ModelDodAttribute(string DodName = null, string FieldName = null)
+        {
+            this.DodName = DodName;
+            this.FieldName = FieldName;
+        }
+
+        /// <summary>
+        /// A call with a single string argument resolves to this constructor and sets only
+        /// Description; to set DodName alone, name the parameter.
+        /// </summary>
+        public ModelDodAttribute(string description)
+        {
+            this.Description = description;
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using System.Diagnostics;
+
+namespace Torsalin.Common.Collections
+{
+    /// <summary>
+    /// Представляет множество чисел  конечного поля GF(Modulus) - конечное множество элементов конечного абелева аддитивного кольца.
+    /// </summary>
+    public class GroupUnderModularAddition
+    {
+        public const int IdentityElement = 0;
+        private int modulus;
+        /// <summary>
+        /// Settable after construction and not validated; every method reads the current value.
+        /// </summary>
+        public int Modulus { set { modulus = value; } get { return modulus; } }
+       
+        /// <summary>
+        /// Конструктор.
+        /// </summary>
+        /// <param name="modulus">Остаток от деления маршрута.</param>
+        public GroupUnderModularAddition(int modulus)
+        {
+            this.Modulus = modulus;
+        }
+
+        /// <summary>
+        /// Сложить с заданным модулем абелева аддитивного кольца .
+        /// </summary>
+        /// <param name="a">Первое целое число.</param>
+        /// <param name="b">Второе целое число.</param>
+        /// <returns>Результат суммирования с заданным модулем.</returns>
+        public int AddUnderModular(int a, int b)
+        {
+            int result;
+          
+            // C# % keeps the sign of the dividend, so a negative sum gives a negative result:
+            // Modulus 5, a = -3, b = 1 gives -2. The sum wraps on int overflow, and Modulus 0
+            // throws DivideByZeroException.
+            result = (a + b) % Modulus;
+
+            return result;
+        }
+
+        /// <summary>
+        /// Получить инвертированный элемент для элемента  абелева аддитивного кольца.
+        /// </summary>
+        /// <param name="a">Заданный элемент.</param>
+        /// <returns>Инвертированное значение заданного элемента.</returns>
+        public int GetInverseElement(int a)
+        {
+            // The result is not reduced: with Modulus 5, a = 2 gives 3, but a = 0 gives 5.
+            return Modulus - a;
+        }
+
+        /// <summary>
+        /// Получить элемент конечного поля GF(Modulus) конгруэнтный таргетному элементу.
+        /// </summary>
+        /// <param name="a">Таргетный элемент.</param>
+        /// <returns>Элемент из конечного поля GF(Modulus).</returns>
+        public int GetCongruentUnderModularElementFromGroup(int a)
+        {
+            // Если элемент целочислен положительный
+            if (a > 0)
+                return a % Modulus;
+
+            // Если элемент целочислен отрицательный далее получаем инверсию числа
+            // Нечетное инвертированное число приводим к сравнимому c Modulus к целочисленному остаточному классу.
+            // Инвертированное четное число не требуется приводить к целочисленному остаточному классу - получаем другое число.
+            // В таблице сравнения для удобства выводим заданный элемент и сравнимый элемент.
+            int result;
+            // Branches on the parity of -a. With Modulus 5, a = -3 gives 5 - 3 = 2, a = -4 gives
+            // 4, and a = 0 gives 0.
+            if ((-a) % 2 != 0)
+                result = Modulus - ((-a) % Modulus);
+            else
+                result = (-a) % Modulus;
+
+            // Checked only in debug builds.
+            Debug.Assert(result < Modulus && result > -Modulus);
+            return result;
+        }
+
+        /// <summary>
+        /// Проверить принадлежит ли заданный элемент множеству элементов конечного поля GF(Modulus).
+        /// </summary>
+        /// <param name="element">Элемент.</param> 
+        /// <returns><value>True</value> - принадлежит,<value>False</value> - не принадлежит.</returns>
+        public bool CheckBelongingToGroup(int element)
+        {
+            // Members are 0 through Modulus - 1.
+            return element >= 0 && element < Modulus;
+        }        
+    }
+}

@@ -1,0 +1,12 @@
+namespace Torsalin.Common.Events.Interval
+{
+}
+namespace Torsalin.Common.Events.Interval.Schedule
+{
+}
+namespace Torsalin.Common.Events.Interval
+{
+}
+namespace Torsalin.Common.Events.Interval.Schedule
+{
+}

@@ -1,0 +1,152 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Xml;
+
+namespace Torsalin.Common.Logging
+{
+    /// <summary>
+    /// Log services manager.
+    /// </summary>
+    public class LogManager : MarshalByRefObject
+    {
+        /// <summary>
+        /// Shared by every caller in the AppDomain, because all state in this class is static.
+        /// </summary>
+        private static string logsRootDirectory = null;
+        internal static bool isConfigured = false;
+        internal static LoggerConfiguration loggerConfiguration = null;
+
+        /// <summary>
+        /// These tables are non-generic, so entries come back as object and must be cast by the
+        /// reader.
+        /// </summary>
+        internal static Hashtable logWriters = new Hashtable();
+        internal static Hashtable logReceivers = new Hashtable();
+        internal static Hashtable logReaders = new Hashtable();
+
+        /// <summary>
+        /// Gets/sets the path of the root logs directory
+        /// </summary>
+        public static string LogsRootDirectory
+        {
+            get { return logsRootDirectory; }
+            set { logsRootDirectory = value; }
+        }
+
+        /// <summary>
+        /// Gets/sets the configuration xml element for the log manager
+        /// </summary>
+        public static XmlElement Configuration
+        {
+            // The getter always returns null and the setter discards the value, so an assigned
+            // element cannot be read back.
+            get { return null; }
+            set { }
+        }
+
+        public static LoggingLevel GetReceiverloggingLevel(string logReceiverName)
+        {
+            // Returns the enum's zero value for any name, including null or unknown names.
+            return default(LoggingLevel);
+        }
+
+        /// <summary>
+        /// Keeps no state, so a later GetReceiverloggingLevel call does not reflect the level set
+        /// here.
+        /// </summary>
+        public static void SetReceiverloggingLevel(string logReceiverName, LoggingLevel loggingLevel)
+        {
+        }
+
+        /// <summary>
+        /// Gets all log writers in the current logger configuration.
+        /// </summary>
+        public static IList<ILogWriter> LogWriters
+        {
+            // Callers get null rather than an empty list and must null-check before enumerating.
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Gets all log receivers in the current logger configuration.
+        /// </summary>
+        public static IList<ILogReceiver> LogReceivers
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Gets all log readers in the current logger configuration.
+        /// </summary>
+        public static IList<ILogReader> LogReaders
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Indicates whether the log manager is configured for use.
+        /// </summary>      
+        public static bool IsConfigured
+        {
+            // Always true, whatever isConfigured holds, so it cannot be used to detect that setup
+            // has run.
+            get { return true; }
+        }
+
+        internal static ILogWriter CreateLogWriter(Object logWriterInfo)
+        {
+            return null;
+        }
+
+        internal static void UpdateLogWriter(Object logWriter, Object logWriterInfo)
+        {
+        }
+
+        internal static ILogReceiver CreateLogReceiver(Object logReceiverInfo)
+        {
+            return null;
+        }
+
+        internal static ILogReader CreateLogReader(Object logReaderInfo)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Returns null for every name, so callers must handle a missing writer.
+        /// </summary>
+        internal static ILogWriter GetLogWriter(Object writerName)
+        {
+            return null;
+        }
+
+        internal static void ReturnLogWriter(Object sourceName)
+        {
+        }
+
+        private static void CreateDefaultLogReceivers()
+        {
+        }
+
+        static void UpdateWriterConfiguration(Object logWriter)
+        {
+        }
+
+        static void UpdateReceiverConfiguration(Object logReceiver)
+        {
+        }
+
+        static void AddWriterConfiguration(Object logWriter)
+        {
+        }
+
+        static string GetJournalName(Object ret, Object journalName)
+        {
+            return null;
+        }
+
+        private static List<ILogReceiver> defaultLogReceivers = null;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Torsalin.Common.Logging
+{
+    [Serializable]
+    public partial class LoggerException : Exception
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Torsalin.Common.Logging
+{
+    /// <summary>
+    /// Ordered from least to most severe, because the numeric values follow the declaration order.
+    /// </summary>
+    public enum LoggingLevel
+	{
+        Debug,
+        Info,
+        Warning,
+        Error,
+	}
+}

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceModel;
+using System.Reflection;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Web;
+using Torsalin.Common.Utils;
+using Torsalin.Exceptions;
+using Torsalin.Interfaces.Deploying;
+using Torsalin.Interfaces.Environment;
+using Torsalin.Context.Parameters;
+using System.Management;
+using System.Data;
+using Torsalin.Exceptions.AuthenticationBasic;
+using NLog;
+
+namespace Torsalin.Common.Querying
+{
+    /// <summary>
+    /// Wraps a remote authentication service whose client object is held untyped and reached
+    /// through dynamic dispatch, so calls are bound by member name at run time.
+    /// </summary>
+    public class ClientAuthentication: IClientAuthentication, IDisposable
+    {
+        #region Поля
+        private object _client;
+        private Type _authenticationServiceType;
+        /// <summary>
+        /// Created in the constructor but never taken here, so calls through one instance are not
+        /// serialized by it.
+        /// </summary>
+        private object _lockObject;
+        private string _endPointAdress;
+        #endregion
+        #region Конструктор
+        /// <summary>
+        /// конструктор класса
+        /// </summary>
+        /// <param name="endPointAdress"> относительный адрес сервиса бизнес-логики </param>
+        /// <param name="authenticationServiceType"> тип сервиса </param>
+        public ClientAuthentication(Type authenticationServiceType, string endPointAdress)
+        {
+            _authenticationServiceType = authenticationServiceType;
+            _lockObject = new object();
+            _endPointAdress = endPointAdress;
+        }
+        #endregion
+        #region Методы
+        public void Open()
+        {
+           
+        }
+
+        public void CloseConnection() {
+        }
+
+        private void ApplyHeadersToContext()
+        {
+
+        }
+
+        private bool disposed = false;
+        private readonly string systemDiskDriveID;
+        /// <summary>
+        /// Освобождение ресурсов
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        /// <summary>
+        /// Освобождение ресурсов
+        /// </summary>
+        /// <param name="disposing"></param>
+        private void Dispose(bool disposing)
+        {
+            if (!this.disposed)
+            {
+                if (disposing)
+                {
+                    CloseConnection();
+                }
+
+                disposed = true;
+            }
+        }
+
+        /// <summary>
+        /// The setter is private and no code here calls it, so callers see null unless it is set by
+        /// reflection.
+        /// </summary>
+        internal object Client
+        {
+            get { return _client; }
+            private set { _client = value; }
+        }
+
+        public string EndPointAdress
+        {
+            get { return _endPointAdress; }
+        }
+
+        /// <summary>
+        /// Order matters: the old connection is closed before a new one is opened.
+        /// </summary>
+        private void reopenConnection()
+        {
+
+            CloseConnection();
+                Open();
+        }
+
+        public IUser Authenticate(string login, string password)
+        {
+            var res = CallAuthenticate(login,password);
+            return res;
+        }
+
+        public IUser AuthenticateByHash(string login, string passwordHash)
+        {
+            var res = CallAuthenticateByHash(login, passwordHash);
+            return res;
+        }
+
+        public string DongleAuthenticate(byte[] data)
+        {
+            var res = CallDongleAuthenticate(data);
+
+            return res;
+        }
+
+        public IList<IUser> GetUsers()
+        {
+            var res = CallGetUsers();
+            return res;
+        }
+
+        #endregion
+        #region Методы вспомогательные
+
+        /// <summary>
+        /// Throws InvalidCastException if the value is not of type T; a null value casts only to a
+        /// reference or nullable T.
+        /// </summary>
+        private T GetPropertyVal<T>(string propName, object obj)
+        {
+            return (T)GetPropertyVal(propName, obj);
+        }
+
+        /// <summary>
+        /// Throws NullReferenceException when obj is null or the public instance property is
+        /// absent.
+        /// </summary>
+        private object GetPropertyVal(string propName, object obj)
+        {
+            var type = obj.GetType();
+            var prop = type.GetProperty(propName);
+            var val = prop.GetValue(obj, null);
+            return val;
+        }
+
+        private object GetFieldVal(string propName, object obj)
+        {
+            var type = obj.GetType();
+            var prop = type.GetField(propName);
+            var val = prop.GetValue(obj);
+            return val;
+        }
+
+        private void SetPropertyVal(string propName, object obj, object val)
+        {
+            var type = obj.GetType();
+            var prop = type.GetProperty(propName);
+            prop.SetValue(obj, val, null);
+        }
+
+        private T InvokeMethod<T>(string methName, object obj, object[] parameters)
+        {
+            return (T)InvokeMethod(methName, obj, parameters);
+        }
+
+        /// <summary>
+        /// GetMethod throws AmbiguousMatchException when the name is overloaded; exceptions from
+        /// the target arrive wrapped in TargetInvocationException.
+        /// </summary>
+        private object InvokeMethod(string methName, object obj, object[] parameters)
+        {
+            var type = obj.GetType();
+            var mi = type.GetMethod(methName);
+            var r = mi.Invoke(obj, parameters);
+            return r;
+        }
+        private void InvokeMethod(string methName, object obj)
+        {
+            InvokeMethod(methName, obj, null);
+        }
+
+        #endregion
+
+        #region Вызовы методов
+
+
+        /// <summary>
+        /// With Client still null this throws RuntimeBinderException; the member name must match
+        /// the service contract exactly, as nothing is checked at compile time.
+        /// </summary>
+        private IUser CallAuthenticate(string login, string password)
+        {
+            return ((dynamic)Client).Authenticate(login, password);
+        }
+
+        private IUser CallAuthenticateByHash(string login, string passwordHash)
+        {
+            return ((dynamic)Client).AuthenticateByHash(login, passwordHash);
+        }
+
+        private string CallDongleAuthenticate(byte[] data)
+        {
+            return ((dynamic)Client).DongleAuthenticate(data);
+        }
+
+
+
+        private IList<IUser> CallGetUsers()
+        {
+            return ((dynamic)Client).GetUsers();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Runtime.Serialization;
+using System.Data;
+
+namespace Torsalin.Common.Querying
+{
+    /// <summary>
+    /// Change record handed to subscriptions. Only the entity, state and user id go over the wire;
+    /// the audit template stays on the side that created it.
+    /// </summary>
+    [RegisterAsKnownType]
+    [DataContract]
+    public class EntityStateEntry
+    {
+        [DataMember]
+        object entity;
+        [DataMember]
+        EntityState state;
+        Nullable<Guid> userId = default(Nullable<Guid>);
+        /// <summary>
+        /// Not serialized and readonly, so it is always null on a received copy.
+        /// </summary>
+        private readonly AuditTemplate auditTemplate;
+
+        /// <summary>
+        /// Used only for deserialization; leaves the entity null and the state at its default
+        /// value.
+        /// </summary>
+        internal EntityStateEntry() { } 
+
+        public EntityStateEntry(object entity, EntityState state, AuditTemplate auditTemplate = null)
+        {
+            this.entity = entity;
+            this.state = state;
+            this.auditTemplate = auditTemplate;
+        }
+
+        public EntityStateEntry(object entity, EntityState state, AuditTemplate auditTemplate, Nullable<Guid> userId)
+        {
+            this.entity = entity;
+            this.state = state;
+            this.auditTemplate = auditTemplate;
+            this.userId = userId;
+        }
+
+        public object Entity 
+        {
+            get { return entity; }
+        }
+
+        public EntityState State 
+        {
+            get { return state; }
+        }
+
+        public AuditTemplate AuditTemplate
+        {
+            get { return this.auditTemplate; }
+        }
+
+        [DataMember]
+        public Nullable<Guid> UserId
+        {
+            get
+            {
+                return userId;
+            }
+            set
+            {
+                userId = value;
+            }
+        }
+    }
+}

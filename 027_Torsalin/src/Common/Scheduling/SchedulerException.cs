@@ -1,0 +1,12 @@
+using System;
+
+namespace Torsalin.Common.Scheduling
+{
+    /// <summary>
+    /// Raised by the scheduler for a full task list or a duplicate runnable.
+    /// </summary>
+    [Serializable]
+    public class SchedulerException : Exception
+    {
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
+using System.Xml.Serialization;
+using System.Collections.Generic;
+using System.Runtime.Serialization.Formatters;
+using System.Runtime.Serialization.Json;
+
+namespace Torsalin.Common.Serialization
+{
+    /// <summary>
+    /// 缓存。
+    /// </summary>
+    public static class SerializerCache
+    {
+        private static Hashtable hash = new Hashtable();
+
+        /// <summary>
+        /// 获得序列化容器。
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static XmlSerializer GetSerializer(Type type)
+        {
+            var serializer = hash[type] as XmlSerializer;
+            if (serializer == null)
+            {
+                serializer = new XmlSerializer(type);
+
+                hash[type] = serializer;
+            }
+            return serializer;
+        }
+
+
+        /// <summary>
+        /// 获得序列化容器。
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static DataContractSerializer GetDataContractSerializer(Type type, IEnumerable<Type> knownTypes = null)
+        {
+            var serializer = hash[type] as DataContractSerializer;
+            if (serializer == null)
+            {
+                serializer = new DataContractSerializer(type, knownTypes);
+                hash[type] = serializer;
+            }
+            return serializer;
+        }
+    }
+}

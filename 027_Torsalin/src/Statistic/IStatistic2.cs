@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace Torsalin.Statistic
+{
+    /// <summary>
+    /// Keyed, typed counterpart of the XML based statistics queries.
+    /// </summary>
+    public interface IStatistic2
+    {
+        /// <summary>
+        /// Statistics for one event source.
+        /// </summary>
+        ICollection<StatisticInfo> GetStatistics(string eventSourceName);
+        /// <summary>
+        /// Events of one source instance, keyed by a string in the returned dictionary.
+        /// </summary>
+        Dictionary<string, StatisticEventInfo> GetEvents(string eventSourceName, string sourceID);
+    }
+}

@@ -1,0 +1,11 @@
+namespace MapXLib
+{
+	/// <summary>
+	/// Pen styles, where 0 draws no line.
+	/// </summary>
+	public enum PenStyleConstants
+	{
+		miPenNone = 0,
+		miPenSolid = 1,
+	}
+}

@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Controls;
+using Torsalin.GenUI.Controls;
+
+namespace Priravo.Bkpo.UI.Controls.Tkl
+{
+    public partial class TklParticipantCard : UIPageContent
+    {
+        /// <summary>
+        /// Card with a single text box, ctrFio.
+        /// </summary>
+        public TklParticipantCard()
+        {
+        }
+
+        /// <summary>
+        /// Raised when the card enters the visual tree, which can follow Initialize.
+        /// </summary>
+        void TklParticipantCardLoaded(object sender, RoutedEventArgs e)
+        {
+        }
+        
+        /// <summary>
+        /// Инициализация
+        /// </summary>
+        public override void Initialize(object data)
+        {
+        }
+    }
+}

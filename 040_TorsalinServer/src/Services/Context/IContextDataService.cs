@@ -1,0 +1,9 @@
+namespace Torsalin.Server.Services.Context
+{
+    // Интерфейс сервиса данных контекста
+    public interface IContextDataService
+    {
+        // Фабрика контекстов
+        IEfContextFactory EfContextFactory { get; }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Web;
+using System.Reflection;
+namespace Torsalin.Server.Services.Context
+{
+    public static class WcfContextDataServiceKnownTypes
+    {
+        /// <summary>
+        /// Collects the contract types WCF needs, based on the methods of the provider object's
+        /// runtime type, not on the attribute provider's own members.
+        /// </summary>
+        public static IEnumerable<Type> RegisterKnownTypes(ICustomAttributeProvider provider)
+        {
+            Type[] serviceOperationAttributeTypes = {
+                typeof(WebGetAttribute)
+            };
+
+            Type[] querySingleAttributeTypes = {
+                typeof(WebInvokeAttribute),
+                typeof(OperationContractAttribute)
+            };
+
+            Type[] queryListAttributeTypes = {
+                typeof(WebGetAttribute),
+                typeof(OperationContractAttribute)
+            };
+
+            // WebGet operations with a non-generic return type are registered as List<object>,
+            // because such an operation is expected to be serialized as a list.
+            var serviceOperations = from m in provider.GetType().GetMethods()
+                                    where serviceOperationAttributeTypes.Any(t => m.GetCustomAttributes(t, false).Length > 0)
+                                    let returnType = m.ReturnType
+                                    select returnType.IsGenericType ? returnType : typeof(List<object>);
+            var querySingles = from m in provider.GetType().GetMethods()
+                               where querySingleAttributeTypes.Any(t => m.GetCustomAttributes(t, false).Length > 0)
+                               select m.ReturnType;
+            // Each attributed return type is also registered wrapped in List<>, so that a list of
+            // that element type can be serialized too.
+            var queryLists = from m in provider.GetType().GetMethods()
+                             where queryListAttributeTypes.Any(t => m.GetCustomAttributes(t, false).Length > 0)
+                             select typeof(List<>).MakeGenericType(m.ReturnType);
+            // Null types are filtered out, and Distinct removes a type that comes from more than
+            // one query or from additionalTypes.
+            return (from e in serviceOperations.Union(querySingles).Union(queryLists)
+                    where e != null
+                    select e).Concat(additionalTypes).Distinct();
+        }
+        /// <summary>
+        /// Narrows the full set to the types assignable to nowLoadingContextType.
+        /// </summary>
+        public static IEnumerable<Type> RegisterKnownTypes(ICustomAttributeProvider provider, Type nowLoadingContextType)
+        {
+            var r = RegisterKnownTypes(provider);
+            return from t in r where nowLoadingContextType.IsAssignableFrom(t) select t;
+        }
+        private static readonly Type[] additionalTypes = {
+            typeof (List<Object>),
+            typeof (ServiceLog)
+        };
+
+        private static Type MakeGenericType(Type baseType, params Type[] arguments)
+        {
+            return baseType.MakeGenericType(arguments);
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+using Torsalin.Common;
+using Torsalin.Common.Exceptions;
+using Torsalin.Common.Logging;
+using System.Data.SqlClient;
+using Torsalin.Common.Data;
+using Torsalin.Common.Scheduling;
+
+namespace Torsalin.Server.Services.DataBase.Job
+{
+    /// <summary>
+    /// Abstract job class in order to take action in database
+    /// </summary>
+    public abstract class DatabaseJob
+    {
+        /// <summary>
+        /// Xml Element that represents configuration data of this job
+        /// </summary>
+        private XElement _configuration = null;
+        /// <summary>
+        /// Custom data for configuring datasource (host,port,dbname,username,password ...)
+        /// </summary>
+        private DataSourceSetting _dataSourceSetting = null;
+        /// <summary>
+        /// List of schedule entries.
+        /// </summary>
+        private readonly List<ISchedule> _schedules = new List<ISchedule>();
+
+        /// <summary>
+        /// The default logger of this subsystem
+        /// </summary>
+        private Logger _logger = GlobalSettings.Default.GetLogger("torsalin.Database.Job");
+        /// <summary>
+        /// Query to execute on target database
+        /// </summary>
+        private string _query = null;
+
+        /// <summary>
+        /// Number of retry on executong query 
+        /// </summary>
+        private int _trCnt = 3;
+
+
+        /// <summary>
+        /// Properety <see cref="Configuration"/> represents configuration data of this job
+        /// </summary>
+        public XElement Configuration
+        {
+            get
+            {
+                return this._configuration;
+            }
+            set
+            {
+                this._configuration = value;
+            }
+        }
+
+        /// <summary>
+        /// Query to execute on target database
+        /// </summary>
+        public string Query
+        {
+            get
+            {
+                return this._query;
+            }
+            set
+            {
+                this._query = value;
+            }
+        }
+
+        /// <summary>
+        /// Sets or gets the <see cref="DataSourceSetting"/> for job
+        /// </summary>
+        public DataSourceSetting DataSourceSetting
+        {
+            get
+            {
+                return this._dataSourceSetting;
+            }
+            set
+            {
+                this._dataSourceSetting = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets all <see cref="Torsalin.Common.Scheduling.ISchedule"/> that associated to this object
+        /// </summary>
+        public List<ISchedule> Schedules
+        {
+            get
+            {
+                return this._schedules;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the default logger for this subsystem
+        /// </summary>
+        public Logger Logger
+        {
+            get
+            {
+                return this._logger;
+            }
+            set
+            {
+                this._logger = value;
+            }
+        }
+
+        /// <summary>
+        /// On database failure how many times query will be retry.
+        /// </summary>
+        public int TryCount
+        {
+            get
+            {
+                return this._trCnt;
+            }
+            set
+            {
+                this._trCnt = value;
+            }
+        }
+
+        /// <summary>
+        /// Execute job in given database context.
+        /// </summary>
+        public virtual void ExecuteJob()
+        {
+            //Validate configuration
+            if (this._configuration == null)
+            {
+                // ExecuteJob only checks that configuration, data source and query are all set,
+                // and throws on the first one missing; it sends nothing to the database.
+                throw new InvalidConfigurationException("Job configuration is null !");
+            }
+
+            if (this._dataSourceSetting == null)
+            {
+                throw new InvalidConfigurationException("DatasourceSetting is null !");
+            }
+
+            // A query that is empty or only whitespace fails the same way as a null one.
+            if (String.IsNullOrWhiteSpace(this._query))
+            {
+                throw new InvalidConfigurationException("Query is null !");
+            }  
+        }
+
+        /// <summary>
+        /// The caller owns the returned connection; it is not opened here and must be opened and
+        /// disposed by the caller.
+        /// </summary>
+        public SqlConnection GetSqlConnection()
+        {
+            // Host and port are joined with a comma, the SqlClient form for an explicit port, e.g.
+            // Host "db1" and Port 1433 give "db1,1433".
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+            // A null setting here throws NullReferenceException, because this method does not run
+            // the ExecuteJob checks.
+            builder.DataSource = this._dataSourceSetting.Host + "," + this._dataSourceSetting.Port;
+
+            builder.InitialCatalog = this._dataSourceSetting.Database;
+
+            builder.UserID = this._dataSourceSetting.Username;
+            builder.Password = this._dataSourceSetting.Password;
+
+                                    
+            // Timeout is passed straight to the "Connection Timeout" keyword, which SqlClient
+            // reads as seconds for opening the connection.
+            builder.Add("Connection Timeout", this._dataSourceSetting.Timeout);
+
+            var connection = new SqlConnection(builder.ConnectionString);
+
+            return connection;
+        }
+    }
+}

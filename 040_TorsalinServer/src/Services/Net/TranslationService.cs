@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using Torsalin.Common.Logging;
+using Torsalin.Server.Services.Net.Translation;
+using System.Xml;
+
+namespace Torsalin.Server.Services.Net
+{
+    /// <summary>
+    /// Ж: Сервис перенаправлений между сетевыми портами(источник-получатель).
+    /// </summary>
+    public class TranslationService : ServiceBasis
+    {
+        List<BaseConnectionWorker> connectionWorkers;
+        
+        Logger log;
+
+        int BufferLength_;
+        XmlElement Configuration_;
+        
+        protected override void InitializeService()
+        {
+            // Workers are built and initialized here, before StartService, so Start, Stop and
+            // UnInitialize always act on the same list.
+            connectionWorkers = CreateConnectionWorkers();
+
+            foreach (BaseConnectionWorker connectionWorker in connectionWorkers)
+            {
+                // The service name is set as the prefix before Initialize, so log lines written
+                // during initialization already carry it.
+                connectionWorker.LogPrefix = ServiceName;
+                connectionWorker.Initialize();
+            }
+        }
+
+        protected override void StartService()
+        {
+            foreach (BaseConnectionWorker connectionWorker in connectionWorkers)
+            {
+                connectionWorker.Start();
+            }
+        }
+
+        protected override void StopService()
+        {
+            foreach (BaseConnectionWorker connectionWorker in connectionWorkers)
+            {
+                connectionWorker.Stop();
+            }
+        }
+
+        protected override void UnInitializeService()
+        {
+            foreach (BaseConnectionWorker connectionWorker in connectionWorkers)
+            {
+                connectionWorker.UnInitialize();
+            }
+        }
+
+        
+        /// <summary>
+        /// Ж: Создание рабочих. Одна пара между источник-получатель == 1 worker.
+        /// </summary>
+        List<BaseConnectionWorker> CreateConnectionWorkers()
+        {
+            List<BaseConnectionWorker> workers = new List<BaseConnectionWorker>();
+
+
+            // Each child of the configuration element is one source-to-destination pair and gets
+            // its own worker; the cast assumes every child is an XmlElement, so a comment or text
+            // node would throw InvalidCastException.
+            foreach (XmlElement element in Configuration.ChildNodes)
+            {
+                BaseConnectionWorker connectionWorker = new BaseConnectionWorker(element);
+                
+                workers.Add(connectionWorker);
+            }
+
+            return workers;
+        }
+
+        public int BufferLength
+        {
+            get { return BufferLength_; }
+            set{  BufferLength_ = value;}
+        }
+        public XmlElement Configuration
+        {
+            get { return Configuration_; }
+            set{  Configuration_ = value;}
+        }
+    }
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Xml;
+using System.ServiceModel;
+using Torsalin.Server.Databases;
+using System.Data.Entity;
+using Torsalin.Common.Collections;
+using Torsalin.Common.Querying;
+using Torsalin.Extensions.Casting;
+using Torsalin.Common.Reflection;
+using Torsalin.Common.Metadata;
+using Torsalin.Data.Model;
+using Torsalin.Server.Processing.Extensions;
+using Torsalin.Metadata;
+using Torsalin.Server.Database;
+using Torsalin.Common.Data;
+using Torsalin.Server.Hardware;
+using Torsalin.Common.Logging;
+using Ionic.Zip;
+using System.Xml.Serialization;
+using Torsalin.Extensions.Linq;
+using Torsalin.Common.Transferring;
+
+namespace Torsalin.Server.Services.Processing
+{
+    /// <summary>
+    /// Представляет сервис Процессингового Центра
+    /// </summary>
+    public class ProcessingCenterService : ServiceBasis
+	{
+        string dataSource;
+        bool usePerdurableContext;
+        XmlElement configElement;
+        string mcsName;
+        Logger log = new Logger(typeof(ProcessingCenterService));
+        ProcessingCenter processingCenter;
+
+        /// <summary>
+        /// Возвращает или задаёт источник данных
+        /// </summary>
+        public string DataSource
+        {
+            get
+            {
+                return dataSource;
+            }
+            set
+            {
+                dataSource = value;
+            }
+        }
+
+        /// <summary>
+        /// Возвращает или задаёт признак использования для связи с БД долговременного процесса
+        /// </summary>
+        public bool UsePerdurableContext
+        {
+            get
+            {
+                return usePerdurableContext;
+            }
+            set
+            {
+                usePerdurableContext = value;
+            }
+        }
+
+        /// <summary>
+        /// Возвращает или задаёт конфигурацию
+        /// </summary>
+        public XmlElement Configuration
+        {
+            get
+            {
+                return configElement;
+            }
+            set
+            {
+                configElement = value;
+            }
+        }
+
+        /// <summary>
+        /// Возвращает или задаёт имя сервиса конфигурирования метаданных
+        /// </summary>
+        public string MetadataConfigurationServiceName
+        {
+            get
+            {
+                return mcsName;
+            }
+            set
+            {
+                mcsName = value;
+            }
+        }
+
+        /// <summary>
+        /// Инициализация сервиса.
+        /// </summary>
+        /// <remarks>
+        /// При переопределении следует обязательно вызвать вызвать метода базового класса, в начале метода.
+        /// </remarks>
+        protected override void InitializeService()
+        {
+            processingCenter = new ProcessingCenter(this);
+            processingCenter.Initialize();
+            
+
+            ServiceHost selfServiceHost = new ProcessingCenterHost(processingCenter);
+            selfServiceHost.AddServiceEndpoint(typeof(IProcessingCenterBridgeIn), new NetTcpBinding(SecurityMode.None), "RemoteBridgeIn");
+            selfServiceHost.AddServiceEndpoint(typeof(IProcessingCenterManagement), new NetTcpBinding(SecurityMode.None) { MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = Int32.MaxValue }, "Control");
+                
+            ServiceHosts.Add(selfServiceHost);
+        }
+
+        /// <summary>
+        /// Процедура запуска сервиса
+        /// </summary>
+        protected override void StartService()
+        {
+        }
+
+        /// <summary>
+        /// Процедура остановки сервиса
+        /// </summary>
+        protected override void StopService()
+        {
+        }
+
+        /// <summary>
+        /// Процедура деинициализации сервиса
+        /// </summary>
+        protected override void UnInitializeService()
+        {
+        }
+	}
+}

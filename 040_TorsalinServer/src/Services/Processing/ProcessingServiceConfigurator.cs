@@ -1,0 +1,26 @@
+using Torsalin.Server.Configuration;
+using Torsalin.Server.View;
+using System.Xml;
+using System.Windows.Forms;
+using Torsalin.Common;
+
+namespace Torsalin.Server.Services.Processing
+{
+    public class ProcessingServiceConfigurator : IExtraServiceConfigurator, IExtraConfigurator
+    {
+
+        #region IExtraConfigurator Members
+
+        public void ConfigureExtraConfig(object target, XmlElement data)
+        {
+            var service = ((ProcessingCenterService)target);
+        }
+
+        public void SaveExtraConfig(object target, XmlElement data)
+        {
+            var service = ((ProcessingCenterService)target);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using Torsalin.Common.Threading;
+using Torsalin.Common.Logging;
+using System.IO;
+using Torsalin.Common.Logging.Exceptions;
+using Torsalin.Server.Management;
+using Ionic.Zip;
+
+namespace Torsalin.Server.Torsalin.Server.Services.Executable
+{
+    /// <summary>
+    /// A runnable entry for an external program. Run has no body, so running it changes nothing;
+    /// State and PooledTime hold only what callers assign.
+    /// </summary>
+    public class RunExecutable : IRunnable
+    {
+        string _name;
+
+        TaskState _state;
+        DateTime _pooledTime;
+
+        public string Path { get; set; }
+
+        /// <summary>
+        /// Name is set once here; its setter is private.
+        /// </summary>
+        public RunExecutable(string name)
+        {
+            Name = name;
+        }
+
+        public void Run()
+        {
+            
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            private set { _name = value; }
+        }
+
+        public TaskState State
+        {
+            get { return _state; }
+            set { _state = value; }
+        }
+
+        public DateTime PooledTime
+        {
+            get { return _pooledTime; }
+            set { _pooledTime = value; }
+        }
+    }
+}

@@ -1,0 +1,430 @@
+using Data.Gis.Model.BaseObject;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Data.Galretia.Model.Old;
+using System.Data.Entity;
+
+namespace Priravo.Calculation
+{
+    public static class MeteoHelper
+    {
+        #region Методы
+        /// <summary>
+        /// Находит данные осадки, температуры и точки росы.
+        /// </summary>
+        /// <param name="dDate">Исследуемая дата.</param>
+        /// <param name="shirota">Широта точки для которой ищем метеостанцию.</param>
+        /// <param name="dolgota">Долгота точки для которой ищем метеостанцию.</param>
+        /// <param name="ter">ID  подразделения для которого ищем метеостанцию.</param>
+        /// <returns>Данные метеопроцесса. При отсутствии данных возвращает null</returns>
+        public static Meteo FindMeteoInfo(DateTime dDate, double shirota, double dolgota, Guid ter)
+        {
+            try
+            {
+                #region Минимальная дата для метеостанций подразделения (по умолчанию 01.01.2004 00:00:00)
+                var minDateTerMeteostations = new DateTime(2004, 1, 1, 0, 0, 0);
+                using (var context = new YasenOldEntities())
+                {
+                    var dcYasen = new YasenOldEntities();
+                    #region Получение id метеостанций подразделения
+                    //ищем автостанции через id подразделения
+                    var thisTerMeteostationIds = (from met in dcYasen.MeteostationTer.Include(x => x.Meteostation).AsNoTracking()
+                                                  where met.TerId == ter
+                                                  select met.MeteostationId).ToList();
+                    #endregion
+                    #region Поиск ближайшей автомобильной метеостанции подразделения
+                    //выбираем станции из id станций Подразделения
+                    var thisTerMeteostations = dcYasen.Meteostation.Where(s => thisTerMeteostationIds.Contains(s.ID)).AsEnumerable().Select(s => new { dl = ((shirota - (Convert.ToDouble(s.Shirota.Substring(0, 2)) + Convert.ToDouble(s.Shirota.Substring(s.Shirota.Length - 2)) / 60)) * 111.321), shl = ((dolgota - (Convert.ToDouble(s.Dolgota.Substring(0, 3)) + Convert.ToDouble(s.Dolgota.Substring(s.Dolgota.Length - 2)) / 60d)) * 111.45), M = s }).ToList();
+                    if (thisTerMeteostations.Count == 0)
+                    {
+                        return null;
+                    }
+                    //вычисляем минимальное расстояние
+                    double ugol = thisTerMeteostations.Select(p => Math.Sqrt(Math.Pow(p.dl, 2) + Math.Pow(p.shl, 2))).Min();
+                    //выбираем ближайшую метеостанцию
+                    var avtoMeteostation = thisTerMeteostations.Single(m => Math.Sqrt(Math.Pow(m.dl, 2) + Math.Pow(m.shl, 2)) == ugol).M;
+                    #endregion
+                    #region Наличие метеоданных по выбранной метеостанции
+                    using (var cont = context)
+                    {
+                        #region Поиск максимальной и минимальной дат метеостанции
+                        //получаем минимальную дату 
+                        var minThisAutoMeteostationDate = dcYasen.Meteo
+                            .Where(x => x.MeteostationId == avtoMeteostation.ID && x.ProcessDesc == "Таблица")
+                            .GroupBy(x => x.MeteostationId)
+                            .Select(x => (DateTime?)x.Min(s => s.MeteoDate)).SingleOrDefault() ?? minDateTerMeteostations;
+                        //получаем максимальную дату 
+                        var maxThisAutoMeteostationDate = dcYasen.Meteo
+                            .Where(x => x.MeteostationId == avtoMeteostation.ID && x.ProcessDesc == "Таблица")
+                            .GroupBy(x => x.MeteostationId)
+                            .Select(x => (DateTime?)x.Max(s => s.MeteoDate)).SingleOrDefault() ?? minDateTerMeteostations;
+                        #endregion
+                        #region Если дата в диапазоне ищем метеоданные
+                        if (minThisAutoMeteostationDate <= dDate && dDate <= maxThisAutoMeteostationDate)
+                        {
+                            // The date match is exact, including the time of day. SingleOrDefault
+                            // throws if the station has more than one "Таблица" record for that
+                            // moment.
+                            var cMeteostation = dcYasen.Meteo.Where(s => s.MeteoDate == dDate && s.MeteostationId == avtoMeteostation.ID && s.ProcessDesc == "Таблица").SingleOrDefault();
+                            return cMeteostation;
+                        }
+                        return null;
+                        #endregion
+                    }
+                    #endregion
+                }
+                #endregion
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+        /// <summary>
+        /// Поиск ближайшей метеостанции к точке в разрезе подразделения (без добавления автоматических метеостанций).
+        /// </summary>
+        /// <param name="point">Исследуемая точка.</param>
+        /// <param name="terId">ID подразделения</param>
+        /// <returns>Объект класса Meteostation - ближайшую метеостанцию к точке</returns>
+        public static Meteostation GetNearestMeteostationToPoint(GPSPoint point, Guid terId)
+        {
+            try
+            {
+                double lat = point.lat;
+                double lon = point.lon;
+                return GetNearestMeteostationToPoint(lat, lon, terId);
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+        /// <summary>
+        /// Поиск ближайшей метеостанции к точке в разрезе подразделения (без добавления автоматических метеостанций).
+        /// </summary>
+        /// <param name="lat">Координаты широты точки.</param>
+        /// <param name="lon">Координаты долготы точки.</param>
+        /// <param name="terId">ID подразделения.</param>
+        /// <returns>Объект класса Meteostation - ближайшую метеостанцию к точке.</returns>
+        public static Meteostation GetNearestMeteostationToPoint(double lat, double lon, Guid terId)
+        {
+            try
+            {
+                var dcYasen = new YasenOldEntities();
+                #region Проверки граничных условий для координат
+                const double minLongitude = -180;
+                const double minLatitude = -90;
+                const double maxLongitude = 180;
+                const double maxLatitude = 90;
+                // Out-of-range coordinates return null before any station lookup.
+                if (lat < minLatitude || lat > maxLatitude || lon > maxLongitude || lon < minLongitude) return null;
+                #endregion
+                #region Поиск ближайшей метеостанции
+                //строим массив станций
+                var mst = dcYasen.MeteostationTer.Where(x => x.TerId == terId).Select(x => x.MeteostationId).ToList();
+                if (mst.Count == 0)
+                {
+                    // If the unit has no linked stations, up to 100 stations are drawn in random
+                    // order from the whole table. The nearest station can then differ between
+                    // calls for the same point.
+                    mst = dcYasen.Meteostation.Select(x => x.ID).OrderBy(x => Guid.NewGuid()).Take(100).ToList();
+                    if (mst.Count == 0)
+                    {
+                        return null;
+                    }
+                }
+                //строим запрос
+                var meteostation = dcYasen.Meteostation.Where(s => mst.Contains(s.ID)).AsEnumerable().Select(s => new { dl = Math.Round(((lat - (Convert.ToDouble(s.Shirota.Substring(0, 2)) + Convert.ToDouble(s.Shirota.Substring(s.Shirota.Length - 2)) / 60)) * 111.321), 0, MidpointRounding.AwayFromZero), shl = Math.Round(((lon - (Convert.ToDouble(s.Dolgota.Substring(0, 3)) + Convert.ToDouble(s.Dolgota.Substring(s.Dolgota.Length - 2)) / 60)) * 111.45), 0, MidpointRounding.AwayFromZero), s = s }).ToList();
+                //вычисляем минимальное расстояние
+                double ugol = meteostation.Select(p => Math.Sqrt(Math.Pow(p.dl, 2) + Math.Pow(p.shl, 2))).Min();
+                //возвращаем метеостанцию с минимальным расстоянием
+                return meteostation.Single(p => Math.Sqrt(Math.Pow(p.dl, 2) + Math.Pow(p.shl, 2)) == ugol).s;
+                #endregion
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+
+        }
+        /// <summary>
+        /// Вычисляет температуру, точку росы и осадки и на основании их вычисляет КППо использую метод Нестерова.
+        /// </summary>
+        /// <param name="precipitation">Осадки.</param>
+        /// <param name="temperature">Температура.</param>
+        /// <param name="dewPoint">Точка росы.</param>
+        /// <param name="kppPrev">КППо на предыдущие сутки.</param>
+        /// <returns>Возвращает КППо.</returns>
+        public static int KppoNesterov(
+            double? precipitation,
+            double? temperature,
+            double? dewPoint,
+            int? kppPrev
+            )
+        {
+            // The day is dry when the temperature exceeds the dew point by more than 2 and
+            // precipitation is at most 1. A dry day gives 0, otherwise 3. Missing values count as
+            // 0, so all-null input gives a spread of 0 and the result is 3.
+            int d = ((temperature ?? 0) - (dewPoint ?? 0) > 2 &&
+                     (precipitation ?? 0) <= 1) ? 0 : 3;
+            // After a previous class of 2 or more, a dry day is raised to 1. For example, T=20,
+            // Td=15, precipitation 0.5 and previous class 3 give 1.
+            if (d == 0 && kppPrev != null && kppPrev >= 2)
+                d = 1;
+            return d;
+        }
+        /// <summary>
+        /// Вычисление КППо за сутки по температуре и точке росы (метод Нестерова).
+        /// </summary>
+        /// <param name="temperature">Температура.</param>
+        /// <param name="dewPoint">Точка росы.</param>
+        /// <returns>КППо за сутки.</returns>
+        public static int KppoNesterovByDay(double? temperature,
+            double? dewPoint)
+        {
+            // Without precipitation, a dry day also needs a positive temperature. For example,
+            // T=-1 and Td=-5 give 3.
+            int d = (temperature ?? 0) - (dewPoint ?? 0) > 2 && (temperature ?? 0) > 0 ? 0 : 3;
+            if (d == 0)
+            {
+                // This method only ever returns 1 or 3, never 0.
+                d = 1;
+            }
+            return d;
+        }
+        /// <summary>
+        /// Вычисляет температуру, точку росы и осадки и на основании их вычисляет КППо используя метод ПВ-1.
+        /// </summary>
+        /// <param name="precipitation">Осадки.</param>
+        /// <param name="temperaturePrev">Температура на предыдущие сутки.</param>
+        /// <param name="dewPointPrev">Точка росы на предыдущие сутки.</param>
+        /// <param name="kppPrev">КППо на предыдущие сутки.</param>
+        /// <returns></returns>
+        public static int KppoPv1(double? precipitation, double? temperaturePrev, double? dewPointPrev, int? kppPrev)
+        {
+            // The spread uses the previous day's temperature and dew point, but the current day's
+            // precipitation. Otherwise the rule matches KppoNesterov.
+            int d = ((temperaturePrev ?? 0) - (dewPointPrev ?? 0) > 2 &&
+                     (precipitation ?? 0) <= 1) ? 0 : 3;
+            if (d == 0 && kppPrev != null && kppPrev >= 2)
+                d = 1;
+            return d;
+        }
+        /// <summary>
+        /// Вычисление КППо за сутки по температуре и точке росы (метод ПВ-1).
+        /// </summary>
+        /// <param name="temperature">Температура.</param>
+        /// <param name="dewPoint">Точка росы.</param>
+        /// <returns>КППо за сутки.</returns>
+        public static int KppoPv1ByDay(double? temperature,
+            double? dewPoint)
+        {
+            // This rule is the same as KppoNesterovByDay and yields only 1 or 3.
+            int d = (temperature ?? 0) - (dewPoint ?? 0) > 2 && (temperature ?? 0) > 0 ? 0 : 3;
+            if (d == 0)
+            {
+                d = 1;
+            }
+            return d;
+        }
+        /// <summary>
+        /// Вычислеине КПО для метеостанций
+        /// </summary>
+        /// <param name="meteoscale">Справочник весов метеостанций.</param>
+        /// <param name="kppo">КПП.</param>
+        /// <returns>КПО метеостанции</returns>
+        public static int? Kpo(Meteoscale meteoscale, int? kppo)
+        {
+            // Classes 0 to 3 map to Kpo1 to Kpo4. Any other class, a null class or a null scale
+            // gives null.
+            if (kppo != null)
+            {
+                if (meteoscale != null)
+                    switch (kppo)
+                    {
+                        case 0: return meteoscale.Kpo1;
+                        case 1: return meteoscale.Kpo2;
+                        case 2: return meteoscale.Kpo3;
+                        case 3: return meteoscale.Kpo4;
+                    }
+            }
+            return null;
+        }
+        /// <summary>
+        /// Вычисление КПО на сутки для метеостанции.
+        /// </summary>
+        /// <param name="kpo1">КПО для КППо 0.</param>
+        /// <param name="kpo2">КПО для КППо 1.</param>
+        /// <param name="kpo3">КПО для КППо 2.</param>
+        /// <param name="kpo4">КПО для КППо 3.</param>
+        /// <param name="kppo">КППо.</param>
+        /// <returns></returns>
+        public static int? Kpo(int? kpo1, int? kpo2, int? kpo3, int? kpo4, int? kppo)
+        {
+            // Any class outside 0 to 3, including null, gives null.
+            switch (kppo)
+            {
+                case 0: return kpo1;
+                case 1: return kpo2;
+                case 2: return kpo3;
+                case 3: return kpo4;
+                default: return null;
+            }
+        }
+        /// <summary>
+        /// Возвращает субобъект метеостанции
+        /// </summary>
+        public struct Mscale
+        {
+            public int? Kpo1 { get; set; }
+            public int? Kpo2 { get; set; }
+            public int? Kpo3 { get; set; }
+            public int? Kpo4 { get; set; }
+        }
+        /// <summary>
+        /// Вычисления КПО метеостанции через КППО
+        /// </summary>
+        /// <param name="scale">Справочник весов метеостанции.</param>
+        /// <param name="averageKppo">КППо по метеостанции.</param>
+        /// <returns></returns>
+        public static int? GetKpoByKppoWhithMetescale(Mscale scale, double? averageKppo)
+        {
+            // The average is bucketed by half-open ranges: below 1 gives 0, [1,2) gives 1, [2,3)
+            // gives 2, and 3 or more gives 3. For example, 1.5 selects Kpo2. A null average is
+            // treated as class 2.
+            var intkppo = averageKppo == null ? 2 : (averageKppo < 1 ? 0 : averageKppo < 2 ? 1 : averageKppo < 3 ? 2 : 3);
+            return Kpo(scale.Kpo1, scale.Kpo2, scale.Kpo3, scale.Kpo4, intkppo);
+        }
+        /// <summary>
+        /// Возвращает коэффициент возможности возникновения пожара, посчитанный по массиву метеостанций.
+        /// </summary>
+        /// <param name="meteoMeteostationData">Список метеостанций (в которых индификатор метеостанции попадет под условие) которые будут использованы для вычисления КППО.</param>
+        /// <param name="dcYasen">Исходный контекст БД</param>
+        /// <param name="meteoUseMeteoscales">Использовать метеошкалы метеостанций или вычислять для заданного типа метеостанции.</param>
+        /// <param name="meteoMethod">Метод вычисления КППО.</param>
+        /// <param name="reportDate">Дата отчета.</param>
+        /// <returns>КПО.</returns>
+        public static int GetAvgKpo(this List<Meteo> meteoMeteostationData, YasenOldEntities dcYasen, bool meteoUseMeteoscales, int meteoMethod, DateTime reportDate)
+        {
+            // Class 2 is the default when the method number is unknown or the list is empty.
+            int kppo = 2;
+            int kpo = 0;
+            switch (meteoMethod)
+            {
+                //4-ПВ1
+                case 4:
+                    // The four methods share the averaging step: 4 and 1 both use ПВ-1 with
+                    // previous-day values, 3 uses Nesterov with the same-day values, and 2 and 0
+                    // use the day-only variants.
+                    if (meteoMeteostationData.Count > 0)
+                    {
+                        // Averages cover only records whose MeteoDate equals the date exactly.
+                        // When none match, Average returns null, and the Kppo methods then read it
+                        // as 0.
+                        var avgprecipitation = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoPribor1);
+
+                        var avgtemperaturePrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.MeteoT);
+                        var avgdewPointPrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.MeteoTpoint);
+                        // The cast truncates the averaged class. For example, 2.7 becomes 2 and
+                        // 1.9 becomes 1. This matters because the rule in KppoPv1 tests for a
+                        // value of at least 2.
+                        var avgkppoPrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.Kppo);
+
+                        kppo = MeteoHelper.KppoPv1(avgprecipitation, avgtemperaturePrev, avgdewPointPrev, (int?)avgkppoPrev);
+                    }
+                    break;
+                //3-неСтерова
+                case 3:
+                    if (meteoMeteostationData.Count > 0)
+                    {
+                        var avgprecipitation = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoPribor1);
+
+                        var avgtemperature = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoT);
+                        var avgdewPoint = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoTpoint);
+                        var avgkppoPrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.Kppo);
+
+                        kppo = MeteoHelper.KppoNesterov(avgprecipitation, avgtemperature, avgdewPoint, (int?)avgkppoPrev);
+                    }
+                    break;
+                //2-Нестерова
+                case 2:
+                    if (meteoMeteostationData.Count > 0)
+                    {
+                        var avgtemperature = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoT);
+                        var avgdewPoint = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoTpoint);
+
+                        kppo = MeteoHelper.KppoNesterovByDay(avgtemperature, avgdewPoint);
+                    }
+                    break;
+                //1-ПВ1
+                case 1:
+                    if (meteoMeteostationData.Count > 0)
+                    {
+                        var avgprecipitation = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoPribor1);
+
+                        var avgtemperaturePrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.MeteoT);
+                        var avgdewPointPrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.MeteoTpoint);
+                        var avgkppoPrev = meteoMeteostationData.Where(w =>
+                            w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.Kppo);
+
+                        kppo = MeteoHelper.KppoPv1(avgprecipitation, avgtemperaturePrev, avgdewPointPrev, (int?)avgkppoPrev);
+
+                    }
+                    break;
+                //0-ПВ1
+                case 0:
+                    if (meteoMeteostationData.Count > 0)
+                    {
+                        var avgtemperature = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoT);
+                        var avgdewPoint = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoTpoint);
+
+                        kppo = MeteoHelper.KppoPv1ByDay(avgtemperature, avgdewPoint);
+
+                    }
+                    break;
+                default:
+                    break;
+            }
+
+            if (meteoMeteostationData.Count > 0 && meteoUseMeteoscales)
+            {
+                var mscale = new MeteoHelper.Mscale();
+                // Convert.ToInt32 rounds half to even, so an average of 2.5 gives 2 and 3.5 gives
+                // 4. If no record matches the report date, Average returns null and the conversion
+                // yields 0.
+                mscale.Kpo1 = Convert.ToInt32(meteoMeteostationData.Where(w => w.MeteoDate == (reportDate)).Average(e => e.Kpo1));
+                mscale.Kpo2 = Convert.ToInt32(meteoMeteostationData.Where(w => w.MeteoDate == (reportDate)).Average(e => e.Kpo2));
+                mscale.Kpo3 = Convert.ToInt32(meteoMeteostationData.Where(w => w.MeteoDate == (reportDate)).Average(e => e.Kpo3));
+                mscale.Kpo4 = Convert.ToInt32(meteoMeteostationData.Where(w => w.MeteoDate == (reportDate)).Average(e => e.Kpo4));
+
+                var mskpo = MeteoHelper.GetKpoByKppoWhithMetescale(mscale, kppo);
+                // A null scale value for the chosen class falls back to 2.
+                return mskpo ?? 2;
+            }
+
+            // Without meteoscales, or with no records, the result is always 0. The kppo computed
+            // above is not used on this path.
+            return kpo;
+
+        }
+        /// <summary>
+        /// Расчет весового коэффициента для метеостанции в разрезе года.
+        /// </summary>
+        /// <param name="dc">Контекст БД.</param>
+        /// <param name="metestationId">Метеостанция.</param>
+        /// <param name="year">Год. При отсутствии шкалы за этот год используется предыдущий год.</param>
+        /// <returns>Вес станции.</returns>
+        public static double? GetWeight(YasenOldEntities dc, Guid metestationId, int year)
+        {
+            var dbMeteostation = dc.Meteostation.Include(x => x.MeteoscaleYear).AsNoTracking().FirstOrDefault(x => x.ID == metestationId);
+
+            // The fallback is the year before the current clock year, not the year before the year
+            // parameter. For a past year with no scale, the weight is taken from last calendar
+            // year.
+            var meteoscale = dbMeteostation?.MeteoscaleYear.FirstOrDefault(x => x.Year == year) ?? dbMeteostation?.MeteoscaleYear.FirstOrDefault(x => x.Year == (DateTime.Now.Year - 1));
+            return meteoscale?.WForestFires;
+        }
+        #endregion
+    }
+}
