@@ -203,7 +203,7 @@ namespace Torsalin.VlcPlayer
                     // If the folder cannot be created, the target switches to the user's Videos
                     // folder. This also changes FilePath, so the change is saved with the
                     // settings.
-                    FilePath = Environment.GetFolderPath(Environment.SpecialFolder.MyVideos);
+                    FilePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyVideos);
                 }
             }
 

@@ -424,7 +424,7 @@ namespace Torsalin.Server.ItkOs.Bridge
 
             // Observer command format is "#80", a newline, then command;flag;code;"text", a
             // newline, then "." and a newline. The text is quoted by PrepareToCsv.
-            message = string.Format("#80{0}{1};{2};{3};{4}{0}.{0}", Environment.NewLine, command, isAlert,
+            message = string.Format("#80{0}{1};{2};{3};{4}{0}.{0}", System.Environment.NewLine, command, isAlert,
                                     messageCode, PrepareToCsv(message));
 
             SendToObservers(message, destAbonent, e);
@@ -432,7 +432,7 @@ namespace Torsalin.Server.ItkOs.Bridge
             if (!string.IsNullOrWhiteSpace(headerMessage))
             {
                 isAlert = "1";
-                message = string.Format("#80{0}{1};{2};{3};{4}{0}.{0}", Environment.NewLine, command, isAlert,
+                message = string.Format("#80{0}{1};{2};{3};{4}{0}.{0}", System.Environment.NewLine, command, isAlert,
                                         messageCode, PrepareToCsv(headerMessage));
                 SendToObservers(message, destAbonent, e);
             }
@@ -465,7 +465,7 @@ namespace Torsalin.Server.ItkOs.Bridge
             }
 
             string command = ByteArrayToString(data, 4, 5);
-            message = string.Format("#80{0}{1};{2};{3};{4}{0}.{0}", Environment.NewLine, command, messageCode, "0",
+            message = string.Format("#80{0}{1};{2};{3};{4}{0}.{0}", System.Environment.NewLine, command, messageCode, "0",
                                     PrepareToCsv(message));
             SendToObservers(message, destAbonent, e);
 
@@ -677,7 +677,7 @@ namespace Torsalin.Server.ItkOs.Bridge
             string message = encoding.GetString(data, 14, data.Length - 14);
             string command = ByteArrayToString(data, 4, 5);
             string isAlert = data[9] == 0x31 ? "1" : "4";
-            message = string.Format("#80{0}{1};{2};{3};{4}{0}.{0}", Environment.NewLine, command, isAlert, "0",
+            message = string.Format("#80{0}{1};{2};{3};{4}{0}.{0}", System.Environment.NewLine, command, isAlert, "0",
                                     PrepareToCsv(message));
 
             SendToObservers(message, destAbonent, e);

@@ -50,7 +50,7 @@ namespace Torsalin.Gis.MapX
             // The temporary export gets the target file's extension and lives under the common
             // application data folder. MapX picks the output format from needExportType, and the
             // extension keeps Image.FromFile and File.Copy consistent with it.
-            temp = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Path.GetFileNameWithoutExtension(temp) + Path.GetExtension(FilePath));
+            temp = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), Path.GetFileNameWithoutExtension(temp) + Path.GetExtension(FilePath));
             // The Info layer is hidden during export and restored to this saved state on every
             // return path that follows.
             bool info = ((CMapXLayer)Map.Layers[StaticTablesDict.Info]).Visible;
@@ -189,7 +189,7 @@ namespace Torsalin.Gis.MapX
             // Each DataTable row holds the tile file paths of one map row. Columns are named "1"
             // to imageCount.
             DataTable dtImages = new DataTable();
-            string APPDATA = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            string APPDATA = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
 
             for (j = 1; j <= imageCount; j++)
             {

@@ -163,5 +163,121 @@ namespace MapXLib
         /// </summary>
         [DispId(-552)]
         void AboutBox();
+        // Properties of the control as the ActiveX host AxMap reads and writes them, with the
+        // DispIds AxMap declares for them.
+        [DispId(60)]
+        bool PanAnimationLayer { get; set; }
+        [DispId(10)]
+        string GeoSet { get; set; }
+        [DispId(50)]
+        int DefaultConversionResolution { get; set; }
+        [DispId(3)]
+        Annotations Annotations { get; }
+        [DispId(6)]
+        bool AutoRedraw { get; set; }
+        [DispId(28)]
+        AreaUnitConstants AreaUnit { get; set; }
+        [DispId(-501)]
+        uint BackColor { get; set; }
+        [DispId(-515)]
+        int hWnd { get; }
+        [DispId(14)]
+        short MaxSearchTime { get; set; }
+        [DispId(62)]
+        string MouseIcon { get; set; }
+        [DispId(20)]
+        ToolConstants CurrentTool { get; set; }
+        [DispId(21)]
+        CursorConstants MousePointer { get; set; }
+        [DispId(51)]
+        MousewheelSupportConstants MousewheelSupport { get; set; }
+        [DispId(7)]
+        double Zoom { get; set; }
+        [DispId(8)]
+        double CenterX { get; set; }
+        [DispId(9)]
+        double CenterY { get; set; }
+        [DispId(29)]
+        Rectangle Bounds { get; set; }
+        [DispId(30)]
+        CoordSys DisplayCoordSys { get; set; }
+        [DispId(4)]
+        IRowCursor Dataset { get; set; }
+        [DispId(22)]
+        DataSets DataSets { get; }
+        [DispId(1)]
+        string DataSetGeoField { get; set; }
+        [DispId(19)]
+        ThemeTypeConstants DataSetTheme { get; set; }
+        [DispId(72)]
+        bool DynamicSelectionSupport { get; set; }
+        [DispId(17)]
+        Style DefaultStyle { get; set; }
+        [DispId(66)]
+        int _Unused { get; set; }
+        [DispId(32)]
+        bool ExportSelection { get; set; }
+        [DispId(67)]
+        int CheckEscapeKeyInterval { get; set; }
+        [DispId(33)]
+        Style SelectionStyle { get; set; }
+        [DispId(27)]
+        Geosets Geosets { get; }
+        [DispId(5)]
+        Layers Layers { get; }
+        [DispId(31)]
+        CoordSys NumericCoordSys { get; set; }
+        [DispId(58)]
+        bool WaitCursorEnabled { get; set; }
+        [DispId(25)]
+        MapUnitConstants MapUnit { get; set; }
+        [DispId(54)]
+        float MapScreenHeight { get; }
+        [DispId(53)]
+        float MapScreenWidth { get; }
+        [DispId(15)]
+        PaperUnitConstants PaperUnit { get; set; }
+        [DispId(18)]
+        string GeoDictionary { get; set; }
+        [DispId(11)]
+        double GeoSetWidth { get; }
+        [DispId(12)]
+        double MapPaperHeight { get; }
+        [DispId(13)]
+        double MapPaperWidth { get; }
+        [DispId(52)]
+        bool MatchNumericFields { get; set; }
+        [DispId(57)]
+        short MatchThreshold { get; set; }
+        [DispId(26)]
+        double Rotation { get; set; }
+        [DispId(23)]
+        Title Title { get; }
+        [DispId(24)]
+        string TitleText { get; set; }
+        [DispId(16)]
+        bool PreferCompactLegends { get; set; }
+        [DispId(2)]
+        string Version { get; }
+        [DispId(55)]
+        int RedrawInterval { get; set; }
+        [DispId(56)]
+        string SearchPath { get; set; }
+        [DispId(70)]
+        bool SnapToNodeSupport { get; set; }
+        [DispId(71)]
+        short SnapTolerance { get; set; }
+        [DispId(63)]
+        bool InfotipSupport { get; set; }
+        [DispId(61)]
+        int InfotipPopupDelay { get; set; }
+        [DispId(49)]
+        FeatureFactory FeatureFactory { get; }
+        [DispId(65)]
+        short FeatureEditMode { get; set; }
+        [DispId(69)]
+        bool ReuseEquivalentOnRestore { get; set; }
+        [DispId(76)]
+        bool EditableLabels { get; set; }
     }
 }

@@ -157,5 +157,148 @@ namespace MapXLib
         /// </summary>
         [DispId(78), TypeLibFunc((short)0x40), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         public extern virtual bool LoadMIProWSAndGST([In, MarshalAs(UnmanagedType.BStr)] string WorkSpace, [Optional, In, MarshalAs(UnmanagedType.BStr)] string GeoSet);
+
+		// Properties and events of the control, bound by the same DispIds as CMapX and
+		// CMapXEvents.
+		[DispId(60)]
+		public extern virtual bool PanAnimationLayer { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(10)]
+		public extern virtual string GeoSet { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(50)]
+		public extern virtual int DefaultConversionResolution { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(3)]
+		public extern virtual Annotations Annotations { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(6)]
+		public extern virtual bool AutoRedraw { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(28)]
+		public extern virtual AreaUnitConstants AreaUnit { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(-501)]
+		public extern virtual uint BackColor { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(-515)]
+		public extern virtual int hWnd { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(14)]
+		public extern virtual short MaxSearchTime { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(62)]
+		public extern virtual string MouseIcon { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(20)]
+		public extern virtual ToolConstants CurrentTool { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(21)]
+		public extern virtual CursorConstants MousePointer { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(51)]
+		public extern virtual MousewheelSupportConstants MousewheelSupport { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(7)]
+		public extern virtual double Zoom { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(8)]
+		public extern virtual double CenterX { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(9)]
+		public extern virtual double CenterY { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(29)]
+		public extern virtual Rectangle Bounds { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(30)]
+		public extern virtual CoordSys DisplayCoordSys { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(4)]
+		public extern virtual IRowCursor Dataset { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(22)]
+		public extern virtual DataSets DataSets { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(1)]
+		public extern virtual string DataSetGeoField { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(19)]
+		public extern virtual ThemeTypeConstants DataSetTheme { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(72)]
+		public extern virtual bool DynamicSelectionSupport { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(17)]
+		public extern virtual Style DefaultStyle { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(66)]
+		public extern virtual int _Unused { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(32)]
+		public extern virtual bool ExportSelection { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(67)]
+		public extern virtual int CheckEscapeKeyInterval { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(33)]
+		public extern virtual Style SelectionStyle { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(27)]
+		public extern virtual Geosets Geosets { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(5)]
+		public extern virtual Layers Layers { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(31)]
+		public extern virtual CoordSys NumericCoordSys { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(58)]
+		public extern virtual bool WaitCursorEnabled { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(25)]
+		public extern virtual MapUnitConstants MapUnit { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(54)]
+		public extern virtual float MapScreenHeight { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(53)]
+		public extern virtual float MapScreenWidth { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(15)]
+		public extern virtual PaperUnitConstants PaperUnit { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(18)]
+		public extern virtual string GeoDictionary { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(11)]
+		public extern virtual double GeoSetWidth { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(12)]
+		public extern virtual double MapPaperHeight { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(13)]
+		public extern virtual double MapPaperWidth { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(52)]
+		public extern virtual bool MatchNumericFields { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(57)]
+		public extern virtual short MatchThreshold { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(26)]
+		public extern virtual double Rotation { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(23)]
+		public extern virtual Title Title { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(24)]
+		public extern virtual string TitleText { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(16)]
+		public extern virtual bool PreferCompactLegends { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(2)]
+		public extern virtual string Version { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(55)]
+		public extern virtual int RedrawInterval { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(56)]
+		public extern virtual string SearchPath { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(70)]
+		public extern virtual bool SnapToNodeSupport { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(71)]
+		public extern virtual short SnapTolerance { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(63)]
+		public extern virtual bool InfotipSupport { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(61)]
+		public extern virtual int InfotipPopupDelay { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(49)]
+		public extern virtual FeatureFactory FeatureFactory { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[DispId(65)]
+		public extern virtual short FeatureEditMode { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(69)]
+		public extern virtual bool ReuseEquivalentOnRestore { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		[DispId(76)]
+		public extern virtual bool EditableLabels { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+		public virtual extern event CMapXEvents_AddFeatureToolUsedEventHandler AddFeatureToolUsed;
+		public virtual extern event CMapXEvents_AnnotationAddedEventHandler AnnotationAdded;
+		public virtual extern event CMapXEvents_AnnotationChangedEventHandler AnnotationChanged;
+		public virtual extern event CMapXEvents_ClickEventHandler Click;
+		public virtual extern event CMapXEvents_DataMismatchEventHandler DataMismatch;
+		public virtual extern event CMapXEvents_DblClickEventHandler DblClick;
+		public virtual extern event CMapXEvents_DrawUserLayerEventHandler DrawUserLayer;
+		public virtual extern event CMapXEvents_ErrorEventHandler Error;
+		public virtual extern event CMapXEvents_KeyDownEventHandler KeyDown;
+		public virtual extern event CMapXEvents_KeyPressEventHandler KeyPress;
+		public virtual extern event CMapXEvents_KeyUpEventHandler KeyUp;
+		public virtual extern event CMapXEvents_LabelChangedEventHandler LabelChanged;
+		public virtual extern event CMapXEvents_MapDrawEventHandler MapDraw;
+		public virtual extern event CMapXEvents_MapInitializedEventHandler MapInitialized;
+		public virtual extern event CMapXEvents_MapViewChangedEventHandler MapViewChanged;
+		public virtual extern event CMapXEvents_MouseDownEventHandler MouseDown;
+		public virtual extern event CMapXEvents_MouseMoveEventHandler MouseMove;
+		public virtual extern event CMapXEvents_MouseUpEventHandler MouseUp;
+		public virtual extern event CMapXEvents_MouseWheelEventHandler MouseWheel;
+		public virtual extern event CMapXEvents_PolyToolUsedEventHandler PolyToolUsed;
+		public virtual extern event CMapXEvents_RequestDataEventHandler RequestData;
+		public virtual extern event CMapXEvents_ResolveDataBindEventHandler ResolveDataBind;
+		public virtual extern event CMapXEvents_ResolveDataBindExEventHandler ResolveDataBindEx;
+		public virtual extern event CMapXEvents_SelectionChangedEventHandler SelectionChanged;
+		public virtual extern event CMapXEvents_ThemeModifyRequestedEventHandler ThemeModifyRequested;
+		public virtual extern event CMapXEvents_ToolUsedEventHandler ToolUsed;
 	}
 }

@@ -46,7 +46,7 @@ namespace Torsalin.Server.Starter
         private static void Main(string[] args)
         {
             var starter = new ApplicationStarter();
-            Environment.Exit(starter.Run(args));
+            System.Environment.Exit(starter.Run(args));
         }
 
         #region Fields

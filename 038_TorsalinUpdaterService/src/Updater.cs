@@ -177,7 +177,7 @@ namespace Torsalin.Updater.Service
 
                 ServerUpdater.LogIASUpdateResult(result);
 
-                string additionArgs = Environment.GetCommandLineArgs().Contains("-exe") ? " -exe" : "";
+                string additionArgs = System.Environment.GetCommandLineArgs().Contains("-exe") ? " -exe" : "";
                 Process.Start(new ProcessStartInfo(Assembly.GetEntryAssembly().Location, string.Format("-update \"{0}\"" + additionArgs, zipName)));
                 Process.GetCurrentProcess().Kill();
             }

@@ -31,6 +31,18 @@ namespace Torsalin.Server
 
         // Отвечает за конфигурирование сервиса
         Torsalin.Server.Configuration.IServiceManager ServiceManager { get; set; }
+
+        // Конфигурация сервиса
+        Torsalin.Server.Configuration.ServiceConfig ServiceConfig { get; set; }
+
+        // Сервер, в котором работает сервис
+        IServer Server { get; set; }
+
+        // Сохраняет состояние сервиса перед остановкой сервера
+        string SaveState();
+
+        // Восстанавливает состояние сервиса после запуска
+        void RestoreState();
     }
     #endregion
 }
@@ -93,6 +105,11 @@ namespace Torsalin.Server.Configuration
         void Configure(ServiceConfig config, object target);
 
         /// <summary>
+        /// Applies the service's configuration to it; called by the service while it initializes.
+        /// </summary>
+        void InitializeService(IService service);
+
+        /// <summary>
         /// An asynchronous service signals the start of its start-up here and must later call
         /// EndStartAsynchronousService with the same name.
         /// </summary>
@@ -104,6 +121,15 @@ namespace Torsalin.Server.Configuration
         void EndStartAsynchronousService(string serviceName, Boolean processed);
 
         void CriticalServiceError(Torsalin.Server.Exceptions.CriticalServerException exception);
+
+        // Добавляет сервисы конфигурации сервера и запускает их по порядку
+        void LoadServices(IList<ServiceConfig> services);
+
+        // Запускает таймер перезапуска сервисов
+        void StartTimeRestart(DateTime from);
+
+        // Запускает таймер оптимизации БД
+        void StartTimeOptimize(DateTime from);
 
         // Список сервисов
         Hashtable Services { get; }
@@ -145,6 +171,9 @@ namespace Torsalin.Server.Configuration
 
         // Удаляет регистрацию загрузчика конфигурации
         void UnregisterLoader(IConfigLoader configLoader);
+
+        // Инициализирует конфигурацию сервера: загружает конфигурации сервисов
+        void InitServerConfig(ServerConfig config);
     }
 
     #endregion

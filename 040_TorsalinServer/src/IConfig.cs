@@ -9,7 +9,6 @@ using System.Data.Objects;
 using System.Data.Common;
 using System.Configuration;
 using NLog;
-using Torsalin.Common.Helpers;
 
 namespace Torsalin.Server
 {
@@ -47,5 +46,15 @@ namespace Torsalin.Server
     /// Lets a listener be notified of critical server errors.
     /// </summary>
     void CriticalServerError(Torsalin.Server.Exceptions.CriticalServerException exception);
+
+    /// <summary>
+    /// Called once the server has fully started.
+    /// </summary>
+    void ServerStart();
+
+    /// <summary>
+    /// Called once the server has stopped.
+    /// </summary>
+    void ServerStop();
   }
 }

@@ -17,7 +17,7 @@ namespace Torsalin.Server
     {
         private string name;
         private string description;
-        private ServiceState state = ServiceState.STOPPED;
+        private ServiceState state = ServiceState.Stopped;
         protected IManagementServer managementServer;
         protected internal IServiceManager serviceManager;
         protected ServiceConfig serviceConfig;
@@ -52,11 +52,11 @@ namespace Torsalin.Server
         /// </summary>
         public void Initialize()
         {
-            // Any failure leaves the state at INIT_FAILED and is rethrown to the caller.
+            // Any failure leaves the state at UnInitialized and is rethrown to the caller.
             try
             {
                 // Установить состояние сервиса
-                this.State = ServiceState.INITIALIZING;
+                this.State = ServiceState.UnInitialized;
 
                 // Инициализация сервиса предполагает получение его конфигурации из
                 // интерфейса IServiceManager и ее обработку в методе InitializeService
@@ -64,15 +64,15 @@ namespace Torsalin.Server
                 // This runs after ServiceManager.InitializeService(this), so the configuration is
                 // already supplied when the derived class processes it. ServiceManager must be set
                 // before Initialize, or the previous line throws and the state becomes
-                // INIT_FAILED.
+                // UnInitialized.
                 this.InitializeService();
 
                 // После выполнения этой операции сервис будет ожидать перевода его в режим работы
-                this.State = ServiceState.INITIALIZED;
+                this.State = ServiceState.Initialized;
             }
             catch (Exception)
             {
-                this.State = ServiceState.INIT_FAILED;
+                this.State = ServiceState.UnInitialized;
                 throw;
             }
         }
@@ -82,23 +82,23 @@ namespace Torsalin.Server
         /// </summary>
         public virtual void Start()
         {
-            // STARTED is set only after StartService returns without an exception. On failure the
-            // state stays START_FAILED and the exception is rethrown.
+            // Started is set only after StartService returns without an exception. On failure the
+            // state stays Stopped and the exception is rethrown.
             try
             {
                 // Установить состояние сервиса
-                this.State = ServiceState.STARTING;
+                this.State = ServiceState.Starting;
 
                 // Инициализация работы сервиса может не требоваться
                 this.StartService();
             }
             catch (Exception)
             {
-                this.State = ServiceState.START_FAILED;
+                this.State = ServiceState.Stopped;
                 throw;
             }
 
-            this.State = ServiceState.STARTED;
+            this.State = ServiceState.Started;
         }
 
         /// <summary>
@@ -126,26 +126,26 @@ namespace Torsalin.Server
         /// </summary>
         public virtual void Stop()
         {
-            // StopService runs only from STARTED. From any other state, such as INITIALIZED or
-            // START_FAILED, the service goes directly to STOPPED without calling it.
-            if (this.State.Equals(ServiceState.STARTED))
+            // StopService runs only from Started. From any other state, such as Initialized or
+            // a failed start, the service goes directly to Stopped without calling it.
+            if (this.State.Equals(ServiceState.Started))
             {
                 try
                 {
                     // Установить состояние сервиса
-                    this.State = ServiceState.STOPPING;
+                    this.State = ServiceState.Stopped;
                     this.StopService();
                 }
                 catch (Exception)
                 {
-                    this.State = ServiceState.STOP_FAILED;
+                    this.State = ServiceState.Started;
                     throw;
                 }
             }
 
             // This is reached only when StopService did not throw. A failed stop stays at
-            // STOP_FAILED.
-            this.State = ServiceState.STOPPED;
+            // Started.
+            this.State = ServiceState.Stopped;
         }
 
         /// <summary>
@@ -153,10 +153,10 @@ namespace Torsalin.Server
         /// </summary>
         public void UnInitialize()
         {
-            // LOADED is set before UnInitializeService runs. ServiceManager is cleared only
+            // UnInitialized is set before UnInitializeService runs. ServiceManager is cleared only
             // afterwards, so the derived class can still use it during deinitialization. If
             // UnInitializeService throws, the reference is kept.
-            this.State = ServiceState.LOADED;
+            this.State = ServiceState.UnInitialized;
             this.UnInitializeService();
             this.ServiceManager = null;
         }
@@ -165,6 +165,35 @@ namespace Torsalin.Server
         {
             get { return this.serviceConfig; }
             set { this.serviceConfig = value; }
+        }
+
+        /// <summary>
+        /// Сервер, в котором работает сервис.
+        /// </summary>
+        public IServer Server { get; set; }
+
+        /// <summary>
+        /// Marks a service that is not to run (disabled or stopped on error) as stopped.
+        /// </summary>
+        [Manageable(false)]
+        public void Failed()
+        {
+            this.State = ServiceState.Stopped;
+        }
+
+        /// <summary>
+        /// The state a service keeps across a server restart; the base keeps none.
+        /// </summary>
+        public virtual string SaveState()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Restores the state saved by SaveState; the base has none to restore.
+        /// </summary>
+        public virtual void RestoreState()
+        {
         }
 
         /// <summary>

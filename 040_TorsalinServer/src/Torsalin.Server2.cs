@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Xml;
 using Torsalin.Common;
 using Torsalin.Common.Management;
 using Torsalin.Server.Commands;
@@ -30,6 +32,9 @@ namespace Torsalin.Server {
         public const string servicesConfigMask = "*.*.config";
         public const string serverConfigPath = "Torsalin.Server.config";
 
+        // Папка сервисов рядом с сервером
+        public static readonly string servicesFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services");
+
 		private Logger log;
 		private IApplicationServerListener owner;
 
@@ -41,12 +46,15 @@ namespace Torsalin.Server {
 
 			Helper.ReportProgress(serverState);
 
-			this.configManager = new ConfigManager();
 			this.remoteManager = new RemoteManager();
 
-			this.serviceManager = new ServiceManager(remoteManager);
-
 			this.managementServer = new ManagementServer(this);
+
+			this.serviceManager = new ServiceManager(servicesFolder, managementServer, this);
+
+			this.configManager = new ConfigManager(this, servicesFolder, servicesConfigMask);
+			this.configLoader = new ServiceConfigLoader(serviceManager);
+			this.configManager.RegisterLoader(configLoader);
 		}
 
         public void Start()
@@ -70,7 +78,7 @@ namespace Torsalin.Server {
 				configManager.InitServerConfig(config);
 
 				// Загружаем сервисы
-				while (serviceManager.Services.Count() == 0) {
+				while (serviceManager.Services.Count == 0) {
 					// Сервисы загружаются из конфигурации
 					serviceManager.LoadServices(config.Services);
 				}
@@ -131,6 +139,9 @@ namespace Torsalin.Server {
 			Helper.ReportProgress(serverState);
 
 			Logger.MainLog.Info("Остановка сервисов");
+
+			serviceManager.PrepareStop();
+			serviceManager.Stop();
 			  
 			ExceptionTimer.Stop();
 
@@ -193,12 +204,41 @@ namespace Torsalin.Server {
         }
 
 		/// <summary>
-		/// This returns a freshly constructed ServerConfig; no file matching serverConfigPath or
-		/// servicesConfigMask is read here.
+		/// Reads the server element of serverConfigPath beside the server: its name and its
+		/// parameter name/value pairs. The services come from the files of servicesConfigMask,
+		/// loaded by the config manager.
 		/// </summary>
 		private static ServerConfig LoadServerConfig() {
-			ServerConfig config = new ServerConfig();
+			XmlDocument document = new XmlDocument();
+			document.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, serverConfigPath));
+
+			XmlElement server = (XmlElement)document.SelectSingleNode("configuration/server");
+			System.Collections.Hashtable parameters = new System.Collections.Hashtable();
+			foreach (XmlElement parameter in server.SelectNodes("parameter")) {
+				parameters[parameter.GetAttribute("name")] = parameter.GetAttribute("value");
+			}
+
+			ServerConfig config = new ServerConfig(server.GetAttribute("name"), parameters);
 			return config;
+		}
+
+		/// <summary>
+		/// Sets the appSettings value of the key in the given config file beside the server, when
+		/// the file is there.
+		/// </summary>
+		private static void ChangeSetting(string configFileName, string key, string value) {
+			string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, configFileName);
+			if (!File.Exists(path)) {
+				return;
+			}
+
+			XmlDocument document = new XmlDocument();
+			document.Load(path);
+			XmlElement setting = (XmlElement)document.SelectSingleNode("configuration/appSettings/add[@key='" + key + "']");
+			if (setting != null && setting.GetAttribute("value") != value) {
+				setting.SetAttribute("value", value);
+				document.Save(path);
+			}
 		}
     }
 }

@@ -5,7 +5,7 @@ using Data.Gis.Model.Utility;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using Data.Gis.Model.GeoObject.Geometries;
-using Data.Gis.Model.GeoObject.GeoModel;
+
 
 namespace Data.Gis.Model.BaseObject
 {

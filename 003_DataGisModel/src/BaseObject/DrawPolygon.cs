@@ -4,7 +4,7 @@ using System.Linq;
 using Data.Gis.Model.Utility;
 using System.Xml.Serialization;
 using Data.Gis.Model.GeoObject.Geometries;
-using Data.Gis.Model.GeoObject.GeoModel;
+
 
 namespace Data.Gis.Model.BaseObject
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Data.Gis.Model.GeoObject.Geometries;
+using Point = Data.Gis.Model.GeoObject.Geometries.Point;
 using Data.Gis.Model.GeoObject;
 using Data.Gis.Model.Style;
 using System.Xml.Serialization;

@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using Data.Gis.Model.Style;
 using Data.Gis.Model.BaseObject;
 using Data.Gis.Model.GeoObject.Geometries;
+using Point = Data.Gis.Model.GeoObject.Geometries.Point;
 using Data.Gis.Model.GeoObject;
 
 namespace Data.Gis.Model.BaseObject

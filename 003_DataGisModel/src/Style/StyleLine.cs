@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Xml.Serialization;
-using Data.Gis.Model.Utility.XmlUtility;
+using static Data.Gis.Model.Utility.XmlUtility;
 
 namespace Data.Gis.Model.Style{
     /// <summary>

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Xml.Serialization;
-using Data.Gis.Model.Utility.XmlUtility;
+using static Data.Gis.Model.Utility.XmlUtility;
 
 namespace Data.Gis.Model.Style{
     /// <summary>

@@ -1,4 +1,4 @@
-using Data.Gis.Model.Utility.XmlUtility;
+using static Data.Gis.Model.Utility.XmlUtility;
 
 namespace Data.Gis.Model.Style{
     /// <summary>

@@ -15,13 +15,13 @@ namespace Data.Gis.Model.Utility
     /// Static helpers that turn style objects into XML strings and back, plus converters for
     /// colours, fonts and pictures that XmlSerializer cannot write directly.
     /// </summary>
-    public class XmlUtility
+    public static class XmlUtility
     {
         /// <summary>
         /// Serializes with a cached serializer and declares the given namespace as the default one;
         /// a null object yields an empty string rather than an element.
         /// </summary>
-        public static string Obj2XmlStr(object obj, string nameSpace)
+        public static string Obj2XmlStr(this object obj, string nameSpace)
         {
             if (obj == null)
                 return String.Empty;
@@ -34,7 +34,7 @@ namespace Data.Gis.Model.Utility
             return sb.ToString();
         }
 
-        public static string Obj2XmlStr(object obj)
+        public static string Obj2XmlStr(this object obj)
         {
             if (obj == null)
                 return String.Empty;
@@ -51,7 +51,7 @@ namespace Data.Gis.Model.Utility
         /// Null gives default(T), and an empty string gives a fresh instance from T's parameterless
         /// constructor, so T needs one for that path.
         /// </summary>
-        public static T XmlStr2Obj<T>(string xml)
+        public static T XmlStr2Obj<T>(this string xml)
         {
             if (xml == null)
                 return default(T);

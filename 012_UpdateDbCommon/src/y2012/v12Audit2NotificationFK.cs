@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 
 namespace UpdateDb.Common.y2012
 {

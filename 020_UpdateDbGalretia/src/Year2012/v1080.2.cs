@@ -6,6 +6,14 @@ namespace UpdateDb.Galretia.Year2012
     public partial class v1080 : IMigration
     {
         /// <summary>
+        /// The rows this step inserted (the Leshoz units of the Far East district) are not in the source, so Apply has nothing to
+        /// add; Revert still removes them where an older database holds them.
+        /// </summary>
+        public void Apply()
+        {
+        }
+
+        /// <summary>
         /// Rolls back migration 1080 by deleting reference rows from Leshoz, one call per
         /// (cod_leshoz, cod_lesvo) pair. There are 483 calls in all, grouped by the first three
         /// characters of cod_leshoz: 110 for 068, 28 for 096, 34 for 069, 35 for 070, 62 for 071,

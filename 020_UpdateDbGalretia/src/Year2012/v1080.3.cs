@@ -1,5 +1,5 @@
 using ELNOVIK.Migrator.Framework;
-using UpdateDb.Galretia.Utils;
+//TMPX using UpdateDb.Galretia.Utils;
 
 namespace UpdateDb.Galretia.Year2012
 {

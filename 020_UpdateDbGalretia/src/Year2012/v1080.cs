@@ -2,7 +2,6 @@ using ELNOVIK.Migrator.Framework;
 
 namespace UpdateDb.Galretia.Year2012
 {
-    [Migration(1080)]
     public partial class v1080 : IMigration
     {
         /// <summary>

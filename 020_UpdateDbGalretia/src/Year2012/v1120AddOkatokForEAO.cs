@@ -1,6 +1,6 @@
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
-using UpdateDb.Galretia.Utils;
+//TMPX using UpdateDb.Galretia.Utils;
 
 namespace UpdateDb.Galretia.Year2012
 {

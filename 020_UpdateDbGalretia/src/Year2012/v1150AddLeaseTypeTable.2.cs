@@ -4,14 +4,26 @@ namespace UpdateDb.Galretia.Year2012
 {
     public partial class v1150AddLeaseTypeTable : IMigration
     {
-        public ITransformationProvider Database { get; set; }
-        
-        public string Name
+        /// <summary>
+        /// Gives Leshoz a Guid LeshozId (filled for existing rows, unique), links leaseholders to a
+        /// Leshoz and adds the lease types with their leaseholder links; Revert undoes it in reverse.
+        /// </summary>
+        public void Apply()
         {
-            get
-            {
-                return "Создание таблицы типов аренды и связей Арендаторы-Параметры аренды";
-            }
+            Database.AddColumn("Leshoz", new Column("LeshozId", ColumnType.Guid(), ColumnProperty.Null));
+            Database.ExecuteNonQuery("update Leshoz set LeshozId = NewId() where LeshozId is null");
+            Database.AddIndex("IX_Leshoz_LeshozId", true, "Leshoz", "LeshozId");
+            Database.AddColumn(Leaseholder, new Column("LeshozId", ColumnType.Guid(), ColumnProperty.Null));
+            Database.AddTable(LeaseType,
+                new Column("LeaseTypeId", ColumnType.Guid(), ColumnProperty.PrimaryKey, "NewId()"),
+                new Column("Name", ColumnType.NVarchar(250), ColumnProperty.NotNull));
+            Database.AddTable(LeaseholderLeaseType,
+                new Column("LeaseholderLeaseTypeId", ColumnType.Guid(), ColumnProperty.PrimaryKey, "NewId()"),
+                new Column("LeaseholderId", ColumnType.Guid(), ColumnProperty.NotNull),
+                new Column("LeaseTypeId", ColumnType.Guid(), ColumnProperty.NotNull));
+            Database.AddForeignKey("FK_LeaseholderLeaseType_Leaseholder", LeaseholderLeaseType, "LeaseholderId", Leaseholder, "LeaseholderId", ForeignKeyConstraint.Cascade);
+            Database.AddForeignKey("FK_LeaseholderLeaseType_LeaseType", LeaseholderLeaseType, "LeaseTypeId", LeaseType, "LeaseTypeId", ForeignKeyConstraint.Cascade);
+            Database.AddIndex("IX_LeaseholderLeaseType_LeaseholderId_LeaseTypeId", true, LeaseholderLeaseType, "LeaseholderId", "LeaseTypeId");
         }
 
         public void Revert()

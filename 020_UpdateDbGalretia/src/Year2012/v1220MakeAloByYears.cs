@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 using System.Data;
 
 namespace UpdateDb.Galretia.Year2012

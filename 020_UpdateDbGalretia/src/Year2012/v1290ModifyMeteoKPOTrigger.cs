@@ -1,7 +1,7 @@
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
 using Microsoft.CSharp.RuntimeBinder;
-using Torsalin.ObjectStore.Dataset;
+//TMPX using Torsalin.ObjectStore.Dataset;
 using Torsalin.Common;
 
 namespace UpdateDb.Galretia.Year2012

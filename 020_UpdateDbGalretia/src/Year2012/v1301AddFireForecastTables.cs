@@ -1,6 +1,6 @@
 using System;
 using ELNOVIK.Migrator.Framework;
-using Torsalin.Common.Helpers;
+//TMPX using Torsalin.Common.Helpers;
 
 namespace UpdateDb.Galretia.Year2012
 {

@@ -1,4 +1,5 @@
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 using System.Data;
 using System.Linq;
 using System;

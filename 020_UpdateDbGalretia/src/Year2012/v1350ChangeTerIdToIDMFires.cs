@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 using System.Data;
 
 namespace UpdateDb.Galretia.Year2012

@@ -1,5 +1,6 @@
 using System;
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 using System.Data;
 
 namespace UpdateDb.Galretia.Year2012

@@ -1,5 +1,5 @@
 using ELNOVIK.Migrator.Framework;
-using Torsalin.Common.Helpers;
+//TMPX using Torsalin.Common.Helpers;
 
 namespace UpdateDb.Galretia.Year2012
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using ELNOVIK.Migrator.Framework;
-using Torsalin.Common.Helpers;
+//TMPX using Torsalin.Common.Helpers;
 
 namespace UpdateDb.Galretia.Year2012
 {

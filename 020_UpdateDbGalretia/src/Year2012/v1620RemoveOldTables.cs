@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
 using Torsalin;
-using Torsalin.Common.Helpers;
+//TMPX using Torsalin.Common.Helpers;
 
 namespace UpdateDb.Galretia.Year2012
 {

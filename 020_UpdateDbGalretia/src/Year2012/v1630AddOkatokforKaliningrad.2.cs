@@ -12,6 +12,14 @@ namespace UpdateDb.Galretia.Year2012
         /// </summary>
         public ITransformationProvider Database { get; set; }
 
+        /// <summary>
+        /// The rows this step inserted (the Okatok settlements with TerCode 27) are not in the source, so Apply has nothing to
+        /// add; Revert still removes them where an older database holds them.
+        /// </summary>
+        public void Apply()
+        {
+        }
+
         public void Revert()
         {
             // Revert removes every Okatok row whose TerCode is '27', including rows with that code

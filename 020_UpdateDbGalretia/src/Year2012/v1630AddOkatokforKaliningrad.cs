@@ -7,11 +7,6 @@ namespace UpdateDb.Galretia.Year2012
     {
         #region IMigration Members
 
-        /// <summary>
-        /// The migration tool sets this provider before running the step; the step's database work
-        /// goes through it.
-        /// </summary>
-        public ITransformationProvider Database { get; set; }
 
         /// <summary>
         /// Display name for this step; the number 1630 in the attribute orders it.

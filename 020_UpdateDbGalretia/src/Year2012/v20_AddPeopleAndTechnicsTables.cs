@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 
 namespace UpdateDb.Galretia.Year2012
 {

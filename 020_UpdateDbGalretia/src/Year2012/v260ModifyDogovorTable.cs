@@ -1,7 +1,7 @@
 using System.Data;
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common.Data;
-using Torsalin.Common.Compress;
+//TMPX using Torsalin.Common.Compress;
 using UpdateDb.Galretia.Year2012.Model;
 
 namespace UpdateDb.Galretia.Year2012

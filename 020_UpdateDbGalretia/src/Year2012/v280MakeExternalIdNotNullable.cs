@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common.Data;
-using Torsalin.Common.Compress;
+//TMPX using Torsalin.Common.Compress;
 using UpdateDb.Galretia.Year2012.Model;
 using System.Linq;
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Data;
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 
 namespace UpdateDb.Galretia.Year2012
 {

@@ -1,6 +1,6 @@
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common;
-using Torsalin.Common.Numeric;
+//TMPX using Torsalin.Common.Numeric;
 using UpdateDb.Galretia.Year2012.Helpers;
 using UpdateDb.Galretia.Year2012.Model;
 

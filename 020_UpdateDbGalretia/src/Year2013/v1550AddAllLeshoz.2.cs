@@ -5,6 +5,14 @@ namespace UpdateDb.Galretia.Year2013
     public partial class v1550AddAllLeshoz : IMigration
     {
         public ITransformationProvider Database { get; set; }
+        /// <summary>
+        /// The rows this step inserted (the Leshoz units of all regions) are not in the source, so Apply has nothing to
+        /// add; Revert still removes them where an older database holds them.
+        /// </summary>
+        public void Apply()
+        {
+        }
+
         public void Revert()
         {
             // Rollback removes every Leshoz row whose cod_leshoz begins with one of these

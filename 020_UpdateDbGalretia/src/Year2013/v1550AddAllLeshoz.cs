@@ -1,13 +1,12 @@
 using System;
 using ELNOVIK.Migrator.Framework;
-using UpdateDb.Galretia.Contacts;
+//TMPX using UpdateDb.Galretia.Contacts;
 
 namespace UpdateDb.Galretia.Year2013
 {
 	[Migration(1550)]
 	public partial class v1550AddAllLeshoz : IMigration
 	{
-		public ITransformationProvider Database { get; set; }
 		public string Name { get { return "Добавление всех лесничеств"; } }
 		/// <summary>
 		/// A fixed date, so this revision reports the same creation date on every run and machine.

@@ -1,6 +1,7 @@
 namespace UpdateDb.Galretia.Year2013
 {
     using ELNOVIK.Migrator.Framework;
+    using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
     using System;
     using System.Collections;
     using System.Collections.Generic;

@@ -5,10 +5,6 @@ namespace UpdateDb.Galretia.Year2014
     public partial class V1940AddOkatokForVoronezh : IMigration
     {
         /// <summary>
-        /// Set by the migrator before the migration runs; use it for schema and data changes.
-        /// </summary>
-        public ITransformationProvider Database { get; set;}
-        /// <summary>
         /// Readable name shown by the migrator alongside migration number 1940.
         /// </summary>
         public string Name { get { return "Добавление населенных пунктов для Воронежской области"; } }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 using UpdateDb.Galretia.Helpers;
 
 namespace UpdateDb.Galretia.Year2014 

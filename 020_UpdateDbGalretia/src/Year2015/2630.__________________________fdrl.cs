@@ -1,5 +1,5 @@
 using ELNOVIK.Migrator.Framework;
-using Torsalin.Common.Enumerabled;
+//TMPX using Torsalin.Common.Enumerabled;
 
 namespace UpdateDb.Galretia.Year2015
 {

@@ -1,5 +1,6 @@
 using System.Data;
 using ELNOVIK.Migrator.Framework;
+using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 
 namespace UpdateDb.Galretia.Year2015
 {

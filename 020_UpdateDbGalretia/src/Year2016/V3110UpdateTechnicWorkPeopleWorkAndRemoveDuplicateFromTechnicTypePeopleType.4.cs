@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 
 namespace UpdateDb.Galretia.Year2016 {
     public partial class V3110UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration {
-        public ELNOVIK.Migrator.Framework.ITransformationProvider Database { get; set; }
         /// <summary>
         /// Merges oldGuid availability rows into the matching newGuid rows that share the same
         /// AvailabilityResourcesId and FireFightingFormationId. Returns true only if at least one

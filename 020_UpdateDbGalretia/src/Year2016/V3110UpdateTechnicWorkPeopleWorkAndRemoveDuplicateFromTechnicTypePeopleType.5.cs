@@ -8,7 +8,7 @@ using Torsalin.Common;
 
 namespace UpdateDb.Galretia.Year2016
 {
-    public partial class V3110UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : Migration
+    public partial class V3110UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
     {
         /// <summary>
         /// Merges the staff counts of oldGuid's PeopleWork rows into the matching rows of newGuid,

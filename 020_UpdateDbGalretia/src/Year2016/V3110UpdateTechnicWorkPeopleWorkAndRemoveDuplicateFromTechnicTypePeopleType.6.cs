@@ -7,7 +7,6 @@ namespace UpdateDb.Galretia.Year2016
 {
     public partial class V3110UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
     {
-        public ITransformationProvider Database { get; set; }
 
         /// <summary>
         /// Merges each technicwork row with the old personnel type into its matching row with the

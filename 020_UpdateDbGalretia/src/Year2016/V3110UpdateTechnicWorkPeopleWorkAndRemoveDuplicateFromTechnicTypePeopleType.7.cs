@@ -8,7 +8,6 @@ namespace UpdateDb.Galretia.Year2016
 {
     public partial class V3110UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
     {
-        public ITransformationProvider Database { get; set; }
 
         /// <summary>
         /// Возвращает TRUE, если изменения были успешно внесены

@@ -9,14 +9,8 @@ namespace UpdateDb.Galretia.Year2016
 	/// PeopleWork <para />
 	/// и удаление дублирующихся записей в таблицах TechnicType, PeopleType
 	/// </summary>
-	[Migration(3110)]
 	public partial class V3110UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
 	{
-		/// <summary>
-		/// Set by the migrator before the migration runs; the partial class's other parts use it to
-		/// reach the database.
-		/// </summary>
-		public ITransformationProvider Database { get; set; }
 
 		/// <summary>
 		/// Readable description shown for migration 3110.

@@ -10,11 +10,6 @@ namespace UpdateDb.Galretia.Year2016
     public partial class V3140UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
     {
 
-        /// <summary>
-        /// Supplied by the migrator before the migration runs; every query in this class goes
-        /// through it.
-        /// </summary>
-        public ITransformationProvider Database { get; set; }
 
         /// <summary>
         /// Folds availability rows of type oldGuid into type newGuid. Returns true only if at least

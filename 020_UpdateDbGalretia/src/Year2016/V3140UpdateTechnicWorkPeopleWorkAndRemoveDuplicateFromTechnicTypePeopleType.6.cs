@@ -8,7 +8,6 @@ namespace UpdateDb.Galretia.Year2016
     [Migration(3140)]
     public partial class V3140UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
     {
-        public ITransformationProvider Database { get; set; }
         
         /// <summary>
         /// Pairs each row of the first category with the row of the second category that has the

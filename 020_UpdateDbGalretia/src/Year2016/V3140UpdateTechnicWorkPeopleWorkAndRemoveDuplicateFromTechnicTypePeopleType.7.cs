@@ -12,7 +12,6 @@ namespace UpdateDb.Galretia.Year2016
 {
 	public partial class V3140UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
 	{
-		public ITransformationProvider Database { get; set; }
 
 		/// <summary>
 		/// Merges each work row of the old equipment type into the row of the new type that has the

@@ -2,10 +2,8 @@ using ELNOVIK.Migrator.Framework;
 
 namespace UpdateDb.Galretia.Year2016
 {
-    [Migration(3140L)]
     public partial class V3140UpdateTechnicWorkPeopleWorkAndRemoveDuplicateFromTechnicTypePeopleType : IMigration
     {
-        public ITransformationProvider Database { get; set; }
 
         #region IMigration Members
 

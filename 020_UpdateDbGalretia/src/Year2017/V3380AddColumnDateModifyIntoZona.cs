@@ -1,7 +1,7 @@
 using System.Data;
 using ELNOVIK.Migrator.Framework;
 using System;
-using UpdateDb.Galretia.Updates;
+//TMPX using UpdateDb.Galretia.Updates;
 using UpdateDb.Galretia.Year2012.Helpers;
 
 namespace UpdateDb.Galretia.Year2017

@@ -1,6 +1,6 @@
 using UpdateDb.Galretia.Year2012;
 using ELNOVIK.Migrator.Framework;
-using UpdateDb.Galretia.Updates;
+//TMPX using UpdateDb.Galretia.Updates;
 using UpdateDb.Galretia.Year2012.Helpers;
 using UpdateDb.Galretia.Year2012.Model;
 

@@ -8,7 +8,6 @@ namespace UpdateDb.Galretia.Year2020
     /// <summary>
     /// Приводит справочник населенных пунктов для субъекта Курганская область в актуальное состояние
     /// </summary>
-    [Migration(3740)]
     public partial class v3740AddAndFixKurganOkatok : IMigration
     {
         /// <summary>

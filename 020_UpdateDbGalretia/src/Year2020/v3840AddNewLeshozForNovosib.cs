@@ -1,5 +1,5 @@
 using ELNOVIK.Migrator.Framework;
-using UpdateDb.Galretia.Year2012.FormatDataLoaders;
+//TMPX using UpdateDb.Galretia.Year2012.FormatDataLoaders;
 using UpdateDb.Galretia.Year2012.Helpers;
 
 namespace UpdateDb.Galretia.Year2020

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Torsalin.Exceptions
 {
@@ -8,5 +9,23 @@ namespace Torsalin.Exceptions
     [Serializable]
     public class TorsalinException : System.Exception
     {
+        public TorsalinException()
+        {
+        }
+
+        public TorsalinException(string message)
+            : base(message)
+        {
+        }
+
+        public TorsalinException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        protected TorsalinException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

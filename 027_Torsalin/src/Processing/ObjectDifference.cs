@@ -32,7 +32,7 @@ namespace Torsalin.Processing
         {
             // Only named children with a configuration marked visible are listed. Children with no
             // configuration are left out.
-            return string.Join(Environment.NewLine, this.PropertiesChange.Where(x => x.UIPropertyName != null && x.ProperyConfiguration != null && x.ProperyConfiguration.UIVisible == true).Select(x => "Property '" + x.UIPropertyName + "' differs. [" + x.ToString() + "]"));
+            return string.Join(System.Environment.NewLine, this.PropertiesChange.Where(x => x.UIPropertyName != null && x.ProperyConfiguration != null && x.ProperyConfiguration.UIVisible == true).Select(x => "Property '" + x.UIPropertyName + "' differs. [" + x.ToString() + "]"));
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Torsalin.MetaData.Repository;
 using Torsalin.MetaData.Interfaces;
 using Torsalin.MetaData.Configuration.UI;
 

@@ -1,6 +1,4 @@
-using Torsalin.MetaData.Core;
 using Torsalin.MetaData.Interfaces;
-using Torsalin.MetaData.Repository;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
-using Torsalin.Common.Querying;
 using Torsalin.Common.ReferenceCollector.Configuration;
 
 namespace Torsalin.ReferenceCollector
@@ -67,6 +67,7 @@ namespace Torsalin.ReferenceCollector
 		/// <param name="instance">The instance.</param>
 		public static void Register<TInterface>(TInterface instance) where TInterface : class
 		{
+			Register(typeof(TInterface), null, (object)instance);
 		}
 
 		/// <summary>Registers the specified interface.</summary>
@@ -74,13 +75,7 @@ namespace Torsalin.ReferenceCollector
 		/// <typeparam name="TClass">The class type which will be reference when a service of interface is requested.</typeparam>
 		public static void Register<TInterface, TClass>() where TInterface : class where TClass : TInterface
 		{
-		}
-
-		/// <summary>Registers the context.</summary>
-		/// <typeparam name="TContext">The type of the context.</typeparam>
-		/// <param name="context">The context.</param>
-		public static void RegisterContext<TContext>(IClientContext context) where TContext : class
-		{
+			Register(typeof(TInterface), null, typeof(TClass));
 		}
 
 		/// <summary>Registers the specified instance.</summary>
@@ -89,42 +84,76 @@ namespace Torsalin.ReferenceCollector
 		/// <param name="name">The name of registration.</param>
 		public static void Register<TInterface>(TInterface instance, string name)
 		{
+			Register(typeof(TInterface), name, (object)instance);
 		}
 
 		/// <summary>Unregisters the specified interface.</summary>
 		/// <typeparam name="TInterface">The interface type.</typeparam>
 		public static void Unregister<TInterface>() where TInterface : class
 		{
-		}
-
-		/// <summary>Unregisters the context.</summary>
-		/// <typeparam name="TContext">The type of the context.</typeparam>
-		public static void UnregisterContext<TContext>() where TContext : class
-		{
+			Unregister<TInterface>(null);
 		}
 
 		/// <summary>Unregisters the specified interface.</summary>
 		/// <typeparam name="TInterface">The interface type.</typeparam>
 		public static void Unregister<TInterface>(string name) where TInterface : class
 		{
+			lock (SyncRoot)
+			{
+				Dictionary<string, object> named;
+				if (Registrations.TryGetValue(typeof(TInterface), out named))
+				{
+					named.Remove(name ?? string.Empty);
+				}
+			}
 		}
 
 		/// <summary>Unregisters all registered instances.</summary>
 		/// <typeparam name="TInterface">The interface type.</typeparam>
 		public static TInterface[] UnregisterAll<TInterface>() where TInterface : class
 		{
-			return null;
+			lock (SyncRoot)
+			{
+				TInterface[] instances = FindAll<TInterface>().ToArray();
+				Registrations.Remove(typeof(TInterface));
+				return instances;
+			}
 		}
 
 		/// <summary>Disposes all registered instances and clears the container.</summary>
 		public static void DisposeAll()
 		{
+			lock (SyncRoot)
+			{
+				foreach (Dictionary<string, object> named in Registrations.Values)
+				{
+					foreach (object instance in named.Values)
+					{
+						if (instance is IDisposable disposable)
+						{
+							disposable.Dispose();
+						}
+					}
+				}
+
+				Registrations.Clear();
+				Generics.Clear();
+			}
 		}
 
 		/// <summary>Unregisters all the instances that registered with the specified interface. An exception is thrown if any of them does not implement System.IDisposable.</summary>
 		/// <typeparam name="TInterface">The interface type.</typeparam>
 		public static void UnregisterAndDispose<TInterface>() where TInterface : class
 		{
+			foreach (TInterface instance in UnregisterAll<TInterface>())
+			{
+				if (!(instance is IDisposable disposable))
+				{
+					throw new InvalidOperationException($"Instance of '{instance.GetType()}' registered as '{typeof(TInterface)}' does not implement IDisposable.");
+				}
+
+				disposable.Dispose();
+			}
 		}
 
 		/// <summary>Gets registered instance by the specified interface type.</summary>
@@ -132,22 +161,9 @@ namespace Torsalin.ReferenceCollector
 		/// <returns> Registered Instance if found; otherwise null.</returns>
 		public static TInterface Get<TInterface>()
 		{
-			return default(TInterface);
+			return (TInterface)Get(typeof(TInterface), null);
 		}
 
-		/// <summary> Gets the registered context. </summary>
-		/// <returns> Registered Instance if found; otherwise null.</returns>
-		public static IClientContext GetContext<TContext>() where TContext : class
-		{
-			return null;
-		}
-
-		/// <summary> Gets the registered context. </summary>
-		/// <returns> Registered Instance if found; otherwise null.</returns>
-		public static IClientContext GetContext(Type contextOrObjectType)
-		{
-			return null;
-		}
 
 		/// <summary>Gets registered instance by the specified interface type.</summary>
 		/// <typeparam name="TInterface">The interface type.</typeparam>
@@ -155,7 +171,7 @@ namespace Torsalin.ReferenceCollector
 		/// <returns> Registered Instance if found; otherwise null.</returns>
 		public static TInterface Get<TInterface>(string name)
 		{
-			return default(TInterface);
+			return (TInterface)Get(typeof(TInterface), name);
 		}
 
 		/// <summary>Gets registered instance by the specified interface type.</summary>
@@ -163,7 +179,7 @@ namespace Torsalin.ReferenceCollector
 		/// <returns> Registered Instance if found; otherwise null.</returns>
 		public static TInterface GetUnsafe<TInterface>() where TInterface : class
 		{
-			return null;
+			return (TInterface)Get(typeof(TInterface), null);
 		}
 
 		/// <summary>Gets registered instance by the specified interface type.</summary>
@@ -172,14 +188,14 @@ namespace Torsalin.ReferenceCollector
 		/// <returns> Registered Instance if found; otherwise null.</returns>
 		public static TInterface GetUnsafe<TInterface>(string name) where TInterface : class
 		{
-			return null;
+			return (TInterface)Get(typeof(TInterface), name);
 		}
 
 		/// <summary>Gets registered instance by the specified interface type.</summary>
 		/// <returns> Registered Instance if found; otherwise null.</returns>
 		public static object Get(Type interfaceType)
 		{
-			return null;
+			return Get(interfaceType, null);
 		}
 
 		/// <summary>Finds all registrations and instances by the specified interface type.</summary>
@@ -187,7 +203,20 @@ namespace Torsalin.ReferenceCollector
 		/// <returns>Registered Instances of found; otherwise empty collection.</returns>
 		public static List<TInterface> FindAll<TInterface>() where TInterface : class
 		{
-			return null;
+			lock (SyncRoot)
+			{
+				List<TInterface> result = new List<TInterface>();
+				Dictionary<string, object> named;
+				if (Registrations.TryGetValue(typeof(TInterface), out named))
+				{
+					foreach (string key in named.Keys.ToArray())
+					{
+						result.Add((TInterface)Get(typeof(TInterface), key));
+					}
+				}
+
+				return result;
+			}
 		}
 
 		/// <summary>Determines whether the specified interface is registered.</summary>
@@ -196,7 +225,11 @@ namespace Torsalin.ReferenceCollector
 		/// <returns>	<c>true</c> if the specified interface is registered; otherwise, <c>false</c>.</returns>
 		public static bool IsRegistered<TInterface>(string name)
 		{
-			return true;
+			lock (SyncRoot)
+			{
+				Dictionary<string, object> named;
+				return Registrations.TryGetValue(typeof(TInterface), out named) && named.ContainsKey(name ?? string.Empty);
+			}
 		}
 
 		/// <summary>Determines whether the specified interface is registered.</summary>
@@ -204,15 +237,9 @@ namespace Torsalin.ReferenceCollector
 		/// <returns>	<c>true</c> if the specified interface is registered; otherwise, <c>false</c>.</returns>
 		public static bool IsRegistered<TInterface>()
 		{
-			return true;
+			return IsRegistered<TInterface>(null);
 		}
 
-		/// <summary>Determines whether the specified interface is registered.</summary>
-		/// <returns>	<c>true</c> if the specified interface is registered; otherwise, <c>false</c>.</returns>
-		public static bool IsRegisteredContext<TContext>() where TContext : class
-		{
-			return true;
-		}
 
 		/// <summary>Registers generic type.</summary>
 		/// <param name="interfaceType">Type of the interface generic type.</param>
@@ -228,6 +255,10 @@ namespace Torsalin.ReferenceCollector
 		/// </example>
 		public static void RegisterGeneric(Type interfaceType, Type implType)
 		{
+			lock (SyncRoot)
+			{
+				Generics[interfaceType] = implType;
+			}
 		}
 
 		/// <summary>Gets the generic registered service.</summary>
@@ -245,7 +276,81 @@ namespace Torsalin.ReferenceCollector
 		/// </example>
 		public static object GetGeneric(Type genericInterfaceType, params Type[] genericArgument)
 		{
-			return null;
+			Type implType;
+			lock (SyncRoot)
+			{
+				if (!Generics.TryGetValue(genericInterfaceType, out implType))
+				{
+					return null;
+				}
+			}
+
+			// Each closed interface gets one instance, registered like any other on first use.
+			Type closedInterface = genericInterfaceType.MakeGenericType(genericArgument);
+			lock (SyncRoot)
+			{
+				if (!IsRegistered(closedInterface, null))
+				{
+					Register(closedInterface, null, implType.MakeGenericType(genericArgument));
+				}
+			}
+
+			return Get(closedInterface, null);
+		}
+
+		/// <summary>Registrations by interface type, then by name ("" for the unnamed one); a value is an instance or the class to create on first use.</summary>
+		private static readonly Dictionary<Type, Dictionary<string, object>> Registrations = new Dictionary<Type, Dictionary<string, object>>();
+
+		/// <summary>Open generic interfaces and their open generic implementations.</summary>
+		private static readonly Dictionary<Type, Type> Generics = new Dictionary<Type, Type>();
+
+		private static readonly object SyncRoot = new object();
+
+		/// <summary>Registers an instance or a class (a Type created on first Get) under the interface and name; a later registration replaces an earlier one.</summary>
+		private static void Register(Type interfaceType, string name, object instanceOrClass)
+		{
+			lock (SyncRoot)
+			{
+				Dictionary<string, object> named;
+				if (!Registrations.TryGetValue(interfaceType, out named))
+				{
+					named = new Dictionary<string, object>();
+					Registrations.Add(interfaceType, named);
+				}
+
+				named[name ?? string.Empty] = instanceOrClass;
+			}
+		}
+
+		private static bool IsRegistered(Type interfaceType, string name)
+		{
+			lock (SyncRoot)
+			{
+				Dictionary<string, object> named;
+				return Registrations.TryGetValue(interfaceType, out named) && named.ContainsKey(name ?? string.Empty);
+			}
+		}
+
+		private static object Get(Type interfaceType, string name)
+		{
+			lock (SyncRoot)
+			{
+				Dictionary<string, object> named;
+				object value;
+				if (!Registrations.TryGetValue(interfaceType, out named) || !named.TryGetValue(name ?? string.Empty, out value))
+				{
+					return null;
+				}
+
+				// A class registration is created once and then kept as the instance.
+				if (value is Type type && !interfaceType.IsInstanceOfType(value))
+				{
+					value = Activator.CreateInstance(type);
+					named[name ?? string.Empty] = value;
+				}
+
+				return value;
+			}
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace Torsalin.Statistic
         /// not recorded as new changes.
         /// </summary>
         private bool _isDeserializing;
-        private ObjectState _objectState;
+        private ObjectState _objectState = ObjectState.Added;
         private bool _changeTrackingEnabled;
         private OriginalValuesDictionary _originalValues;
         private ExtendedPropertiesDictionary _extendedProperties;
@@ -42,33 +42,27 @@ namespace Torsalin.Statistic
         {
             get
             {
-                // ChangeTrackingEnabled always returns true, so this check never throws.
-                if (!ChangeTrackingEnabled)
-                    throw new Exception("Change Tracking is not enabled");
-
                 return _objectState;
             }
             set
             {
-                // Assigning the current state raises no event and skips the tracking check.
-                if (value != _objectState)
+                // A new state is taken only while tracking is on or while the object is being
+                // deserialized; otherwise the set is ignored.
+                if (_isDeserializing || _changeTrackingEnabled)
                 {
-                    if (!ChangeTrackingEnabled)
-                        throw new Exception("Change Tracking is not enabled");
-
                     OnObjectStateChanging(value);
                     _objectState = value;
                 }
             }
         }
         /// <summary>
-        /// The setter stores the flag but the getter ignores it and always reports true.
+        /// Turned on by StartTracking, the MarkAs methods, AcceptChanges and deserialization.
         /// </summary>
         public bool ChangeTrackingEnabled
         {
             get
             {
-                return true;
+                return _changeTrackingEnabled;
             }
             set
             {
@@ -81,6 +75,8 @@ namespace Torsalin.Statistic
         {
             get
             {
+                if (_objectsRemovedFromCollections == null)
+                    _objectsRemovedFromCollections = new ObjectsRemovedFromCollectionProperties();
                 return _objectsRemovedFromCollections;
             }
         }
@@ -90,6 +86,8 @@ namespace Torsalin.Statistic
         {
             get
             {
+                if (_originalValues == null)
+                    _originalValues = new OriginalValuesDictionary();
                 return _originalValues;
             }
         }
@@ -98,6 +96,8 @@ namespace Torsalin.Statistic
         {
             get
             {
+                if (_extendedProperties == null)
+                    _extendedProperties = new ExtendedPropertiesDictionary();
                 return _extendedProperties;
             }
 
@@ -108,6 +108,8 @@ namespace Torsalin.Statistic
         {
             get
             {
+                if (_objectsAddedToCollections == null)
+                    _objectsAddedToCollections = new ObjectsAddedToCollectionProperties();
                 return _objectsAddedToCollections;
             }
         }
@@ -125,43 +127,33 @@ namespace Torsalin.Statistic
         }
 
         /// <summary>
-        /// Clears recorded collection additions and removals and sets State to Unchanged;
-        /// OriginalValues are kept.
+        /// Clears the original values and the recorded collection additions and removals, sets
+        /// State to Unchanged and turns tracking on.
         /// </summary>
         public void AcceptChanges()
         {
-            if (ObjectsAddedToCollectionProperties != null)
-                ObjectsAddedToCollectionProperties.Clear();
-
-            if (ObjectsRemovedFromCollectionProperties != null)
-                ObjectsRemovedFromCollectionProperties.Clear();
-
-            State = ObjectState.Unchanged;
+            OnObjectStateChanging(ObjectState.Unchanged);
+            OriginalValues.Clear();
+            ObjectsAddedToCollectionProperties.Clear();
+            ObjectsRemovedFromCollectionProperties.Clear();
+            ChangeTrackingEnabled = true;
+            _objectState = ObjectState.Unchanged;
         }
 
         /// <summary>
-        /// Keeps the first value seen per property. Recording a value equal to that original drops
-        /// the entry, since the property is back to where it started.
+        /// Records nothing for an added object. Keeps the first value seen per property since the
+        /// last AcceptChanges.
         /// </summary>
-        internal void RecordOriginalValue(string propertyName, object value)
+        public void RecordOriginalValue(string propertyName, object value)
         {
             if (!_isDeserializing)
             {
-                if (ChangeTrackingEnabled)
+                if (ChangeTrackingEnabled && _objectState != ObjectState.Added)
                 {
                     if (_originalValues == null)
                         _originalValues = new OriginalValuesDictionary();
 
-                    if (_originalValues.ContainsKey(propertyName))
-                    {
-                        // BinaryEquals casts both non-null values to byte[], so a non-null value
-                        // of another type throws InvalidCastException here.
-                        if (EqualityComparer.BinaryEquals(_originalValues[propertyName], value))
-                        {
-                            _originalValues.Remove(propertyName);
-                        }
-                    }
-                    else
+                    if (!_originalValues.ContainsKey(propertyName))
                     {
                         _originalValues.Add(propertyName, value);
                     }
@@ -170,15 +162,23 @@ namespace Torsalin.Statistic
         }
 
         /// <summary>
-        /// Additions are appended in call order per property; duplicates are kept, and the list is
-        /// created on first use.
+        /// Adding back an object recorded as removed drops that removal; other additions are
+        /// appended in call order per property, the list created on first use.
         /// </summary>
-        internal void RecordAdditionToCollectionProperties(string propertyName, object value)
+        public void RecordAdditionToCollectionProperties(string propertyName, object value)
         {
             if (!_isDeserializing)
             {
                 if (ChangeTrackingEnabled)
                 {
+                    if (_objectsRemovedFromCollections != null && _objectsRemovedFromCollections.ContainsKey(propertyName)
+                        && _objectsRemovedFromCollections[propertyName].Remove(value))
+                    {
+                        if (_objectsRemovedFromCollections[propertyName].Count == 0)
+                            _objectsRemovedFromCollections.Remove(propertyName);
+                        return;
+                    }
+
                     if (_objectsAddedToCollections == null)
                         _objectsAddedToCollections = new ObjectsAddedToCollectionProperties();
 
@@ -193,15 +193,22 @@ namespace Torsalin.Statistic
         }
 
         /// <summary>
-        /// Mirrors additions; removals are not matched against earlier additions of the same
-        /// object.
+        /// Mirrors additions: removing an object recorded as added drops that addition.
         /// </summary>
-        internal void RecordRemovalFromCollectionProperties(string propertyName, object value)
+        public void RecordRemovalFromCollectionProperties(string propertyName, object value)
         {
             if (!_isDeserializing)
             {
                 if (ChangeTrackingEnabled)
                 {
+                    if (_objectsAddedToCollections != null && _objectsAddedToCollections.ContainsKey(propertyName)
+                        && _objectsAddedToCollections[propertyName].Remove(value))
+                    {
+                        if (_objectsAddedToCollections[propertyName].Count == 0)
+                            _objectsAddedToCollections.Remove(propertyName);
+                        return;
+                    }
+
                     if (_objectsRemovedFromCollections == null)
                         _objectsRemovedFromCollections = new ObjectsRemovedFromCollectionProperties();
 

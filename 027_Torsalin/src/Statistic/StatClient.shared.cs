@@ -167,9 +167,6 @@ namespace Torsalin.Statistic
     }
     private global::System.Guid? _statServerId;
 
-    public override bool Equals(object obj) { return true;    }
-
-    public override int GetHashCode() {     return 0;    }
 
     #endregion
     #region Navigation Properties
@@ -262,6 +259,10 @@ namespace Torsalin.Statistic
         
     protected virtual void OnPropertyChanged(string propertyName)
     {
+        if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+        {
+            ChangeTracker.State = ObjectState.Modified;
+        }
         if (_propertyChanged != null)
         {
             _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
@@ -305,6 +306,10 @@ namespace Torsalin.Statistic
     
     private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
     {
+        if (e.NewState == ObjectState.Deleted)
+        {
+            ClearNavigationProperties();
+        }
     }
         
     #endregion
@@ -381,6 +386,10 @@ namespace Torsalin.Statistic
             foreach (StatEventInfo item in e.NewItems)
             {
                 item.StatClient = this;
+                if (ChangeTracker.ChangeTrackingEnabled)
+                {
+                    ChangeTracker.RecordAdditionToCollectionProperties("StatEventInfo", item);
+                }
             }
         }
         
@@ -393,6 +402,10 @@ namespace Torsalin.Statistic
                 if (ReferenceEquals(item.StatClient, this))
                 {
                     item.StatClient = null;
+                }
+                if (ChangeTracker.ChangeTrackingEnabled)
+                {
+                    ChangeTracker.RecordRemovalFromCollectionProperties("StatEventInfo", item);
                 }
             }
         }

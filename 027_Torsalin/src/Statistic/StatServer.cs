@@ -101,14 +101,6 @@ namespace Torsalin.Statistic
     #endregion
         #region Associations
 
-		public override bool Equals(object obj) {
-			return true;
-		}
-
-		public override int GetHashCode()
-		{
-			return 0;
-		}
         // These are the Navigation properties for the POCO.
     	private TrackableCollection<StatClient> _statClient;
         [DataMember]
@@ -129,7 +121,14 @@ namespace Torsalin.Statistic
                 {
                     var previousValue = _statClient;
                     _statClient = value;
-                    FixupStatClient(previousValue, _statClient);
+                    if (previousValue != null)
+                    {
+                        previousValue.CollectionChanged -= FixupStatClient;
+                    }
+                    if (_statClient != null)
+                    {
+                        _statClient.CollectionChanged += FixupStatClient;
+                    }
                     OnNavigationPropertyChanged("StatClient");
                 }
             }
@@ -153,7 +152,14 @@ namespace Torsalin.Statistic
                 {
                     var previousValue = _statEventInfo;
                     _statEventInfo = value;
-                    FixupStatEventInfo(previousValue, _statEventInfo);
+                    if (previousValue != null)
+                    {
+                        previousValue.CollectionChanged -= FixupStatEventInfo;
+                    }
+                    if (_statEventInfo != null)
+                    {
+                        _statEventInfo.CollectionChanged += FixupStatEventInfo;
+                    }
                     OnNavigationPropertyChanged("StatEventInfo");
                 }
             }
@@ -180,6 +186,10 @@ namespace Torsalin.Statistic
         /// <param name="propertyName">The name of the changed property.</param>
         protected virtual void OnPropertyChanged(String propertyName)
         {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
             if (_propertyChanged != null)
             {
                 _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
@@ -206,7 +216,15 @@ namespace Torsalin.Statistic
     	[DataMember]
         public ObjectChangeTracker ChangeTracker
         {
-          get { return _changeTracker; }
+          get
+          {
+              if (_changeTracker == null)
+              {
+                  _changeTracker = new ObjectChangeTracker();
+                  _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+              }
+              return _changeTracker;
+          }
           set { _changeTracker = value; }
         }
         private ObjectChangeTracker _changeTracker;
@@ -217,6 +235,10 @@ namespace Torsalin.Statistic
         #region private
 
 		private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e) {
+			if (e.NewState == ObjectState.Deleted)
+			{
+				ClearNavigationProperties();
+			}
 		}
 
 		protected bool IsDeserializing { get; private set; }
@@ -231,8 +253,7 @@ namespace Torsalin.Statistic
         public void OnDeserializedMethod(StreamingContext context)
         {
           IsDeserializing = false;
-          ChangeTracker = new ObjectChangeTracker();
-          ChangeTracker.ObjectStateChanging += HandleObjectStateChanging;
+          ChangeTracker.ChangeTrackingEnabled = true;
         }
         /// <summary>
         /// Clears the Navigation Properties

@@ -20,41 +20,64 @@ namespace Torsalin.Statistic {
         }
                     
 		/// <summary>
-		/// Empty hook kept out of inlining together with the constructor.
+		/// Self-tracking entities load their navigation properties themselves, so lazy loading is
+		/// off; materialized entities are marked Unchanged.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        private void Initialize() { }    
+        private void Initialize()
+        {
+            ContextOptions.LazyLoadingEnabled = false;
+            ObjectMaterialized += HandleObjectMaterialized;
+        }    
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
+    private ObjectSet<StatClient> _statClient;
     public ObjectSet<StatClient> StatClient 
     {
-       // Returns default(ObjectSet) as written.
+       // Created on first use and kept.
        [MethodImpl(MethodImplOptions.NoInlining)]
-       get { return default(ObjectSet<StatClient>); }
+       get { return _statClient ?? (_statClient = CreateObjectSet<StatClient>("StatClient")); }
     }
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
+    private ObjectSet<StatEventInfo> _statEventInfo;
     public ObjectSet<StatEventInfo> StatEventInfo 
     {
        [MethodImpl(MethodImplOptions.NoInlining)]
-       get { return default(ObjectSet<StatEventInfo>); }
+       get { return _statEventInfo ?? (_statEventInfo = CreateObjectSet<StatEventInfo>("StatEventInfo")); }
     }
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
+    private ObjectSet<StatServer> _statServer;
     public ObjectSet<StatServer> StatServer 
     {
        [MethodImpl(MethodImplOptions.NoInlining)]
-       get { return default(ObjectSet<StatServer>); }
+       get { return _statServer ?? (_statServer = CreateObjectSet<StatServer>("StatServer")); }
     }
 		
 		/// <summary>
-		/// Handler for materialized entities; it has no body.
+		/// An entity read from the store starts Unchanged; its tracking flag is kept as it was.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        private void HandleObjectMaterialized(object sender, ObjectMaterializedEventArgs e) { }
+        private void HandleObjectMaterialized(object sender, ObjectMaterializedEventArgs e)
+        {
+            var entity = e.Entity as IObjectWithChangeTracker;
+            if (entity != null)
+            {
+                bool changeTrackingEnabled = entity.ChangeTracker.ChangeTrackingEnabled;
+                try
+                {
+                    entity.MarkAsUnchanged();
+                }
+                finally
+                {
+                    entity.ChangeTracker.ChangeTrackingEnabled = changeTrackingEnabled;
+                }
+            }
+        }
     }
 
 }

@@ -9,16 +9,28 @@ namespace Torsalin.Statistic
     public class TrackableCollection<T> : ObservableCollection<T>
     {
         /// <summary>
-        /// Overridden with an empty body, so Clear() leaves the items in place and raises no change
-        /// notification.
+        /// Removes the items one by one, so each removal raises its own change notification and the
+        /// association fixups see every item leave.
         /// </summary>
         protected override void ClearItems()
         {
+            new System.Collections.Generic.List<T>(this).ForEach(t => Remove(t));
         }
 
+        /// <summary>
+        /// An item already in the collection is not added twice.
+        /// </summary>
         protected override void InsertItem(int index, T item)
         {
-            base.InsertItem(index, item);
+            if (!this.Contains(item))
+            {
+                base.InsertItem(index, item);
+            }
+        }
+
+        public bool IsEmpty()
+        {
+            return Count == 0;
         }
 
         public TrackableCollection()

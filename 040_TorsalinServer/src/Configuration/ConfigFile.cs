@@ -10,12 +10,12 @@ namespace Torsalin.Server.Configuration
         // private fields
         private string name;
         /// <summary>
-        /// A new file starts with no data and no loader, in the NotLoaded state. ConfigManager sets
-        /// all three when a loader accepts the file.
+        /// A new file starts with no data and no loader, in the WaitingLoader state. ConfigManager
+        /// sets all three when a loader accepts the file.
         /// </summary>
         private object configData = null;
         private IConfigLoader configLoader = null;
-        private ConfigFileState state = ConfigFileState.NotLoaded;
+        private ConfigFileState state = ConfigFileState.WaitingLoader;
 
         /// <summary>
         /// Creates new instance of class ConfigFile

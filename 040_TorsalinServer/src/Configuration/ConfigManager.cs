@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Torsalin.Common.Helpers;
+using Torsalin.Common.Logging;
 using Torsalin.Server.Management;
 
 namespace Torsalin.Server.Configuration
@@ -32,7 +32,7 @@ namespace Torsalin.Server.Configuration
         /// </summary>
         /// <param name="server">Hosting server</param>
         /// <param name="servicesFolder">Path to services folder</param>
-        /// <param name="servicesConfigMask">Configuration mask (regexp)</param>
+        /// <param name="servicesConfigMask">Configuration file mask, e.g. "*.*.config"</param>
         public ConfigManager(IServer server, string servicesFolder, string servicesConfigMask)
         {
             this.server = server;
@@ -160,9 +160,9 @@ namespace Torsalin.Server.Configuration
                 pa = a.Split('.');
                 pb = b.Split('.');
                 cfile = ((ServiceConfig)x).ConfigFile;
-                // Only files whose state is above Empty contribute their name. Others sort as an
-                // empty string and so come before named files.
-                sx = cfile.State > ConfigFileState.Empty ? cfile.Name : String.Empty;
+                // Only loaded files contribute their name. Others sort as an empty string and so
+                // come before named files.
+                sx = cfile.State == ConfigFileState.Loaded ? cfile.Name : String.Empty;
                 if (pa.Length < 3)
                 {
                     config = (ServiceConfig)x;
@@ -173,7 +173,7 @@ namespace Torsalin.Server.Configuration
                     cx = pa[pa.Length - 1];
                 }
                 cfile = ((ServiceConfig)y).ConfigFile;
-                sy = cfile.State > ConfigFileState.Empty ? cfile.Name : String.Empty;
+                sy = cfile.State == ConfigFileState.Loaded ? cfile.Name : String.Empty;
                 if (pb.Length < 3)
                 {
                     config = (ServiceConfig)y;
@@ -208,23 +208,21 @@ namespace Torsalin.Server.Configuration
                 DirectoryInfo di = new DirectoryInfo(servicesFolder);
                 if (di.Exists)
                 {
-                    configFiles = Directory.GetFiles(servicesFolder, "Torsalin.*.Service.dll", SearchOption.AllDirectories);
+                    // Every file of the mask in the folder tree holds one service's instances,
+                    // e.g. "Services/Echo/Echo.Service.config".
+                    configFiles = Directory.GetFiles(servicesFolder, servicesConfigMask, SearchOption.AllDirectories);
                     foreach (string cfile in configFiles)
                     {
                         int instances = 0;
-                        // The file name gets "_" appended and its first five characters removed.
-                        // The result is used as a search pattern, e.g. "Torsalin.Foo.Service.dll"
-                        // gives "tec.Foo.Service.dll_".
-                        string name = new FileInfo(cfile).Name + "_";
+                        string name = new FileInfo(cfile).Name;
                         if (name.Length >= 5)
                         {
-                            name = name.Remove(0, 5);
-                            Regex regex = new Regex(servicesConfigMask);
-                            // Searches the whole folder tree. The regex is then applied to each
-                            // full path, not only the file name.
-                            foreach (string file in Directory.GetFiles(servicesFolder, name, SearchOption.AllDirectories))
+                            // The mask is a file mask; as a regex it is matched against the file
+                            // name only.
+                            Regex regex = new Regex("^" + Regex.Escape(servicesConfigMask).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase);
+                            foreach (string file in new[] { cfile })
                             {
-                                if (regex.IsMatch(file))
+                                if (regex.IsMatch(Path.GetFileName(file)))
                                 {
                                     config = new ConfigFile(file);
                                     // The file is added here before install. InstallConfig adds it
@@ -255,7 +253,7 @@ namespace Torsalin.Server.Configuration
             {
                 if (config.ConfigData != null && config.ConfigLoader != null)
                 {
-                    config.ConfigLoader.SaveConfig(config);
+                    config.ConfigLoader.Save(config);
                 }
             }
         }
@@ -311,6 +309,25 @@ namespace Torsalin.Server.Configuration
         }
         #endregion
 
+        /// <summary>
+        /// Loads the service configs of the services folder and hands their services to the
+        /// server config.
+        /// </summary>
+        public void InitServerConfig(ServerConfig config)
+        {
+            Load();
+            List<ServiceConfig> services = new List<ServiceConfig>();
+            foreach (IConfigFile file in configList)
+            {
+                if (file.State == ConfigFileState.Loaded && file.ConfigData is IList<ServiceConfig>)
+                {
+                    services.AddRange((IList<ServiceConfig>)file.ConfigData);
+                }
+            }
+            config.Services = services;
+        }
+        #endregion
+
         #region Private methods
         private void InstallConfig(IConfigFile config)
         {
@@ -318,20 +335,18 @@ namespace Torsalin.Server.Configuration
             // therefore decides which loader is used.
             foreach (IConfigLoader loader in configLoaders)
             {
-                if (loader.Check(config))
+                if (loader.CanLoad(config))
                 {
                     config.ConfigLoader = loader;
-                    config.ConfigData = loader.LoadConfig(config.Name);
                     if (configList.IndexOf(config) == -1)
                     {
                         configList.Add(config);
                     }
                     waitingConfigList.Remove(config);
-                    // The state is set before BeforeInstallConfig and InstallConfig. If these
-                    // throw, the file stays Loaded and is not queued.
+                    // The state is set before the loader reads the file. If it throws, the file
+                    // stays Loaded and is not queued.
                     config.State = ConfigFileState.Loaded;
-                    config.ConfigLoader.BeforeInstallConfig(config);
-                    config.ConfigLoader.InstallConfig(server, config);
+                    config.ConfigLoader.Load(config);
                     break;
                 }
             }
@@ -350,18 +365,18 @@ namespace Torsalin.Server.Configuration
             // Only loaded files are uninstalled through their loader.
             if (config.State == ConfigFileState.Loaded)
             {
-                config.ConfigLoader.UninstallConfig(config);
+                config.ConfigLoader.Unload(config);
             }
-            config.State = ConfigFileState.NotLoaded;
+            config.State = ConfigFileState.Unloaded;
             config.ConfigData = null;
             // Every accepting loader is told the file is not loaded. The last one to accept stays
             // as ConfigLoader.
             foreach (IConfigLoader loader in configLoaders)
             {
-                if (loader.Check(config))
+                if (loader.CanLoad(config))
                 {
                     config.ConfigLoader = loader;
-                    config.ConfigLoader.SetNotLoaded(config);
+                    config.State = ConfigFileState.WaitingLoader;
                 }
             }
         }
@@ -369,7 +384,7 @@ namespace Torsalin.Server.Configuration
         {
             foreach (IConfigLoader loader in configLoaders)
             {
-                if (loader.Check(config))
+                if (loader.CanLoad(config))
                 {
                     return true;
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Torsalin.Server.Configuration
@@ -55,6 +56,39 @@ namespace Torsalin.Server.Configuration
             // Hands out the stored dictionary, so callers can add or remove entries and change
             // what the indexer returns.
             get { return parameters; }
+        }
+
+        /// <summary>
+        /// Конфигурации сервисов; заполняет менеджер конфигурации.
+        /// </summary>
+        public IList<ServiceConfig> Services { get; set; }
+
+        /// <summary>
+        /// Управление энергоресурсами (параметр PowerManagement).
+        /// </summary>
+        public PowerManagementConfig PowerManagement
+        {
+            get { return new PowerManagementConfig { IsEnabled = String.Equals(this["PowerManagement"], "true", StringComparison.OrdinalIgnoreCase) }; }
+        }
+
+        /// <summary>
+        /// Порт удаленного доступа (параметр RemoteAccessPort); null, если не задан.
+        /// </summary>
+        public int? RemoteAccessPort
+        {
+            get
+            {
+                int port;
+                return int.TryParse(this["RemoteAccessPort"], out port) ? port : (int?)null;
+            }
+        }
+
+        /// <summary>
+        /// Настройки управления энергоресурсами.
+        /// </summary>
+        public class PowerManagementConfig
+        {
+            public bool IsEnabled { get; set; }
         }
 
         /// <summary>

@@ -11,13 +11,13 @@ namespace Torsalin.Server.Configuration
     /// survive.
     /// </summary>
     [Serializable]
-    public class ServiceConfig
+    public partial class ServiceConfig
     {
         /// <summary>
         /// Extra service configurators
         /// </summary>
         [Serializable]
-        public class ExtraServiceConfig
+        public partial class ExtraServiceConfig
         {
             /// <summary>
             /// The XML element is not serialized. dataString keeps the same content as text so a

@@ -1,7 +1,7 @@
+using System.Collections;
 using System.Collections.Generic;
-using Torsalin.Server.ObjectManagement;
+using System.IO;
 using System.Xml;
-using Torsalin.Server.Plugins;
 using Ionic.Zip;
 
 namespace Torsalin.Server.Configuration
@@ -44,6 +44,7 @@ namespace Torsalin.Server.Configuration
         /// <param name="config">Файл конфигурации.</param>
         public void Load(IConfigFile config)
         {
+            config.ConfigData = ServiceConfigParser.LoadServiceConfigs(config);
         }
 
         /// <summary>
@@ -52,6 +53,16 @@ namespace Torsalin.Server.Configuration
         /// <param name="config">Файл конфигурации.</param>
         public void Unload(IConfigFile config)
         {
+            // Службы файла останавливаются и удаляются из менеджера служб.
+            IList<ServiceConfig> configs = config.ConfigData as IList<ServiceConfig>;
+            if (configs != null)
+            {
+                foreach (ServiceConfig serviceConfig in configs)
+                {
+                    serviceManager.Stop(serviceConfig.Name);
+                    serviceManager.Remove(serviceConfig);
+                }
+            }
         }
 
         /// <summary>
@@ -60,6 +71,14 @@ namespace Torsalin.Server.Configuration
         /// <param name="config">Файл конфигурации.</param>
         public void Save(IConfigFile config)
         {
+            IList<ServiceConfig> configs = config.ConfigData as IList<ServiceConfig>;
+            if (configs != null)
+            {
+                foreach (ServiceConfig serviceConfig in configs)
+                {
+                    ServiceConfigParser.SaveServiceConfig(serviceConfig, config.Name);
+                }
+            }
         }
     }
 
@@ -76,14 +95,36 @@ namespace Torsalin.Server.Configuration
         }
 
         /// <summary>
-        /// Загрузка конфигураций.
+        /// Расширение резервной копии конфига.
+        /// </summary>
+        private const string BackupExtension = ".bak";
+
+        /// <summary>
+        /// Загрузка конфигураций: элементы configuration/services/service файла. Файл, который не
+        /// читается, восстанавливается из резервной копии.
         /// </summary>
         /// <param name="config">Данные конфигов.</param>
         /// <returns>Конфиги сервисов.</returns>
         public static IList<ServiceConfig> LoadServiceConfigs(object config)
         {
-            // Callers get null rather than an empty list and must check for it before iterating.
-            return null;
+            IConfigFile configFile = (IConfigFile)config;
+            XmlDocument document = new XmlDocument();
+            try
+            {
+                document.Load(configFile.Name);
+            }
+            catch (XmlException)
+            {
+                RestoreConfigFromBackup(configFile.Name);
+                document.Load(configFile.Name);
+            }
+
+            List<ServiceConfig> configs = new List<ServiceConfig>();
+            foreach (XmlElement serviceElement in document.SelectNodes("configuration/services/service"))
+            {
+                configs.Add(LoadServiceConfig(serviceElement, configFile));
+            }
+            return configs;
         }
 
         /// <summary>
@@ -92,6 +133,11 @@ namespace Torsalin.Server.Configuration
         /// <param name="fileName">Имя файла конфига.</param>
         private static void RestoreConfigFromBackup(object fileName)
         {
+            string backup = (string)fileName + BackupExtension;
+            if (File.Exists(backup))
+            {
+                File.Copy(backup, (string)fileName, true);
+            }
         }
 
         /// <summary>
@@ -100,6 +146,11 @@ namespace Torsalin.Server.Configuration
         /// <param name="config">Конфиг.</param>
         public static void BackupServiceConfig(object config)
         {
+            IConfigFile configFile = ((ServiceConfig)config).ConfigFile;
+            if (configFile != null && File.Exists(configFile.Name))
+            {
+                File.Copy(configFile.Name, configFile.Name + BackupExtension, true);
+            }
         }
 
         /// <summary>
@@ -109,8 +160,28 @@ namespace Torsalin.Server.Configuration
         /// <param name="configFile">Файл конфигурации.</param>
         public static ServiceConfig LoadServiceConfig(object xmlServiceRoot, object configFile)
         {
-            // Callers get null here and must check for it before using the result.
-            return null;
+            XmlElement root = (XmlElement)xmlServiceRoot;
+            Hashtable parameters = new Hashtable();
+            foreach (XmlElement parameter in root.SelectNodes("parameter"))
+            {
+                parameters[parameter.GetAttribute("name")] = parameter.GetAttribute("value");
+            }
+
+            List<string> dependOn = new List<string>();
+            foreach (XmlElement depend in root.SelectNodes("depend-on"))
+            {
+                dependOn.Add(depend.GetAttribute("name"));
+            }
+
+            Hashtable extraParameters = new Hashtable();
+            foreach (XmlElement extra in root.SelectNodes("extra"))
+            {
+                extraParameters[extra.GetAttribute("name")] = new ServiceConfig.ExtraServiceConfig(
+                    extra.GetAttribute("name"), extra.GetAttribute("assembly"), extra.GetAttribute("class"), extra);
+            }
+
+            return new ServiceConfig(root.GetAttribute("name"), root.GetAttribute("assembly"), root.GetAttribute("class"),
+                parameters, dependOn, extraParameters, (IConfigFile)configFile);
         }
 
         /// <summary>
@@ -120,6 +191,31 @@ namespace Torsalin.Server.Configuration
         /// <param name="path">Путь к файлу конфигурации.</param>
         public static void SaveServiceConfig(object config, object path)
         {
+            ServiceConfig serviceConfig = (ServiceConfig)config;
+            XmlDocument document = new XmlDocument();
+            document.Load((string)path);
+            XmlElement root = (XmlElement)document.SelectSingleNode("configuration/services/service[@name='" + serviceConfig.OldName + "']");
+            if (root == null)
+            {
+                return;
+            }
+
+            BackupServiceConfig(serviceConfig);
+            root.SetAttribute("name", serviceConfig.Name);
+            root.SetAttribute("assembly", serviceConfig.AssemblyName);
+            root.SetAttribute("class", serviceConfig.ClassName);
+            foreach (XmlElement parameter in root.SelectNodes("parameter"))
+            {
+                root.RemoveChild(parameter);
+            }
+            foreach (DictionaryEntry entry in serviceConfig.Parameters)
+            {
+                XmlElement parameter = document.CreateElement("parameter");
+                parameter.SetAttribute("name", (string)entry.Key);
+                parameter.SetAttribute("value", (string)entry.Value);
+                root.AppendChild(parameter);
+            }
+            document.Save((string)path);
         }
     }
 }

@@ -13,7 +13,6 @@ namespace Torsalin.Server.Configuration {
 	using Torsalin.Server.Management;
 	using Torsalin.Server.Exceptions;
 	using Torsalin.Common.Management;
-	using Torsalin.Server.Helpers.ExtraSettings;
 
 	[Torsalin.Common.Management.Manageable]
 	public partial class ServiceManager : MarshalByRefObject, IServiceManager {
@@ -61,7 +60,7 @@ namespace Torsalin.Server.Configuration {
 			#endregion
 
 			#region Create log for service manager.
-			this.log = LoggerFactory.ServiceLogger(String.Empty);
+			this.log = new Logger("ServiceManager");
 			#endregion
 		}
 		#endregion
@@ -137,7 +136,7 @@ namespace Torsalin.Server.Configuration {
 			// Only never-instantiated or Stopped services are started. In any other state, the
 			// call only logs.
 			if (info.Service != null) {
-				if (info.Service.GetState() != ServiceState.Stopped) {
+				if (info.Service.State != ServiceState.Stopped) {
 					this.log.Debug("Service manager service '" + config.Name + "' state is not 'Stopped' if you need restart service, please use restart command.", config);
 
 					return;
@@ -157,9 +156,12 @@ namespace Torsalin.Server.Configuration {
 			info.Service = instance;
 
 			#region Initialization of Service.
-			info.Service.Config = info.Config;
+			info.Service.Name = info.Config.Name;
+			info.Service.ServiceConfig = info.Config;
 			info.Service.ServiceManager = this;
-			info.Service.Owner = this.owner;
+			info.Service.Server = this.owner;
+			// The service takes its configuration through InitializeService here.
+			info.Service.Initialize();
 			#endregion
 			#region Testing service for state continer. // Only for start, if service stopped in suspended state - need try restore.
 			// State is restored only for names loaded from the state file. Any exception from
@@ -176,12 +178,12 @@ namespace Torsalin.Server.Configuration {
 			#endregion			
 			#region Starting of service, analysing of result.
 			// Starting extended configuration (before Starting ECM7DatabaseService was not configured, because Configuration apply after enabling).
-			if (info.Service.GetType().FullName == typeof(Torsalin.Server.Implementations.ECM7DatabaseService).FullName) {
+			if (info.Service.GetType().FullName == "Torsalin.Server.Implementations.ECM7DatabaseService") {
 				this.Configure(config, info.Service);
 			}
 
 			// When the service is disabled, an instance is still created and assigned. A
-			// ServiceBase is then marked Failed instead of being started.
+			// ServiceBasis is then marked Failed instead of being started.
 			if (info.Config.Enable == true) {					 
 				// Is it Necessary to check dependency services first ?
 				if (info.Config.StartDependedSync == true) {
@@ -206,8 +208,8 @@ namespace Torsalin.Server.Configuration {
 				info.Service.Start();
 			}
 			else {
-				if (info.Service is ServiceBase) {
-					ServiceBase service = info.Service as ServiceBase;
+				if (info.Service is ServiceBasis) {
+					ServiceBasis service = info.Service as ServiceBasis;
 					service.Failed();
 				}
 
@@ -222,6 +224,7 @@ namespace Torsalin.Server.Configuration {
 		/// <param name="config">Service config.</param>
 		[Torsalin.Common.Management.Manageable(false)]
 		public void Stop(ServiceConfig config) {
+			this.Stop(config.Name);
 		}
 
 		/// <summary>
@@ -236,7 +239,7 @@ namespace Torsalin.Server.Configuration {
 				info = (ServiceInfo)this.services[serviceName];
 
 				if (info.Service != null) {
-					ServiceState state = info.Service.GetState();
+					ServiceState state = info.Service.State;
 
 					if (state == ServiceState.Stopped) {
 					}
@@ -251,7 +254,7 @@ namespace Torsalin.Server.Configuration {
 				if (info.DependsOnMe.Count != 0) {
 					foreach (ServiceInfo item in info.DependOn) {
 						if (item.Service != null) {
-							if (item.Service.GetState() != ServiceState.Stopped) {
+							if (item.Service.State != ServiceState.Stopped) {
 								this.log.Debug("Service manager controller for service '" + info.Config.Name + "' delay execution of command service start, because sevice '" + item.Config.Name + "' is working.");
 								Thread.Sleep(400);
 								this.Start(serviceName, weakUpDependedService);
@@ -345,9 +348,9 @@ namespace Torsalin.Server.Configuration {
 			this.log.Debug("Service manager Serrvice controller, checking async service for plan start.", String.Format("Service name: {0}, wile services count: {1}/0.", serviceName, asincThreadCount));
 
 			// The start runs on its own thread. This method does not wait for it.
-			new PersistentThread(() => {
+			new Thread(() => {
 				this.Start(serviceName, false);
-			});
+			}) { IsBackground = true }.Start();
 
 			// asincThreadCount is not changed here, so with a zero count the end is reported as
 			// processed straight away, before the background start finishes.
@@ -377,7 +380,7 @@ namespace Torsalin.Server.Configuration {
 		/// <param name="exception">Critical exception.</param>
 		public void CriticalServiceError(CriticalServerException exception) {
 			// This bubbles up to the main Service host.
-			this.owner.CriticalError(exception);
+			this.owner.CriticalServerError(exception);
 		}
 		#endregion
 
@@ -394,7 +397,7 @@ namespace Torsalin.Server.Configuration {
 				ServiceInfo info = (ServiceInfo)this.services[serviceName];
 
 				if (info.Service != null) {
-					if (info.Service.GetState() != ServiceState.Started) {
+					if (info.Service.State != ServiceState.Started) {
 						this.log.Debug("Service manager service '" + serviceName + "' state is not 'Started' if you need restart service, please use restart command." , info); 
 						return;
 					}
@@ -404,7 +407,7 @@ namespace Torsalin.Server.Configuration {
 				if (info.DependOn.Count > 0) {
 					foreach (ServiceManager.ServiceInfo item in info.DependOn) {
 						if (item.Service != null) {
-							if (item.Service.GetState() != ServiceState.Stopped) {
+							if (item.Service.State != ServiceState.Stopped) {
 								this.log.Debug("Service manager controller for service '" + info.Config.Name + "' delay execution of command service stop, because sevice '" + item.Config.Name + "' is working.");
 								// While a dependency is not Stopped, this waits 2500 ms and
 								// retries with the default sleepDownService of true. Each retry
@@ -426,16 +429,16 @@ namespace Torsalin.Server.Configuration {
 				// Stop is always followed by Shutdown, in that order, and only for enabled
 				// services.
 				if (info.Service != null && info.Config.Enable == true) {
-					if (info.Service.GetState() == ServiceState.Started) {																	
+					if (info.Service.State == ServiceState.Started) {																	
 						info.Service.Stop();
 
-						info.Service.Shutdown();
+						info.Service.UnInitialize();
 					}
 					
-					// Passing sleepDownService false marks a ServiceBase as Failed after it stops.
+					// Passing sleepDownService false marks a ServiceBasis as Failed after it stops.
 					// Stop() for all services uses false.
-					if (info.Service is ServiceBase && sleepDownService == false) {
-						ServiceBase service = info.Service as ServiceBase;
+					if (info.Service is ServiceBasis && sleepDownService == false) {
+						ServiceBasis service = info.Service as ServiceBasis;
 						service.Failed();
 					}
 				}
@@ -492,15 +495,15 @@ namespace Torsalin.Server.Configuration {
 		/// </summary>
 		[Torsalin.Common.Management.Manageable(false)]
 		public void Stop() {
-			// An InvalidUsageException is handed to the owner's Crash, and the loop goes on. Any
+			// An InvalidUsageException is written to the log, and the loop goes on. Any
 			// other exception leaves the loop, and the state is not saved.
 			foreach (ServiceInfo info in services.Values) {
-				if (info.Service != null && info.Service.GetState() != ServiceState.Stopped) {
+				if (info.Service != null && info.Service.State != ServiceState.Stopped) {
 					try {
 						this.Stop(info.Config.Name, false);
 					}
 					catch (Exceptions.InvalidUsageException e) {
-						this.owner.Crash(e);
+						this.log.Error(e.Message, e);
 					}	
 				}
 			}
@@ -513,6 +516,10 @@ namespace Torsalin.Server.Configuration {
 		/// </summary>
 		[Torsalin.Common.Management.Manageable(false)]
 		public void PrepareStop() {
+			foreach (ServiceInfo info in services.Values) {
+				if (info.Service != null && info.Service.State == ServiceState.Started)
+					info.Service.PrepareStopCallback();
+			}
 		}
 		#endregion
 		#region Service states, saving loading.
@@ -543,9 +550,9 @@ namespace Torsalin.Server.Configuration {
 
 					#region Initialization of Service.
 					info.Service.Name = info.Config.Name;
-					info.Service.Config = info.Config;
+					info.Service.ServiceConfig = info.Config;
 					info.Service.ServiceManager = this;
-					info.Service.Owner = this.owner;
+					info.Service.Server = this.owner;
 					#endregion
 				}
 
@@ -563,7 +570,7 @@ namespace Torsalin.Server.Configuration {
 			string beforeStatePath = this.servicesFolder + "/_service.state"; 
 
 			foreach (ServiceInfo info in this.services.Values) {
-				if (info.Service != null && info.Service.GetState() != ServiceState.Stopped) {					
+				if (info.Service != null && info.Service.State != ServiceState.Stopped) {					
 					// Each service appends three lines: its name prefixed with '@', its type
 					// prefixed with '@', and then its saved state. Because lines are appended, an
 					// earlier file that was not deleted keeps its lines.
@@ -641,7 +648,7 @@ namespace Torsalin.Server.Configuration {
 			foreach (PropertyInfo pi in PIs) {
 				property p = new property() {
 					NAME = pi.Name,
-					VALUE = StringHelper.GetFieldValue(pi.GetType(), pi).ToString()
+					VALUE = Convert.ToString(pi.GetValue(target, null))
 				};
 
 				config.Properties.Add(p);
@@ -675,6 +682,14 @@ namespace Torsalin.Server.Configuration {
 					// An Invalid extra config type throws, so Add fails after the entry has been
 					// stored.
 					case ExtraConfigType.Invalid: throw (new Exceptions.InvalidUsageException("Config", "Invalid Extra config. Specified Type: '" + extraConfig.GetConfigType() + "'", null)); break;
+					case ExtraConfigType.Configurator: {
+						// The configurator class named by the extra config applies its XML in InitializeService.
+						extraConfig.Parser = (IExtraServiceConfigurator)CreateInstance(extraConfig.ParserClassName + (String.IsNullOrEmpty(extraConfig.ParserAssemblyName) ? "" : ", " + extraConfig.ParserAssemblyName));
+						break;
+					}
+#if ECM7
+					// ECM7 entity-model editing comes from another version: ECM7ExtraServiceConfig,
+					// EntityModelEditingParser and their management registration are nowhere in the program.
 					case ExtraConfigType.ECM7PhysicalDB: {
 						// The management is registered before the entity model parser runs.
 						managementServer.RegisterECM7Management();
@@ -688,6 +703,7 @@ namespace Torsalin.Server.Configuration {
 						managementServer.RegisterNoSqlManagement();
 						break;
 					}
+#endif
 				}	
 			}
 		}

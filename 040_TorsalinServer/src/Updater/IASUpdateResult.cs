@@ -63,7 +63,7 @@ namespace Torsalin.Server.Updater {
 		/// string.
 		/// </summary>
 		public void Log(string text) {
-			lastLogRecords += text + Environment.NewLine;
+			lastLogRecords += text + System.Environment.NewLine;
 		}
 	}
 }

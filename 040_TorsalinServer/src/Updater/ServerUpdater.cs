@@ -282,7 +282,7 @@ namespace Torsalin.Server.Updater
                 }
             }
 
-            File.WriteAllText(Path.Combine(backupPath, "$includeBackupDirectory"), string.Join(Environment.NewLine, this.includeBackupDirectory));
+            File.WriteAllText(Path.Combine(backupPath, "$includeBackupDirectory"), string.Join(System.Environment.NewLine, this.includeBackupDirectory));
             return affectedFiles;
         }
 
@@ -495,7 +495,7 @@ namespace Torsalin.Server.Updater
 
         private void log(string msg)
         {
-            var message = "[Updater:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "]" + msg + Environment.NewLine;
+            var message = "[Updater:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "]" + msg + System.Environment.NewLine;
             
             try
             {

@@ -925,7 +925,7 @@ namespace Torsalin.Gis.Tile.Controls.ViewModel
                 foreach (var model in toRemove)
                 {
                     sb.Append(String.Format("Пользовательский слой: \"{0}\" не загружен, не найден файл: \"{1}\".{2}",
-                                    model.Caption, model.File, Environment.NewLine));
+                                    model.Caption, model.File, System.Environment.NewLine));
                     list.Remove(model);
                 }
                 gisAdjustmentInfo.UserLayerFiles = JsonConvert.SerializeObject(list);

@@ -10,8 +10,8 @@ namespace Data.Galretia.Client.WcfAuthenticationYasen {
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.ServiceModel.ExceptionDetail))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Querying.AuthenticationFault))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Querying.AuthorisationFault))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<Torsalin.Common.Torsalin.Common.Environment.UserAffilation>))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Torsalin.Common.Environment.UserAffilation))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<Torsalin.Common.Environment.UserAffilation>))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Environment.UserAffilation))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Enums.UserRole))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Environment.User))]
         LoginResponse Login(LoginRequest request);
@@ -27,8 +27,8 @@ namespace Data.Galretia.Client.WcfAuthenticationYasen {
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.ServiceModel.ExceptionDetail))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Querying.AuthenticationFault))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Querying.AuthorisationFault))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<Torsalin.Common.Torsalin.Common.Environment.UserAffilation>))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Torsalin.Common.Environment.UserAffilation))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<Torsalin.Common.Environment.UserAffilation>))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Environment.UserAffilation))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Enums.UserRole))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Environment.User))]
         GetUsersResponse GetUsers(GetUsersRequest request);
@@ -39,8 +39,8 @@ namespace Data.Galretia.Client.WcfAuthenticationYasen {
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.ServiceModel.ExceptionDetail))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Querying.AuthenticationFault))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Querying.AuthorisationFault))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<Torsalin.Common.Torsalin.Common.Environment.UserAffilation>))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Torsalin.Common.Environment.UserAffilation))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<Torsalin.Common.Environment.UserAffilation>))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Environment.UserAffilation))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Enums.UserRole))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Environment.User))]
         AuthenticateByHashResponse AuthenticateByHash(AuthenticateByHashRequest request);

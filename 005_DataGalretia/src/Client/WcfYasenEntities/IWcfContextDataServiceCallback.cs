@@ -5,8 +5,8 @@ namespace Data.Galretia.Client.WcfYasenEntities {
     public interface IWcfContextDataServiceCallback {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWcfContextDataService/Update", ReplyAction="http://tempuri.org/IWcfContextDataService/UpdateResponse")]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Torsalin.Common.Environment.UserAffilation))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<Torsalin.Common.Torsalin.Common.Environment.UserAffilation>))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Environment.UserAffilation))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<Torsalin.Common.Environment.UserAffilation>))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(AddressChecker))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(System.Collections.Generic.List<AddressChecker>))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Torsalin.Common.Net.NetLib))]

@@ -246,7 +246,7 @@ namespace Torsalin.UI.Adjustment
                 // The wait overlay is stopped so the message box is not shown behind it, then
                 // started again afterwards.
                 this.ctrWait.StopWait();
-                MessageBox.Show(String.Format("Ошибка при заполнении нескольких параметров:{0}\"{1}\"", Environment.NewLine, errorControls.ToString()), "Внимание");
+                MessageBox.Show(String.Format("Ошибка при заполнении нескольких параметров:{0}\"{1}\"", System.Environment.NewLine, errorControls.ToString()), "Внимание");
                 this.ctrWait.StartWait();
 
                 this.Dispatcher.Invoke(new Action(() =>

@@ -69,7 +69,7 @@ namespace Torsalin.UI.MainWindow
             var entity = new AuditEvents
             {
                 Timestamp = DateTime.UtcNow,
-                UserName = Environment.UserName.ToLower(),
+                UserName = System.Environment.UserName.ToLower(),
                 ApplicationUID = Settings.LocalConfig.Name,
                 ProductName = GetProductName(),
                 Status = status

@@ -265,9 +265,9 @@ namespace Torsalin.UI.Notification
             if (z.Item.isImportant)
                 ImportantNotificationAction?.Invoke(z.Item);
             else
-                MessageBox.Show(z.Item.ServerText.Replace(";", Environment.NewLine)
+                MessageBox.Show(z.Item.ServerText.Replace(";", System.Environment.NewLine)
 #if DEBUG                
-                    + Environment.NewLine + z.Item.Text
+                    + System.Environment.NewLine + z.Item.Text
 #endif
                     , "", MessageBoxButton.OK, MessageBoxImage.Information);
         }

@@ -25,7 +25,7 @@ namespace Torsalin.UI.StartClient
             {
                 // The second argument starts with a backslash and is passed as it stands to be
                 // joined with the documents folder.
-                var pm = new PipelinePathManager(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), @"\Гидросфера_штаб\Гидросфера_штаб.сcg");
+                var pm = new PipelinePathManager(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), @"\Гидросфера_штаб\Гидросфера_штаб.сcg");
                 ServiceManager.Instance().AddService<IPathManager>(pm);
             }
             catch (IOException)

@@ -246,7 +246,7 @@ namespace Torsalin.UI.StartClient
       if (assemblyPhoneAttribute != null)
       {
         // The phone attribute is changed into a PhoneType, and its entries are shown one per line.
-        supportPhone = string.Join(Environment.NewLine, assemblyPhoneAttribute.Adapt<AssemblyPhoneAttribute, ShortAssemblyPhoneAttribute>().FastSerializeToString().FastDeserializeFromString<PhoneType>().Content);
+        supportPhone = string.Join(System.Environment.NewLine, assemblyPhoneAttribute.Adapt<AssemblyPhoneAttribute, ShortAssemblyPhoneAttribute>().FastSerializeToString().FastDeserializeFromString<PhoneType>().Content);
       }
 
       var assemblyEMailAttribute = ((AssemblyEMailAttribute)asmP.GetCustomAttributes(false).FirstOrDefault(x => x is AssemblyEMailAttribute));
@@ -359,7 +359,7 @@ namespace Torsalin.UI.StartClient
 
                 if (oldStateSuccess != this.curStageResult.Success)
                 {
-                  Trace.TraceError(string.Format(Environment.NewLine + "Ошибка при запуске {0} из {1} stage-ей", this.curStageIndex, this.stages.Count) + Environment.NewLine + this.tskException);
+                  Trace.TraceError(string.Format(System.Environment.NewLine + "Ошибка при запуске {0} из {1} stage-ей", this.curStageIndex, this.stages.Count) + System.Environment.NewLine + this.tskException);
                 }
               }
             }
@@ -513,7 +513,7 @@ namespace Torsalin.UI.StartClient
             string t = bsShift[Convert.ToInt32(!string.IsNullOrEmpty(txt))] + txt;
             // Empty text shows the user name and host name in upper case, for example "IVANOV
             // WS-01".
-            this.ctrInfo.Text = string.IsNullOrEmpty(t) ? string.Format("{0} {1}", Environment.UserName.ToUpper(), Dns.GetHostName().ToUpper()) : t;
+            this.ctrInfo.Text = string.IsNullOrEmpty(t) ? string.Format("{0} {1}", System.Environment.UserName.ToUpper(), Dns.GetHostName().ToUpper()) : t;
 
             if (isError)
             {
@@ -554,7 +554,7 @@ namespace Torsalin.UI.StartClient
 
               if (oldStateSuccess != this.curStageResult.Success)
               {
-                Trace.TraceError(string.Format("{0} , Ошибка при запуске {1} из {2} stage-ей", Environment.NewLine, this.curStageIndex, this.stages.Count) + Environment.NewLine + this.curStageResult.Error);
+                Trace.TraceError(string.Format("{0} , Ошибка при запуске {1} из {2} stage-ей", System.Environment.NewLine, this.curStageIndex, this.stages.Count) + System.Environment.NewLine + this.curStageResult.Error);
               }
             }
             catch (Exception ex)

@@ -5,10 +5,7 @@ using System.Reflection;
 using Torsalin.Interfaces;
 using Torsalin.Interfaces.Logging;
 using Torsalin.Interfaces.Environment;
-using Torsalin.Interfaces.Task;
 using Torsalin.Interfaces.Common;
-using Torsalin.Interfaces.ApplicationManagement;
-using Torsalin.Interfaces.Repositories;
 
 namespace Torsalin.Common.Adjustment
 {

@@ -1,4 +1,3 @@
-using Torsalin.Common.Options;
 using System;
 using System.Collections.Generic;
 

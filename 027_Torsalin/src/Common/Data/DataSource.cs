@@ -1,6 +1,5 @@
 namespace Torsalin.Common.Data
 {
-    using Torsalin.Framework.Data.DataContext;
     using System;
 
     /// <summary>

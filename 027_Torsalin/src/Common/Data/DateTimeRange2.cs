@@ -1,7 +1,5 @@
 namespace Torsalin.Common.Data
 {
-    using Torsalin.Framework.Common.Data;
-    using Torsalin.Framework.Common.Helpers;
     using Torsalin.MetaData.Configuration.UI.Enums;
     using System;
     using System.ComponentModel;

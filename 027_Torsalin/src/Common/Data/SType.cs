@@ -1,6 +1,5 @@
 namespace Torsalin.Common.Data
 {
-    using Torsalin.Framework.Common.Helpers;
     using System;
     using System.Runtime.Serialization;
 

@@ -9,7 +9,6 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using System.Windows;
-using Torsalin.Common.Client.Avalon;
 
 
 namespace Torsalin.Common.Extensions

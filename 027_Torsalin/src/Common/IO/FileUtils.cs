@@ -17,7 +17,7 @@ namespace Torsalin.Common.IO
         /// </summary>
         public static void deleteAllTmpFiles()
         {
-            String currentPath = Environment.CurrentDirectory;
+            String currentPath = System.Environment.CurrentDirectory;
             // Directory.GetFiles throws if the BackUp folder is missing; this happens before the
             // try block, so that error reaches the caller.
             List<string> tmpFiles = new List<string>(Directory.GetFiles(currentPath + "\\BackUp", "*.tmp", SearchOption.AllDirectories));

@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml;
-using Torsalin.Common.Str;
 
 
 namespace Torsalin.Common.IO
@@ -33,7 +32,7 @@ namespace Torsalin.Common.IO
             var xmlSet = new XmlWriterSettings()
             {
                 Encoding = encoding,
-                NewLineChars = Environment.NewLine,
+                NewLineChars = System.Environment.NewLine,
                 Indent = true
             };
             System.IO.FileStream fileStreamProvider = null;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml;
 
@@ -65,8 +66,7 @@ namespace Torsalin.Common.Logging
         /// </summary>
         public static IList<ILogWriter> LogWriters
         {
-            // Callers get null rather than an empty list and must null-check before enumerating.
-            get { return null; }
+            get { lock (logWriters) { return new List<ILogWriter>(logWriters.Values.Cast<ILogWriter>()); } }
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace Torsalin.Common.Logging
         /// </summary>
         public static IList<ILogReceiver> LogReceivers
         {
-            get { return null; }
+            get { lock (logWriters) { return new List<ILogReceiver>(logReceivers.Values.Cast<ILogReceiver>()); } }
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace Torsalin.Common.Logging
         /// </summary>
         public static IList<ILogReader> LogReaders
         {
-            get { return null; }
+            get { lock (logWriters) { return new List<ILogReader>(logReaders.Values.Cast<ILogReader>()); } }
         }
 
         /// <summary>
@@ -90,9 +90,7 @@ namespace Torsalin.Common.Logging
         /// </summary>      
         public static bool IsConfigured
         {
-            // Always true, whatever isConfigured holds, so it cannot be used to detect that setup
-            // has run.
-            get { return true; }
+            get { return isConfigured; }
         }
 
         internal static ILogWriter CreateLogWriter(Object logWriterInfo)
@@ -115,19 +113,55 @@ namespace Torsalin.Common.Logging
         }
 
         /// <summary>
-        /// Returns null for every name, so callers must handle a missing writer.
+        /// Returns the writer kept under the name; a name met for the first time gets a writer
+        /// that sends to the default receivers.
         /// </summary>
         internal static ILogWriter GetLogWriter(Object writerName)
         {
-            return null;
+            string name = (string)writerName ?? string.Empty;
+            lock (logWriters)
+            {
+                ILogWriter writer = (ILogWriter)logWriters[name];
+                if (writer == null)
+                {
+                    writer = new LogWriter(name);
+                    foreach (ILogReceiver receiver in DefaultLogReceivers)
+                    {
+                        writer.LogReceivers.Add(new LogReceiverRef(new LogReceiverRefInfo { Name = receiver.Name, IsDefault = true, RecieveLevel = receiver.LoggingLevel }, receiver));
+                        receiver.AddWriter(writer);
+                    }
+
+                    logWriters[name] = writer;
+                }
+
+                return writer;
+            }
         }
 
         internal static void ReturnLogWriter(Object sourceName)
         {
+            // Writers are shared by every logger of a source and stay for the next one.
         }
 
         private static void CreateDefaultLogReceivers()
         {
+            defaultLogReceivers = new List<ILogReceiver> { new ConsoleEventLogReceiver() };
+        }
+
+        /// <summary>
+        /// The receivers a writer gets when the configuration names none for its source.
+        /// </summary>
+        private static List<ILogReceiver> DefaultLogReceivers
+        {
+            get
+            {
+                if (defaultLogReceivers == null)
+                {
+                    CreateDefaultLogReceivers();
+                }
+
+                return defaultLogReceivers;
+            }
         }
 
         static void UpdateWriterConfiguration(Object logWriter)

@@ -6,25 +6,25 @@ namespace Torsalin.Common.Logging
     internal class LogWriter : ILogWriter
     {
         /// <summary>
-        /// The source name is not stored, so Name stays null until it is set.
+        /// A writer for the source name with no receivers yet.
         /// </summary>
         public LogWriter(string sourceName)
         {
-            return;
+            this.name = sourceName;
+            this.logReceivers = new List<LogReceiverRef>();
         }
 
         public override int GetHashCode()
         {
-            return 0;
+            return name == null ? 0 : name.GetHashCode();
         }
 
         /// <summary>
-        /// Every instance equals every object, and GetHashCode is constant, so hash-based
-        /// collections hold at most one LogWriter.
+        /// Writers are the same when they have the same name.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return true;
+            return obj is LogWriter && ((LogWriter)obj).name == name;
         }
 
         public IList<LogReceiverRef> LogReceivers { get { return logReceivers; } set { logReceivers = value; } }
@@ -35,8 +35,31 @@ namespace Torsalin.Common.Logging
 
         private string name;
         private IList<LogReceiverRef> logReceivers;
+        /// <summary>
+        /// Passes the message to every receiver whose receive level it reaches; a receiver that
+        /// fails is skipped unless the message is at or above its failure level.
+        /// </summary>
         public void Log(Object message, LoggingLevel loggingLevel, int eventID, bool safe=true)
         {
+            foreach (LogReceiverRef receiverRef in new List<LogReceiverRef>(logReceivers))
+            {
+                if (loggingLevel < receiverRef.RecieveLevel)
+                {
+                    continue;
+                }
+
+                try
+                {
+                    receiverRef.Receiver.Log(this, message, loggingLevel, eventID, safe);
+                }
+                catch
+                {
+                    if (loggingLevel >= receiverRef.FailureRecieveLevel && !safe)
+                    {
+                        throw;
+                    }
+                }
+            }
         }
     }
 }

@@ -4,8 +4,9 @@ using System.Diagnostics;
 namespace Torsalin.Common.Logging
 {
 	/// <summary>
-	/// Has Dispose but does not declare IDisposable. It cannot be used in a using statement, so
-	/// callers must call Dispose explicitly.
+	/// Writes the messages of one source through the log writer LogManager keeps under that
+	/// source's name. Has Dispose but does not declare IDisposable. It cannot be used in a using
+	/// statement, so callers must call Dispose explicitly.
 	/// </summary>
 	public class Logger
 	{
@@ -13,19 +14,66 @@ namespace Torsalin.Common.Logging
 		
 		string sourceName;
 		/// <summary>
-		/// Never assigned in this class, so it stays null for the object's whole lifetime.
+		/// Taken from LogManager for the source name; null once the logger is disposed.
 		/// </summary>
 		ILogWriter logWriter;
 		/// <summary>
-		/// Never set, so it stays false even after Dispose has been called.
+		/// Set by Dispose; a disposed logger writes nothing.
 		/// </summary>
 		bool disposed;
 		/// <summary>
-		/// The constructor body is empty, so sourceName is not stored. All fields keep their
-		/// defaults: sourceName and logWriter are null and disposed is false.
+		/// Stores the source name and takes the log writer configured for it.
 		/// </summary>
 		public Logger(string sourceName)
 		{			
+			this.sourceName = sourceName ?? string.Empty;
+			this.logWriter = LogManager.GetLogWriter(this.sourceName);
+		}
+
+		/// <summary>
+		/// The logger of the main log source.
+		/// </summary>
+		public Logger() : this(MainLogName)
+		{
+		}
+
+		/// <summary>
+		/// Source name of the main log.
+		/// </summary>
+		public const string MainLogName = "Main";
+
+		private static Logger mainLog;
+
+		/// <summary>
+		/// The shared logger of the main log source.
+		/// </summary>
+		public static Logger MainLog
+		{
+			get { return mainLog ?? (mainLog = new Logger(MainLogName)); }
+		}
+
+		/// <summary>
+		/// Returns a logger for the named source.
+		/// </summary>
+		public static Logger GetLogger(string sourceName)
+		{
+			return new Logger(sourceName);
+		}
+
+		/// <summary>
+		/// Writes a formatted Info entry to the main log.
+		/// </summary>
+		public static void Inform(string format, params object[] args)
+		{
+			MainLog.Info(string.Format(format, args));
+		}
+
+		/// <summary>
+		/// Gets the source name of this logger.
+		/// </summary>
+		public string SourceName
+		{
+			get { return sourceName; }
 		}
 		#endregion
 		
@@ -36,6 +84,7 @@ namespace Torsalin.Common.Logging
 		/// </summary>
 		public void Dispose()
 		{
+			Dispose(true);
 		}
 		
 		
@@ -46,6 +95,12 @@ namespace Torsalin.Common.Logging
 		/// </summary>
 		private void Dispose(bool disposing)
 		{
+			if (!disposed)
+			{
+				logWriter = null;
+				LogManager.ReturnLogWriter(sourceName);
+				disposed = true;
+			}
 		}
 		#region IDisposable
 		/// <summary>
@@ -55,6 +110,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Debug(string message, int eventID = 0, bool safe = true)
 		{
+			Log(message, LoggingLevel.Debug, eventID, safe);
 		}
 
 
@@ -65,6 +121,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Debug(object message, int eventID = 0, bool safe = true)
 		{
+			Log(message, LoggingLevel.Debug, eventID, safe);
 		}
 		/// <summary>
 		/// Writes a log entry with Debug logging level.
@@ -74,6 +131,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Debug(string message, Exception error, int eventID = 0, bool safe = true)
 		{
+			Log(error == null ? message : message + System.Environment.NewLine + error, LoggingLevel.Debug, eventID, safe);
 		}
 		/// <summary>
 		/// Writes a log entry with Info logging level.
@@ -82,6 +140,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Info(string message, int eventID = 0, bool safe = true)
 		{
+			Log(message, LoggingLevel.Info, eventID, safe);
 		}
 
 
@@ -92,6 +151,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Info(object message, int eventID = 0, bool safe = true)
 		{
+			Log(message, LoggingLevel.Info, eventID, safe);
 		}
 		/// <summary>
 		/// Writes a log entry with Info logging level.
@@ -101,6 +161,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Info(string message, Exception error, int eventID = 0, bool safe = true)
 		{
+			Log(error == null ? message : message + System.Environment.NewLine + error, LoggingLevel.Info, eventID, safe);
 		}
 		/// <summary>
 		/// Writes a log entry with Warning logging level.
@@ -109,6 +170,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Warning(string message, int eventID = 0, bool safe = true)
 		{
+			Log(message, LoggingLevel.Warning, eventID, safe);
 		}
 
 
@@ -119,6 +181,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Warning(object message, int eventID = 0, bool safe = true)
 		{
+			Log(message, LoggingLevel.Warning, eventID, safe);
 		}
 		/// <summary>
 		/// Writes a log entry with Warning logging level.
@@ -128,6 +191,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Warning(string message, Exception error, int eventID = 0, bool safe = true)
 		{
+			Log(error == null ? message : message + System.Environment.NewLine + error, LoggingLevel.Warning, eventID, safe);
 		}
 		/// <summary>
 		/// Writes a log entry with Error logging level.
@@ -136,6 +200,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Error(string message, int eventID = 0, bool safe = true)
 		{
+			Log(message, LoggingLevel.Error, eventID, safe);
 		}
 
 
@@ -146,6 +211,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Error(object message, int eventID = 0, bool safe = true)
 		{
+			Log(message, LoggingLevel.Error, eventID, safe);
 		}
 		/// <summary>
 		/// Writes a log entry with Error logging level.
@@ -155,6 +221,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Error(string message, Exception error, int eventID = 0, bool safe = true)
 		{
+			Log(error == null ? message : message + System.Environment.NewLine + error, LoggingLevel.Error, eventID, safe);
 		}
 
 
@@ -166,6 +233,7 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Log(string message, LoggingLevel loggingLevel, int eventID, bool safe = true)
 		{
+			Log((object)message, loggingLevel, eventID, safe);
 		}
 		/// <summary>
 		/// Writes a log entry with a user-defined logging level.
@@ -175,6 +243,56 @@ namespace Torsalin.Common.Logging
 		/// <param name="eventID">The event ID of the message to be logged.</param>
 		public void Log(object message, LoggingLevel loggingLevel, int eventID, bool safe = true)
 		{
+			ILogWriter writer = logWriter;
+			if (disposed || writer == null)
+			{
+				return;
+			}
+
+			try
+			{
+				writer.Log(message, loggingLevel, eventID, safe);
+			}
+			catch
+			{
+				// A safe call never lets a logging failure reach the caller.
+				if (!safe)
+				{
+					throw;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Writes a Debug entry with the state it is about.
+		/// </summary>
+		public void Debug(string message, object data)
+		{
+			Log(data == null ? message : message + " " + data, LoggingLevel.Debug, 0);
+		}
+
+		/// <summary>
+		/// Writes an entry for an error the program cannot go on from, at Error level.
+		/// </summary>
+		public void Fatal(string message)
+		{
+			Log(message, LoggingLevel.Error, 0);
+		}
+
+		/// <summary>
+		/// Writes a Debug entry whose text is built only when the entry is written.
+		/// </summary>
+		public void Md(Func<object> message)
+		{
+			Log(message(), LoggingLevel.Debug, 0);
+		}
+
+		/// <summary>
+		/// Writes an Error entry, e.g. <c>log.Er(() =&gt; exception)</c>.
+		/// </summary>
+		public void Er(Func<object> error)
+		{
+			Log(error(), LoggingLevel.Error, 0);
 		}
 		
 		#endregion

@@ -5,6 +5,7 @@ namespace Torsalin.Common.Logging
     /// </summary>
     public enum LoggingLevel
 	{
+        Verbose,
         Debug,
         Info,
         Warning,

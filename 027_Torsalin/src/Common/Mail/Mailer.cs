@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Mail;
-using Torsalin.Common.Properties;
 using Torsalin.Interfaces.Mail;
 
 namespace Torsalin.Common.Mail

@@ -1,6 +1,5 @@
 using System;
 using Torsalin.Common.Logging;
-using Torsalin.Common.ServiceContracts;
 using Torsalin.Interfaces.Environment;
 
 namespace Torsalin.Common.Querying

@@ -5,14 +5,10 @@ using System.Reflection;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Web;
-using Torsalin.Common.Utils;
 using Torsalin.Exceptions;
-using Torsalin.Interfaces.Deploying;
 using Torsalin.Interfaces.Environment;
-using Torsalin.Context.Parameters;
 using System.Management;
 using System.Data;
-using Torsalin.Exceptions.AuthenticationBasic;
 using NLog;
 
 namespace Torsalin.Common.Querying

@@ -9,5 +9,23 @@ namespace Torsalin.Common.Querying
     [Serializable]
     public class ClientContextException : UIException
     {
+        public ClientContextException()
+        {
+        }
+
+        public ClientContextException(string message)
+            : base(message)
+        {
+        }
+
+        public ClientContextException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        protected ClientContextException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

@@ -1,4 +1,3 @@
-using Torsalin.Common.Common;
 using Torsalin.Common.Querying.Condition;
 using Torsalin.Common.Extensions;
 using System;

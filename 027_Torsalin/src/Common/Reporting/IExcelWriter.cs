@@ -10,7 +10,7 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using Torsalin.Common.Collections;
 using System.Data.Objects;
-using Torsalin.Common.Torsalin.Common.Reporting.Enum;
+using Torsalin.Common.Reporting.Enum;
 
 
 namespace Torsalin.Common.Reporting

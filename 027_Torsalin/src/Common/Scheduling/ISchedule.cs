@@ -21,6 +21,16 @@ namespace Torsalin.Common.Scheduling
         bool Active { get; set; }
 
         /// <summary>
+        /// Дата старта (null - без ограничения)
+        /// </summary>
+        DateTime? StartDate { get; set; }
+
+        /// <summary>
+        /// Дата окончания (null - без ограничения)
+        /// </summary>
+        DateTime? EndDate { get; set; }
+
+        /// <summary>
         /// Парсинг информации
         /// </summary>
         /// <param name="parameters"></param>

@@ -3,7 +3,6 @@ namespace Torsalin.Common.Scheduling
   using System;
   using System.Collections.Generic;
   using System.Runtime.Serialization;
-  using Torsalin.Common.Deployment;
 
   /// <summary>
   /// Базовый клас описывающий расписание запуска задач (задает параметры запуска и ограничения).
@@ -157,7 +156,7 @@ namespace Torsalin.Common.Scheduling
         // Если дата запуска задана и она ровна дате запуска, то проверяем ограничения во времени
         if(nextRun != null && nextRun.Value.Date == checkTime.Date)
         {
-          nextRun = nextRun.Value.Add(checkTime.TimeOfDay);
+          nextRun = nextRun.Value.Date.Add(checkTime.TimeOfDay);
           // Only when the next date falls on the check day does the time-of-day window apply; a
           // later date is returned as GetNextDate gives it.
           return GetNextTime(nextRun.Value);
@@ -187,9 +186,17 @@ namespace Torsalin.Common.Scheduling
     /// <param name="parameters">Список строковых параметров полученных в результате парсинга строки расписания.</param>
     public virtual void Parse(List<string> parameters)
     {
-      // Index 5 holds the interval in seconds; UInt32.Parse throws on an empty, negative or
-      // non-numeric value.
-      Interval = UInt32.Parse(parameters[5]);
+      // The shared fields in the order the ToString of the derived schedules writes them, the
+      // type name already removed: start date (yyyy.MM.dd), end date, start time, end time,
+      // interval in seconds, Active/Inactive. An empty field leaves the value unset.
+      var culture = System.Globalization.CultureInfo.InvariantCulture;
+      startDate = parameters[0].Trim().Length > 0 ? DateTime.ParseExact(parameters[0].Trim(), "yyyy.MM.dd", culture) : (DateTime?)null;
+      endDate = parameters[1].Trim().Length > 0 ? DateTime.ParseExact(parameters[1].Trim(), "yyyy.MM.dd", culture) : (DateTime?)null;
+      startTime = parameters[2].Trim().Length > 0 ? TimeSpan.Parse(parameters[2].Trim(), culture) : (TimeSpan?)null;
+      endTime = parameters[3].Trim().Length > 0 ? TimeSpan.Parse(parameters[3].Trim(), culture) : (TimeSpan?)null;
+      // UInt32.Parse throws on a negative or non-numeric value.
+      Interval = parameters[4].Trim().Length > 0 ? UInt32.Parse(parameters[4].Trim()) : 0;
+      active = parameters[5].Trim() == "Active";
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Torsalin.Common.Scheduling
 {
@@ -37,26 +38,73 @@ namespace Torsalin.Common.Scheduling
                     "The parameter \"scheduleString\" length must be > {0}.", 0), "scheduleString");
             }
 
-            // Looks for the type name anywhere in the text, and "Weekly" is tested first. Text
-            // that matches neither type gives an empty list rather than an exception.
-            if(scheduleString.Contains("Weekly") == true)
-            {
-                List<string> parameters = new List<string>(scheduleString.Split(';'));
+            // The text holds one schedule, or several each in braces, e.g.
+            // "{Weekly; Days='1,3'; StartTime='09:00:00'}; {Weekly; Days='1,3'; StartTime='18:30:00'}".
+            // A schedule is either the positional form its ToString writes
+            // ("Weekly;2020.01.01;;08:30;;0;Active;22") or named fields in quotes. Text that names
+            // no known type gives no schedule rather than an exception.
+            MatchCollection blocks = Regex.Matches(scheduleString, @"\{([^}]*)\}");
+            IEnumerable<string> texts = blocks.Count > 0
+                ? blocks.Cast<Match>().Select(m => m.Groups[1].Value)
+                : new[] { scheduleString };
 
-                WeeklySchedule schedule = new WeeklySchedule();
-                schedule.Parse(parameters);
-                schedules.Add(schedule);   
-            }
-            else if (scheduleString.Contains("OnStart") == true)
+            foreach (string text in texts)
             {
-                List<string> parameters = new List<string>(scheduleString.Split(';'));
+                List<string> parameters = new List<string>(text.Split(';'));
+                string type = parameters[0].Trim();
 
-                OnStartSchedule schedule = new OnStartSchedule();
+                ScheduleBase schedule;
+                if (type == WeeklySchedule.TypeString)
+                    schedule = new WeeklySchedule();
+                else if (type == OnStartSchedule.TypeString)
+                    schedule = new OnStartSchedule();
+                else if (type == DailySchedule.TypeString)
+                    schedule = new DailySchedule();
+                else
+                    continue;
+
+                if (parameters.Skip(1).Any(p => p.Contains("=")))
+                {
+                    parameters = ToPositional(type, parameters);
+                }
+
                 schedule.Parse(parameters);
                 schedules.Add(schedule);
             }
 
             return schedules;
+        }
+
+        /// <summary>
+        /// Turns named fields (StartDate, EndDate, StartTime, EndTime, Interval, Active, Days as a
+        /// list of weekday numbers, 0 = Sunday) into the positional form. Without an Active field
+        /// the schedule is active.
+        /// </summary>
+        private static List<string> ToPositional(string type, List<string> parameters)
+        {
+            Dictionary<string, string> named = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (string parameter in parameters.Skip(1))
+            {
+                int idx = parameter.IndexOf('=');
+                if (idx > 0)
+                {
+                    named[parameter.Substring(0, idx).Trim()] = parameter.Substring(idx + 1).Trim().Trim('\'', '"');
+                }
+            }
+
+            Func<string, string> get = key => named.ContainsKey(key) ? named[key] : string.Empty;
+
+            List<string> result = new List<string> { type, get("StartDate"), get("EndDate"), get("StartTime"), get("EndTime"), get("Interval") };
+            result.Add(named.ContainsKey("Active") && !bool.Parse(named["Active"]) ? "Inactive" : "Active");
+
+            int mask = 0;
+            foreach (string day in get("Days").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                mask |= 1 << int.Parse(day.Trim());
+            }
+            result.Add(mask.ToString("X2"));
+
+            return result;
         }
 
         #endregion

@@ -79,10 +79,10 @@ namespace Torsalin.Common.Scheduling
                     continue;
                 }
 
-                // A schedule that has not started yet offers its StartDate, and the earliest such
+                // A schedule without a StartDate has started. One that has not started yet offers its StartDate, and the earliest such
                 // date is kept. This value can later be replaced by the first started schedule
                 // that yields a date, which stops the loop.
-                bool isStarted = (schedule.StartDate <= checkTime);
+                bool isStarted = (schedule.StartDate.HasValue == false || schedule.StartDate <= checkTime);
                 if (isStarted == false)
                 {
                     if (result.HasValue == false || schedule.StartDate < result)
@@ -97,7 +97,7 @@ namespace Torsalin.Common.Scheduling
                     continue;
                 }
 
-                DateTime? nextDate = schedule.GetNextDate(checkTime);
+                DateTime? nextDate = schedule.NextExecution(checkTime);
                 if (nextDate.HasValue == true)
                 {
                     result = nextDate;

@@ -88,7 +88,7 @@ namespace Torsalin.Common.Scheduling
 
             if (disposing == true)
             {
-                ((IScheduler)this).Stop();
+                ((IScheduler)this).Stop(Timeout.Infinite);
                 ((IScheduler)this).WaitExecutingTasks(Timeout.Infinite);
                 eventStop.Close();
                 eventUpdate.Close();

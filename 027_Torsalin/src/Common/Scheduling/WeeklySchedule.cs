@@ -33,7 +33,7 @@ namespace Torsalin.Common.Scheduling
         #region Constructors
 
         public WeeklySchedule() : base() { days = CreateDays(); }
-        public WeeklySchedule(uint interaval) : base(interaval) { days = CreateDays(); }
+        public WeeklySchedule(uint interaval) : base() { Interval = interaval; days = CreateDays(); }
         public WeeklySchedule(DateTime? startDate, DateTime? endDate, TimeSpan? startTime, TimeSpan? endTime,
             uint interaval, bool active) : base(startDate, endDate, startTime, endTime, interaval, active) { days = CreateDays(); }
         /// <summary>
@@ -231,8 +231,9 @@ namespace Torsalin.Common.Scheduling
 
             int numeric = 0;
             NumberStyles style = NumberStyles.HexNumber;
-            // Index 5 after the type name is removed is the weekday mask written by ToString.
-            string hexNumber = parameters[5];
+            // Index 6 after the type name is removed (after the six shared fields) is the weekday
+            // mask written by ToString.
+            string hexNumber = parameters[6];
 
             // If the mask fails to parse, numeric stays 0 and every weekday is cleared.
             Int32.TryParse(hexNumber, style, CultureInfo.CurrentCulture, out numeric);
@@ -256,7 +257,6 @@ namespace Torsalin.Common.Scheduling
             set
             {
                 days = value;
-                NotifyUpdated();
             }
         }
 

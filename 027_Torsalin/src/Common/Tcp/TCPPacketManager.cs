@@ -1,10 +1,8 @@
 using Newtonsoft.Json;
 using Torsalin.Common.Configuration;
-using Torsalin.Common.Event;
 using Torsalin.Common.Extensions;
 using Torsalin.Common.IO;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Object;
 using Torsalin.Common.Observer;
 using Torsalin.Common.Security;
 using Torsalin.Common.Threading;

@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Event;
 
 namespace Torsalin.Common.Udp
 {

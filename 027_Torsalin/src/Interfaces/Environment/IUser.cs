@@ -1,6 +1,6 @@
 using System;
 using Torsalin.Enums;
-using Torsalin.Common.Torsalin.Common.Environment;
+using Torsalin.Common.Environment;
 using System.Collections.Generic;
 
 namespace Torsalin.Interfaces.Environment

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Torsalin.Common.Utils.Mapping;
 using Torsalin.MetaData.Interfaces;
 
 namespace Torsalin.MetaData.Configuration

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torsalin.MetaData.Interfaces;
-using Torsalin.Common.Querying.Fields;
 using Torsalin.Common.Querying.Filters;
 using System.Runtime.CompilerServices;
 

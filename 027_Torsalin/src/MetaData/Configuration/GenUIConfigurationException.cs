@@ -10,5 +10,23 @@ namespace Torsalin.MetaData.Configuration
     [Serializable]
     public class GenUIConfigurationException : TorsalinException
     {
+        public GenUIConfigurationException()
+        {
+        }
+
+        public GenUIConfigurationException(string message)
+            : base(message)
+        {
+        }
+
+        public GenUIConfigurationException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        protected GenUIConfigurationException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Torsalin.Common.Utils.Mapping;
 using Torsalin.MetaData.Interfaces;
 
 namespace Torsalin.MetaData.Configuration

@@ -191,7 +191,7 @@ namespace Torsalin.Server.Services.Context
             // Windows sign-in is chosen only when UserId equals the current machine and user name,
             // as in "HOST\\alice"; any other UserId puts the user and password into the connection
             // string, with IntegratedSecurity still appended from the flag.
-            return new SqlConnection(UserId == Environment.MachineName + "\\" + Environment.UserName
+            return new SqlConnection(UserId == System.Environment.MachineName + "\\" + System.Environment.UserName
                                          ? string.Format("Data Source={0};Initial Catalog={1};Integrated Security={2}",
                                                          DataSource, InitialCatalog, IntegratedSecurity)
                                          : string.Format(

@@ -143,7 +143,7 @@ namespace Torsalin.Server.Services.Echo {
 
   void StartListener() {
 
-   listener = new TcpListener(IPAddress.Any, Port);
+   listener = new TcpListener(string.IsNullOrEmpty(Address) ? IPAddress.Any : IPAddress.Parse(Address), Port);
    listener.Start();
 
    listener.BeginAcceptTcpClient(AcceptTcpClient, listener);
@@ -205,6 +205,10 @@ namespace Torsalin.Server.Services.Echo {
 
       string answer = CommonUtility.ByteArrayToHexString(info.GetAnswer(read));
       byte[] data = info.GetAnswer(read);
+
+      // Эхо: полученные данные отправляются обратно
+      info.Client.GetStream().Write(data, 0, data.Length);
+      log.Md(() => string.Format("Эхо {0}", answer));
 
       int length = (data.Length - 2) / 2;
       byte No = data[0];

@@ -1,8 +1,8 @@
 using Torsalin.Common.Logging;
 using Torsalin.Server.Services.Modem.ComPort;
 
-using Torsalin.Common.Torsalin.Interfaces.GSM;
-using Torsalin.Common.Torsalin.Impl.GSM;
+using Torsalin.Interfaces.GSM;
+using Torsalin.Impl.GSM;
 using Torsalin.Common.Utils;
 
 namespace Torsalin.Server.Services.Modem

@@ -9,7 +9,7 @@ namespace Torsalin.Server.Services.Remote
     /// Управляет удаленным доступом.
     /// </summary>
     [Manageable]
-    public class RemoteManager : MarshalByRefObject, IDisposable
+    public partial class RemoteManager : MarshalByRefObject, IDisposable
     {
         #region Constructors
 

@@ -3,9 +3,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Torsalin.Common.Utils.Extensions;
 
-namespace Torsalin.Common.Torsalin.Enums
+namespace Torsalin.Enums
 {
     ///<summary>
     /// Вспомогательный класс Enum

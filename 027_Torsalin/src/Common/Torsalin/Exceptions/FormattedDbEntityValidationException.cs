@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using Torsalin.Exceptions;
 
-namespace Torsalin.Common.Torsalin.Exceptions
+namespace Torsalin.Exceptions
 {
 	[Serializable]
 	public partial class FormattedDbEntityValidationException : Exception
@@ -25,8 +25,8 @@ namespace Torsalin.Common.Torsalin.Exceptions
 			{
 				// The base text is followed by one line break, then a header and every validation
 				// error in list order.
-				string baseMessage = base.Message + Environment.NewLine;
-				string errorMessage = string.Format("Validation errors:{0}", Environment.NewLine);
+				string baseMessage = base.Message + System.Environment.NewLine;
+				string errorMessage = string.Format("Validation errors:{0}", System.Environment.NewLine);
 
                 // With an empty list only the header is appended; a null list throws when Message
                 // is read.

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using Ionic.Zip;
 using Torsalin.Common.Logging;
 
-namespace Torsalin.Common.Torsalin.Security
+namespace Torsalin.Security
 {
     public static class IonicZipHelper
     {        

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Torsalin.MetaData.Common;
 using Torsalin.MetaData.Configuration.DOD.Rules;
 using Torsalin.MetaData.Interfaces;
 using System.Runtime.Serialization;

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Torsalin.MetaData.Configuration.DOD;
-using Torsalin.MetaData.Common;
 using Torsalin.MetaData.Interfaces;
 using System.Collections.Generic;
 

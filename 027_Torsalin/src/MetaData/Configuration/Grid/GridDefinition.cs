@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torsalin.MetaData.Interfaces;
 using Torsalin.MetaData.Configuration.DOD;
-using Torsalin.Common.MetaData.Configuration.Grid;
 
 namespace Torsalin.MetaData.Configuration.Grid
 {

@@ -1,4 +1,3 @@
-using Torsalin.MetaData.Configuration.UI.UI;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 namespace Torsalin.MetaData.Configuration.UI

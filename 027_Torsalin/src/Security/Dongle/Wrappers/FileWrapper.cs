@@ -1,10 +1,8 @@
 using System;
 using System.Text;
 using Torsalin.Security.Dongle.Client;
-using Torsalin.Security.Dongle.Core;
 using System.Security.Cryptography;
 using System.IO;
-using Torsalin.Common.GuardLicense;
 
 namespace Torsalin.Security.Dongle.Wrappers
 {

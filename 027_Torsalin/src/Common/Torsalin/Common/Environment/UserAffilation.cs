@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
-namespace Torsalin.Common.Torsalin.Common.Environment
+namespace Torsalin.Common.Environment
 {
     /// <summary>
     /// Usable both through WCF data contracts and through binary serialization.

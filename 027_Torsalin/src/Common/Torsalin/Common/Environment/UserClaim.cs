@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 
-namespace Torsalin.Common.Torsalin.Common.Environment
+namespace Torsalin.Common.Environment
 {
     /// <summary>
     /// Plain holder with no serialization attributes; all three parts are set in the constructor

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 
 using Torsalin.Common.Logging;
 
-namespace Torsalin.Common.Torsalin.Common.Net
+namespace Torsalin.Common.Net
 {
     public static class IpAddressResolver
     {

@@ -1,4 +1,4 @@
-namespace Torsalin.Common.Torsalin.Interfaces.Environment
+namespace Torsalin.Interfaces.Environment
 {
     using System.Collections.Generic;
     using System.Linq;

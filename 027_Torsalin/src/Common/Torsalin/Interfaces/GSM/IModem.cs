@@ -1,4 +1,4 @@
-namespace Torsalin.Common.Torsalin.Interfaces.GSM
+namespace Torsalin.Interfaces.GSM
 {
     /// <summary>
     /// SMS modem on a serial port. Initialize comes before Start, and Stop comes before Dispose.

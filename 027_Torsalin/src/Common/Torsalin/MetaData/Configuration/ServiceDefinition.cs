@@ -3,13 +3,12 @@ using System.Configuration;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Utils;
 using Newtonsoft.Json;
 using NLog;
 
 
 
-namespace Torsalin.Common.Torsalin.MetaData.Configuration
+namespace Torsalin.MetaData.Configuration
 {
     /// <summary>
 	/// Обозначает сервис

@@ -4,8 +4,6 @@ using Torsalin.MetaData.Interfaces;
 using System.Runtime.Serialization;
 using System.Globalization;
 using Torsalin.Common;
-using Torsalin.MetaData.Common;
-using Torsalin.I18nSupport;
 using System.ServiceModel;
 using System.Reflection;
 using Torsalin.MetaData.Configuration.DOD.Rules;

@@ -6,7 +6,7 @@ using Torsalin.Common.Logging.Exceptions;
 using Torsalin.Server.Management;
 using Ionic.Zip;
 
-namespace Torsalin.Server.Torsalin.Server.Services.Executable
+namespace Torsalin.Server.Services.Executable
 {
     /// <summary>
     /// A runnable entry for an external program. Run has no body, so running it changes nothing;

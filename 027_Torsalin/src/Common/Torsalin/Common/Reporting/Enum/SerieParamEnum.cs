@@ -1,4 +1,4 @@
-namespace Torsalin.Common.Torsalin.Common.Reporting.Enum
+namespace Torsalin.Common.Reporting.Enum
 {
     using global::Torsalin.Common.Collections;
 

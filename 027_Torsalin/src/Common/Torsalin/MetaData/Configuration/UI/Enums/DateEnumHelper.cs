@@ -1,8 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
-using Torsalin.Common.Utils.Extensions;
 
-namespace Torsalin.Common.Torsalin.MetaData.Configuration.UI.Enums
+namespace Torsalin.MetaData.Configuration.UI.Enums
 {
     /// <summary>
     /// Вспомогательный класс для работы с перечислением DateEnum

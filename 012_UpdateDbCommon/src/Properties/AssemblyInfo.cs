@@ -1,0 +1,4 @@
+using ELNOVIK.Migrator.Framework;
+
+// Key under which the runner records the versions of these migrations.
+[assembly: MigrationAssembly("Common")]

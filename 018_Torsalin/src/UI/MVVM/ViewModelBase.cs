@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+
+namespace Torsalin.UI.MVVM
+{
+    /// <summary>
+    /// Base of the view models: raises PropertyChanged for the bindings of its view.
+    /// </summary>
+    public abstract class ViewModelBase : IViewModelBase
+    {
+        private string caption;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// True while the view model is made by a designer rather than by the running program.
+        /// </summary>
+        public bool IsInDesignMode => DesignerProperties.GetIsInDesignMode(new DependencyObject());
+
+        public string Caption
+        {
+            get => this.caption;
+            set => this.SetPropertyValue(nameof(this.Caption), this.caption, value, v => this.caption = v);
+        }
+
+        protected virtual void RaisePropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void NotifyPropertyChanged(string propertyName) => this.RaisePropertyChanged(propertyName);
+
+        /// <summary>
+        /// Stores a new value through the setter and raises PropertyChanged, only when the value changed.
+        /// </summary>
+        protected bool SetPropertyValue<T>(string propertyName, T oldValue, T newValue, Action<T> setter)
+        {
+            if (EqualityComparer<T>.Default.Equals(oldValue, newValue))
+                return false;
+            setter(newValue);
+            this.RaisePropertyChanged(propertyName);
+            return true;
+        }
+    }
+}
