@@ -2,14 +2,11 @@ using Data.Gis.Services.Converters.Kml;
 using System;
 using System.Collections.Generic;
 using Torsalin.Common;
-using Torsalin.Common.Converter;
-using Torsalin.Common.FileSystem;
 using System.IO;
 using System.Text;
 using System.Drawing;
 using Torsalin.Common.Reporting;
 using Torsalin.ReferenceCollector;
-using Torsalin.Common.UserInterface;
 
 using System.Data;
 using Data.Gis.Model.BaseObject;

@@ -11,6 +11,6 @@ namespace Torsalin.Updater
         [DataMember]
         public string Message;
         [DataMember]
-        public ManualUpdaterState ManualUpdaterState;
+        public Loader.ManualUpdater.ManualUpdaterState ManualUpdaterState;
     }
 }

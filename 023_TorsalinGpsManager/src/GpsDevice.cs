@@ -79,7 +79,7 @@ namespace Torsalin.Gps.Manager
     /// </summary>
     void GpsParser_NewGPSFix(object sender, GPSEventArgs e)
     {
-      if (!IsGpsDevice && e.TypeOfEvent == GPSEventType.GPSRMC)
+      if (!IsGpsDevice && e.TypeOfEvent == GPSEventType.RMC)
         IsGpsDevice = true;
       // In try mode fixes are only used to detect the receiver and are not forwarded to
       // subscribers.
@@ -116,7 +116,7 @@ namespace Torsalin.Gps.Manager
             Source = blueTooth;
 
             break;
-          case GpsSourceType.Com:
+          case GpsSourceType.ComPort:
             if (string.IsNullOrEmpty(DeviceConfigure.Port) || DeviceConfigure.Speed <= 0)
               throw new TorsalinException("GpsDevice :: Port = null or Speed <= 0");
             var gpsCom = new Torsalin.Gps.Grabber.GpsDevice.Com.GPSComDataSource
@@ -130,7 +130,7 @@ namespace Torsalin.Gps.Manager
             var usb = new Torsalin.Gps.Grabber.GpsDevice.GarminUsb.USBGpsDataSource();
             Source = usb;
             break;
-          case GpsSourceType.VirtualGpsDevice:
+          case GpsSourceType.VirtualWcf:
             var virt = new Torsalin.Gps.Grabber.GpsDevice.Virtual.GpsVirtualWcfDataSource
               {
                 Port = int.Parse(DeviceConfigure.Port),

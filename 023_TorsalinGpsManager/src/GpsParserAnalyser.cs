@@ -69,7 +69,7 @@ namespace Torsalin.Gps.Manager
 
       try
       {
-          if (newGpsDevConf.Type == GpsSourceType.VirtualGpsDevice)
+          if (newGpsDevConf.Type == GpsSourceType.VirtualWcf)
           {
               if (CheckOkFix(gprmc))
               {
@@ -119,7 +119,7 @@ namespace Torsalin.Gps.Manager
         }
       }
 
-      if (newGpsDevConf.Type == GpsSourceType.Com)
+      if (newGpsDevConf.Type == GpsSourceType.ComPort)
       {
         if (CheckOkFix(gprmc))
         {
@@ -147,7 +147,7 @@ namespace Torsalin.Gps.Manager
           // A valid Bluetooth fix is dropped only while both a Garmin and a COM source have recent
           // valid fixes.
           if (CheckLastOkFixByType(GpsSourceType.Garmin))
-              if (CheckLastOkFixByType(GpsSourceType.Com))
+              if (CheckLastOkFixByType(GpsSourceType.ComPort))
             return null;
           return newGpsDevConf;
         }

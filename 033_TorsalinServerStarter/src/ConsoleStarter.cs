@@ -293,6 +293,20 @@ namespace Torsalin.Server.Starter
             this.stopEvent.Set();
         }
 
+        /// <summary>
+        /// Run reports the start itself once Start returns.
+        /// </summary>
+        public void ServerStart()
+        {
+        }
+
+        /// <summary>
+        /// Run reports the stop itself once Stop returns.
+        /// </summary>
+        public void ServerStop()
+        {
+        }
+
         #endregion
     }
 }

@@ -131,6 +131,16 @@ namespace Torsalin.Server.Starter
             this.Stop();
         }
 
+        public void ServerStart()
+        {
+            this.eventLog.WriteEntry("Server started.", EventLogEntryType.Information);
+        }
+
+        public void ServerStop()
+        {
+            this.eventLog.WriteEntry("Server stopped.", EventLogEntryType.Information);
+        }
+
         #endregion
 
         #region Component Designer generated code

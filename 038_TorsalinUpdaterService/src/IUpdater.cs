@@ -1,3 +1,5 @@
+using UpdateProgramInfo = Torsalin.Updater.Loader.UpdateSystem.UpdateProgramInfo;
+using UpdaterCheckAnswer = Torsalin.Updater.Loader.UpdateSystem.UpdaterCheckAnswer;
 using System.ServiceModel;
 using Torsalin.Server.Updater;
 

@@ -1,3 +1,5 @@
+using UpdateProgramInfo = Torsalin.Updater.Loader.UpdateSystem.UpdateProgramInfo;
+using UpdaterCheckAnswer = Torsalin.Updater.Loader.UpdateSystem.UpdaterCheckAnswer;
 using System;
 using Torsalin.Updater.Service;
 using System.Collections.Generic;
@@ -21,7 +23,7 @@ using System.ServiceModel.Channels;
 using System.Text;
 using Torsalin.Common;
 using System.Diagnostics;
-using Data.Permission.Model;
+using Data.Common.Model;
 
 namespace Torsalin.Updater.Service
 {
@@ -235,9 +237,9 @@ namespace Torsalin.Updater.Service
                 {
                     // Проверили наличие группы пользователя
                     // Если пользователь входит в эту группу и эта группа в списке закрытых - отменяем обновление
-                    using (var authenticationContainer = RC.Get<Torsalin.Server.Services.Context.IEfContextFactory>(typeof(Data.Permission.Model.AuthenticationContainer).FullName + "." + dataSourceForTest).GetContext<Data.Permission.Model.AuthenticationContainer>())
+                    using (var authenticationContainer = RC.Get<Torsalin.Server.Services.Context.IEfContextFactory>(typeof(Data.Common.Model.Entities).FullName + "." + dataSourceForTest).GetContext<Data.Common.Model.Entities>())
                     {
-                        var userGroups = authenticationContainer.UserGroup.Where(gr => gr.Users.Any(us => us.UserId == user.Id)).ToList();
+                        var userGroups = authenticationContainer.UserGroup.Where(gr => gr.User.Any(us => us.UserId == user.Id)).ToList();
                         if (userGroups.Count > 0)
                         {
                             // Get group name
@@ -511,9 +513,9 @@ namespace Torsalin.Updater.Service
             {
                 // Проверили наличие группы пользователя
                 // Если пользователь входит в эту группу и эта группа в списке закрытых - отменяем обновление
-                using (var authenticationContainer = RC.Get<Torsalin.Server.Services.Context.IEfContextFactory>(typeof(Data.Permission.Model.AuthenticationContainer).FullName + "." + dataSourceForTest).GetContext<Data.Permission.Model.AuthenticationContainer>())
+                using (var authenticationContainer = RC.Get<Torsalin.Server.Services.Context.IEfContextFactory>(typeof(Data.Common.Model.Entities).FullName + "." + dataSourceForTest).GetContext<Data.Common.Model.Entities>())
                 {
-                    var userGroups = authenticationContainer.UserGroup.Where(gr => gr.Users.Any(us => us.UserId == user.Id)).ToList();
+                    var userGroups = authenticationContainer.UserGroup.Where(gr => gr.User.Any(us => us.UserId == user.Id)).ToList();
                     if (userGroups.Count > 0)
                     {
                         // Get group name
@@ -664,9 +666,9 @@ namespace Torsalin.Updater.Service
             {
                 // Проверили наличие группы пользователя
                 // Если пользователь входит в эту группу и эта группа в списке закрытых - отменяем обновление
-                using (var authenticationContainer = RC.Get<Torsalin.Server.Services.Context.IEfContextFactory>(typeof(Data.Permission.Model.AuthenticationContainer).FullName + "." + dataSourceForTest).GetContext<Data.Permission.Model.AuthenticationContainer>())
+                using (var authenticationContainer = RC.Get<Torsalin.Server.Services.Context.IEfContextFactory>(typeof(Data.Common.Model.Entities).FullName + "." + dataSourceForTest).GetContext<Data.Common.Model.Entities>())
                 {
-                    var userGroups = authenticationContainer.UserGroup.Where(gr => gr.Users.Any(us => us.UserId == user.Id)).ToList();
+                    var userGroups = authenticationContainer.UserGroup.Where(gr => gr.User.Any(us => us.UserId == user.Id)).ToList();
                     if (userGroups.Count > 0)
                     {
                         // Get group name

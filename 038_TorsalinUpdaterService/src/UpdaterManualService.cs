@@ -1,10 +1,8 @@
 using Torsalin.Common;
-using Torsalin.Common.Config;
 using Torsalin.Common.Logging;
 using Torsalin.Common.WCF;
 using Torsalin.Server;
 using Torsalin.Server.Exceptions;
-using Torsalin.Server.Objects;
 using System;
 using System.Xml;
 using Torsalin.Updater.Service.Interfaces;

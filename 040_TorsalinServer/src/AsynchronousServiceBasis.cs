@@ -52,7 +52,7 @@ namespace Torsalin.Server
         /// </summary>
         public override void Start()
         {
-            // The base sets STARTED only after StartService returns, so the worker thread begins
+            // The base sets Started only after StartService returns, so the worker thread begins
             // in that state. If StartService throws, the exception leaves before any thread is
             // created.
             base.Start();
@@ -68,11 +68,11 @@ namespace Torsalin.Server
         /// </summary>
         public override void Stop()
         {
-            // While the state is STOPPING, another stop is already in progress, so a repeated call
-            // returns at once instead of stopping twice.
+            // ServiceState has no Stopping: base.Stop marks the service Stopped when its stop
+            // begins, so a repeated call returns at once instead of stopping twice.
             lock (this.stateLockObject)
             {
-                if (this.State == ServiceState.STOPPING)
+                if (this.State == ServiceState.Stopped)
                 {
                     return;
                 }

@@ -130,7 +130,8 @@ namespace Torsalin.Server {
 
         public void Stop()
         {
-            serverState = ServerState.Stopping;
+            // ServerState has no Stopping; the server counts as stopped from the start of Stop.
+            serverState = ServerState.Stopped;
 			Logger.MainLog.Info("Остановка управления энергоресурсами");
 
 			// Power management is shut down whether or not it was enabled in the configuration.

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Priravo.Calculation.Model;
-using Priravo.Calculation.Model.GeoAPI.Geometries;
+using Data.Gis.Model.GeoObject.Geometries;
 using Priravo.Calculation.Services;
 using Priravo.Gis;
 using Data.Galretia.Client;

@@ -98,6 +98,10 @@ namespace Torsalin.MessengerServices.Telegram
       /// Пароль пользователя для подключения через прокси.
       /// </summary>
       public string ProxyPassword { get; set; } = null;
+      /// <summary>
+      /// Адрес сервера Bot API. Если не задан - сервер Telegram.
+      /// </summary>
+      public string TelegramBotApiUrl { get; set; } = null;
 
       #endregion
 
@@ -122,7 +126,8 @@ namespace Torsalin.MessengerServices.Telegram
             // and a start take effect.
             TelegramManagerConfiguration configuration = new TelegramManagerConfiguration
             {
-               TelegramBotToken = TelegramBotToken
+               TelegramBotToken = TelegramBotToken,
+               BotApiUrl = TelegramBotApiUrl
             };
 
             if (UseProxy)
@@ -147,7 +152,7 @@ namespace Torsalin.MessengerServices.Telegram
          }
          catch (Exception ex)
          {
-            log.Error("Возникла ошибка конфигурирования при запуске службы менеджера Telegram.", ex, exceptionContext: true);
+            log.Error("Возникла ошибка конфигурирования при запуске службы менеджера Telegram.", ex, safe: true);
             throw new TorsalinException("Возникла ошибка конфигурирования при запуске службы менеджера Telegram.", ex);
          }
 

@@ -7,6 +7,14 @@ namespace Torsalin.Tests
 {
     public class ScheduleStringTests
     {
+        private class Job : Torsalin.Common.Threading.IRunnable
+        {
+            public string Name { get { return "job"; } }
+            public Torsalin.Common.Threading.TaskState State { get; set; }
+            public DateTime PooledTime { get; set; }
+            public void Run() { }
+        }
+
         [Fact]
         public void WeeklyStringRoundTrips()
         {
@@ -58,11 +66,11 @@ namespace Torsalin.Tests
             var onStart = ScheduleParser.ToSchedule("OnStart;;;;;0;Active")[0];
             Assert.IsType<OnStartSchedule>(onStart);
 
-            var task = new ScheduledTask(null, new List<ISchedule> { weekly });
+            var task = new ScheduledTask(new Job(), new List<ISchedule> { weekly });
             task.UpdateNextExecutionTime(new DateTime(2024, 1, 1, 12, 0, 0));
             Assert.Equal(new DateTime(2024, 1, 2, 6, 0, 0), task.NextExecutionTime);
 
-            var startTask = new ScheduledTask(null, new List<ISchedule> { onStart });
+            var startTask = new ScheduledTask(new Job(), new List<ISchedule> { onStart });
             startTask.UpdateNextExecutionTime(new DateTime(2024, 1, 1));
             Assert.Null(startTask.NextExecutionTime);
         }

@@ -8,15 +8,16 @@ namespace Torsalin.Tests
         [Fact]
         public void TrackedClientRecordsOriginalValueAndBecomesModified()
         {
-            var client = new StatClient { Name = "first" };
+            var first = System.Guid.NewGuid();
+            var client = new StatClient { StatServerId = first };
             Assert.Equal(ObjectState.Added, client.ChangeTracker.State);
 
             client.MarkAsUnchanged();
-            client.Name = "second";
-            client.Name = "third";
+            client.StatServerId = System.Guid.NewGuid();
+            client.StatServerId = null;
 
             Assert.Equal(ObjectState.Modified, client.ChangeTracker.State);
-            Assert.Equal("first", client.ChangeTracker.OriginalValues["Name"]);
+            Assert.Equal(first, client.ChangeTracker.OriginalValues["StatServerId"]);
 
             client.AcceptChanges();
             Assert.Equal(ObjectState.Unchanged, client.ChangeTracker.State);
@@ -28,10 +29,10 @@ namespace Torsalin.Tests
         {
             var client = new StatClient();
             client.ChangeTracker.State = ObjectState.Deleted;
-            client.Name = "x";
+            client.StatServerId = System.Guid.NewGuid();
 
             Assert.Equal(ObjectState.Added, client.ChangeTracker.State);
-            Assert.Null(client.ChangeTracker.OriginalValues.ContainsKey("Name") ? "recorded" : null);
+            Assert.Empty(client.ChangeTracker.OriginalValues);
         }
 
         [Fact]

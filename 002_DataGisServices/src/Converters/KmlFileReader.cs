@@ -27,7 +27,7 @@ namespace Data.Gis.Services.Converters
         /// Collects placemarks at the document root and one folder level down; deeper folders are
         /// not read.
         /// </summary>
-        public List<Data.Gis.Model.GeoObject.Geometries.Geometry> ReadGeometriesFromKmlFile(string filePath)
+        public List<global::Data.Gis.Model.GeoObject.Geometries.Geometry> ReadGeometriesFromKmlFile(string filePath)
         {
             try
             {
@@ -45,7 +45,7 @@ namespace Data.Gis.Services.Converters
                     throw new UIException("Ошибка чтения KML файла");
                 }
 
-                List<Data.Gis.Model.GeoObject.Geometries.Geometry> result = new List<Data.Gis.Model.GeoObject.Geometries.Geometry>();
+                List<global::Data.Gis.Model.GeoObject.Geometries.Geometry> result = new List<global::Data.Gis.Model.GeoObject.Geometries.Geometry>();
 
                 List<Placemark> pms = new List<Placemark>();
 

@@ -115,10 +115,10 @@ namespace Data.Gis.Services.Packager
                 this.startPoint = new GPSPoint(this.package[PackStartIndex++], this.package[PackStartIndex++], this.package[PackStartIndex++], this.package[PackStartIndex++], this.package[PackStartIndex++], this.package[PackStartIndex++]);
                 this.startPoint.DateTime = dtPointInterval;
                 this.endPoint = this.startPoint;
-                if ((SS & 32) == 0) this.startPoint.NS = 78;
-                else this.startPoint.NS = 83;
-                if ((SS & 16) == 0) this.startPoint.WE = 69;
-                else this.startPoint.WE = 87;
+                if ((SS & 32) == 0) this.startPoint.NS = (char)78;
+                else this.startPoint.NS = (char)83;
+                if ((SS & 16) == 0) this.startPoint.WE = (char)69;
+                else this.startPoint.WE = (char)87;
 
                 // Slots for zero entries (flag bit 128 clear) stay null, so the result keeps the
                 // time grid.
@@ -156,10 +156,10 @@ namespace Data.Gis.Services.Packager
                         point2.DateTime = dtPointInterval;
                         lastDx = deltaX;
                         lastDy = deltaY;
-                        if ((SS & 32) == 0) point2.NS = 78;
-                        else point2.NS = 83;
-                        if ((SS & 16) == 0) point2.WE = 69;
-                        else point2.WE = 87;
+                        if ((SS & 32) == 0) point2.NS = (char)78;
+                        else point2.NS = (char)83;
+                        if ((SS & 16) == 0) point2.WE = (char)69;
+                        else point2.WE = (char)87;
                         this.points[i] = point2;
                         this.endPoint = point2;
                     }

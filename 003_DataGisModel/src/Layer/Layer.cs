@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Torsalin.Common.Collections;
-using Torsalin.Common.TypeUtility;
 using Data.Gis.Model.BaseObject;
 using Data.Gis.Model.MapController;
 using Data.Gis.Model.Style;

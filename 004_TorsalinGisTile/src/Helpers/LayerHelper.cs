@@ -3,6 +3,7 @@ using Data.Gis.Model.Style;
 using Mapsui.Layers;
 using Mapsui.Styles;
 using LabelStyle = Mapsui.Styles.LabelStyle;
+using IStyle = Mapsui.Styles.IStyle;
 
 namespace Torsalin.Gis.Tile.Helpers
 {
@@ -136,7 +137,7 @@ namespace Torsalin.Gis.Tile.Helpers
 		{
 			switch (srcAlignment)
 			{
-				case LabelAlignment.TopCenter:
+				case LabelAlignment.Вверху:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Center;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Bottom;
 					dstStyle.Offset.X = 0;
@@ -145,56 +146,56 @@ namespace Torsalin.Gis.Tile.Helpers
 					dstStyle.Offset.Y = -srcOffset;
 					break;
 
-				case LabelAlignment.BottomCenter:
+				case LabelAlignment.Внизу:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Center;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Top;
 					dstStyle.Offset.X = 0;
 					dstStyle.Offset.Y = srcOffset;
 					break;
 
-				case LabelAlignment.Center:
+				case LabelAlignment.ПоЦентру:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Center;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Center;
 					dstStyle.Offset.X = 0;
 					dstStyle.Offset.Y = 0;
 					break;
 
-				case LabelAlignment.LeftBottom:
+				case LabelAlignment.СлеваВнизу:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Left;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Center;
 					dstStyle.Offset.X = -srcOffset;
 					dstStyle.Offset.Y = 0;
 					break;
 
-				case LabelAlignment.LeftTop:
+				case LabelAlignment.СлеваВверху:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Left;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Bottom;
 					dstStyle.Offset.X = -srcOffset;
 					dstStyle.Offset.Y = -srcOffset;
 					break;
 
-				case LabelAlignment.LeftCenter:
+				case LabelAlignment.Слева:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Left;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Top;
 					dstStyle.Offset.X = -srcOffset;
 					dstStyle.Offset.Y = srcOffset;
 					break;
 
-				case LabelAlignment.RightBottom:
+				case LabelAlignment.СправаВнизу:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Right;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Center;
 					dstStyle.Offset.X = srcOffset;
 					dstStyle.Offset.Y = 0;
 					break;
 
-				case LabelAlignment.RightTop:
+				case LabelAlignment.СправаВверху:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Right;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Bottom;
 					dstStyle.Offset.X = srcOffset;
 					dstStyle.Offset.Y = -srcOffset;
 					break;
 
-				case LabelAlignment.RightCenter:
+				case LabelAlignment.Справа:
 					dstStyle.HorizontalAlignment = LabelStyle.HorizontalAlignmentEnum.Right;
 					dstStyle.VerticalAlignment = LabelStyle.VerticalAlignmentEnum.Top;
 					dstStyle.Offset.X = srcOffset;
@@ -210,9 +211,8 @@ namespace Torsalin.Gis.Tile.Helpers
 		{
 			switch (vt)
 			{
-				case VectorType.Binygon:
-				case VectorType.Ellipse:
-				case VectorType.Rectangle:
+				case VectorType.Окружность:
+				case VectorType.Прямоугольник:
 					return SymbolType.Ellipse;
 
 				default:

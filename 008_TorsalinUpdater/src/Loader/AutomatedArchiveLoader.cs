@@ -9,6 +9,7 @@ using Torsalin.Common.Querying;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
+using Torsalin.Updater.Loader.UpdateSystem;
 
 namespace Torsalin.Updater.Loader
 {

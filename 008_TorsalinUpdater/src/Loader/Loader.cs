@@ -549,8 +549,8 @@ namespace Torsalin.Updater.Loader
                     updateProgramFiles = GetProgramFiles();
                 }
 
-                Dictionary<string, UpdateSystem.ObjectTypes> filesToDelete;
-                Dictionary<string, UpdateSystem.ObjectTypes> filesToNotReplace;
+                Dictionary<string, ObjectTypes> filesToDelete;
+                Dictionary<string, ObjectTypes> filesToNotReplace;
                 long archiveLength = 0;
 
                 if (_archiveGet)

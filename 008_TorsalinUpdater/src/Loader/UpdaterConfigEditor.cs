@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using Torsalin.Common;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Types;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 

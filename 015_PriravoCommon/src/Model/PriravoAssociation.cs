@@ -1,7 +1,5 @@
-using Torsalin.Common.Interfaces.Priravo;
 using System;
 using System.Xml.Linq;
-using Torsalin.Common.Model;
 using Priravo.Common.Interfaces;
 using System.Windows;
 

@@ -1,4 +1,3 @@
-using Torsalin.Common.Helpers;
 
 namespace Priravo.Common.Model
 {

@@ -1,4 +1,3 @@
-using Priravo.Common.Extensions;
 using Data.Galretia.Model.Old;
 using System;
 using System.Collections.Generic;

@@ -3,20 +3,28 @@ using System.Linq;
 
 namespace UpdateDb.Galretia.Helpers
 {
-    public class PriravoDictionaryHelper
+    public static class PriravoDictionaryHelper
     {
         /// <summary>
         /// Builds a GUID whose first 8 hex digits encode year and territory and whose remaining
         /// groups come from oldGuid, so the same inputs always give the same id. For example, year
         /// 2013 and ter "01" give 201301 = 0x031255, so the id starts "00031255".
         /// </summary>
-        public static Guid GetGuidForYearAndTer(Guid oldGuid, Int16 year, string ter)
+        public static Guid GetGuidForYearAndTer(this Guid oldGuid, Int16 year, string ter)
         {
             // An empty or null territory is mapped to a fixed code so a numeric value can still be
             // formed.
             if (string.IsNullOrEmpty(ter))
                 ter = "99999";
             return new Guid((VarBinToHexString(year + ter).Substring(2)).PadLeft(8, '0') + oldGuid.ToString().Substring(8));
+        }
+
+        /// <summary>
+        /// The id for the year with no territory (the fixed code used for an empty one).
+        /// </summary>
+        public static Guid GetGuidForYearAndTer(this Guid oldGuid, int year)
+        {
+            return GetGuidForYearAndTer(oldGuid, (Int16)year, null);
         }
 
         /// <summary>

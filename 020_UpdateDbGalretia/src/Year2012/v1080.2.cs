@@ -6,8 +6,8 @@ namespace UpdateDb.Galretia.Year2012
     public partial class v1080 : IMigration
     {
         /// <summary>
-        /// The rows this step inserted (the Leshoz units of the Far East district) are not in the source, so Apply has nothing to
-        /// add; Revert still removes them where an older database holds them.
+        /// The rows this step inserted (the Leshoz units of the Far East district) are not in the source,
+        /// so Apply has nothing to add; Revert still removes them where an older database holds them.
         /// </summary>
         public void Apply()
         {

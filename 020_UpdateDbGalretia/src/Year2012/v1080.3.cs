@@ -1,5 +1,4 @@
 using ELNOVIK.Migrator.Framework;
-//TMPX using UpdateDb.Galretia.Utils;
 
 namespace UpdateDb.Galretia.Year2012
 {

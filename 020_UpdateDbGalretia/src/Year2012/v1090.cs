@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using UpdateDb.Galretia.Migrations.Year2009;
 using ELNOVIK.Migrator.Framework;
 using UpdateDb.Galretia.Year2012.Model;
-using UpdateDb.Galretia.Migrations.Year2012;
-using UpdateDb.Codes;
-using UpdateDb.Galretia.Utils;
 using UpdateDb.Galretia.Helpers;
 
 namespace UpdateDb.Galretia.Year2012

@@ -1,6 +1,5 @@
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
-//TMPX using UpdateDb.Galretia.Utils;
 
 namespace UpdateDb.Galretia.Year2012
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using UpdateDb.Galretia.Attributes;
 using ELNOVIK.Migrator.Framework;
 using UpdateDb.Galretia.Year2012.Model;
-using Model;
 
 namespace UpdateDb.Galretia.Year2012
 {

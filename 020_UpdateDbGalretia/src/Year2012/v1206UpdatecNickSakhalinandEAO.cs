@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
 using Microsoft.CSharp.RuntimeBinder;
-//TMPX using Torsalin.ObjectStore.Dataset;
 using Torsalin.Common;
 using UpdateDb.Galretia.Year2012.Helpers;
 using UpdateDb.Galretia.Year2012.Model;

@@ -15,6 +15,14 @@ namespace UpdateDb.Galretia.Year2012
 
         private static Dictionary<string, Guid> guids = new Dictionary<string, Guid>();
 
+        /// <summary>
+        /// Filled guids with the fixed ids of the aviation units per year before any lookup. Those
+        /// lists are not in the source, so guids starts empty.
+        /// </summary>
+        static void checkGuidList()
+        {
+        }
+
         public void Revert()
         {
         }

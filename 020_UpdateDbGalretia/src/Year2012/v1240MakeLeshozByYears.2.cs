@@ -2,12 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Torsalin.Common.Model;
-using Torsalin.Common.Tree;
-using Torsalin.Common.Dictionaries;
-using Torsalin.Common.Infrastructure;
 using Torsalin.Common.Data;
-using Torsalin.Common.DocumentStorage;
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common.Reporting;
 using ELNOVIK.Migrator.Framework.Transformations;
@@ -15,7 +10,6 @@ using Torsalin.Common;
 using System.Transactions;
 using ELNOVIK.Migrator.Framework.Loggers;
 using Ionic.Zip;
-using Torsalin.Common.Dictionaries.Agriculture;
 
 namespace UpdateDb.Galretia.Year2012
 {

@@ -83,21 +83,12 @@ end", safeCode, year, guid, (aloGuid)));
 
         #region лес-гуид     #leshoz guid
         /// <summary>
-        /// Fills the Guid list for 2002 to 2012 before any lookup.
+        /// Filled the Guid list for 2002 to 2012 before any lookup. The fixed ids of those years
+        /// (check2002 ... check2012) are not in the source, so guids starts empty and a code
+        /// without a "2012_" entry cannot get a new year's id.
         /// </summary>
         static void checkGuidList()
         {
-            check2002();
-            check2003();
-            check2004();
-            check2005();
-            check2006();
-            check2007();
-            check2008();
-            check2009();
-            check2010();
-            check2011();
-            check2012();
         }
 
         #endregion

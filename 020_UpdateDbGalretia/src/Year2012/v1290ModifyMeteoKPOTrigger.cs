@@ -1,7 +1,6 @@
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
 using Microsoft.CSharp.RuntimeBinder;
-//TMPX using Torsalin.ObjectStore.Dataset;
 using Torsalin.Common;
 
 namespace UpdateDb.Galretia.Year2012

@@ -1,6 +1,5 @@
 using System;
 using ELNOVIK.Migrator.Framework;
-//TMPX using Torsalin.Common.Helpers;
 
 namespace UpdateDb.Galretia.Year2012
 {

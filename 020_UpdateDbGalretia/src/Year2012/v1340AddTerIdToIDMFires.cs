@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
-//TMPX using Torsalin.Common.Helpers;
 using UpdateDb.Galretia.Helpers;
 
 namespace UpdateDb.Galretia.Year2012

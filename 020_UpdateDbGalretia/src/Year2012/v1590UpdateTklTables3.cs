@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using ELNOVIK.Migrator.Framework;
-//TMPX using Torsalin.Common.Helpers;
 
 namespace UpdateDb.Galretia.Year2012
 {

@@ -1,5 +1,4 @@
 using ELNOVIK.Migrator.Framework;
-//TMPX using Torsalin.Common.Helpers;
 
 namespace UpdateDb.Galretia.Year2012
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
 using Torsalin;
-//TMPX using Torsalin.Common.Helpers;
 
 namespace UpdateDb.Galretia.Year2012
 {

@@ -13,8 +13,8 @@ namespace UpdateDb.Galretia.Year2012
         public ITransformationProvider Database { get; set; }
 
         /// <summary>
-        /// The rows this step inserted (the Okatok settlements with TerCode 27) are not in the source, so Apply has nothing to
-        /// add; Revert still removes them where an older database holds them.
+        /// The rows this step inserted (the Okatok settlements with TerCode 27) are not in the source, so
+        /// Apply has nothing to add; Revert still removes them where an older database holds them.
         /// </summary>
         public void Apply()
         {

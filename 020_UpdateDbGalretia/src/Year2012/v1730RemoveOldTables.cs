@@ -69,9 +69,10 @@ namespace UpdateDb.Galretia.Year2012
 
 			// Retries tables that failed because another listed table still referenced them. It
 			// ends when every table is gone or a pass makes no progress.
+			int before;
 			do
 			{
-				int before = notDeletedTables.Count;
+				before = notDeletedTables.Count;
 				notDeletedTables.Clear();
 
 				foreach (var table in oldTables)

@@ -52,9 +52,10 @@ namespace UpdateDb.Galretia.Year2012
 
 			// A table blocked by a reference from another table in the list is retried on the next
 			// pass. The loop stops when all are gone or a pass removes none.
+			int before;
 			do
 			{
-				int before = notDeletedTables.Count;
+				before = notDeletedTables.Count;
 				notDeletedTables.Clear();
 
 				foreach (var table in oldTables)

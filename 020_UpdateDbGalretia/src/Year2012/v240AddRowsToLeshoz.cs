@@ -5,11 +5,9 @@ namespace UpdateDb.Galretia.Year2012
     using System.Data;
     using ELNOVIK.Migrator.Framework;
     using Torsalin.Common.Data;
-    //TMPX using Torsalin.Common.Compress;
     using UpdateDb.Galretia.Year2012.Model;
     using System.Linq;
     using UpdateDb.Galretia.Year2012.Helpers;
-    //TMPX using Torsalin.Common.Serialize;
 
     //Завоз таблиц для Иркутской области
     [Migration(240)]

@@ -1,7 +1,6 @@
 using System.Data;
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common.Data;
-//TMPX using Torsalin.Common.Compress;
 using UpdateDb.Galretia.Year2012.Model;
 
 namespace UpdateDb.Galretia.Year2012

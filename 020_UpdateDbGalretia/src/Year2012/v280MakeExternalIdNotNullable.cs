@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common.Data;
-//TMPX using Torsalin.Common.Compress;
 using UpdateDb.Galretia.Year2012.Model;
 using System.Linq;
 

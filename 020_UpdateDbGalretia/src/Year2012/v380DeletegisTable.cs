@@ -1,4 +1,3 @@
-using UpdateDb.Tools;
 using UpdateDb.Galretia.Year2012.Model;
 using UpdateDb.Galretia.Year2012.Helpers;
 using System.Data.SqlClient;

@@ -1,6 +1,5 @@
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common;
-//TMPX using Torsalin.Common.Numeric;
 using UpdateDb.Galretia.Year2012.Helpers;
 using UpdateDb.Galretia.Year2012.Model;
 

@@ -1,7 +1,5 @@
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common.Extensions;
-//TMPX using Torsalin.Common.Helpers;
-//TMPX using UpdateDb.Galretia.Year2012.Extensions;
 using UpdateDb.Galretia.Year2012.Model;
 
 namespace UpdateDb.Galretia.Year2012

@@ -1,6 +1,5 @@
 using System;
 using ELNOVIK.Migrator.Framework;
-//TMPX using UpdateDb.Galretia.Contacts;
 
 namespace UpdateDb.Galretia.Year2013
 {

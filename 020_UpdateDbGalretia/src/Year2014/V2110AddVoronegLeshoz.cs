@@ -38,7 +38,7 @@ namespace UpdateDb.Galretia.Year2014
                     // so the stored LeshozId is what that helper returns, not the literal in the
                     // list.
                     Guid leshozId = new Guid(lesh.LeshozId);
-                    lesh.LeshozId = Yasen.Helpers.PriravoDictionaryHelper.GetGuidForYearAndTer(leshozId, 2014, null).ToString();
+                    lesh.LeshozId = Helpers.PriravoDictionaryHelper.GetGuidForYearAndTer(leshozId, 2014, null).ToString();
                 }
 
                 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ELNOVIK.Migrator.Framework;
 using UpdateDb.Galretia.Helpers;
-//TMPX using UpdateDb.Galretia.Tables;
 using UpdateDb.Galretia.Year2013;
 
 namespace UpdateDb.Galretia.Year2014

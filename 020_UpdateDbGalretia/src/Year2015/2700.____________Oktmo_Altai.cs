@@ -5,8 +5,8 @@ namespace UpdateDb.Galretia.Year2015
     public partial class v2700FillOktmoAltai : IMigration
     {
         /// <summary>
-        /// The rows this step inserted (the OKTMO codes of the Altai settlements) are not in the source, so Apply has nothing to
-        /// add.
+        /// The rows this step inserted (the OKTMO codes of the Altai settlements) are not in the
+        /// source, so Apply has nothing to add.
         /// </summary>
         public void Apply()
         {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Torsalin.Common.Helpers;
-using UpdateDb.Extensions;
-using UpdateDb.Galretia.Year2011.Model;
 using UpdateDb.Galretia.Year2012.Helpers;
 using UpdateDb.Galretia.Year2012.Model;
 

@@ -1,4 +1,3 @@
-using UpdateDb.Galretia.Year2011.Model;
 
 namespace UpdateDb.Galretia.Year2015
 {

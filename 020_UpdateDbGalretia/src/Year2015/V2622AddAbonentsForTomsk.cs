@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torsalin.Common.Data;
-using UpdateDb.Common;
 using UpdateDb.Galretia.Year2012.Helpers;
 using UpdateDb.Galretia.Year2012.Model;
 using ELNOVIK.Migrator.Framework;

@@ -1,6 +1,5 @@
 using UpdateDb.Galretia.Year2012;
 using ELNOVIK.Migrator.Framework;
-//TMPX using UpdateDb.Galretia.Updates;
 using UpdateDb.Galretia.Year2012.Helpers;
 using UpdateDb.Galretia.Year2012.Model;
 

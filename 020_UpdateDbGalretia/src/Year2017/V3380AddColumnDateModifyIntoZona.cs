@@ -1,7 +1,6 @@
 using System.Data;
 using ELNOVIK.Migrator.Framework;
 using System;
-//TMPX using UpdateDb.Galretia.Updates;
 using UpdateDb.Galretia.Year2012.Helpers;
 
 namespace UpdateDb.Galretia.Year2017

@@ -2,7 +2,6 @@ using ELNOVIK.Migrator.Framework;
 
 namespace UpdateDb.Galretia.Year2019
 {
-    //TMPX using Core;
 
 
     /// @version  2.9.4.0_Yasen.19_64

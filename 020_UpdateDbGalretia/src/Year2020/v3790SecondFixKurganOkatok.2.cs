@@ -7,8 +7,8 @@ namespace UpdateDb.Galretia.Year2020
     public partial class v3790SecondFixKurganOkatok : IMigration
     {
         /// <summary>
-        /// The rows this step inserted (the coordinates of the Kurgan settlements) are not in the source, so Apply has nothing to
-        /// add.
+        /// The rows this step inserted (the coordinates of the Kurgan settlements) are not in the source,
+        /// so Apply has nothing to add.
         /// </summary>
         public void Apply()
         {

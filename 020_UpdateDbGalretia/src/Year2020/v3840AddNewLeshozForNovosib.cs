@@ -1,5 +1,4 @@
 using ELNOVIK.Migrator.Framework;
-//TMPX using UpdateDb.Galretia.Year2012.FormatDataLoaders;
 using UpdateDb.Galretia.Year2012.Helpers;
 
 namespace UpdateDb.Galretia.Year2020

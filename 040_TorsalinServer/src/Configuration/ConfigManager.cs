@@ -307,7 +307,6 @@ namespace Torsalin.Server.Configuration
             }
             waitingConfigList.Sort(CompareServicesNames);
         }
-        #endregion
 
         /// <summary>
         /// Loads the service configs of the services folder and hands their services to the

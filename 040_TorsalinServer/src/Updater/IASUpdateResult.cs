@@ -50,6 +50,43 @@ namespace Torsalin.Server.Updater {
 			set { stackTrace = value; }
 		}
 
+		private string backupFolderSuffix = DateTime.Now.ToString("yyyyMMdd_HHmmss");
+		private System.Collections.Generic.List<string> rollbackedFiles = new System.Collections.Generic.List<string>();
+
+		/// <summary>
+		/// Имя папки резервной копии этого обновления в папке Backup.
+		/// </summary>
+		[DataMember]
+		public string BackupFolderSuffix {
+			get { return backupFolderSuffix; }
+			set { backupFolderSuffix = value; }
+		}
+
+		/// <summary>
+		/// Обновление прошло без ошибки (обратное IsError).
+		/// </summary>
+		public bool IsSuccessUpdate {
+			get { return !isError; }
+			set { isError = !value; }
+		}
+
+		/// <summary>
+		/// Полные сведения об исключении (хранятся в StackTrace).
+		/// </summary>
+		public string ExceptionFullInfo {
+			get { return stackTrace; }
+			set { stackTrace = value; }
+		}
+
+		/// <summary>
+		/// Файлы, возвращенные из резервной копии.
+		/// </summary>
+		[DataMember]
+		public System.Collections.Generic.List<string> RollbackedFiles {
+			get { return rollbackedFiles; }
+			set { rollbackedFiles = value; }
+		}
+
 		/// <summary>
 		/// The parameterless constructor leaves UpdateFinished null and IsError false until the
 		/// update outcome is recorded.

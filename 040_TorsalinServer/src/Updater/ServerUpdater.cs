@@ -10,7 +10,9 @@ using System.ServiceModel;
 using Torsalin.Common.Helpers;
 using System.Runtime.Serialization;
 
+#if MANAGEMENT_CLIENT
 using Torsalin.Server.Management.Client;
+#endif
 using Torsalin.Server.Management;
 using Ionic.Zip;
 using System.Diagnostics;
@@ -52,6 +54,9 @@ namespace Torsalin.Server.Updater
                 #region Формирование списка мигриуемых моделей
                 var foreignModelIds = new List<Guid>();
 
+#if MANAGEMENT_CLIENT
+                // The other company bases come from the management client (010), which does not
+                // compile yet; until it does, no foreign models are migrated.
                 var managementContext = new ManagementContext();
                 var companyBaseNames = managementContext.CompanyBases.Where(x => !(x is ISystemCompanyBase)).Select(x => x.Name).ToArray();
                 foreach (var companyBaseName in companyBaseNames)
@@ -64,6 +69,7 @@ namespace Torsalin.Server.Updater
                     var modelInfos = server.Metadata.GetModels();
                     foreignModelIds.AddRange(modelInfos.Select(x => x.Id));
                 }
+#endif
                 #endregion
                 
                 #region Обновление LogicsA
@@ -118,11 +124,13 @@ namespace Torsalin.Server.Updater
                         }
                     }                    
                     finally {
+#if MANAGEMENT_CLIENT
                         try
                         {
                             managementContext.SaveChanges();
                         }
                         catch { }
+#endif
                     }
                 }
 

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using Priravo.Calculation.Model.GeoAPI.Geometries;
+using Data.Gis.Model.GeoObject.Geometries;
 using Priravo.Calculation.Model.Forecast;
 using Priravo.Calculation.Services;
-using DotSpatial.Data;
 
 namespace Priravo.Calculation.Model
 {

@@ -14,7 +14,9 @@ namespace Priravo.Calculation.Model
         /// <param name="shortName">Имя будет сформировано из класса горимости</param>
         public Firewood(string name, string shortName, FireClass kpo)
         {
-
+            Name = name;
+            ShortName = shortName ?? kpo.ToString();
+            KPO = kpo;
         }
 
         /// <summary>
@@ -22,8 +24,8 @@ namespace Priravo.Calculation.Model
         /// </summary>
         /// <param name="shortName">Имя будет сформировано из класса горимости</param>
         public Firewood(string name, string shortName, int kpo)
+            : this(name, shortName, (FireClass)kpo)
         {
-
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
@@ -15,7 +16,8 @@ namespace Priravo.Calculation.Model
         /// <param name="id">Уникальный идентификатор генерируется автматом</param>
         public FirewoodComposition(string id = null)
         {
-
+            Id = id ?? Guid.NewGuid().ToString();
+            Composition = new Dictionary<Firewood, int>();
         }
 
         [DataMember(Order = 1)]

@@ -1,4 +1,4 @@
-using Priravo.Calculation.Model.GeoAPI.Geometries;
+using Data.Gis.Model.GeoObject.Geometries;
 
 namespace Priravo.Calculation.Model
 {

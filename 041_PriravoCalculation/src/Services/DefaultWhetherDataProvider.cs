@@ -5,8 +5,8 @@ using System.Runtime.Serialization;
 namespace Priravo.Calculation.Services
 {
     /// <summary>
-    /// Every reading here is a fixed zero, and the date, territory and station arguments are
-    /// ignored. Use it where no weather source is configured.
+    /// Weather entered by hand: temperature, dew point and wind are the Last* values set by the
+    /// user, whatever the date, territory and station; precipitation is not entered and reads 0.
     /// </summary>
     [DataContract]
     public class DefaultWhetherDataProvider : IWeatherDataProvider
@@ -18,8 +18,8 @@ namespace Priravo.Calculation.Services
         double windAngle;
 
         /// <summary>
-        /// The Last* values and MaxDayWhenGoPrecipitation are only stored and serialized. No Get
-        /// method here ever writes to them.
+        /// The Last* values are the hand-entered readings that the Get methods return; they are
+        /// serialized with the request.
         /// </summary>
         [DataMember]
         public double LastTemperature { get; set; }
@@ -44,13 +44,14 @@ namespace Priravo.Calculation.Services
 
         public double GetTemperature(DateTime dateTime, string territoryId, string meteostationId)
         {
-            // The same zero is returned for every date, territory and station.
-            return 0;
+            temperature = LastTemperature;
+            return temperature;
         }
 
         public double GetDewpoint(DateTime dateTime, string territoryId, string meteostationId)
         {
-            return 0;
+            dewpoint = LastDewpoint;
+            return dewpoint;
         }
 
         public double GetPrecipitation(DateTime dateTime, string territoryId, string meteostationId)
@@ -60,12 +61,14 @@ namespace Priravo.Calculation.Services
 
         public double GetWindSpeed(DateTime dateTime, string territoryId, string meteostationId)
         {
-            return 0;
+            windSpeed = LastWindSpeed;
+            return windSpeed;
         }
 
         public double GetWindAngle(DateTime dateTime, string territoryId, string meteostationId)
         {
-            return 0;
+            windAngle = LastWindAngle;
+            return windAngle;
         }
     }
 }

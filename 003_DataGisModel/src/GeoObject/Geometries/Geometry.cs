@@ -58,6 +58,22 @@ namespace Data.Gis.Model.GeoObject.Geometries
             return new Polygon(ring);
         }
 
+        /// <summary>
+        /// The vertices of the geometry, in order.
+        /// </summary>
+        public Point[] Coordinates
+        {
+            get { return new List<Point>(GetVertices(this)).ToArray(); }
+        }
+
+        /// <summary>
+        /// The bounding box (same as GetBoundingBox()).
+        /// </summary>
+        public BoundingBox EnvelopeInternal
+        {
+            get { return GetBoundingBox(); }
+        }
+
         public string AsText()
         {
             return GeometryToWKT.Write(this);

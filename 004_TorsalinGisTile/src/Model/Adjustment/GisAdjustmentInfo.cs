@@ -6,19 +6,19 @@ namespace Torsalin.Gis.Tile.Model.Adjustment
     /// Stored per user under the key "GisAdjustmentInfo"; renaming the key loses settings already
     /// saved.
     /// </summary>
-    [Adjustment("GisAdjustmentInfo", AdjustmentType.CurrentUserOnly)]
+    [AdjustmentAttribute("GisAdjustmentInfo", AdjustmentType.CurrentUserOnly)]
     public class GisAdjustmentInfo
     {
         /// <summary>
         /// Режим одиночного (левый) / множественного (правый) клика по кнопкам переключения зума
         /// </summary>
-        [Adjustment("ZoomButtonIsRepeat")]
+        [AdjustmentAttribute("ZoomButtonIsRepeat")]
         public bool ZoomButtonIsRepeat { get; set; }
 
         /// <summary>
         /// Пользовательские SHP слои. Путь к слоям. Форматируемая строка
         /// </summary>
-        [Adjustment("UserLayerFiles")]
+        [AdjustmentAttribute("UserLayerFiles")]
         public string UserLayerFiles { get; set; }
     }
 }

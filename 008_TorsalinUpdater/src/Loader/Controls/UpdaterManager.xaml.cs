@@ -6,9 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using Torsalin.Common;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Types;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
+using Torsalin.Updater.Loader.UpdateSystem;
 
 namespace Torsalin.Updater.Loader.Controls
 {

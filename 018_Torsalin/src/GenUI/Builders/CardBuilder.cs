@@ -4,9 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using Torsalin.GenUI.Interfaces;
-using Torsalin.MetaData.Configuration.UI.Cards.CardInheritance.ItemLinkage;
-using Torsalin.MetaData.Configuration.UI.Cards.CardInheritance.ItemLinkage.DefaultLinking;
-using Torsalin.MetaData.Configuration.UI.Visualizers.TextInput;
 using Torsalin.MetaData.Interfaces;
 using Microsoft.Windows.Controls;
 

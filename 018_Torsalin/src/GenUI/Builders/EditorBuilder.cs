@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.MetaData.Configuration.Editor;
-using Torsalin.MetaData.Configuration.Editor.Action;
 
 namespace Torsalin.GenUI.Builders
 {

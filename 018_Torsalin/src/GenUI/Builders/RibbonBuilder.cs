@@ -5,7 +5,6 @@ using Microsoft.Windows.Controls.Ribbon;
 using System.Windows;
 using MetaData;
 using Torsalin.MetaData.Configuration.Arrangement;
-using Torsalin.GenUI.Controllers;
 using Torsalin.MetaData.Interfaces;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;

@@ -10,21 +10,14 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Torsalin.Common.Persist;
-using Torsalin.Common.SI;
-using Torsalin.Common.Types.SI;
 using Torsalin.GenUI.Configuration;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
-using Torsalin.GenUI.Logging;
-using Torsalin.GenUI.ObjectManager;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.Editor;
 using Torsalin.MetaData.Configuration.Part;
 using Torsalin.MetaData.Configuration.UI;
-using Torsalin.MetaData.Configuration.ValidationRule;
-using Torsalin.MetaData.Utils;
 using Torsalin.UI.WPF.Controls;
 
 namespace Torsalin.GenUI.Controls

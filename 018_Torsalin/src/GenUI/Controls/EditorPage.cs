@@ -10,50 +10,19 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Threading;
 using Torsalin.Common;
-using Torsalin.Common.Arm;
-using Torsalin.Common.BO;
-using Torsalin.Common.Build;
-using Torsalin.Common.Logic;
-using Torsalin.Common.MutableReference;
-using Torsalin.Common.Odata;
 using Torsalin.Common.Querying.Filters;
-using Torsalin.Common.UI;
-using Torsalin.GenUI.Controls.ControlTypes;
 using Torsalin.GenUI.Helper;
 using Torsalin.GenUI.Interfaces;
-using Torsalin.GenUI.Parts;
-using Torsalin.MetaData.Configuration.DataSource;
 using Torsalin.MetaData.Configuration.Editor;
-using Torsalin.MetaData.Configuration.Editor.Part;
-using Torsalin.MetaData.Configuration.Editor.Part.Association;
-using Torsalin.MetaData.Configuration.Editor.Part.Association.KeyedCollection;
-using Torsalin.MetaData.Configuration.Editor.Part.DataBound;
-using Torsalin.MetaData.Configuration.Editor.Part.FreeContent;
-using Torsalin.MetaData.Configuration.Editor.Part.Item;
-using Torsalin.MetaData.Configuration.Editor.Part.Lookup;
-using Torsalin.MetaData.Configuration.Editor.Part.OptionSet;
-using Torsalin.MetaData.Providers;
 using Torsalin.Security;
 using Microsoft.Win32;
-using Torsalin.GenUI.UserControls;
-using Torsalin.GenUI.Parts._Menu;
-using Torsalin.MetaData.Configuration.Editor.Part.Header;
-using Torsalin.GenUI.UserControls.FilterControls;
-using Torsalin.GenUI.Helper.Exceptions;
 
 using Process = System.Diagnostics.Process;
 using Torsalin.Server.Management;
-using Torsalin.MetaData.Configuration.DataSource.ActionMapping;
-using Stimulsoft.Report;
-using Stimulsoft.Report.Wpf;
-using Stimulsoft.Report.Dictionary;
-using Stimulsoft.Report.Components.Table;
 using Xceed.Wpf.DataGrid;
 
 
 
-using Xceed.Wpf.DataGrid.Styles;
-using Stimulsoft.Report.Export;
 
 namespace Torsalin.GenUI.Controls
 {

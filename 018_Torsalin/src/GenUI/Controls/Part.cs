@@ -1,25 +1,12 @@
 namespace Torsalin.GenUI.Controls
 {
     using Torsalin.Common.Extensions;
-    using Torsalin.Common.Helpers;
-    using Torsalin.Common.Messaging;
-    using Torsalin.Common.Resources;
-    using Torsalin.Common.Validation;
-    using Torsalin.GenUI.Common;
-    using Torsalin.GenUI.Dialog;
     using Torsalin.GenUI.Enums;
     using Torsalin.GenUI.Interfaces;
-    using Torsalin.GenUI.SetByParameters;
-    using Torsalin.MetaData.Common;
     using Torsalin.MetaData.Configuration;
     using Torsalin.MetaData.Configuration.Card;
-    using Torsalin.MetaData.Configuration.DataSourceDefinition;
-    using Torsalin.MetaData.Configuration.Parameter;
     using Torsalin.MetaData.Configuration.Part;
-    using Torsalin.MetaData.Entity;
-    using Torsalin.MetaData.Entity.Properties;
     using Torsalin.MetaData.Helpers;
-    using Torsalin.MetaData.Validation;
     using Torsalin.UI.WPF;
     using Torsalin.UI.WPF.Common;
     using Torsalin.UI.WPF.Controls;

@@ -8,7 +8,6 @@ namespace Torsalin.GenUI.Controls
     using System.Windows.Controls;
     using System.Windows.Data;
 
-    using Torsalin.GenUI.DataSource;
     using Torsalin.GenUI.Enums;
     using Torsalin.GenUI.Interfaces;
     using Torsalin.MetaData.Configuration.Part;

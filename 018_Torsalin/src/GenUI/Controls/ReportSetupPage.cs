@@ -17,9 +17,7 @@ using Torsalin.MetaData.Configuration;
 using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
 using System.Windows.Data;
-using Torsalin.GenUI.Extensions;
 using Torsalin.GenUI.Configuration;
-using Torsalin.GenUI.Converters;
 
 namespace Torsalin.GenUI.Controls
 {

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.UI.WPF.Controls;
-using Torsalin.UI.WPF.Controls.Dialogs;
-using Torsalin.UI.WPF.Views.Docking;
 
 namespace Torsalin.GenUI.Controls
 {

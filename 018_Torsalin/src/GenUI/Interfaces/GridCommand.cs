@@ -1,4 +1,3 @@
-using Torsalin.MetaData.Helper;
 using Torsalin.MetaData.Interfaces;
 using System;
 using System.Windows;

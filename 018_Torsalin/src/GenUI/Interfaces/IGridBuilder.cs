@@ -8,7 +8,6 @@ using Torsalin.Common.Querying.Filters;
 using Torsalin.MetaData.Configuration.Card;
 using Torsalin.MetaData.Configuration.Grid;
 using Torsalin.MetaData.Interfaces;
-using Torsalin.Server.Common.Querying;
 
 namespace Torsalin.GenUI.Interfaces;
 

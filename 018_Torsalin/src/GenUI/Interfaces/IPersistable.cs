@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Torsalin.GenUI.Enums;
-using Torsalin.Server.Common.Querying;
 
 namespace Torsalin.GenUI.Interfaces;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Torsalin.Common.Querying;
 using Torsalin.GenUI.Interfaces;
-using Torsalin.GenUI.Writers;
-using Torsalin.GenUI.Fabrics;
 
 namespace Torsalin.GenUI.Services
 {

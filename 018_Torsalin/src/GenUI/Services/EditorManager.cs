@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Torsalin.GenUI.Interfaces;
-using Torsalin.GenUI.Views;
 using Torsalin.MetaData.Configuration.Editor;
 using Torsalin.Server;
 

@@ -5,13 +5,7 @@ using Torsalin.Common.Querying.Progress;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.GenUI.Services;
-using Torsalin.GenUI.Services.ReportPrinting;
-using Torsalin.Server.Management.Sys.Report;
-using Torsalin.UI.Services.ReportPrinting;
 using Torsalin.UI.WPF.Controls.Progress;
-using Stimulsoft.Report;
-using Stimulsoft.Report.Export;
-using Stimulsoft.Report.Wpf;
 
 namespace Torsalin.GenUI.Services
 {

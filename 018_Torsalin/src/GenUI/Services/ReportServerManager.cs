@@ -5,7 +5,6 @@ using Torsalin.Common.Querying;
 using EntityStateEntry = Torsalin.Common.Querying.EntityStateEntry;
 using ContextEvents = Torsalin.Common.Querying.ContextEvents;
 using System.Windows;
-using Torsalin.GenUI.Fabrics;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Common.Querying.Progress;
 using System.ServiceModel;

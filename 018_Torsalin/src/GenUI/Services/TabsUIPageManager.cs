@@ -7,8 +7,6 @@ using System.Windows.Controls;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Common.Notification;
 using System.Collections;
-using Torsalin.Common.Helper;
-using Torsalin.UI.WPF.Utils;
 using Torsalin.UI.WPF.Controls;
 
 namespace Torsalin.GenUI.Services

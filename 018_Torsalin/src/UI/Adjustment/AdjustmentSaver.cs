@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using Torsalin.Common.Adjustment;
 using Torsalin.Common.Querying;
 using System.Linq;
-using Torsalin.Common.Querying.Queries;
 using System.Linq.Expressions;
 using Data.Common.Model;
-using Torsalin.Common.LicenseManager;
 
 namespace Torsalin.UI.Adjustment
 {

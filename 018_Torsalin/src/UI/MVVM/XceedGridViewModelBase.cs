@@ -1,14 +1,10 @@
-using Data.Gis.Model.GisObjects;
-using Torsalin.Common.Exceptions;
 using Torsalin.Common.Extensions;
-using Torsalin.Common.Models;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Objects;
 using System.Windows;
 using Data.Gis.Model.MapController;
-using Data.Gis.Model.Map;
 
 namespace Torsalin.UI.MVVM
 {

@@ -1,6 +1,5 @@
 using System.Windows.Media;
 using Torsalin.MetaData.Configuration.Arrangement;
-using Torsalin.UI.Ribbon;
 
 namespace Torsalin.UI.MainWindow
 {

@@ -5,7 +5,6 @@ using System.Data.Entity;
 using System.Linq;
 using System.Windows;
 using Torsalin.UI.Interfaces;
-using Torsalin.Server.ServiceManagement.Proxy;
 using System.Windows.Media;
 
 namespace Torsalin.UI.Notification

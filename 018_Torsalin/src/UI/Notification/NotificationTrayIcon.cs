@@ -1,8 +1,6 @@
 namespace Torsalin.UI.Notification
 {
     using Common.Notification;
-    using Torsalin.UI.Configurations;
-    using Torsalin.UI.Notification.Control;
     using Torsalin.UI.Notification.Model;
     using Model;
     using System;

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Torsalin.Common.Querying;
-using Torsalin.Common.Querying.Criteria;
-using Torsalin.UI.Classes;
 using Data.Common.Model;
 
 namespace Torsalin.UI.Permission

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Torsalin.MetaData.Common;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.Arrangement;
 using Torsalin.MetaData.Interfaces;

@@ -1,6 +1,4 @@
-using Torsalin.Common.Services;
 using Torsalin.UI.Authentication;
-using Torsalin.UI.MainWindowService;
 
 #nullable enable
 

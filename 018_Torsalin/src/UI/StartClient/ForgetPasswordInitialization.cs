@@ -1,8 +1,6 @@
 using System.Windows;
-using Torsalin.Common.Services;
 using Torsalin.Server.Management;
 using Torsalin.UI.Authentication;
-using Torsalin.UI.MainWindowService;
 
 #nullable enable
 

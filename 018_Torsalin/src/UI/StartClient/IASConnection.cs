@@ -4,13 +4,7 @@ using System.Windows;
 using Torsalin.UI.Authentication;
 
 using Torsalin.Server.Management;
-using Torsalin.Common.Services;
-using Torsalin.Common.AppConfig;
-using Torsalin.UI.MainWindowService;
 using System.ServiceModel;
-using Torsalin.ServiceContracts;
-using Torsalin.UI.Common;
-using Torsalin.Server.Control;
 
 #nullable enable
 

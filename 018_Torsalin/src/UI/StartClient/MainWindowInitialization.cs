@@ -3,26 +3,15 @@ using System.Windows.Media;
 using System;
 
 using Torsalin.UI.Authentication;
-using Torsalin.Common.Services;
 using Torsalin.Server.Management;
 using System.Threading;
 
-using Torsalin.UI.Tasks;
-using Torsalin.UI.MainWindowService;
-using Torsalin.ServiceContracts;
-using Torsalin.Server.Tasks;
 using System.Threading.Tasks;
-using Torsalin.GIS.Models.View;
 using Torsalin.Common;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using System.Windows.Controls;
-using Torsalin.UI.Common.Application.UI;
-using Torsalin.Server.Business.Models.View;
-using Torsalin.Controls;
-using Torsalin.UI.Common;
 #if DEBUG
-using Torsalin.UI.MainWindowService.DebugLogger;
 #endif
 
 #nullable enable

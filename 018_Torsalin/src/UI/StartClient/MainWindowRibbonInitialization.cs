@@ -1,14 +1,8 @@
 using System.Windows;
 using Torsalin.UI.Authentication;
-using Torsalin.Common.Services;
 using Torsalin.Server.Management;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using Torsalin.Server.Control;
-using Torsalin.UI.MainWindowService;
-using Torsalin.UI.Tasks;
-using Torsalin.Server.Tasks;
-using Torsalin.UI.Common;
 
 #nullable enable
 

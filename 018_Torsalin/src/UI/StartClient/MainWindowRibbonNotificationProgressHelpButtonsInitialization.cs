@@ -5,11 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Torsalin.UI.Authentication;
-using Torsalin.UI.Auxiliary;
-using Torsalin.UI.Dialogs;
-using Torsalin.UI.Properties;
-using Prism;
-using RibbonLib.Margin;
 
 namespace Torsalin.UI.StartClient
 {

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using Torsalin.UI.Authentication;
-using Torsalin.UI.PathManager;
-using Prism;
 
 namespace Torsalin.UI.StartClient
 {

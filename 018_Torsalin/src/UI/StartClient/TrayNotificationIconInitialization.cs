@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using Torsalin.UI.Authentication;
-using Torsalin.UI.Dialogs;
 using Torsalin.UI.Notification;
-using Prism;
 using Xceed.Wpf.DataGrid;
 using Application = System.Windows.Application;
 

@@ -7,8 +7,6 @@ using Torsalin.UI.Authentication;
 
 using System.Configuration;
 using Torsalin.Server.Management.Client;
-using Torsalin.Common.Client;
-using Torsalin.Server.Management.Model;
 using System.Windows;
 using System.Drawing.Imaging;
 

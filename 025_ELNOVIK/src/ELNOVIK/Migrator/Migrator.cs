@@ -24,6 +24,9 @@ namespace ELNOVIK.Migrator
 
         private readonly Dictionary<string, IList<long>> applied = new Dictionary<string, IList<long>>();
 
+        /// <summary>Migrations already taken up, so a requirement never runs one twice.</summary>
+        private readonly HashSet<MigrationInfo> started = new HashSet<MigrationInfo>();
+
         public Migrator(ITransformationProvider provider, IMigrationLogger logger, params Assembly[] assemblies)
         {
             this.provider = provider;
@@ -101,6 +104,7 @@ namespace ELNOVIK.Migrator
 
         private void Run(IList<MigrationInfo> pending)
         {
+            started.Clear();
             AllMigrationCount = pending.Count;
             CurrentExecutingMigrationNumber = 0;
             foreach (var m in pending.ToList())
@@ -109,11 +113,14 @@ namespace ELNOVIK.Migrator
 
         private void Apply(MigrationInfo m, IList<MigrationInfo> pending)
         {
-            if (!pending.Remove(m))
+            if (!started.Add(m) || GetApplied(m.Key).Contains(m.Version))
                 return;
+            // A migration pulled in by a requirement was not counted at the start.
+            if (!pending.Remove(m))
+                AllMigrationCount++;
             foreach (var required in m.Required)
             {
-                foreach (var before in pending.Where(p => p.Key == required.Key && p.Version <= required.Version).ToList())
+                foreach (var before in GetPending().Where(p => p.Key == required.Key && p.Version <= required.Version))
                     Apply(before, pending);
                 if (!GetApplied(required.Key).Contains(required.Version))
                     throw new MigrationException(string.Format("Миграции {0} ключа {1} нужна не применённая миграция {2} ключа {3}",

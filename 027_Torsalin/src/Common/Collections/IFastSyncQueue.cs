@@ -1,6 +1,11 @@
 namespace Torsalin.Common.Collections
 {
     /// <summary>
+    /// True for the item RemoveWithCondition is to take out of the queue.
+    /// </summary>
+    public delegate bool RemoveCondition(object item);
+
+    /// <summary>
     /// Queue shared between threads. Add and AddOrReplace return false when the item was not
     /// accepted.
     /// </summary>

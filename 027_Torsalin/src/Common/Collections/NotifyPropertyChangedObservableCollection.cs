@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Collections.Specialized;
 using System.ComponentModel;
 namespace Torsalin.Common.Collections
@@ -14,7 +15,13 @@ namespace Torsalin.Common.Collections
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-
+            if (e.OldItems != null)
+                foreach (INotifyPropertyChanged item in e.OldItems.OfType<INotifyPropertyChanged>())
+                    item.PropertyChanged -= convertedItem_PropertyChanged;
+            if (e.NewItems != null)
+                foreach (INotifyPropertyChanged item in e.NewItems.OfType<INotifyPropertyChanged>())
+                    item.PropertyChanged += convertedItem_PropertyChanged;
+            base.OnCollectionChanged(e);
         }
 
         /// <summary>
@@ -23,12 +30,16 @@ namespace Torsalin.Common.Collections
         /// </summary>
         protected override void ClearItems()
         {
-
+            foreach (INotifyPropertyChanged item in this.OfType<INotifyPropertyChanged>())
+                item.PropertyChanged -= convertedItem_PropertyChanged;
+            base.ClearItems();
         }
 
         protected virtual void OnItemPropertyChanged(object item, string propertyName)
         {
-
+            var handler = ItemPropertyChanged;
+            if (handler != null)
+                handler(this, new ItemPropertyChangedEventArgs(item, propertyName));
         }
 
         /// <summary>
@@ -36,9 +47,11 @@ namespace Torsalin.Common.Collections
         /// </summary>
         private void convertedItem_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-
+            OnItemPropertyChanged(sender, e.PropertyName);
         }
     }
+
+    public delegate void ItemPropertyChangedEventHandler(object sender, ItemPropertyChangedEventArgs e);
 
     /// <summary>
     /// Carries the changed item as object plus the name of its changed property.

@@ -8,5 +8,9 @@ namespace Torsalin.Common.Scheduling
     [Serializable]
     public class SchedulerException : Exception
     {
+        public SchedulerException(string message)
+            : base(message)
+        {
+        }
     }
 }

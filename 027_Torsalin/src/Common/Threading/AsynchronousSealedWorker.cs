@@ -2,6 +2,11 @@ using System.Threading;
 
 namespace Torsalin.Common.Threading
 {
+    /// <summary>
+    /// The routine a sealed worker runs on each wake; it gets the worker's log.
+    /// </summary>
+    public delegate void AsynchronousSealedWorkerThreadStart(Torsalin.Common.Logging.Logger log);
+
 	public sealed class AsynchronousSealedWorker : AsynchronousWorker
 	{
 		private bool disposed;

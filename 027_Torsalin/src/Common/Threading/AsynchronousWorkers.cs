@@ -5,6 +5,11 @@ using System.Threading;
 
 namespace Torsalin.Common.Threading
 {
+    /// <summary>
+    /// The routine one of the workers runs on each wake, with its own parameters.
+    /// </summary>
+    public delegate void AsynchronousWorkersThreadStart(AsynchronousWorkersParameters parameters);
+
 	/// <summary>
 	/// Runs one background thread per supplied routine. All threads share one stopEvent, and each
 	/// has its own new-work and done events.

@@ -6,15 +6,11 @@ namespace Torsalin.Forms.DatabaseBackup.Model
     using System.Linq;
     using System.Threading.Tasks;
     using System.Windows;
-    using Torsalin.Common.ClientHelpers;
     using Torsalin.Common.Data;
     using Torsalin.Common.DataBase;
     using Torsalin.Common.Querying;
     using Torsalin.GenUI.Interfaces;
-    using Torsalin.GIS.BusinessServices;
-    using Torsalin.UI.Dialogs;
     using Torsalin.UI.MVVM;
-    using Torsalin.Server.Management.Api;
     using Torsalin.Server.Management.Client;
     using System.ComponentModel;
 

@@ -2,11 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Torsalin.Common;
-using Torsalin.Common.Helpers;
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.MetaData.Configuration.Part;
-using Torsalin.UI.Logs.ViewModel;
 
 namespace Torsalin.UI.Adjustment.Controls
 {

@@ -10,7 +10,6 @@ namespace Torsalin.UI.Audit.Converters
     using Data.Common.Model;
     using Torsalin.Common.Querying;
     using Torsalin.MetaData;
-    using Torsalin.UI.Tools;
 
     /// <summary>
     /// Expects the user id and a user collection; returns the matching user's short name.

@@ -1,9 +1,6 @@
 using Torsalin.Common.Querying;
 using Torsalin.MetaData;
-using Torsalin.Server.Management.Contract.Services;
-using Torsalin.UI.Audit.Extensions;
 using Torsalin.UI.Audit.Model;
-using Torsalin.UI.Communication;
 using Torsalin.UI.Notification;
 using System;
 using System.Collections.Generic;
@@ -12,8 +9,6 @@ using System.Xml.Linq;
 
 namespace Torsalin.UI.Audit.Services
 {
-    using Data.Editing;
-    using Data.Query;
     using Torsalin.MetaData.Configuration.DOD;
 
     /// <summary>

@@ -51,4 +51,6 @@ namespace Torsalin.UI.Controls.ZoomControl
             return newSize;
         }
     }
+
+    public delegate void ContentSizeChangedHandler(object sender, Size newSize);
 }

@@ -3,11 +3,9 @@
 using Data.Common.Model;
 using Torsalin.Common;
 using Torsalin.Common.Collections;
-using Torsalin.Common.CommonResources;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Security;
-using Torsalin.UI.WPF.Items;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -3,8 +3,6 @@ using Torsalin.Common;
 using Torsalin.Common.Collections;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
-using Torsalin.UI.Common.Controls;
-using Torsalin.UI.Notification.Editors;
 using Torsalin.UI.Notification.Model;
 using System;
 using System.Collections.Generic;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using Torsalin.Common.Collections;
-using Torsalin.Common.Data.GenericRepository;
-using Torsalin.Common.Objects;
 using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.UI;
 using Data.Common.Model;

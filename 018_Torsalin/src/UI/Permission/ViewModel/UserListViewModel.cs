@@ -7,7 +7,6 @@ namespace Torsalin.UI.Permission.ViewModel
     using System.Windows.Input;
     using Common;
     using Common.Collections;
-    using Common.IoC;
     using Common.Querying;
     using Common.Security;
     using Data.Common.Model;

@@ -51,4 +51,12 @@ namespace Torsalin.UI.WPF.Annotations
         WithMembers = Itself | Members
     }
 
+
+    /// <summary>
+    /// Marks the method that raises PropertyChanged for the property named by its argument.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+    }
 }

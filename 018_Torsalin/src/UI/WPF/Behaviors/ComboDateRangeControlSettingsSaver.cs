@@ -3,21 +3,16 @@ namespace Torsalin.UI.WPF.Behaviors
     using System;
     using System.Windows;
 
-    using Common.Querying.Implementation;
 
-    using Factories;
 
     using Torsalin.Common.Querying;
     using Torsalin.GenUI.Controls;
     using Torsalin.MetaData.Configuration.UI.Enums;
-    using Torsalin.MetaData.Configuration.UI.Settings;
     using Torsalin.UI.WPF.Controls.ComboDateRange;
 
-    using Microsoft.Practices.Prism.Mvvm;
 
     using Newtonsoft.Json;
 
-    using Settings;
 
     public sealed partial class ComboDateRangeControlSettingsSaver
     {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
 using Xceed.Wpf.DataGrid;
-using Torsalin.Common.Helpers;
 
 namespace Torsalin.UI.WPF.Behaviors
 {

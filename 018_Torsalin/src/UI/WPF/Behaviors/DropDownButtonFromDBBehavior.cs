@@ -1,5 +1,4 @@
 using Torsalin.Common.Collections;
-using Torsalin.Model.Enum;
 using Torsalin.UI.WPF.Grid;
 using System;
 using System.Collections.Generic;

@@ -14,4 +14,6 @@ namespace Torsalin.UI.WPF.Behaviors
 
         public object ClickedItem { get; set; }
     }
+
+    public delegate void DropDownItemClickedHandler(object sender, DropDownItemClickedEventArgs e);
 }

@@ -1,4 +1,3 @@
-using Torsalin.Common.Model;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Xceed.Wpf.DataGrid;
 
 using Torsalin.Common;
-using Torsalin.Business.LocalRepository;
 using Torsalin.Server.Management;
 using Torsalin.MetaData.Configuration.DOD;
 

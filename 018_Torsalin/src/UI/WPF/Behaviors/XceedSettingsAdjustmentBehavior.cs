@@ -8,17 +8,13 @@ using System.Windows.Data;
 using System.Windows.Interactivity;
 using System.Windows.Media;
 using System.Xaml;
-using Common.BIIS.Utils;
 using Torsalin.Common.Querying;
 using Torsalin.GenUI;
 using Torsalin.GenUI.Controls;
-using Torsalin.GenUI.Utils;
 using Torsalin.UI.Adjustment.Controls;
 using Torsalin.UI.Interfaces;
 using Newtonsoft.Json;
 using Xceed.Wpf.DataGrid;
-using Xceed.Wpf.DataGrid.Converters;
-using Xceed.Wpf.DataGrid.Settings;
 
 namespace Torsalin.UI.WPF.Behaviors
 {

@@ -1,8 +1,5 @@
-using Torsalin.Common.Component;
 using Torsalin.Common.Notification;
-using Torsalin.Model.Enum;
 using Torsalin.UI.Adjustment.Controls;
-using Torsalin.UI.Adjustment.Services;
 using System;
 using System.Collections.Generic;
 

@@ -1,9 +1,7 @@
 using System;
 using Xceed.Wpf.DataGrid;
-using Xceed.Wpf.DataGrid.Export;
 using System.Windows.Markup;
 using System.Windows.Input;
-using Xceed.Wpf.DataGrid.Views;
 using System.Windows.Forms;
 
 namespace Torsalin.UI.WPF.Commands

@@ -2,10 +2,6 @@ namespace Torsalin.UI.WPF.ContextMenuItem {
     using System.Windows;
     using System.Windows.Controls;
 
-    using Torsalin.Controller;
-    using Torsalin.Controller.Entity;
-    using Torsalin.Controller.Reports;
-    using Torsalin.Controller.Reports.Utils;
 
     public partial class MenuItemPrint : MenuItem {
         public MenuItemPrint() {

@@ -9,7 +9,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Torsalin.UI.WPF.Infrastructure.Attributes;
 using DataGrid = Microsoft.Windows.Controls.DataGrid;
 
 namespace Torsalin.UI.WPF.Controls

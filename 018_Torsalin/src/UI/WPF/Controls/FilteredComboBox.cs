@@ -298,4 +298,8 @@ namespace Torsalin.UI.WPF.Controls
             Value = objValue;
         }
     }
+
+    public delegate void FilteredComboBoxFilterItemsSourceRoutedEventHandler(object sender, FilteredComboBoxFilterItemsSourceRoutedEventArgs e);
+
+    public delegate void FilteredComboBoxRecordSelectedRoutedEventHandler(object sender, FilteredComboBoxRecordSelectedRoutedEventArgs e);
 }

@@ -1,5 +1,4 @@
 namespace Torsalin.UI.WPF.Controls {
-    using Torsalin.GenUI.Aop.UI;
     using System;
     using System.Collections;
     using System.Collections.Generic;

@@ -52,6 +52,8 @@ namespace ELNOVIK.Migrator.Framework
 
         void ChangeColumn(SchemaQualifiedObjectName table, string column, ColumnType type, bool notNull);
 
+        void ChangeColumn(SchemaQualifiedObjectName table, string column, Func<ColumnType> type, bool notNull);
+
         void RemoveColumn(SchemaQualifiedObjectName table, string column);
 
         void RenameColumn(SchemaQualifiedObjectName table, string oldName, string newName);

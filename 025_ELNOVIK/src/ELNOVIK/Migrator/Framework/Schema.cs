@@ -130,6 +130,12 @@ namespace ELNOVIK.Migrator.Framework
         {
         }
 
+        /// <summary>Takes a factory as written without the call, e.g. ColumnType.Guid.</summary>
+        public Column(string name, Func<ColumnType> type, ColumnProperty property = ColumnProperty.None, object defaultValue = null)
+            : this(name, type(), property, defaultValue)
+        {
+        }
+
         public string Name { get; set; }
 
         public ColumnType ColumnType { get; set; }

@@ -209,6 +209,11 @@ IF @df IS NOT NULL EXEC(N'ALTER TABLE ' + @p0 + N' DROP CONSTRAINT [' + @df + N'
             Execute(string.Format("ALTER TABLE {0} ALTER COLUMN [{1}] {2} {3}", table, column, ColumnSqlBuilder.TypeName(type), notNull ? "NOT NULL" : "NULL"));
         }
 
+        public void ChangeColumn(SchemaQualifiedObjectName table, string column, Func<ColumnType> type, bool notNull)
+        {
+            ChangeColumn(table, column, type(), notNull);
+        }
+
         /// <summary>
         /// Drops the column's default constraint first: SQL Server refuses to drop a column that has one.
         /// </summary>
@@ -343,7 +348,7 @@ IF @df IS NOT NULL EXEC(N'ALTER TABLE ' + @p0 + N' DROP CONSTRAINT [' + @df + N'
             Execute("DELETE FROM " + SchemaInfo + " WHERE [Key] = @p0 AND [Version] = @p1", key, version);
         }
 
-        public void BeginTransaction()
+        public virtual void BeginTransaction()
         {
             if (transaction != null)
                 return;
@@ -353,14 +358,14 @@ IF @df IS NOT NULL EXEC(N'ALTER TABLE ' + @p0 + N' DROP CONSTRAINT [' + @df + N'
         }
 
         /// <summary>Commits the open transaction, if any; later commands run without one.</summary>
-        public void Commit()
+        public virtual void Commit()
         {
             if (transaction != null)
                 transaction.Commit();
             transaction = null;
         }
 
-        public void Rollback()
+        public virtual void Rollback()
         {
             if (transaction != null)
                 transaction.Rollback();

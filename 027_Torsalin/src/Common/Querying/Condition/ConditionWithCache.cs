@@ -49,6 +49,11 @@ namespace Torsalin.Common.Querying.Condition
 
 		public abstract bool IsSatisfied(object value);
 
+		/// <summary>
+		/// Name of the object type the condition applies to; each condition names its own.
+		/// </summary>
+		public abstract string TypeString { get; }
+
 		protected virtual void RebuilCache()
 		{
 		}

@@ -1,3 +1,5 @@
+using Data.Gis.Model.GeoObject.CoordinateSystems;
+
 namespace Priravo.Calculation.Model.GeoAPI.CoordinateSystems
 {
     public abstract class Datum : Info, IDatum

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using Torsalin.UI.WPF.Views;
 
 namespace Torsalin.UI.WPF.Controls.Converters
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Data;
-using Torsalin.ViewModel;
 using System.Windows;
 using System.Globalization;
 

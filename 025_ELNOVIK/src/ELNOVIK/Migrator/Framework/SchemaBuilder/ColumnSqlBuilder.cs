@@ -16,14 +16,16 @@ namespace ELNOVIK.Migrator.Framework.SchemaBuilder
         {
             var p = column.ColumnProperty;
             var sql = "[" + column.Name + "] " + TypeName(column.ColumnType);
-            if ((p & ColumnProperty.Identity) != 0)
+            // SQL Server numbers only integer columns; an identity Guid gets new ids by default.
+            var guidIdentity = (p & ColumnProperty.Identity) != 0 && column.ColumnType.DataType == DbType.Guid;
+            if ((p & ColumnProperty.Identity) != 0 && !guidIdentity)
                 sql += " IDENTITY(1,1)";
             if ((p & ColumnProperty.NotNull) != 0)
                 sql += " NOT NULL";
             else if ((p & ColumnProperty.Null) != 0)
                 sql += " NULL";
-            if (column.DefaultValue != null)
-                sql += " DEFAULT (" + Literal(column.DefaultValue) + ")";
+            if (column.DefaultValue != null || guidIdentity)
+                sql += " DEFAULT (" + Literal(column.DefaultValue ?? "newid()") + ")";
             return sql;
         }
 

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using Torsalin.Common.Logging;
 using Newtonsoft.Json;
 using NLog;
+using Torsalin.Common;
 
 
 

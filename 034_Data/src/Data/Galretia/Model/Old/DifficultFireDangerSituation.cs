@@ -135,4 +135,30 @@ namespace Data.Galretia.Model.Old
         /// </summary>
         private List<MunicipalEmergencyFire> municipalEmergencyList = new List<MunicipalEmergencyFire>();
     }
+    /// <summary>
+    /// One district of a municipal emergency: the ids of its big fires not localized and of its
+    /// fires burning more than two days.
+    /// </summary>
+    public class MunicipalEmergencyFire
+    {
+        public string DistrictName { get; set; }
+        public List<Guid> NotLokBigfireList { get; set; } = new List<Guid>();
+        public List<Guid> TwoDayFireList { get; set; } = new List<Guid>();
+    }
+
+    /// <summary>
+    /// Populated localities a territory's fires threaten; the regional server also reads one
+    /// locality at a time into the same type.
+    /// </summary>
+    public class ThreathenPopulatedLocality
+    {
+        public List<ThreathenPopulatedLocalityItem> ThreathenPopulatedLocalityItemList { get; set; } = new List<ThreathenPopulatedLocalityItem>();
+        public string Code { get; set; }
+        public string Prefix { get; set; }
+        public string Name { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public double Distance { get; set; }
+        public TimeSpan TimeToReach { get; set; }
+    }
 }

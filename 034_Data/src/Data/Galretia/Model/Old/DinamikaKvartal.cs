@@ -170,6 +170,11 @@ namespace Data.Galretia.Model.Old
             }
         }
         private LeshozPart _leshozPart;
+
+        /// <summary>
+        /// The intensity whose DinamikaKvartal list holds this row; the model maps no column for it.
+        /// </summary>
+        public Intensity Intensity { get; set; }
     
         [DataMember]
         public Dinamika Dinamika

@@ -253,6 +253,32 @@ namespace Data.Galretia.Model.Old
         }
 
         /// <summary>
+        /// A key may change only while the entity is not tracked or is Added.
+        /// </summary>
+        internal static void CheckKeyChange(IObjectWithChangeTracker owner, string propertyName)
+        {
+            if (owner.ChangeTracker.ChangeTrackingEnabled && owner.ChangeTracker.State != ObjectState.Added)
+            {
+                throw new InvalidOperationException("The property '" + propertyName + "' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+            }
+        }
+
+        /// <summary>
+        /// Replaces a collection property's collection, moving the fixup handler to the new one;
+        /// a tracked entity's collection can't be replaced.
+        /// </summary>
+        internal static TrackableCollection<T> SetCollection<T>(IObjectWithChangeTracker owner, TrackableCollection<T> current, TrackableCollection<T> value, System.Collections.Specialized.NotifyCollectionChangedEventHandler fixup)
+        {
+            if (current != null && owner.ChangeTracker.ChangeTrackingEnabled)
+            {
+                throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled");
+            }
+            if (current != null) current.CollectionChanged -= fixup;
+            if (value != null) value.CollectionChanged += fixup;
+            return value;
+        }
+
+        /// <summary>
         /// Reference fixup of an entity: keeps the first value replaced since tracking started
         /// (a change back to it cancels the record) and starts tracking the new target.
         /// </summary>

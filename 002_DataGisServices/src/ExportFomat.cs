@@ -1,0 +1,12 @@
+namespace Data.Gis.Services
+{
+    /// <summary>
+    /// Формат экспорта точек
+    /// </summary>
+    public enum ExportFomat
+    {
+        Csv,
+        Excel,
+        Kml
+    }
+}

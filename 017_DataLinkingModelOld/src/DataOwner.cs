@@ -1,0 +1,136 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Data.Linking.Model.Old
+{
+    /// <summary>
+    /// Row of the DataOwner set: the columns the model maps and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class DataOwner : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public string id { get { return _id; } set { if (_id != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "id"); _id = value; OnPropertyChanged("id"); } } }
+        private string _id;
+
+        [DataMember]
+        public short nMessageType
+        {
+            get { return _nMessageType; }
+            set
+            {
+                if (_nMessageType != value)
+                {
+                    ChangeTracker.RecordOriginalValue("nMessageType", _nMessageType);
+                    if (!IsDeserializing && MessageType != null && MessageType.id != value) MessageType = null;
+                    _nMessageType = value;
+                    OnPropertyChanged("nMessageType");
+                }
+            }
+        }
+        private short _nMessageType;
+
+        [DataMember]
+        public string cColumnName1 { get { return _cColumnName1; } set { if (_cColumnName1 != value) { _cColumnName1 = value; OnPropertyChanged("cColumnName1"); } } }
+        private string _cColumnName1;
+
+        [DataMember]
+        public string cColumnName2 { get { return _cColumnName2; } set { if (_cColumnName2 != value) { _cColumnName2 = value; OnPropertyChanged("cColumnName2"); } } }
+        private string _cColumnName2;
+
+        #endregion
+
+        #region Navigation Properties
+
+        [DataMember]
+        public MessageType MessageType
+        {
+            get { return _messageType; }
+            set { if (!ReferenceEquals(_messageType, value)) { var previousValue = _messageType; _messageType = value; FixupMessageType(previousValue); OnNavigationPropertyChanged("MessageType"); } }
+        }
+        private MessageType _messageType;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set
+            {
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                _changeTracker = value;
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+            }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) ClearNavigationProperties();
+        }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) this.MarkAsDeleted();
+        }
+
+        protected virtual void ClearNavigationProperties()
+        {
+            MessageType = null;
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupMessageType(MessageType previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.DataOwner.Contains(this))
+            {
+                previousValue.DataOwner.Remove(this);
+            }
+            if (MessageType != null)
+            {
+                if (!MessageType.DataOwner.Contains(this))
+                {
+                    MessageType.DataOwner.Add(this);
+                }
+                nMessageType = MessageType.id;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "MessageType", previousValue, MessageType);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Specialized;
+using System.Runtime.Serialization;
+
+namespace Data.Linking.Model.Old
+{
+    /// <summary>
+    /// Row of the ServerServer set: the columns the model maps and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class ServerServer : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public byte id { get { return _id; } set { if (_id != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "id"); _id = value; OnPropertyChanged("id"); } } }
+        private byte _id;
+
+        #endregion
+
+        #region Navigation Properties
+
+        [DataMember]
+        public TrackableCollection<ChannelSub> ChannelSub
+        {
+            get { return _channelSub ?? (_channelSub = ObjectWithChangeTrackerExtensions.SetCollection(this, _channelSub, new TrackableCollection<ChannelSub>(), FixupChannelSub)); }
+            set { if (!ReferenceEquals(_channelSub, value)) { _channelSub = ObjectWithChangeTrackerExtensions.SetCollection(this, _channelSub, value, FixupChannelSub); OnNavigationPropertyChanged("ChannelSub"); } }
+        }
+        private TrackableCollection<ChannelSub> _channelSub;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set
+            {
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                _changeTracker = value;
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+            }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) ClearNavigationProperties();
+        }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+            ChannelSub.Clear();
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupChannelSub(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<ChannelSub>(this, IsDeserializing, "ChannelSub", e, item => item.ServerServer = this, item => { if (ReferenceEquals(item.ServerServer, this)) item.ServerServer = null; });
+        }
+
+        #endregion
+    }
+}

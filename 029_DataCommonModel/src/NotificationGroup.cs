@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Specialized;
+using System.Runtime.Serialization;
+
+namespace Data.Common.Model
+{
+    /// <summary>
+    /// Row of the NotificationGroup set: the columns the model maps and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class NotificationGroup : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public Guid NotificationGroupId { get { return _notificationGroupId; } set { if (_notificationGroupId != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "NotificationGroupId"); _notificationGroupId = value; OnPropertyChanged("NotificationGroupId"); } } }
+        private Guid _notificationGroupId;
+
+        [DataMember]
+        public string Name { get { return _name; } set { if (_name != value) { _name = value; OnPropertyChanged("Name"); } } }
+        private string _name;
+
+        [DataMember]
+        public string DefaultMessage { get { return _defaultMessage; } set { if (_defaultMessage != value) { _defaultMessage = value; OnPropertyChanged("DefaultMessage"); } } }
+        private string _defaultMessage;
+
+        [DataMember]
+        public bool IsMass { get { return _isMass; } set { if (_isMass != value) { _isMass = value; OnPropertyChanged("IsMass"); } } }
+        private bool _isMass;
+
+        [DataMember]
+        public int Level { get { return _level; } set { if (_level != value) { _level = value; OnPropertyChanged("Level"); } } }
+        private int _level;
+
+        #endregion
+
+        #region Navigation Properties
+
+        [DataMember]
+        public TrackableCollection<Notification> Notification
+        {
+            get { return _notification ?? (_notification = ObjectWithChangeTrackerExtensions.SetCollection(this, _notification, new TrackableCollection<Notification>(), FixupNotification)); }
+            set { if (!ReferenceEquals(_notification, value)) { _notification = ObjectWithChangeTrackerExtensions.SetCollection(this, _notification, value, FixupNotification); OnNavigationPropertyChanged("Notification"); } }
+        }
+        private TrackableCollection<Notification> _notification;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set
+            {
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                _changeTracker = value;
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+            }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) ClearNavigationProperties();
+        }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+            Notification.Clear();
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupNotification(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<Notification>(this, IsDeserializing, "Notification", e, item => item.NotificationGroup = this, item => { if (ReferenceEquals(item.NotificationGroup, this)) item.NotificationGroup = null; });
+        }
+
+        #endregion
+    }
+}

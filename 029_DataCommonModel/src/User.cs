@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Specialized;
+using System.Runtime.Serialization;
+
+namespace Data.Common.Model
+{
+    /// <summary>
+    /// Row of the User set: the columns the model maps and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class User : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public Guid UserId { get { return _userId; } set { if (_userId != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "UserId"); _userId = value; OnPropertyChanged("UserId"); } } }
+        private Guid _userId;
+
+        [DataMember]
+        public string Login { get { return _login; } set { if (_login != value) { _login = value; OnPropertyChanged("Login"); } } }
+        private string _login;
+
+        [DataMember]
+        public string Description { get { return _description; } set { if (_description != value) { _description = value; OnPropertyChanged("Description"); } } }
+        private string _description;
+
+        [DataMember]
+        public string Password { get { return _password; } set { if (_password != value) { _password = value; OnPropertyChanged("Password"); } } }
+        private string _password;
+
+        [DataMember]
+        public bool Active { get { return _active; } set { if (_active != value) { _active = value; OnPropertyChanged("Active"); } } }
+        private bool _active;
+
+        [DataMember]
+        public Guid UserRoleId { get { return _userRoleId; } set { if (_userRoleId != value) { _userRoleId = value; OnPropertyChanged("UserRoleId"); } } }
+        private Guid _userRoleId;
+
+        [DataMember]
+        public Guid PersonId { get { return _personId; } set { if (_personId != value) { _personId = value; OnPropertyChanged("PersonId"); } } }
+        private Guid _personId;
+
+        [DataMember]
+        public string FirstName { get { return _firstName; } set { if (_firstName != value) { _firstName = value; OnPropertyChanged("FirstName"); } } }
+        private string _firstName;
+
+        [DataMember]
+        public string MiddleName { get { return _middleName; } set { if (_middleName != value) { _middleName = value; OnPropertyChanged("MiddleName"); } } }
+        private string _middleName;
+
+        [DataMember]
+        public string LastName { get { return _lastName; } set { if (_lastName != value) { _lastName = value; OnPropertyChanged("LastName"); } } }
+        private string _lastName;
+
+        [DataMember]
+        public string Email { get { return _email; } set { if (_email != value) { _email = value; OnPropertyChanged("Email"); } } }
+        private string _email;
+
+        #endregion
+
+        #region Navigation Properties
+
+        [DataMember]
+        public TrackableCollection<UserGroup> UserGroup
+        {
+            get { return _userGroup ?? (_userGroup = ObjectWithChangeTrackerExtensions.SetCollection(this, _userGroup, new TrackableCollection<UserGroup>(), FixupUserGroup)); }
+            set { if (!ReferenceEquals(_userGroup, value)) { _userGroup = ObjectWithChangeTrackerExtensions.SetCollection(this, _userGroup, value, FixupUserGroup); OnNavigationPropertyChanged("UserGroup"); } }
+        }
+        private TrackableCollection<UserGroup> _userGroup;
+
+        [DataMember]
+        public TrackableCollection<Notification2User> Notification2User
+        {
+            get { return _notification2User ?? (_notification2User = ObjectWithChangeTrackerExtensions.SetCollection(this, _notification2User, new TrackableCollection<Notification2User>(), FixupNotification2User)); }
+            set { if (!ReferenceEquals(_notification2User, value)) { _notification2User = ObjectWithChangeTrackerExtensions.SetCollection(this, _notification2User, value, FixupNotification2User); OnNavigationPropertyChanged("Notification2User"); } }
+        }
+        private TrackableCollection<Notification2User> _notification2User;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set
+            {
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                _changeTracker = value;
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+            }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) ClearNavigationProperties();
+        }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+            UserGroup.Clear();
+            Notification2User.Clear();
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupUserGroup(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<UserGroup>(this, IsDeserializing, "UserGroup", e, item => { if (!item.User.Contains(this)) item.User.Add(this); }, item => { if (item.User.Contains(this)) item.User.Remove(this); });
+        }
+
+        private void FixupNotification2User(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<Notification2User>(this, IsDeserializing, "Notification2User", e, item => item.User = this, item => { if (ReferenceEquals(item.User, this)) item.User = null; });
+        }
+
+        #endregion
+    }
+}

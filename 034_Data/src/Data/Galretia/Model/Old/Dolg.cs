@@ -1,0 +1,87 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Data.Galretia.Model.Old
+{
+    /// <summary>
+    /// Row of the Dolg set: the columns the model maps and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class Dolg : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public int id { get { return _id; } set { if (_id != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "id"); _id = value; OnPropertyChanged("id"); } } }
+        private int _id;
+
+        [DataMember]
+        public string cName { get { return _cName; } set { if (_cName != value) { _cName = value; OnPropertyChanged("cName"); } } }
+        private string _cName;
+
+        [DataMember]
+        public string id_katdolg { get { return _id_katdolg; } set { if (_id_katdolg != value) { _id_katdolg = value; OnPropertyChanged("id_katdolg"); } } }
+        private string _id_katdolg;
+
+        [DataMember]
+        public Nullable<decimal> nKod1C { get { return _nKod1C; } set { if (_nKod1C != value) { _nKod1C = value; OnPropertyChanged("nKod1C"); } } }
+        private Nullable<decimal> _nKod1C;
+
+        [DataMember]
+        public Nullable<decimal> act { get { return _act; } set { if (_act != value) { _act = value; OnPropertyChanged("act"); } } }
+        private Nullable<decimal> _act;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set
+            {
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                _changeTracker = value;
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+            }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) ClearNavigationProperties();
+        }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Data.Galretia.Model.Old
+{
+    /// <summary>
+    /// Row of the DongleData set: the columns the model maps and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class DongleData : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public string DongleDataId { get { return _dongleDataId; } set { if (_dongleDataId != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "DongleDataId"); _dongleDataId = value; OnPropertyChanged("DongleDataId"); } } }
+        private string _dongleDataId;
+
+        [DataMember]
+        public byte[] Data { get { return _data; } set { if (_data != value) { _data = value; OnPropertyChanged("Data"); } } }
+        private byte[] _data;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set
+            {
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                _changeTracker = value;
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+            }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) ClearNavigationProperties();
+        }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+        }
+
+        #endregion
+    }
+}

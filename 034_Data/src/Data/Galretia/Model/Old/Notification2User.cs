@@ -1,0 +1,87 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Data.Galretia.Model.Old
+{
+    /// <summary>
+    /// Row of the Notification2User set: the columns the model maps and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class Notification2User : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public Guid Notification2UserId { get { return _notification2UserId; } set { if (_notification2UserId != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "Notification2UserId"); _notification2UserId = value; OnPropertyChanged("Notification2UserId"); } } }
+        private Guid _notification2UserId;
+
+        [DataMember]
+        public Guid NotificationId { get { return _notificationId; } set { if (_notificationId != value) { _notificationId = value; OnPropertyChanged("NotificationId"); } } }
+        private Guid _notificationId;
+
+        [DataMember]
+        public Guid UserId { get { return _userId; } set { if (_userId != value) { _userId = value; OnPropertyChanged("UserId"); } } }
+        private Guid _userId;
+
+        [DataMember]
+        public Nullable<DateTime> DateRead { get { return _dateRead; } set { if (_dateRead != value) { _dateRead = value; OnPropertyChanged("DateRead"); } } }
+        private Nullable<DateTime> _dateRead;
+
+        [DataMember]
+        public Nullable<bool> IsRealRead { get { return _isRealRead; } set { if (_isRealRead != value) { _isRealRead = value; OnPropertyChanged("IsRealRead"); } } }
+        private Nullable<bool> _isRealRead;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set
+            {
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                _changeTracker = value;
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+            }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) ClearNavigationProperties();
+        }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Data.Galretia.Model.Old
+{
+    /// <summary>
+    /// Row of the TechnicType set: the columns the model maps and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class TechnicType : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public Guid TechnicTypeId { get { return _technicTypeId; } set { if (_technicTypeId != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "TechnicTypeId"); _technicTypeId = value; OnPropertyChanged("TechnicTypeId"); } } }
+        private Guid _technicTypeId;
+
+        [DataMember]
+        public Nullable<decimal> SrCode { get { return _srCode; } set { if (_srCode != value) { _srCode = value; OnPropertyChanged("SrCode"); } } }
+        private Nullable<decimal> _srCode;
+
+        [DataMember]
+        public string Name { get { return _name; } set { if (_name != value) { _name = value; OnPropertyChanged("Name"); } } }
+        private string _name;
+
+        [DataMember]
+        public string ShortName { get { return _shortName; } set { if (_shortName != value) { _shortName = value; OnPropertyChanged("ShortName"); } } }
+        private string _shortName;
+
+        [DataMember]
+        public short Year { get { return _year; } set { if (_year != value) { _year = value; OnPropertyChanged("Year"); } } }
+        private short _year;
+
+        [DataMember]
+        public bool IsActive { get { return _isActive; } set { if (_isActive != value) { _isActive = value; OnPropertyChanged("IsActive"); } } }
+        private bool _isActive;
+
+        [DataMember]
+        public DateTime DateModify { get { return _dateModify; } set { if (_dateModify != value) { _dateModify = value; OnPropertyChanged("DateModify"); } } }
+        private DateTime _dateModify;
+
+        [DataMember]
+        public Guid TerGuid { get { return _terGuid; } set { if (_terGuid != value) { _terGuid = value; OnPropertyChanged("TerGuid"); } } }
+        private Guid _terGuid;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted)
+            {
+                ChangeTracker.State = ObjectState.Modified;
+            }
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName)
+        {
+            if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set
+            {
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                _changeTracker = value;
+                if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+            }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted) ClearNavigationProperties();
+        }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+        }
+
+        #endregion
+    }
+}

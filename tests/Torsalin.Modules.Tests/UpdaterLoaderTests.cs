@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Ionic.Zip;
+using Torsalin.Updater.Loader;
+using Xunit;
+
+namespace Torsalin.Modules.Tests
+{
+    public class UpdaterLoaderTests
+    {
+        [Fact]
+        public void DownloadedArchiveIsAcceptedOnlyWhenItsCrcHolds()
+        {
+            var archive = Path.Combine(Path.GetTempPath(), "updates" + Guid.NewGuid().ToString("N") + ".zip");
+            try
+            {
+                using (var zip = new ZipFile())
+                {
+                    zip.AddEntry("Program.exe.config", "<configuration />");
+                    zip.AddEntry("data.bin", new byte[4096]);
+                    zip.Save(archive);
+                }
+
+                // GetDownloadedVersion runs this check on the newest downloaded archive; the test host has
+                // no entry assembly for its fallback version, so the check is called directly.
+                var check = typeof(Loader).GetMethod("checkArchiveConsistencyByCrc", BindingFlags.NonPublic | BindingFlags.Instance);
+                using (var loader = new Loader(new Uri("net.tcp://127.0.0.1:47313/Updater"), null))
+                {
+                    Assert.True((bool)check.Invoke(loader, new object[] { archive, null }));
+
+                    // One changed byte of stored data breaks the entry's CRC.
+                    var bytes = File.ReadAllBytes(archive);
+                    bytes[Array.IndexOf(bytes, (byte)'<')] = (byte)'>';
+                    File.WriteAllBytes(archive, bytes);
+
+                    Assert.False((bool)check.Invoke(loader, new object[] { archive, null }));
+                }
+            }
+            finally
+            {
+                File.Delete(archive);
+            }
+        }
+    }
+}
