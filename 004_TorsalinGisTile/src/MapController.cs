@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Data.Gis.Model.BaseObject;
-using Data.Gis.Model.GeoObject.Converters.GPKG;
 using Data.Gis.Model.GeoObject.Converters.WellKnownBinary;
 using Data.Gis.Model.GeoObject.Geometries;
 using Data.Gis.Model.Layer;
@@ -21,7 +20,6 @@ using Torsalin.Common.Helpers;
 using Torsalin.Exceptions;
 using Torsalin.Gis.Tile.Controls.ViewModel;
 using Torsalin.Gis.Tile.Helpers;
-using Torsalin.Gis.Tile.Layers;
 using Torsalin.Gis.Tile.Model;
 using Torsalin.ReferenceCollector;
 using Mapsui;
@@ -38,6 +36,7 @@ using BoundingBox = Data.Gis.Model.GeoObject.Geometries.BoundingBox;
 using Geometry = Data.Gis.Model.GeoObject.Geometries.Geometry;
 using IGeometry = Data.Gis.Model.GeoObject.Geometries.IGeometry;
 using IStyle = Data.Gis.Model.BaseObject.IStyle;
+using Color = System.Drawing.Color;
 
 namespace Torsalin.Gis.Tile
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Priravo.Bkpo.Tracking.Bpla;
-using Priravo.Common.Data.Utils;
 using Priravo.Common.Model;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Data;
@@ -40,7 +39,7 @@ namespace Priravo.Bkpo.Tracking
 		/// <param name="badTrackingName">Имя метастроки трека с неполными навигационными данными.
 		/// Если null - входной навигационный трек будет обрабатываться.</param>
 		/// <returns>Трек для завершения. null - если данный трек закрывать не нужно.</returns>
-		public TrackingUnit AnalyzeTrackingToClose(BKPOFlight tracking, string badTrackingName)
+		public TrackingUnit AnalyzeTrackingToClose(BKPOFlight tracking, string badTrackingName = null)
 		{
 			TrackingUnit navigation = null;
 			var withoutEndPoint = false;

@@ -1,7 +1,5 @@
 using Priravo.Common;
 using Priravo.Common.Model;
-using Priravo.Common.Workers;
-using Priravo.Server.Helpers;
 using Priravo.Server.Interfaces;
 using Torsalin.Common;
 using Torsalin.Common.Data;
@@ -143,7 +141,7 @@ namespace Priravo.Bkpo.Tracking
         }
 
         // Создание события на последнем достоверном или на заданном gps пункте
-        public gpsEvent CreateEvent(string abonentId, string eventId, string textValue, string gpsPointId,
+        public gpsEvent CreateEvent(string abonentId, string eventId, string textValue = null, string gpsPointId = null,
             string eventUniqId = null, EventHandler<ObjectStateChangingEventArgs> onStateChangedAction = null)
         {
             try

@@ -274,7 +274,7 @@ namespace Priravo.Bkpo.Tracking
                             //попытка добавить точку в локальный трак
                             ((IGpsSaver)trackingManager).AddPoint(new List<gpsPoint> { newPoint },
                                                             LocalAbonentId,
-                                                            true, true);
+                                                            true, true, NavigationSourceType.BKPO);
                         }
                         catch (TorsalinException)
                         {
@@ -302,7 +302,7 @@ namespace Priravo.Bkpo.Tracking
                                     trackIsNowStarting = true;
                                     log.Info(string.Format("Berfore start new track. Datetime: {0}, TrackIsNowStarting={1}, ThreadId={2}",
                                         DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss.fff"), trackIsNowStarting, Thread.CurrentThread.ManagedThreadId));
-                                    trackingManager.StartTracking(LocalAbonentId);
+                                    trackingManager.StartTracking(LocalAbonentId, true, NavigationSourceType.BKPO);
                                 }
                             }
                             catch (TorsalinException)

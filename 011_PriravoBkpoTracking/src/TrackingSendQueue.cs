@@ -1,4 +1,3 @@
-using Priravo.Common.Db;
 using Priravo.Server.Linking.Interfaces;
 using Priravo.Server.Linking.Model;
 using Priravo.Server.Linking.Services;

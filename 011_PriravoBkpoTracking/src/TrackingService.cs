@@ -9,7 +9,6 @@ namespace Priravo.Bkpo.Tracking
     using Data.Galretia.Model.Old;
     using Torsalin.Common.Logging;
     using Torsalin.Common.Querying;
-    using Torsalin.Interfaces.Collection;
     using Torsalin.Interfaces.Environment;
     using Torsalin.Server.Services.Processing;
     using IC = Torsalin.Common;
@@ -116,7 +115,7 @@ namespace Priravo.Bkpo.Tracking
                 }
                 try
                 {
-                    if ((IS.ServiceState)IR.RC.Get<IM.IManagementServer>().GetProperty("GpsSourceManager", "State").Value == IS.ServiceState.Running &&
+                    if ((IS.ServiceState)IR.RC.Get<IM.IManagementServer>().GetProperty("GpsSourceManager", "State").Value == IS.ServiceState.Started &&
                         IR.RC.IsRegistered<Data.Gis.Model.Gps.IGpsSourceManager>())
                     {
                         trackingProcess = new TrackingProcess(IR.RC.Get<Data.Gis.Model.Gps.IGpsSourceManager>(), trackingManager, processingCenter)

@@ -46,5 +46,41 @@ namespace Torsalin.Snap
             this.SourceAbonent = Source;
             this.DestAbonent = Dest;
         }
+
+        /// <summary>
+        /// Весь принятый SNAP-пакет с заголовком
+        /// </summary>
+        public byte[] Packet;
+        /// <summary>
+        /// Номер пакета, общее число пакетов и номер текущего
+        /// </summary>
+        public int PacketId, TotalCount, CurrentNumber;
+        /// <summary>
+        /// Тип подтверждения (2 младших бита третьего байта)
+        /// </summary>
+        public int AckType;
+        /// <summary>
+        /// Специальные флаги пакета
+        /// </summary>
+        public byte[] SpecificFlags;
+        /// <summary>
+        /// Ключ запроса, на который пришел ответ (null, если пакет не ответ на отправленный)
+        /// </summary>
+        public object RequestKey;
+
+        /// <summary>
+        /// Создает событие о получении SNAP-пакета, разобранного SnapParser
+        /// </summary>
+        public SnapDataGotEventArgs(object Key, byte[] Packet, int Source, int Dest, int PacketId, int TotalCount, int CurrentNumber, int AckType, byte[] SpecificFlags, byte[] Data, object RequestKey)
+            : this(Key, Source, Dest, Data)
+        {
+            this.Packet = Packet;
+            this.PacketId = PacketId;
+            this.TotalCount = TotalCount;
+            this.CurrentNumber = CurrentNumber;
+            this.AckType = AckType;
+            this.SpecificFlags = SpecificFlags;
+            this.RequestKey = RequestKey;
+        }
     }
 }

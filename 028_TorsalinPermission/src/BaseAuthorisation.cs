@@ -7,15 +7,12 @@ using System.Linq.Expressions;
 using Torsalin.Common;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
-using Torsalin.Common.Utils;
 using Torsalin.Enums;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Server;
-using Torsalin.Server.Services.Common;
 using Torsalin.Server.Services.Permission;
 
-using Data.Permission;
-using Data.Permission.Model;
+using Data.Common.Model;
 using System.Runtime.CompilerServices;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Torsalin.Interfaces.Environment;
-using Torsalin.Common.Entity;
 using System.Data.Objects;
 using Torsalin.Common.Querying;
 using System.Linq.Expressions;

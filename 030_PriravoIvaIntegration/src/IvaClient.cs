@@ -4,8 +4,13 @@ using Priravo.Iva.Integration.Model;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Text;
+using Torsalin.Interfaces.Environment;
+using Torsalin.ReferenceCollector;
 
 namespace Priravo.Iva.Integration
 {
@@ -23,8 +28,14 @@ namespace Priravo.Iva.Integration
         HttpClient client;
 
 
+        const string AuthAddress = "api/auth/login";
+        const string PdoAddress = "api/pdo?dateFrom={0:o}&dateTo={1:o}&page={2}";
+        const string MediaAddress = "api/files/{0}";
+
         public IvaClient()
         {
+            adjustment = new IvaAdjustmentModel();
+            UpdateAdjustments();
         }
 
         /// <summary>
@@ -32,7 +43,22 @@ namespace Priravo.Iva.Integration
         /// </summary>
         public List<IvaPdoRecord> GetPdos(DateTime startDate, DateTime endDate)
         {
-            return null;
+            if (!Authorize())
+                return null;
+
+            var result = new List<IvaPdoRecord>();
+            for (int page = 1; ; page++)
+            {
+                var response = Get<GetPdoResponse>(string.Format(PdoAddress, startDate, endDate, page));
+                if (response == null)
+                    return null;
+                if (response.Data == null || response.Data.Count == 0)
+                    break;
+                result.AddRange(response.Data.Select(ConvertToRecord));
+                if (result.Count >= response.Total)
+                    break;
+            }
+            return result;
         }
 
         /// <summary>
@@ -40,11 +66,19 @@ namespace Priravo.Iva.Integration
         /// </summary>
         string GetUrlToIvaMedia(Guid? id)
         {
-            return null;
+            if (id == null)
+                return null;
+            return new Uri(client.BaseAddress, string.Format(MediaAddress, id)).ToString();
         }
 
         void UpdateAdjustments()
         {
+            RC.Get<IAdjustmentSaver>().Fill(adjustment);
+            client?.Dispose();
+            var address = adjustment.HttpAddress ?? string.Empty;
+            client = new HttpClient { BaseAddress = new Uri(address.EndsWith("/") ? address : address + "/") };
+            client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+            isAuthorized = false;
         }
 
         /// <summary>
@@ -52,27 +86,69 @@ namespace Priravo.Iva.Integration
         /// </summary>
         T Get<T>(string addressWithPrms) where T:class
         {
-            return null;
+            using (var response = client.GetAsync(addressWithPrms).Result)
+                return GetResult<T>(response);
         }
 
         T Post<T>(string address,Dictionary<string,object> prms) where T : class
         {
-            return null;
+            var content = new StringContent(JsonConvert.SerializeObject(prms), Encoding.UTF8, "application/json");
+            using (var response = client.PostAsync(address, content).Result)
+                return GetResult<T>(response);
         }
 
         T GetResult<T>(HttpResponseMessage response) where T : class
         {
-            return null;
+            // Истёкшая сессия: при следующем запросе авторизуемся заново
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
+                isAuthorized = false;
+            if (!response.IsSuccessStatusCode)
+                return null;
+            var text = response.Content.ReadAsStringAsync().Result;
+            if (typeof(T) == typeof(string))
+                return text as T;
+            return JsonConvert.DeserializeObject<T>(text);
         }
 
         bool Authorize()
         {
-            return true;
+            if (isAuthorized || isAuthorizing)
+                return isAuthorized;
+            isAuthorizing = true;
+            try
+            {
+                var credentials = new Credentials { Username = adjustment.UserLogin, Password = adjustment.DecodedPassword };
+                // Сессия сервера хранится в cookie HttpClient; ответ - подтверждение входа
+                isConfirmation = Post<string>(AuthAddress, new Dictionary<string, object>
+                {
+                    { nameof(credentials.Username), credentials.Username },
+                    { nameof(credentials.Password), credentials.Password },
+                    { nameof(credentials.ProductionId), credentials.ProductionId }
+                }) != null;
+                isAuthorized = isConfirmation;
+            }
+            finally
+            {
+                isAuthorizing = false;
+            }
+            return isAuthorized;
         }
 
         IvaPdoRecord ConvertToRecord(Model.Pdo p)
         {
-            return null;
+            var media = p.Media?.OrderByDescending(m => m.Discovered).FirstOrDefault();
+            return new IvaPdoRecord
+            {
+                PdoId = p.PotentiallyDangerousObjectId,
+                Discovered = p.Discovered,
+                Latitude = (decimal?)p.Latitude,
+                Longitude = (decimal?)p.Longitude,
+                IsManual = p.IsManual,
+                CameraName = media?.CameraName,
+                PreviewUrl = media?.Preview,
+                ImageUrl = GetUrlToIvaMedia(media?.PreviewFileStorageInfoId),
+                VideoUrl = GetUrlToIvaMedia(media?.MediaFileStorageInfoId) ?? media?.Video
+            };
         }
     }
 }

@@ -1,11 +1,7 @@
 namespace Priravo.Server.Linking
 {
-    using Priravo.Common.Channels.Interfaces;
     using Priravo.Common.Linking.Interfaces;
     using Priravo.Common.Linking.Model;
-    using Priravo.Server.Common.Linking.Interfaces;
-    using Priravo.Server.Common.Linking.Messages.Types;
-    using Priravo.Server.Common.Linking.Model;
     using Priravo.Server.Linking.Channels;
     using Priravo.Server.Linking.Channels.WcfTcpChannel;
     using Priravo.Server.Linking.Channels.WcfTcpChannel.Reference;
@@ -13,27 +9,17 @@ namespace Priravo.Server.Linking
     using Priravo.Server.Linking.Model;
     using Priravo.Server.Linking.ParsersAndMaterializers;
     using Priravo.Server.Linking.Services;
-    using Data.Gis.Model.Entity;
     using Data.Linking.Model.Old;
     using Data.Galretia.Model.Old;
     using Torsalin.Common.Data;
     using Torsalin.Common.DataBase;
-    using Torsalin.Common.Debug;
-    using Torsalin.Common.Linking;
     using Torsalin.Common.Logging;
     using Torsalin.Common.Querying;
-    using Torsalin.Common.Reflection;
     using Torsalin.Common.Serialization;
-    using Torsalin.Common.Soap;
     using Torsalin.Exceptions;
     using Torsalin.Interfaces.Statistic;
-    using Torsalin.Linking.CustomResultModels;
     using Torsalin.ReferenceCollector;
-    using Torsalin.Server.DatabaseLayer;
-    using Torsalin.Server.Linking.Messages.DataExchange.Types;
-    using Torsalin.Server.Linking.Messages.MessageStates;
     using Torsalin.Server.Services.Context;
-    using Torsalin.SnapLib.HighMessages.Messages.MessagesTypes;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -11,9 +11,6 @@ using Torsalin.Server.Services.Processing;
 using Priravo.Server.Linking.Interfaces;
 using Data.Galretia.Model.Old;
 using Data.Linking.Model.Old;
-using Priravo.Server.Linking.Interfaces.Syncronization;
-using Priravo.Server.Linking.Interfaces.DataSynchronization;
-using Priravo.Server.Linking.Classes.Syncronization;
 using Priravo.Server.Linking.Services;
 using Priravo.Server.Linking.ParsersAndMaterializers;
 using Torsalin.Server;
@@ -161,9 +158,9 @@ namespace Priravo.Server.Linking
 
                 #endregion
 
-                // The manager is fetched only when IServiceHostManager is not registered, and an
-                // exception is thrown when it is registered.
-                if (!RC.IsRegistered<IServiceHostManager>())
+                // The manager registered under ServiceHostName is fetched; an exception is thrown
+                // when none is registered.
+                if (RC.IsRegistered<IServiceHostManager>(this.ServiceHostName))
                 {
                     _hostManager = (ServiceHostManager)RC.Get<IServiceHostManager>(this.ServiceHostName);
                 }

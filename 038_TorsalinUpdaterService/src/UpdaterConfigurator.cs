@@ -192,7 +192,7 @@ namespace Torsalin.Updater.Service
                 {
                     if(item.Name == "folder")
                     {
-                        programDescriptionForUpdater.FilesToDelete.Add(item.Attributes[0].Value,ObjectTypes.Directory);
+                        programDescriptionForUpdater.FilesToDelete.Add(item.Attributes[0].Value,ObjectTypes.Folder);
                     }
                     if(item.Name == "file")
                     {
@@ -206,7 +206,7 @@ namespace Torsalin.Updater.Service
                 {
                     if(item.Name == "folder")
                     {
-                        programDescriptionForUpdater.NotReplaceObject.Add(item.Attributes[0].Value,ObjectTypes.Directory);
+                        programDescriptionForUpdater.NotReplaceObject.Add(item.Attributes[0].Value,ObjectTypes.Folder);
                     }
                     if(item.Name == "file")
                     {

@@ -47,14 +47,14 @@ namespace Torsalin.Updater.Service
                 if (uTask == null)
                 {
                     OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "В сервисе приложений отключено обновление систем" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "В сервисе приложений отключено обновление систем" });
                     Log.Warning("Попытка ручного обновления - в сервисе приложений отключено обновление систем");
                     return;
                 }
-                if (uTask.State == TaskState.Busy)
+                if (uTask.State == TaskState.Started)
                 {
                     OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "Попытка ручного обновления - в настойщее время идет процедура обновления, попробуйте позже" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "Попытка ручного обновления - в настойщее время идет процедура обновления, попробуйте позже" });
                     Log.Warning("Попытка ручного обновления - в настойщее время идет процедура обновления, попробуйте позже");
                     return;
                 }
@@ -68,7 +68,7 @@ namespace Torsalin.Updater.Service
                 if (identity == null)
                 {
                     OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "Аутентификация на сервере обновления не пройдена" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "Аутентификация на сервере обновления не пройдена" });
                     Log.Error("Попытка ручного обновления - Аутентификация на сервере обновления не пройдена");
                     return;
                 }
@@ -94,7 +94,7 @@ namespace Torsalin.Updater.Service
                     if (updateInfo == null)
                     {
                         OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "Для данного ПО обновление не настроено" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "Для данного ПО обновление не настроено" });
                         Log.Error("Для данного ПО обновление не настроено");
                         return;
                     }
@@ -120,12 +120,12 @@ namespace Torsalin.Updater.Service
                     if (updateSizeByte > 0)
                     {
                         OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                            new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.OK, Message = updateSizeByte.ToString() });
+                            new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.CheckUpdateFinish, Message = updateSizeByte.ToString() });
                     }
                     else
                     {
                         OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                            new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.OK, Message = "0" });
+                            new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.CheckUpdateFinish, Message = "0" });
                     }
                 }
             }
@@ -133,7 +133,7 @@ namespace Torsalin.Updater.Service
             {
                 Log.Error(exp);
                 OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "Не удается проверить обновления, дополнительную информацию смотрите в лог файлах" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "Не удается проверить обновления, дополнительную информацию смотрите в лог файлах" });
             }
         }
 
@@ -150,14 +150,14 @@ namespace Torsalin.Updater.Service
                 if (uTask == null)
                 {
                     OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "В сервисе приложений отключено обновление систем" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "В сервисе приложений отключено обновление систем" });
                     Log.Warning("Попытка ручного обновления - в сервисе приложений отключено обновление систем");
                     return;
                 }
-                if (uTask.State == TaskState.Busy)
+                if (uTask.State == TaskState.Started)
                 {
                     OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "В настойщее время идет процедура обновления, попробуйте позже" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "В настойщее время идет процедура обновления, попробуйте позже" });
                     Log.Warning("Попытка ручного обновления - в настойщее время идет процедура обновления, попробуйте позже");
                     return;
                 }
@@ -171,7 +171,7 @@ namespace Torsalin.Updater.Service
                 if (identity == null)
                 {
                     OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "Аутентификация на сервере обновления не пройдена" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "Аутентификация на сервере обновления не пройдена" });
                     Log.Error("Попытка ручного обновления - Аутентификация на сервере обновления не пройдена");
                     return;
                 }
@@ -197,7 +197,7 @@ namespace Torsalin.Updater.Service
                     if (updateInfo == null)
                     {
                         OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "Для данного ПО обновление не настроено" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "Для данного ПО обновление не настроено" });
                         Log.Error("Для данного ПО обновление не настроено");
                         return;
                     }
@@ -229,7 +229,7 @@ namespace Torsalin.Updater.Service
                         Dictionary<string, ObjectTypes> changedObjects;
                         Stream stream;
                         var arrayChangedObject = updaterClient.GetUpdates(allFileHashCode, identity.SessionId, true,
-                                              programName, out filesPath, out sizeArrayOfBytes, out changedObjects, out stream);
+                                              programName, ref filesPath, out sizeArrayOfBytes, out changedObjects, out stream);
 
                         var programPath = Path.Combine(Directory.GetCurrentDirectory(), updateInfo.ProgramDirectory);
                         string finalPath = Path.Combine(programPath, filesPath);
@@ -264,7 +264,7 @@ namespace Torsalin.Updater.Service
                                     Log.Info("Не могу найти файл для удаления: " + item);
                                 }
                             }
-                            if (arrayChangedObject[item] == ObjectTypes.Directory)
+                            if (arrayChangedObject[item] == ObjectTypes.Folder)
                             {
                                 var dirPath = Path.Combine(finalPath, item);
                                 if (Directory.Exists(dirPath))
@@ -288,7 +288,7 @@ namespace Torsalin.Updater.Service
                         int status = 0;
 
                         OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.DownLoad, Message = "Начало загрузки обновления" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.LoadUpdateStarted, Message = "Начало загрузки обновления" });
 
                         var fileName = Path.Combine(updateInfo.ProgramDirectory, "updates" + DateTime.Now.ToString().Replace(":", "_") + ".zip");
                         using (var fileStream = new FileStream(fileName, FileMode.CreateNew, FileAccess.Write))
@@ -304,7 +304,7 @@ namespace Torsalin.Updater.Service
                                 {
                                     status = (int)((fileStream.Position * 100) / sizeArrayOfBytes);
                                     OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.ProcessDownLoad, Message = status.ToString() });
+                                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.LoadUpdate, Message = status.ToString() });
                                 }
                             }
                         }
@@ -335,12 +335,12 @@ namespace Torsalin.Updater.Service
                         }
                         File.Delete(fileName);
                         OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                            new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.DownloadOK, Message = "Обновление завершено" });
+                            new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.LoadUpdateFinish, Message = "Обновление завершено" });
                     }
                     else
                     {
                         OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                            new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.OK, Message = "Обновления отсутствуют" });
+                            new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.LoadUpdateFinish, Message = "Обновления отсутствуют" });
                     }
                 }
             }
@@ -348,7 +348,7 @@ namespace Torsalin.Updater.Service
             {
                 Log.Error(exp);
                 OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
-                        new ManualUpdateAnswer { ManualUpdaterState = ManualUpdaterState.Error, Message = "Ошибка загрузки обновлений" });
+                        new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.Error, Message = "Ошибка загрузки обновлений" });
             }
         }
 

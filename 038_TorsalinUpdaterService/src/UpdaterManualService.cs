@@ -96,7 +96,7 @@ namespace Torsalin.Updater.Service
             {
                 // The error is logged and then rethrown with its original stack trace, so the
                 // caller still sees that start failed.
-                _log.Error(ex.Message, logg: true);
+                _log.Error(ex.Message, safe: true);
                 throw;
             }
         }
@@ -114,7 +114,7 @@ namespace Torsalin.Updater.Service
             }
             catch (Exception ex)
             {
-                _log.Error(ex.Message, logg: true);
+                _log.Error(ex.Message, safe: true);
                 throw;
             }
         }

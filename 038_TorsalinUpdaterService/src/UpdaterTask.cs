@@ -51,7 +51,7 @@ namespace Torsalin.Updater.Service
         {
             Version serverVer;
             Stream stream;
-            Dictionary<string, Torsalin.Updater.Loader.UpdateSystem.ObjectTypes> delObjs;
+            Dictionary<string, ObjectTypes> delObjs;
             try
             {
                 if (NetLib.CheckAddressAvailability(UpdateServer))
@@ -115,7 +115,7 @@ namespace Torsalin.Updater.Service
                         {
                             string newVer = "";
                             long zipLen = 0L;
-                            var dictionary = client.GetUpdates(myDictionary, user.SessionId, true, name, out newVer, out zipLen, out delObjs, out stream);
+                            var dictionary = client.GetUpdates(myDictionary, user.SessionId, true, name, ref newVer, out zipLen, out delObjs, out stream);
 
                             var programRoot = Path.Combine(Directory.GetCurrentDirectory(), pUpdateInfo.ProgramDirectory);
                             if (string.IsNullOrEmpty(newVer) || !IsInsideDirectory(programRoot, Path.Combine(programRoot, newVer)))
@@ -131,7 +131,7 @@ namespace Torsalin.Updater.Service
                                 var pathToFiles = Path.Combine(Directory.GetCurrentDirectory(), pUpdateInfo.ProgramDirectory + @"\" + newVer);
                                 foreach (var objectKey in delObjs.Keys)
                                 {
-                                    if (delObjs[objectKey] == Torsalin.Updater.Loader.UpdateSystem.ObjectTypes.File)
+                                    if (delObjs[objectKey] == ObjectTypes.File)
                                     {
                                         var s = Path.Combine(pathToFiles, objectKey);
                                         if (!IsInsideDirectory(pathToFiles, s))
@@ -155,7 +155,7 @@ namespace Torsalin.Updater.Service
                                         }
                                     }
 
-                                    if (delObjs[objectKey] == Torsalin.Updater.Loader.UpdateSystem.ObjectTypes.Dir)
+                                    if (delObjs[objectKey] == ObjectTypes.Folder)
                                     {
                                         var s = Path.Combine(pathToFiles, objectKey);
                                         if (!IsInsideDirectory(pathToFiles, s))

@@ -34,6 +34,11 @@ namespace Torsalin.Server
     Torsalin.Server.Configuration.IConfigManager ServiceManager { get; }
 
     /// <summary>
+    /// The server's registry of manageable objects.
+    /// </summary>
+    Torsalin.Server.Management.Services.ManagementServer ManagementServer { get; }
+
+    /// <summary>
     /// Reports an error that the server treats as critical.
     /// </summary>
     void CriticalServerError(Torsalin.Server.Exceptions.CriticalServerException exception);

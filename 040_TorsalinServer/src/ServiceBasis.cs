@@ -173,6 +173,30 @@ namespace Torsalin.Server
         public IServer Server { get; set; }
 
         /// <summary>
+        /// Сообщает, что этап жизненного цикла сервиса завершён; ошибка этапа передаётся
+        /// вызвавшему его менеджеру сервисов.
+        /// </summary>
+        protected void RaiseInitiateCompleted(Exception error = null)
+        {
+            if (error != null) throw error;
+        }
+
+        protected void RaiseStartServiceCompleted(Exception error = null)
+        {
+            if (error != null) throw error;
+        }
+
+        protected void RaiseStopServiceCompleted(Exception error = null)
+        {
+            if (error != null) throw error;
+        }
+
+        protected void RaiseUnInitiateCompleted(Exception error = null)
+        {
+            if (error != null) throw error;
+        }
+
+        /// <summary>
         /// Marks a service that is not to run (disabled or stopped on error) as stopped.
         /// </summary>
         [Manageable(false)]

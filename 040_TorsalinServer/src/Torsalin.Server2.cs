@@ -20,7 +20,7 @@ namespace Torsalin.Server {
 	[Manageable]
     public partial class ApplicationServer : IServer
     {
-		private IManagementServer managementServer;
+		private ManagementServer managementServer;
 		private RemoteManager remoteManager;
 		private IServiceManager serviceManager;
 		private IConfigManager configManager;
@@ -170,6 +170,10 @@ namespace Torsalin.Server {
             // Отключаем клиентский лог
             ClientLogger.ShutDown();
         }
+
+		public ManagementServer ManagementServer {
+			get { return managementServer; }
+		}
 
 		/// <summary>
 		/// Despite its name, this property returns the configuration manager, not the service

@@ -38,6 +38,9 @@ namespace Mapsui.Geometries
         public double Y { get; set; }
 
         public override BoundingBox GetBoundingBox() { return new BoundingBox(X, Y, X, Y); }
+        public Point Clone() { return new Point(X, Y); }
+        public static Point operator +(Point a, Point b) { return new Point(a.X + b.X, a.Y + b.Y); }
+        public static Point operator -(Point a, Point b) { return new Point(a.X - b.X, a.Y - b.Y); }
 
         public override bool Equals(object obj)
         {
@@ -99,6 +102,15 @@ namespace Mapsui.Geometries
         public MultiPolygon() { Polygons = new List<Polygon>(); }
         public IList<Polygon> Polygons { get; set; }
         public override BoundingBox GetBoundingBox() { return Join(Polygons.Select(p => p.GetBoundingBox())); }
+
+        public MultiPolygon Clone()
+        {
+            var clone = new MultiPolygon();
+            foreach (var p in Polygons)
+                clone.Polygons.Add(new Polygon(new LinearRing(p.ExteriorRing.Vertices.Select(v => v.Clone())),
+                    p.InteriorRings.Select(r => new LinearRing(r.Vertices.Select(v => v.Clone()))).ToList()));
+            return clone;
+        }
     }
 
     public class BoundingBox
@@ -126,6 +138,15 @@ namespace Mapsui.Geometries
         public Point Max { get { return new Point(MaxX, MaxY); } }
 
         public BoundingBox Clone() { return new BoundingBox(MinX, MinY, MaxX, MaxY); }
+        public Point BottomLeft { get { return new Point(MinX, MinY); } }
+        public Point TopRight { get { return new Point(MaxX, MaxY); } }
+        public Point GetCentroid() { return Centroid; }
+
+        public BoundingBox Join(BoundingBox box)
+        {
+            if (box == null) return Clone();
+            return new BoundingBox(Math.Min(MinX, box.MinX), Math.Min(MinY, box.MinY), Math.Max(MaxX, box.MaxX), Math.Max(MaxY, box.MaxY));
+        }
 
         public bool Intersects(BoundingBox box)
         {

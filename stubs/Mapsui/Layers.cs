@@ -2,6 +2,7 @@
 // renders another layer, and the tile layer contract.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BruTile;
 using BruTile.Cache;
 using Mapsui.Geometries;
@@ -24,6 +25,9 @@ namespace Mapsui.Layers
         bool Enabled { get; set; }
         IStyle Style { get; set; }
         string CRS { get; set; }
+        int Id { get; }
+        double MinVisible { get; set; }
+        double MaxVisible { get; set; }
         BoundingBox Envelope { get; }
         IEnumerable<IFeature> GetFeaturesInView(BoundingBox extent, double resolution);
         void ViewChanged(bool majorChange, BoundingBox extent, double resolution);
@@ -38,13 +42,18 @@ namespace Mapsui.Layers
 
     public abstract class BaseLayer : ILayer
     {
-        protected BaseLayer() { Enabled = true; Style = new VectorStyle(); }
+        private static int instanceCounter;
+
+        protected BaseLayer() { Enabled = true; Style = new VectorStyle(); Id = System.Threading.Interlocked.Increment(ref instanceCounter); MaxVisible = double.MaxValue; }
         protected BaseLayer(string name) : this() { Name = name; }
 
         public string Name { get; set; }
         public bool Enabled { get; set; }
         public IStyle Style { get; set; }
         public string CRS { get; set; }
+        public int Id { get; private set; }
+        public double MinVisible { get; set; }
+        public double MaxVisible { get; set; }
         public virtual BoundingBox Envelope { get { return null; } }
         public event EventHandler DataChanged;
 
@@ -61,6 +70,7 @@ namespace Mapsui.Layers
         public Layer(string name) : base(name) { }
 
         public IProvider DataSource { get; set; }
+        public int FetchingPostponedInMilliseconds { get; set; }
         public override BoundingBox Envelope { get { return DataSource == null ? null : DataSource.GetExtents(); } }
 
         public override IEnumerable<IFeature> GetFeaturesInView(BoundingBox extent, double resolution)
@@ -72,6 +82,17 @@ namespace Mapsui.Layers
         {
             if (majorChange) OnDataChanged();
         }
+    }
+
+    /// <summary>A layer that draws the LabelColumn value of its data source's features.</summary>
+    public class LabelLayer : Layer
+    {
+        public enum MultipartGeometryBehaviourEnum { All, CommonCenter, Largest, First }
+
+        public LabelLayer(string name) : base(name) { }
+
+        public string LabelColumn { get; set; }
+        public MultipartGeometryBehaviourEnum MultipartGeometryBehaviour { get; set; }
     }
 
     /// <summary>A layer whose features are held in memory by a MemoryProvider.</summary>
@@ -144,5 +165,56 @@ namespace Mapsui.Geometries
         public System.IO.MemoryStream Data { get; private set; }
         public BoundingBox GetBoundingBox() { return box; }
         public byte[] AsBinary() { return Data.ToArray(); }
+    }
+}
+
+namespace Mapsui.Layers
+{
+    /// <summary>
+    /// Shows the tiles of a tile source: for a view it picks the schema level nearest the
+    /// resolution and returns the tiles over the extent as raster features, keeping them in memory.
+    /// </summary>
+    public class TileLayer : BaseLayer, ITileLayer
+    {
+        private readonly ITileSource source;
+        private readonly MemoryCache<Feature> memoryCache = new MemoryCache<Feature>(200, 300);
+
+        public TileLayer(ITileSource tileSource, int minTiles = 200, int maxTiles = 300)
+        {
+            source = tileSource;
+            Name = tileSource.Name;
+            CRS = tileSource.Schema.Srs;
+        }
+
+        public ITileSource TileSource { get { return source; } }
+        public ITileSchema Schema { get { return source.Schema; } }
+        public MemoryCache<Feature> MemoryCache { get { return memoryCache; } }
+
+        public override BoundingBox Envelope
+        {
+            get { var e = source.Schema.Extent; return new BoundingBox(e.MinX, e.MinY, e.MaxX, e.MaxY); }
+        }
+
+        public override IEnumerable<IFeature> GetFeaturesInView(BoundingBox extent, double resolution)
+        {
+            var levels = source.Schema.Resolutions;
+            if (extent == null || levels.Count == 0) yield break;
+            var level = levels.Values.OrderBy(r => Math.Abs(r.UnitsPerPixel - resolution)).First().Level;
+            foreach (var info in source.Schema.GetTileInfos(new Extent(extent.MinX, extent.MinY, extent.MaxX, extent.MaxY), level))
+            {
+                var feature = memoryCache.Find(info.Index);
+                if (feature == null)
+                {
+                    var data = source.GetTile(info);
+                    if (data == null) continue;
+                    feature = new Feature { Geometry = new Raster(new System.IO.MemoryStream(data),
+                        new BoundingBox(info.Extent.MinX, info.Extent.MinY, info.Extent.MaxX, info.Extent.MaxY)) };
+                    memoryCache.Add(info.Index, feature);
+                }
+                yield return feature;
+            }
+        }
+
+        public override void ViewChanged(bool majorChange, BoundingBox extent, double resolution) { }
     }
 }

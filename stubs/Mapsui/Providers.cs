@@ -24,7 +24,7 @@ namespace Mapsui.Providers
         }
 
         public IGeometry Geometry { get; set; }
-        public ICollection<IStyle> Styles { get; private set; }
+        public ICollection<IStyle> Styles { get; set; }
         public IEnumerable<string> Fields { get { return dictionary.Keys; } }
 
         public object this[string key]
@@ -37,6 +37,7 @@ namespace Mapsui.Providers
     public class Features : List<IFeature>
     {
         public Features() { PrimaryKey = "Id"; }
+        public Features(string primaryKey) { PrimaryKey = primaryKey; }
 
         public string PrimaryKey { get; set; }
 
@@ -64,10 +65,12 @@ namespace Mapsui.Providers
         public MemoryProvider(IEnumerable<IFeature> features) : this() { Features.AddRange(features); }
         public MemoryProvider(IGeometry geometry) : this() { Features.Add(new Feature { Geometry = geometry }); }
 
-        public Features Features { get; private set; }
+        public Features Features { get; set; }
         public string CRS { get; set; }
 
         public IFeature Find(object id) { lock (Features) return Features.Find(id); }
+
+        public void Clear() { lock (Features) Features.Clear(); }
 
         public IEnumerable<IFeature> GetFeaturesInView(BoundingBox box, double resolution)
         {

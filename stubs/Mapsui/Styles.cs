@@ -141,6 +141,8 @@ namespace Mapsui.Styles
             VerticalAlignment = VerticalAlignmentEnum.Center;
         }
 
+        public string Text { get; set; }
+
         public enum HorizontalAlignmentEnum { Left, Center, Right }
 
         public enum VerticalAlignmentEnum { Bottom, Center, Top }

@@ -57,6 +57,22 @@ namespace Data.Gis.Model.Tests
         }
 
         [Fact]
+        public void PrjTextGivesGeographicAndProjectedSystems()
+        {
+            var gcs = (Data.Gis.Model.GeoObject.CoordinateSystems.GeographicCoordinateSystem)CoordinateSystemWktReader.Parse(
+                "GEOGCS[\"GCS_WGS_1984\",DATUM[\"D_WGS_1984\",SPHEROID[\"WGS_1984\",6378137,298.257223563]],PRIMEM[\"Greenwich\",0],UNIT[\"Degree\",0.0174532925199433],AUTHORITY[\"EPSG\",\"4326\"]]");
+            Assert.Equal(4326, gcs.AuthorityCode);
+            Assert.Equal("D_WGS_1984", gcs.HorizontalDatum.Name);
+
+            var pcs = (Data.Gis.Model.GeoObject.CoordinateSystems.ProjectedCoordinateSystem)CoordinateSystemWktReader.Parse(
+                "PROJCS[\"WGS 84 / Pseudo-Mercator\",GEOGCS[\"WGS 84\",DATUM[\"WGS_1984\",SPHEROID[\"WGS 84\",6378137,298.257223563]]],PROJECTION[\"Mercator_1SP\"],UNIT[\"metre\",1]]");
+            Assert.Equal(0, pcs.AuthorityCode);
+            Assert.Equal("WGS_1984", pcs.HorizontalDatum.Name);
+            Assert.Equal("Mercator_1SP", pcs.Projection);
+            Assert.Throws<System.NotSupportedException>(() => CoordinateSystemWktReader.Parse("GEOCCS[\"x\"]"));
+        }
+
+        [Fact]
         public void BadWktThrows()
         {
             Assert.Throws<FormatException>(() => GeometryFromWKT.Parse("POLYGON ((1 2, 3"));

@@ -62,6 +62,38 @@ namespace Data.Gis.Services.Tests
         }
 
         [Fact]
+        public void ShpTrackExportIsReadBackWithItsName()
+        {
+            string path = Path.Combine(_dir, "tracks.shp");
+            var attrs = new System.Data.DataTable();
+            attrs.Columns.Add("Name", typeof(string));
+            attrs.Rows.Add("Borodino");
+            new SHP().SaveGpsTrackToShapeFile(new List<GPSTrack> { MakeTrack() }, attrs, path);
+
+            Assert.True(File.Exists(Path.ChangeExtension(path, ".shx")) && File.Exists(Path.ChangeExtension(path, ".dbf")));
+            GPSTrack read = new SHP().ReadGpsTrackFromShapeFile(path).Single();
+            Assert.Equal("Borodino", read.Name);
+            GPSPoint[] pts = read.TrackPoints.Values.ToArray();
+            Assert.Equal(3, pts.Length);
+            Assert.Equal(55.02, pts[2].Latitude, 6);
+            Assert.Equal(37.04, pts[2].Longitude, 6);
+        }
+
+        [Fact]
+        public void ShpPointsAreReadBackByHeaderShapeType()
+        {
+            string path = Path.Combine(_dir, "points.shp");
+            var p = new GPSPoint(56.5, 38.25);
+            p.NamedProperties.Add(new KeyValuePair<string, object>("kind", "fire"));
+            new SHP().SavePointsToShapeFile(new List<GPSPoint> { p, new GPSPoint(57, 39) }, path);
+
+            var geoms = new SHP().ReadGeometriesFromShapeZipShape(path).Cast<GPSPoint>().ToList();
+            Assert.Equal(2, geoms.Count);
+            Assert.Equal(56.5, geoms[0].Latitude, 6);
+            Assert.Equal(38.25, geoms[0].Longitude, 6);
+        }
+
+        [Fact]
         public void KmlExportIsReadBackAsTrackAndGeometries()
         {
             GPSTrack track = MakeTrack();

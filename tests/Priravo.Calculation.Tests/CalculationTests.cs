@@ -27,6 +27,43 @@ namespace Priravo.Calculation.Tests
         }
 
         [Fact]
+        public void IsdmProviderReadsTheStationHourFromTheServer()
+        {
+            var listener = new System.Net.HttpListener();
+            int port = new Random().Next(20000, 40000);
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/meteo/");
+            listener.Start();
+            string query = null;
+            var server = System.Threading.Tasks.Task.Run(() =>
+            {
+                var ctx = listener.GetContext();
+                query = ctx.Request.Url.Query;
+                var body = System.Text.Encoding.UTF8.GetBytes(
+                    "<result>" +
+                    "<meteodata DataTimeValue=\"2024-07-01T10:00:00\" OSN=\"27612\" TemperalureAir=\"19\" DewpointTamperalure=\"9\" Precipitation=\"0\" WindSpeed=\"2\" WindDirection=\"90\" />" +
+                    "<meteodata DataTimeValue=\"2024-07-01T14:00:00\" OSN=\"27612\" TemperalureAir=\"23\" DewpointTamperalure=\"11\" Precipitation=\"0\" WindSpeed=\"3\" WindDirection=\"180\" />" +
+                    "</result>");
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            });
+            try
+            {
+                var provider = new IsdmWeatherDataProvider("http://127.0.0.1:" + port + "/meteo/");
+                DateTime when = new DateTime(2024, 7, 1, 14, 0, 0);
+
+                Assert.Equal(23, provider.GetTemperature(when, "ter", "27612"));
+                Assert.Equal(11, provider.GetDewpoint(when, "ter", "27612")); // read from the cached day, no second request
+                server.Wait(5000);
+                Assert.Contains("USERNAME=ter", query);
+                Assert.Contains("FL=3", query); // July is inside the fire season
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void ForestAreaContainsOnlyPointsInsideItsOutline()
         {
             var area = new ApportionmentClass

@@ -26,6 +26,33 @@ namespace Torsalin.Gis.Tile.Tests
         }
 
         [Fact]
+        public void TileFolderSourceServesTheTileFromDisk()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tiles-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "3", "4"));
+            File.WriteAllBytes(Path.Combine(dir, "3", "4", "2.png"), new byte[] { 1, 2, 3 });
+            try
+            {
+                var config = new TileSourceConfig2 { Id = "local", SourceType = SourceType.Directory, Uri = dir, MinZoom = 0, MaxZoom = 5 };
+                var layers = TileSourcesHelper.Create(config, null);
+
+                var layer = Assert.IsType<TileLayer>(Assert.Single(layers));
+                Assert.Equal("local", layer.Name);
+                // Level 3 has 8 tiles of 5009377 m across; tile (col 4, row 2) lies just east of 0
+                // and north of the equator.
+                double tile = 40075016.68557849 / 8;
+                var inside = new BoundingBox(tile * 0.1, tile * 1.1, tile * 0.9, tile * 1.9);
+                var features = new List<IFeature>(layer.GetFeaturesInView(inside, tile / 256));
+                var raster = Assert.IsType<Raster>(Assert.Single(features).Geometry);
+                Assert.Equal(new byte[] { 1, 2, 3 }, raster.Data.ToArray());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void RasterizingLayerByTile_PassesOnOnlyViewsThatMove()
         {
             var inner = new CountingLayer();

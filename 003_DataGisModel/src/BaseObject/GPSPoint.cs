@@ -538,7 +538,7 @@ namespace Data.Gis.Model.BaseObject
         /// <param name="LatOrLon">Определяет какую координату нужно выводить - Lat или Lon</param>
         /// <param name="formatProvider">Информация о формате</param>
         /// <returns></returns>
-        public static string GetFormatString(string format, double Latitude, double Longitude, string LatOrLon, IFormatProvider formatProvider)
+        public static string GetFormatString(string format, double Latitude, double Longitude, string LatOrLon = null, IFormatProvider formatProvider = null)
         {
             string s = "";
             // A null or empty format falls back to plain decimal degrees.

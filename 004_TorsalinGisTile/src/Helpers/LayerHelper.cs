@@ -22,7 +22,7 @@ namespace Torsalin.Gis.Tile.Helpers
 		/// <summary>
 		/// Handles both layer kinds; any other layer, or a data source that is not a T, gives null.
 		/// </summary>
-		public static T GetProvider<T>(ILayer baselayer) where T : class
+		public static T GetProvider<T>(this ILayer baselayer) where T : class
 		{
 			var vlayer = baselayer as Layer;
 			if (vlayer != null)

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Torsalin.Server.Configuration;
 using Torsalin.Common.Management;
 using Torsalin.Server;
-using Torsalin.Server.Sources;
 
 namespace Priravo.Bkpo.Tracking.Bpla
 {

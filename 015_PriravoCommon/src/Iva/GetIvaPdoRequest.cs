@@ -6,6 +6,7 @@ namespace Priravo.Common.Iva
     using System;
     using System.Runtime.Serialization;
 
+    [Serializable]
     [RegisterAsKnownType]
     [DataContract]
     public class GetIvaPdoRequest

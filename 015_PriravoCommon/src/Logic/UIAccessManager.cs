@@ -35,5 +35,13 @@ namespace Priravo.Common.Logic
 	        return list.Any(x => IsActionAllowed(x, accessActionType));
 
 	    }
+
+	    /// <summary>
+	    /// Запись списка доступа разрешает действие, если её код действия совпадает с запрошенным.
+	    /// </summary>
+	    private static bool IsActionAllowed(AccessList accessList, AccessActionType accessActionType)
+	    {
+	        return accessList.AccessActionId == (int)accessActionType;
+	    }
 	}
 }

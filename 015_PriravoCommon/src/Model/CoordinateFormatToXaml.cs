@@ -17,4 +17,23 @@ namespace Priravo.Common.Model
 		[EnumDisplayName("Градусы, минуты, ceкунды (00°00'00\")")]
 		DMSShort
 	}
+
+	public static class CoordinateFormatToXamlExtension
+	{
+		/// <summary>
+		/// Формат показа координат, соответствующий выбранному в настройках
+		/// </summary>
+		public static Torsalin.Enums.CoordinatesFormatEnum ToCoordinateFormat(this CoordinateFormatToXaml format)
+		{
+			switch (format)
+			{
+				case CoordinateFormatToXaml.DMShort:
+					return Torsalin.Enums.CoordinatesFormatEnum.DMShort;
+				case CoordinateFormatToXaml.DMSShort:
+					return Torsalin.Enums.CoordinatesFormatEnum.DMSShort;
+				default:
+					return Torsalin.Enums.CoordinatesFormatEnum.DFullShort;
+			}
+		}
+	}
 }

@@ -12,6 +12,8 @@ namespace Priravo.Common.Model
         STkl,
         SMog,
         SOkrug,
+        Department,
+        Forestry,
         Null
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Priravo.Common.ViewModel.Control;
 using Torsalin.Common.Adjustment;
 
 namespace Priravo.Common.Model

@@ -1,8 +1,6 @@
 namespace Priravo.Regional.Server.Helpers
 {
-    using Torsalin.Common.Auxiliary;
     using Torsalin.MetaData.Interfaces;
-    using Torsalin.Regional.Server.DAO;
 
     using System.Diagnostics;
     using System.Globalization;

@@ -5,15 +5,11 @@ using System.Linq;
 using Torsalin.Server.Services.Reporting;
 using Torsalin.Common.Reporting;
 using Torsalin.Common;
-using Torsalin.Server.Resources;
 
-using Data.Galretia.Client.Filters;
 using Data.Galretia.Model.Old;
-using Data.GalnoLin.Client.Filters;
 using Data.GalnoLin.Model.Old;
 using Data.FormLo.Model;
 using Data.Gis.Model;
-using Data.Common.Enums;
 
 namespace Priravo.Regional.Server.Report
 {

@@ -4,17 +4,8 @@ namespace Priravo.Regional.Server.Report
     using System.Linq;
     using System.Collections.Generic;
 
-    using Priravo.Common.Forest;
-    using Priravo.Common.Space;
-    using Torsalin.Common.Coordinates;
     using Torsalin.Server.Services.Reporting;
-    using Torsalin.Server.Utils;
-    using Regional.Common.Service.Messages.New;
-    using ServerOld.Calculation.Helpers;
-    using ServerOld.Controllers.Yasen;
     using Data.FormLo.Model;
-    using Torsalin.Server.Services.Reporting.Generation;
-    using Torsalin.Server.Services.Reporting.Model;
     using Data.Galretia.Model.Old;
     using Stimulsoft.Report;
 

@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Priravo.Regional.Server.Helper;
-using Priravo.Server.Report;
 using Data.Galretia.Model.Old;
-using Torsalin.Common.ExtensionMethods;
 using Torsalin.Server;
 using Torsalin.Server.Services.Reporting;
 using Stimulsoft.Report;

@@ -4,28 +4,15 @@ using System.ComponentModel.Design;
 using System.Data.Entity;
 using System.Linq;
 
-using Priravo.Calculation.SearchTask;
-using Priravo.Common.Classifier.Entity;
-using Priravo.Server.Classifier;
-using Priravo.Server.HandBook;
-using Priravo.Server.PROMD;
-using Priravo.Common.PROMD.Entity;
 
 using Torsalin.Common.Reporting;
-using Torsalin.Server.Common.DataModel;
-using Torsalin.Server.Common.Tasks;
-using Torsalin.Server.Domain.DataModel;
-using Torsalin.Server.Management.Extensions;
 using Torsalin.Server.Services.Reporting;
-using Torsalin.Server.Tasks;
 
 using ServerHelper = Priravo.Server.PROMD.Helper;
 
-using Data.Common.DataModel.Internal;
 using Data.Galretia.Model.Old;
 using Data.GalnoLin.Model.Old;
 using Data.Galretia.Client;
-using Data.GalnoLin.Client;
 
 namespace Priravo.Regional.Server.Report
 {

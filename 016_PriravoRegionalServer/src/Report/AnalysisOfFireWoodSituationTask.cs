@@ -2,21 +2,11 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Priravo.Common;
-using Priravo.Regional.Common;
-using Priravo.Regional.Common.Extension;
-using Priravo.Regional.Common.Storages.Interfaces;
-using Priravo.Regional.Server.Calculation;
-using Priravo.Regional.Server.Calculation.Graph;
-using Priravo.Regional.Server.OperativData;
-using Data.Common.Extension;
 using Torsalin.Common;
 using Torsalin.Server.Services.Reporting;
-using Torsalin.Server.Services.Reporting.DocFormerComponents;
 using Data.Galretia.Model.Old;
-using Data.GalnoLin.Client;
 using Data.GalnoLin.Model.Old;
 using MessageAvia=Priravo.Server.General.Messages;
-using Priravo.Regional.Server.Managers;
 
 namespace Priravo.Regional.Server.Report
 {

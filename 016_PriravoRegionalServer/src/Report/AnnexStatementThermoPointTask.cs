@@ -1,6 +1,5 @@
 using Priravo.Server;
 using Data.Galretia.Model.Old;
-using Data.Galretia.Model.Old.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,3 @@
-using Priravo.Regional.Entities;
 using Torsalin.Server.Services.Reporting;
 using System;
 using System.Collections.Generic;
@@ -13,10 +12,8 @@ using System.Threading.Tasks;
 using Data.FormLo.Model;
 using Data.Gis.Model;
 using Stimulsoft.Report;
-using Data.Common.Model.OilDb.Process;
 using Stimulsoft.Report.Components;
 using Data.Galretia.Model.Old;
-using Priravo.Yasen;
 
 namespace Priravo.Regional.Server.Report
 {

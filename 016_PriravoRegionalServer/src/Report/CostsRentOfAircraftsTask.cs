@@ -2,21 +2,12 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Priravo.Common.Report;
-using Priravo.Common.Utilities;
 using Data.Gis.Model;
 using Data.Galretia.Model.Old;
-using Torsalin.Common.Internals;
 using Torsalin.Common.Reporting;
-using Torsalin.Server.Domain;
 using Torsalin.Server.Services.Reporting;
-using Torsalin.Common.Forms;
 using Priravo.Calculation.Model;
-using Priravo.Calculation.Model.ParameterValues;
-using Priravo.Server.ExcelReportUtilities;
-using Priravo.Server.ExtentionMethods;
 using Data.Common.Model;
-using Torsalin.Server.Table;
 
 
 namespace Priravo.Regional.Server.Report

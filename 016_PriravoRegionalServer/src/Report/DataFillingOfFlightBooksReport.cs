@@ -1,9 +1,5 @@
 using Priravo.Common;
 using Data.Galretia.Model;
-using Torsalin.DataAccess;
-using Stimulsoft.Report.StiEnums;
-using Torsalin.Common.ObjectsQuery;
-using Data.Common.Model.NalTable;
 using Data.Common.Model;
 
 namespace Priravo.Regional.Server.Report

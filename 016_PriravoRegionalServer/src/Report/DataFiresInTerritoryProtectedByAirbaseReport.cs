@@ -1,8 +1,6 @@
 namespace Priravo.Regional.Server.Report
 {
     #region Using Directives
-    using Stimulsoft.Report;
-    using Stimulsoft.Report.Dictionary;
     #endregion Using Directives
     
     

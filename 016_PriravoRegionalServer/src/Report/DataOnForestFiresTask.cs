@@ -1,15 +1,7 @@
-using Priravo.Server.Report;
-using Data.Common.Extension;
-using Data.Common.Model.Privacy;
 using Data.FormLo;
 using Data.Gis.Model;
-using Data.Gis.Model.Parent;
 using Data.Galretia.Model.Old;
-using Torsalin.Common.CityReport;
 using Torsalin.Common.Management;
-using Torsalin.Common.TerRegionRole;
-using Torsalin.Common.UserData;
-using Torsalin.Server.Management.GeoTree;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

@@ -1,4 +1,3 @@
-using Priravo.Regional.Server.Report.Database;
 using Data.Galretia.Client;
 using System;
 using System.Collections.Generic;
@@ -6,13 +5,8 @@ using System.Linq;
 using Torsalin.Server.Services.Reporting;
 using Data.Galretia.Model.Old;
 using Torsalin.Server;
-using Priravo.Server.Calculation.Adjustment;
-using Data.Common.Model.ControlSystemModel;
 using Priravo.Server;
-using Priravo.Server.Report;
 using Priravo.Common.Model.Adjustments;
-using Priravo.Common.Model.Plans;
-using Data.Gis.Client;
 
 namespace Priravo.Regional.Server.Report
 {

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using System.Data.Entity;
-using Data.Gis.Model.v20120423;
 using Torsalin.Server;
-using Torsalin.Server.DbTypes;
 using Priravo.Calculation;
 using Data.Common.Model;
 using Data.Galretia.Model.Old;
 using Data.GalnoLin.Model.Old;
-using Priravo.BuildSecurity.AdditionalFunctions;
 using Data.Galretia.Client;
 using Stimulsoft.Report;
 

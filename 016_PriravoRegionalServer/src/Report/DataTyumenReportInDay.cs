@@ -2,9 +2,6 @@ namespace Priravo.Regional.Server.Report {
     using System.Security.Permissions;
     using System.Runtime.CompilerServices;
 
-    using Stimulsoft.Report;
-    using Stimulsoft.Report.Print;
-    using Stimulsoft.Report.Chart;
 
     /// <summary>
     /// One row of the daily wildfire report, bound by Stimulsoft as a plain data source; every

@@ -1,4 +1,3 @@
-using Priravo.Server.Utils;
 using Torsalin.Common.Reporting;
 using Torsalin.Server.Services.Reporting;
 using Data.Galretia.Model.Old;

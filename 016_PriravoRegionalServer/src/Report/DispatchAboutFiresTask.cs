@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Priravo.Common;
-using Priravo.Common.Infrastructure;
 using Priravo.Common.Model;
 using Priravo.Common.Model.Adjustments;
-using Priravo.Regional.Server.Model;
-using Data.Common.Model.Infrastructure;
 using Data.Galretia.Model.Old;
-using Torsalin.Server.Managed.Common;
-using Torsalin.Server.Managed.Common.Model;
-using Torsalin.Server.Model;
 using Torsalin.Server.Services.Reporting;
 
 using Stimulsoft.Report;

@@ -2,7 +2,6 @@ using System;
 using System.Data.Entity;
 using System.Globalization;
 using System.Linq;
-using Priravo.Regional.Server.Builders;
 using Data.Galretia.Model.Old;
 using Torsalin.Server.Services.Reporting;
 

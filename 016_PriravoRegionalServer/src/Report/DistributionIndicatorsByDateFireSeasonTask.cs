@@ -1,12 +1,3 @@
-using Priravo.Common.Entity;
-using Priravo.Common.Entity.Gis;
-using Priravo.Common.Entity.Yasen;
-using Priravo.Common.Gis;
-using Priravo.Regional.Client;
-using Data.Gis.Client;
-using Data.Gis.Model.MapInfo;
-using Data.Galretia.Models;
-using Data.GalnoLin.Client;
 using FastMember;
 using Torsalin.Common;
 using Torsalin.Server.Services.Reporting;

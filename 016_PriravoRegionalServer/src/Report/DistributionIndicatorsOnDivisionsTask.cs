@@ -6,15 +6,10 @@ using Priravo.Server.Interfaces;
 using Torsalin.Common.Reporting;
 using Data.Galretia.Model.Old;
 using System.Data.Entity;
-using Data.Galretia.Model.Common;
 using Priravo.Server;
 using Torsalin.Common.Helpers;
-using Priravo.Common.Enums.Reports;
-using Priravo.Common.Models.Reports;
 using System.Data.SqlClient;
-using Torsalin.Common.Reporting.DataReports;
 using Torsalin.Server.Services.Reporting;
-using Torsalin.Common.Services.Messages;
 
 namespace Priravo.Regional.Server.Report
 {

@@ -2,7 +2,6 @@ using Priravo.Common;
 using Torsalin.Server.Services.Reporting;
 
 using Stimulsoft.Report.StiEnums;
-using Torsalin.DataAccess;
 using Data.Galretia.Model.Old;
 
 namespace Priravo.Regional.Server.Report

@@ -7,7 +7,6 @@ namespace Priravo.Regional.Server.Report
     using System.Data.Entity;
     using Torsalin.Server;
     using System.Linq;
-    using Priravo.ExchangeLibrary;
 
     internal class FireDetectionAreaReportTask : MessageDrivenBaseReport
     {

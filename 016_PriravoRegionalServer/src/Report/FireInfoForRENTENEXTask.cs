@@ -1,11 +1,8 @@
-using Priravo.Common.Constants;
 using Data.Gis.Model;
 using Data.Galretia.Client;
 using Data.Galretia.Model.Old;
-using Data.GalnoLin.Client;
 using Data.GalnoLin.Model.Old;
 using Torsalin.Server.Management;
-using Torsalin.Server.Management.Model;
 using Torsalin.Server.Services.Reporting;
 using Stimulsoft.Report;
 using System;

@@ -1,27 +1,11 @@
 using System.Collections.Generic;
-using Priravo.Server.Extensions;
-using Priravo.Server.Query;
-using Torsalin.Common.Exceptions;
 using Torsalin.Enums;
-using Torsalin.Localization;
 using Torsalin.Server.ItkOs.Bridge;
-using Torsalin.Server.ItkOs.Bridge.Dto.Response;
-using Torsalin.Server.Query;
 using Torsalin.Server.Services.Reporting;
-using Priravo.Adjustment.Interfaces;
-using Priravo.Common.Filter;
 using Priravo.Common.Model.Adjustments;
 using Priravo.Common.ViewModel;
-using Data.Galretia.Model.Interface.Enums;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Export;
-using Data.Gis.Model.Entities.Yasen;
-using Torsalin.Server.Factories;
-using Data.Galretia.Model.Interface.Entities;
-using Priravo.FireMap.Model.Response;
-using Data.Galretia.Model.Interface.Entities.FireLo;
-using Priravo.FireMap;
-using Data.Galretia.Model.Interface.Entities.Direction;
 
 namespace Priravo.Regional.Server.Report
 {

@@ -1,15 +1,9 @@
 using System;
 using System.Linq;
-using Torsalin.Server.ItkOs.Bridge.Managers;
-using Torsalin.Server.ItkOs.Bridge.Messages;
 using Torsalin.Server.Management;
-using Symetec.Common.Services.Messages;
 using Torsalin.Server.Services.Reporting;
-using Torsalin.Common.NewManagement;
 using ServerManagement = Torsalin.Server.Services.Reporting.ServerManagement;
 using Data.Galretia.Model.Old;
-using Data.Galretia.Client.Old;
-using Symetec.Common.Services.Dto;
 
 namespace Priravo.Regional.Server.Report
 {

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Mime;
 using System.Runtime.InteropServices;
-using Data.Gis.Model.Calculation;
-using Priravo.ExchangeSystem;
-using Torsalin.Common.Model;
-using Torsalin.Server.BillingManagement;
 using Torsalin.Server.Services.Reporting;
 using Data.Galretia.Model.Old;
 

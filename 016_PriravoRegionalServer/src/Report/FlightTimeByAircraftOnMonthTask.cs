@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using Data.Common.Model.Core;
 using Data.Galretia.Client;
 using Data.Galretia.Model.Old;
 using Torsalin.Common;
 using Torsalin.Server;
-using Torsalin.Server.Management.WorkQueue;
 using Torsalin.Server.Services.Reporting;
-using Torsalin.Server.Services.WorkQueue;
 using Stimulsoft.Report;
 
 namespace Priravo.Regional.Server.Report

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using Priravo.Common.FireForecast;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Reporting;
 using Torsalin.Server.Management;

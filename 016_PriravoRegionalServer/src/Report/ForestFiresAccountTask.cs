@@ -7,7 +7,6 @@ using Priravo.Common.Model.Adjustments;
 using Priravo.Common.ViewModel;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Extensions;
-using Torsalin.Common.Model.Adjustments;
 using Torsalin.Server.Services.Reporting;
 
 namespace Priravo.Regional.Server.Report

@@ -3,14 +3,9 @@ namespace Priravo.Regional.Server.Report
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Common.Implementations;
     using Data.Galretia.Model.Old;
-    using Torsalin.Services.Client.Report;
     using Torsalin.Common.Extensions;
     using Torsalin.Server.Services.Reporting;
-    using Torsalin.Common.Diagnostics;
-    using Helpers;
-    using Common.Enums;
 
     /// <summary>
     /// Задача 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using Priravo.Regional.Server.Properties;
 using Data.FormLo.Model.Models;
 using Torsalin.Common.Reporting;
 using Torsalin.Server.Services.Reporting;

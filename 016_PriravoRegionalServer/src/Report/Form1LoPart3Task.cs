@@ -1,15 +1,8 @@
-using Priravo.Common.Global;
-using Priravo.Common.Helper.ExtensionMethod;
-using Priravo.Regional.Server.Core;
 using Data.FormLo.Model.Models;
 using Data.Gis.Model;
 using Data.Galretia.Client;
-using Data.Galretia.Model.Models.AuxilliaryResults;
 using Data.Galretia.Model.Old;
-using Data.GalnoLin.Client;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Types.Ors;
-using Torsalin.Server.ItkOs.Bridge.Wcf.Operating;
 using System;
 using System.Collections.Generic;
 using System.Linq;

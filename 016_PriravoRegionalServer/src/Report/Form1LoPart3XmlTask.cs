@@ -1,5 +1,4 @@
 using System;
-using Priravo.Common.MessageDriven.Model;
 using Data.FormLo.Model.Models;
 using DateTime = System.DateTime;
 

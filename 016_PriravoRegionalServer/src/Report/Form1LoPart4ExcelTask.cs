@@ -1,10 +1,5 @@
 using System;
-using Priravo.Common.MessageDriven.Model;
-using Priravo.Regional.Server.Report.Helper;
-using Priravo.Server.Report.Helper;
-using Data.FormLo.Model.Devices;
 using Data.FormLo.Model.Models;
-using Data.Gis.Model.Models.Geodata;
 using DateTime = System.DateTime;
 
 namespace Priravo.Regional.Server.Report

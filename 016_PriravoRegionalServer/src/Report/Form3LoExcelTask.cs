@@ -1,8 +1,5 @@
 namespace Priravo.Regional.Server.Report
 {
-    using Priravo.Common.Enums;
-    using Priravo.Common.Extensions;
-    using Priravo.Common.Utils;
     using Torsalin.Server.Services.Reporting;
 
     using Stimulsoft.Report;

@@ -1,4 +1,3 @@
-using Priravo.Server.Services.Weather;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Reporting;
 using Torsalin.Server.Services.Reporting;

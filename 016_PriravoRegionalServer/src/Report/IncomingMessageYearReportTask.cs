@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Priravo.Common.Infrastructure;
 using Priravo.Common.ViewModel;
 using Priravo.Server;
-using Priravo.Server.Environment;
 using Data.Galretia.Model.Old;
 using Torsalin.Server.Services.Reporting;
 using Stimulsoft.Report;

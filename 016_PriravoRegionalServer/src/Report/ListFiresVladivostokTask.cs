@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Data.Galretia.Client;
 using Data.Galretia.Model.Old;
-using Torsalin.Core;
 using Torsalin.Enums;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Components;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Priravo.Calculation;
 using Priravo.Common.Model.Adjustments;
-using Data.Galretia.Client.Interfaces;
 using Data.Galretia.Model.Old;
 using Torsalin.Server.Services;
 using Torsalin.Server.Services.Reporting;

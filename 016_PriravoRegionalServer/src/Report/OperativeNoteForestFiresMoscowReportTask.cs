@@ -3,18 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Priravo.Common.Exceptions;
-using Priravo.Common.Resource;
-using Priravo.Common.Util;
-using Priravo.Server.Database_Management;
-using Priravo.Server.Fires;
-using Priravo.Server.Monitoring;
 using Torsalin.Server.ItkOs.Bridge;
-using Torsalin.Server.ItkOs.Bridge.Util;
 using Torsalin.Server.Management;
 using Torsalin.Server.Services.Reporting;
-using Torsalin.Server.Sql;
-using Torsalin.Server.SysEvent;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Dictionary;
 

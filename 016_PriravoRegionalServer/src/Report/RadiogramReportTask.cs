@@ -7,18 +7,10 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Priravo.Common;
 using Data.Gis.Model;
-using ExcelEasy;
-using ExcelEasy.BorderBuilder;
-using ExcelEasy.Enums;
-using ExcelEasy.StyleBuilder;
-using Yasen.Model.Common;
 using Data.Galretia.Model.Old;
 using Priravo.Server;
 using Torsalin.Common.Reporting;
-using Torsalin.Server.Annotations;
-using Torsalin.Server.Services.Models;
 using Torsalin.Server.Services.Reporting;
-using Location.BLL.Core;
 
 namespace Priravo.Regional.Server.Report {
 #pragma warning disable CS0612

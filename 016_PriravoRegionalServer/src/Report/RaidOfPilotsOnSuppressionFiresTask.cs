@@ -3,15 +3,11 @@ using Data.Galretia.Model.Old;
 using Torsalin.Server.Services.Reporting;
 using System;
 using Priravo.Common.Model.Adjustments;
-using Priravo.Server.Report.Model;
 using Data.Gis;
 using Torsalin.Server;
-using Priravo.Server.Report;
 using Stimulsoft.Report;
 using System.Collections.Generic;
 using System.Linq;
-using Torsalin.Common.Exceptions;
-using Priravo.Common.Model.Old;
 
 namespace Priravo.Regional.Server.Report
 {

@@ -1,15 +1,8 @@
-using Torsalin.Common.Exceptions;
 using Torsalin.Server.Services.Reporting;
 using System;
 using System.Data.Entity;
 using System.Data.SqlClient;
-using Priravo.Server.Core;
 using System.Runtime.InteropServices;
-using Priravo.Common.DataServices;
-using Priravo.Common.Entities;
-using Priravo.Regional.Server.BriefReport;
-using Priravo.Regional.Server.Report.Providers;
-using Priravo.ServerCore.DistributedServices.Generic.Report;
 using Data.Galretia.Model.Old;
 
 namespace Priravo.Regional.Server.Report

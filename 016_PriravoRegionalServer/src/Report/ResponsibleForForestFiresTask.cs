@@ -1,29 +1,9 @@
-using Priravo.Regional.Common.Infrastructure;
-using Priravo.Regional.Common.Service;
 using Priravo.Regional.Server;
-using Priravo.Regional.Server.Common;
-using Priravo.Regional.Server.Service;
 using Data.FormLo.Model;
-using Data.Gis.Model.Medium;
 using Data.Galretia.Model.Old;
-using Data.Galretia.Model.Old.Metamodel.Photoshop;
-using Torsalin.Common.ContractHelpers;
-using Torsalin.Common.Query;
 using Torsalin.Server;
-using Torsalin.Server.Cataloguing;
-using Torsalin.Server.Common;
-using Torsalin.Server.ItkOs.Bridge.Service;
-using Torsalin.Server.Reporting;
 using Torsalin.Server.Services;
-using Torsalin.Server.Services.Orm;
 using Torsalin.Server.Services.Reporting;
-using Torsalin.Server.Services.Reporting.Base;
-using Torsalin.Server.Services.Reporting.Common;
-using Torsalin.Server.Services.Reporting.Design;
-using Torsalin.Server.Services.Reporting.Office;
-using Torsalin.Server.Services.Reporting.Tasks;
-using Torsalin.Server.Transmission.Container;
-using Torsalin.Server.Transmission.Recipients;
 using Microsoft.Win32.SafeHandles;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Dictionary;
@@ -45,8 +25,6 @@ using INC = Torsalin.Server.Common;
 using LTC = Priravo.Regional.Server.Template.Contract;
 using REP = Stimulsoft.Report;
 using ROCR = Torsalin.Server.Services.Reporting.Common.Result;
-using Priravo.Calculation.Financial;
-using Priravo.Regional.Server.Report.Base;
 
 namespace Priravo.Regional.Server.Report
 {

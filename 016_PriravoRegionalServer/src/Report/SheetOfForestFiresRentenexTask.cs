@@ -3,7 +3,6 @@ using Priravo.Common.Model.Adjustments;
 using Priravo.Server;
 using Data.Gis.Model;
 using Data.Galretia.Model.Old;
-using Torsalin.Server.Services.Common;
 using Torsalin.Server.Services.Reporting;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Dictionary;

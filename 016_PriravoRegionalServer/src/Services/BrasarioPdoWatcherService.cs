@@ -1,9 +1,6 @@
 using Priravo.Regional.Server.Services.Brasario;
 using Torsalin.Common.Querying;
 using Torsalin.Server;
-using Torsalin.Server.Messaging;
-using Torsalin.Server.Messaging.Commands;
-using Torsalin.Server.Scheduling;
 
 namespace Priravo.Regional.Server.Services
 {

@@ -1,6 +1,5 @@
 using Torsalin.Server;
 using Priravo.Regional.Server.Services.Tasks;
-using Torsalin.Server.Scheduling;
 
 namespace Priravo.Regional.Server.Services
 {

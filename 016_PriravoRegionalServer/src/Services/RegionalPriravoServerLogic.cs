@@ -2,12 +2,9 @@ using System;
 using System.Linq;
 using System.Threading;
 using Priravo.Regional.Server.Triggers;
-using Priravo.Server.Models;
-using Priravo.Server.Services;
 using Torsalin.Server;
 using Priravo.Common;
 using System.Collections.Generic;
-using Torsalin.Server.Triggers;
 
 namespace Priravo.Regional.Server.Services
 {

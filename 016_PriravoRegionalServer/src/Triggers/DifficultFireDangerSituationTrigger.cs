@@ -9,30 +9,16 @@ namespace Priravo.Regional.Server.Triggers
     using System.Linq;
     using System.Net;
     using System.Xml.Linq;
-    using Priravo.Common.ADO;
     using Data.Galretia.Model.Old;
-    using Torsalin.Common.Reflection;
     using Torsalin.Common.Threading;
     using Torsalin.Server.ItkOs.Bridge;
-    using Torsalin.Server.Querying;
     using Torsalin.Server.Services.Notification;
-    using Torsalin.Server.ServicesConfiguration;
     using System.Drawing;
     using Priravo.Common;
-    using Data.Common.Model.Button;
     using Data.Gis.Model;
     using Torsalin.Common.Helpers;
     using Torsalin.Common.Querying;
-    using Torsalin.Server.ItkOs.Bridge.Old;
-    using Torsalin.Server.Querying.DataSettings;
-    using Torsalin.Server.ServicesConfiguration.Old;
-    using Data.Galretia.Model.Old.HelpingClasses;
-    using Data.Galretia.Model.Old.LoaderClasses;
     using Torsalin.Server.Management;
-    using Priravo.Common.Culture;
-    using Data.Galretia.Model.Old.GroupedClasses;
-    using Torsalin.Server.Querying.EntityExtentions.Old;
-    using Torsalin.Server.ServicesConfiguration.Extentions;
 
     /// <summary>
     /// Триггер ТО "Сложная пожароопасная ситуация"

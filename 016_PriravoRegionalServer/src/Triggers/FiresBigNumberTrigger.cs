@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using Priravo.Common.Regional.Server;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
 using Torsalin.Server;
-using Torsalin.Server.Logging;
-using Torsalin.Server.Messaging;
-using Torsalin.Server.Messaging.Commands;
-using Torsalin.Server.Querying;
-using Torsalin.Server.Triggers;
 
 namespace Priravo.Regional.Server.Triggers
 {

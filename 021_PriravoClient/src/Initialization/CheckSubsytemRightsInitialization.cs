@@ -35,7 +35,7 @@ namespace Priravo.Client.Initialization
         {
             try
             {
-                ArrangementItem rootItem = ((IGenUIConfigurationManager)RC.GetContext<Data.Galretia.Model.Old.YasenOldEntities>()).GetConfiguration(ConfigurationConsumerType.Client, "default", arrangeName) as ArrangementItem;
+                ArrangementItem rootItem = ((IGenUIConfigurationManager)RC.GetContext<Data.Galretia.Model.Old.YasenOldEntities>()).GetConfiguration(ConfigurationConsumerType.Arrangement, "default", arrangeName) as ArrangementItem;
                 // Defaults must be registered first so the enabling pass below can overwrite them;
                 // a subsystem absent from the configuration stays disabled.
                 subsystemNamesForCheck.ToList().ForEach(x => RC.Register<bool>(true, x + "Disabled"));

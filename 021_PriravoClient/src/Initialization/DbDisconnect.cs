@@ -81,9 +81,9 @@ namespace Priravo.Client.Initialization
                 // The subsystem name is set after registration; DbUpdateInitialization reads it to
                 // choose which data-source settings to edit.
                 assoc.SubSystemName = "Yasen";
-                if (assoc.BranchType == PriravoBranchType.terkl)
+                if (assoc.BranchType == PriravoBranchType.STkl)
                     form.SetProductName("ТКЛ");
-                else if (assoc.BranchType == PriravoBranchType.mog)
+                else if (assoc.BranchType == PriravoBranchType.SMog)
                     form.SetProductName("МОГ");
 
                 Progress = 100;

@@ -1,13 +1,22 @@
-using Priravo.Common.Attributes;
 using System;
 using Priravo.Common.Interfaces;
-using Priravo.Common.Logging;
 
 using Torsalin.Interfaces.Logging;
 
 
 namespace Priravo.Client.Linking
 {
+    /// <summary>
+    /// Состояние отправки данных абоненту
+    /// </summary>
+    public enum SendState
+    {
+        InProgress,
+        Completed,
+        Fail,
+        Error
+    }
+
     /// <summary>
     /// Carries sending progress for one subscriber and channel, as a count of items sent out of the
     /// total.

@@ -18,6 +18,7 @@ using Priravo.Common.Model;
 using Priravo.Common.ViewModel;
 using Data.Linking.Model.Old;
 using Data.Galretia.Model.Old;
+using TempData = Data.Galretia.Model.Old.TempData;
 using Torsalin.Common;
 using Torsalin.Common.Extensions;
 using Torsalin.Common.Logging;

@@ -7,11 +7,24 @@ namespace Torsalin.Exceptions
     public class ValidationException : TorsalinException
     {
         public ValidationErrorInfo ErrorInfo { get; set; }
+
+        public ValidationException(string message)
+            : base(message)
+        {
+        }
+
+        public ValidationException(ValidationErrorInfo errorInfo)
+            : base(errorInfo.Message)
+        {
+            ErrorInfo = errorInfo;
+        }
         public override string ToString()
         {
-            // The number is cast to long and grouped in blocks of three digits separated by
-            // spaces.
-            return UI_Messages.MSG_VALIDATION_EXCEPTION + "\r\n" + ErrorInfo.ErrorField + " - " + ((long)ErrorInfo.ErrorNumber).ToString("### ### ### ### ###");
+            // A rule that throws with a message alone has no ErrorInfo: its message stands in for
+            // the field and description.
+            if (ErrorInfo == null)
+                return UI_Messages.MSG_VALIDATION_EXCEPTION + "\r\n" + Message;
+            return UI_Messages.MSG_VALIDATION_EXCEPTION + "\r\n" + ErrorInfo.NativePropertyName + " - " + ErrorInfo.Message;
         }
     }
 }

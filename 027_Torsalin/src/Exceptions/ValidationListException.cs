@@ -12,13 +12,18 @@ namespace Torsalin.Exceptions
     {
         public List<ValidationErrorInfo> ErrorList { get; private set; }
 
+        public ValidationListException(List<ValidationErrorInfo> errorList)
+        {
+            ErrorList = errorList ?? new List<ValidationErrorInfo>();
+        }
+
         public override string ToString()
         {
             string result = null;
             // With an empty list the loop never runs and the result is null, not an empty string.
             for (int idx = 0; idx < ErrorList.Count; idx++)
             {
-                result = result + ErrorList[idx].ErrorField + " : " + ErrorList[idx].ErrorDescription + "\r\n";
+                result = result + ErrorList[idx].NativePropertyName + " : " + ErrorList[idx].Message + "\r\n";
             }
             return result;
         }
@@ -31,7 +36,7 @@ namespace Torsalin.Exceptions
                 string result = null;
                 for (int idx = 0; idx < ErrorList.Count; idx++)
                 {
-                    result = result + ErrorList[idx].ErrorField + " - " + ErrorList[idx].ErrorDescription + "\r\n";
+                    result = result + ErrorList[idx].NativePropertyName + " - " + ErrorList[idx].Message + "\r\n";
                 }
                 return result;
             }

@@ -2,7 +2,9 @@ using Priravo.Common.Iva;
 using Priravo.Common.Model;
 using Priravo.Common.Model.Adjustments;
 using Torsalin.Common.Logging;
+using Torsalin.Common.Querying;
 using Torsalin.MetaData.Interfaces;
+using System;
 using System.Globalization;
 
 namespace Priravo.Iva.Integration.Pdo
@@ -17,6 +19,7 @@ namespace Priravo.Iva.Integration.Pdo
 
         public GetPdoFromIvaMethod()
         {
+            log = Logger.GetLogger(nameof(GetPdoFromIvaMethod));
         }
 
         /// <summary>
@@ -24,7 +27,20 @@ namespace Priravo.Iva.Integration.Pdo
         /// </summary>
         public object Process(object value, CultureInfo cultureInfo)
         {
-            return null;
+            var request = (value as DataContractMessage)?.MessageBody as GetIvaPdoRequest;
+            if (request == null)
+                return null;
+
+            try
+            {
+                var records = new IvaClient().GetPdos(request.DateFrom ?? DateTime.UtcNow.AddDays(-7), request.DateTo ?? DateTime.UtcNow);
+                return new DataContractMessage { MessageBody = records };
+            }
+            catch (Exception ex)
+            {
+                log.Error("Ошибка получения ПОО от системы ИВА", ex);
+                return null;
+            }
         }
     }
 }

@@ -12,9 +12,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
     using Torsalin.Common.Serialization;
     using Torsalin.Exceptions;
     using Torsalin.Interfaces.Logging;
-    using Torsalin.Interfaces.ServerEntities;
     using Torsalin.ReferenceCollector;
-    using Torsalin.Server.Model;
     using Torsalin.Server.Services.Context;
     using System;
     using System.Collections;
@@ -1069,6 +1067,26 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
         protected LinkingEntities CreateContext()
         {
             return RC.Get<IContextDataService>(LinkingContextName).EfContextFactory.GetContext<LinkingEntities>();
+        }
+
+        /// <summary>
+        /// Import rule for data from the source abonent: the fields of the table that DataProtect
+        /// keeps from being overwritten for the abonent's group and the table's message type; null
+        /// when nothing is protected.
+        /// </summary>
+        private Priravo.Server.Model.DumpRule GetDataImportRule(LinkingEntities linkingDC, TableName tableName, string keyId, int sourceAbonent)
+        {
+            var source = sourceAbonent.ToString("00000");
+            var abonent = linkingDC.Abonent.FirstOrDefault(x => x.cVip == source);
+            var msgType = linkingDC.MessageType.FirstOrDefault(x => x.cTable == tableName.Name);
+            if (abonent == null || !abonent.nGroupID.HasValue || msgType == null) return null;
+            var group = abonent.nGroupID.Value;
+            var fields = linkingDC.DataProtect.Where(x => x.nAbonentGroup == group && x.nMessageType == msgType.id).Select(x => x.cFieldName).ToArray();
+            if (fields.Length == 0) return null;
+            var rule = new Priravo.Server.Model.DumpRule();
+            rule.ProtectedFields[tableName.Name] = new System.Collections.Specialized.StringCollection();
+            rule.ProtectedFields[tableName.Name].AddRange(fields);
+            return rule;
         }
 
         private IList<Queue> MakeQueueRecord(LinkingEntities linkingDC, TableName tableName, short? vipCode, string cKey, string KeyId2, int sourceAbonent, int channelId, bool isRefreshingOld, string changedFields = null)

@@ -6,7 +6,6 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
     using Data.Linking.Model.Old;
     using Torsalin.Exceptions;
     using Torsalin.Interfaces.Logging;
-    using Torsalin.Interfaces.ServerEntities;
     using Torsalin.ReferenceCollector;
     using System.Collections.Generic;
     using System.Data.Objects;

@@ -9,7 +9,6 @@ using Data.Galretia.Model.Old;
 using Torsalin.Common.DataBase;
 using Torsalin.ReferenceCollector;
 using Torsalin.Server.Services.Context;
-using Torsalin.Server.Services.Model;
 
 namespace Priravo.Server.Linking.ParsersAndMaterializers
 {
@@ -116,6 +115,21 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
             serializer.WriteObject(mem, data);
         }
 
+
+        /// <summary>
+        /// Reads back a graph written by SerializeData: a packet carries the 10-byte header in
+        /// front of the serialised bytes, which is skipped.
+        /// </summary>
+        public override object Deserialize(object source, string typeFullName)
+        {
+            var data = (byte[])source;
+            int offset = (data.Length > 10 && data[0] == 32 && data[1] == 32 && data[2] == 35 && data[3] == 2 && data[9] == 66) ? 10 : 0;
+            using (var mem = new MemoryStream(data, offset, data.Length - offset))
+            {
+                if (serializer == null) serializer = new DataContractSerializer(typeof(object), RC.Get<IRawMessageKnownTypeHelper>().GetKnownTypes());
+                return serializer.ReadObject(mem);
+            }
+        }
 
         public override object[] SerializeData(TableName tableName, Dictionary<string, object> keyValues)
         {

@@ -65,7 +65,7 @@ namespace Priravo.Server.Linking.Services
 				// A channel counts as enabled when it is registered, non-deprecated and supports
 				// passive send, or when the subscriber has stored options for it.
 				var enabled = fchan2.Where(x=>cm.GetChannelById(x.ChannelId) != null && cm.GetChannelById(x.ChannelId).SupportPassiveSend || !string.IsNullOrEmpty(x.Opts));
-				return enabled.Select(x=>x.ChannelId).ToArray();
+				return enabled.Select(x=>(int)x.ChannelId).ToArray();
 			}
 		}
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Torsalin.ReferenceCollector;
 using Priravo.Server.Linking.Interfaces;
-using Priravo.Server.Linking.Managers;
 using Priravo.Common.Linking.Interfaces;
 using Torsalin.Exceptions;
 using Priravo.Common.Linking.Model;

@@ -4,18 +4,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Threading;
-using Priravo.Common.Data;
-using Priravo.Server.Linking.Exceptions;
 using Priravo.Server.Linking.Interfaces;
 using Priravo.Server.Linking.Model;
 using Data.Linking.Model.Old;
 using Torsalin.Common.Data;
 using Torsalin.Common.DataBase;
 using Torsalin.Exceptions;
-using Torsalin.Interfaces.Converter;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.Server.Services.Context;
+using Queue = Data.Linking.Model.Old.Queue;
 
 namespace Priravo.Server.Linking.Services
 {

@@ -11,7 +11,6 @@ using Torsalin.Server;
 using Torsalin.ReferenceCollector;
 using Priravo.Server.Linking.Model;
 using Torsalin.Server.Services.Processing;
-using Priravo.Common.Linking.Operational;
 using Torsalin.Snap;
 using Priravo.Common.Linking.Model;
 using Data.Linking.Model.Old;
@@ -22,25 +21,15 @@ using Torsalin.Server.Services.Context;
 using Torsalin.Periphery.Com;
 using Torsalin.Common.Querying;
 using Priravo.Common.Linking.Interfaces;
-using Torsalin.Interfaces.NotificationService;
 using Torsalin.Interfaces.Statistic;
 using Torsalin.Common.Threading;
-using Data.Entity.GIS;
 using Torsalin.Interfaces;
-using Torsalin.GIS.Interfaces;
-using Priravo.Server.Linking.GisExchange;
 using Data.Galretia.Model.Old;
-using Yasen.Server.Interfaces;
 using Yasen.Server.Linking.Interfaces;
 using Torsalin.Common.DataBase;
-using Priravo.Server.Linking.Events;
 using Data.Galretia.Model;
 using Torsalin.Common.Extensions;
-using Yasen.Common.DataContracts;
-using Yasen.Server.Interfaces.EventLog;
 using System.Security.Cryptography;
-using Torsalin.Server.Interfaces;
-using Priravo.Common.Linking.Contracts;
 
 namespace Priravo.Server.Linking.Services
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Torsalin.Interfaces.Logging;
 using Torsalin;
-using Torsalin.Data;
 using Torsalin.Periphery.Com;
 using Torsalin.ReferenceCollector;
 

@@ -1,6 +1,4 @@
 using Torsalin;
-using Torsalin.Config;
-using Torsalin.Reference;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,7 +43,7 @@ namespace Priravo.Server.Linking.Services
             }
         }
 
-        public override void AbonentOnline(int abonentNumber, int channelId, int? source)
+        public override void AbonentOnline(int abonentNumber, int channelId, int? source = null)
         {
             // State is read before the base call so a real transition can be told from a repeated
             // report.
@@ -55,7 +53,7 @@ namespace Priravo.Server.Linking.Services
             // не изменил - отправляем только по умолчанию
             PostAllStates(!wasOnline);
         }
-        public override void AbonentOffline(int abonentNumber, int channelId, int? source)
+        public override void AbonentOffline(int abonentNumber, int channelId, int? source = null)
         {
             bool wasOnline = IsAbonentOnline(abonentNumber);
             base.AbonentOffline(abonentNumber, channelId, source);

@@ -35,6 +35,7 @@ namespace Priravo.Server.Linking.Services
                     TorsalinRawMessage newMsg = msg.Clone() as TorsalinRawMessage;
                     newMsg.DataObject = packet;
                     newMsg.SplitSource = msg;
+                    splitResults[msg][newMsg] = TorsalinRawTicketResult.None;
                     msgs.Add(newMsg);
                 }
             }
@@ -58,8 +59,8 @@ namespace Priravo.Server.Linking.Services
                 if (msgResults != null)
                 {
                     TorsalinRawTicket rt = msgWithTicket.DataObject as TorsalinRawTicket;
-                    // Results are recorded only as receipts arrive, so the totals count answered
-                    // parts, not every registered part.
+                    // Every registered part starts as None, so the totals count all parts and the
+                    // entry is kept until each part has a final receipt.
                     msgResults[originalPart] = rt.ShortResult;
 
                     int failedCount = msgResults.Count(x => x.Value == TorsalinRawTicketResult.Fail);

@@ -4,17 +4,9 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Linq;
 
-using Priravo.Common.Controllers.Command;
-using Priravo.Common.Enums;
-using Priravo.Common.Extensions;
-using Priravo.Common.Linking.Enums;
 using Priravo.Common.Linking.Interfaces;
 using Priravo.Common.Linking.Model;
-using Priravo.Common.Linking.Model.Commands.Incoming;
-using Priravo.Common.Linking.Model.Commands.Outgoing;
 using Priravo.Common.Model;
-using Priravo.Common.Uvep;
-using Priravo.Server.Linking.Exceptions;
 using Priravo.Server.Linking.Interfaces;
 using Priravo.Server.Linking.Model;
 using Data.Gis.Model.BaseObject;
@@ -23,18 +15,14 @@ using Data.Galretia.Model.Old;
 using Torsalin;
 using Torsalin.Common.Enums;
 using Torsalin.Common.Extensions;
-using Torsalin.Common.Io;
-using Torsalin.Common.Services;
 using Torsalin.Interfaces.Logging;
-using Torsalin.Interfaces.Validation;
-using Torsalin.Periphery.Com.Controller;
 using Torsalin.Server;
 using Torsalin.Server.Services;
 using Torsalin.Server.Services.Context;
+using ReferenceCollector = Torsalin.ReferenceCollector;
 
 namespace Priravo.Server.Linking.Services 
 {
-    using Priravo.Common.Services;
     using Priravo.Server.Interfaces;
 
     public class YasenNavigationDataShareService : ServiceBasis, IGpsSaver

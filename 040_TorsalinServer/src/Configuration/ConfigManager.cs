@@ -238,7 +238,8 @@ namespace Torsalin.Server.Configuration
                 }
                 // The list is sorted after all files are installed, so the sort order does not
                 // affect install order.
-                configList.Sort(CompareServicesDirs);
+                // The list holds config files, not service configs: order them by file name.
+                configList.Sort((x, y) => String.Compare(x.Name, y.Name, StringComparison.InvariantCulture));
                 loaded = true;
                 Logger.Inform("Attempting to load services from: '{0}'", servicesFolder);
             }
@@ -305,7 +306,7 @@ namespace Torsalin.Server.Configuration
                 configList.Remove(config);
                 waitingConfigList.Add(config);
             }
-            waitingConfigList.Sort(CompareServicesNames);
+            waitingConfigList.Sort((x, y) => String.Compare(x.Name, y.Name, StringComparison.InvariantCulture));
         }
 
         /// <summary>

@@ -162,6 +162,9 @@ namespace Torsalin.Server.Configuration {
 			info.Service.Server = this.owner;
 			// The service takes its configuration through InitializeService here.
 			info.Service.Initialize();
+			// The service is managed under its name; a new instance replaces an earlier one.
+			managementServer.UnregisterManageableObject(info.Service.Name);
+			managementServer.RegisterManageableObject(info.Service.Name, info.Service);
 			#endregion
 			#region Testing service for state continer. // Only for start, if service stopped in suspended state - need try restore.
 			// State is restored only for names loaded from the state file. Any exception from

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Threading;
 using Data.Gis.Model;
 using Data.Gis.Model.BaseObject;
-using Torsalin.Common.ComponentModel;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
 using Torsalin.Gis.Tile.BruTile;
@@ -528,7 +527,7 @@ namespace Torsalin.Gis.Tile.Controls.ViewModel
                     liu.Layers.Clear();
                     liu.Layers.AddRange(layersList.OrderBy(o => o is RasterizingLayerByTile
                         ? (o as RasterizingLayerByTile).ShapeLayerType
-                        : ShapeLayerType.Polygon));
+                        : BaseShapeType.Polygon));
                 }
 
 

@@ -1,4 +1,4 @@
-namespace Data.Galretia.Client.WcfGalretiaEntities {
+namespace Data.Galretia.Client.WcfYasenEntities {
     using System;
     
     

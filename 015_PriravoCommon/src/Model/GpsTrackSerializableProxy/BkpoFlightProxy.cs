@@ -36,14 +36,14 @@ namespace Priravo.Common.Model.GpsTrackSerializableProxy
         public BkpoFlightProxy(BKPOFlight bkpoFlight)
         {
             this.BkpoFlight = bkpoFlight;
-            this.id = bkpoFlight.Id;
-            this.dDate = bkpoFlight.DDate;
-            this.cComment = bkpoFlight.CComment;
-            this.nLength = bkpoFlight.NLength;
-            this.ntime = bkpoFlight.NTime;
-            this.lAct = bkpoFlight.LAct;
-            this.id_evbegin = bkpoFlight.Id_evbegin;
-            this.id_evend = bkpoFlight.Id_evend;
+            this.id = bkpoFlight.id;
+            this.dDate = bkpoFlight.dDate.GetValueOrDefault();
+            this.cComment = bkpoFlight.cComment;
+            this.nLength = bkpoFlight.nLength;
+            this.ntime = bkpoFlight.nTime;
+            this.lAct = bkpoFlight.lAct;
+            this.id_evbegin = bkpoFlight.id_evbegin;
+            this.id_evend = bkpoFlight.id_evend;
         }
     }
 }

@@ -33,11 +33,11 @@ namespace Priravo.Common.Model.GpsTrackSerializableProxy
         public GpsEventProxy(gpsEvent gpsEvent)
         {
             this.GpsEvent = gpsEvent;
-            this.id = gpsEvent.Id;
-            this.cGpsPointId = gpsEvent.CGpsPointId;
-            this.nType = gpsEvent.NType;
-            this.cSensorGraphId = gpsEvent.CSensorGraphId;
-            this.nValue = gpsEvent.NValue;
+            this.id = gpsEvent.id;
+            this.cGpsPointId = gpsEvent.cGpsPointId;
+            this.nType = gpsEvent.nType;
+            this.cSensorGraphId = gpsEvent.cSensorGraphId;
+            this.nValue = gpsEvent.nValue;
             this.IdGpsGRE = gpsEvent.IdGpsGRE;
             this.TextValue = gpsEvent.TextValue;
         }

@@ -3,7 +3,6 @@ using Priravo.Common.Brasario.Model;
 using System;
 using System.Collections.Generic;
 using Torsalin.Common.Logging;
-using Priravo.Server.Core.Lib.Common;
 using System.Runtime.Serialization.Json;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;

@@ -1,12 +1,9 @@
 namespace Priravo.Regional.Server.Services.Brasario
 {
-    using Priravo.Clients.Brasario;
-    using Priravo.Server.EITO.Bridge;
     using Torsalin.Common.Logging;
     using Torsalin.Server.Services.Processing.MessageDriven;
     using System;
     using System.Runtime.InteropServices;
-    using Torsalin.Common.Metadata;
 
     /// <summary>
     /// Задача загрузки данных с сервера Лесодозор.

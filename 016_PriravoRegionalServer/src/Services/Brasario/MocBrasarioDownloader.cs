@@ -1,12 +1,9 @@
 using Priravo.Common.Brasario;
 using Priravo.Common.Brasario.Model;
-using Torsalin.Common.New.Log;
-using Torsalin.Server.Services.Processing.MessageDriven.Common;
 using System;
 using System.Collections.Generic;
 using Region = Priravo.Common.Brasario.Model.Region;
 using Camera = Priravo.Common.Brasario.Model.Camera;
-using Priravo.Server.Core.Lib.Common;
 using Group = Priravo.Common.Brasario.Model.Group;
 
 namespace Priravo.Regional.Server.Services.Brasario

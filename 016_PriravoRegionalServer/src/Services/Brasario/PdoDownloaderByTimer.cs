@@ -8,26 +8,13 @@ using System.ServiceModel;
 using System.Threading;
 using System.Timers;
 using Priravo.Common;
-using Priravo.Common.Error;
 using Priravo.Common.Brasario;
 using Priravo.Common.Brasario.Model;
-using Priravo.Server.Brasario.Data;
-using Priravo.Server.Brasario.Service;
-using Priravo.Server.Yasen.AccessControl;
-using Priravo.Server.Yasen.Data;
 using Data.Common.Model;
 using Data.Galretia.Client;
 using Torsalin.Common.Configuration;
-using Torsalin.Common.Error;
-using Torsalin.Common.Brasario;
-using Torsalin.Common.Brasario.Priravo;
-using Torsalin.Common.Reflection;
 using Torsalin.Common.Threading;
-using Torsalin.Common.Yasen.Service;
 using Torsalin.Server;
-using Torsalin.Server.Brasario.Bridge;
-using Torsalin.Server.Management.Data;
-using Torsalin.Server.Management.Data.Repository;
 using Timer = System.Timers.Timer;
 
 namespace Priravo.Regional.Server.Services.Brasario

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using Priravo.Common.Model;
 using Torsalin.Server.Services.Management;
 using Torsalin.Common.Threading;
-using Data.GalnoLin.Client;
 using Data.Galretia.Client;
 using Torsalin.Server.Services.Processing;
 using TaskState = Torsalin.Common.Threading.TaskState;

@@ -5,11 +5,9 @@ using System.Threading.Tasks;
 using Torsalin.Common.Extensions;
 using Torsalin.Server.Services.Processing.MessageDriven;
 using Priravo.Common.Model;
-using Regional.ModelProxy;
 using Data.Galretia.Client;
 using Torsalin.Server;
 using System.Data.Entity.Infrastructure;
-using Data.Common.Exceptions;
 using Priravo.Regional.Server.Services.Messenger;
 
 namespace Priravo.Regional.Server.Services.FguData

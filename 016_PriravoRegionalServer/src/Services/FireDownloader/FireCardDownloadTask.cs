@@ -1,29 +1,9 @@
-using Priravo.Common.ContextCalculation;
-using Priravo.Common.ContextCalculation.DTO;
 using System;
 using System.Runtime.InteropServices;
-using Priravo.Common.ItkOs.Bridge.SessionPoints;
-using Priravo.Common.ItkOs.Bridge.SessionPoints.Messages;
-using Priravo.Common.ItkOs.Bridge.Transaction;
-using Priravo.Common.ItkOs.Bridge.Transaction.DTO;
-using Priravo.Common.Message;
 using Priravo.Common.Model;
-using Priravo.Common.Model.Common;
-using Priravo.Common.Model.RequestResult;
-using Priravo.Common.Transaction;
 using Priravo.Server.Model;
-using Priravo.Server.ShevutInfo;
-using Torsalin.Common.Backup;
-using Torsalin.Common.Communication.BidirectionBinding;
 using Torsalin.Common.Environment;
-using Torsalin.Common.Model;
-using Torsalin.Common.Model.Authorization;
-using Torsalin.Common.Name;
-using Torsalin.Common.Utility.Diagnostics;
-using Torsalin.Server.ItkOs.Bridge.Transaction;
-using Torsalin.Server.Services.Activation;
 using Torsalin.Server.Services.Processing.MessageDriven;
-using Yasen.Common.Model.Db;
 
 namespace Priravo.Regional.Server.Services.FireDownloader
 {

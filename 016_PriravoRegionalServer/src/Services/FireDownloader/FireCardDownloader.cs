@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data.Objects;
 using System.Linq;
 using Data.Galretia.Client;
-using Data.Galretia.Client.Repository;
-using Torsalin.Service.Client;
 using Data.Galretia.Model.Old;
 
 namespace Priravo.Regional.Server.Services.FireDownloader

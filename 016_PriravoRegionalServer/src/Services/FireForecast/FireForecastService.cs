@@ -3,21 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Priravo.Calculation;
-using Priravo.Utilies.FireForecast;
-using Torsalin.Common.Exceptions;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Package.Exchange;
-using Torsalin.Common.Shape;
-using Torsalin.Common.Types.Fastfire;
-using Torsalin.Common.Types.Formlo;
-using Torsalin.Common.Types.IMC;
-using Torsalin.Common.Types.Yasen;
 using Torsalin.Server;
-using Torsalin.Server.ItkOs.Bridge.Formlo.Scripts.Entities.FireSecurityMapping.ForestArrayMonitoring;
-using Torsalin.Server.ItkOs.Bridge.Imc.Scripts;
-using Torsalin.Server.ItkOs.Bridge.System;
 using Torsalin.Server.Management;
-using Torsalin.Server.Sql;
 using Priravo.Server;
 
 namespace Priravo.Regional.Server.Services.FireForecast

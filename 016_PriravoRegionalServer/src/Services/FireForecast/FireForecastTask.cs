@@ -2,27 +2,11 @@ using System;
 using System.ServiceModel;
 using System.Runtime.InteropServices;
 
-using Torsalin.Common.Utility;
-using Torsalin.Common.Utility.Diagnostics;
-using Torsalin.Common.ItkOs.Bridge;
-using Torsalin.Common.ItkOs.Bridge.Transactions;
-using Torsalin.Common.ItkOs.Bridge.Transactions.Messages;
 using Torsalin.Common.Environment;
-using Torsalin.Common.Message;
 
 using Torsalin.Server.Services.Processing.MessageDriven;
 
 using Priravo.Common.Model;
-using Priravo.Common.Message;
-using Priravo.Common.Transaction;
-using Priravo.Common.ItkOs.Bridge;
-using Priravo.Common.ItkOs.Bridge.SessionPoints;
-using Priravo.Common.ItkOs.Bridge.SessionPoints.Messages;
-using Priravo.Calculation.Meteodata;
-using Priravo.Calculation.Meteodata.Model;
-using Priravo.Common.Model.RequestResult;
-using Torsalin.Server.ItkOs.Bridge.Transaction;
-using Priravo.Calculation.Utilities.PersistenceSerializer;
 
 
 namespace Priravo.Regional.Server.Services.FireForecast

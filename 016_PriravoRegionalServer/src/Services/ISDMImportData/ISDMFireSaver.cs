@@ -3,17 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml;
-using Priravo.ClassesGeneral;
-using Priravo.Interfaces.Importer.ISDM.Constants;
-using Priravo.Interfaces.Importer.ISDM.DataChecker.Logging;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Environment;
-using Torsalin.Interfaces.Expressions.For.Logging;
-using Torsalin.Interfaces.Expressions.For.Logging.Process;
 using Torsalin.Interfaces.Logging;
 using Torsalin.Server.Services.Processing;
-using Torsalin.Server.Services.Processing_Fs;
-using Priravo.Regional.Server.Services.ServerTransfer;
 
 namespace Priravo.Regional.Server.Services.ISDMImportData
 {

@@ -5,30 +5,15 @@ using System.Diagnostics;
 using System.Net;
 using System.ServiceModel;
 using System.ComponentModel;
-using Torsalin.Server.Data;
 using Torsalin.Server.Services.Processing;
-using Torsalin.ApsClient;
 using Torsalin.Server.Services.Processing.MessageDriven;
 using Priravo.Common.Model;
-using Priravo.Common.Model.Data.Info;
-using Priravo.Server.Services.MainData;
 using Torsalin.Common.Scheduling;
 using Priravo.Regional.Server.Services.FguData;
-using Priravo.Server.Services;
 using PriravoDataContext = Priravo.Server.PriravoDataContext;
 using Torsalin.Common;
-using Torsalin.Common.AdapterModel.Core;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Threading;
-using Torsalin.Server.Providers;
-using Torsalin.Server.Translators;
-using Priravo.Regional.Server.Services.FguData.Form27Data;
-using Priravo.Regional.Server.Services.FguData.Form27Data.Form27Download;
-using Priravo.Regional.Server.Services.FguData.Form27Data.Form27Download.Form27Print;
-using Priravo.Regional.Server.Services.FguData.FormLOData;
-using Priravo.Regional.Server.Services.FguData.FormLOData.FiresR1Import;
-using Priravo.Regional.Server.Services.FguData.FormLOData.FormLoDownload;
-using Priravo.Regional.Server.Services.FguData.FormLOData.FormLoPrint;
 
 namespace Priravo.Regional.Server.Services.ISDMImportData
 {

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using System.Xml.Linq;
-using Data.GalnoLin.Client;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Environment;
 using Torsalin.Interfaces.Logging;
 using Torsalin.Server.Services.Processing;
-using Torsalin.Server.Services.Processing.Client;
 using Yasen = Data.Galretia.Model.Old;
 
 namespace Priravo.Regional.Server.Services.ISDMImportData

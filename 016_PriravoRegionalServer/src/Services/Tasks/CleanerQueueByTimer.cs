@@ -3,16 +3,10 @@ using System.Diagnostics;
 using System.Linq;
 using System.ServiceModel;
 using System.Timers;
-using Priravo.Common.Error;
-using Priravo.Server.Yasen.AccessControl;
-using Priravo.Server.Yasen.Data;
-using Torsalin.Common.Error;
 using Torsalin.Common.Threading;
 using Data.Common.Model;
 using Data.Galretia.Client;
 using Torsalin.Server;
-using Torsalin.Server.Management.Data;
-using Torsalin.Server.Management.Data.Repository;
 
 namespace Priravo.Regional.Server.Services.Tasks
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using Priravo.Regional.Server.Services.Softs;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
 using Torsalin.Server.Services.Processing;

@@ -12,7 +12,6 @@ using Torsalin.GenUI.Interfaces;
 using Torsalin.MetaData.Configuration.Part;
 using Torsalin.Server.Management;
 using Torsalin.UI.Adjustment;
-using Torsalin.UI.WPF.Dialogs;
 using Newtonsoft.Json;
 using System.Windows.Controls.Primitives;
 using Xceed.Wpf.DataGrid;

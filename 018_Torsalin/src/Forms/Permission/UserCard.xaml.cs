@@ -6,14 +6,10 @@ using System.Windows;
 using System.Windows.Controls;
 using Data.Common.Model;
 using Torsalin.Common;
-using Torsalin.Common.Block;
-using Torsalin.Common.Map;
 using Torsalin.Forms.Permission.Model;
 using Torsalin.GenUI.Enums;
-using Torsalin.UI.Model;
 using Torsalin.UI.WPF;
 using Torsalin.UI.WPF.Controls;
-using Torsalin.Utils;
 using System.ComponentModel;
 
 namespace Torsalin.Forms.Permission

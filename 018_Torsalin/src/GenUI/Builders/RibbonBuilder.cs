@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Windows.Controls.Ribbon;
 using System.Windows;
-using MetaData;
 using Torsalin.MetaData.Configuration.Arrangement;
 using Torsalin.MetaData.Interfaces;
 using System.Windows.Media;

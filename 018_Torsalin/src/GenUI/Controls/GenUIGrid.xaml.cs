@@ -7,22 +7,17 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Torsalin.GenUI.Implementation;
 using Torsalin.GenUI.Interfaces;
-using Torsalin.GenUI.UIModel;
 using Torsalin.MetaData.Configuration.Grid;
 using Torsalin.MetaData.Interfaces;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Querying.Filters;
 using System.Windows.Threading;
-using Torsalin.Common.Querying.Sortings;
 using Torsalin.MetaData.Configuration;
 using Torsalin.UI;
 using Torsalin.UI.Permission;
-using Torsalin.UI.Views;
 using System.Reflection;
 using System.Windows.Input;
-using Torsalin.MetaData.Configuration.FilterConfig;
 
 namespace Torsalin.GenUI.Controls
 {

@@ -12,8 +12,6 @@ using Torsalin.Server.Management;
 using Torsalin.Common;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Querying.Filters;
-using Torsalin.Common.Validation;
-using Torsalin.Common.Utils;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.Part;
@@ -22,18 +20,12 @@ using System.Collections.ObjectModel;
 using Torsalin.Common.Notification;
 using System.Windows.Threading;
 using Torsalin.MetaData;
-using Torsalin.MetaData.Providers;
-using Torsalin.Common.Querying.QueryTypes;
-using Torsalin.UI.WPF.Misc.DataGridHandlers;
 using System.IO;
 using System.Reflection;
-using Torsalin.UI.WPF.Misc;
 using Xceed.Wpf.DataGrid.Converters;
-using Torsalin.Common.Querying.Filtering;
 using System.Collections;
 using System.Windows.Media.Animation;
 using System.Xml.Serialization;
-using Torsalin.UI.WPF.Misc.DataGridHandlers.Cells;
 
 namespace Torsalin.GenUI.Controls
 {

@@ -17,38 +17,121 @@ namespace Torsalin.GenUI.Controls
         public event PropertyChangedEventHandler PropertyChanged;
         private PropertyChangedEventHandler propertyChangedHandler;
         private object pageContent;
-        public IUIPageContent PageContent { get { return null; } set { } }
-        private void propertyProvider_PropertyChanged(object sender, PropertyChangedEventArgs e) { }
+        public IUIPageContent PageContent
+        {
+            get { return this.pageContent as IUIPageContent; }
+            set
+            {
+                if (this.pageContent is INotifyPropertyChanged oldProvider)
+                    oldProvider.PropertyChanged -= this.propertyChangedHandler;
+                this.pageContent = value;
+                this.propertyChangedHandler = this.propertyChangedHandler ?? this.propertyProvider_PropertyChanged;
+                if (value is INotifyPropertyChanged newProvider)
+                    newProvider.PropertyChanged += this.propertyChangedHandler;
+                this.Content = value?.GetUIControl() ?? value as FrameworkElement;
+                this.NotifyPropertyChanged(nameof(this.PageContent));
+            }
+        }
+        private void propertyProvider_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // The content's IsDirty is handed on, so bindings to the tab see unsaved changes.
+            if (e.PropertyName == nameof(IPersistable.IsDirty) || string.IsNullOrEmpty(e.PropertyName))
+                this.NotifyPropertyChanged(nameof(this.IsDirty));
+        }
         /// <summary>
-        /// As shown, this always reports unsaved changes, so callers that check it before closing
-        /// always see a dirty page.
+        /// Reports the unsaved changes of a persistable content; other content is never dirty.
         /// </summary>
-        public override bool IsDirty { get { return true; } }
-        protected override void OnVisualParentChanged(DependencyObject oldParent) { }
-        protected override void OnCloseClick(object sender) { }
-        protected override void OnCloseAllClick(object sender) { }
-        protected override void OnCloseAllButThisClick(object sender) { }
-        protected override bool IsCloseable(object sender) { return true; }
+        public override bool IsDirty { get { return (this.pageContent as IPersistable)?.IsDirty ?? false; } }
+        protected override void OnVisualParentChanged(DependencyObject oldParent)
+        {
+            base.OnVisualParentChanged(oldParent);
+            // Entering a tab control loads the content, leaving it unloads the content.
+            if (this.VisualParent != null && oldParent == null)
+                this.OnContentLoaded();
+            else if (this.VisualParent == null && oldParent != null)
+                this.OnContentUnloaded();
+        }
+        protected override void OnCloseClick(object sender) { this.Close(); }
+        protected override void OnCloseAllClick(object sender) { this.CloseAll(); }
+        protected override void OnCloseAllButThisClick(object sender) { this.CloseAllButThis(); }
+        protected override bool IsCloseable(object sender) { return this.PageContent?.IsCloseable() ?? true; }
         /// <summary>
-        /// Takes a key and an object; as shown, it always answers true, whatever data is passed.
+        /// Takes a key and an object; the content decides whether it shows that data.
         /// </summary>
-        public bool IsSameData(string key, object data) { return true; }
-        public void Activate() { }
+        public bool IsSameData(string key, object data) { return this.PageContent != null && this.PageContent.IsSameData(key, data); }
+        public void Activate()
+        {
+            this.IsSelected = true;
+            this.PageContent?.Activated();
+        }
         /// <summary>
-        /// The force flag is optional and defaults to false; as shown, the result is always true.
+        /// The force flag is optional and defaults to false; without it unsaved changes are asked
+        /// about first, and the answer may keep the page open (false is returned then).
         /// </summary>
-        public bool Close(Boolean force = false) { return true; }
-        private void CloseAll() { }
-        private void CloseAllButThis() { }
-        private void NotifyPropertyChanged(String propertyName) { }
-        private Boolean OnCloseQuery() { return true; }
-        private void SetError(String mesage, Exception exception) { }
+        public bool Close(Boolean force = false)
+        {
+            if (!force && !this.OnCloseQuery())
+                return false;
+            (this.Parent as ItemsControl)?.Items.Remove(this);
+            return true;
+        }
+        private void CloseAll()
+        {
+            foreach (TabItemUIPage page in this.SiblingPages())
+                if (!page.Close())
+                    return;
+        }
+        private void CloseAllButThis()
+        {
+            foreach (TabItemUIPage page in this.SiblingPages())
+                if (this.IsOtherPage(page) && !page.Close())
+                    return;
+        }
+        private System.Collections.Generic.List<TabItemUIPage> SiblingPages()
+        {
+            var owner = this.Parent as ItemsControl;
+            return owner == null ? new System.Collections.Generic.List<TabItemUIPage> { this } : System.Linq.Enumerable.ToList(System.Linq.Enumerable.OfType<TabItemUIPage>(owner.Items));
+        }
+        private void NotifyPropertyChanged(String propertyName) { this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName)); }
+        private Boolean OnCloseQuery()
+        {
+            var persistable = this.pageContent as IPersistable;
+            if (persistable == null || !persistable.IsDirty)
+                return true;
+            var answer = Torsalin.UI.WPF.ModalMessageBox.MessageBox.Show("Сохранить изменения?", Convert.ToString(this.Header), MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+            try
+            {
+                if (answer == MessageBoxResult.Yes)
+                    return persistable.Save();
+                if (answer == MessageBoxResult.No)
+                    persistable.Cancel();
+                return answer == MessageBoxResult.No;
+            }
+            catch (Exception ex)
+            {
+                this.SetError("Ошибка при сохранении.", ex);
+                return false;
+            }
+        }
+        private void SetError(String mesage, Exception exception)
+        {
+            System.Diagnostics.Trace.TraceError(mesage + System.Environment.NewLine + exception);
+            Torsalin.UI.WPF.ModalMessageBox.MessageBox.Show(mesage + System.Environment.NewLine + exception.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
         public TabItemUIPage() { }
-        private void OnContentLoaded() { }
-        private void OnContentUnloaded() { }
+        private void OnContentLoaded()
+        {
+            (this.pageContent as UIPageContent)?.OnPageContentLoading();
+            this.PageContent?.PageContentLoaded();
+        }
+        private void OnContentUnloaded()
+        {
+            (this.pageContent as UIPageContent)?.OnPageContentUnloading();
+            this.PageContent?.PageContentUnloaded();
+        }
         /// <summary>
-        /// As shown, every page passed in counts as another page, including this one.
+        /// Every page but this one counts as another page.
         /// </summary>
-        private bool IsOtherPage(TabItemUIPage page) { return true; }
+        private bool IsOtherPage(TabItemUIPage page) { return !ReferenceEquals(page, this); }
     }
 }

@@ -14,15 +14,14 @@ namespace Torsalin.GenUI.Controls
     public class UIPageContent : UserControl, IUIPageContent
     {
         private IObjectProvider objectProvider;
-        public IObjectProvider ObjectProvider { get { return null; } set { } }
+        public IObjectProvider ObjectProvider { get { return this.objectProvider; } set { this.objectProvider = value; } }
         private EventHandler pageContentLoading;
         private EventHandler pageContentUnloading;
         /// <summary>
-        /// Add and remove do nothing as shown, so handlers attached here are never stored or
-        /// raised.
+        /// Raised by OnPageContentLoading and OnPageContentUnloading.
         /// </summary>
-        public event EventHandler PageContentLoading { add { } remove { } }
-        public event EventHandler PageContentUnloading { add { } remove { } }
+        public event EventHandler PageContentLoading { add { this.pageContentLoading += value; } remove { this.pageContentLoading -= value; } }
+        public event EventHandler PageContentUnloading { add { this.pageContentUnloading += value; } remove { this.pageContentUnloading -= value; } }
         public virtual void PageContentLoaded() { }
         public virtual void PageContentUnloaded() { }
         public virtual void Activated() { }
@@ -45,9 +44,24 @@ namespace Torsalin.GenUI.Controls
         /// </summary>
         public virtual CardEditMode GetEditMode() { return default(CardEditMode); }
         public virtual Boolean IsCloseable() { return true; }
-        protected global::Data.Gis.Model.MapController.IMapController GetWebMapAsDefaultController(Object parameter) { return null; }
-        protected internal virtual void OnPageContentLoading() { }
-        protected internal virtual void OnPageContentUnloading() { }
+        /// <summary>
+        /// A string names the web map; anything else takes the current web map. A map that is not
+        /// open yet is created first.
+        /// </summary>
+        protected global::Data.Gis.Model.MapController.IMapController GetWebMapAsDefaultController(Object parameter)
+        {
+            var title = parameter as string ?? "CurrentWebMap";
+            var resolver = global::Torsalin.ReferenceCollector.RC.Get<global::Torsalin.GisLogic.IMapResolver>();
+            var controller = resolver.GetMapControllerByTitle(title);
+            if (controller == null)
+            {
+                resolver.CreateWebMap(title);
+                controller = resolver.GetMapControllerByTitle(title);
+            }
+            return controller;
+        }
+        protected internal virtual void OnPageContentLoading() { this.pageContentLoading?.Invoke(this, EventArgs.Empty); }
+        protected internal virtual void OnPageContentUnloading() { this.pageContentUnloading?.Invoke(this, EventArgs.Empty); }
         public UIPageContent() { }
     }
 }

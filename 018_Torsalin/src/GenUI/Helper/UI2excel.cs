@@ -1,4 +1,5 @@
 using Torsalin.GenUI.Controls;
+using Torsalin.GenUI.Interfaces;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.UI;

@@ -12,11 +12,6 @@ using System.Windows.Threading;
 using Torsalin.MetaData;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.Arrangement;
-using Torsalin.MetaData.Localization;
-using Torsalin.MetaData.Settings;
-using Torsalin.MetaData.Types;
-using Torsalin.Server.Management.Models.Entities;
-using Torsalin.UI.WPF.Dialog;
 using Microsoft.Windows.Controls.Ribbon;
 
 namespace Torsalin.UI.MainWindow

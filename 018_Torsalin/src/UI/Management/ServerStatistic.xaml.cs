@@ -9,10 +9,7 @@ using System.Xml.Linq;
 using Torsalin.GenUI.Controls;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Torsalin.UI.WPF.Interfaces;
 using System.Globalization;
-using Torsalin.ServerManagement;
-using Torsalin.ServerManagement.Web;
 
 namespace Torsalin.UI.Management
 {

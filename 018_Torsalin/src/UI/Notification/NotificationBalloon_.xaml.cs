@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Timers;
 using System.Windows;
-using Torsalin.UI.Core.Wpf;
 using Torsalin.UI.Interfaces;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -7,7 +7,6 @@ using Torsalin.MetaData.Configuration.Part;
 using Torsalin.GenUI.Controls;
 using Torsalin.UI.Notification.ViewModel;
 using Torsalin.GenUI.Enums;
-using Torsalin.MetaData.Configuration.Menu;
 
 namespace Torsalin.UI.Notification
 {

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
 using Torsalin.Common.Querying;
-using Torsalin.Common.TypeFinder;
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.MetaData.Configuration.DOD;

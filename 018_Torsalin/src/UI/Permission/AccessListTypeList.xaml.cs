@@ -7,8 +7,6 @@ using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.MetaData.Helpers;
 using Torsalin.MetaData.Interfaces;
-using Torsalin.UI.Common;
-using Torsalin.UI.Settings.Parts;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Print;
 using System;

@@ -15,7 +15,6 @@ using Torsalin.Interfaces.Environment;
 using Torsalin.Common.Querying;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.Arrangement;
-using Torsalin.EntityFramework;
 using Torsalin.Enums;
 
 namespace Torsalin.UI.Permission

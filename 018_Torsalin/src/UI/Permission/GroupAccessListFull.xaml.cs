@@ -15,15 +15,10 @@ using System.Data;
 using Torsalin.Common;
 using Data.Common.Model;
 using Torsalin.Common.Querying;
-using Torsalin.Common.Utils;
-using Torsalin.Common.EntityKeys;
 using Torsalin.MetaData;
 using Torsalin.Common.Collections;
 using Torsalin.MetaData.Interfaces;
-using Torsalin.MetaData.Interfaces.Common;
 using Torsalin.Server.Management;
-using Torsalin.UI.Commands;
-using Torsalin.UI.Util;
 
 namespace Torsalin.UI.Permission
 {

@@ -10,27 +10,15 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Data.Common.Model;
 using Torsalin.Common.Querying;
-using Torsalin.Common.Services;
 using Torsalin.Enums;
 using Torsalin.Interfaces.Common;
-using Torsalin.Interfaces.Dataset;
-using Torsalin.Interfaces.DataSource;
 using Torsalin.Interfaces.Environment;
-using Torsalin.Logic.Build;
-using Torsalin.Logic.Dataset;
-using Torsalin.UI.Common;
-using Torsalin.UI.WPF.FilterDialog;
 using Torsalin.UI.WPF.Grid;
-using Torsalin.UI.WPF.Stimyulsoft;
 using Microsoft.Win32;
 using System.Xml.Schema;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Extentions;
 using Torsalin.GenUI;
-using Torsalin.Logic.Permission;
 using Stimulsoft.Report;
-using Torsalin.Interfaces.Gis;
-using Torsalin.Server.Management.HProxies;
 
 namespace Torsalin.UI.Permission
 {

@@ -8,10 +8,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Torsalin.GenUI.Controls;
-using Torsalin.GenUI.EditorServices.Helpers;
-using Torsalin.MetaData.Business.Logic.Helpers.Configuration;
 using Torsalin.MetaData.Configuration;
-using Torsalin.UI.Repositories;
 using Torsalin.Common.Helpers;
 using Application = Torsalin.MetaData.Application;
 using Button = System.Windows.Controls.Button;
@@ -22,9 +19,6 @@ using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using Key = System.Windows.Input.Key;
 using Brush = System.Windows.Media.Brush;
 using System.Windows.Media;
-using Torsalin.GenUI.Resolvers;
-using Torsalin.MetaData.Configuration.Access;
-using Torsalin.UI.Classes;
 
 namespace Torsalin.UI.Reports
 {

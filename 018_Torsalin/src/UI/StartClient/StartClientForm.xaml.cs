@@ -17,14 +17,15 @@ namespace Torsalin.UI.StartClient
   using Torsalin.UI.Authentication;
   using Torsalin.UI.WPF.Buttons;
   using Torsalin.UI.WPF.Classes;
-  using Torsalin.UI.WPF.Diagnostic;
-  using Torsalin.UI.WPF.Visual;
-  using Interfaces.Common;
-  using SI.Common;
-  using TreeGrid;
+  using Torsalin.Interfaces.Common;
   using UI;
   using UI.StartClient;
   using WPF;
+
+  /// <summary>
+  /// Gives the user who logged in.
+  /// </summary>
+  public delegate IUser GetUserDelegate();
 
   /// <summary>
   /// Окно загрузки программы.

@@ -3,11 +3,8 @@ using Data.Galretia.Model;
 using Torsalin.Common.Reporting;
 using System.Collections.Generic;
 using System.Windows;
-using Data.Galretia.Client;
-using Priravo.Report.Resources;
 using Torsalin.UI.WPF;
 using System.Collections.Generic;
-using Torsalin.Common.Query;
 
 
 namespace Priravo.Report.Reports.Common

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using Priravo.Client;
 using System.Linq;
 using Priravo.Common;
 using Priravo.Calculation;
 using Data.Gis.Model;
 using Torsalin.Common;
-using Torsalin.Common.Analysis;
 
 namespace Priravo.Report.Reports.Regional
 {

@@ -1,8 +1,6 @@
 using System;
 
 using Torsalin.Common.Reporting;
-using Priravo.Report.ReportModel.Regional;
-using Torsalin.UI.WPF.Utility;
 
 namespace Priravo.Report.Reports.Regional
 {

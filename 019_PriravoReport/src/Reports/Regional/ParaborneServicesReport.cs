@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using Torsalin.Common.Reporting;
-using Torsalin.UI.WPF.Utility;
-using Priravo.Common.Dictionaries;
 
 namespace Priravo.Report.Reports.Regional
 {

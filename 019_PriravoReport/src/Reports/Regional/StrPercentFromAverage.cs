@@ -1,4 +1,3 @@
-using Priravo.Report.ReportModel.Regional;
 using System;
 
 namespace Priravo.Report.Reports.Regional

@@ -236,7 +236,7 @@ namespace Torsalin.Common.Adjustment
                     try
                     {
                         if (this.logger != null)
-                            this.logger.Log(ex);
+                            this.logger.Error(ex);
                     }
                     catch (Exception) { }
                 }
@@ -249,7 +249,7 @@ namespace Torsalin.Common.Adjustment
             var type = instance.GetType();
             var list = new List<ObjectProperty>();
 
-            var att1 = Attribute.GetCustomAttribute(type, typeof(AdjustmentControlAttribute), false) as AdjustmentControlAttribute;
+            var att1 = Attribute.GetCustomAttribute(type, typeof(AdjustmentAttribute), false) as AdjustmentAttribute;
             if (att1 != null)
             {
                 baseType = att1.Type;
@@ -257,7 +257,7 @@ namespace Torsalin.Common.Adjustment
 
             foreach (var pi in type.GetProperties())
             {
-                var propType = Attribute.GetCustomAttribute(pi, typeof(AdjustmentPropertyAttribute), false) as AdjustmentPropertyAttribute;
+                var propType = Attribute.GetCustomAttribute(pi, typeof(AdjustmentAttribute), false) as AdjustmentAttribute;
 
                 var myType = AdjustmentType.None;
                 // GetType() here is the concrete saver type, not the instance type. So every
@@ -292,7 +292,7 @@ namespace Torsalin.Common.Adjustment
                 list.AddRange(properties);
             }
             // SubSystem is the saver's class name and Type is the class-level attribute value.
-            // When the instance has no AdjustmentControlAttribute, Type is None.
+            // When the instance has no AdjustmentAttribute, Type is None.
             return new ObjectProperties(instance)
             {
                 SubSystem = GetType().Name,

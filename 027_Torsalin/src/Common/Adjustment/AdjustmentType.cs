@@ -6,5 +6,8 @@ namespace Torsalin.Common.Adjustment
     public enum AdjustmentType
     {
         User, Application, Hardware, Undefined, UserAndHardware,
+        // Kinds the adjustment models of the parts name: where an adjustment is kept and who sees it.
+        None, Service, SubSystem, CurrentUserOnly, Global, Local, LocalWithServerNotification, Private, Public, Client, ServerSide,
+        APPLICATION = Application,
     }
 }

@@ -80,7 +80,7 @@ namespace Torsalin.Common.Extensions
         {
             // An empty item is rejected as well as null, so callers must check the length before
             // matching.
-            if(item.IsNullOrEmpty())
+            if(string.IsNullOrEmpty(item))
                 throw new ArgumentNullException("item");
             if(searchPattern == null)
                 throw new ArgumentNullException("searchPattern");
@@ -162,7 +162,7 @@ namespace Torsalin.Common.Extensions
             if(final.Count != 0)
                 final.RemoveAt(0);
             // Adds the last candidate, which no change in value has flushed yet.
-            if(!temp.IsNullOrEmpty())
+            if(!string.IsNullOrEmpty(temp))
                 final.Add(temp);
 
             return final;
@@ -205,7 +205,7 @@ namespace Torsalin.Common.Extensions
         public static Nullable<int> TryExtractDigit(this string numstr)
         {
             int temp = 0;
-            if(numstr.IsNullOrEmpty()) return null;
+            if(string.IsNullOrEmpty(numstr)) return null;
             try
             {
                 // Unlike ExtractDigit, dots and commas are not stripped, so they feed in negative

@@ -61,7 +61,7 @@ namespace Torsalin.Common.IO
                 // finalizer-time disposal leaves it alone.
                 if (queueOwner && disposing)
                 {
-                    internalQueue.Close();
+                    internalQueue.Dispose();
                     internalQueue = null;
                 }
                 // Ownership is dropped even when the queue was not closed, so a later call cannot

@@ -28,7 +28,7 @@ namespace Torsalin.Common.IO
                 // remaining files from being removed.
                 tmpFiles.ForEach(delegate (string file)
                 {
-                    MyXmlUtils.EatException(() => File.Delete(file), true);
+                    XmlUtils.EatException(() => File.Delete(file), true);
                 });
             }
             catch (Exception ex)

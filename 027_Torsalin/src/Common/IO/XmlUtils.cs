@@ -70,8 +70,39 @@ namespace Torsalin.Common.IO
 
         }
 
+        /// <summary>
+        /// Выполняет действие, подавляя исключение; при trace исключение пишется в Trace
+        /// </summary>
+        public static void EatException(Action action, bool trace)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                if (trace)
+                    System.Diagnostics.Trace.TraceError("{0}", ex);
+            }
+        }
+
 
 
         #endregion
+    }
+}
+
+namespace Torsalin.Common.IO
+{
+    public static class XmlTextExtension
+    {
+        /// <summary>
+        /// Кодировка из объявления xml (encoding="..."); без объявления - UTF-8
+        /// </summary>
+        public static Encoding getEncoding(this string xml)
+        {
+            var match = System.Text.RegularExpressions.Regex.Match(xml ?? string.Empty, "^\\s*<\\?xml[^>]*encoding\\s*=\\s*[\"']([^\"']+)[\"']");
+            return match.Success ? Encoding.GetEncoding(match.Groups[1].Value) : Encoding.UTF8;
+        }
     }
 }

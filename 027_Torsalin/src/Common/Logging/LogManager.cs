@@ -113,6 +113,14 @@ namespace Torsalin.Common.Logging
         }
 
         /// <summary>
+        /// The logger of the named source.
+        /// </summary>
+        public static Logger GetLogger(string sourceName)
+        {
+            return new Logger(sourceName);
+        }
+
+        /// <summary>
         /// Returns the writer kept under the name; a name met for the first time gets a writer
         /// that sends to the default receivers.
         /// </summary>

@@ -272,6 +272,49 @@ namespace Torsalin.Common.Logging
 		}
 
 		/// <summary>
+		/// Formatted entries: <c>log.Error("Error getting {0}: {1}", name, ex.Message)</c>.
+		/// </summary>
+		public void Debug(string format, params object[] args)
+		{
+			Log(string.Format(format, args), LoggingLevel.Debug, 0);
+		}
+
+		public void Info(string format, params object[] args)
+		{
+			Log(string.Format(format, args), LoggingLevel.Info, 0);
+		}
+
+		public void Warning(string format, params object[] args)
+		{
+			Log(string.Format(format, args), LoggingLevel.Warning, 0);
+		}
+
+		public void Error(string format, params object[] args)
+		{
+			Log(string.Format(format, args), LoggingLevel.Error, 0);
+		}
+
+		public void InfoFormat(string format, params object[] args)
+		{
+			Info(format, args);
+		}
+
+		public void ErrorFormat(string format, params object[] args)
+		{
+			Error(format, args);
+		}
+
+		public void WarnFormat(string format, params object[] args)
+		{
+			Warning(format, args);
+		}
+
+		public void Warn(string format, params object[] args)
+		{
+			Warning(format, args);
+		}
+
+		/// <summary>
 		/// Writes an entry for an error the program cannot go on from, at Error level.
 		/// </summary>
 		public void Fatal(string message)

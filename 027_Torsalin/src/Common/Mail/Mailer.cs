@@ -49,7 +49,7 @@ namespace Torsalin.Common.Mail
 
             //Get default receivers from config
             var receivers = serverProps[Resources.ClientDefaultTo].Split(',');
-            // An empty config value yields a single empty entry, which MailAddress rejects once
+            // An empty config value yields a single empty entry, which IsValidMail rejects once
             // SendToDefault is set.
             DefaultMessageTo = receivers;
 
@@ -68,7 +68,14 @@ namespace Torsalin.Common.Mail
         /// <returns></returns>
         private bool IsValidMail(string email)
         {
-            return true;
+            try
+            {
+                return new MailAddress(email).Address == email;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         /// <summary>

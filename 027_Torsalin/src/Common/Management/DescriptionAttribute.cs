@@ -18,7 +18,7 @@ namespace Torsalin.Common.Management
         /// Initializes a new instance of the DescriptionAttribute class.
         /// </summary>
         /// <param name="description">Description of measuring unit.</param>
-        public DescriptionAttribute( string description ) { }
+        public DescriptionAttribute( string description ) { this.description = description; }
 
         /// <summary>
         /// Gets description of the measuring unit.

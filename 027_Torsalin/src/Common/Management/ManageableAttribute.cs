@@ -14,16 +14,16 @@ namespace Torsalin.Common.Management
         /// </summary>
         private ManagementOptions options;
 
-        public ManageableAttribute() { }
+        public ManageableAttribute() { options = ManagementOptions.Enabled; }
 
-        public ManageableAttribute( bool isEnabled ) { }
+        public ManageableAttribute( bool isEnabled ) { options = isEnabled ? ManagementOptions.Enabled : ManagementOptions.Disabled; }
 
-        public ManageableAttribute( ManagementOptions options ) { }
+        public ManageableAttribute( ManagementOptions options ) { this.options = options; }
 
 
         public ManagementOptions ManagementOptions
         {
-            get { return default( ManagementOptions ); }
+            get { return options; }
         }
     }
 }

@@ -26,19 +26,30 @@ namespace Torsalin.Common.Management
         private int cacheHashCode = 0;
         
 
+        public ManageableConstructorInfo( string name, string description, List<ManageableParameterInfo> parameters )
+            : base( name, description )
+        {
+            this.parameters = parameters ?? new List<ManageableParameterInfo>();
+        }
+
         public override bool Equals( object obj )
         {
-            return true;
+            return obj is ManageableConstructorInfo && ToString() == obj.ToString();
         }
 
         public override int GetHashCode()
         {
-            return 0;
+            if (cacheHashCode == 0)
+                cacheHashCode = ToString().GetHashCode();
+            return cacheHashCode;
         }
 
         public override string ToString()
         {
-            return null;
+            // Name(type1, type2, ...)
+            if (cacheString == null)
+                cacheString = Name + "(" + string.Join(", ", parameters.ConvertAll(p => p.TypeName).ToArray()) + ")";
+            return cacheString;
         }
 
         /// <summary>
@@ -46,13 +57,13 @@ namespace Torsalin.Common.Management
         /// </summary>
         public object Clone()
         {
-            return null;
+            return new ManageableConstructorInfo( _name, _description, parameters.ConvertAll(p => (ManageableParameterInfo)p.Clone()) );
         }
 
 
         public virtual List<ManageableParameterInfo> Parameters
         {
-            get { return null; }
+            get { return parameters; }
         }
     }
 }

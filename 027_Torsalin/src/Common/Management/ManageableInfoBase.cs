@@ -23,32 +23,40 @@ namespace Torsalin.Common.Management
         private int cacheHashCode = 0;
         
 
-        public ManageableInfoBase( string name, string description ) { }
+        public ManageableInfoBase( string name, string description )
+        {
+            _name = name;
+            _description = description;
+        }
 
 
         public virtual string Name
         {
-            get { return null; }
+            get { return _name; }
         }
 
         public virtual string Description
         {
-            get { return null; }
+            get { return _description; }
         }
 
         public override bool Equals( object obj )
         {
-            return true;
+            return obj != null && obj.GetType() == GetType() && ToString() == obj.ToString();
         }
 
         public override int GetHashCode()
         {
-            return 0;
+            if (cacheHashCode == 0)
+                cacheHashCode = ToString().GetHashCode();
+            return cacheHashCode;
         }
 
         public override string ToString()
         {
-            return null;
+            if (cacheString == null)
+                cacheString = _name ?? string.Empty;
+            return cacheString;
         }
     }
 }

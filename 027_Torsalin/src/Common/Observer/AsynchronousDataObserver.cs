@@ -113,7 +113,7 @@ namespace Torsalin.Common.Observer
 				}
 				else
 				{
-					log.Warn("Unable to add new object for processing");
+					log.Warning("Unable to add new object for processing");
 				}
 			}
 		}
@@ -147,6 +147,11 @@ namespace Torsalin.Common.Observer
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Processes one object taken from the queue.
+		/// </summary>
+		protected abstract void UpdateObject(object obj);
 
 		/// <summary>
 		/// The head node stays in the list while UpdateObject runs and is removed afterwards by

@@ -114,7 +114,7 @@ namespace Torsalin.Common.Observer
 				}
 				else
 				{
-					log.Warn("Unable to add new object for observers");
+					log.Warning("Unable to add new object for observers");
 				}
 			}
 		}
@@ -153,6 +153,14 @@ namespace Torsalin.Common.Observer
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Each processed object is passed on to this object's observers.
+		/// </summary>
+		protected override void UpdateObject(object obj)
+		{
+			NotifyObservers(obj);
+		}
 
 		#region private
 

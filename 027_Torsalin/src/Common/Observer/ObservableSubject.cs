@@ -119,7 +119,7 @@ namespace Torsalin.Common.Observer
 				}
 				else
 				{
-					log.Warn("Unable to add new object for observers");
+					log.Warning("Unable to add new object for observers");
 				}
 			}
 		}

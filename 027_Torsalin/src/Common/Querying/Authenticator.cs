@@ -37,7 +37,7 @@ namespace Torsalin.Common.Querying
             {
                 try
                 {
-                    var user = this.clientAuthentication.GetLogonUser(userName, password);
+                    var user = this.clientAuthentication.Authenticate(userName, password);
                     lock (needAuthenticateLock)
                     {
                         this.currentUser = user;
@@ -49,7 +49,7 @@ namespace Torsalin.Common.Querying
                    
                     // Only the login is logged; `throw;` rethrows with the original stack, and on
                     // failure the user, flag and time stay unchanged.
-                    LogHelper.GetLogger(typeof(Authenticator)).ErrorException(string.Format("login={0}", userName), ex);
+                    Logger.GetLogger(typeof(Authenticator).FullName).Error(string.Format("login={0}", userName), ex);
                     throw;
                 }
             }

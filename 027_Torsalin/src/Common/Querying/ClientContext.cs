@@ -1957,9 +1957,9 @@ namespace Torsalin.Common.Querying
         /// <param name="dodName">Name of the dod.</param>
         /// <param name="configurationName">Name of the configuration.</param>
         /// <returns></returns>
-        public MetaData.Interfaces.IConfiguration GetConfiguration(RIAConfiguration.ConfigurationConsumerType consumer, string dodName, string configurationName)
+        public global::Torsalin.MetaData.Interfaces.IConfiguration GetConfiguration(RIAConfiguration.ConfigurationConsumerType consumer, string dodName, string configurationName)
         {
-            return (MetaData.Interfaces.IConfiguration)this.CallGetConfigurationEnd(this.CallGetConfigurationBegin(this.user, consumer, dodName, configurationName, null, null));
+            return (global::Torsalin.MetaData.Interfaces.IConfiguration)this.CallGetConfigurationEnd(this.CallGetConfigurationBegin(this.user, consumer, dodName, configurationName, null, null));
         }
 
         public IAsyncResult GetConfigurationBegin(RIAConfiguration.ConfigurationConsumerType consumer, string dodName, string configurationName, AsyncCallback callback, object asyncState)
@@ -1967,9 +1967,9 @@ namespace Torsalin.Common.Querying
             return this.CallGetConfigurationBegin(this.user, consumer, dodName, configurationName, callback, asyncState);
         }
 
-        public MetaData.Interfaces.IConfiguration GetConfigurationEnd(IAsyncResult asyncResult)
+        public global::Torsalin.MetaData.Interfaces.IConfiguration GetConfigurationEnd(IAsyncResult asyncResult)
         {
-            return (MetaData.Interfaces.IConfiguration)this.CallGetConfigurationEnd(asyncResult);
+            return (global::Torsalin.MetaData.Interfaces.IConfiguration)this.CallGetConfigurationEnd(asyncResult);
         }
         #endregion
         #region Open/Close/Start/Stop

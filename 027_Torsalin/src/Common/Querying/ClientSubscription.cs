@@ -98,7 +98,7 @@ namespace Torsalin.Common.Querying
         {
             this.listener = listener;
             this.rawType = type;
-            compiledQuery = typeof(IQueryable<>).MakeGenericType(type).GetConstructor(new Type[] { typeof(IEnumerable<>).MakeGenericType(type) }).Invoke(new object[] { type.GetTable().ToArray() });
+            compiledQuery = type.GetTable();
             PrepareQueryMethod();
             owner = true;
         }
@@ -219,7 +219,7 @@ namespace Torsalin.Common.Querying
 
         protected virtual void SendToListener(EntityStateEntry entry)
         {
-            this.listener.SendEntityToClient(entry);
+            this.listener.Update(entry);
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace Torsalin.Common.Querying
             try
             {
                 this.rawType = type;
-                this.compiledQuery = typeof(IQueryable<>).MakeGenericType(type).GetConstructor(new Type[] { typeof(IEnumerable<>).MakeGenericType(type) }).Invoke(new object[] { type.GetTable().ToArray() });
+                this.compiledQuery = type.GetTable();
                 this.PrepareQueryMethod();
             }
             catch { this.broken = true; }
@@ -330,7 +330,7 @@ namespace Torsalin.Common.Querying
             var m = this.compiledQuery.GetType().GetMethod("Invoke");
             if (m.ReturnType != typeof(bool))
             {
-                var queryExtension = typeof(QueryableExtensions).MakeGenericType(args);
+                var queryExtension = typeof(QueryableExtensions<>).MakeGenericType(args);
                 this.invokeQueryMethod = queryExtension.GetMethod("IncludeEntity", BindingFlags.Static | BindingFlags.Public);
                 this.toListMethod = queryExtension.GetMethod("ToIList", BindingFlags.Static | BindingFlags.Public);
             }

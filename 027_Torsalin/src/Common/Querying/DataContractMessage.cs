@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Runtime.Serialization;
 using Torsalin.Common.Tcp;
@@ -24,22 +25,61 @@ namespace Torsalin.Common.Querying
             this.ToHandlerAddress = to;
             this.FromHandlerAddress = from;
             this.Subject = subject;            
-            this.ObjectBody = TypedObject.Construct(obj);            
+            this.ObjectBody = new TypedObject(obj);            
+        }
+
+        /// <param name="ttl">The time after which the message is expired and should be discarded</param>
+        public DataContractMessage(string to, string from, string subject, object obj, DateTime ttl)
+            : this(to, from, subject, obj)
+        {
+            this.TimeToLive = ttl;
         }
 
         /// <summary>
-        /// The body is held as a TypedObject. Setting it wraps the value through Construct, and
-        /// reading it unwraps through GetTypedObject.
+        /// The addresses and subject are kept in the message header.
+        /// </summary>
+        public string ToHandlerAddress
+        {
+            get { return Header.MessageTo; }
+            set { Header.MessageTo = value; }
+        }
+
+        public string FromHandlerAddress
+        {
+            get { return Header.MessageFrom; }
+            set { Header.MessageFrom = value; }
+        }
+
+        public string Subject
+        {
+            get { return Header.MessageSubject; }
+            set { Header.MessageSubject = value; }
+        }
+
+        [DataMember]
+        public TypedObject ObjectBody { get; set; }
+
+        [DataMember]
+        public DateTime? TimeToLive { get; set; }
+
+        private DataMessageHeader Header
+        {
+            get { return MessageHeader ?? (MessageHeader = new DataMessageHeader()); }
+        }
+
+        /// <summary>
+        /// The body is held as a TypedObject. Setting it wraps the value, and reading it unwraps
+        /// the TypedObject's Value.
         /// </summary>
         public sealed override object MessageBody
         {
             get
             {
-                return ObjectBody.GetTypedObject();
+                return ObjectBody == null ? null : ObjectBody.Value;
             }
             set
             {
-                ObjectBody = TypedObject.Construct(value);
+                ObjectBody = new TypedObject(value);
             }
         }
     }

@@ -61,5 +61,13 @@ namespace Torsalin.Common.Querying
             var where = query.ToTraceString().Substring(lastDot + 6);
             return where;
         }
+
+        /// <summary>
+        /// A query over an entity set of the context is an ObjectQuery.
+        /// </summary>
+        private static System.Data.Objects.ObjectQuery<TEntity> GetObjectQuery<TEntity>(this IQueryable<TEntity> clause) where TEntity : class
+        {
+            return (System.Data.Objects.ObjectQuery<TEntity>)clause;
+        }
     }
 }

@@ -34,8 +34,8 @@ namespace Torsalin.Common.Querying
             // over a single parameter that LINQ providers can translate.
             ParameterExpression pVisitor = Expression.Parameter(typeof(T));
 
-            Expression exprBodyLeft = new ExpressionVisitor(left.Parameters[0], pVisitor).Modify(left.Body);
-            Expression exprBodyRight = new ExpressionVisitor(right.Parameters[0], pVisitor).Modify(right.Body);
+            Expression exprBodyLeft = new ExpressionBuilder.Common.ExpressionVisitor(left.Parameters[0], pVisitor).Modify(left.Body);
+            Expression exprBodyRight = new ExpressionBuilder.Common.ExpressionVisitor(right.Parameters[0], pVisitor).Modify(right.Body);
             
             var combined = Expression.AndAlso(exprBodyLeft, exprBodyRight);
 
@@ -58,8 +58,8 @@ namespace Torsalin.Common.Querying
             ParameterExpression pVisitor = Expression.Parameter(typeof(T));
 
 
-            Expression exprBodyLeft = new ExpressionVisitor(left.Parameters[0], pVisitor).Modify(left.Body);
-            Expression exprBodyRight = new ExpressionVisitor(right.Parameters[0], pVisitor).Modify(right.Body);
+            Expression exprBodyLeft = new ExpressionBuilder.Common.ExpressionVisitor(left.Parameters[0], pVisitor).Modify(left.Body);
+            Expression exprBodyRight = new ExpressionBuilder.Common.ExpressionVisitor(right.Parameters[0], pVisitor).Modify(right.Body);
 
 
             // OrElse short-circuits, so the right side is not evaluated when the left is already

@@ -298,18 +298,18 @@ namespace Torsalin.Common.Scheduling
                     OnSystemTimeChanged();
                 }
 
-                UpdateNextExecutionTimes();
-
                 DateTime checkTime = systemTime.Add(systemTimeDelta);
                 IList<ScheduledTask> executionTasks = GetTasksForExecution(checkTime);
 
                 for (int i = 0; i < executionTasks.Count; i++)
                 {
-                    // OnStart is called on the worker thread before the runnable is handed to the
-                    // executor.
-                    executionTasks[i].Runnable.OnStart();
-                    executor.Execute(executionTasks[i].Runnable, null);
+                    // The executor marks the runnable pooled, with the time, as it takes it.
+                    executor.Execute(executionTasks[i].Runnable);
                 }
+
+                // Moves the tasks just started on to their next time; done after the due check,
+                // since a schedule's next time always lies after the time it is computed from.
+                UpdateNextExecutionTimes();
 
                 // Sleeps until the earliest due time. Adding or removing a task, or stopping, cuts
                 // the wait short through eventUpdate.

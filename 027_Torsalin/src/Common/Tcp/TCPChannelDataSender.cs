@@ -235,6 +235,16 @@ namespace Torsalin.Common.Tcp
         /// <param name="useIdle">useIdle</param>
         public bool EnqueueData(TCPPacket tcpPacket, TCPChannelSendDataCallback callback, object state, bool enqueueFirst, bool useIdle = true)
         {
+            RequestToSendData request = new RequestToSendData(tcpPacket, callback, state);
+            lock (queueListLockObject)
+            {
+                if (enqueueFirst)
+                    queueList.AddFirst(request);
+                else
+                    queueList.AddLast(request);
+            }
+            if (processEvent != null)
+                processEvent.Set();
             return true;
         }
         #endregion
@@ -246,6 +256,38 @@ namespace Torsalin.Common.Tcp
         /// </summary>
         private void ThreadProc()
         {
+            WaitHandle[] events = new WaitHandle[] { stopEvent, processEvent };
+            while (WaitHandle.WaitAny(events) != 0)
+            {
+                processEvent.Reset();
+                while (true)
+                {
+                    RequestToSendData request;
+                    lock (queueListLockObject)
+                    {
+                        if (queueList.Count == 0)
+                            break;
+                        request = queueList.First.Value;
+                        queueList.RemoveFirst();
+                    }
+                    // Данные уходят по всем соединениям канала
+                    try
+                    {
+                        TCPConnectionInfo[] connections;
+                        lock (channel.Connections)
+                            connections = channel.Connections.ToArray();
+                        foreach (TCPConnectionInfo connection in connections)
+                            channel.Send(connection, request.Data);
+                        request.TCPPacket.SendCount++;
+                    }
+                    catch (Exception ex)
+                    {
+                        request.LastException = new TorsalinException(ex.Message, ex);
+                    }
+                    if (request.Callback != null)
+                        request.Callback(request.State, request.LastException);
+                }
+            }
         }
 
         #endregion

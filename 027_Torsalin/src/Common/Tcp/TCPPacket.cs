@@ -96,6 +96,19 @@ namespace Torsalin.Common.Tcp
             }
         }
        
+        /// <summary>
+        /// When the packet was queued for sending; kept on this side only
+        /// </summary>
+        public DateTime EnqueueTime { get; set; }
+
+        /// <summary>
+        /// The bytes sent in transmission: the packet's body
+        /// </summary>
+        public byte[] PacketData
+        {
+            get { return MessageBody as byte[]; }
+        }
+
         #endregion
     }
 }

@@ -3,14 +3,14 @@ using System.Threading;
 namespace Torsalin.Common.Threading
 {
     /// <summary>
-    /// The routine a sealed worker runs on each wake; it gets the worker's log.
+    /// The routine a sealed worker runs on each wake; it gets the worker itself.
     /// </summary>
-    public delegate void AsynchronousSealedWorkerThreadStart(Torsalin.Common.Logging.Logger log);
+    public delegate void AsynchronousSealedWorkerThreadStart(AsynchronousSealedWorker worker);
 
 	public sealed class AsynchronousSealedWorker : AsynchronousWorker
 	{
 		private bool disposed;
-		private readonly AsynchronousSealedWorkerThreadStart work;
+		private AsynchronousSealedWorkerThreadStart work;
 
         public AsynchronousSealedWorker(AsynchronousSealedWorkerThreadStart work, int firstWaitTimeout = 0)
             : base(firstWaitTimeout)
@@ -42,10 +42,9 @@ namespace Torsalin.Common.Threading
 		{
 			base.AsyncWork();
 
-			// A null routine leaves the thread waking with nothing to run. log is passed as the
-			// base holds it, and the base never assigns it.
+			// A null routine leaves the thread waking with nothing to run.
 			if (work != null)
-				work(this.log);
+				work(this);
 		}
 
 		public void Start(ThreadPriority threadPriority = ThreadPriority.Normal)
@@ -56,6 +55,29 @@ namespace Torsalin.Common.Threading
 		public void Stop(int stopWaitTimeout)
 		{
 			this.StopInternalThread(stopWaitTimeout);
+		}
+
+		/// <summary>
+		/// False once a stop was asked for; a routine that loops by itself checks it.
+		/// </summary>
+		public bool CanWork
+		{
+			get { return !this.stopEvent.WaitOne(0); }
+		}
+
+		/// <summary>
+		/// Starts the thread with the given routine and runs it at once.
+		/// </summary>
+		public void RunAsynchronousWork(AsynchronousSealedWorkerThreadStart routine)
+		{
+			this.work = routine;
+			this.Start();
+			this.newWorkEvent.Set();
+		}
+
+		public void StopWork(int stopWaitTimeout)
+		{
+			this.Stop(stopWaitTimeout);
 		}
 		#endregion
 	}

@@ -100,62 +100,216 @@ namespace Torsalin.Common.Threading
 		/// </summary>
 		public Executor(IThreadPool pool, bool checkUniqueness)
 		{
+			if (pool == null)
+			{
+				throw new ArgumentNullException("pool");
+			}
+			this.pool = pool;
+			this.maxPoolSize = pool.MaxPoolSize;
+			this.checkUniqueness = checkUniqueness;
+			tasks = new List<IRunnable>();
+			changeEvents = new List<TaskStateChangeEvent>();
+			listeners = new List<ITaskStateListener>();
+			stopEvent = new ManualResetEvent(false);
+			updateEvent = new AutoResetEvent(false);
 		}
 
 		public Executor(uint maxPoolSize, uint maxQueueCapacity, bool checkUniqueness)
+			: this(new ThreadPool(maxPoolSize, maxQueueCapacity), checkUniqueness)
 		{
+			this.poolOwner = true;
+			this.maxQueueCapacity = maxQueueCapacity;
 		}
 
 		public void Dispose()
 		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
 		}
 
 		private void Dispose(bool disposing)
 		{
+			if (disposed)
+			{
+				return;
+			}
+			if (disposing)
+			{
+				Stop(0);
+				if (poolOwner && pool != null)
+				{
+					pool.Dispose();
+				}
+				stopEvent.Close();
+				updateEvent.Close();
+			}
+			disposed = true;
 		}
 
 		public void Execute(IRunnable runnable)
 		{
+			if (runnable == null)
+			{
+				throw new ArgumentNullException("runnable");
+			}
+			lock (tasks)
+			{
+				if (checkUniqueness && tasks.Contains(runnable))
+				{
+					throw new ExecutorException();
+				}
+				// An owned pool is gone while the executor is stopped.
+				if (pool == null)
+				{
+					throw new ExecutorException();
+				}
+				tasks.Add(runnable);
+			}
+			AddChangeEvent(runnable, TaskState.Pooled, null);
+			try
+			{
+				pool.Execute(runnable, this);
+			}
+			catch
+			{
+				lock (tasks)
+				{
+					tasks.Remove(runnable);
+				}
+				throw;
+			}
 		}
 
 		public TaskCancelResult Cancel(IRunnable runnable, int waitTimeout)
 		{
-			return default(TaskCancelResult);
+			return pool.Cancel(runnable, waitTimeout);
 		}
 
 		public void AddTaskStateListener(ITaskStateListener listener)
 		{
+			lock (listeners)
+			{
+				listeners.Add(listener);
+				listenerCount = (uint)listeners.Count;
+			}
 		}
 
 		public void RemoveTaskStateListener(ITaskStateListener listener)
 		{
+			lock (listeners)
+			{
+				listeners.Remove(listener);
+				listenerCount = (uint)listeners.Count;
+			}
 		}
 
 		public bool IsExecuting(IRunnable runnable)
 		{
-			return true;
+			lock (tasks)
+			{
+				return tasks.Contains(runnable);
+			}
 		}
 
 		public IList<IRunnable> ExecutingTasks {
 			get {
-				return null;
+				lock (tasks)
+				{
+					return tasks.ToArray();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Number of tasks the pool is running at the moment.
+		/// </summary>
+		public uint ActiveThreadsCount {
+			get {
+				lock (tasks)
+				{
+					return (uint)tasks.FindAll(t => t.State == TaskState.Started).Count;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Maximum number of threads of the pool.
+		/// </summary>
+		public uint MaxTreadsCount {
+			get {
+				return pool.MaxPoolSize;
+			}
+			set {
+				maxPoolSize = value;
+				pool.MaxPoolSize = value;
 			}
 		}
 
 		public void Start()
 		{
+			if (workingFlag)
+			{
+				return;
+			}
+			// An owned pool shut down by Stop is built again.
+			if (pool == null)
+			{
+				pool = new ThreadPool(maxPoolSize, maxQueueCapacity);
+			}
+			workingFlag = true;
+			stopEvent.Reset();
+			notifyThread = new Thread(new ThreadStart(NotifyThreadProc));
+			notifyThread.IsBackground = true;
+			notifyThread.Start();
 		}
 
 		public void Stop(int waitTimeout)
 		{
+			if (!workingFlag)
+			{
+				return;
+			}
+			workingFlag = false;
+			if (poolOwner)
+			{
+				pool.Shutdown(waitTimeout);
+				pool.Dispose();
+				pool = null;
+			}
+			stopEvent.Set();
+			notifyThread.Join(waitTimeout);
+			notifyThread = null;
 		}
 
 		void ITaskOwner.OnTaskStarted(IRunnable runnable)
 		{
+			runnable.State = TaskState.Started;
+			AddChangeEvent(runnable, TaskState.Started, null);
 		}
 
 		void ITaskOwner.OnTaskCompleted(TaskCompleteEvent completeEvent)
 		{
+			TaskState state = completeEvent.Result == TaskExecutionResult.Succeeded ? TaskState.Completed
+				: completeEvent.Result == TaskExecutionResult.Failed ? TaskState.Failed : TaskState.Canceled;
+			completeEvent.Runnable.State = state;
+			lock (tasks)
+			{
+				tasks.Remove(completeEvent.Runnable);
+			}
+			AddChangeEvent(completeEvent.Runnable, state, completeEvent.Message);
+		}
+
+		private void AddChangeEvent(IRunnable runnable, TaskState state, string message)
+		{
+			if (listenerCount == 0)
+			{
+				return;
+			}
+			lock (changeEvents)
+			{
+				changeEvents.Add(new TaskStateChangeEvent(runnable, state, message));
+			}
+			updateEvent.Set();
 		}
 
 		/// <summary>
@@ -163,9 +317,10 @@ namespace Torsalin.Common.Threading
 		/// </summary>
 		public bool CheckUniqueness {
 			get {
-				return true;
+				return checkUniqueness;
 			}
 			set {
+				checkUniqueness = value;
 			}
 		}
 
@@ -174,6 +329,28 @@ namespace Torsalin.Common.Threading
 		/// </summary>
 		private void NotifyThreadProc()
 		{
+			WaitHandle[] events = new WaitHandle[] { stopEvent, updateEvent };
+			while (WaitHandle.WaitAny(events) != 0)
+			{
+				TaskStateChangeEvent[] pending;
+				ITaskStateListener[] receivers;
+				lock (changeEvents)
+				{
+					pending = changeEvents.ToArray();
+					changeEvents.Clear();
+				}
+				lock (listeners)
+				{
+					receivers = listeners.ToArray();
+				}
+				foreach (TaskStateChangeEvent changeEvent in pending)
+				{
+					foreach (ITaskStateListener listener in receivers)
+					{
+						listener.OnTaskStateChange(changeEvent);
+					}
+				}
+			}
 		}
 	}
 }

@@ -47,5 +47,15 @@ namespace Torsalin.Common.Threading
         /// True while the runnable is in the executing list.
         /// </summary>
         bool IsExecuting(IRunnable runnable);
+
+        /// <summary>
+        /// Maximum number of threads that run tasks at once.
+        /// </summary>
+        uint MaxTreadsCount { get; set; }
+
+        /// <summary>
+        /// Number of tasks running at the moment.
+        /// </summary>
+        uint ActiveThreadsCount { get; }
     }
 }

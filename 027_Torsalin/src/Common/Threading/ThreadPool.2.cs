@@ -85,7 +85,7 @@ namespace Torsalin.Common.Threading
             {
                 // Runs on the worker thread before the runnable; an exception here is not caught
                 // and stops the worker thread.
-                owner.RunTaskStarted(this);
+                owner.OnTaskStarted(runnable);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Torsalin.Common.Threading
             {
                 // Called on the worker thread, so the owner must be able to handle completions
                 // arriving at the same time from several workers.
-                owner.RunTaskCompleted(runnable, result, message);
+                owner.OnTaskCompleted(new TaskCompleteEvent(runnable, result, message));
             }
         }
 
@@ -145,6 +145,8 @@ namespace Torsalin.Common.Threading
         /// Flag for whether the worker has been disposed
         /// </summary>
         private bool disposed = false;
+
+        private static readonly Logger log = Logger.GetLogger(typeof(ThreadPoolWorker).FullName);
 
         #endregion
 
@@ -215,26 +217,32 @@ namespace Torsalin.Common.Threading
             // restarting the thread.
             if (Config.EnableThreadPoolLogging.Value)
             {
-                EventLogger.LogEvent(String.Format("Thread Started"), LogLevel.Debug);
+                log.Debug(String.Format("Thread Started"));
             }
 
-            // The loop only runs while the event stays signalled; once Set, WaitOne returns true
-            // at once on every pass, so the task runs again and again until Abort or Dispose sets
-            // a flag. Nothing in the class calls Reset.
+            // The loop runs once Start has signalled the event, then takes the pool's next queued
+            // task after each one, until the queue is empty or Abort or Dispose sets a flag.
             while (disposed == false && aborted == false && canWorkEvent.WaitOne())
             {
                 if (Config.EnableThreadPoolLogging.Value)
                 {
-                    EventLogger.LogEvent(String.Format("Thread Signalled"), LogLevel.Debug);
+                    log.Debug(String.Format("Thread Signalled"));
                 }
 
                 // Execute the task
                 RunTask();
+
+                task = aborted ? null : owner.GetTask();
+                if (task == null)
+                {
+                    break;
+                }
             }
+            owner.WorkerDone(this);
 
             if (Config.EnableThreadPoolLogging.Value)
             {
-                EventLogger.LogEvent(String.Format("Thread Stopped"), LogLevel.Debug);
+                log.Debug(String.Format("Thread Stopped"));
             }
         }
 
@@ -252,7 +260,7 @@ namespace Torsalin.Common.Threading
             {
                 if (Config.EnableThreadPoolLogging.Value)
                 {
-                    EventLogger.LogEvent(String.Format("Starting Worker Thread"), LogLevel.Debug);
+                    log.Debug(String.Format("Starting Worker Thread"));
                 }
 
                 // Start the worker thread
@@ -260,6 +268,7 @@ namespace Torsalin.Common.Threading
                 // The thread is not a background thread, so it keeps the process alive until the
                 // loop exits.
                 thread.Start();
+                canWorkEvent.Set();
             }
         }
 
@@ -344,9 +353,9 @@ namespace Torsalin.Common.Threading
                 // gets exactly one completion report for each run that gets this far.
                 try
                 {
-                    // Stays Unknown when the task holds no runnable, and that value is what gets
+                    // Stays Succeeded when the task holds no runnable, and that value is what gets
                     // reported to the owner.
-                    TaskExecutionResult result = TaskExecutionResult.Unknown;
+                    TaskExecutionResult result = TaskExecutionResult.Succeeded;
 
                     // Check if pool is aborted before attempting to run task
                     if (aborted == false)
@@ -354,7 +363,7 @@ namespace Torsalin.Common.Threading
                         // Execute the task
                         if (task.Runnable != null)
                         {
-                            result = task.Runnable.Run();
+                            task.Runnable.Run();
                         }
                     }
                     else
@@ -362,7 +371,7 @@ namespace Torsalin.Common.Threading
                         // Reached when Abort is called between the wait returning and the task
                         // starting; the runnable is not run but the owner is still told the
                         // result.
-                        result = TaskExecutionResult.Aborted;
+                        result = TaskExecutionResult.Canceled;
                     }
 
                     // Callback to the task when it has completed to let it
@@ -373,11 +382,11 @@ namespace Torsalin.Common.Threading
                 {
                     // Any exception from Run or from the owner's started/completed callbacks lands
                     // here, and the full text is passed on as the completion message.
-                    ErrorLogger.WriteLine(ErrorLogger.LogLevel.Error, ex.ToString());
+                    log.Error(ex.ToString());
 
                     // Callback to the task when it has completed to let it
                     // release owner locks and usurpships
-                    task.OnTaskComplete(TaskExecutionResult.Exception, ex.ToString());
+                    task.OnTaskComplete(TaskExecutionResult.Failed, ex.ToString());
                 }
             }
         }

@@ -58,25 +58,36 @@ namespace Torsalin.Common.Threading
 
 			public bool IsRunnableEqual(object item)
 			{
-				return true;
+				ThreadPoolTask task = item as ThreadPoolTask;
+				return task != null && ReferenceEquals(task.Runnable, runnable);
 			}
 		}
 
-		public ThreadPool()
+		public ThreadPool() : this(DefaultMaxPoolSize, DefaultMaxQueueCapacity)
 		{
 		}
 
-		public ThreadPool(uint maxQueueCapacity)
+		public ThreadPool(uint maxQueueCapacity) : this(DefaultMaxPoolSize, maxQueueCapacity)
 		{
 		}
 
 		public ThreadPool(uint maxPoolSize, uint maxQueueCapacity)
 		{
+			this.maxPoolSize = maxPoolSize;
+			this.maxQueueCapacity = maxQueueCapacity;
+			taskQueue = new FastSyncQueue(maxQueueCapacity);
+			workers = new List<ThreadPoolWorker>();
+			stopEvent = new ManualResetEvent(false);
+			newTaskEvent = new AutoResetEvent(false);
+			workerDoneEvent = new AutoResetEvent(false);
+			StartInternalThread();
 		}
 
 		// IDisposable
 		public void Dispose()
 		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
 		}
 
 		/// <summary>
@@ -86,25 +97,71 @@ namespace Torsalin.Common.Threading
 
 		private void Dispose(bool disposing)
 		{
+			if (disposed)
+			{
+				return;
+			}
+			if (disposing)
+			{
+				Shutdown();
+				taskQueue.Dispose();
+			}
+			disposed = true;
 		}
 
 		public void Execute(IRunnable runnable, ITaskOwner owner)
 		{
+			if (runnable == null)
+			{
+				throw new ArgumentNullException("runnable");
+			}
+			// A pool that is shut down, or whose queue is full, takes no more tasks.
+			if (shutdownFlag)
+			{
+				throw new ThreadPoolException();
+			}
+			runnable.State = TaskState.Pooled;
+			runnable.PooledTime = DateTime.Now;
+			if (!taskQueue.Add(new ThreadPoolTask(this, runnable, owner)))
+			{
+				throw new ThreadPoolException();
+			}
+			newTaskEvent.Set();
 		}
 
 		public TaskCancelResult Cancel(IRunnable runnable, int waitTimeout)
 		{
-			return default(TaskCancelResult);
+			TaskComparer comparer = new TaskComparer(runnable);
+			// A queued task is taken out and reported as canceled without being run.
+			ThreadPoolTask task = (ThreadPoolTask)taskQueue.RemoveWithCondition(comparer.IsRunnableEqual);
+			if (task != null)
+			{
+				runnable.State = TaskState.Canceled;
+				task.OnTaskComplete(TaskExecutionResult.Canceled, null);
+				return TaskCancelResult.Success;
+			}
+			// A working task is let finish; its worker stops afterwards.
+			ThreadPoolWorker worker;
+			lock (workers)
+			{
+				worker = workers.Find(w => w.Task != null && comparer.IsRunnableEqual(w.Task));
+			}
+			if (worker == null)
+			{
+				return TaskCancelResult.TaskNotFound;
+			}
+			worker.Abort();
+			return worker.Join(waitTimeout) ? TaskCancelResult.Success : TaskCancelResult.WaitTimeout;
 		}
 
 		public bool Shutdown()
 		{
-			return true;
+			return Shutdown(true, true, 0);
 		}
 
 		public bool Shutdown(int waitTimeout)
 		{
-			return true;
+			return Shutdown(false, false, waitTimeout);
 		}
 
 		/// <summary>
@@ -113,20 +170,59 @@ namespace Torsalin.Common.Threading
 		/// </summary>
 		public bool Shutdown(bool includeWorkingTask, bool includeQueuedTask, int waitTimeout)
 		{
-			return true;
+			shutdownFlag = true;
+			if (includeQueuedTask)
+			{
+				ThreadPoolTask task;
+				while ((task = (ThreadPoolTask)taskQueue.Extract()) != null)
+				{
+					task.Runnable.State = TaskState.Canceled;
+					task.OnTaskComplete(TaskExecutionResult.Canceled, null);
+				}
+			}
+			if (includeWorkingTask)
+			{
+				lock (workers)
+				{
+					workers.ForEach(w => w.Abort());
+				}
+			}
+			// Waits for the workers to run out the tasks left to them.
+			int start = System.Environment.TickCount;
+			bool result = true;
+			while (true)
+			{
+				lock (workers)
+				{
+					if (workers.Count == 0 && taskQueue.IsEmpty())
+					{
+						break;
+					}
+				}
+				if (waitTimeout != Timeout.Infinite && GetTicksFrom(start) >= waitTimeout)
+				{
+					result = false;
+					break;
+				}
+				Thread.Sleep(10);
+			}
+			StopInternalThread(waitTimeout);
+			return result;
 		}
 
 		public uint Count {
 			get {
-				return 0;
+				return (uint)taskQueue.Count;
 			}
 		}
 
 		public uint MaxPoolSize {
 			get {
-				return 0;
+				return maxPoolSize;
 			}
 			set {
+				maxPoolSize = value;
+				newTaskEvent.Set();
 			}
 		}
 
@@ -135,27 +231,64 @@ namespace Torsalin.Common.Threading
 		/// </summary>
 		internal ThreadPoolTask GetTask()
 		{
-			return null;
+			lock (workers)
+			{
+				return (ThreadPoolTask)taskQueue.Extract();
+			}
 		}
 
 		internal void WorkerDone(ThreadPoolWorker worker)
 		{
+			lock (workers)
+			{
+				workers.Remove(worker);
+				workersCount = (uint)workers.Count;
+			}
+			workerDoneEvent.Set();
 		}
 
 		private void StartInternalThread()
 		{
+			workThread = new Thread(new ThreadStart(ThreadProc));
+			workThread.IsBackground = true;
+			workThread.Start();
 		}
 
 		private void StopInternalThread(int waitTimeout)
 		{
+			if (workThread == null)
+			{
+				return;
+			}
+			stopEvent.Set();
+			workThread.Join(waitTimeout);
+			workThread = null;
 		}
 
+		/// <summary>
+		/// Starts a worker for each queued task while fewer than maxPoolSize workers run.
+		/// </summary>
 		private void ThreadProc()
 		{
+			WaitHandle[] events = new WaitHandle[] { stopEvent, newTaskEvent, workerDoneEvent };
+			while (WaitHandle.WaitAny(events) != 0)
+			{
+				lock (workers)
+				{
+					while (workers.Count < maxPoolSize && !taskQueue.IsEmpty())
+					{
+						AddThread((ThreadPoolTask)taskQueue.Extract());
+					}
+				}
+			}
 		}
 
 		private void AddThread(ThreadPoolTask task)
 		{
+			ThreadPoolWorker worker = new ThreadPoolWorker(this, task);
+			workers.Add(worker);
+			workersCount = (uint)workers.Count;
+			worker.Start();
 		}
 
 		/// <summary>
@@ -163,7 +296,7 @@ namespace Torsalin.Common.Threading
 		/// </summary>
 		private int GetTicksFrom(int t)
 		{
-			return 0;
+			return unchecked(System.Environment.TickCount - t);
 		}
 	}
 }

@@ -57,7 +57,7 @@ namespace Torsalin.Common.Udp
 
             dataForSend = new List<byte[]>();
             dataForSendLock = new object();
-            log = Logger.GetLogger(this.GetType());
+            log = Logger.GetLogger(this.GetType().FullName);
             sendEvent = new ManualResetEvent(false);
             senderStopEvent = new ManualResetEvent(false);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torsalin.MetaData.Interfaces;
 using System.Linq.Expressions;
+using Torsalin.MetaData.Configuration.UI;
 using Torsalin.MetaData.Configuration.UI.Visualizers;
 using Torsalin.Common.Querying.Filters;
 using Torsalin.Common.Querying;

@@ -24,11 +24,6 @@ using Data.Galretia.Model.Old;
 
 namespace Priravo.Server.Linking.Channels.GsmChannel
 {
-    public enum ModemDataExchangeMode
-    {
-        Session = 0, OnLine
-        , KeepOnLineByOtherSide
-    }
     public class SnapGSMDirectChannel : ServiceBasis, ILinkingChannel, IDisposable
     {
         #region Public Members

@@ -11,6 +11,7 @@ using Priravo.Server.Linking.ParsersAndMaterializers;
 using Data.Linking.Model.Old;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
+using Message = Torsalin.Common.Querying.Message;
 using Torsalin.Interfaces.Statistic;
 using Torsalin.Periphery.Com.Modem;
 using Torsalin.Server.Services.Queue;
@@ -870,7 +871,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
             {
                 // Changing the line while running waits for the worker to stop and reopens TAPI.
                 // InitTapi reads LineId, which still returns the old value at this point.
-                if (State == Torsalin.Server.ServiceState.Runned)
+                if (State == Torsalin.Server.ServiceState.Started)
                 {
                     if (lineId != value)
                     {

@@ -10,8 +10,6 @@ using System.Threading;
 using Priravo.Server.Linking.Services;
 using System.Data.Objects;
 using Data.Linking.Model.Old;
-using Torsalin.Common.Model.Common.Service;
-using Torsalin.Common.Model.Common;
 
 namespace Priravo.Server.Linking.Channels.WcfTcpChannel
 {

@@ -13,18 +13,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
-using Torsalin.Protocol.Messages.Numbers;
-using Data.Linking.Model.Services;
 using Data.Linking.Model;
 using Torsalin.Server.Services.Queue;
 using Torsalin.Common.Querying;
 using Priravo.Server.Linking.Utility;
+using Message = Torsalin.Common.Querying.Message;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using Priravo.Server.Linking.Compression;
 using System.ComponentModel;
 using Torsalin.Common.Logging;
-using Torsalin.Snap.Interfaces;
 using Torsalin.Common;
 using Priravo.Common;
 
@@ -308,6 +305,44 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
 
             CheckContextIn(Source);
         }
+
+        // The contract also offers each operation in the begin/end form; on this side they run the
+        // same operations above.
+        public IAsyncResult BeginRecieveData(TorsalinRawMessage message, AsyncCallback callback, object asyncState)
+        {
+            return ((Action<TorsalinRawMessage>)RecieveData).BeginInvoke(message, callback, asyncState);
+        }
+
+        public void EndRecieveData(IAsyncResult result)
+        {
+            EndOperation(result);
+        }
+
+        public IAsyncResult BeginDataPosted(TorsalinRawMessage message, AsyncCallback callback, object asyncState)
+        {
+            return ((Action<TorsalinRawMessage>)DataPosted).BeginInvoke(message, callback, asyncState);
+        }
+
+        public void EndDataPosted(IAsyncResult result)
+        {
+            EndOperation(result);
+        }
+
+        public IAsyncResult BeginPing(int Source, int Dest, AsyncCallback callback, object asyncState)
+        {
+            return ((Action<int, int>)Ping).BeginInvoke(Source, Dest, callback, asyncState);
+        }
+
+        public void EndPing(IAsyncResult result)
+        {
+            EndOperation(result);
+        }
+
+        private static void EndOperation(IAsyncResult result)
+        {
+            dynamic operation = ((System.Runtime.Remoting.Messaging.AsyncResult)result).AsyncDelegate;
+            operation.EndInvoke(result);
+        }
         #endregion
 
         public void SendData(TorsalinRawMessage Obj)
@@ -342,7 +377,7 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
                     {
                         try
                         {
-                            passive.GetCallbackChannel<IWcfDataReciever>().RecieveData(Obj);
+                            passive.GetCallbackChannel<IWcfDataRecieverCallback>().RecieveData(Obj);
                             return;
                         }
                         catch (Exception ex)
@@ -962,6 +997,14 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
 
         #region ILinkingChannel Members
 
+
+        /// <summary>
+        /// Re-reads the hosted abonents and restarts pinging from each of them.
+        /// </summary>
+        public void RefreshChannelInfo()
+        {
+            refreshPingAbonents();
+        }
 
         public bool TransmittingTickets
         {

@@ -2,8 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.ServiceModel;
-using Torsalin.Common.Paths;
-using Torsalin.Server.Transfers;
+using Torsalin.Common.Logging;
 
 namespace Torsalin.Server.Services.FileManagement
 {

@@ -1,10 +1,6 @@
 using System.ServiceModel;
-using Torsalin.Common.Service.CallbackContract;
-using Torsalin.Common.Service.ServiceContract;
 using Torsalin.Common.WCF;
-using Torsalin.Common.WCF.Proxy;
-using Torsalin.Common.WCF.Config.Host;
-using Torsalin.Server.Transfers;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.Server.Services.FileManagement
 {
@@ -37,13 +33,13 @@ namespace Torsalin.Server.Services.FileManagement
 
         protected override void StartService()
         {
-            _hostManager = new ServiceHostManager(null, null, ServiceHostName, BindingName, BehaviorName, AddressName);
-            _hostManager.OpenHosting(fileManager);
+            _hostManager = (ServiceHostManager)RC.Get<IServiceHostManager>(ServiceHostName);
+            _hostManager.PublishEndpoint(typeof(IFileManager), fileManager, BindingName, BehaviorName, AddressName);
         }
 
         protected override void StopService()
         {
-            _hostManager.CloseHosting(true);
+            _hostManager.CloseEndpoint(AddressName);
         }
 
         protected override void UnInitializeService()

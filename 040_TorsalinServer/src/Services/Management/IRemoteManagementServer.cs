@@ -13,7 +13,9 @@ namespace Torsalin.Server.Services.Management
 	/// Удалённый сервер управления
 	/// </summary>
 	[ServiceContract]
+#if JOB_TASKS // the job-task known types (Torsalin.Common.Tasks) are missing, so WCFManagementServerKnownTypes stays out
 	[ServiceKnownType("RegisterKnownTypes", typeof(WCFManagementServerKnownTypes))]
+#endif
 	public interface IRemoteManagementServer
 	{
 		/// <summary>
@@ -34,6 +36,7 @@ namespace Torsalin.Server.Services.Management
 		/// <param name="name">Имя регистрируемого объекта управления</param>
         /// <param name="session">Юзер информация</param>
 		[WebInvoke(BodyStyle = WebMessageBodyStyle.Wrapped)]
+        [OperationContract]
 		[FaultContract(typeof(AuthorisationFault))]
 		[FaultContract(typeof(ManagementExceptionFault))]
         void UnregisterManageableObject(String name, String session);

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torsalin.Common.Logging;
+using Torsalin.Common.Management;
+using Torsalin.Server.Services.Management;
 
 namespace Torsalin.Server.Management.Services
 {
@@ -24,9 +26,13 @@ namespace Torsalin.Server.Management.Services
 
         public void Start()
         {
-            if (!IsRegistered(ServerObjectName))
+            // the server and the management service both start it, on different threads
+            lock (objects)
             {
-                RegisterManageableObject(ServerObjectName, server);
+                if (!IsRegistered(ServerObjectName))
+                {
+                    RegisterManageableObject(ServerObjectName, server);
+                }
             }
 
             log.Info("Сервер управления запущен");
@@ -101,6 +107,70 @@ namespace Torsalin.Server.Management.Services
         public string GetName()
         {
             return System.Environment.MachineName;
+        }
+
+        /// <summary>
+        /// Creates an object of the named class (assembly-qualified or found in the loaded
+        /// assemblies) and registers it under the given name.
+        /// </summary>
+        public object CreateManageableObject(string name, string className)
+        {
+            return CreateManageableObjectWhithParameters(name, className, new object[0]);
+        }
+
+        public object CreateManageableObjectWhithParameters(string name, string className, object[] parameters)
+        {
+            Type type = Type.GetType(className) ?? AppDomain.CurrentDomain.GetAssemblies()
+                .Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
+            if (type == null)
+            {
+                throw new Exceptions.InvalidUsageException("Class '" + className + "' is not found.", this);
+            }
+
+            object obj = Activator.CreateInstance(type, parameters ?? new object[0]);
+            RegisterManageableObject(name, obj);
+            return obj;
+        }
+
+        public ManageableObjectInfo GetManageableObjectInfo(string name)
+        {
+            return new ManageableObjectInfo(name, Get(name));
+        }
+
+        public Property GetProperty(string name, string propertyName)
+        {
+            return Get(name).GetProperty(propertyName, this);
+        }
+
+        public List<Property> GetProperties(string name, string[] properties)
+        {
+            return Get(name).GetProperties(properties, this);
+        }
+
+        public void SetProperty(string name, Property property)
+        {
+            Get(name).SetProperty(property, this);
+        }
+
+        public void SetProperties(string name, List<Property> properties)
+        {
+            Get(name).SetProperties(properties, this);
+        }
+
+        public object InvokeOperation(string name, string operationName, object[] parameters)
+        {
+            return Get(name).InvokeOperation(operationName, this, parameters);
+        }
+
+        private object Get(string name)
+        {
+            object obj = GetManageableObject(name);
+            if (obj == null)
+            {
+                throw new Exceptions.InvalidUsageException("Object '" + name + "' is not registered.", this);
+            }
+
+            return obj;
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Threading;
 using Torsalin.Common.Management;
 using Torsalin.Common.Logging;
 using Torsalin.Common.WCF;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.Server.Services.Management
 {
@@ -78,8 +79,8 @@ namespace Torsalin.Server.Services.Management
         {
             try
             {
-                hostManager = new ServiceHostManager();
-                hostManager.HostProvider += (sender, e) => { e.Host = new ServiceHost(new WCFManagementServer(Server.ManagementServer)); };
+                // the host manager service registers itself in RC when it starts, before this one
+                hostManager = (ServiceHostManager)RC.Get<IServiceHostManager>(ServiceHostName);
             }
             catch (Exception ex)
             {
@@ -101,7 +102,7 @@ namespace Torsalin.Server.Services.Management
 
             try
             {
-                hostManager.Start();
+                hostManager.PublishEndpoint(typeof(IRemoteManagementServer), new WCFManagementServer(Server.ManagementServer), BindingName, BehaviorName, AddressName);
             }
             catch (Exception ex)
             {
@@ -149,7 +150,7 @@ namespace Torsalin.Server.Services.Management
                         }
                     });
 
-                hostManager.Stop();
+                hostManager.CloseEndpoint(AddressName);
             }
             catch (Exception ex)
             {

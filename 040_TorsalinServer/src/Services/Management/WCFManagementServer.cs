@@ -48,7 +48,7 @@ namespace Torsalin.Server.Services.Management
                     method.Invoke(realServer, new object[] { name, obj });
                 }
                 else if (name == null)
-                    realServer.RegisterManageableObject(obj);
+                    realServer.RegisterManageableObject(obj.GetType().FullName, obj);
                 else
                     realServer.RegisterManageableObject(name, obj);
             }
@@ -112,7 +112,7 @@ namespace Torsalin.Server.Services.Management
             CanWrite(objectType, session);
             try
             {
-                var obj = realServer.CreateManageableObject(name, className, parameters);
+                var obj = realServer.CreateManageableObjectWhithParameters(name, className, parameters);
 
                 return obj;
             }
@@ -348,7 +348,7 @@ namespace Torsalin.Server.Services.Management
         /// <exception cref="System.ServiceModel.FaultException">"User has no access for managable object read"</exception>
         private void CanRead(object obj, string session)
         {
-            if (!ManageableObject.CheckReadAccess(obj, Guid.Parse(session)))
+            if (!ManageableObject.CheckReadAccess(obj, ManageableObject.Session(session)))
             {
                 throw new FaultException("User has no access for managable object read");
             }
@@ -362,7 +362,7 @@ namespace Torsalin.Server.Services.Management
         /// <exception cref="System.ServiceModel.FaultException">"User has no access for managable object read"</exception>
         private void CanWrite(object obj, string session)
         {
-            if (!ManageableObject.CheckWriteAccess(obj, Guid.Parse(session)))
+            if (!ManageableObject.CheckWriteAccess(obj, ManageableObject.Session(session)))
             {
                 throw new FaultException("User has no access for managable object read");
             }
@@ -376,7 +376,7 @@ namespace Torsalin.Server.Services.Management
         /// <exception cref="System.ServiceModel.FaultException">"User has no access for managable object read"</exception>
         private void CanRead(Type objType, string guid)
         {
-            if(!ManageableObject.CheckReadAccess(null, Guid.Parse(guid), objType))
+            if(!ManageableObject.CheckReadAccess(null, ManageableObject.Session(guid), objType))
                 throw new FaultException("User has no access for managable object read");
         }
 
@@ -388,7 +388,7 @@ namespace Torsalin.Server.Services.Management
         /// <exception cref="System.ServiceModel.FaultException">"User has no access for managable object read"</exception>
         private void CanWrite(Type objType, string guid)
         {
-            if(!ManageableObject.CheckWriteAccess(null, Guid.Parse(guid), objType))
+            if(!ManageableObject.CheckWriteAccess(null, ManageableObject.Session(guid), objType))
                 throw new FaultException("User has no access for managable object read");
         }
     }

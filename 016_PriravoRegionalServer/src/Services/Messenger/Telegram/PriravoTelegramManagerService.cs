@@ -2,7 +2,6 @@ using Torsalin.Server;
 using Torsalin.Interfaces.Messenger.Telegram;
 using Torsalin.Common.Logging;
 using Priravo.Common.Interfaces.Messenger.Telegram;
-using it_os.tasks.Server.Utils;
 using System.Threading;
 using System.Threading.Tasks;
 

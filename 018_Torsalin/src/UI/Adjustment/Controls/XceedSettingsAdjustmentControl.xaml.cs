@@ -9,7 +9,6 @@ using Torsalin.Common.Helpers;
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.MetaData.Configuration.Part;
-using Torsalin.UI.Logs.ViewModel;
 
 namespace Torsalin.UI.Adjustment.Controls
 {

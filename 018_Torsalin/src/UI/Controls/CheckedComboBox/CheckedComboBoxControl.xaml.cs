@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Torsalin.Common.Check.Extension;
 using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace Torsalin.UI.Controls.CheckedComboBox

@@ -1,4 +1,3 @@
-using Torsalin.WPF;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -4,11 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Globalization;
 using System.Windows.Interop;
-using Torsalin.WPF;
 using Xceed.Wpf.DataGrid;
-using Torsalin.Common.Navigation;
-using Torsalin.WPF.Controls;
-using Torsalin.WinFormsControlLibrary;
 
 namespace Torsalin.UI.Controls.SelectionBox
 {

@@ -4,14 +4,14 @@ using System.ComponentModel;
 
 namespace Torsalin.UI.Notification.Adjustment
 {
-    [Adjustment("Notification.Settings", AdjustmentType.User)]
+    [AdjustmentAttribute("Notification.Settings", AdjustmentType.User)]
     public class NotificationSettings : INotifyPropertyChanged
     {
         /// <summary>
         /// The stored setting key matches the property name, including its spelling, so renaming
         /// either one would stop earlier saved values from loading.
         /// </summary>
-        [Adjustment("SecondsToShowBaloon")]
+        [AdjustmentAttribute("SecondsToShowBaloon")]
         public int SecondsToShowBaloon { get => secondsToShowBaloon; set { secondsToShowBaloon = value; NotifyPropertyChanged(nameof(SecondsToShowBaloon)); } }
         private int secondsToShowBaloon;
 

@@ -38,6 +38,24 @@ namespace Torsalin.UI.WPF.Grid
         }
 
         /// <summary>
+        /// The content is built once the button is loaded, so a caption set in a derived
+        /// constructor is already there.
+        /// </summary>
+        public ButtonToolBar()
+        {
+            this.Loaded += (s, e) => this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Builds the image and caption of a loaded button, once.
+        /// </summary>
+        protected void InitializeComponent()
+        {
+            if (this.IsLoaded && this.ctrStackPanel == null)
+                this.fillContentOfButton();
+        }
+
+        /// <summary>
         /// Pushes a new Text into the caption block; does nothing until the content has been built,
         /// so earlier values are read only when the content is built.
         /// </summary>
@@ -99,6 +117,15 @@ namespace Torsalin.UI.WPF.Grid
             button.ctrImage.Visibility = e.NewValue != null ? Visibility.Visible : Visibility.Collapsed;
         }
 
+        /// <summary>
+        /// The caption, the same as Text.
+        /// </summary>
+        public string Label
+        {
+            get { return this.Text; }
+            set { this.Text = value; }
+        }
+
         public ImageSource Image
         {
             get
@@ -129,7 +156,7 @@ namespace Torsalin.UI.WPF.Grid
         private void fillContentOfButton()
         {
             ctrImage = new Image();
-            StreamResourceInfo info = Application.GetResourceStream(new Uri(@"\Torsalin.Client.UI.WPF;component/Resources/Страница вид справа.png", UriKind.Relative));
+            StreamResourceInfo info = Application.GetResourceStream(new Uri(@"/Torsalin.UI.WPF;component/Resources/Страница вид справа.png", UriKind.Relative));
             BitmapFrame temp = BitmapFrame.Create(info.Stream);
             var brush = new ImageBrush(temp);
             // The resource image becomes the opacity mask, so the whole button is drawn through
@@ -137,7 +164,7 @@ namespace Torsalin.UI.WPF.Grid
             this.OpacityMask = brush;
             ctrStackPanel = new StackPanel();
             this.Content = ctrStackPanel;
-            ctrTextBlock = new TextBlock { Style = App.Current.Resources["StyleToolBarButton"] as Style };
+            ctrTextBlock = new TextBlock { Style = Application.Current.Resources["StyleToolBarButton"] as Style };
             // Horizontal only when exactly one of image or caption is present; with both, or
             // neither, the panel stays vertical.
             if (Image != null ^ String.IsNullOrEmpty(Text))

@@ -18,7 +18,7 @@ namespace Torsalin.UI.WPF.Grid
             {
                 if (typeof(System.Windows.Controls.Button) == item.GetType())
                 {
-                    (item as System.Windows.Controls.Button).Style = App.Current.Resources["defBtnStyle"] as Style;
+                    (item as System.Windows.Controls.Button).Style = System.Windows.Application.Current.Resources["defBtnStyle"] as Style;
                 }
             }
 

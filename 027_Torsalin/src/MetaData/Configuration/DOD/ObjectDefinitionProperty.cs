@@ -217,8 +217,9 @@ namespace Torsalin.MetaData.Configuration.DOD
 		}
 
 		/// <summary>
-		/// Children for the configuration tree come only from DefaultRule: a value list for Type 1,
-		/// object mappings for Type 2, and nothing for null or any other code.
+		/// Children for the configuration tree come only from DefaultRule: the configuration items
+		/// in a value definition's list (1), the parameters of a data source (2), and nothing for
+		/// null or any other definition.
 		/// </summary>
 		public IEnumerable<IConfiguration> GetChildElements()
 		{
@@ -227,21 +228,21 @@ namespace Torsalin.MetaData.Configuration.DOD
 
 			// if == 1 then collection
 			// if == 2 then db source
-			switch (DefaultRule.Type)
+			switch (DefaultRule is DataValueDefinition ? 1 : DefaultRule is DataSourceDefinition ? 2 : 0)
 			{
 					case 1:
 						{
-							// The Type code and the runtime class must agree; if Type is 1 but the
-							// object is not a DataValueDefinition, the result is empty instead of
-							// an exception.
+							// A single value, or items that are no configuration, give an empty
+							// result instead of an exception.
 							var rule = DefaultRule as DataValueDefinition;
-							return rule != null ? rule.Values.Cast<IConfiguration>() : Enumerable.Empty<IConfiguration>();
+							var values = rule.Value as System.Collections.IEnumerable;
+							return values != null && !(values is string) ? values.OfType<IConfiguration>() : Enumerable.Empty<IConfiguration>();
 					}
 					case 2:
 					{
 						var rule = DefaultRule as DataSourceDefinition;
-						// Same rule for Type 2: a mismatched class yields an empty sequence.
-						return rule != null ? rule.ObjectMappings.Cast<IConfiguration>() : Enumerable.Empty<IConfiguration>();
+						// Parameters that are no configuration are skipped.
+						return rule.Parameters != null ? rule.Parameters.OfType<IConfiguration>() : Enumerable.Empty<IConfiguration>();
 					}
 
 			}

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Torsalin.Common.MetaData.Configuration.Grid;
 using System.Runtime.Serialization;
 using Torsalin.MetaData.Interfaces;
 using Torsalin.MetaData.Configuration.DOD;
@@ -18,23 +20,31 @@ namespace Torsalin.MetaData.Configuration.Grid
         private string clientContext;
         private Torsalin.MetaData.Configuration.Grid.GridDefinition parent;
         private Torsalin.MetaData.Configuration.DOD.ObjectDefinition dod;
-        private Torsalin.MetaData.Configuration.Grid.DataSourceDefinition dataSource;
+        private Torsalin.MetaData.Configuration.DataSourceDefinition dataSource;
         private bool readOnly;
         private string editCard;
-        private List<Torsalin.MetaData.Configuration.Grid.ConfigItemDefinition> columns;
+        private List<Torsalin.MetaData.Configuration.ConfigItemDefinition> columns;
         private System.Collections.Generic.List<Torsalin.MetaData.Interfaces.IClientMethod> actions;
         private List<Torsalin.Common.MetaData.Configuration.Grid.UIFilterDefinition> uiFilters;
+
+        public GridDefinition()
+        {
+            this.columns = new List<ConfigItemDefinition>();
+            this.actions = new List<IClientMethod>();
+            this.uiFilters = new List<UIFilterDefinition>();
+        }
         
         [DataMember]
         public string Name
         {
             set
             {
+                this.name = value;
             }
             
             get
             {
-                return null;
+                return this.name;
             }
         }
 
@@ -43,11 +53,12 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             set
             {
+                this.nativeName = value;
             }
             
             get
             {
-                return null;
+                return this.nativeName;
             }
         }
 
@@ -56,11 +67,12 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             set
             {
+                this.inherits = value;
             }
             
             get
             {
-                return null;
+                return this.inherits;
             }
         }
 
@@ -69,11 +81,12 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             set
             {
+                this.clientContext = value;
             }
             
             get
             {
-                return null;
+                return this.clientContext;
             }
         }
 
@@ -86,11 +99,12 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             internal set
             {
+                this.parent = value;
             }
             
             get
             {
-                return null;
+                return this.parent;
             }
         }
 
@@ -99,11 +113,12 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             set
             {
+                this.dod = value;
             }
             
             get
             {
-                return null;
+                return this.dod;
             }
         }
 
@@ -112,11 +127,12 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             set
             {
+                this.dataSource = value;
             }
             
             get
             {
-                return null;
+                return this.dataSource;
             }
         }
 
@@ -125,11 +141,12 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             set
             {
+                this.readOnly = value;
             }
             
             get
             {
-                return true;
+                return this.readOnly;
             }
         }
 
@@ -138,11 +155,12 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             set
             {
+                this.editCard = value;
             }
             
             get
             {
-                return null;
+                return this.editCard;
             }
         }
 
@@ -155,10 +173,11 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             get
             {
-                return null;
+                return this.columns;
             }
             private set
             {
+                this.columns = value;
             }
         }
 
@@ -167,10 +186,11 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             get
             {
-                return null;
+                return this.actions;
             }
             private set
             {
+                this.actions = value;
             }
         }
         
@@ -183,16 +203,20 @@ namespace Torsalin.MetaData.Configuration.Grid
         {
             get
             {
-                return null;
+                return this.uiFilters;
             }
             private set
             {
+                this.uiFilters = value;
             }
         }
                 
+        /// <summary>
+        /// The columns are the grid's children.
+        /// </summary>
         public IEnumerable<IConfiguration> GetChildElements()
         {
-            return null;
+            return this.columns != null ? this.columns.Cast<IConfiguration>() : Enumerable.Empty<IConfiguration>();
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Torsalin.MetaData.Configuration.Part
         /// </summary>
         public IEnumerable<IConfiguration> GetChildElements()
         {
-            return this.Visualizer != null ? Enumerable.Repeat(Visualizer, 1) : null;
+            return this.Visualizer != null ? Enumerable.Repeat(Visualizer, 1).OfType<IConfiguration>() : null;
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Torsalin.MetaData.Configuration.Part
   /// Описание механизма связи
   /// </summary>
   [DataContract]
-  public class ReferenceDefinition
+  public class ReferenceDefinition : Torsalin.MetaData.Interfaces.IConfiguration
   {
 
     /// <summary>
@@ -38,6 +38,19 @@ namespace Torsalin.MetaData.Configuration.Part
     {
       get { return key; }
       set { key = value; }
+    }
+
+    /// <summary>
+    /// A reference is named by its key in the configuration tree.
+    /// </summary>
+    public string Name
+    {
+      get { return key; }
+    }
+
+    public System.Collections.Generic.IEnumerable<Torsalin.MetaData.Interfaces.IConfiguration> GetChildElements()
+    {
+      return new Torsalin.MetaData.Interfaces.IConfiguration[0];
     }
   }
 }

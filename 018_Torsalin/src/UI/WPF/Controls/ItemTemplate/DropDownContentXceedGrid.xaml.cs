@@ -1,4 +1,3 @@
-using Torsalin.UI.WPF.Views;
 using System;
 using System.Collections;
 using System.Collections.Generic;

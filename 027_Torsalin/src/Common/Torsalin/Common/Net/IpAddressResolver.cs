@@ -55,7 +55,7 @@ namespace Torsalin.Common.Net
 
             if (logger != null)
             {
-                logger.Trace(string.Format("Resolving IP address for '{0}': {1}", ip, string.Empty));
+                logger.Debug(string.Format("Resolving IP address for '{0}': {1}", ip, string.Empty));
             }
 
             IPAddress parsedIpAddress;
@@ -75,7 +75,7 @@ namespace Torsalin.Common.Net
 
             if (logger != null)
             {
-                logger.Trace(string.Format("Resolving IP address for '{0}': {1}", ip, resultIpAddress != null ? resultIpAddress.ToString() : string.Empty));
+                logger.Debug(string.Format("Resolving IP address for '{0}': {1}", ip, resultIpAddress != null ? resultIpAddress.ToString() : string.Empty));
             }
             return resultIpAddress;
         }

@@ -1,4 +1,5 @@
 using System;
+using Torsalin.Exceptions;
 using Torsalin.Common;
 
 using Torsalin.MetaData.Interfaces;

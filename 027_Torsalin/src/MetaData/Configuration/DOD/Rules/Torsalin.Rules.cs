@@ -1,4 +1,5 @@
 using System;
+using Torsalin.Exceptions;
 using System.Linq;
 using Torsalin.MetaData.Interfaces;
 using System.Runtime.Serialization;

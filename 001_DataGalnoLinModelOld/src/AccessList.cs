@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Specialized;
+using System.Runtime.Serialization;
+
+namespace Data.GalnoLin.Model.Old
+{
+    /// <summary>
+    /// Row of the AccessList set: the columns of its Galretia twin AccessList1 or AccessList and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class AccessList : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public System.Guid AccessListId { get { return _accessListId; } set { if (_accessListId != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "AccessListId"); _accessListId = value; OnPropertyChanged("AccessListId"); } } }
+        private System.Guid _accessListId;
+
+        [DataMember]
+        public string ObjectId { get { return _objectId; } set { if (_objectId != value) { _objectId = value; OnPropertyChanged("ObjectId"); } } }
+        private string _objectId;
+
+        [DataMember]
+        public string ObjectType { get { return _objectType; } set { if (_objectType != value) { _objectType = value; OnPropertyChanged("ObjectType"); } } }
+        private string _objectType;
+
+        [DataMember]
+        public int AccessActionId { get { return _accessActionId; } set { if (_accessActionId != value) { _accessActionId = value; OnPropertyChanged("AccessActionId"); } } }
+        private int _accessActionId;
+
+        [DataMember]
+        public System.Guid UserGroupId { get { return _userGroupId; } set { if (_userGroupId != value) { _userGroupId = value; OnPropertyChanged("UserGroupId"); } } }
+        private System.Guid _userGroupId;
+
+        [DataMember]
+        public Nullable<System.Guid> ObjectGuid { get { return _objectGuid; } set { if (_objectGuid != value) { _objectGuid = value; OnPropertyChanged("ObjectGuid"); } } }
+        private Nullable<System.Guid> _objectGuid;
+
+        #endregion
+
+        #region Navigation Properties
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted) ChangeTracker.State = ObjectState.Modified;
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName) { if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName)); }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set { if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging; _changeTracker = value; if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging; }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) ClearNavigationProperties(); }
+
+        // A parent that owns this row calls this when it is deleted: the row goes with it.
+        internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) this.MarkAsDeleted(); }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+        }
+
+        #endregion
+    }
+}

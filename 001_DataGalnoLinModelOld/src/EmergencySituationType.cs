@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Specialized;
+using System.Runtime.Serialization;
+
+namespace Data.GalnoLin.Model.Old
+{
+    /// <summary>
+    /// Row of the EmergencySituationType set: the columns its callers read and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class EmergencySituationType : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public string EmergencySituationTypeId { get { return _emergencySituationTypeId; } set { if (_emergencySituationTypeId != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "EmergencySituationTypeId"); _emergencySituationTypeId = value; OnPropertyChanged("EmergencySituationTypeId"); } } }
+        private string _emergencySituationTypeId;
+
+        #endregion
+
+        #region Navigation Properties
+
+        [DataMember]
+        public TrackableCollection<EmergencySituations> EmergencySituations
+        {
+            get { return _emergencySituations ?? (_emergencySituations = ObjectWithChangeTrackerExtensions.SetCollection(this, _emergencySituations, new TrackableCollection<EmergencySituations>(), FixupEmergencySituations)); }
+            set { if (!ReferenceEquals(_emergencySituations, value)) { _emergencySituations = ObjectWithChangeTrackerExtensions.SetCollection(this, _emergencySituations, value, FixupEmergencySituations); OnNavigationPropertyChanged("EmergencySituations"); } }
+        }
+        private TrackableCollection<EmergencySituations> _emergencySituations;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted) ChangeTracker.State = ObjectState.Modified;
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName) { if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName)); }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set { if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging; _changeTracker = value; if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging; }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) ClearNavigationProperties(); }
+
+        // A parent that owns this row calls this when it is deleted: the row goes with it.
+        internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) this.MarkAsDeleted(); }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+            EmergencySituations.Clear();
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupEmergencySituations(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<EmergencySituations>(this, IsDeserializing, "EmergencySituations", e, item => item.EmergencySituationType = this, item => { if (ReferenceEquals(item.EmergencySituationType, this)) item.EmergencySituationType = null; });
+        }
+
+        #endregion
+    }
+}

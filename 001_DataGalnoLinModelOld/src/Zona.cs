@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Specialized;
+using System.Runtime.Serialization;
+
+namespace Data.GalnoLin.Model.Old
+{
+    /// <summary>
+    /// Row of the Zona set: the columns of its Galretia twin Zona1 or Zona and the links its callers use.
+    /// </summary>
+    [DataContract(IsReference = true)]
+    public partial class Zona : IObjectWithChangeTracker, System.ComponentModel.INotifyPropertyChanged
+    {
+        #region Primitive Properties
+
+        [DataMember]
+        public decimal cod { get { return _cod; } set { if (_cod != value) { _cod = value; OnPropertyChanged("cod"); } } }
+        private decimal _cod;
+
+        [DataMember]
+        public string name { get { return _name; } set { if (_name != value) { _name = value; OnPropertyChanged("name"); } } }
+        private string _name;
+
+        [DataMember]
+        public string sokr { get { return _sokr; } set { if (_sokr != value) { _sokr = value; OnPropertyChanged("sokr"); } } }
+        private string _sokr;
+
+        [DataMember]
+        public Nullable<decimal> act { get { return _act; } set { if (_act != value) { _act = value; OnPropertyChanged("act"); } } }
+        private Nullable<decimal> _act;
+
+        [DataMember]
+        public string id { get { return _id; } set { if (_id != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "id"); _id = value; OnPropertyChanged("id"); } } }
+        private string _id;
+
+        [DataMember]
+        public Nullable<decimal> year { get { return _year; } set { if (_year != value) { _year = value; OnPropertyChanged("year"); } } }
+        private Nullable<decimal> _year;
+
+        #endregion
+
+        #region Navigation Properties
+
+        [DataMember]
+        public TrackableCollection<Avia_23> Avia_23
+        {
+            get { return _avia_23 ?? (_avia_23 = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_23, new TrackableCollection<Avia_23>(), FixupAvia_23)); }
+            set { if (!ReferenceEquals(_avia_23, value)) { _avia_23 = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_23, value, FixupAvia_23); OnNavigationPropertyChanged("Avia_23"); } }
+        }
+        private TrackableCollection<Avia_23> _avia_23;
+
+        [DataMember]
+        public TrackableCollection<avia_15> avia_15
+        {
+            get { return _avia_15 ?? (_avia_15 = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_15, new TrackableCollection<avia_15>(), Fixupavia_15)); }
+            set { if (!ReferenceEquals(_avia_15, value)) { _avia_15 = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_15, value, Fixupavia_15); OnNavigationPropertyChanged("avia_15"); } }
+        }
+        private TrackableCollection<avia_15> _avia_15;
+
+        [DataMember]
+        public TrackableCollection<avia_22_KrupFire> avia_22_KrupFire
+        {
+            get { return _avia_22_KrupFire ?? (_avia_22_KrupFire = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_22_KrupFire, new TrackableCollection<avia_22_KrupFire>(), Fixupavia_22_KrupFire)); }
+            set { if (!ReferenceEquals(_avia_22_KrupFire, value)) { _avia_22_KrupFire = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_22_KrupFire, value, Fixupavia_22_KrupFire); OnNavigationPropertyChanged("avia_22_KrupFire"); } }
+        }
+        private TrackableCollection<avia_22_KrupFire> _avia_22_KrupFire;
+
+        [DataMember]
+        public TrackableCollection<avia_22_KrupFire_temp> avia_22_KrupFire_temp
+        {
+            get { return _avia_22_KrupFire_temp ?? (_avia_22_KrupFire_temp = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_22_KrupFire_temp, new TrackableCollection<avia_22_KrupFire_temp>(), Fixupavia_22_KrupFire_temp)); }
+            set { if (!ReferenceEquals(_avia_22_KrupFire_temp, value)) { _avia_22_KrupFire_temp = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_22_KrupFire_temp, value, Fixupavia_22_KrupFire_temp); OnNavigationPropertyChanged("avia_22_KrupFire_temp"); } }
+        }
+        private TrackableCollection<avia_22_KrupFire_temp> _avia_22_KrupFire_temp;
+
+        [DataMember]
+        public TrackableCollection<avia_7> avia_7
+        {
+            get { return _avia_7 ?? (_avia_7 = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_7, new TrackableCollection<avia_7>(), Fixupavia_7)); }
+            set { if (!ReferenceEquals(_avia_7, value)) { _avia_7 = ObjectWithChangeTrackerExtensions.SetCollection(this, _avia_7, value, Fixupavia_7); OnNavigationPropertyChanged("avia_7"); } }
+        }
+        private TrackableCollection<avia_7> _avia_7;
+
+        #endregion
+
+        #region ChangeTracking
+
+        protected virtual void OnPropertyChanged(String propertyName)
+        {
+            if (ChangeTracker.State != ObjectState.Added && ChangeTracker.State != ObjectState.Deleted) ChangeTracker.State = ObjectState.Modified;
+            OnNavigationPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnNavigationPropertyChanged(String propertyName) { if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName)); }
+
+        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
+        private ObjectChangeTracker _changeTracker;
+
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get { return _changeTracker ?? (ChangeTracker = new ObjectChangeTracker()); }
+            set { if (_changeTracker != null) _changeTracker.ObjectStateChanging -= HandleObjectStateChanging; _changeTracker = value; if (_changeTracker != null) _changeTracker.ObjectStateChanging += HandleObjectStateChanging; }
+        }
+
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) ClearNavigationProperties(); }
+
+        // A parent that owns this row calls this when it is deleted: the row goes with it.
+        internal void HandleCascadeDelete(object sender, ObjectStateChangingEventArgs e) { if (e.NewState == ObjectState.Deleted) this.MarkAsDeleted(); }
+
+        protected bool IsDeserializing { get; private set; }
+
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context) { IsDeserializing = true; }
+
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context) { IsDeserializing = false; ChangeTracker.ChangeTrackingEnabled = true; }
+
+        protected virtual void ClearNavigationProperties()
+        {
+            Avia_23.Clear();
+            avia_15.Clear();
+            avia_22_KrupFire.Clear();
+            avia_22_KrupFire_temp.Clear();
+            avia_7.Clear();
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupAvia_23(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<Avia_23>(this, IsDeserializing, "Avia_23", e, item => item.Zona = this, item => { if (ReferenceEquals(item.Zona, this)) item.Zona = null; });
+        }
+
+        private void Fixupavia_15(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<avia_15>(this, IsDeserializing, "avia_15", e, item => item.Zona1 = this, item => { if (ReferenceEquals(item.Zona1, this)) item.Zona1 = null; });
+        }
+
+        private void Fixupavia_22_KrupFire(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<avia_22_KrupFire>(this, IsDeserializing, "avia_22_KrupFire", e, item => item.Zona = this, item => { if (ReferenceEquals(item.Zona, this)) item.Zona = null; });
+        }
+
+        private void Fixupavia_22_KrupFire_temp(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<avia_22_KrupFire_temp>(this, IsDeserializing, "avia_22_KrupFire_temp", e, item => item.Zona = this, item => { if (ReferenceEquals(item.Zona, this)) item.Zona = null; });
+        }
+
+        private void Fixupavia_7(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<avia_7>(this, IsDeserializing, "avia_7", e, item => item.Zona1 = this, item => { if (ReferenceEquals(item.Zona1, this)) item.Zona1 = null; });
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,32 @@
+using System.Windows;
+
+namespace Priravo.Client.Interfaces
+{
+    /// <summary>
+    /// Управление приложением клиента: смена пользователя и базы данных, завершение работы.
+    /// Реализуется стартовым классом приложения.
+    /// </summary>
+    public interface IAppManager
+    {
+        /// <summary>
+        /// Показывает окно настроек базы данных
+        /// </summary>
+        /// <returns>новая строка подключения или null, если пользователь отказался</returns>
+        string ShowDbSettings(Window owner);
+
+        /// <summary>
+        /// Завершает приложение с показом сообщения
+        /// </summary>
+        void ApplicationShutdown(string message);
+
+        /// <summary>
+        /// Перезапуск со входом другого пользователя
+        /// </summary>
+        void ChangeUser();
+
+        /// <summary>
+        /// Перезапуск со сменой базы данных
+        /// </summary>
+        void ChangeDb();
+    }
+}
