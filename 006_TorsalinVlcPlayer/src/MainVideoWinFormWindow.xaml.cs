@@ -54,11 +54,13 @@ namespace Torsalin.VlcPlayer
         {
             // The WinForms control is unloaded before everything held by RC is disposed.
             vlcCtr.PageContentUnloaded();
+            // The manager is taken before DisposeAll, which also clears RC's registrations.
+            var vlcVideoManager = RC.Get<VlcVideoManager>();
             RC.DisposeAll();
 
             // Settings are serialized to XML after disposal and written to user-scoped settings,
             // to be read back on the next start.
-            Settings.Default.VlcManagerSettings = RC.Get<VlcVideoManager>()
+            Settings.Default.VlcManagerSettings = vlcVideoManager
                                                      .VlcManagerSettings.Save();
 
             Settings.Default.Save();

@@ -73,7 +73,7 @@ namespace Torsalin.VlcPlayer
             }
 
 
-            if (vlcControlType == VlcControlType.Wpf)
+            if (vlcControlType == VlcControlType.WPF)
             {
                 VlcControl = new Vlc.DotNet.Wpf.VlcControl();
             }

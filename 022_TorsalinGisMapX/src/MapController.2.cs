@@ -14,6 +14,7 @@ namespace Torsalin.Gis.MapX
     using Data.Gis.Model.MapController;
     using MapXLib;
     using System.Data;
+    using Layer = MapXLib.Layer;
     
 
     /// <summary>
@@ -179,12 +180,12 @@ namespace Torsalin.Gis.MapX
 
                     foreach (DataColumn col in DataScheme.Columns)
                     {
-                        AggregationFunctionConstants afc = AggregationFunctionConstants.miAggregateAuto;
+                        AggregationFunctionConstants afc = AggregationFunctionConstants.miAggregationAuto;
                         // Only the first column, which is the key, is aggregated individually; all
                         // others use automatic aggregation.
                         if (i == 0)
                         {
-                            afc = AggregationFunctionConstants.miAggregateIndividual;
+                            afc = AggregationFunctionConstants.miAggregationIndividual;
                         }
                         i++;
                         // Columns of any type not listed below are skipped, so they get no field
@@ -201,7 +202,7 @@ namespace Torsalin.Gis.MapX
                             fields.AddIntegerField(col.ColumnName);
                             LayerFields.Add(col.ColumnName, col.ColumnName,
                                             afc,
-                                            FieldTypeConstants.miTypeInt);
+                                            FieldTypeConstants.miTypeInteger);
                         }
                         else if (col.DataType == typeof(double) || col.DataType == typeof(float))
                         {
@@ -300,7 +301,7 @@ namespace Torsalin.Gis.MapX
                 }
 
                 // Runs for both the user-draw and the data-field layer types.
-                LayerCollection.Add(DataScheme.TableName, LayerType.Thematic);//регистрация нового слоя
+                LayerCollection.Add(DataScheme.TableName, LayerType.User);//регистрация нового слоя
             }
             else
             {
@@ -380,14 +381,14 @@ namespace Torsalin.Gis.MapX
                                 // swallowed, so one missing feature does not stop the others from
                                 // being removed.
                                 try{
-                                  feature = (Feature)Map.Layers[StaticTablesDict.Point].GetFeatureByKey(gp.ID2);
+                                  feature = (Feature)Map.Layers[StaticTablesDict.Point].GetFeatureByKey(Convert.ToString(gp.ID2));
                                   Map.Layers[StaticTablesDict.Point].DeleteFeature(feature);
                                 }catch{}
                             }
                         }
                     }
                     try{
-                      feature = Map.Layers[StaticTablesDict.Track].GetFeatureByKey(GpsTracks[TrackID].ID2);
+                      feature = Map.Layers[StaticTablesDict.Track].GetFeatureByKey(Convert.ToString(GpsTracks[TrackID].ID2));
                       Map.Layers[StaticTablesDict.Track].DeleteFeature(feature);
                     }catch{}
 

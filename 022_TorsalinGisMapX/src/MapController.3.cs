@@ -5,12 +5,7 @@ namespace Torsalin.Gis.MapX
     using Data.Gis.Model.GeoObject;
     using Data.Gis.Model.GeoObject.Geometries;
     using Data.Gis.Model.MapController;
-    using Data.Gis.Model.TableObject;
     using Torsalin.Gis.MapX.Controls;
-    using Torsalin.Gis.MapX.Extensions;
-    using Torsalin.Gis.MapX.Resources;
-    using Torsalin.Gis.MapX.Resources.Styles;
-    using Torsalin.Gis.MapX.Utils;
     using Torsalin.Interfaces.Logging;
     using Torsalin.ReferenceCollector;
     using MapXLib;
@@ -22,6 +17,7 @@ namespace Torsalin.Gis.MapX
     using System.Threading;
     using System.Windows.Forms;
     using ToolStripItem = System.Windows.Forms.ToolStripItem;
+    using Point = MapXLib.Point;
 
     public partial class MapController : IMapController, IDisposable, IAreaCalculator
     {

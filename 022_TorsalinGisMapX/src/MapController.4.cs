@@ -1,5 +1,4 @@
 using AxMapXLib;
-using Torsalin.Extensions;
 using Torsalin.ReferenceCollector;
 using System;
 using System.Collections;
@@ -10,16 +9,11 @@ using System.Windows.Forms;
 using System.Drawing;
 using Data.Gis.Model;
 using Data.Gis.Model.BaseObject;
-using Torsalin.Gis.MapControlWPF.Controls;
 using Torsalin.Gis.MapX.Controls;
 using GeoObject = Data.Gis.Model.GeoObject;
-using Data.Gis.Services.Dal;
-using Data.Gis.Services.Dal.Base;
 using Data.Gis.Services.Interfaces;
 using System.Collections.Concurrent;
-using Torsalin.ConnectionService.Helpers;
 using Torsalin.Interfaces.Logging;
-using Torsalin.Launcher.DataTransfer;
 using Data.Gis.Model.MapController;
 
 namespace Torsalin.Gis.MapX
@@ -114,7 +108,7 @@ namespace Torsalin.Gis.MapX
                             Map.Layers[drRow["LayerName"]].KeyField = drRow["FieldName"].ToString();
                             if (drRow["LayerLabelType"].ToString().Contains("Вхождение"))
                             {
-                                featsCur = Map.Layers[drRow["LayerName"]].SearchAtPoint(SearchPoint, MapXLib.SearchResultTypeConstants.miSearchResultAllLayers);
+                                featsCur = Map.Layers[drRow["LayerName"]].SearchAtPoint(SearchPoint, MapXLib.SearchResultTypeConstants.miSearchResultAll);
                                 nameObj = "";
                                 for (int i = 1; i <= featsCur.Count; i++)
                                 {
@@ -246,7 +240,7 @@ namespace Torsalin.Gis.MapX
                     // featsCur is reset first so that a failed search on this layer does not reuse
                     // the hits from the previous layer.
                     featsCur = null;
-                    featsCur = Map.Layers[itemName].SearchAtPoint(SearchPoint, MapXLib.SearchResultTypeConstants.miSearchResultAllLayers);
+                    featsCur = Map.Layers[itemName].SearchAtPoint(SearchPoint, MapXLib.SearchResultTypeConstants.miSearchResultAll);
                 }
                 catch
                 {

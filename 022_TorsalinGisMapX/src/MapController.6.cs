@@ -11,7 +11,6 @@ using Data.Gis.Model;
 using Data.Gis.Model.BaseObject;
 using Data.Gis.Model.Layer;
 using Data.Gis.Model.MapController;
-using Data.Gis.Model.StaticLayer;
 using Data.Gis.Services;
 using MapXLib;
 using Torsalin.Interfaces.Logging;

@@ -125,14 +125,14 @@ namespace Torsalin.Gis.MapX
             fields = new FieldsClass();
             // Each field is bound under its own name, so the dataset columns keep the table's
             // names.
-            fields.Add("god", "god", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeInt);
+            fields.Add("god", "god", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeInteger);
             fields.Add("id", "id", (AggregationFunctionConstants)4, FieldTypeConstants.miTypeString);
-            fields.Add("pl", "pl", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeInt);
-            fields.Add("pl_les", "pl_les", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeInt);
+            fields.Add("pl", "pl", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeInteger);
+            fields.Add("pl_les", "pl_les", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeInteger);
             fields.Add("dat_zam", "dat_zam", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeDate);
             fields.Add("MODIS_ID", "MODIS_ID", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeString);
             fields.Add("n_isdm", "n_isdm", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeString);
-            fields.Add("num_oblet", "num_oblet", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeInt);
+            fields.Add("num_oblet", "num_oblet", (AggregationFunctionConstants)5, FieldTypeConstants.miTypeInteger);
 
 
             MapXLib.Dataset dataset = Map.DataSets.Add(DatasetTypeConstants.miDataSetLayer,
@@ -268,8 +268,8 @@ namespace Torsalin.Gis.MapX
                 theme.Properties.RoundRanges = true;
                 // The distribution method is passed as raw value 2, with six ranges rounded to
                 // whole numbers.
-                theme.ThemeProperties.DistMethod = (DistribMethodConstants)2;
-                theme.ThemeProperties.NumRanges = 6; //количество диапазонов
+                theme.Properties.DistMethod = (DistribMethodConstants)2;
+                theme.Properties.NumRanges = 6; //количество диапазонов
                 theme.Properties.RoundBy = 1;
 
                 theme.Legend.Title = "Показатель КПО";
@@ -432,13 +432,13 @@ namespace Torsalin.Gis.MapX
                     hintStyle.Font = new Font("MS Sans Serif", 9, FontStyle.Bold);
                     hintStyle.BackColor = Color.Yellow;
                     hintStyle.ForeColor = Color.Black;
-                    hintStyle.AlignmentToObject = LabelAlignment.BottomLeft;
+                    hintStyle.AlignmentToObject = LabelAlignment.СлеваВнизу;
                     hintStyle.AlignmentToObjectOffset = 10;
                     hintStyle.BodyTransparent = 200;
                     hintStyle.BorderColor = Color.YellowGreen;
                     hintStyle.BorderWidth = 1;
                     hintStyle.ForeColorTransparent = 255;
-                    hintStyle.RectangleType = LabelRectangleType.Rectangle;
+                    hintStyle.RectangleType = LabelRectangleType.Прямоугольник;
 
                     List<System.Drawing.PointF> mapPoints = new List<PointF>();
 
@@ -543,13 +543,13 @@ namespace Torsalin.Gis.MapX
                     hintStyle.Font = new Font("MS Sans Serif", 9, FontStyle.Bold);
                     hintStyle.BackColor = Color.Yellow;
                     hintStyle.ForeColor = Color.Blue;
-                    hintStyle.AlignmentToObject = LabelAlignment.TopLeft;
+                    hintStyle.AlignmentToObject = LabelAlignment.СлеваВверху;
                     hintStyle.AlignmentToObjectOffset = 0;
                     hintStyle.BodyTransparent = 180;
                     hintStyle.BorderColor = Color.Green;
                     hintStyle.BorderWidth = 1;
                     hintStyle.ForeColorTransparent = 255;
-                    hintStyle.RectangleType = LabelRectangleType.Rectangle;
+                    hintStyle.RectangleType = LabelRectangleType.Прямоугольник;
                     hintStyle.VerticalAlignment = StringAlignment.Near;
                     hintStyle.HorizontalAlignment = StringAlignment.Near;
 

@@ -12,7 +12,6 @@ using Torsalin.Gis.MapX.Controls;
 using System.Windows.Forms;
 using Data.Gis.Model.Utility;
 using System.Collections.Specialized;
-using Torsalin.Gis.Map;
 using Torsalin.ReferenceCollector;
 using Torsalin.Interfaces.Logging;
 using Torsalin.Common.Utilities;

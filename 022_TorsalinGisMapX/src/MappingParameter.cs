@@ -223,7 +223,7 @@ namespace Torsalin.Gis.MapX
                     break;
                 //miTypeInt, miTypeSmallInt - Smallint and Integer
                 case FieldTypeConstants.miTypeSmallInt:
-                case FieldTypeConstants.miTypeInt:
+                case FieldTypeConstants.miTypeInteger:
                     output = Convert.ChangeType( value, typeof( Int32 ) );
                     break;
                 //miTypeLogical - Logical
@@ -260,7 +260,7 @@ namespace Torsalin.Gis.MapX
                         break;
                     //miTypeInt, miTypeSmallInt - Smallint and Integer
                     case FieldTypeConstants.miTypeSmallInt:
-                    case FieldTypeConstants.miTypeInt:
+                    case FieldTypeConstants.miTypeInteger:
                         output.Columns.Add( ds.Fields[i]._Name, typeof( Int32 ) );
                         break;
                     //miTypeLogical - Logical

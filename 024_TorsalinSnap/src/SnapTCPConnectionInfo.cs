@@ -1,7 +1,6 @@
 using System;
 using System.Net.Sockets;
 using System.Collections.Concurrent;
-using Torsalin.Common.MessageManagement;
 using Torsalin.Common;
 
 namespace Torsalin.Snap

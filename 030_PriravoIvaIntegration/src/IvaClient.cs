@@ -29,7 +29,7 @@ namespace Priravo.Iva.Integration
 
 
         const string AuthAddress = "api/auth/login";
-        const string PdoAddress = "api/pdo?dateFrom={0:o}&dateTo={1:o}&page={2}";
+        const string PdoAddress = "api/pdo?dateFrom={0}&dateTo={1}&page={2}";
         const string MediaAddress = "api/files/{0}";
 
         public IvaClient()
@@ -49,7 +49,7 @@ namespace Priravo.Iva.Integration
             var result = new List<IvaPdoRecord>();
             for (int page = 1; ; page++)
             {
-                var response = Get<GetPdoResponse>(string.Format(PdoAddress, startDate, endDate, page));
+                var response = Get<GetPdoResponse>(string.Format(PdoAddress, Uri.EscapeDataString(startDate.ToString("o")), Uri.EscapeDataString(endDate.ToString("o")), page));
                 if (response == null)
                     return null;
                 if (response.Data == null || response.Data.Count == 0)

@@ -11,7 +11,7 @@ namespace MapXLib
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeLibTypeAttribute(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
     [ComImportAttribute()]
-    public interface CMapXDataset
+    public partial interface CMapXDataset
     {
         [DispIdAttribute(8)]
         void Refresh();

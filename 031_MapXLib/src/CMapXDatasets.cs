@@ -12,7 +12,7 @@ namespace MapXLib
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeLibTypeAttribute(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
     [ComImportAttribute()]
-    public interface CMapXDatasets : System.Collections.IEnumerable
+    public partial interface CMapXDatasets : System.Collections.IEnumerable
     {
         /// <summary>
         /// Type and SourceData are required; Name, GeoField, SecondaryGeoField, BindLayer, Fields

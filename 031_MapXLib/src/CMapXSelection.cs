@@ -13,7 +13,7 @@ namespace MapXLib
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	[TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
 	[ComImport]
-	public interface CMapXSelection : IEnumerable
+	public partial interface CMapXSelection : IEnumerable
 	{
 		/// <summary>
 		/// Hidden indexer; Index is passed as a VARIANT, so it can be a number or a key as the

@@ -11,7 +11,7 @@ namespace MapXLib
 	[Guid("1C1EE340-C439-11CF-9BEE-00AA00A478CB")]
 	[TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
 	[ComImport]
-	public interface CMapXStyle
+	public partial interface CMapXStyle
 	{
 		[DispId(25)]
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]

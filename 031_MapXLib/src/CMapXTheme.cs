@@ -13,7 +13,7 @@ namespace MapXLib
 	[Guid("77306D56-5C82-11CF-8795-00AA00B7EF73")]
 	[DefaultMember("_Name")]
 	[ComImport]
-	public interface CMapXTheme
+	public partial interface CMapXTheme
 	{
 		/// <summary>
 		/// Both help arguments are optional VARIANTs; leaving them out sends missing values.

@@ -12,7 +12,7 @@ namespace MapXLib
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	[TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
 	[ComImport]
-	public interface CMapXThemes : IEnumerable
+	public partial interface CMapXThemes : IEnumerable
 	{
 		[DispId(2)]
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]

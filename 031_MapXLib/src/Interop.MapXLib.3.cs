@@ -123,7 +123,7 @@ namespace MapXLib
     /// that member. Members are listed in DispId order, with gaps where DispIds are not bound here.
     /// </summary>
     [Guid("77306D48-5C82-11CF-8795-00AA00B7EF73"), TypeLibType(4112), InterfaceType(2), ComImport, DefaultMember("_Name")]
-    public interface CMapXLayer
+    public partial interface CMapXLayer
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(0x12)]
         void LabelAtPoint(double X, double Y);
@@ -233,7 +233,7 @@ namespace MapXLib
     }
 
     [Guid("30D28170-FE33-11D2-9878-0060089F59A5"), TypeLibType(4112), InterfaceType(2), ComImport]
-    public interface CMapXLayerInfo
+    public partial interface CMapXLayerInfo
     {
         /// <summary>
         /// Param is passed as a VARIANT, so its expected type depends on ParamName and is checked

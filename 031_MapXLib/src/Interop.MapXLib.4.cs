@@ -9,7 +9,7 @@ namespace MapXLib
     /// renumbering or dropping a DispId breaks the binding even though the C# still compiles.
     /// </summary>
     [ComImport, TypeLibType((short)4112), Guid("77306D42-5C82-11CF-8795-00AA00B7EF73"), InterfaceType((short)2)]
-    public interface CMapXLayers : System.Collections.IEnumerable
+    public partial interface CMapXLayers : System.Collections.IEnumerable
     {
         /// <summary>
         /// DispId -4 is the standard NewEnum slot; the custom marshaler wraps the control's
@@ -80,7 +80,7 @@ namespace MapXLib
     /// Has no enumerator, so unlike the collection interfaces here it cannot be used in foreach.
     /// </summary>
     [ComImport, Guid("77306D5C-5C82-11CF-8795-00AA00B7EF73"), TypeLibType((short)4112), InterfaceType((short)2)]
-    public interface CMapXLegend
+    public partial interface CMapXLegend
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(16)]
         Boolean LegendDlg([Optional, MarshalAs(UnmanagedType.Struct)] object HelpFile, [Optional, MarshalAs(UnmanagedType.Struct)] object HelpID);
@@ -95,7 +95,7 @@ namespace MapXLib
     }
 
     [ComImport, Guid("4EC9B528-DFCF-11CF-9BEE-00AA00A478CB"), TypeLibType((short)4112), InterfaceType((short)2)]
-    public interface CMapXLegendTexts : System.Collections.IEnumerable
+    public partial interface CMapXLegendTexts : System.Collections.IEnumerable
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), TypeLibFunc((short)1), DispId(-4)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
@@ -117,7 +117,7 @@ namespace MapXLib
     }
 
     [ComImport, InterfaceType((short)2), TypeLibType((short)4112), Guid("968303A0-8F18-11D0-8796-00AA00B7EF73")]
-    public interface CMapXParts : System.Collections.IEnumerable
+    public partial interface CMapXParts : System.Collections.IEnumerable
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), TypeLibFunc((short)1), DispId(-4)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
@@ -142,7 +142,7 @@ namespace MapXLib
     }
 
     [ComImport, TypeLibType((short)4112), InterfaceType((short)2), Guid("968303A6-8F18-11D0-8796-00AA00B7EF73")]
-    public interface CMapXPoint
+    public partial interface CMapXPoint
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(3)]
         void Set(Double X, Double Y);
@@ -151,7 +151,7 @@ namespace MapXLib
     }
 
     [ComImport, InterfaceType((short)2), Guid("968303A2-8F18-11D0-8796-00AA00B7EF73"), TypeLibType((short)4112)]
-    public interface CMapXPoints : System.Collections.IEnumerable
+    public partial interface CMapXPoints : System.Collections.IEnumerable
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), TypeLibFunc((short)1), DispId(-4)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
@@ -207,7 +207,7 @@ namespace MapXLib
     }
 
     [ComImport, Guid("4C952040-3331-11D0-8796-00AA00B7EF73"), InterfaceType((short)2), TypeLibType((short)4112)]
-    public interface CMapXRectangle
+    public partial interface CMapXRectangle
     {
         /// <summary>
         /// Takes the two corners as separate doubles; the order of X1,Y1 and X2,Y2 is passed as

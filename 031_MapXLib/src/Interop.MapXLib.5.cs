@@ -8,7 +8,7 @@ namespace MapXLib {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
-    public class FeaturesClass : CMapXFeatures, Features, System.Collections.IEnumerable {
+    public partial class FeaturesClass : CMapXFeatures, Features, System.Collections.IEnumerable {
         
         /// <summary>
         /// Hidden indexer reached through DispId 2. The index is marshaled as a VARIANT, so the
@@ -132,7 +132,7 @@ namespace MapXLib {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
-    public class FieldsClass : CMapXFields, Fields, System.Collections.IEnumerable {
+    public partial class FieldsClass : CMapXFields, Fields, System.Collections.IEnumerable {
         
         /// <summary>
         /// The three optional VARIANT parameters may be left out. Interop then sends a missing

@@ -42,7 +42,7 @@ namespace MapXLib
 	/// the control's type library exactly or the wrong member is invoked.
 	/// </summary>
 	[ComImport, Guid("B0929662-BA3A-11CF-9019-00AA00A53B3C"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
-	public interface CMapXFeature
+	public partial interface CMapXFeature
 	{
 		/// <summary>
 		/// Optional VARIANT parameters may be left out; COM interop then sends them as missing
@@ -183,7 +183,7 @@ namespace MapXLib
 	}
 
 	[ComImport, Guid("090703E0-9563-11D0-8796-00AA00B7EF73"), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-	public interface CMapXFeatures : System.Collections.IEnumerable
+	public partial interface CMapXFeatures : System.Collections.IEnumerable
 	{
 		/// <summary>
 		/// Hidden by TypeLibFunc 0x40; the index goes over as a VARIANT, so it can be a number or a
@@ -263,7 +263,7 @@ namespace MapXLib
 	}
 
 	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable), Guid("3DBD18C2-C2AC-11CF-8796-00AA00B7EF73")]
-	public interface CMapXFields : System.Collections.IEnumerable
+	public partial interface CMapXFields : System.Collections.IEnumerable
 	{
 		/// <summary>
 		/// SourceField is required; Name, AggregationFunction and Type are optional VARIANTs the

@@ -193,7 +193,7 @@ namespace MapXLib
     {
     }
 
-    [ComImport, Guid("30D28170-FE33-11D2-9878-0060089F59A5")]
+    [ComImport, Guid("30D28170-FE33-11D2-9878-0060089F59A5"), CoClass(typeof(LayerInfoClass))]
     public interface LayerInfo : CMapXLayerInfo
     {
     }
@@ -302,20 +302,38 @@ namespace MapXLib
     // Item interfaces of the collections (dispatch objects of the control).
     public interface Annotation { }
     public interface BitmapSymbol { }
-    public interface Field { }
+    public interface Field
+    {
+        [DispId(0)] string _Name { get; }
+        [DispId(1)] string Name { get; }
+        [DispId(2)] FieldTypeConstants Type { get; }
+    }
     public interface FindMatch { }
     public interface FindResult { }
     public interface GeoSet { }
     public interface IndividualValueCategory { }
     public interface Label { }
-    public interface LegendText { }
+    public interface LegendText
+    {
+        [DispId(1)] string Text { get; set; }
+    }
     public interface MultiVarCategory { }
     public interface RangeCategory { }
     public interface ResolveObject { }
-    public interface RowValue { }
+    [ComImport, Guid("77306D54-5C82-11CF-8795-00AA00B7EF73"), CoClass(typeof(RowValueClass))]
+    public interface RowValue
+    {
+        [DispId(1)] object Value { get; set; }
+        [DispId(2)] Field Field { get; set; }
+        [DispId(3)] Dataset Dataset { get; set; }
+    }
     public interface SourceRow { }
     public interface Variable { }
-    public interface Title { }
+    public interface Title
+    {
+        [DispId(1)] string Caption { get; set; }
+        [DispId(2)] bool Visible { get; set; }
+    }
     /// <summary>Row cursor of a bound data source (the Dataset property of the control).</summary>
     public interface IRowCursor { }
 
@@ -325,6 +343,13 @@ namespace MapXLib
         miPackGraphics = 2,
         miPackAll = 3,
         miPackTAB = 3,
-        miPackDisplaySpeed = 4
+        miPackDisplaySpeed = 4,
+        miPackDeletedRecords = 8,
+        miPackSelectedRecords = 16,
+        miPackOrphanNodes = 32,
+        miPackCleanupUndeleted = 64,
+        miPackTemporary = 128,
+        miPackPermanent = 256,
+        miPackStorage = 512
     }
 }

@@ -182,7 +182,7 @@ namespace MapXLib
     }
 
     [ComImport, TypeLibType((short) 2), ClassInterface(ClassInterfaceType.None), Guid("B0929661-BA3A-11cf-9019-00AA00A53B3C")]
-    public class SelectionClass : CMapXSelection, Selection, IEnumerable
+    public partial class SelectionClass : CMapXSelection, Selection, IEnumerable
     {
         /// <summary>
         /// Selection DispIds start at 0x10001 and upward because this class also exposes the
@@ -264,7 +264,7 @@ namespace MapXLib
     /// Style is a COM wrapper. The Pick methods show a picker and return a bool from the control.
     /// </summary>
     [ComImport, ClassInterface(ClassInterfaceType.None), Guid("A2C029E1-C867-4175-AC0C-233F7B65894A"), TypeLibType((short) 2)]
-    public class StyleClass : CMapXStyle, Style
+    public partial class StyleClass : CMapXStyle, Style
     {
         [DispId(0x19), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         public virtual extern bool PickRegion();
@@ -312,7 +312,7 @@ namespace MapXLib
     /// without naming a member.
     /// </summary>
     [ComImport, DefaultMember("_Name"), ClassInterface(ClassInterfaceType.None), Guid("77306D57-5C82-11cf-8795-00AA00B7EF73"), TypeLibType((short) 2)]
-    public class ThemeClass : CMapXTheme, Theme
+    public partial class ThemeClass : CMapXTheme, Theme
     {
         /// <summary>
         /// Both help arguments are optional VARIANTs. The bool result comes from the control.
@@ -322,7 +322,7 @@ namespace MapXLib
     }
 
     [ComImport, TypeLibType((short) 2), ClassInterface(ClassInterfaceType.None), Guid("77306D55-5C82-11cf-8795-00AA00B7EF73")]
-    public class ThemesClass : CMapXThemes, Themes, IEnumerable
+    public partial class ThemesClass : CMapXThemes, Themes, IEnumerable
     {
         /// <summary>
         /// Every argument is an optional VARIANT, so leaving one out lets the control pick the

@@ -12,7 +12,7 @@ namespace MapXLib
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComImport]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class PartsClass: 
+	public partial class PartsClass: 
 		CMapXParts, Parts, IEnumerable
 	{
 		/// <summary>

@@ -7,5 +7,6 @@ namespace MapXLib
 	{
 		miPenNone = 0,
 		miPenSolid = 1,
+		miPenDash = 5,
 	}
 }

@@ -11,7 +11,7 @@ namespace MapXLib
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComImport]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class PointClass: 
+	public partial class PointClass: 
 		CMapXPoint, Point
 	{		
 		[DispId(3), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]

@@ -12,7 +12,7 @@ namespace MapXLib
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComImport]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class PointsClass: 
+	public partial class PointsClass: 
 		CMapXPoints, Points, IEnumerable
 	{
 		/// <summary>

@@ -11,7 +11,7 @@ namespace MapXLib
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComImport]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class RectangleClass: 
+	public partial class RectangleClass: 
 		CMapXRectangle, Rectangle
 	{		
 		/// <summary>

@@ -14,7 +14,7 @@ namespace MapXLib {
   [Guid("77306D4F-5C82-11CF-8795-00AA00B7EF73")]
   [ComImport]
   [TypeLibType((short) 2)]
-  public class DataSetsClass : CMapXDatasets, DataSets, IEnumerable {
+  public partial class DataSetsClass : CMapXDatasets, DataSets, IEnumerable {
 
     /// <summary>
     /// The Optional parameters are marshaled as VARIANT. Leaving one out sends Type.Missing, which
@@ -76,7 +76,7 @@ namespace MapXLib {
   [TypeLibType((short) 2)]
   [Guid("77306D52-5C82-11CF-8795-00AA00B7EF73")]
   [ComImport]
-  public class DatasetClass : CMapXDataset, Dataset {
+  public partial class DatasetClass : CMapXDataset, Dataset {
 
     [DispId(8)]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
@@ -147,7 +147,7 @@ namespace MapXLib {
   [Guid("7278781B-1C44-40BD-9CBA-488047138933")]
   [ClassInterface(ClassInterfaceType.None)]
   [ComImport]
-  public class FeatureClass : CMapXFeature, Feature {
+  public partial class FeatureClass : CMapXFeature, Feature {
 
     /// <summary>
     /// Both arguments are optional VARIANTs. If they are omitted, the component receives

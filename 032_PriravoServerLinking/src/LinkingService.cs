@@ -109,8 +109,8 @@ namespace Priravo.Server.Linking
             using (LinkingEntities context = (LinkingEntities)RC.Get<IContextDataService>(linkingContextDataServiceName).EfContextFactory.GetContext())
             {
                 Guid gId = Guid.Parse(id);
-                TempData tData = context.TempData.First(x => x.TempDataId == gId);
-                object tDataObject = XmlSerializationHelper.XmlStr2ObjDataContractSerializer(typeof(Data.Yasen.Model.Old.Fires), tData.Data, typeof(Data.Yasen.Model.Old.Fires).Assembly.GetTypes());
+                Data.Linking.Model.Old.TempData tData = context.TempData.First(x => x.TempDataId == gId);
+                object tDataObject = XmlSerializationHelper.XmlStr2ObjDataContractSerializer(typeof(Data.Galretia.Model.Old.Fires), tData.Data, typeof(Data.Galretia.Model.Old.Fires).Assembly.GetTypes());
 
                 RC.Get<IDataParserAndNotifier>().TransferFromTempData(tDataObject);
                 context.DeleteObject(tData);
@@ -320,7 +320,7 @@ namespace Priravo.Server.Linking
                             ChannelId = (int)x.id,
                             ChannelType = char.Parse(x.idChannel),
                             Name = x.cName,
-                            ShowForUser = x.Channel.bShowToUser,
+                            ShowForUser = x.Channel.bShowToUser ?? false,
                             IsEnabled = login.ServerLoginChannel.FirstOrDefault(y => y.nChannelSubID == x.id).lState
                         }).ToList();
 
@@ -399,7 +399,7 @@ namespace Priravo.Server.Linking
                                 ChannelId = (int)x.id,
                                 ChannelType = char.Parse(x.idChannel),
                                 Name = x.cName,
-                                ShowForUser = x.Channel.bShowToUser
+                                ShowForUser = x.Channel.bShowToUser ?? false
                             }).ToList();
 
                             context.SaveChanges();

@@ -1,4 +1,4 @@
-// Stand-in for Mapsui.Layers and Mapsui.Rendering (Mapsui 1.x): layers over providers, the layer that
+// Stand-in for Mapsui.Layers and Mapsui.Rendering (Mapsui 1.x): layers over providers, the label and tile layers, the layer that
 // renders another layer, and the tile layer contract.
 using System;
 using System.Collections.Generic;

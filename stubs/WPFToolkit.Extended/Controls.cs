@@ -83,3 +83,31 @@ namespace Microsoft.Windows.Controls
         public bool IsOpen { get => this.IsChecked == true; set => this.IsChecked = value; }
     }
 }
+
+namespace Microsoft.Windows.Controls
+{
+    /// <summary>A text box that shows its Watermark while empty, as a hint drawn by WPF's own TextBox.</summary>
+    public class WatermarkTextBox : TextBox
+    {
+        public static readonly DependencyProperty WatermarkProperty = DependencyProperty.Register("Watermark", typeof(object), typeof(WatermarkTextBox));
+
+        public object Watermark { get => this.GetValue(WatermarkProperty); set => this.SetValue(WatermarkProperty, value); }
+
+        public WatermarkTextBox()
+        {
+            this.TextChanged += (s, e) => this.ToolTip = string.IsNullOrEmpty(this.Text) ? this.Watermark : null;
+        }
+    }
+
+    /// <summary>The toolkit's message box; hands on to WPF's MessageBox.</summary>
+    public static class MessageBox
+    {
+        public static MessageBoxResult Show(string messageText) => System.Windows.MessageBox.Show(messageText);
+
+        public static MessageBoxResult Show(string messageText, string caption) => System.Windows.MessageBox.Show(messageText, caption);
+
+        public static MessageBoxResult Show(string messageText, string caption, MessageBoxButton button) => System.Windows.MessageBox.Show(messageText, caption, button);
+
+        public static MessageBoxResult Show(string messageText, string caption, MessageBoxButton button, MessageBoxImage icon) => System.Windows.MessageBox.Show(messageText, caption, button, icon);
+    }
+}

@@ -12,7 +12,7 @@ using System.Windows.Markup;
 
 namespace Xceed.Wpf.DataGrid
 {
-    public class DataGridControl : System.Windows.Controls.DataGrid
+    public partial class DataGridControl : System.Windows.Controls.DataGrid
     {
         public DataGridControl()
         {

@@ -94,6 +94,23 @@ namespace Data.Gis.Services.Tests
         }
 
         [Fact]
+        public void QuickMapListSurvivesSavingAndMergeKeepsTheLaterOpening()
+        {
+            var saver = new Data.Gis.Services.Controllers.QuickMapSaver();
+            saver.AddPathToTable(@"C:\maps\region.gst", "Region");
+            byte[] saved = saver.SaveBytes();
+
+            var restored = new Data.Gis.Services.Controllers.QuickMapSaver();
+            restored.Initialize(saved, false);
+            Assert.Equal("Region", restored.QMaps[@"C:\maps\region.gst"].Name);
+
+            var later = new Data.Gis.Services.Controllers.QuickMapSaver();
+            later.AddPathToTable(@"C:\maps\region.gst", "Renamed");
+            later.Initialize(saved, true); // the older saved opening does not replace the newer one
+            Assert.Equal("Renamed", later.QMaps[@"C:\maps\region.gst"].Name);
+        }
+
+        [Fact]
         public void KmlExportIsReadBackAsTrackAndGeometries()
         {
             GPSTrack track = MakeTrack();

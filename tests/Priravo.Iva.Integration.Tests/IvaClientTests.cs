@@ -60,7 +60,7 @@ namespace Priravo.Iva.Integration.Tests
             {
                 HttpListenerContext ctx;
                 try { ctx = listener.GetContext(); } catch { return; }
-                string path = ctx.Request.Url.PathAndQuery;
+                string path = Uri.UnescapeDataString(ctx.Request.Url.PathAndQuery);
                 lock (requests) requests.Add(ctx.Request.HttpMethod + " " + path);
                 string body = "";
                 if (path.StartsWith("/api/auth/login"))

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
@@ -8,6 +9,7 @@ using Torsalin.Common.Management;
 using Torsalin.Server.Exceptions;
 using Torsalin.Server.Management.ManagementServerReference;
 using Torsalin.Server.Services.FileManagement;
+using Torsalin.Server.Services.Mail;
 using Xunit;
 
 namespace Torsalin.Server.Tests
@@ -119,7 +121,6 @@ namespace Torsalin.Server.Tests
                     Assert.Equal("one\ntwo", files.GetTxtFileString(Path.Combine(dir, "log.txt"), 0, 2));
                     Assert.NotEmpty(files.GetDisks());
 
-#if STREAMS
                     string uploaded = Path.Combine(dir, "up", "data.bin");
                     files.UploadByFileStream(new FileStreamDescribed { AbsoluteFilePath = uploaded, FileByteStream = new MemoryStream(new byte[] { 1, 2, 3 }) });
                     Assert.Equal(3, files.GetFileSize(uploaded));
@@ -129,7 +130,6 @@ namespace Torsalin.Server.Tests
 
                     files.RemoveFile(uploaded);
                     Assert.False(File.Exists(uploaded));
-#endif
                 }
                 finally
                 {
@@ -137,6 +137,155 @@ namespace Torsalin.Server.Tests
                     Directory.Delete(dir, true);
                 }
             });
+        }
+
+        /// <summary>
+        /// Sends the bytes to 127.0.0.1:port and reads as many back.
+        /// </summary>
+        private static byte[] Exchange(int port, byte[] sent)
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", port))
+            {
+                client.ReceiveTimeout = 5000;
+                client.GetStream().Write(sent, 0, sent.Length);
+                byte[] received = new byte[sent.Length];
+                for (int read = 0; read < received.Length; )
+                {
+                    int n = client.GetStream().Read(received, read, received.Length - read);
+                    if (n == 0) throw new IOException("closed");
+                    read += n;
+                }
+                return received;
+            }
+        }
+
+        [Fact]
+        public void S8_SocketProxy_PassesTrafficToTheEchoChannelAndBack()
+        {
+            WithServer(server =>
+            {
+                byte[] sent = { 10, 20, 30, 40, 50 };
+                // the echo channel behind the proxy opens its listener just after it starts
+                Assert.Equal(sent, Retry(() => Exchange(17020, sent)));
+            });
+        }
+
+        [Fact]
+        public void S10_LogReciever_WritesClientEventsToTheServersLogFile()
+        {
+            string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "NLogReciever.log");
+            if (File.Exists(logFile)) File.Delete(logFile);
+            WithServer(server =>
+            {
+                var factory = new ChannelFactory<NLog.LogReceiverService.ILogReceiverServer>(new BasicHttpBinding(),
+                    new EndpointAddress("http://127.0.0.1:17012/LogReciever"));
+                try
+                {
+                    var events = new NLog.LogReceiverService.NLogEvents
+                    {
+                        ClientName = "client",
+                        BaseTimeUtc = DateTime.UtcNow.Ticks,
+                        LayoutNames = new NLog.LogReceiverService.StringCollection(),
+                        Strings = new NLog.LogReceiverService.StringCollection { "Client.Logger", "hello from the client" },
+                        Events = new[] { new NLog.LogReceiverService.NLogEvent { Id = 1, LevelOrdinal = 2, LoggerOrdinal = 0, MessageOrdinal = 1 } },
+                    };
+                    Retry(() => { factory.CreateChannel().ProcessLogMessages(events); return true; });
+                }
+                finally
+                {
+                    factory.Abort();
+                }
+            });
+
+            Assert.Contains("hello from the client", File.ReadAllText(logFile));
+        }
+
+        public class SignalTask : Torsalin.Common.Threading.IRunnable
+        {
+            public static readonly ManualResetEvent Ran = new ManualResetEvent(false);
+            public string Name { get { return "signal"; } }
+            public Torsalin.Common.Threading.TaskState State { get; set; }
+            public DateTime PooledTime { get; set; }
+            public void Run() { Ran.Set(); }
+        }
+
+        [Fact]
+        public void S11_ScheduledTask_RunsOnTheShippedExecutorFromTheServersStart()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "ScheduledTest");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "ScheduledTest.Service.config"),
+                "<configuration><services><service name='ScheduledTest' assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskService'>" +
+                "<parameter name='SchedulerServiceName' value='Executor' /><parameter name='Schedule' value=\"{OnStart; Active='true'}\" />" +
+                "<parameter name='TaskAssemblyName' value='Torsalin.Server.Tests' /><parameter name='TaskClassName' value='" + typeof(SignalTask).FullName + "' />" +
+                "<depend-on name='Executor' /></service></services></configuration>");
+            SignalTask.Ran.Reset();
+            try
+            {
+                WithServer(server => Assert.True(SignalTask.Ran.WaitOne(10000)));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
+        /// Stand-in SMTP server on 127.0.0.1: answers one session and returns the message data.
+        /// </summary>
+        private static string ReceiveOneMail(TcpListener listener)
+        {
+            using (TcpClient client = listener.AcceptTcpClient())
+            using (var reader = new StreamReader(client.GetStream()))
+            using (var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+            {
+                var data = new System.Text.StringBuilder();
+                writer.WriteLine("220 127.0.0.1 stand-in");
+                for (string line; (line = reader.ReadLine()) != null; )
+                {
+                    string command = line.ToUpperInvariant();
+                    if (command.StartsWith("DATA"))
+                    {
+                        writer.WriteLine("354 go on");
+                        for (string body; (body = reader.ReadLine()) != "."; ) data.AppendLine(body);
+                        writer.WriteLine("250 stored");
+                    }
+                    else if (command.StartsWith("QUIT"))
+                    {
+                        writer.WriteLine("221 bye");
+                        break;
+                    }
+                    else
+                    {
+                        writer.WriteLine("250 ok");
+                    }
+                }
+                return data.ToString();
+            }
+        }
+
+        [Fact]
+        public void S12_MailManager_SendsTheFormOverSmtp()
+        {
+            var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var received = System.Threading.Tasks.Task.Run(() => ReceiveOneMail(listener));
+                int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                using (var mail = new MailManager("127.0.0.1", port, "duty@127.0.0.1", "site@127.0.0.1", "secret", false))
+                {
+                    mail.Send("Ivan", "ivan@127.0.0.1", "123", "Fire", "Smoke over the ridge");
+                }
+
+                Assert.True(received.Wait(10000));
+                Assert.Contains("Message: Smoke over the ridge", received.Result);
+                Assert.Contains("To: duty@127.0.0.1", received.Result);
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }

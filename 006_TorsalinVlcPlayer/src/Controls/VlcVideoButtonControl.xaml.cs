@@ -3,7 +3,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Torsalin.Common.Binding;
 using Torsalin.Exceptions;
 using Torsalin.Interfaces.Logging;
 using Microsoft.Win32;

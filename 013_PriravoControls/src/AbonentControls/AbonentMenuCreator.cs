@@ -14,13 +14,13 @@ using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
-using Priravo.Common.Queries;
+
 using Priravo.Client.Linking;
 using System.Windows;
 using Torsalin.Common.Querying;
 using System.Linq.Expressions;
 using Torsalin.UI.WPF.Helpers;
-using Priravo.Controls.FireControls.DialogView;
+
 
 namespace Priravo.Controls.AbonentControls
 {

@@ -18,7 +18,7 @@ using Data.Common.Model;
 using Data.Galretia.Model.Old;
 using System.Security.Cryptography;
 using Torsalin.Exceptions;
-using Torsalin.Common.View;
+
 using Priravo.Client.Interfaces;
 using System.Data.Objects;
 using System.Text;

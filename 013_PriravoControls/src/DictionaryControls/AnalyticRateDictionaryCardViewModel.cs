@@ -2,9 +2,9 @@ using System;
 using Torsalin.Common.Querying;
 using Torsalin.UI.MVVM;
 using System.Windows.Input;
-using WpfMonthCalendarControl;
+
 using System.Windows;
-using Torsalin.Extensions;
+
 using System.Linq;
 using Data.Galretia.Model.Old;
 using Data.Gis.Model;
@@ -16,11 +16,11 @@ using Torsalin.Exceptions;
 using Torsalin.ReferenceCollector;
 using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 using Priravo.Common.Model;
-using Torsalin.Client;
+
 using Priravo.Common.Interfaces;
 using Torsalin.GenUI.Enums;
-using Torsalin.Client.ServerManagement;
-using Priravo.Client.ServerManagement;
+
+
 using Priravo.Common.Helpers;
 
 namespace Priravo.Controls.DictionaryControls

@@ -9,16 +9,16 @@ using Xceed.Wpf.DataGrid;
 using Torsalin.GenUI.Controls;
 using Torsalin.UI.MVVM;
 using Data.Galretia.Model.Old;
-using Torsalin.UI.Page;
+
 using Priravo.Controls.DictionaryControls.ViewModels;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Interfaces;
-using Priravo.Common.Events;
+
 using Torsalin.Interfaces.Environment;
 using Priravo.Common.Model;
 using Torsalin.UI.Adjustment;
 using Torsalin.Common.Notification;
-using Torsalin.Common.WPF.Controls.ImportData;
+
 
 namespace Priravo.Controls.DictionaryControls
 {

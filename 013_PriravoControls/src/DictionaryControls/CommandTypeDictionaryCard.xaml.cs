@@ -7,7 +7,7 @@ using Data.Galretia.Model.Old;
 using System.Linq;
 using System.Linq.Expressions;
 using Torsalin.GenUI.Controls;
-using Torsalin.UI.Page;
+
 using Torsalin.UI.MVVM;
 using Priravo.Client.ViewModel;
 using System.Windows.Controls;

@@ -44,6 +44,12 @@ namespace Priravo.Controls.DictionaryControls
             DataContext = viewModel;
         }
 
+        private void ctrTree_SelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
+        {
+            // Opens the dictionary of the chosen node.
+            viewModel.DictionaryChangedCommand.Execute(e.NewValue);
+        }
+
         private void ChangeIsDirty(
             bool value)
         {

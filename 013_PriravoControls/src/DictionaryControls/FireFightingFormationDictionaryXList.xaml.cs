@@ -5,7 +5,7 @@ using Priravo.Controls.DictionaryControls.ViewModels;
 using Torsalin.Common.Querying;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
-using Torsalin.Filters;
+
 using Torsalin.GenUI.Controls;
 using Torsalin.ReferenceCollector;
 using Data.Galretia.Model.Old;

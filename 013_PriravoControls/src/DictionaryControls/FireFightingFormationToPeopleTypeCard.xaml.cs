@@ -2,7 +2,7 @@ namespace Priravo.Controls.DictionaryControls
 {
     using Data.Galretia.Model.Old;
     using Torsalin.GenUI.Enums;
-    using Torsalin.GenUI.Extensions;
+
     using Torsalin.UI.MVVM;
     using System;
     using System.Windows.Input;

@@ -18,6 +18,7 @@ namespace Priravo.Controls.DictionaryControls
     using System.Windows.Input;
     using Priravo.Common.Interfaces;
     using Priravo.Common.Model;
+    using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
     /// <summary>
     /// ViewModel для карточки "Добавить/Редактировать связь ЛПФ с типом команд"

@@ -10,23 +10,23 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Priravo.Common.Helpers;
 using Priravo.Common.Interfaces;
-using Priravo.Common.TypeConverters;
+
 using Torsalin.Common.Helpers;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
-using Torsalin.GenData.Model.Querying;
+
 using Torsalin.GenUI.Interfaces;
 using Torsalin.ReferenceCollector;
-using Torsalin.TomChart.Common.Command;
-using Torsalin.UI.ApplicationCommands;
-using Torsalin.UI.ApplicationCommands.CommandGrouping;
-using Torsalin.UI.Controls.DataGrids.Columns.Specialized;
+
+
+
+
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF;
 using Torsalin.UI.WPF.Controls;
 using Xceed.Wpf.DataGrid;
-using Data.Galretia.Model.Extensions;
+
 using Priravo.Common.Model;
 using Torsalin.UI.Adjustment;
 using user = Priravo.Controls.DictionaryControls.Views.LeaseholderLeshoz;
@@ -37,8 +37,9 @@ namespace Priravo.Controls.DictionaryControls
 {
     using Data.Galretia.Model.Old;
     using Torsalin.GenUI.Enums;
-    using Views.Dictionary;
-    using Views.LeaseholderLeshoz;
+    using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
+
+
 
     /// <summary>
     /// Представляет управляющий элемент карточки объекта Арендатор.

@@ -19,12 +19,14 @@ using Priravo.Client.ViewModel;
 using Priravo.Common.Interfaces;
 using Torsalin.Interfaces.Environment;
 using Priravo.Common.Model;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 namespace Priravo.Controls.DictionaryControls
 {
     public class MeteoscaleDictionaryCardViewModel : ViewModelBase, IPersistable
     {
         Action<Meteoscale> updateData;
+        Action<bool> changeIsDirty;
 
         #region IPersistable
 

@@ -3,7 +3,7 @@ using Priravo.Client.ViewModel;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Data.Galretia.Model.Old;
-using Data.Galretia.Model.Old.View;
+
 using Torsalin.Common.Querying;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
@@ -277,6 +277,8 @@ namespace Priravo.Controls.DictionaryControls
         public void Cancel()
         {
         }
+
+        private Action<bool> changeIsDirty;
 
         public Action<bool> ChangeIsDirty
         {

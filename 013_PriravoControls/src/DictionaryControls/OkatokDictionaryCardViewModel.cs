@@ -18,6 +18,7 @@ using Torsalin.UI.WPF.Behaviors;
 using Torsalin.Common.Querying;
 using System.Reflection.Emit;
 using Data.Galretia.Model.Old;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 namespace Priravo.Controls.DictionaryControls
 {

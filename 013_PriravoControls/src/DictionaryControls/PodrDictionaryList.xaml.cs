@@ -1,14 +1,14 @@
 using Priravo.Controls.DictionaryControls.ViewModels;
 using Torsalin.Common;
 using Torsalin.Common.Notification;
-using Torsalin.Common.Statistic;
-using Torsalin.CommonLocale;
+
+
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
-using Torsalin.UI.WPF.Layout;
+
 using System;
 using System.Windows;
 using System.Windows.Input;

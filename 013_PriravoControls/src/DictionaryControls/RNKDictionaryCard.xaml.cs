@@ -1,6 +1,6 @@
 using System;
-using Torsalin.Common.Statistic;
-using Torsalin.CommonLocale;
+
+
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;

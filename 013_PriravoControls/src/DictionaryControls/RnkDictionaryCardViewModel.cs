@@ -15,8 +15,8 @@ using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF.ModalMessageBox;
-using Torsalin.UI.ViewModel.Specific.Lists;
-using Torsalin.UI.WPF.SelectorPresenters;
+
+
 using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 
 namespace Priravo.Controls.DictionaryControls

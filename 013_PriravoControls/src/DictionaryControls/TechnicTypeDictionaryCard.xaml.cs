@@ -1,8 +1,8 @@
 using System;
-using Torsalin.Common.ComponentModel.View;
+
 using Torsalin.Common.Notification;
-using Torsalin.Common.Statistic;
-using Torsalin.CommonLocale;
+
+
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;

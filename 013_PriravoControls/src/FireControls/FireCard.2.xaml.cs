@@ -1,40 +1,40 @@
 using Priravo.Calculation;
-using Priravo.Calculation.Algorithms;
-using Priravo.Calculation.Interfaces;
-using Priravo.Calculation.PropertyBinding;
+
+
+
 using Priravo.Common;
-using Priravo.Common.Enums;
-using Priravo.Common.Exceptions.PriravoClient;
+
+
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Priravo.Common.Model.Adjustments;
-using Priravo.Common.Model.AllotmentDetailsTable;
-using Priravo.Common.Model.CollectTable;
-using Priravo.Common.Model.DetailsTable;
-using Priravo.Common.Model.Metadata;
+
+
+
+
 using Priravo.Common.ViewModel;
-using Priravo.Controls.CommonControls;
-using Priravo.Controls.CommonControls.InventoryObjectsManagement;
-using Priravo.Controls.CommonControls.Utils;
-using Data.CommonModel;
+
+
+
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
-using Torsalin.GenUI.Arguments;
+
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
-using Torsalin.GenUI.Metadata;
-using Torsalin.Helpers.Common.UserLogging;
+
+
 using Torsalin.Interfaces.Environment;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.Adjustment;
 using Torsalin.UI.WPF.Controls;
-using Torsalin.UI.WPF.Interfaces;
-using MapX;
+
+
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

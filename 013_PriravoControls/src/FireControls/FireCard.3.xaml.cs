@@ -9,25 +9,25 @@ using Priravo.Calculation;
 using Priravo.Client;
 using Priravo.Common;
 using Priravo.Common.ViewModel;
-using Priravo.Controls.DataControls;
-using Priravo.Controls.FireControls.Complexities;
-using Data.Linking.Model.Load;
+
+
+
 using Data.Linking.Model.Old;
 using Data.Galretia.Client;
 using Data.Galretia.Model.Old;
-using Torsalin.Client.Repositories.Manager;
+
 using Torsalin.Common.Enums;
 using Torsalin.Common.Extensions;
 using Torsalin.Common.Helpers;
 using Torsalin.Common.Notification;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
-using Torsalin.GenUI.Controls.Models.Fields;
+
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.Adjustment;
-using Torsalin.UI.Pages;
-using Shapes;
+
+
 using Match = System.Text.RegularExpressions.Match;
 
 namespace Priravo.Controls.FireControls

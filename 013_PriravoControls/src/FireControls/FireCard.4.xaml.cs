@@ -1,8 +1,8 @@
-using Common.Service.Web.Results;
+
 using Data.Gis.Model;
 using Data.Galretia.Model.Old;
 using Torsalin.Common;
-using Torsalin.Common.Log;
+
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
@@ -11,7 +11,7 @@ using Torsalin.GenUI.Interfaces;
 using Torsalin.UI.Adjustment;
 using Torsalin.UI.WPF;
 using Torsalin.UI.WPF.Controls;
-using Torsalin.UI.WPF.Routed;
+
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,33 +21,33 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
-using Service.Ril36.Impl.Data.Manager;
+
 using Priravo.Controls.FireControls.Model;
 using Data.Linking.Model.Old;
 using Priravo.Client;
-using Priravo.Common.Service;
-using Priravo.Common.Enumerate;
-using Priravo.Client.Tasks;
-using Priravo.Client.ClientTasks;
-using Service.Ril36.Impl.Client;
-using Priravo.Client.FireControls;
+
+
+
+
+
+
 using Priravo.Common;
 using Priravo.Common.Linking.Model;
 using Priravo.Common.ViewModel;
-using Priravo.Controls.FireControls.ItemControl;
-using Priravo.Controls.FireControls.Notification;
-using Priravo.Controls.FireControls.View;
-using Priravo.Controls.Resources;
-using Priravo.Controls.Specific.Report.Model;
-using Priravo.Controls.Specific.Report.Templates.Extensions;
-using Common.Service;
-using Torsalin.Al.Calculation;
-using Torsalin.Calculation.Model.Viewmodel;
-using Torsalin.Client;
+
+
+
+
+
+
+
+
+
+
 using Torsalin.Gis;
-using Torsalin.Gis.Model.NoDb;
-using Torsalin.Gis.Model.NoDb.Impl;
-using Torsalin.Gis.SkinnableStyle;
+
+
+
 
 
 namespace Priravo.Controls.FireControls

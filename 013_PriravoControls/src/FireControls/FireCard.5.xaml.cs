@@ -1,26 +1,26 @@
 using Priravo.Calculation;
-using Priravo.Calculation.Classes;
+
 using Priravo.Common;
 using Priravo.Common.Logic;
 using Priravo.Common.Model;
 using Priravo.Common.Model.Adjustments;
 using Priravo.Common.ViewModel;
 using Priravo.Controls.FireControls.Model;
-using Priravo.Models.Classes;
-using Priravo.Models.Enums;
+
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
-using Torsalin.Common.ViewModel;
+
 using Torsalin.Exceptions;
-using Torsalin.Exceptions.Messages;
+
 using Torsalin.GenUI.Controls;
-using Torsalin.Gis.MapXWebPeleng;
-using Torsalin.Gis.MapXWebPeleng.Classes;
-using Torsalin.GisCore.Tool;
-using Torsalin.Interfaces.Gis;
-using Torsalin.Interfaces.Gis.Features;
-using Torsalin.Interfaces.View;
+
+
+
+
+
+
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.Adjustment;
 using Torsalin.UI.WPF;

@@ -1,28 +1,28 @@
 using Priravo.Common.Model;
-using Priravo.Common.Saving;
+
 using Priravo.Common.ViewModel;
-using Priravo.Controls.Calculation.CardLosses;
-using Priravo.Controls.EditingControls;
-using Priravo.Controls.FieldControls;
-using Priravo.Controls.FireControls.FireObservers;
-using Priravo.Controls.FireControls.FireObservers.Heplers;
-using Priravo.Controls.FireControls.Forms;
-using Priravo.Controls.FireControls.Infromations;
-using Priravo.Controls.FireControls.Messages;
+
+
+
+
+
+
+
+
 using Priravo.Controls.FireControls.Model;
-using Priravo.Controls.NormativeControls;
-using Priravo.Controls.ReportControls;
+
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common;
 using Torsalin.Common.Notification;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
 using Torsalin.Gis.MapX;
-using Torsalin.Gis.Tile.MapXProvider;
-using Torsalin.Gis.Tile.Sql;
-using Torsalin.Gis.Tile.Tile;
+
+
+
 using Torsalin.ReferenceCollector;
-using Torsalin.UI.WPF.Utils;
+
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -31,8 +31,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
 using Torsalin.Common.Querying;
-using Torsalin.Client.Security;
-using Torsalin.Common.Attributes.Security;
+
+
 using Xceed.Wpf.DataGrid;
 using System.Windows.Threading;
 using Xceed.Wpf.Toolkit.Primitives;

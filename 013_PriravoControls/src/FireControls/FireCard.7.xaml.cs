@@ -10,24 +10,24 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using Priravo.Calculation;
-using Priravo.Client.Services.Services;
+
 using Priravo.Common;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Logic;
-using Priravo.Common.Logic.Aviabase;
-using Priravo.Common.Utils;
+
+
 using Priravo.Common.ViewModel;
 using Priravo.Controls.FireControls.Model;
-using Priravo.Controls.Helpers;
-using Priravo.Controls.Helpers.Errors;
-using Priravo.Controls.NotificationCardMessages.Model;
-using Priravo.Gis.Tile;
-using Data.Gis.Model.Fire;
-using Data.Galretia.Model.Linking.Mapping;
+
+
+
+
+
+
 using Data.Galretia.Model.Old;
-using Data.Galretia.Services;
-using Torsalin.Client.Data;
-using Torsalin.Client.Data.EntityFramework;
+
+
+
 using Torsalin.Common;
 using Torsalin.Common.Data;
 using Torsalin.Common.Logging;
@@ -36,24 +36,23 @@ using Torsalin.Common.Querying;
 using Torsalin.Common.Querying.Filters;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
-using Torsalin.ExceptionUtils;
+
 using Torsalin.GenUI.Controls;
-using Torsalin.GenUI.EntityFramework.Dialogs;
-using Torsalin.GenUI.EntityFramework.PageContent;
+
+
 using Torsalin.Interfaces.Logging;
-using Torsalin.NetInfo;
+
 using Torsalin.ReferenceCollector;
-using Torsalin.Reporting;
+
 using Torsalin.UI.Adjustment;
-using Torsalin.UI.Common;
-using Torsalin.UI.Common.Licensing;
-using Torsalin.UI.Common.Reports;
-using Torsalin.UI.Common.Win32;
-using Torsalin.UI.Operations.Grid.Grid;
+
+
+
+
+
 using Torsalin.UI.WPF.Controls;
-using Torsalin.UI.WPF.ForUI;
-using Torsalin.UI.WPF.Utils;
-using Indicators = Priravo.Controls.FireControls.Model.Indicators;
+
+
 
 namespace Priravo.Controls.FireControls
 {

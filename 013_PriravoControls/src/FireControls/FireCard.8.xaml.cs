@@ -6,10 +6,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Priravo.Common.Logic;
-using Priravo.Common.Logic.Calculation.Lifesaving;
+
 using Priravo.Common.Model;
 using Priravo.Common.ViewModel;
-using Priravo.Controls.FireControls.Dinamics;
+
 using Priravo.Controls.FireControls.Model;
 using Torsalin.Common;
 using Torsalin.Common.Data;

@@ -5,96 +5,96 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using Priravo.Common;
-using Priravo.Common.Enums;
-using Priravo.Common.Extensions;
+
+
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Priravo.Common.Model.Adjustments;
-using Priravo.Common.Model.References;
-using Priravo.Common.Model.RM;
-using Priravo.Common.Services;
+
+
+
 using Priravo.Common.ViewModel;
-using Priravo.Controls.Commands;
-using Priravo.Controls.Commands.Fires;
-using Priravo.Controls.Common;
-using Priravo.Controls.CompBD;
-using Priravo.Controls.ContextMenu;
-using Priravo.Controls.CustomControls;
-using Priravo.Controls.ExchangeModel.Models;
-using Priravo.Controls.Export;
-using Priravo.Controls.Extensions;
+
+
+
+
+
+
+
+
+
 using Priravo.Controls.FireControls;
-using Priravo.Controls.FireControls.Commands;
+
 using Priravo.Controls.FireControls.Model;
-using Priravo.Controls.Logs;
-using Priravo.Controls.MapLayerControl;
-using Priravo.Controls.ParamMessage;
-using Priravo.Controls.RM;
-using Priravo.Controls.RM.Common;
-using Priravo.Controls.RM.CommonReport;
-using Priravo.Controls.RM.ViewModel;
-using Priravo.Controls.Server_management;
-using Priravo.Controls.Song;
-using Priravo.DB;
-using Priravo.DB.Linking;
-using Priravo.Import.BinImportService;
-using Priravo.ReportsHelper;
-using Priravo.SmokeConsumption;
-using Priravo.View;
-using Priravo.View.Pages;
-using Priravo.View.Pages.CommunicationService;
-using Priravo.View.ViewModel.Common;
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
 using Data.Common.Model;
 using Data.Gis.Model;
-using Data.Gis.Model.Legacy;
+
 using Data.Gis.Services;
-using Data.Gis.Services.Acs;
+
 using Data.Linking.Model.Old;
-using Data.Util;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common;
 using Torsalin.Common.Helpers;
-using Torsalin.Common.Helpers.Errors;
-using Torsalin.Common.Localization;
+
+
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
-using Torsalin.DB.Core.Metadata;
+
 using Torsalin.Exceptions;
-using Torsalin.Gis.Model;
-using Torsalin.Gis.Tile.MapLayers;
-using Torsalin.Gis.Tile.MapLayers.Symbols;
-using Torsalin.GisControls.Controls;
-using Torsalin.GisControls.Controls.Conditions;
-using Torsalin.GisControls.Controls.Contracts;
-using Torsalin.GisControls.Controls.Contracts.Events;
-using Torsalin.GisControls.Controls.Helpers;
-using Torsalin.GisControls.Controls.Objects;
-using Torsalin.GisControls.Controls.Objects.Reports;
-using Torsalin.GisControls.Controls.Renderers;
-using Torsalin.GisControls.Controls.Symbols;
-using Torsalin.GisControls.ObjectReport;
-using Torsalin.GisControls.ObjectReport.General;
-using Torsalin.GisControls.ObjectReport.Ixvevan;
-using Torsalin.GisControls.ObjectReport.Ixvevan.Commands;
-using Torsalin.GisControls.ObjectReport.Ixvevan.Interfaces;
-using Torsalin.GisControls.ObjectReport.Ixvevan.Report;
-using Torsalin.GisControls.ObjectReport.Ixvevan.Sqlite;
-using Torsalin.GisControls.Reports;
-using Torsalin.Hmi.Map;
-using Torsalin.Hmi.Security.Audit;
-using Torsalin.Hmi.Services;
-using Torsalin.Hmi.Utils;
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
+
 using Torsalin.Interfaces;
 using Torsalin.Interfaces.Environment;
-using Torsalin.Interfaces.ProgressProvider;
-using Torsalin.Interfaces.UI;
-using Torsalin.Models;
+
+
+
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.Adjustment;
 using Torsalin.UI.Controls;
-using Torsalin.UI.FileSystem;
+
 using Torsalin.UI.WPF;
-using Torsalin.UI.WPF.FileSystem;
+
 using Fires = Data.Galretia.Model.Old.Fires;
 using FiresLog = Data.Galretia.Model.Old.FiresLog;
 using RoundingDirection = Torsalin.Common.Ext.RoundingDirection;

@@ -17,11 +17,11 @@ namespace Priravo.Controls.FireControls
     using Priravo.Common.Model.Adjustments;
     using Priravo.Common.ViewModel;
     using Priravo.Controls.AbonentControls.ViewModel;
-    using Priravo.Controls.FireControls.Common;
-    using Priravo.Controls.FireControls.Manager;
+
+
     using Priravo.Controls.FireControls.Model;
-    using Priravo.Controls.FireControls.View;
-    using Priravo.Controls.FireControls.ViewModel;
+
+
 
     using Data.Galretia.Model.Old;
 
@@ -31,7 +31,7 @@ namespace Priravo.Controls.FireControls
     using Torsalin.Common.Notification;
     using Torsalin.Common.Querying;
     using Torsalin.Enums;
-    using Torsalin.ExceptionManagement;
+
     using Torsalin.Exceptions;
     using Torsalin.GenUI.Controls;
     using Torsalin.GenUI.Enums;
@@ -40,9 +40,8 @@ namespace Priravo.Controls.FireControls
     using Torsalin.UI.Adjustment;
     using Torsalin.UI.WPF;
     using Torsalin.UI.WPF.Controls;
-    using Torsalin.UI.WPF.Controls.SearchBox;
 
-    using LookupSource = Priravo.Controls.FireControls.Model.LookupSource;
+
     using Priravo.Common.Interfaces;
     using System.Runtime.CompilerServices;
 

@@ -1,18 +1,18 @@
-using Priravo.Calculation.AircraftProxy;
+
 using Priravo.Client;
 using Priravo.Client.ViewModel;
-using Priravo.Client.WorkContext;
+
 using Priravo.Common;
-using Priravo.Common.Constants;
-using Priravo.Common.Enums;
+
+
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
-using Data.Galretia.Linq;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Data;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
-using Torsalin.GenUI.Converters;
+
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.ReferenceCollector;
@@ -24,7 +24,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Priravo.Client.CardForm;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
+
 
 namespace Priravo.Controls.FireControls
 {

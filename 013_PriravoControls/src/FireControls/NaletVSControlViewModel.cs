@@ -10,7 +10,7 @@ using Torsalin.Exceptions;
 using Torsalin.ReferenceCollector;
 using Torsalin.Interfaces.Logging;
 using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
-using Torsalin.Server.Management.WCF.Service;
+
 
 using Data.Galretia.Model.Old;
 using Torsalin.GenUI.Enums;

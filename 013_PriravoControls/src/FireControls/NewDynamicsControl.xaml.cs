@@ -1,28 +1,28 @@
-using Priravo.Client.Common;
-using Priravo.Common.Base;
-using Priravo.Common.Consts;
+
+
+
 using Priravo.Common.Helpers;
 using Priravo.Common.Model;
-using Priravo.Common.Module;
-using Priravo.Common.Parameters;
+
+
 using Priravo.Controls.AbonentControls.ViewModel;
-using Priravo.Controls.FireControls.CustomControls;
+
 using Priravo.Controls.FireControls.Model;
 using Data.Galretia.Client;
-using Data.Galretia.LinqToSql;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Data;
-using Torsalin.Common.System;
+
 using Torsalin.Exceptions;
-using Torsalin.Gis.Helpers;
-using Torsalin.Gis.MapInterfaces;
-using Torsalin.Helpers;
+
+
+
 using Torsalin.Interfaces.Logging;
-using Torsalin.Model.YasenDB;
-using Torsalin.SQLiteClient;
+
+
 using Torsalin.UI.WPF.Helpers;
-using Torsalin.UI.WPF.Windows;
-using Torsalin.UI.WPF.Windows.Embedded;
+
+
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -4,7 +4,7 @@ using Data.Galretia.Model.Old;
 using System.Linq;
 using Priravo.Calculation;
 using System.Windows.Controls;
-using Torsalin.GenUI.Page;
+
 using Torsalin.UI.Adjustment;
 using Torsalin.UI.Controls;
 using System.Windows;
@@ -12,15 +12,15 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 using Application = System.Windows.Application;
 
-using Priravo.Common.Enum;
-using Torsalin.UI.Application;
-using Torsalin.UI.Adjustment.ControlsAdjustment;
-using Data.Galretia.Model.Monitor;
+
+
+
+
 using Torsalin.Common.Notification;
 using Priravo.Common.ViewModel;
 
 using Torsalin.GenUI.Controls;
-using Torsalin.GenUI.Table;
+
 
 using System.Data;
 using System.Data.Entity;

@@ -1,7 +1,7 @@
 using Priravo.Controls.FireForecastControls.ViewModel;
 using Priravo.Controls.FireControls.ViewModels;
 using Torsalin.GenUI.Controls;
-using Priravo.Common.UiMessage;
+
 
 namespace Priravo.Controls.FireForecastControls
 {

@@ -1,7 +1,7 @@
 using System.Windows;
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Services;
-using Torsalin.GenUI.ViewModel;
+
 using Xceed.Wpf.DataGrid;
 
 namespace Priravo.Controls.FireForecastControls

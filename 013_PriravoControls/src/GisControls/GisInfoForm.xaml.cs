@@ -2,7 +2,7 @@ using Priravo.Calculation;
 using Priravo.Client.Model;
 using Data.Gis.Model.BaseObject;
 using Data.Gis.Model.GeoObject.Geometries;
-using Torsalin.Common.Tools;
+
 using Torsalin.Exceptions;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.WPF.Behaviors;
@@ -15,7 +15,7 @@ using Torsalin.Enums;
 using System.Windows.Media.Imaging;
 using System.Xaml;
 using System.Windows.Media;
-using Priravo.Client.Core.Interface.Common;
+
 using Torsalin.Gis.MapX;
 using Torsalin.Gis.Tile;
 using Priravo.Common.Model;

@@ -31,7 +31,7 @@ using Data.Gis.Services.Controllers;
 using Data.Gis.Services.Interfaces;
 using Data.Linking.Model;
 using Data.Galretia.Model.Old;
-using Torsalin.Common.Misc;
+
 using Torsalin.Common.Notification;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
@@ -44,7 +44,7 @@ using Torsalin.GenUI.Interfaces;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
-using Torsalin.Security.Common;
+
 using Torsalin.UI.WPF.Controls;
 using Image = System.Windows.Controls.Image;
 

@@ -10,7 +10,7 @@ using Torsalin.Exceptions;
 using Torsalin.Interfaces.Logging;
 using System.IO;
 using Data.Gis.Model.Style;
-using Data.Common.Services;
+
 using Priravo.Common;
 using System.Linq;
 using Torsalin.Gis.MapX;

@@ -16,7 +16,7 @@ using Torsalin.Enums;
 using Torsalin.Exceptions;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
-using Torsalin.UI.Report;
+
 using Torsalin.Interfaces.Logging;
 using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 using Microsoft.Win32;
@@ -40,7 +40,7 @@ using Data.Gis.Services.Converters.Gpx;
 using Data.Gis.Services.Converters.Kml;
 using Priravo.Controls.ServiceControls;
 using System.Windows.Input;
-using Priravo.Client.Config.Maps;
+
 using Data.Gis.Model.BaseObject;
 using Data.Gis.Model.GeoObject.Geometries;
 using Data.Gis.Model.MapController;
@@ -51,11 +51,11 @@ using Data.Gis.Model.Style;
 using Torsalin.Common.Data;
 using Priravo.Common.Model;
 using System.Windows.Threading;
-using Data.Gis.Model.Tile.Yandex;
-using Priravo.Client.Config.Maps.Tile.Yandex;
-using Priravo.Client.Interfaces.Authentication;
+
+
+
 using Priravo.Controls.AbonentControls;
-using Torsalin.UI.WPF.Combobox;
+
 using Torsalin.UI.WPF;
 
 namespace Priravo.Controls.GisControls

@@ -9,7 +9,7 @@ namespace Priravo.Controls.IsdmControls
 
     using Torsalin.GenUI.Controls;
     using Torsalin.UI.Controls;
-    using Torsalin.UI.WPF.Common.CustomDataGrid;
+
 
     using Xceed.Wpf.DataGrid;
 

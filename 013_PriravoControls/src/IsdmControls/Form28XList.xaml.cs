@@ -6,8 +6,8 @@ namespace Priravo.Controls.IsdmControls
     using Torsalin.GenUI.Controls;
     using Torsalin.ReferenceCollector;
     using Torsalin.UI.Controls;
-    using Torsalin.UI.WPF.Common.CustomDataGrid;
-    using Torsalin.UI.WPF.UserControls.AdditionalControls;
+
+
     using Xceed.Wpf.DataGrid.Settings;
 
     /// <summary>

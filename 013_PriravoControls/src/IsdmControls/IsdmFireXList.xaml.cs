@@ -7,7 +7,7 @@ using Priravo.Controls.IsdmControls.ViewModel;
 using Priravo.Controls.Model;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
-using Torsalin.Gis.Helper;
+
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.WPF.Controls;

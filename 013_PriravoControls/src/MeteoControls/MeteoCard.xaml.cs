@@ -1,5 +1,5 @@
 using Priravo.Client.ViewModel;
-using Priravo.Common.Extentions;
+
 using Priravo.Controls.MeteoControls.ViewModels;
 using Data.Galretia.Model.Old;
 using Torsalin.GenUI.Controls;

@@ -1,11 +1,11 @@
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Priravo.Controls.MeteoControls.ViewModels;
-using Torsalin.Common.Querying.Aggregations;
+
 using Torsalin.GenUI.Controls;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Interfaces.Logging;
-using Torsalin.Server.Management.Processors.Abstract;
+
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF.ModalMessageBox;
 using System;

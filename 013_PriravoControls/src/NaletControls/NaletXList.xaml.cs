@@ -8,7 +8,7 @@ using Priravo.Client.ViewModel;
 using Priravo.Controls.NaletControls.ViewModel.Grid;
 using Torsalin.GenUI.Controls;
 using Torsalin.UI.MVVM;
-using Torsalin.UI.WPF.Controls.DialogBox;
+
 using Xceed.Wpf.DataGrid;
 
 

@@ -1,5 +1,5 @@
 using Data.Galretia.Model.Old;
-using Torsalin.Extension;
+
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.Interfaces.Logging;

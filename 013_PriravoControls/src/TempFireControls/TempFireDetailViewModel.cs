@@ -1,6 +1,6 @@
 namespace Priravo.Controls.TempFireControls
 {
-    using Torsalin.Interfaces.Controls.MVVM;
+
     using Torsalin.UI.MVVM;
     using Data.Galretia.Model.Old;
     using Torsalin.ReferenceCollector;

@@ -13,7 +13,7 @@ namespace Priravo.Controls.UI {
     using Data.Galretia.Model.Old;
     using Torsalin.Interfaces.Environment;
 
-    using AbonentControls.Converters;
+
 
     /// <summary>
     /// Send item that is enabled only at the central office; elsewhere it is disabled and grey.

@@ -8,6 +8,7 @@ namespace Priravo.Common.Model
 	{
 		bkpo,
 		bpla,
-		mobobj
+		mobobj,
+		FireAmbulance
 	}
 }

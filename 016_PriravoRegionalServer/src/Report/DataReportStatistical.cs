@@ -6,7 +6,6 @@ using Data.Common.Model;
 using Data.Galretia.Model.Old;
 using Data.GalnoLin.Model.Old;
 using Data.Galretia.Client;
-using Stimulsoft.Report;
 
 namespace Priravo.Regional.Server.Report
 {

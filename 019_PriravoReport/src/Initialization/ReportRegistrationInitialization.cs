@@ -1,3 +1,8 @@
+using System;
+using Priravo.Report.Reports.Common;
+using Priravo.Report.Reports.Regional;
+using Torsalin.Common.Reporting;
+using Torsalin.ReferenceCollector;
 using Torsalin.UI.Authentication;
 using Torsalin.UI.StartClient;
 
@@ -7,23 +12,38 @@ namespace Priravo.Report.Initialization
     {
         private int _progress = 0;
 
-        public string Name => null;
+        public string Name => "Регистрация отчетов...";
 
         /// <summary>
-        /// Returns success without doing any work, as TryRepair does.
+        /// Registers the report generators of this assembly with the report generator manager,
+        /// each under its class name and the group of its folder.
         /// </summary>
         public ScreenInitStruct Execute(IAuthenticationForm form)
         {          
-            return ScreenInitStruct.GetOk();
+            try
+            {
+                _progress = 10;
+                var manager = RC.Get<IReportGeneratorManager>();
+                manager.Register(nameof(Form67OIPReport), new[] { "Common" }, new Form67OIPReport());
+                manager.Register(nameof(Form8AviaReport), new[] { "Regional" }, new Form8AviaReport());
+                manager.Register(nameof(ParaborneServicesReport), new[] { "Regional" }, new ParaborneServicesReport());
+                _progress = 100;
+            }
+            catch (Exception e)
+            {
+                RC.Get<Torsalin.Interfaces.Logging.ILog>().Error(e, true);
+                return new ScreenInitStruct { Result = false, ErrorMessage = "Ошибка регистрации отчетов." };
+            }
+            return new ScreenInitStruct { Result = true };
         }
 
         public ScreenInitStruct TryRepair(IAuthenticationForm form)
         {
-            return ScreenInitStruct.GetOk();
+            return Execute(form);
         }
 
         /// <summary>
-        /// Stays 0, because nothing assigns _progress after it is declared.
+        /// Goes from 10 to 100 as the generators are registered.
         /// </summary>
         public int Progress => _progress;
 

@@ -20,20 +20,20 @@ namespace Priravo.Report.Logic
 
         public object GC(int RowNum,string ColName)
         {
-            return null;
+            return Rows[RowNum][ColName];
         }
 
         public object GC(int RowNum, int ColNum)
         {
-            return null;
+            return Rows[RowNum][ColNum];
         }
 
         /// <summary>
-        /// Always returns 0, whatever Rows holds.
+        /// Число строк таблицы.
         /// </summary>
         public int Count()
         {
-            return 0;
+            return Rows.Count;
         }
 
     }

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using MapXLib;
 using System.IO;
 
-using Data.Gis.Model.Tools;
 using Data.Gis.Model.MapController;
 using Data.Gis.Model.BaseObject;
 using Torsalin.ReferenceCollector;
@@ -98,7 +97,7 @@ namespace Torsalin.Gis.MapX.Controls
                 axMap.EditableLabels = false;
                 axMap.MapUnit = MapUnitConstants.miUnitMeter;
                 axMap.MousewheelSupport = MousewheelSupportConstants.miFullMousewheelSupport;
-                axMap.PaperUnit = PaperUnitConstants.miUnitMillimeter;
+                axMap.PaperUnit = PaperUnitConstants.miPaperUnitMillimeter;
                 axMap.TitleText = "";
                 axMap.Title.Visible = false;
                 axMap.SnapTolerance = 10;
@@ -149,12 +148,12 @@ namespace Torsalin.Gis.MapX.Controls
             for (int i = 1; i <= axMap.Layers.Count; i++)
             {
                 // Raster layers get no dataset, but every layer, raster included, is registered in
-                // LayerCollection as LayerType.VectorLayer.
+                // LayerCollection as LayerType.Static.
                 if (axMap.Layers[i].Type != LayerTypeConstants.miLayerTypeRaster)
                 {
                     CreateDataset(axMap.Layers[i]);
                 }
-                ParentMapController.LayerCollection.Add(axMap.Layers[i].Name, LayerType.VectorLayer);
+                ParentMapController.LayerCollection.Add(axMap.Layers[i].Name, LayerType.Static);
             }
         }
 
@@ -214,7 +213,7 @@ namespace Torsalin.Gis.MapX.Controls
                                     break;
                                 case "Integer":
                                     fields.AddIntegerField(FieldProps[0], false);
-                                    curType = FieldTypeConstants.miTypeInt;
+                                    curType = FieldTypeConstants.miTypeInteger;
                                     break;
                                 case "Smallint":
                                     fields.AddSmallIntField(FieldProps[0], false);
@@ -255,7 +254,7 @@ namespace Torsalin.Gis.MapX.Controls
                                     break;
                             }
                             ReadFieldsCounter++;
-                            bindFields.Add(FieldProps[0], FieldProps[0], AggregationFunctionConstants.miAggregateFirst, curType);
+                            bindFields.Add(FieldProps[0], FieldProps[0], AggregationFunctionConstants.miAggregationIndividual, curType);
                         }
                     }
                 }

@@ -7,7 +7,6 @@ using Torsalin.Exceptions;
 using Torsalin.ReferenceCollector;
 using Torsalin.Interfaces.Logging;
 using System.IO;
-using Data.Gis.Model.MobileObjects;
 
 namespace Torsalin.Gis.MapX.Controls
 {

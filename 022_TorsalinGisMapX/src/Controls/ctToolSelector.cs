@@ -9,14 +9,10 @@ using System.Data;
 
 
 
-using Torsalin.Gis.MapX.Tables;
-using Torsalin.Common.Helpers;
 using Data.Gis.Model.BaseObject;
 using Data.Gis.Model.MapController;
 using Data.Gis.Model.GeoObject.Geometries;
-using Data.Gis.Model.GeoObject.Projections;
 
-using Torsalin.Gis.MapX.Helper;
 using Data.Gis.Model.Models;
 using MapXLib;
 using AxMapXLib;
@@ -24,6 +20,7 @@ using System.Drawing.Drawing2D;
 
 using Torsalin.Gis.MapX.Controls;
 using Torsalin.Gis.MapX.Controls.Wpf;
+using Torsalin.Gis.MapX.Forms;
 using Torsalin.ReferenceCollector;
 using Data.Gis.Services.Controllers;
 using Data.Gis.Services.Interfaces;
@@ -320,8 +317,8 @@ namespace Torsalin.Gis.MapX.Controls
                         // LayerCollection.
                         if (ParentMapController.Map.Layers[i].Type != LayerTypeConstants.miLayerTypeRaster)
                             ParentMapController.MapControl.CreateDataset(ParentMapController.Map.Layers[i]);
-                        // Layers added through the dialog are recorded as LayerType.Text.
-                        ParentMapController.LayerCollection.Add(ParentMapController.Map.Layers[i].Name, LayerType.Text);
+                        // Layers added through the dialog are recorded as LayerType.UserLayer.
+                        ParentMapController.LayerCollection.Add(ParentMapController.Map.Layers[i].Name, LayerType.UserLayer);
                     }
                     deletedKeys.Remove(ParentMapController.Map.Layers[i].Name);
                 }
@@ -523,7 +520,7 @@ namespace Torsalin.Gis.MapX.Controls
                         // The first box is copied, and later boxes are joined to it, so the final
                         // box covers every track in the file.
                         if (box.IsEmpty)
-                            box = new BoundingBox(fa.GetBoundingBox().LowerLeft, fa.GetBoundingBox().UpperRight); 
+                            box = new BoundingBox(fa.GetBoundingBox().Min, fa.GetBoundingBox().Max); 
                         else
                             box = box.Join(fa.GetBoundingBox());
                     }
@@ -554,11 +551,11 @@ namespace Torsalin.Gis.MapX.Controls
                     BoundingBox box = BoundingBox.Empty;
                     foreach(GPSTrack t in tracks)
                     {
-                        // Imported tracks are not saved to the database and do not center one by
-                        // one. A single CenteringToObject call follows the loop.
-                        ParentMapController.DrawGPSTrack(t, saveToDB: false, centering: false, isImported: true);
+                        // Imported tracks are drawn at once, without their points, and do not center
+                        // one by one. A single CenteringToObject call follows the loop.
+                        ParentMapController.DrawGPSTrack(t, false, false);
                         if (box.IsEmpty)
-                            box = new BoundingBox(t.GetBoundingBox().LowerLeft, t.GetBoundingBox().UpperRight); 
+                            box = new BoundingBox(t.GetBoundingBox().Min, t.GetBoundingBox().Max); 
                         else
                             box = box.Join(t.GetBoundingBox());
                     }

@@ -30,7 +30,7 @@ namespace Torsalin.Gis.MapX.Controls
             // node texts built in UpdateTree.
             if (e.Node.Text == "Основные")
             {
-                foreach (var s in MapParentContoller.LayerCollection.Where(kvp => kvp.Value == MapController.LayerType.StaticTable).Select(kvp => kvp.Key))
+                foreach (var s in MapParentContoller.LayerCollection.Where(kvp => kvp.Value == Data.Gis.Model.MapController.LayerType.StaticTable).Select(kvp => kvp.Key))
                 {
                     MapParentContoller.Map.Layers[s].Visible = e.Node.Checked;
                 }
@@ -41,7 +41,7 @@ namespace Torsalin.Gis.MapX.Controls
             }
             else if (e.Node.Text == "Карта")
             {
-                foreach (var s in MapParentContoller.LayerCollection.Where(kvp => kvp.Value == MapController.LayerType.Shape).Select(kvp => kvp.Key))
+                foreach (var s in MapParentContoller.LayerCollection.Where(kvp => kvp.Value == Data.Gis.Model.MapController.LayerType.Static).Select(kvp => kvp.Key))
                 {
                     MapParentContoller.Map.Layers[s].Visible = e.Node.Checked;
                 }
@@ -65,7 +65,7 @@ namespace Torsalin.Gis.MapX.Controls
            
             treeLayers.Nodes.Clear();
 
-            var staticTables = MapParentContoller.LayerCollection.Where(kvp => kvp.Value == MapController.LayerType.StaticTable)
+            var staticTables = MapParentContoller.LayerCollection.Where(kvp => kvp.Value == Data.Gis.Model.MapController.LayerType.StaticTable)
                     .Select(kvp => kvp.Key);
 
             var root = new TreeNode("Основные");
@@ -75,7 +75,7 @@ namespace Torsalin.Gis.MapX.Controls
             {
                 // Only static tables with a matching property on StaticTablesDict get a node;
                 // others are skipped and cannot be toggled from this tree.
-                var prop = typeof(MapController.StaticTablesDict).GetProperty(s);
+                var prop = typeof(Data.Gis.Model.MapController.StaticTablesDict).GetProperty(s);
                 if (prop == null) continue;
                 
                 // Assumes every matched property has a DisplayName attribute; without it this cast
@@ -90,7 +90,7 @@ namespace Torsalin.Gis.MapX.Controls
             var root2 = new TreeNode("Карта");
             root2.Checked = true;
 
-            foreach (var s2 in MapParentContoller.LayerCollection.Where(kvp => kvp.Value == MapController.LayerType.Shape)
+            foreach (var s2 in MapParentContoller.LayerCollection.Where(kvp => kvp.Value == Data.Gis.Model.MapController.LayerType.Static)
                     .Select(kvp => kvp.Key))
             {
                 var t2 = new TreeNode(s2)   ;

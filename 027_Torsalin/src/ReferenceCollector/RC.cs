@@ -136,6 +136,20 @@ namespace Torsalin.ReferenceCollector
 					}
 				}
 
+				// Contexts registered only as contexts are disposed here; the others were above.
+				lock (Contexts)
+				{
+					foreach (var context in Contexts.Values.Distinct())
+					{
+						if (!Registrations.Values.Any(named => named.Values.Contains(context)))
+						{
+							context.Dispose();
+						}
+					}
+
+					Contexts.Clear();
+				}
+
 				Registrations.Clear();
 				Generics.Clear();
 			}

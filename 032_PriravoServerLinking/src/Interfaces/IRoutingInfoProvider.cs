@@ -16,7 +16,7 @@ namespace Priravo.Server.Linking.Interfaces
         /// <summary>
         /// Перечень предпочтительных маршрутов
         /// </summary>
-        IList<AbonentRouting> GetAbonentRouting(int Source, int? Dest);
+        IList<AbonentRouting> GetAbonentRouting(int Source, int? Dest = null);
         /// <summary>
         /// Получить ретранслятор для источника и приемника
         /// </summary>

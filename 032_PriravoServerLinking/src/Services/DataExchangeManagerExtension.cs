@@ -44,10 +44,10 @@ namespace Priravo.Server.Linking.Services
         /// <param name="callback">функция, которая будет вызыватся при поступлении ответа</param>
         /// <returns></returns>
         public static IAsyncResult BeginSend(this IDataExchangeManager manager, int? source, int dest, object data, AsyncCallback callback, Guid trainId,
-            bool isLastPacket = true)
+            bool allowFuture = true)
         {
             // AsyncState keeps the sent object, so a callback can see what was sent.
-            var result = new DataSendAsyncResult { Callback = callback, AsyncState = data, IsLastPacket = isLastPacket, TrainId = trainId };
+            var result = new DataSendAsyncResult { Callback = callback, AsyncState = data, IsLastPacket = allowFuture, TrainId = trainId };
             string fullSource =null;
             ServerLogin login=null;
             
@@ -342,7 +342,7 @@ namespace Priravo.Server.Linking.Services
         /// </summary>
         /// <param name="manager"></param>
         /// <param name="source"></param>
-        public static int GetSendCenter(this IDataExchangeManager manager, int source = -1, bool isAviabase = false)
+        public static int GetSendCenter(this IDataExchangeManager manager, int source = -1, bool isRetranslator = false)
         {
             using (var le = manager.CreateContext())
             {
@@ -365,7 +365,7 @@ namespace Priravo.Server.Linking.Services
                 // positions 3 to 5, for example "12000". par then holds the node directly below
                 // that centre. Substring(2, 3) relies on the number being at least five characters
                 // long.
-                if (!isAviabase)
+                if (!isRetranslator)
                     while (commutator != null &&
                            commutator.cVip.Substring(2, 3) != "000")
                     {

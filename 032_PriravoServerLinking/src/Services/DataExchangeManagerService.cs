@@ -20,6 +20,7 @@ using System.Runtime.Serialization;
 using Torsalin.Server.Services.Context;
 using Torsalin.Periphery.Com;
 using Torsalin.Common.Querying;
+using Message = Torsalin.Common.Querying.Message;
 using Priravo.Common.Linking.Interfaces;
 using Torsalin.Interfaces.Statistic;
 using Torsalin.Common.Threading;

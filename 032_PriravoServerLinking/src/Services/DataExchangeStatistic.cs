@@ -46,7 +46,7 @@ namespace Priravo.Server.Linking.Services
             }
         }
 
-        public void RegisterData(int Abonent, string DataKey, int ChannelId, int Status)
+        public void RegisterData(int Abonent, string DataKey, int ChannelId, int Status = 0)
         {
             lock (stats)
             {
@@ -177,7 +177,7 @@ namespace Priravo.Server.Linking.Services
         /// Returns anonymous objects, one per subscriber and channel, for subscribers that have at
         /// least one status 0 record.
         /// </summary>
-        public object GetUnansweredCounts()
+        public dynamic GetUnansweredCounts()
         {
             lock (stats)
             {
@@ -191,7 +191,7 @@ namespace Priravo.Server.Linking.Services
                         // Count covers every record of the channel, not only the status 0 ones. A
                         // channel with no status 0 record is still listed once the subscriber
                         // qualifies.
-                        total.Add(new { AbonentId = item.Key, ChannelId = ch, Count = stats[item.Key].Count(x => x.ChannelId == ch) });
+                        total.Add(new { Abonent = item.Key, ChannelId = ch, Count = stats[item.Key].Count(x => x.ChannelId == ch) });
                     }
                 }
                 return total;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Threading;
-using Priravo.Bkpo.UI.Windows.MainWindow;
 using Torsalin.UI.StartClient;
 using Torsalin.UI.Authentication;
 using Priravo.Client;
@@ -25,7 +24,7 @@ namespace Priravo.Bkpo.UI.Initialization
             ((IClient)Data.Description.DataDescription.Client).Client.GetGateManager();
 
             ShowMainWindow();
-            return new ScreenInitStruct(null);
+            return new ScreenInitStruct { Result = true };
         }
 
         /// <summary>
@@ -37,7 +36,7 @@ namespace Priravo.Bkpo.UI.Initialization
             Data.Description.DataDescription.Client.CreateClient(null);
 
             ShowMainWindow();
-            return new ScreenInitStruct(null);
+            return new ScreenInitStruct { Result = true };
         }
 
         public int Progress => progress;
@@ -58,6 +57,14 @@ namespace Priravo.Bkpo.UI.Initialization
         private void ShowMainWindow()
         {
             trace.log("Начало");
+            // The main window takes over from the start form: closing it now ends the program.
+            System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
+            {
+                var window = new MainWindow();
+                System.Windows.Application.Current.MainWindow = window;
+                System.Windows.Application.Current.ShutdownMode = System.Windows.ShutdownMode.OnMainWindowClose;
+                window.Show();
+            }));
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Priravo.Bkpo.UI.Initialization
 
         public ScreenInitStruct Execute(IAuthenticationForm form)
         {
-            var res = new ScreenInitStruct { InitResult = true, InitFault = null };
+            var res = new ScreenInitStruct { Result = true, ErrorMessage = null };
             MapXFileMap mapXFileMap = MapXFileMap.Initialize();
             // Only NotFound offers the user a repair; the result of TryRepair is returned as is,
             // so a null from it reaches the caller unchanged.
@@ -33,8 +33,8 @@ namespace Priravo.Bkpo.UI.Initialization
                 return res = TryRepair(form);
             if (mapXFileMap.Status != MapXFileMapStatus.Ok)
             {
-                res.InitResult = false;
-                res.InitFault = mapXFileMap.ErrorMessage;
+                res.Result = false;
+                res.ErrorMessage = mapXFileMap.ErrorMessage;
             }
             return res;
         }
@@ -116,7 +116,7 @@ namespace Priravo.Bkpo.UI.Initialization
 
         public ScreenInitStruct TryRepair(IAuthenticationForm form)
         {
-            ScreenInitStruct ret = new ScreenInitStruct() { InitResult = false, InitFault = null };
+            ScreenInitStruct ret = new ScreenInitStruct() { Result = false, ErrorMessage = null };
             // Answering No returns null rather than a failed result, so the caller sees no result
             // at all.
             if (MessageBoxResultWrapper.Show("Внимание!", "Защитный файл не найден! Предоставьте пользователю разрешения на запись текущего каталога, перезапустите программу и повторите попытку! Иначе работа приложения невозможна! Если считаете, что файл есть - укажите путь к нему.",
@@ -150,7 +150,7 @@ namespace Priravo.Bkpo.UI.Initialization
                 MessageBoxResultWrapper.Show("Ошибка!", ex.Message);
                 return ret;
             }
-            ret.InitResult = true;
+            ret.Result = true;
             return ret;
         }
 

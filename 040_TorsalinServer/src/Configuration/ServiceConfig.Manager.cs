@@ -85,6 +85,17 @@ namespace Torsalin.Server.Configuration
         /// </summary>
         public string Sava { get; set; }
 
+        private IList<IScheduleItem> schedules = new List<IScheduleItem>();
+
+        /// <summary>
+        /// Scheduled items of the service (elements schedule).
+        /// </summary>
+        public IList<IScheduleItem> Schedules
+        {
+            get { return schedules; }
+            set { schedules = value; }
+        }
+
         /// <summary>
         /// The first extra config of the service, or null.
         /// </summary>
@@ -124,6 +135,28 @@ namespace Torsalin.Server.Configuration
                 return String.IsNullOrEmpty(parserClassName) ? ExtraConfigType.Invalid : ExtraConfigType.Configurator;
             }
         }
+    }
+
+    /// <summary>
+    /// A scheduled item of a service config: its type, action, value (a type name), schedule
+    /// string and extra config.
+    /// </summary>
+    public interface IScheduleItem
+    {
+        string Type { get; }
+        string Action { get; }
+        string Value { get; }
+        string Schedule { get; }
+        ServiceConfig.ExtraServiceConfig ExtraConfig { get; }
+    }
+
+    internal class ScheduleItem : IScheduleItem
+    {
+        public string Type { get; set; }
+        public string Action { get; set; }
+        public string Value { get; set; }
+        public string Schedule { get; set; }
+        public ServiceConfig.ExtraServiceConfig ExtraConfig { get; set; }
     }
 
     /// <summary>

@@ -178,6 +178,7 @@ namespace Torsalin.Server.Configuration
             assemblyName = arg.assemblyName;
             className = arg.className;
             configFile = arg.configFile;
+            schedules = arg.schedules;
             // The copy always uses Hashtable and List, whatever collection types arg used.
             parameters = new Hashtable();
             dependOn = new List<string>();

@@ -180,8 +180,17 @@ namespace Torsalin.Server.Configuration
                     extra.GetAttribute("name"), extra.GetAttribute("assembly"), extra.GetAttribute("class"), extra);
             }
 
-            return new ServiceConfig(root.GetAttribute("name"), root.GetAttribute("assembly"), root.GetAttribute("class"),
+            ServiceConfig config = new ServiceConfig(root.GetAttribute("name"), root.GetAttribute("assembly"), root.GetAttribute("class"),
                 parameters, dependOn, extraParameters, (IConfigFile)configFile);
+            foreach (XmlElement item in root.SelectNodes("schedule"))
+            {
+                XmlElement extra = (XmlElement)item.SelectSingleNode("extra");
+                config.Schedules.Add(new ScheduleItem { Type = item.GetAttribute("type"), Action = item.GetAttribute("action"),
+                    Value = item.GetAttribute("value"), Schedule = item.GetAttribute("schedule"),
+                    ExtraConfig = extra == null ? null : new ServiceConfig.ExtraServiceConfig(extra.GetAttribute("name"),
+                        extra.GetAttribute("assembly"), extra.GetAttribute("class"), (XmlElement)extra.SelectSingleNode("*")) });
+            }
+            return config;
         }
 
         /// <summary>

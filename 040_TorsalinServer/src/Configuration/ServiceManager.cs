@@ -7,6 +7,7 @@ namespace Torsalin.Server.Configuration {
 	using System.Reflection;
 	using System.Collections;
 	using System.Collections.Generic;
+	using System.Linq;
 
 	using Torsalin.Common.Types;
 	using Torsalin.Common.Logging;
@@ -257,7 +258,8 @@ namespace Torsalin.Server.Configuration {
 				if (info.DependsOnMe.Count != 0) {
 					foreach (ServiceInfo item in info.DependOn) {
 						if (item.Service != null) {
-							if (item.Service.State != ServiceState.Stopped) {
+							// waits while a parent is still starting; a started parent lets the start go on
+							if (item.Service.State == ServiceState.Starting) {
 								this.log.Debug("Service manager controller for service '" + info.Config.Name + "' delay execution of command service start, because sevice '" + item.Config.Name + "' is working.");
 								Thread.Sleep(400);
 								this.Start(serviceName, weakUpDependedService);
@@ -352,7 +354,8 @@ namespace Torsalin.Server.Configuration {
 
 			// The start runs on its own thread. This method does not wait for it.
 			new Thread(() => {
-				this.Start(serviceName, false);
+				try { this.Start(serviceName, false); }
+				catch (Exception e) { this.log.Error(serviceName, e); }
 			}) { IsBackground = true }.Start();
 
 			// asincThreadCount is not changed here, so with a zero count the end is reported as
@@ -406,18 +409,12 @@ namespace Torsalin.Server.Configuration {
 					}
 				}
 
-				// need found parents.
-				if (info.DependOn.Count > 0) {
-					foreach (ServiceManager.ServiceInfo item in info.DependOn) {
-						if (item.Service != null) {
-							if (item.Service.State != ServiceState.Stopped) {
-								this.log.Debug("Service manager controller for service '" + info.Config.Name + "' delay execution of command service stop, because sevice '" + item.Config.Name + "' is working.");
-								// While a dependency is not Stopped, this waits 2500 ms and
-								// retries with the default sleepDownService of true. Each retry
-								// adds a stack frame.
-								Thread.Sleep(2500);
-								this.Stop(serviceName);
-							}
+				// need found children: the services that depend on this one stop before it.
+				foreach (ServiceManager.ServiceInfo item in this.services.Values.Cast<ServiceInfo>().Where(s => s.DependOn.Contains(info)).ToList()) {
+					if (item.Service != null) {
+						if (item.Service.State != ServiceState.Stopped) {
+							this.log.Debug("Service manager controller for service '" + info.Config.Name + "' first stops sevice '" + item.Config.Name + "', which depends on it.");
+							this.Stop(item.Config.Name, sleepDownService);
 						}
 					}
 				}

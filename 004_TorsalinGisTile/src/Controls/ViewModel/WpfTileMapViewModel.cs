@@ -100,7 +100,7 @@ namespace Torsalin.Gis.Tile.Controls.ViewModel
         private MapControl mapControl;
         private TileMapConfig tileMapConfig;
         private string errorText;
-        private CoordinatesFormatEnum coordinateFormat = CoordinatesFormatEnum.DecimalDegrees;
+        private CoordinatesFormatEnum coordinateFormat = CoordinatesFormatEnum.D;
         private bool autoCentering;
         private readonly ShapeSldStyleReader styleReader = new ShapeSldStyleReader();
         private LayerItemUi selectedLayUIToColor;
@@ -960,9 +960,9 @@ namespace Torsalin.Gis.Tile.Controls.ViewModel
             if (handler != null)
                 handler(new MapMouseMoveEventArgs { MouseX = rv.X, MouseY = rv.Y });
 
-            // This toggle only produces Degrees or DecimalDegrees, so Degrees uses the plain
-            // decimal format here and DecimalDegrees goes to GPSPoint.
-            if (coordinateFormat == CoordinatesFormatEnum.Degrees || coordinateFormat == CoordinatesFormatEnum.Decimal)
+            // This toggle only produces DFullShort or D, so DFullShort uses the plain decimal
+            // format here and D (decimal degrees with hemisphere) goes to GPSPoint.
+            if (coordinateFormat == CoordinatesFormatEnum.DFullShort)
             {
                 Coordinates = String.Format("{0} {1}", rv.Y.ToString("00.00000°"), rv.X.ToString("00.00000°"));
                 StrLatitude = rv.Y.ToString("00.00000°");
@@ -1312,9 +1312,9 @@ namespace Torsalin.Gis.Tile.Controls.ViewModel
         /// </summary>
         private void CoordinateClick()
         {
-            coordinateFormat = coordinateFormat == CoordinatesFormatEnum.DecimalDegrees
-                                   ? CoordinatesFormatEnum.Degrees
-                                   : CoordinatesFormatEnum.DecimalDegrees;
+            coordinateFormat = coordinateFormat == CoordinatesFormatEnum.D
+                                   ? CoordinatesFormatEnum.DFullShort
+                                   : CoordinatesFormatEnum.D;
             // Passing null only re-enters the handler, which returns at once on a null argument,
             // so the displayed text is redrawn only on the next pointer move.
             MapControlMapMouseMove(null, null);

@@ -22,7 +22,7 @@ namespace Priravo.Controls.BrasarioControls.Logic
     using Torsalin.Interfaces.Environment;
     using Torsalin.ReferenceCollector;
     using Torsalin.UI.Adjustment;
-    using Torsalin.UI.Notifications;
+
 
     /// <summary>
     /// Receives replies addressed to this client id from the message server, then fills the fire,

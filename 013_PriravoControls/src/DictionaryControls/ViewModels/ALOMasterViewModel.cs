@@ -7,17 +7,17 @@ using Data.Gis.Model.MapController;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;
 using Torsalin.Enums;
-using Torsalin.ExceptionHandling.Common;
-using Torsalin.ExceptionHandling.Wpf;
+
+
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
-using Torsalin.GenUI.Controls.CardContainer;
+
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Gis.MapX;
-using Torsalin.Gis.MapX.LayersRepresentation;
+
 using Torsalin.Interfaces.Logging;
-using Torsalin.Interfaces.Output;
+
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.Adjustment;
 using Torsalin.UI.MVVM;
@@ -32,10 +32,10 @@ using System.Windows;
 using System.Collections;
 using Data.Gis.Model.BaseObject;
 using System.Windows.Controls;
-using Data.Gis.Model.GeoObject.WorkingAreas;
+
 using Xceed.Wpf.DataGrid;
 using Priravo.Controls.DictionaryControls.ViewModels;
-using Torsalin.UI.MVVM.Dialog;
+
 using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 
 namespace Priravo.Controls.DictionaryControls.ViewModels

@@ -14,7 +14,7 @@ using Priravo.Controls.DictionaryControls.ViewModels.NaletDictionaries;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
-using Torsalin.GenUI.Const;
+
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
@@ -23,6 +23,7 @@ using Torsalin.MetaData.Configuration.Editor;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 namespace Priravo.Controls.DictionaryControls.ViewModels
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data.Objects;
 using System.Linq;
 using System.Linq.Expressions;
-using Priravo.Common.Utils;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;

@@ -9,7 +9,7 @@ using Torsalin.Exceptions;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.WPF.ModalMessageBox;
 using Torsalin.UI.MVVM;
-using Torsalin.UI.Windows.ContentControls;
+
 using Xceed.Wpf.DataGrid;
 
 namespace Priravo.Controls.DictionaryControls.ViewModels

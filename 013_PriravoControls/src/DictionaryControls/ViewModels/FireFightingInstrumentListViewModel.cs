@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Priravo.Client.Context;
+
 using Priravo.Client.ViewModel;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;

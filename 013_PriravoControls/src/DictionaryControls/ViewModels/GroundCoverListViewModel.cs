@@ -6,7 +6,7 @@ using Data.Galretia.Model.Old;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF.ModalMessageBox;
-using Priravo.Client.Context;
+
 using Priravo.Client.ViewModel;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;

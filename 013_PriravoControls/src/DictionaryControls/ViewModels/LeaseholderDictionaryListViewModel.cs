@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Torsalin.UI.Interfaces.MVVM;
+
 using Torsalin.UI.MVVM;
 using Torsalin.ReferenceCollector;
 using Torsalin.Exceptions;

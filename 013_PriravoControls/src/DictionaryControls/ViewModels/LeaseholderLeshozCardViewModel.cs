@@ -11,7 +11,7 @@ using Torsalin.GenUI.Interfaces;
 using Torsalin.Interfaces;
 using Torsalin.Interfaces.Data;
 using Torsalin.Interfaces.Logging;
-using Torsalin.Interfaces.UI;
+
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
-using Priravo.Calculation.Managers;
+
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Data.Galretia.Model.Old;
@@ -18,6 +18,7 @@ using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 namespace Priravo.Controls.DictionaryControls.ViewModels
 {

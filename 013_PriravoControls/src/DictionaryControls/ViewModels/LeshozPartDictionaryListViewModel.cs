@@ -1,9 +1,9 @@
-using Priravo.Client.LoadManagers;
+
 using Priravo.Client.ViewModel;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
-using Priravo.Controls.CardControls;
-using Priravo.Controls.CustomDialogs;
+
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
@@ -15,7 +15,7 @@ using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF;
 using Torsalin.UI.WPF.ModalMessageBox;
-using Torsalin.UI.WPF.ViewModels;
+
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Data.Galretia.Model.Old;
 using Torsalin.Exceptions;
-using Torsalin.GenUI.Commands;
+
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.WPF.ModalMessageBox;
 using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;

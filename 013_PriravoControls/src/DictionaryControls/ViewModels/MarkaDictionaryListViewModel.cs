@@ -9,7 +9,7 @@ using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Priravo.Controls.DictionaryControls.ViewModels.NaletDictionaries;
 using Priravo.Controls.DictionaryControls.Views;
-using Priravo.Controls.DictionaryControls.Views.NaletDictionaries;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;

@@ -7,7 +7,7 @@ using Priravo.Client.ViewModel;
 using Data.Galretia.Client;
 using Data.Galretia.Model.Old;
 using Torsalin.Exceptions;
-using Torsalin.GenUI.Commands;
+
 using Torsalin.GenUI.Enums;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.WPF.ModalMessageBox;

@@ -11,10 +11,10 @@ using System.Windows.Threading;
 using Priravo.Client.Interfaces;
 using Priravo.Client.ViewModel;
 using Priravo.Common.Interfaces;
-using Priravo.Common.Interfaces.Services.Gis;
+
 using Priravo.Common.Model;
-using Priravo.Controls.DictionaryControls.Cards;
-using Priravo.Controls.DictionaryControls.EventArgs;
+
+
 using Priravo.Controls.GisControls;
 using Priravo.Controls.GisControls.RouteControls;
 using Priravo.Controls.GisControls.RouteControls.ViewModel;

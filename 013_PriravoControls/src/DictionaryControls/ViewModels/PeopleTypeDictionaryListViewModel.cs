@@ -10,7 +10,7 @@ using Priravo.Common.Model;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
-using Torsalin.GenUI.Annotations;
+
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;

@@ -10,7 +10,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
     using Data.Galretia.Model.Old;
 
     using Torsalin.Exceptions;
-    using Torsalin.Extensions;
+
     using Torsalin.GenUI.Enums;
     using Torsalin.GenUI.Interfaces;
     using Torsalin.ReferenceCollector;

@@ -11,6 +11,7 @@ using Torsalin.UI.MVVM;
 using System.Data.Objects;
 using System.Linq.Expressions;
 using Torsalin.Exceptions;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 namespace Priravo.Controls.DictionaryControls.ViewModels
 {

@@ -7,13 +7,14 @@ using Torsalin.ReferenceCollector;
 using Data.Galretia.Model.Old;
 using Torsalin.UI.MVVM;
 using System.Collections.Generic;
-using Data.Galretia.Model.Old.Helpers;
+
 using System.Data.Objects;
 using System.Linq.Expressions;
 using Priravo.Common.Interfaces;
 using Torsalin.UI.WPF.ModalMessageBox;
 using Priravo.Common.Model;
 using Torsalin.GenUI.Interfaces;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 
 namespace Priravo.Controls.DictionaryControls.ViewModels

@@ -12,7 +12,7 @@ using Data.Galretia.Model.Old;
 using Priravo.Controls.FireControls.ViewModels;
 using Priravo.Controls.FireControls.Model;
 using Torsalin.ReferenceCollector;
-using Torsalin.Interfaces.UI;
+
 
 namespace Priravo.Controls.FireControls.Converter
 {

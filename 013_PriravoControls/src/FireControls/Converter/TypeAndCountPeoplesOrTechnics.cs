@@ -4,8 +4,8 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using Data.Galretia.Model.Old;
-using Priravo.Common.Model.ForData;
-using Priravo.Controls.FireControls.Converters;
+
+
 
 namespace Priravo.Controls.FireControls.Converter
 {

@@ -14,7 +14,7 @@ using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
-using Torsalin.Extensions;
+
 using Torsalin.Gis.MapX;
 using Torsalin.Gis.Tile;
 using Torsalin.Interfaces.Environment;

@@ -1,5 +1,5 @@
 using System;
-using Torsalin.Common.Math;
+
 
 namespace Priravo.Controls.FireControls.Model
 {

@@ -1,22 +1,22 @@
 using Priravo.Client.ViewModel;
 using Priravo.Controls.FireControls;
-using Priravo.Controls.GisUI.Views;
-using Priravo.Controls.Native;
+
+
 using Data.Gis.Model.BaseObject;
 using Data.Gis.Services;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Attributes;
-using Torsalin.Common.Enum;
+
 using Torsalin.Common.Notification;
-using Torsalin.Enums.WPF;
+
 using Torsalin.GenUI.Interfaces;
-using Torsalin.Gis.Tile.Presentation.Gis;
+
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF.ModalMessageBox;
-using Torsalin.UI.WPF.ModalWindows;
-using Torsalin.UI.WPF.WaitDialog;
+
+
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -19,7 +19,7 @@ using Data.Gis.Model.MapController;
 using Data.Gis.Services.Converters;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Collections;
-using Torsalin.Common.Entity;
+
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Reporting;

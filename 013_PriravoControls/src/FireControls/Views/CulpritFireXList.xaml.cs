@@ -3,7 +3,7 @@ using Priravo.Common.Model.Adjustments;
 using Priravo.Common.ViewModel;
 using Priravo.Controls.FireControls.ViewModels;
 using Torsalin.ReferenceCollector;
-using Torsalin.UI.WPF.Controls.ComboDateRangeExtended;
+
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -20,16 +20,16 @@ using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Security;
 using Torsalin.Exceptions;
-using Torsalin.Extensions;
+
 using Torsalin.Gis.MapX;
-using Torsalin.GIS.MapX.ViewModels.MapViewModels;
-using Torsalin.Gis.MapX.ViewModels.MapViewModels.Helpers;
-using Torsalin.Management.DataType;
+
+
+
 using Torsalin.UI.MVVM;
 using Microsoft.Windows.Controls;
 using Torsalin.ReferenceCollector;
 using Torsalin.Interfaces.Logging;
-using Torsalin.Interfaces.Query.Model;
+
 using System.Linq.Expressions;
 using System.Data.Objects;
 using Xceed.Wpf.DataGrid;

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using Priravo.Client.Queries;
+
 using Priravo.Common.Model;
 using Priravo.Controls.ServiceControls;
 using Data.Gis.Model.BaseObject;

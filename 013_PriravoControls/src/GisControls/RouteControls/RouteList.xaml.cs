@@ -1,5 +1,5 @@
 using Torsalin.GenUI.Controls;
-using Torsalin.UI.WPF.MessageBox;
+
 using Torsalin;
 using Torsalin.ReferenceCollector;
 using Torsalin.Common.Querying;

@@ -4,7 +4,7 @@ using System.Linq.Expressions;
 using Priravo.Client.Logic;
 using Priravo.Common.Model;
 using Priravo.Common.Model.Adjustments;
-using Priravo.Common.Model.Methodic;
+
 using Data.Gis.Model.BaseObject;
 using Data.Galretia.Model.Old;
 using Torsalin;
@@ -16,7 +16,7 @@ using Torsalin.ReferenceCollector;
 using Torsalin.UI.WPF.Behaviors;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Interfaces.Logging;
-using Torsalin.UI.WPF.MessageBox;
+
 
 namespace Priravo.Controls.GisControls.RouteControls
 {

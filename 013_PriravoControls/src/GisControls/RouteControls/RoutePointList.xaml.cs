@@ -1,18 +1,18 @@
 using System.Linq.Expressions;
 using Torsalin.GenUI.Controls;
-using Torsalin.UI.WPF.MessageBox;
+
 using Torsalin;
 using Torsalin.ReferenceCollector;
 using Torsalin.Common.Querying;
 using Priravo.Client.Logic;
-using Priravo.Common.Model.Reference;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Exceptions;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Interfaces.Logging;
 using Torsalin.Interfaces.Security;
 using Priravo.Controls.GisControls.RouteControls.ViewModel;
-using Torsalin.Serialization;
+
 using Xceed.Wpf.DataGrid;
 
 namespace Priravo.Controls.GisControls.RouteControls

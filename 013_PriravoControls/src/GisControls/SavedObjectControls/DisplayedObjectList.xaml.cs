@@ -1,4 +1,4 @@
-using Priravo.Common.Models;
+
 using Priravo.Controls.GisControls.SavedObjectControls.ViewModel;
 using Torsalin.GenUI.Controls;
 using System.Windows;

@@ -10,13 +10,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Priravo.Client.Linking;
 using Priravo.Common;
-using Priravo.Common.Cards;
+
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Priravo.Controls.AbonentControls;
-using Priravo.Controls.LinkingControls;
-using Priravo.Controls.LinkingControls.Parameter;
-using Priravo.Controls.LinkingControls.ViewModel;
+
+
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
@@ -29,8 +29,8 @@ using Torsalin.MetaData.Configuration.Editor;
 using Torsalin.MetaData.Configuration.UI.Enums;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
-using Torsalin.UI.WPF.ComboBoxItems;
-using Torsalin.UI.WPF.DatePicker.Enums;
+
+
 using Torsalin.UI.WPF.ModalMessageBox;
 using Xceed.Wpf.DataGrid;
 using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;

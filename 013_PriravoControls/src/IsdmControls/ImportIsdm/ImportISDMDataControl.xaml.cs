@@ -1,15 +1,15 @@
 using System;
 using System.Windows;
-using Torsalin.Generic;
+
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.Common.Notification;
-using Torsalin.Common.Command;
+
 using Torsalin.UI.Adjustment;
-using Torsalin.UI.Controls.Navigation;
+
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
@@ -22,6 +22,7 @@ using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF;
 using JetBrains.Annotations;
 using System.Windows.Input;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 namespace Priravo.Controls.IsdmControls.ImportIsdm
 {

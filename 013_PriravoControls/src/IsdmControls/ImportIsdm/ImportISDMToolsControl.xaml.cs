@@ -9,13 +9,13 @@ using System.Windows.Data;
 using System.Windows.Controls;
 using Torsalin.GenUI.Controls;
 using Torsalin.UI.Adjustment;
-using TorsalinViales.UI.Controls.Helpers;
-using Torsalin.Gis.Base;
+
+
 using Torsalin.ReferenceCollector;
 using Torsalin.GenUI.Helper;
 using Torsalin.Interfaces.Environment;
 using Priravo.Common.Interfaces;
-using Torsalin.UI.WPF.ViewModel;
+
 using Torsalin.Exceptions;
 using Torsalin.Server.Management.Client;
 using Torsalin.Environment;

@@ -14,7 +14,7 @@ using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Interfaces.Environment;
-using Torsalin.Interfaces.InteropNotification;
+
 using Data.Galretia.Model.Old;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;

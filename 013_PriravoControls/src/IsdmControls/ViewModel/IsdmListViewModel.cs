@@ -13,15 +13,15 @@ using System;
 using Torsalin.Interfaces.Environment;
 using System.Collections.ObjectModel;
 using Priravo.Client.Interfaces;
-using Priravo.Controls.CommandLineClient;
+
 using Priravo.Controls.GisControls;
 using Priravo.Controls.GisControls.RouteControls;
 using Priravo.Controls.GisControls.RouteControls.ViewModel;
-using Priravo.Controls.KnowledgeBaseRecognition;
+
 using Priravo.Controls.Model;
 using Priravo.Calculation;
-using Priravo.Controls.WeatherRecognition;
-using Priravo.Controls.YasenControls;
+
+
 using Data.Gis.Model.GeoObject.Geometries;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
@@ -34,27 +34,27 @@ using Xceed.Wpf.DataGrid;
 using Xceed.Wpf.DataGrid.Views;
 using System.Windows;
 using System.Threading.Tasks;
-using Priravo.Controls.Model.Common;
+
 using Priravo.Common.Helpers;
 using Priravo.Common.ViewModel;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model.Adjustments;
 using Priravo.Common;
 using Priravo.Common.Model;
-using Priravo.Common.Model.TopLayerMonitoring;
-using Priravo.Controls.Helper.IntervalSearch;
+
+
 using Data.Galretia.Client;
 using Data.Gis.Services;
 using Data.Gis.Model.MapController;
 using Data.Linking.Client;
 using Data.Linking.Model;
 using System.Data.Objects.DataClasses;
-using Priravo.Controls.Helper;
-using Data.Galretia.Model.Common;
-using Data.Galretia.Model.NotEdmx;
-using Data.Galretia.Model.Report;
-using Data.Galretia.Model.Response;
-using Torsalin.ReferenceCollector.AutoRegistration;
+
+
+
+
+
+
 
 namespace Priravo.Controls.IsdmControls.ViewModel
 {

@@ -9,7 +9,7 @@ using Priravo.Client.Interfaces;
 using Priravo.Common.Iva;
 using Priravo.Common.Brasario.Model;
 using Priravo.Common.Model;
-using Priravo.Controls.Dialogs.InfoDialog;
+
 using Priravo.Controls.FireControls;
 using Priravo.Controls.FireControls.Model;
 using Priravo.Controls.GisControls;
@@ -18,7 +18,7 @@ using Priravo.Controls.BrasarioFireHazardControls;
 using Data.Gis.Model;
 using Data.Gis.Model.BaseObject;
 using Data.Gis.Model.GeoObject.Geometries;
-using Data.Gis.Model.GeoObject.Primitives;
+
 using Data.Gis.Model.MapController;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Collections;

@@ -1,8 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using Priravo.Controls.ServiceControls.ConnectionString;
-using Priravo.Controls.WpfHelpers;
+
+
 
 namespace Priravo.Controls.PolpControls.AvailabilityResources
 {

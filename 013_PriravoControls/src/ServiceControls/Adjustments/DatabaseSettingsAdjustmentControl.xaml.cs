@@ -7,12 +7,12 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Priravo.Client.Logic;
 using Priravo.Common.Model;
-using Priravo.Controls.Extensions;
+
 using Priravo.Controls.ServiceControls.AttachDatabase;
-using Priravo.Controls.ServiceControls.ConnectionString;
+
 using Torsalin.Common.Data;
-using Torsalin.Data.Linking.Model.Old;
-using Torsalin.Data.Linking.Model.Old.Model.SprGis;
+
+
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Interfaces.Environment;

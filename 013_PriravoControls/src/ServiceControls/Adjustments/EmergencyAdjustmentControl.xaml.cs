@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Priravo.Common.Model;
-using Priravo.Controls.Extensions;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Helper;

@@ -10,7 +10,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Management;
 
-using Torsalin.Lib.SQL;
+
 using Torsalin.UI.Adjustment;
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Interfaces;
@@ -24,7 +24,7 @@ using Priravo.Common.Model;
 
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
-using Torsalin.Common.ComponentModel;
+
 using Torsalin.Common.Data;
 using Priravo.Client.Linking;
 using Torsalin.Server.Management.Client;

@@ -16,12 +16,12 @@ using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
-using Torsalin.Common.Data.Spatial;
-using Torsalin.UI.Dialog;
-using Torsalin.GIS.Map;
-using Torsalin.GIS.MapX;
-using Torsalin.Common.ComponentModel;
-using Priravo.Client.SpatialSearching;
+
+
+
+
+
+
 
 namespace Priravo.Controls.ServiceControls.Adjustments
 {

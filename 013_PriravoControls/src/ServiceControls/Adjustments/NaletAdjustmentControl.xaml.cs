@@ -7,13 +7,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Media;
 using Torsalin.ReferenceCollector;
-using Torsalin.Gis.Interfaces;
-using Priravo.Controls.Dialogs;
-using Priravo.Common.Model.UI;
+
+
+
 using Priravo.Common.Model;
-using Priravo.Common.Utils;
+
 using Data.Galretia.Model.Old;
-using Torsalin.Common.Querying.Provider.Remote.Serialization.Deserialization;
+
 using Torsalin.Common.Querying.Progress.Command;
 using Torsalin.GenUI;
 using Torsalin.UI.Adjustment;
@@ -22,7 +22,7 @@ using Torsalin.Common.Collections;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Exceptions;
 using Torsalin.Common.Querying;
-using Torsalin.Gis.Common.Model.Pigi;
+
 using System.Windows.Input;
 
 

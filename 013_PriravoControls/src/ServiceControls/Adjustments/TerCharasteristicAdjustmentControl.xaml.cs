@@ -13,8 +13,8 @@ namespace Priravo.Controls.ServiceControls.Adjustments
 
     using Torsalin.UI.WPF.Grid;
     using Torsalin.GenUI.Interfaces;
-    using Torsalin.Gis.Interfaces;
-    using Torsalin.UI.WPF.Grid.Commands;
+
+
     using Data.Galretia.Model.Old;
     using Torsalin.ReferenceCollector;
     using Torsalin.Common.Querying;
@@ -22,11 +22,11 @@ namespace Priravo.Controls.ServiceControls.Adjustments
     using Torsalin.Exceptions;
     using Torsalin.GenUI.Controls;
     using Torsalin.Common.Data;
-    using Torsalin.Common.Querying.Provider.Remote.Serialization.Deserialization;
+
     using System.ComponentModel.DataAnnotations;
     using Torsalin.Common.Collections;
     using System.Collections;
-    using Torsalin.HolidayManagement.MonthTreeView;
+
     using Priravo.Common.Model;
     using Priravo.Common.Interfaces;
 

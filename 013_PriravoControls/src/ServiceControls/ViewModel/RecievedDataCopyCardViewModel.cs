@@ -6,15 +6,15 @@ using System.Windows.Input;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
-using Torsalin.Gis.MapX.MapObjects;
+
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
-using Data.Common.Model.Common;
+
 using System.Data.Objects;
-using Data.GIS.Services;
+
 using Data.Gis.Model;
-using Data.Linking.SampleTypes;
+
 using Priravo.Client.Linking;
 using Torsalin.Common.Notification;
 

@@ -4,20 +4,20 @@ using Data.Common.Model;
 using Data.Gis.Model.BaseObject;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Attributes;
-using Torsalin.Enums.WPF;
+
 using Torsalin.UI.MVVM;
 using System.Collections;
 using System.Collections.Generic;
-using Priravo.Common.PropertyHandlers;
+
 using Torsalin.Common.Querying;
-using Torsalin.Book.Book.ViewModel;
-using Torsalin.Gis.Tile.Presentation.Gis;
+
+
 using Torsalin.ReferenceCollector;
 using Torsalin.Interfaces.Logging;
 using Torsalin.UI.WPF.ModalMessageBox;
 using System.Windows;
 using Torsalin.Exceptions;
-using Torsalin.UI.WPF.ModalWindows;
+
 
 namespace Priravo.Controls.SitControls.ViewModels
 {

@@ -11,22 +11,17 @@ using Data.Galretia.Client;
 using Data.Galretia.Model.Old;
 using Data.Gis.Model;
 using Data.GalnoLin.Model.Old;
-using Site = Data.Gis.Model.Site;
 namespace Priravo.Regional.Server.Services.ISDMImportData
 {
 	public class ISDMImportService : ServiceBasis
 	{
-        /// <summary>
-        /// Not assigned anywhere in this class, so it stays null and any use would need it set
-        /// first.
-        /// </summary>
         private Logger log;
+
+        private ISDMManagerImport manager;
 
         /// <summary>
         /// DebuggerBrowsable Never hides this and the following backing fields from debugger
         /// variable windows, which keeps login, password and proxy values out of the watch views.
-        /// No code in this class reads or writes these fields, so each keeps its default: null for
-        /// strings and false for bools.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string messageDrivenServiceName;
@@ -92,40 +87,66 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         private string downloadMeteoPath;
 
         /// <summary>
-        /// The four lifecycle overrides do nothing, so initialize, start, stop and uninitialize
-        /// pass through this service without side effects and may be called in any order.
+        /// Initialization makes the import manager with the configured settings and registers it;
+        /// start puts the automatic downloads on the schedule, stop takes them off again.
         /// </summary>
         protected override void InitializeService()
         {
+            log = new Logger(GetType().Name);
+            manager = new ISDMManagerImport(MessageDrivenServiceName, ProcessingCenterName, SchedulerServiceName)
+            {
+                DoAutoLoadAll = DoAutoLoadAll,
+                AutoLoadFires = AutoLoadFires,
+                AutoLoadDetailFires = AutoLoadDetailFires,
+                AutoLoadForm28 = AutoLoadForm28,
+                AutoLoadMeteo = AutoLoadMeteo,
+                AutoLoadMeteoForecast = AutoLoadMeteoForecast,
+                SubjectsCodes = SubjectsCodes,
+                Schedule = Schedule,
+                DownloadFiresHostNames = DownloadFiresHostNames,
+                DownloadFiresLoginPath = DownloadFiresLoginPath,
+                DownloadFiresPath = DownloadFiresPath,
+                ISDMLoginFires = ISDMLoginFires,
+                ISDMPasswordFires = ISDMPasswordFires,
+                ProxyAddress = ProxyAddress,
+                ProxyUserName = ProxyUserName,
+                ProxyPassword = ProxyPassword,
+                DownloadMeteoHostNames = DownloadMeteoHostNames,
+                DownloadMeteoPath = DownloadMeteoPath
+            };
+            Torsalin.ReferenceCollector.RC.Register<IISDMManagerImport>(manager);
         }
 
         protected override void StartService()
         {
+            log.Info("Автоматическая загрузка данных ИСДМ: " + DoAutoLoadAll);
+            manager.AddTasksScheduler();
         }
 
         protected override void StopService()
         {
+            manager.RemoveTasksScheduler();
         }
 
         protected override void UnInitializeService()
         {
+            Torsalin.ReferenceCollector.RC.Unregister<IISDMManagerImport>();
+            manager.Dispose();
+            manager = null;
         }
 
         /// <summary>
-        /// Every string property below returns null and every bool property returns true. All
-        /// setters ignore the assigned value, so configuration applied through these properties has
-        /// no effect on later reads.
+        /// Settings read from the service config and handed to the import manager at initialization.
         /// </summary>
         public string MessageDrivenServiceName
         {
             get
             {
-                // Always returns null, and the setter discards its value, so callers must not
-                // expect a name assigned here to be readable later.
-                return null;
+                return messageDrivenServiceName;
             }
             set
             {
+                messageDrivenServiceName = value;
             }
         }
 
@@ -133,10 +154,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return processingCenterName;
             }
             set
             {
+                processingCenterName = value;
             }
         }
 
@@ -144,10 +166,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return schedulerServiceName;
             }
             set
             {
+                schedulerServiceName = value;
             }
         }
 
@@ -155,12 +178,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                // This getter returns true whatever was assigned, and the setter keeps nothing, so
-                // reading the value back after setting false still gives true.
-                return true;
+                return doAutoLoadAll;
             }
             set
             {
+                doAutoLoadAll = value;
             }
         }
 
@@ -168,12 +190,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                // Always true here, independent of the autoLoadFires field and of any value given
-                // to the setter.
-                return true;
+                return autoLoadFires;
             }
             set
             {
+                autoLoadFires = value;
             }
         }
 
@@ -181,10 +202,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return true;
+                return autoLoadDetailFires;
             }
             set
             {
+                autoLoadDetailFires = value;
             }
         }
 
@@ -192,10 +214,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return true;
+                return autoLoadForm28;
             }
             set
             {
+                autoLoadForm28 = value;
             }
         }
 
@@ -203,10 +226,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return true;
+                return autoLoadMeteo;
             }
             set
             {
+                autoLoadMeteo = value;
             }
         }
 
@@ -214,10 +238,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return true;
+                return autoLoadMeteoForecast;
             }
             set
             {
+                autoLoadMeteoForecast = value;
             }
         }
 
@@ -225,12 +250,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                // Always null regardless of what was set; any code splitting or parsing this value
-                // must handle null.
-                return null;
+                return subjectsCodes;
             }
             set
             {
+                subjectsCodes = value;
             }
         }
 
@@ -238,12 +262,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                // Always null regardless of what was set; schedule parsing elsewhere must handle
-                // null.
-                return null;
+                return schedule;
             }
             set
             {
+                schedule = value;
             }
         }
 
@@ -251,10 +274,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return downloadFiresHostNames;
             }
             set
             {
+                downloadFiresHostNames = value;
             }
         }
 
@@ -262,10 +286,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return downloadFiresLoginPath;
             }
             set
             {
+                downloadFiresLoginPath = value;
             }
         }
 
@@ -273,10 +298,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return downloadFiresPath;
             }
             set
             {
+                downloadFiresPath = value;
             }
         }
 
@@ -284,10 +310,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return isdmLoginFires;
             }
             set
             {
+                isdmLoginFires = value;
             }
         }
 
@@ -295,11 +322,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                // Always null; the setter stores nothing, so the field stays at its default.
-                return null;
+                return isdmPasswordFires;
             }
             set
             {
+                isdmPasswordFires = value;
             }
         }
 
@@ -307,10 +334,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return proxyAddress;
             }
             set
             {
+                proxyAddress = value;
             }
         }
 
@@ -318,10 +346,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return proxyUserName;
             }
             set
             {
+                proxyUserName = value;
             }
         }
 
@@ -329,10 +358,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return proxyPassword;
             }
             set
             {
+                proxyPassword = value;
             }
         }
 
@@ -340,10 +370,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return downloadMeteoHostNames;
             }
             set
             {
+                downloadMeteoHostNames = value;
             }
         }
 
@@ -351,19 +382,20 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             get
             {
-                return null;
+                return downloadMeteoPath;
             }
             set
             {
+                downloadMeteoPath = value;
             }
         }
 
         /// <summary>
-        /// Sets no fields, so every backing field starts at its default value.
+        /// The automatic downloads are on unless the config turns them off.
         /// </summary>
         public ISDMImportService()
         {
-
+            doAutoLoadAll = autoLoadFires = autoLoadDetailFires = autoLoadForm28 = autoLoadMeteo = autoLoadMeteoForecast = true;
         }
     }
 }

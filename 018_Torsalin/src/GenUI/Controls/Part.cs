@@ -21,6 +21,7 @@ namespace Torsalin.GenUI.Controls
     using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Controls;
+    using ItemList = System.Windows.Controls.UserControl; // the item list (ItemList.xaml.cs) is out of the build; it is a UserControl
 
     /// <summary>
     /// Base screen part; keeps the control, item-list and dependency registrations for one
@@ -33,6 +34,11 @@ namespace Torsalin.GenUI.Controls
         private readonly List<ItemList> registeredItemLists;
         private object data;
         private readonly Dictionary<string, MethodInfo> validateMethods;
+
+        /// <summary>
+        /// Данные части (запись или список), переданные в Initialize
+        /// </summary>
+        public static readonly DependencyProperty DataProperty = DependencyProperty.Register("Data", typeof(object), typeof(Part));
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Part()
@@ -59,6 +65,8 @@ namespace Torsalin.GenUI.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Initialize(object data)
         {
+            this.data = data;
+            this.SetValue(DataProperty, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -69,6 +77,7 @@ namespace Torsalin.GenUI.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Initialize(object data, CardEditMode editMode, Dictionary<string, object> args)
         {
+            this.Initialize(data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

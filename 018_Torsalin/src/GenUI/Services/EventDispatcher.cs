@@ -29,7 +29,7 @@ namespace Torsalin.GenUI.Services
                     // null rather than throwing.
                     var subscriber = (IEventSubscriber)subscribersOfEvent[ i ].Target;
                     if ( subscriber != null )
-                        subscriber.ProcessEvent( eventType, args );
+                        subscriber.Notify( eventType, args );
                     else
                         subscribersOfEvent.RemoveAt( i-- );
                 }

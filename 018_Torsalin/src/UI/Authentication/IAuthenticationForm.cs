@@ -55,5 +55,25 @@ namespace Torsalin.UI.Authentication
         /// </summary>
         /// <param name="productName"></param>
         void SetProductName(String productName);
+
+        /// <summary>
+        /// Выводит сообщение шага запуска в информационной строке
+        /// </summary>
+        void SetErrorMessage(String message);
+
+        /// <summary>
+        /// Адрес сервера, к которому подключается клиент
+        /// </summary>
+        String Server { get; }
+
+        /// <summary>
+        /// Вошедший пользователь (null до входа)
+        /// </summary>
+        IUser User { get; }
+
+        /// <summary>
+        /// Введённые в окне логин и пароль (null, пока пользователь их не ввёл)
+        /// </summary>
+        ILoginPassword LoginPassword { get; }
     }
 }

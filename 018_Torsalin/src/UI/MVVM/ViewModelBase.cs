@@ -43,5 +43,17 @@ namespace Torsalin.UI.MVVM
             this.RaisePropertyChanged(propertyName);
             return true;
         }
+
+        /// <summary>
+        /// Marks the card dirty (changeIsDirty(true)) on each property change of the edited entity;
+        /// a null entity or callback signs nothing.
+        /// </summary>
+        protected void SignObservableChangeIsDirty(object entity, Action<bool> changeIsDirty)
+        {
+            var observable = entity as INotifyPropertyChanged;
+            if (observable == null || changeIsDirty == null)
+                return;
+            observable.PropertyChanged += (s, e) => changeIsDirty(true);
+        }
     }
 }

@@ -155,39 +155,21 @@ namespace Torsalin.UI.MVVM
         {
         }
         /// <summary>
-        /// Expects an object[] of two or three items: the object's Guid, the IMap, and optionally
-        /// either a web form name or a List&lt;Command&gt;. Returns null when the map has no
-        /// MapController.
+        /// Takes the web map named by a string parameter, or the current web map.
         /// </summary>
         protected IMapController GetWebMapAsDefaultController(object parameter)
         {
-            var p = parameter as object[];
-            if (p == null || (p.Length != 2 && p.Length != 3))
-                throw new InvalidOperationException("Некорректный параметр. Выберите объект на карте.");
-            // Only a boxed Guid passes. A string or any other type carrying a Guid value is
-            // rejected.
-            var guid = p[0] as Guid?;
-            if (guid == null)
-                throw new InvalidOperationException("Передайте guid отображаемого объекта");
-            var map = p[1] as IMap;
-            if (map == null)
-                throw new InvalidOperationException("Передайте 2-м параметр карту.");
-            string webFormName = null;
-            List<Command> commands = null;
-            // The third item is tested against both types. At most one cast succeeds and the other
-            // stays null.
-            if (p.Length == 3)
+            // A string names the web map; anything else takes the current web map. A map that is
+            // not open yet is created first (as UIPageContent does).
+            var title = parameter as string ?? "CurrentWebMap";
+            var resolver = Torsalin.ReferenceCollector.RC.Get<Torsalin.GisLogic.IMapResolver>();
+            var controller = resolver.GetMapControllerByTitle(title);
+            if (controller == null)
             {
-                webFormName = p[2] as string;
-                commands = p[2] as List<Command>;
+                resolver.CreateWebMap(title);
+                controller = resolver.GetMapControllerByTitle(title);
             }
-
-
-            // The commands overload is used only when the third item is a List<Command>.
-            if (commands == null)
-                return map.MapController?.GetWebMapController(map, guid.Value, webFormName);
-            else
-                return map.MapController?.GetWebMapController(map, guid.Value, webFormName, commands);
+            return controller;
         }
 
         protected virtual void AddInternal()
@@ -242,9 +224,9 @@ namespace Torsalin.UI.MVVM
                 }
                 catch (AggregateException ex)
                 {
-                    // Only the first inner exception is reported. Nothing is reported when no
-                    // current application of that type is found.
-                    Application.GetCurrent<IEntertainmentApplicationInternal>()?.UnhandledExceptionProcessing(ex.InnerExceptions[0], "Ошибка при отображении окна сообщения.");
+                    // Only the first inner exception is reported, to the log when one is registered.
+                    if (Torsalin.ReferenceCollector.RC.IsRegistered<Torsalin.Interfaces.Logging.ILog>())
+                        Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Error(ex.InnerExceptions[0], true);
                 }
             }
             , System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously).Wait();

@@ -127,7 +127,7 @@ namespace Torsalin.UI.MainWindow
         {
             MessageBoxResult messageBoxResult = default;
 
-            if (!Settings.Legacy && Torsalin.MetaData.Settings.Config.Get<Settings.Behaviors>().
+            if (!Settings.Legacy && Settings.Config.Get<Settings.Behaviors>().
                 Value.Contains(BehaviorType.ExitWhenCloseFrameWindow))
                 messageBoxResult = MessageBox.Show(Inc.Message_Calculation_Termination,
                     Inc.Confirmation,
@@ -136,7 +136,7 @@ namespace Torsalin.UI.MainWindow
 
             // && binds tighter than ||, so this reads as Yes || (behavior off && result != No).
             if (messageBoxResult == MessageBoxResult.Yes ||
-                !Torsalin.MetaData.Settings.Config.Get<Settings.Behaviors>().Value.Contains(BehaviorType
+                !Settings.Config.Get<Settings.Behaviors>().Value.Contains(BehaviorType
                     .ExitWhenCloseFrameWindow) &&
                 messageBoxResult != MessageBoxResult.No)
             {

@@ -42,91 +42,134 @@ namespace Torsalin.UI.Permission {
 
         public event PropertyChangedEventHandler PropertyChanged {
             add {
+                propertyChanged += value;
             }
             remove {
+                propertyChanged -= value;
             }
         }
 
         void NotifyPropertyChanged(string info) {
+            propertyChanged?.Invoke(this, new PropertyChangedEventArgs(info));
         }
 
         public UserGroup UserGroup {
             get {
-                return null;
+                return userGroup;
             }
             set {
+                if (!Equals(userGroup, value)) {
+                    userGroup = value;
+                    NotifyPropertyChanged("UserGroup");
+                }
             }
         }
 
         public string ObjectType {
             get {
-                return null;
+                return objectType;
             }
             set {
+                if (!Equals(objectType, value)) {
+                    objectType = value;
+                    NotifyPropertyChanged("ObjectType");
+                }
             }
         }
 
         public bool CanCreate {
             get {
-                return true;
+                return canCreate;
             }
             set {
+                if (!Equals(canCreate, value)) {
+                    canCreate = value;
+                    NotifyPropertyChanged("CanCreate");
+                }
             }
         }
 
         public bool CanRead {
             get {
-                return true;
+                return canRead;
             }
             set {
+                if (!Equals(canRead, value)) {
+                    canRead = value;
+                    NotifyPropertyChanged("CanRead");
+                }
             }
         }
 
         public bool CanUpdate {
             get {
-                return true;
+                return canUpdate;
             }
             set {
+                if (!Equals(canUpdate, value)) {
+                    canUpdate = value;
+                    NotifyPropertyChanged("CanUpdate");
+                }
             }
         }
 
         public bool CanDelete {
             get {
-                return true;
+                return canDelete;
             }
             set {
+                if (!Equals(canDelete, value)) {
+                    canDelete = value;
+                    NotifyPropertyChanged("CanDelete");
+                }
             }
         }
 
         public AccessList CreateType {
             get {
-                return null;
+                return createType;
             }
             set {
+                if (!Equals(createType, value)) {
+                    createType = value;
+                    NotifyPropertyChanged("CreateType");
+                }
             }
         }
 
         public AccessList ReadType {
             get {
-                return null;
+                return readType;
             }
             set {
+                if (!Equals(readType, value)) {
+                    readType = value;
+                    NotifyPropertyChanged("ReadType");
+                }
             }
         }
 
         public AccessList UpdateType {
             get {
-                return null;
+                return updateType;
             }
             set {
+                if (!Equals(updateType, value)) {
+                    updateType = value;
+                    NotifyPropertyChanged("UpdateType");
+                }
             }
         }
 
         public AccessList DeleteType {
             get {
-                return null;
+                return deleteType;
             }
             set {
+                if (!Equals(deleteType, value)) {
+                    deleteType = value;
+                    NotifyPropertyChanged("DeleteType");
+                }
             }
         }
 

@@ -31,6 +31,30 @@ namespace Torsalin.UI.StartClient
         /// Результат инициализации
         /// </summary>
         public bool Result;
+        /// <summary>
+        /// Главное окно уже показано
+        /// </summary>
+        public bool WindowShowed;
+
+        /// <summary>
+        /// Складывает результат следующего шага с накопленным: успех, только если оба успешны;
+        /// сообщения берутся от последнего шага, который их дал.
+        /// </summary>
+        public ScreenInitStruct MergeWith(ScreenInitStruct next)
+        {
+            if (next == null)
+                return this;
+            return new ScreenInitStruct
+            {
+                Result = Result && next.Result,
+                ErrorMessage = next.ErrorMessage ?? ErrorMessage,
+                DescriptionMessage = next.DescriptionMessage ?? DescriptionMessage,
+                ShowSettingsLink = next.ShowSettingsLink,
+                AutoShowSettings = next.AutoShowSettings,
+                ButtonCaption = next.ButtonCaption ?? ButtonCaption,
+                WindowShowed = WindowShowed || next.WindowShowed
+            };
+        }
 
     }
 }

@@ -18,6 +18,7 @@ namespace Torsalin.UI.StartClient
   using Torsalin.UI.WPF.Buttons;
   using Torsalin.UI.WPF.Classes;
   using Torsalin.Interfaces.Common;
+  using IUser = Torsalin.Interfaces.Environment.IUser;
   using UI;
   using UI.StartClient;
   using WPF;
@@ -150,6 +151,16 @@ namespace Torsalin.UI.StartClient
     private bool disposed;
 
     /// <summary>
+    /// Введённые пользователем логин и пароль.
+    /// </summary>
+    private ILoginPassword loginPassword;
+
+    /// <summary>
+    /// Индекс Stage-а, на котором впервые получена ошибка (его восстанавливаем).
+    /// </summary>
+    private int failedStageIndex;
+
+    /// <summary>
     /// Gets or sets Модификаторы
     /// </summary>
     public Action CancelAction
@@ -230,7 +241,7 @@ namespace Torsalin.UI.StartClient
         AssemblyFileSmallImageAttribute fileAttr = Attribute.GetCustomAttribute(asm, typeof(AssemblyFileSmallImageAttribute)) as AssemblyFileSmallImageAttribute;
         if (fileAttr != null)
         {
-          this.logoImage = new System.Drawing.Bitmap(fileAttr.ImagePath).ConvertToImageSource();
+          this.logoImage = new System.Windows.Media.Imaging.BitmapImage(new Uri(fileAttr.ImagePath, UriKind.RelativeOrAbsolute));
         }
       }
       else
@@ -239,15 +250,15 @@ namespace Torsalin.UI.StartClient
       }
 
       var asmP = Assembly.GetExecutingAssembly();
-      var version = "Версия: {0}".FormatStr(asmP.GetName().Version);
-      var copyright = ((AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(asmP, typeof(AssemblyCopyrightAttribute))).Copyright;
+      var version = string.Format("Версия: {0}", asmP.GetName().Version);
+      var copyright = (Attribute.GetCustomAttribute(asmP, typeof(AssemblyCopyrightAttribute)) as AssemblyCopyrightAttribute)?.Copyright;
 
       var assemblyPhoneAttribute = ((AssemblyPhoneAttribute)asmP.GetCustomAttributes(false).FirstOrDefault(x => x is AssemblyPhoneAttribute));
       string supportPhone = null;
       if (assemblyPhoneAttribute != null)
       {
-        // The phone attribute is changed into a PhoneType, and its entries are shown one per line.
-        supportPhone = string.Join(System.Environment.NewLine, assemblyPhoneAttribute.Adapt<AssemblyPhoneAttribute, ShortAssemblyPhoneAttribute>().FastSerializeToString().FastDeserializeFromString<PhoneType>().Content);
+        // The phone attribute's entries are shown one per line.
+        supportPhone = string.Join(System.Environment.NewLine, assemblyPhoneAttribute.Phones);
       }
 
       var assemblyEMailAttribute = ((AssemblyEMailAttribute)asmP.GetCustomAttributes(false).FirstOrDefault(x => x is AssemblyEMailAttribute));
@@ -269,6 +280,16 @@ namespace Torsalin.UI.StartClient
       this.imgLogo.Source = this.logoImage;
 
       this.stages = listStages;
+      // Stages from the first post-authentication one on run as post-stages in a worker thread.
+      this.firstPostStageIndex = listStages.FindIndex(x => x.IsPostAuthentication);
+      if (this.firstPostStageIndex < 0)
+      {
+        this.firstPostStageIndex = listStages.Count;
+      }
+
+      this.ctrAllStagesProgressBar.Maximum = Math.Max(listStages.Count - 1, 1);
+      this.cancelTokenSource = new CancellationTokenSource();
+      this.curStageResult = new ScreenInitStruct { Result = true };
 
       this.ctrAllStagesLabel.Text = "Выполнено начальных процедур";
 
@@ -302,7 +323,7 @@ namespace Torsalin.UI.StartClient
       this.ExecutePreStages();
 
       // Post-stages start only after every pre-stage has merged into a successful result.
-      if (this.curStageResult.Success)
+      if (this.curStageResult.Result)
       {
         this.ExecutePostStages();
       }
@@ -321,11 +342,11 @@ namespace Torsalin.UI.StartClient
       {
         this.curStageIndex++;
         this.TryExecuteFromCurrentStage();
-        if (!this.curStageResult.Success)
+        if (!this.curStageResult.Result)
         {
-          // The repair path can sign in again and call Start, which runs every stage again from
-          // index -1. The return keeps this loop from going on with the old index after that.
-          this.TryRepairStages();
+          // TryExecuteFromCurrentStage has already tried repair; the repair path can sign in again
+          // and call Start, which runs every stage again from index -1. The return keeps this
+          // loop from going on with the old index after that.
           return;
         }
       }
@@ -346,20 +367,21 @@ namespace Torsalin.UI.StartClient
             while (this.curStageIndex < (this.stages.Count - 1))
             {
               this.curStageIndex++;
-              this.tskResult = this.stages[this.curStageIndex].Perform(this.curStageResult.ResetParameters);
-              bool oldStateSuccess = this.curStageResult.Success;
+              this.tskResult = this.stages[this.curStageIndex].Execute(this);
+              bool oldStateSuccess = this.curStageResult.Result;
               // Merging builds up the result across stages. The old success flag is kept so that a
               // failure is traced only at the moment success turns into failure, not again for
               // each later stage.
               this.curStageResult = this.curStageResult.MergeWith(this.tskResult);
-              if (!this.curStageResult.Success)
+              if (!this.curStageResult.Result)
               {
                 // A failure does not stop this loop. Later stages still run, and the last error
-                // seen is kept for repair.
-                this.tskException = this.curStageResult.Error;
+                // seen is kept; the stage that failed first is the one repaired.
+                this.tskException = new Exception(this.curStageResult.ErrorMessage);
 
-                if (oldStateSuccess != this.curStageResult.Success)
+                if (oldStateSuccess != this.curStageResult.Result)
                 {
+                  this.failedStageIndex = this.curStageIndex;
                   Trace.TraceError(string.Format(System.Environment.NewLine + "Ошибка при запуске {0} из {1} stage-ей", this.curStageIndex, this.stages.Count) + System.Environment.NewLine + this.tskException);
                 }
               }
@@ -386,7 +408,7 @@ namespace Torsalin.UI.StartClient
 
       // Repair is entered on cancellation or on a failed merged result. TryRepairStages handles
       // these two cases in different ways.
-      if (this.cancelToken.IsCancellationRequested || !this.curStageResult.Success)
+      if (this.cancelToken.IsCancellationRequested || !this.curStageResult.Result)
       {
         this.TryRepairStages();
       }
@@ -401,15 +423,22 @@ namespace Torsalin.UI.StartClient
       // carries the exception from the worker.
       if (this.cancelToken.IsCancellationRequested)
       {
-        this.curStageResult.Success = false;
-        this.curStageResult.Error = this.tskException;
+        this.curStageResult.Result = false;
+        this.curStageResult.ErrorMessage = this.tskException?.Message;
         return;
       }
 
-      this.ctrStageProgressBar.IsIndeterminate = false;
-      // Error must be set whenever Success is false here, because its Message is read without a
-      // null check.
-      this.SetInfoLabelText(this.curStageResult.Error.Message, true);
+      // The failed stage gets its own repair first; when it succeeds, the start goes on.
+      ScreenInitStruct repaired = this.stages[this.failedStageIndex].TryRepair(this);
+      if (repaired != null && repaired.Result)
+      {
+        this.curStageResult = this.curStageResult.MergeWith(repaired);
+        this.curStageResult.Result = true;
+        return;
+      }
+
+      this.ctrStageProgressBar.Dispatcher.Invoke((Action)(() => this.ctrStageProgressBar.IsIndeterminate = false));
+      this.SetInfoLabelText(this.curStageResult.ErrorMessage ?? this.tskException?.Message ?? repaired?.ErrorMessage, true);
 
       this.AttempToAuthentication();
     }
@@ -426,29 +455,21 @@ namespace Torsalin.UI.StartClient
       this.AddCombo("Вход с этого компьютера под именем:", ClientAuthenticationEntryMethods.ASLANXDSystemUser);
       this.AddCombo("Вход с этого компьютера под предыдущим именем:", ClientAuthenticationEntryMethods.ASLANXConstSystemLogin);
 
-      // The OK button's earlier state is saved here and restored after the sign-in attempt.
-      bool oldBtnState = this.ctrBtnOK.IsEnabled;
-      this.ctrBtnOK.IsEnabled = true;
+      // The OK button is enabled and the panel waits for the user: the sign-in goes on in
+      // BtnOkClick, so the window keeps answering while the user types.
+      this.ctrBtnOK.Dispatcher.Invoke((Action)(() => this.ctrBtnOK.IsEnabled = true));
+    }
 
-      this.tsk = new Thread(
-          () =>
-          {
-            // The background thread reads IsEnabled through the dispatcher because the button
-            // belongs to the UI thread. It returns once the button reports enabled.
-            while (!(bool)this.ctrBtnOK.Dispatcher.Invoke(DispatcherPriority.Normal, (Func<bool>)(() => this.ctrBtnOK.IsEnabled)))
-            {
-            }
-          });
-
-      this.tsk.Start();
-      // The caller blocks until that thread has finished.
-      this.tsk.Join();
-
+    /// <summary>
+    /// Нажатие кнопки ОК панели входа: вход с введёнными логином и паролем.
+    /// </summary>
+    /// <param name="sender">Ссылка на объект.</param>
+    /// <param name="e">Аргументы соьытия.</param>
+    private void BtnOkClick(object sender, RoutedEventArgs e)
+    {
+      this.AuthPanelSetVisibility(Visibility.Collapsed);
       this.SetInfoLabelText();
       this.ExecuteLogin();
-
-      this.ctrBtnOK.IsEnabled = oldBtnState;
-      this.AuthPanelSetVisibility(Visibility.Collapsed);
     }
 
     /// <summary>
@@ -460,32 +481,27 @@ namespace Torsalin.UI.StartClient
 
       this.ctrLoginProgressBar.Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() => { this.ctrLoginProgressBar.Visibility = Visibility.Visible; }));
 
+      // The typed login and password are read before the box is cleared; steps read them
+      // through LoginPassword.
+      ILoginPassword lp = new LoginPassword(this.ctrCmbUsersList.Text, this.ctrPswBox.Password);
+      this.loginPassword = lp;
       this.ctrPswBox.Password = string.Empty;
-
-      ILoginPassword lp = null;
 
       this.ctrLoginProgressBar.Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() => { this.ctrLoginProgressBar.Visibility = Visibility.Collapsed; }));
 
       // A new keeper is built for every sign-in attempt from the current applicationName. Set
       // ApplicationName before sign-in takes place.
       this.lpkeeper = new Torsalin.UI.WPF.Classes.DefaultLpkeeper(this.applicationName);
+      if (this.allowSavePassword && this.ctrChkKeepPassword.IsChecked == true)
+      {
+        this.lpkeeper.Save(this.applicationName, lp);
+      }
 
       // A fresh result makes the next Start merge from an empty state, not from the failed one.
       this.curStageResult = new ScreenInitStruct();
 
-      ResetParameters resetParameters = new ResetParameters();
-      resetParameters.Add<ILoginPassword>(lp);
-      resetParameters.Add<ILoginPasswordKeeper>(this.lpkeeper);
-      // An auth type is passed only after AddCombo has run.
-      if (this.isAddComboBox)
-      {
-        // resetPassword picks ForcePassword for one attempt only. It is cleared just below, so
-        // later retries use ClearRelogon.
-        resetParameters.Add<object>(this.resetPassword ? AuthType.ForcePassword : AuthType.ClearRelogon);
-      }
-
-      this.curStageResult.ResetParameters = resetParameters;
-      this.curStageResult.Success = false;
+      // The new run starts as successful so that the merge of each stage decides the outcome.
+      this.curStageResult.Result = true;
       this.resetPassword = false;
 
       // Start runs again inside this call, so one retry holds the whole stage pipeline on the
@@ -548,20 +564,21 @@ namespace Torsalin.UI.StartClient
                 return;
               }
 
-              this.tskResult = this.stages[this.curStageIndex].Perform(this.curStageResult.ResetParameters);
+              this.tskResult = this.stages[this.curStageIndex].Execute(this);
 
-              bool oldStateSuccess = this.curStageResult.Success;
+              bool oldStateSuccess = this.curStageResult.Result;
               this.curStageResult = this.curStageResult.MergeWith(this.tskResult);
 
-              if (oldStateSuccess != this.curStageResult.Success)
+              if (oldStateSuccess != this.curStageResult.Result)
               {
-                Trace.TraceError(string.Format("{0} , Ошибка при запуске {1} из {2} stage-ей", System.Environment.NewLine, this.curStageIndex, this.stages.Count) + System.Environment.NewLine + this.curStageResult.Error);
+                Trace.TraceError(string.Format("{0} , Ошибка при запуске {1} из {2} stage-ей", System.Environment.NewLine, this.curStageIndex, this.stages.Count) + System.Environment.NewLine + this.curStageResult.ErrorMessage);
               }
             }
             catch (Exception ex)
             {
-              // An exception thrown by Perform is kept for TryRepairStages and is not traced here.
+              // An exception thrown by Execute is kept for TryRepairStages and is not traced here.
               this.tskException = ex;
+              this.curStageResult.Result = false;
             }
           });
 
@@ -578,9 +595,10 @@ namespace Torsalin.UI.StartClient
             }
           }));
 
-      // This checks the stage's own Success, not the merged curStageResult.
-      if (this.cancelToken.IsCancellationRequested || !this.stages[this.curStageIndex].Success)
+      // This checks this stage's own result, not the merged curStageResult.
+      if (this.cancelToken.IsCancellationRequested || this.tskException != null || !(this.tskResult?.Result ?? false))
       {
+        this.failedStageIndex = this.curStageIndex;
         this.TryRepairStages();
       }
     }
@@ -646,7 +664,7 @@ namespace Torsalin.UI.StartClient
       // and sign-in.
       if (this.ctrErrorButton.IsRefresh)
       {
-        new Browser.Models.Browse().ExecuteMyAction();
+        new Torsalin.Browser.Models.Browse().ExecuteMyAction();
       }
       else
       {
@@ -725,17 +743,11 @@ namespace Torsalin.UI.StartClient
     {
       // The hardware info is read from the text now in the info line, so its content depends on
       // what SetInfoLabelText wrote last.
-      var hardwareIdToClipboard = this.ctrInfo.Text.ReadHostHardwareInfo();
+      var hardwareIdToClipboard = this.ctrInfo.Text;
 
-      if (this.ShowHandleHardwareId(hardwareIdToClipboard))
+      if (!string.IsNullOrEmpty(hardwareIdToClipboard))
       {
-        // The ID goes to the clipboard only when ShowHandleHardwareId agrees. Otherwise it is
-        // shown in a popup.
-        Clipboard.SetText(hardwareIdToClipboard.Content);
-      }
-      else
-      {
-        PopupBox.Show(hardwareIdToClipboard, null).Show();
+        Clipboard.SetText(hardwareIdToClipboard);
       }
     }
 
@@ -749,12 +761,12 @@ namespace Torsalin.UI.StartClient
       // Handled is set first so that both early returns leave clicks on the grid or a hyperlink
       // handled and not turned into a drag.
       e.Handled = true;
-      if (e.MouseDevice.DirectlyOver is System.Windows.Controls.TreeGrid.TreeDataGridView)
+      if (e.MouseDevice.DirectlyOver is System.Windows.Controls.Primitives.TextBoxBase)
       {
         return;
       }
 
-      if (e.MouseDevice.DirectlyOver is HyperlinkTextBlock)
+      if (e.MouseDevice.DirectlyOver is Hyperlink)
       {
         return;
       }
@@ -876,7 +888,7 @@ namespace Torsalin.UI.StartClient
     {
       this.ctrCmbUsersList.Dispatcher.Invoke(
           DispatcherPriority.Normal,
-          (Action)(() => { this.ctrCmbUsersList.ItemsSource = usersList; this.ctrCmbUsersList.SelectedItem = usersList.FirstOrDefault(x => x.UserName == this.ctrCmbUsersList.Text); }));
+          (Action)(() => { this.ctrCmbUsersList.ItemsSource = usersList; this.ctrCmbUsersList.SelectedItem = usersList.FirstOrDefault(x => x.Login == this.ctrCmbUsersList.Text); }));
     }
 
     /// <summary>
@@ -899,6 +911,75 @@ namespace Torsalin.UI.StartClient
       this.ctrProductTextBlock.Dispatcher.Invoke(
           DispatcherPriority.Normal,
           (Action)(() => { this.ctrProductTextBlock.Text = productName; }));
+    }
+
+    /// <summary>
+    /// Выводит сообщение шага в информационной строке.
+    /// </summary>
+    /// <param name="message">Текст сообщения.</param>
+    public void SetErrorMessage(string message)
+    {
+      this.SetInfoLabelText(message, true);
+    }
+
+    /// <summary>
+    /// Адрес сервера (задаёт приложение).
+    /// </summary>
+    public string Server { get; set; }
+
+    /// <summary>
+    /// Вошедший пользователь.
+    /// </summary>
+    public IUser User
+    {
+      get
+      {
+        return this.GetUser != null ? this.GetUser() : null;
+      }
+    }
+
+    /// <summary>
+    /// Введённые логин и пароль; до ввода - сохранённые для приложения.
+    /// </summary>
+    public ILoginPassword LoginPassword
+    {
+      get
+      {
+        return this.loginPassword ?? new Torsalin.UI.WPF.Classes.DefaultLpkeeper(this.applicationName).Get(this.applicationName);
+      }
+    }
+
+    /// <summary>
+    /// Показ панели входа (и скрытие панели шагов) или наоборот.
+    /// </summary>
+    private void AuthPanelSetVisibility(Visibility visibility)
+    {
+      this.ctrAuthGroup.Dispatcher.Invoke((Action)(() =>
+      {
+        this.ctrAuthGroup.Visibility = visibility;
+        this.ctrStagesGroup.Visibility = visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
+      }));
+    }
+
+    private void MakeErrorArea()
+    {
+      this.ctrInfo.Foreground = System.Windows.Media.Brushes.DarkRed;
+    }
+
+    private void MakeInfoArea()
+    {
+      this.ctrInfo.Foreground = System.Windows.SystemColors.ControlTextBrush;
+    }
+
+    /// <summary>
+    /// Отображение имени и прогресса текущего Stage-а.
+    /// </summary>
+    private void UpdateStageProgress()
+    {
+      var stage = this.stages[this.curStageIndex];
+      this.ctrStageLabel.Text = stage.Name;
+      this.ctrStageProgressBar.Value = stage.Progress;
+      this.ctrAllStagesProgressBar.Value = this.curStageIndex;
     }
 
     /// <summary>

@@ -9,7 +9,6 @@ namespace Torsalin.Gis.MapX.Controls.Wpf
     using System.Windows.Forms.Integration;
     using System.Windows.Media;
 
-    using Torsalin.Collections;
     using Torsalin.Exceptions;
     using Torsalin.Interfaces.Logging;
     using Torsalin.ReferenceCollector;

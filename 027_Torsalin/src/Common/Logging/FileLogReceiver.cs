@@ -11,7 +11,7 @@ namespace Torsalin.Common.Logging
     /// <summary>
     /// Пишет все данные в локальный лог-файл
     /// </summary>
-    public partial class FileLogReceiver : ILogReceiver, IDisposable
+    public partial class FileLogReceiver : LogReceiverBase, ILogReceiver, IDisposable
     {
         #region Private Fields
 
@@ -277,7 +277,7 @@ namespace Torsalin.Common.Logging
             try
             {
                 // Check whether current logging level is enough to perform logging
-                if (!safe && (int)loggingLevel > (int)LoggingLevel)
+                if (!safe && (int)loggingLevel < (int)LoggingLevel)
                     return;
 
                 if (message != null)
@@ -291,7 +291,7 @@ namespace Torsalin.Common.Logging
                         {
 
                             sw.WriteLine(
-                                    new LogEvent(writer.JournalName, writer.JournalPrefix, loggingLevel, message, eventID).ToString());
+                                    new LogEvent(writer.Name, JournalName, loggingLevel, message, eventID).ToString());
                             // Flushing after every line makes the size check in GetFile see the
                             // real file length and keeps records on disk if the process ends
                             // abruptly.

@@ -41,24 +41,87 @@ namespace Torsalin.Common.Logging
         /// </summary>
         public static XmlElement Configuration
         {
-            // The getter always returns null and the setter discards the value, so an assigned
-            // element cannot be read back.
-            get { return null; }
-            set { }
+            // Setting parses the logging-receivers/logging-writers XML and routes every writer,
+            // also those already handed to loggers, to the receivers it names.
+            get { return configuration; }
+            set
+            {
+                LoggerConfiguration parsed = LoggerConfigurationParser.Parse(value, loggerConfiguration);
+                lock (logWriters)
+                {
+                    Hashtable oldReceivers = logReceivers;
+                    logReceivers = new Hashtable();
+                    foreach (DictionaryEntry entry in parsed.LogReceivers)
+                    {
+                        ((ILogReceiver)entry.Value).Name = (string)entry.Key;
+                        logReceivers[entry.Key] = entry.Value;
+                    }
+                    logReaders = parsed.LogReaders;
+                    // A receiver marked is-default in any writer is given to every writer.
+                    defaultRefs = parsed.LogWriters.Values.Cast<LogWriter>().SelectMany(w => w.Info.LogReceivers)
+                        .Where(r => r.IsDefault).GroupBy(r => r.Name).Select(g => g.First()).ToList();
+                    loggerConfiguration = parsed;
+                    foreach (LogWriter writer in parsed.LogWriters.Values)
+                    {
+                        if (!logWriters.ContainsKey(writer.Name))
+                            logWriters[writer.Name] = writer;
+                    }
+                    foreach (ILogWriter writer in logWriters.Values)
+                    {
+                        Route(writer);
+                    }
+                    // Receivers the new configuration no longer names are closed.
+                    foreach (DictionaryEntry entry in oldReceivers)
+                    {
+                        if (!logReceivers.ContainsKey(entry.Key))
+                            ((ILogReceiver)entry.Value).Dispose();
+                    }
+                    configuration = value;
+                    isConfigured = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gives the writer the receivers the configuration names for it, after the default ones;
+        /// a writer left with none gets the built-in default receivers.
+        /// </summary>
+        private static void Route(ILogWriter writer)
+        {
+            LogWriter configured = loggerConfiguration.LogWriters[writer.Name] as LogWriter;
+            IList<LogReceiverRefInfo> own = configured != null ? configured.Info.LogReceivers : new List<LogReceiverRefInfo>();
+            List<LogReceiverRef> refs = defaultRefs.Where(d => !own.Any(r => r.Name == d.Name)).Concat(own)
+                .Select(r => new LogReceiverRef(r, (ILogReceiver)logReceivers[r.Name])).ToList();
+            if (refs.Count == 0)
+            {
+                refs = DefaultLogReceivers.Select(r => new LogReceiverRef(new LogReceiverRefInfo { Name = r.Name, IsDefault = true, RecieveLevel = r.LoggingLevel }, r)).ToList();
+            }
+            foreach (LogReceiverRef old in writer.LogReceivers)
+            {
+                old.Receiver.RemoveWriter(writer);
+            }
+            writer.LogReceivers = refs;
+            foreach (LogReceiverRef receiverRef in refs)
+            {
+                receiverRef.Receiver.AddWriter(writer);
+            }
         }
 
         public static LoggingLevel GetReceiverloggingLevel(string logReceiverName)
         {
-            // Returns the enum's zero value for any name, including null or unknown names.
-            return default(LoggingLevel);
+            // An unknown name gives the enum's zero value.
+            ILogReceiver receiver = logReceiverName == null ? null : (ILogReceiver)logReceivers[logReceiverName];
+            return receiver != null ? receiver.LoggingLevel : default(LoggingLevel);
         }
 
         /// <summary>
-        /// Keeps no state, so a later GetReceiverloggingLevel call does not reflect the level set
-        /// here.
+        /// Sets the level of the named receiver; an unknown name changes nothing.
         /// </summary>
         public static void SetReceiverloggingLevel(string logReceiverName, LoggingLevel loggingLevel)
         {
+            ILogReceiver receiver = logReceiverName == null ? null : (ILogReceiver)logReceivers[logReceiverName];
+            if (receiver != null)
+                receiver.LoggingLevel = loggingLevel;
         }
 
         /// <summary>
@@ -140,6 +203,8 @@ namespace Torsalin.Common.Logging
                     }
 
                     logWriters[name] = writer;
+                    if (isConfigured)
+                        Route(writer);
                 }
 
                 return writer;
@@ -190,5 +255,7 @@ namespace Torsalin.Common.Logging
         }
 
         private static List<ILogReceiver> defaultLogReceivers = null;
+        private static XmlElement configuration = null;
+        private static List<LogReceiverRefInfo> defaultRefs = new List<LogReceiverRefInfo>();
     }
 }

@@ -54,6 +54,22 @@ namespace Torsalin.Common.Logging
     }
     private IList<LogReceiverRefInfo> logReceivers = null;
 
+
+    public string TypeName
+    {
+      get { return typeName; }
+      set { typeName = value; }
+    }
+    private string typeName = null;
+
+
+    public System.Collections.Hashtable Properties
+    {
+      get { return properties; }
+      set { properties = value; }
+    }
+    private System.Collections.Hashtable properties = null;
+
     //***************************************************************************
   }
 }

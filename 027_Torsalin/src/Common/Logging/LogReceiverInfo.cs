@@ -212,6 +212,33 @@ namespace Torsalin.Common.Logging
                 loggingLevel = value;
             }
         }
+
+        /// <summary>
+        /// Возвращает или задает полное имя типа приемника (атрибут type в logging-receiver)
+        /// </summary>
+        public string TypeName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Возвращает или задает свойства приемника (properties/property в logging-receiver)
+        /// </summary>
+        public System.Collections.Hashtable Properties
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Возвращает или задает уровень, начиная с которого сбой приемника не игнорируется
+        /// </summary>
+        public LoggingLevel FailureRecieveLevel
+        {
+            get;
+            set;
+        }
         #endregion
     }
 }

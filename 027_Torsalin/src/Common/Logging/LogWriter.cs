@@ -14,6 +14,17 @@ namespace Torsalin.Common.Logging
             this.logReceivers = new List<LogReceiverRef>();
         }
 
+        /// <summary>
+        /// A writer of the logging XML; LogManager joins it to the receivers its info names.
+        /// </summary>
+        public LogWriter(LogWriterInfo info)
+            : this(info.Name)
+        {
+            this.Info = info;
+        }
+
+        internal LogWriterInfo Info { get; private set; }
+
         public override int GetHashCode()
         {
             return name == null ? 0 : name.GetHashCode();

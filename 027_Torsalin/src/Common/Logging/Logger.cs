@@ -61,6 +61,14 @@ namespace Torsalin.Common.Logging
 		}
 
 		/// <summary>
+		/// Returns a logger whose source is the type's full name.
+		/// </summary>
+		public static Logger GetLogger(Type sourceType)
+		{
+			return new Logger(sourceType.FullName);
+		}
+
+		/// <summary>
 		/// Writes a formatted Info entry to the main log.
 		/// </summary>
 		public static void Inform(string format, params object[] args)

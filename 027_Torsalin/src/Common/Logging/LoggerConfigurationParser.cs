@@ -34,10 +34,10 @@ namespace Torsalin.Common.Logging
                     // re-initialised with the new properties; otherwise a new instance of the
                     // named type is created, cloned and initialised. Type.GetType with true throws
                     // when the type name cannot be resolved.
-                    receiver = (LogReceiverBase)(((LogReceiverBase)((oldLoggerConfiguration != null &&
+                    receiver = ((LogReceiverBase)((LogReceiverBase)((oldLoggerConfiguration != null &&
                         oldLoggerConfiguration.LogReceivers.ContainsKey(logReceiverInfo.Name)) ?
                         oldLoggerConfiguration.LogReceivers[logReceiverInfo.Name] :
-                        System.Activator.CreateInstance(Type.GetType(logReceiverInfo.TypeName, true))).Clone()).Init(logReceiverInfo.Properties));
+                        System.Activator.CreateInstance(Type.GetType(logReceiverInfo.TypeName, true)))).Clone()).Init(logReceiverInfo.Properties);
                 }
                 catch (Exception ex)
                 {
@@ -74,7 +74,7 @@ namespace Torsalin.Common.Logging
                 LogReaderBase reader = (LogReaderBase)((LogReaderBase)System.Activator.CreateInstance(Type.GetType(logReaderInfo.TypeName, true))).Init(logReaderInfo.Properties);
                 // The reader gets only the references, each already checked to exist in the new
                 // receiver table.
-                reader.AddReciever(logReaderInfo.Receivers);
+                reader.AddReciever(logReaderInfo.LogReceivers);
                 logReaders.Add(logReaderInfo.Name, reader);
             }
             #endregion Parse logReaders
@@ -193,6 +193,7 @@ namespace Torsalin.Common.Logging
         {
             LogReaderInfo logReaderInfo = new LogReaderInfo();
             logReaderInfo.Name = GetAttributeValue(data, "name");
+            logReaderInfo.TypeName = GetAttributeValue(data, "type");
             XmlNodeList logReceiversData = ((XmlNode)data).SelectNodes("log-receiver");
             List<LogReceiverRefInfo> logReceivers = new List<LogReceiverRefInfo>(logReceiversData.Count);
             foreach (XmlNode logReceiverDataNode in logReceiversData)
@@ -217,7 +218,7 @@ namespace Torsalin.Common.Logging
                 logReceivers.Add(logReceiver);
             }
 
-            logReaderInfo.Receivers = logReceivers;
+            logReaderInfo.LogReceivers = logReceivers;
             return logReaderInfo;
         }
 

@@ -37,6 +37,27 @@ namespace Torsalin.Common.Notification
         /// </summary>
         public string ExtraDescription { get; set; }
         /// <summary>
+        /// Key of the open page (tab)
+        /// </summary>
+        public string Key { get; set; }
+        private Type pageType;
+        /// <summary>
+        /// Type of the page's control; when not set, the type named by Type
+        /// </summary>
+        public Type PageType
+        {
+            get { return pageType ?? (string.IsNullOrEmpty(Type) ? null : System.Type.GetType(Type, false)); }
+            set { pageType = value; }
+        }
+        /// <summary>
+        /// Data the page was opened with
+        /// </summary>
+        public object Data { get; set; }
+        /// <summary>
+        /// How the page is shown
+        /// </summary>
+        public WindowControlTypes Input { get; set; }
+        /// <summary>
         /// Only the ID takes part in the text form; two pages with the same ID but different
         /// captions or services print identically.
         /// </summary>

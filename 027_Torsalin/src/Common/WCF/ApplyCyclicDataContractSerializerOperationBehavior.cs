@@ -19,14 +19,14 @@ namespace Torsalin.Common.WCF
         public override XmlObjectSerializer CreateSerializer(Type type, string name, string ns, IList<Type> knownTypes)
         {
             // Preserving object references writes each shared object once and refers to it after,
-            // so cyclic graphs serialize. Graphs over 10 objects fail.
-            return new DataContractSerializer(type, name, ns, knownTypes, 10, true, true, null);
+            // so cyclic graphs serialize. The object graph size is not limited.
+            return new DataContractSerializer(type, name, ns, knownTypes, int.MaxValue, true, true, null);
         }
 
         public override XmlObjectSerializer CreateSerializer(Type type, XmlDictionaryString name, XmlDictionaryString ns, IList<Type> knownTypes)
         {
             // Same settings as the string-named overload; keep both in step.
-            return new DataContractSerializer(type, name, ns, knownTypes, 10, true, true, null);
+            return new DataContractSerializer(type, name, ns, knownTypes, int.MaxValue, true, true, null);
         }
     }
 }

@@ -113,5 +113,9 @@ namespace Torsalin.Interfaces.Logging
         /// Расширить информацию об ошибке трейсом стэка от текущего метода
         /// </summary>
         StackTrace = 1,
+        /// <summary>
+        /// The options of the overloads without LogOptions: the exception with its stack trace.
+        /// </summary>
+        Default = StackTrace,
     }
 }

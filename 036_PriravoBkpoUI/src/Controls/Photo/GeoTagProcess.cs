@@ -9,6 +9,7 @@ using Priravo.Common;
 using Data.Gis.Model;
 using Data.Galretia.Model.Old;
 using Data.Galretia.Client;
+using Data.Gis.Model.BaseObject;
 
 using Gis = Data.Gis.Model;
 using Yasen = Data.Galretia.Model.Old;
@@ -127,6 +128,10 @@ namespace Priravo.Bkpo.UI.Controls.Photo
             get => totalDestFolder;
             set => totalDestFolder = value;
         }
+        /// <summary>
+        /// Трек полёта, по точкам которого ставятся геометки.
+        /// </summary>
+        public GPSTrack Track { get; set; }
         #endregion
         #region Public - конструктор и методы.
         /// <summary>
@@ -223,6 +228,48 @@ namespace Priravo.Bkpo.UI.Controls.Photo
             // an unfinished run.
             workerThread.IsBackground = true;
             workerThread.Start();
+        }
+        /// <summary>
+        /// Привязка: каждой фотографии ставится место ближайшей по времени точки трека
+        /// (не дальше допустимого интервала), фотография сохраняется в папку назначения.
+        /// </summary>
+        private void WorkerThreadProc()
+        {
+            workingFlag = true;
+            try
+            {
+                List<GPSPoint> points;
+                lock (Track.LockObject)
+                    points = Track.TrackPoints.Values.ToList();
+                string destFolder = System.IO.Path.Combine(saveFolderName, totalDestFolder ?? string.Empty);
+                System.IO.Directory.CreateDirectory(destFolder);
+
+                foreach (string fileName in fileNames)
+                {
+                    if (stopEvent.WaitOne(0))
+                        break;
+                    Comment = System.IO.Path.GetFileName(fileName);
+                    using (var photo = new ImageProperty(fileName))
+                    {
+                        DateTime photoTime = photo.DateCreaton + creationPhotoTimeShift;
+                        GPSPoint nearest = points.OrderBy(p => Math.Abs((p.DateTime - photoTime).Ticks)).FirstOrDefault();
+                        if (nearest != null && Math.Abs((nearest.DateTime - photoTime).TotalSeconds) <= permissibleInterval)
+                        {
+                            photo.Latitude = nearest.Latitude;
+                            photo.Longitude = nearest.Longitude;
+                            photo.Author = author;
+                            if (photo.SaveImageProperties(false, labelPhoto, System.IO.Path.Combine(destFolder, photo.Name)))
+                                CountGeoTagedPhoto++;
+                        }
+                    }
+                    CurrentNumberGeoTagPhoto++;
+                }
+            }
+            finally
+            {
+                workingFlag = false;
+                onFinishMehod?.Invoke(this);
+            }
         }
         /// <summary>
         /// Остановка привязки.

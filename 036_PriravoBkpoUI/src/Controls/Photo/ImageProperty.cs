@@ -91,6 +91,97 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         /// <param name="imagePath">Полный путь до картинки</param>
         public ImageProperty(string imagePath)
         {
+            fullPath = imagePath;
+            _name = System.IO.Path.GetFileName(imagePath);
+            _type = System.IO.Path.GetExtension(imagePath).TrimStart('.').ToUpperInvariant();
+            // The picture is read through a memory copy, so the file stays free to be overwritten on save.
+            _defaultImage = Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(imagePath)));
+            CurrentImage = _defaultImage;
+            _size = new System.IO.FileInfo(imagePath).Length / 1024 + " КБ";
+            _pixFormat = _defaultImage.PixelFormat;
+            _pictres = new PictResulution(_defaultImage.Width, _defaultImage.Height);
+            _pictresReal = new PictResulutionReal(_defaultImage.HorizontalResolution, _defaultImage.VerticalResolution,
+                                                  ReadShort(0x0128) ?? 2);
+
+            _camera = ReadAscii(0x010F) ?? _camera;
+            _cameraModel = ReadAscii(0x0110) ?? _cameraModel;
+            DateTime date;
+            if (DateTime.TryParseExact(ReadAscii(0x9003) ?? ReadAscii(0x0132), "yyyy:MM:dd HH:mm:ss",
+                System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+                _dateCreation = date;
+            _diafragma = ReadURational(0x829D, 0)?.Value ?? 0.0;
+            _exposure = ReadURational(0x829A, 0)?.Value ?? 0.0;
+            _ISO = ReadShort(0x8827) ?? 0;
+            _focusLenght = ReadURational(0x920A, 0)?.Value ?? 0.0;
+            _Author = ReadAscii(0x013B) ?? _Author;
+            _comment = ReadAscii(0x010E) ?? _comment;
+            lat = ReadDegrees(0x0002, 0x0001, "S");
+            lon = ReadDegrees(0x0004, 0x0003, "W");
+        }
+
+        private PropertyItem Item(int id)
+        {
+            return Array.IndexOf(_defaultImage.PropertyIdList, id) < 0 ? null : _defaultImage.GetPropertyItem(id);
+        }
+
+        private string ReadAscii(int id)
+        {
+            PropertyItem item = Item(id);
+            return item == null ? null : System.Text.Encoding.UTF8.GetString(item.Value).TrimEnd('\0', ' ');
+        }
+
+        private int? ReadShort(int id)
+        {
+            PropertyItem item = Item(id);
+            return item == null || item.Value.Length < 2 ? (int?)null : BitConverter.ToUInt16(item.Value, 0);
+        }
+
+        private URational ReadURational(int id, int index)
+        {
+            PropertyItem item = Item(id);
+            if (item == null || item.Value.Length < (index + 1) * 8) return null;
+            return new URational(BitConverter.ToUInt32(item.Value, index * 8), BitConverter.ToUInt32(item.Value, index * 8 + 4));
+        }
+
+        /// <summary>
+        /// GPS degrees, minutes, seconds as a signed decimal degree; the reference letter (S, W) gives the minus.
+        /// </summary>
+        private double ReadDegrees(int id, int refId, string negativeRef)
+        {
+            if (ReadURational(id, 2) == null) return 0;
+            double value = ReadURational(id, 0).Value + ReadURational(id, 1).Value / 60 + ReadURational(id, 2).Value / 3600;
+            return ReadAscii(refId) == negativeRef ? -value : value;
+        }
+
+        private void WriteItem(int id, short type, byte[] value)
+        {
+            var item = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
+            item.Id = id;
+            item.Type = type;
+            item.Len = value.Length;
+            item.Value = value;
+            _defaultImage.SetPropertyItem(item);
+        }
+
+        private void WriteAscii(int id, string text)
+        {
+            WriteItem(id, 2, System.Text.Encoding.UTF8.GetBytes((text ?? string.Empty) + "\0"));
+        }
+
+        private void WriteDegrees(int id, int refId, double value, string positiveRef, string negativeRef)
+        {
+            WriteAscii(refId, value < 0 ? negativeRef : positiveRef);
+            value = Math.Abs(value);
+            uint degrees = (uint)value;
+            uint minutes = (uint)((value - degrees) * 60);
+            uint seconds = (uint)Math.Round(((value - degrees) * 60 - minutes) * 60 * 1000);
+            var bytes = new System.Collections.Generic.List<byte>();
+            foreach (var part in new[] { new URational(degrees, 1), new URational(minutes, 1), new URational(seconds, 1000) })
+            {
+                bytes.AddRange(BitConverter.GetBytes(part.Numerator));
+                bytes.AddRange(BitConverter.GetBytes(part.Denominator));
+            }
+            WriteItem(id, 5, bytes.ToArray());
         }
 
 
@@ -103,7 +194,35 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         /// <returns>Успешно ли было сохранение</returns>
         public bool SaveImageProperties(bool disposeAfterSave, bool drawLabel, string newFileNameWithPath = null)
         {
-            return true;
+            try
+            {
+                WriteAscii(0x013B, _Author);
+                WriteAscii(0x010E, _comment);
+                WriteItem(0x0000, 1, new byte[] { 2, 2, 0, 0 });
+                WriteDegrees(0x0002, 0x0001, lat, "N", "S");
+                WriteDegrees(0x0004, 0x0003, lon, "E", "W");
+
+                if (drawLabel)
+                {
+                    using (Graphics g = Graphics.FromImage(_defaultImage))
+                    using (var font = new Font(FontFamily.GenericSansSerif, Math.Max(8, _defaultImage.Height / 40)))
+                    {
+                        g.DrawString(string.Format("{0:F6}, {1:F6}", lat, lon), font, Brushes.Yellow, 5, 5);
+                    }
+                }
+
+                ImageFormat format = _defaultImage.RawFormat.Guid == ImageFormat.MemoryBmp.Guid ? ImageFormat.Jpeg : _defaultImage.RawFormat;
+                _defaultImage.Save(newFileNameWithPath ?? fullPath, format);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            finally
+            {
+                if (disposeAfterSave) Dispose();
+            }
         }
 
         #endregion Конструктор и прочее
@@ -117,19 +236,19 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         [DisplayName("Дата создания")]
         [Category("Изображение")]
         [Description("Дата создания фотографии")]
-        public DateTime DateCreaton { get { return default(DateTime); } }
+        public DateTime DateCreaton { get { return _dateCreation; } }
 
         [PropertyOrder(10)]
         [DisplayName("Фотоаппарт")]
         [Category("Изображение")]
         [Description("Фотоаппарт, с помощью которого был сделан снимок")]
-        public String Camera { get { return default(String); } }
+        public String Camera { get { return _camera; } }
 
         [PropertyOrder(20)]
         [DisplayName("Модель")]
         [Category("Изображение")]
         [Description("Модель фотоаппарта, с помощью которого был сделан снимок")]
-        public String CameraModel { get { return default(String); } }
+        public String CameraModel { get { return _cameraModel; } }
 
         /// <summary>
         /// Pixel dimensions come before resolution (50) in this category.
@@ -138,7 +257,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         [DisplayName("Размеры")]
         [Category("Изображение")]
         [Description("Размеры изображения")]
-        public PictResulution PictRes { get { return default(PictResulution); } }
+        public PictResulution PictRes { get { return _pictres; } }
 
         /// <summary>
         /// The value is expanded into horizontal and vertical entries by PictResulutionReal's
@@ -148,31 +267,31 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         [DisplayName("Разрешение")]
         [Category("Изображение")]
         [Description("Разрешение изображения")]
-        public PictResulutionReal PictResReal { get { return default(PictResulutionReal); } }
+        public PictResulutionReal PictResReal { get { return _pictresReal; } }
 
         [PropertyOrder(60)]
         [DisplayName("Диафрагма")]
         [Category("Изображение")]
         [Description("Диафрагма")]
-        public String Diafragma { get { return default(String); } }
+        public String Diafragma { get { return "f/" + _diafragma.ToString("0.#"); } }
 
         [PropertyOrder(70)]
         [DisplayName("Выдержка")]
         [Category("Изображение")]
         [Description("Выдержка")]
-        public String Exposure { get { return default(String); } }
+        public String Exposure { get { return _exposure > 0 && _exposure < 1 ? "1/" + Math.Round(1 / _exposure) + " c" : _exposure + " c"; } }
 
         [PropertyOrder(80)]
         [DisplayName("ISO")]
         [Category("Изображение")]
         [Description("ISO")]
-        public int ISO { get { return default(int); } }
+        public int ISO { get { return _ISO; } }
 
         [PropertyOrder(90)]
         [DisplayName("Фокус")]
         [Category("Изображение")]
         [Description("Фокусное расстояние")]
-        public string FocusLenght { get { return default(string); } }
+        public string FocusLenght { get { return _focusLenght + " мм"; } }
 
         /// <summary>
         /// This entry has no Description, so the grid's help pane stays empty when it is selected.
@@ -180,7 +299,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         [PropertyOrder(100)]
         [DisplayName("Формат точек")]
         [Category("Изображение")]
-        public string PixlFormat { get { return default(string); } }
+        public string PixlFormat { get { return _pixFormat.ToString(); } }
 
         /// <summary>
         /// The editor is named by an assembly-qualified string, so System.Design is loaded only
@@ -192,7 +311,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         [Category("Геоданные")]
         [Description("Автор фотографии")]
         [Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
-        public String Author { get { return default(String); } set {; } }
+        public String Author { get { return _Author; } set { _Author = value; NotifyPropertyChanged(nameof(Author)); } }
 
         /// <summary>
         /// Latitude and longitude share one custom editor, which the grid uses in place of plain
@@ -203,7 +322,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         [Category("Геоданные")]
         [Description("Местоположение, широта")]
         [Editor(typeof(PropGridCoordinateEditor), typeof(PropGridCoordinateEditor))]
-        public double Latitude { get { return default(double); } set {; } }
+        public double Latitude { get { return lat; } set { lat = value; NotifyPropertyChanged(nameof(Latitude)); } }
 
         [PropertyOrder(30)]
         [DisplayName("Долгота")]
@@ -211,14 +330,14 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         [Description("Местоположение, долгота")]
         [Editor(typeof(PropGridCoordinateEditor), typeof(PropGridCoordinateEditor))]
 
-        public double Longitude { get { return default(double); } set {; } }
+        public double Longitude { get { return lon; } set { lon = value; NotifyPropertyChanged(nameof(Longitude)); } }
 
         [PropertyOrder(40)]
         [DisplayName("Комментарий")]
         [Category("Геоданные")]
         [Description("Комментарий к фотографии")]
         [Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
-        public String Comment { get { return null; } set {; } }
+        public String Comment { get { return _comment; } set { _comment = value; NotifyPropertyChanged(nameof(Comment)); } }
 
 
         /// <summary>
@@ -229,25 +348,25 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         [DisplayName("Название")]
         [Category("Файл")]
         [Description("Название изображения")]
-        public String Name { get { return default(String); } }
+        public String Name { get { return _name; } }
 
         [PropertyOrder(30)]
         [DisplayName("Размер")]
         [Category("Файл")]
         [Description("Размер изображения")]
-        public String Size { get { return default(String); } }
+        public String Size { get { return _size; } }
 
         [PropertyOrder(40)]
         [DisplayName("Полный путь")]
         [Category("Файл")]
         [Description("Полный путь до изображения")]
-        public String FullPath { get { return default(String); } }
+        public String FullPath { get { return fullPath; } }
 
         [PropertyOrder(20)]
         [DisplayName("Тип")]
         [Category("Файл")]
         [Description("Тип изображения")]
-        public String Type { get { return default(String); } }
+        public String Type { get { return _type; } }
 
 
         /// <summary>
@@ -264,6 +383,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
 
         public void NotifyPropertyChanged(string info)
         {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(info));
         }
 
         #region IDisposable Members
@@ -273,11 +393,16 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         // Public implementation of Dispose pattern callable by consumers.
         public void Dispose()
         {
+            Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         // Protected implementation of Dispose pattern.
         protected virtual void Dispose(bool disposing)
         {
+            if (_disposed) return;
+            if (disposing && _defaultImage != null) _defaultImage.Dispose();
+            _disposed = true;
         }
 
         #endregion

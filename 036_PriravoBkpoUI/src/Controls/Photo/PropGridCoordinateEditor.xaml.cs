@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Torsalin.Gis.Mapping.Common;
 using Torsalin.UI.WPF;
 
 namespace Priravo.Bkpo.UI.Controls.Photo

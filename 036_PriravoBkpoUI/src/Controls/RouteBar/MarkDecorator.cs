@@ -4,7 +4,7 @@ using Data.Galretia.Model.Old;
 namespace Priravo.Bkpo.UI.Controls.RouteBar
 {
     /// <summary>
-    /// Wraps a gpsEvent for display as a route bar mark; the event is held by reference, so later
+    /// Wraps a gpsEvent for display as a route bar mark (named by the time of its GPS point); the event is held by reference, so later
     /// changes to it show through.
     /// </summary>
     internal class MarkDecorator
@@ -17,7 +17,7 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
         /// <summary>
         /// Видимое имя (время)
         /// </summary>
-        public string DisplayName { get { return GpsEvent.Date.ToString(); }  }
+        public string DisplayName { get { return GpsEvent.gpsPoint.dDate.ToString(); }  }
         #endregion
 
         #region Конструкторы

@@ -37,6 +37,7 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
         /// CurrentCulture is read-only.
         /// </summary>
         private System.Globalization.CultureInfo ci;
+        private static readonly Torsalin.Common.Logging.Logger log = Torsalin.Common.Logging.Logger.GetLogger(nameof(MSWORD));
 
         private bool _DoShow;
         private string _SaveToFile;

@@ -118,11 +118,12 @@ namespace Torsalin.Server.Services.Echo {
 
   void ThreadProc() {
 
-   StartListener();
-
-   log.Md(() => string.Format("Прослушивание порта: {0}", Port));
-
    try {
+
+    // a port already taken fails here and is logged below rather than ending the process
+    StartListener();
+
+    log.Md(() => string.Format("Прослушивание порта: {0}", Port));
 
     while (true) {
 

@@ -26,7 +26,7 @@ namespace Torsalin.Server.Services.Logging
 		/// </summary>
 		public void ProcessLogMessages(NLogEvents events)
 		{
-			LogEventInfo[] columnEvents = events.ToEventInfo();
+			LogEventInfo[] columnEvents = System.Linq.Enumerable.ToArray(events.ToEventInfo());
 			ProcessLogMessages(columnEvents);
 		}
 

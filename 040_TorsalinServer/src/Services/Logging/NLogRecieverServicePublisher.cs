@@ -15,6 +15,7 @@ namespace Torsalin.Server.Services.Logging
         #region - Local Variable(s) -
         private Logger log;
         private ServiceHostManager hostManager;
+        private object reciever;
         private string serviceHostName;
         private string bindingName;
         private string behaviorName;
@@ -64,31 +65,25 @@ namespace Torsalin.Server.Services.Logging
         #region - Public Service Methods -
         protected  override void InitializeService()
         {
-            base.InitializeService();
-            // Built from the configured name properties, so they must be set before
-            // initialization; the host is only prepared here and starts listening in StartService.
-            this.hostManager = new ServiceHostManager(this.ServiceHostName, null, this.BindingName, this.BehaviorName, this.AddressName);
-            // The receiver type and authentication name are passed through as strings.
-            this.hostManager.InitializeHost(logRecieverType, authenticationServeName);
+            // The host manager is found by its configured name; the receiver is only prepared here
+            // and starts listening in StartService.
+            this.hostManager = (ServiceHostManager)Torsalin.ReferenceCollector.RC.Get<IServiceHostManager>(this.ServiceHostName);
+            // The receiver type is created with the authentication name.
+            this.reciever = System.Activator.CreateInstance(System.Type.GetType(logRecieverType, true), authenticationServeName);
         }
 
         protected  override void StartService()
         {
-            base.StartService();
-            this.hostManager.StartHost();
+            this.hostManager.PublishEndpoint(typeof(NLog.LogReceiverService.ILogReceiverServer), this.reciever, this.BindingName, this.BehaviorName, this.AddressName);
         }
 
         protected  override void StopService()
         {
-            // Base stop runs before the host is closed, so the listener can still accept calls
-            // while the base class stops.
-            base.StopService();
-            this.hostManager.CloseHost();
+            this.hostManager.CloseEndpoint(this.AddressName);
         }
 
         protected override void UnInitializeService()
         {
-            base.UnInitializeService();
             // Dropping the manager means StartService or StopService after uninitialization throws
             // until InitializeService runs again.
             this.hostManager = null;

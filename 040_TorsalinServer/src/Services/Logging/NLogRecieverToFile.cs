@@ -5,8 +5,8 @@ using NLog.LogReceiverService;
 namespace Torsalin.Server.Services.Logging
 {
 	/// <summary>
-	/// Receives remote log events for writing to a file; the file writer toFile is empty, so the
-	/// events are dropped.
+	/// Receives remote log events and writes them to the server's log file of remote events
+	/// (NLogReciever.log in the log folder beside the server).
 	/// </summary>
 	public class NLogRecieverToFile : NLogReciever
 	{
@@ -31,6 +31,12 @@ namespace Torsalin.Server.Services.Logging
 
 		private void toFile(string text)
 		{
+			string folder = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, Torsalin.Server.Commands.Globals.LogPath);
+			lock (this)
+			{
+				System.IO.Directory.CreateDirectory(folder);
+				System.IO.File.AppendAllText(System.IO.Path.Combine(folder, "NLogReciever.log"), text + System.Environment.NewLine);
+			}
 		}
 	}
 

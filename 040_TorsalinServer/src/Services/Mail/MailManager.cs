@@ -1,7 +1,6 @@
 using System;
 using System.Net.Mail;
 using Torsalin.Common.Logging;
-using Torsalin.Server.Services.Contracts;
 
 namespace Torsalin.Server.Services.Mail
 {

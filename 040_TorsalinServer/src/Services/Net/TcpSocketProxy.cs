@@ -165,7 +165,7 @@ namespace Torsalin.Server.Services.Net
                     // so data can arrive first; the read callback then writes to the outgoing
                     // client, which may not be connected yet.
                     inStream.BeginRead(readBuffers[inClient], 0,
-                        inClient.ReceiveBufferSize, readDataCallback, inClient);
+                        inClient.ReceiveBufferSize, Guarded(readDataCallback), inClient);
 
                 }
 
@@ -177,7 +177,7 @@ namespace Torsalin.Server.Services.Net
                     // point, so returning here leaves them for Stop to close.
                     if (this.stopRequested)
                         return;
-                    outClient.BeginConnect(remoteAddress, remotePort, ConnectCallback, new object[] { inClient, outClient });
+                    outClient.BeginConnect(remoteAddress, remotePort, Guarded(ConnectCallback), new object[] { inClient, outClient });
                 }
             }
 
@@ -187,12 +187,24 @@ namespace Torsalin.Server.Services.Net
                 return;
             if (this.stopRequested)
                 return;
-            tcpListener.BeginAcceptTcpClient(acceptConnection, tcpListener);
+            tcpListener.BeginAcceptTcpClient(Guarded(acceptConnection), tcpListener);
         }
 
         /// <summary>
         /// Ж: Обработчик соединения исходящего соединения.
         /// </summary>
+        /// <summary>
+        /// Ж: Callbacks run on pool threads: an error there is logged and the pair dropped, never left to end the process.
+        /// </summary>
+        private AsyncCallback Guarded(AsyncCallback callback)
+        {
+            return ar =>
+            {
+                try { callback(ar); }
+                catch (Exception ex) { log.Error(ex.Message); }
+            };
+        }
+
         private void ConnectCallback(IAsyncResult ar)
         {
             object[] tcpClients = ar.AsyncState as object[];
@@ -229,7 +241,7 @@ namespace Torsalin.Server.Services.Net
             // The outgoing read starts only after EndConnect succeeds, so data from the remote
             // side is relayed only once the connection exists.
             outStream.BeginRead(readBuffers[outClient], 0,
-                outClient.ReceiveBufferSize, readDataCallback, outClient);
+                outClient.ReceiveBufferSize, Guarded(readDataCallback), outClient);
         }
         /// <summary>
         /// Ж: Обработчик чтения данных
@@ -276,7 +288,7 @@ namespace Torsalin.Server.Services.Net
 
                 // write data to another client
                 writeClient.GetStream().BeginWrite(readBuffers[readClient], 0,
-                    bytesRead, writeDataCallback, writeClient);
+                    bytesRead, Guarded(writeDataCallback), writeClient);
             }
             else if (bytesRead == 0
                 || readClient.Client.Connected == false)
@@ -317,7 +329,7 @@ namespace Torsalin.Server.Services.Net
             {
                 log.Debug("Запуск другого прочтения от- {0}", readClient.Client.RemoteEndPoint);
                 readClient.GetStream().BeginRead(readBuffers[readClient], 0,
-                    readClient.ReceiveBufferSize, readDataCallback, readClient);
+                    readClient.ReceiveBufferSize, Guarded(readDataCallback), readClient);
             }
         }
         /// <summary>
@@ -352,7 +364,7 @@ namespace Torsalin.Server.Services.Net
 
             // read next available data
             readClient.GetStream().BeginRead(readBuffers[readClient], 0,
-                readClient.ReceiveBufferSize, readDataCallback, readClient);
+                readClient.ReceiveBufferSize, Guarded(readDataCallback), readClient);
 
         }
 
@@ -372,7 +384,7 @@ namespace Torsalin.Server.Services.Net
             // wait for clients
             if (this.stopRequested)
                 return;
-            listener.BeginAcceptTcpClient(acceptConnection, listener);
+            listener.BeginAcceptTcpClient(Guarded(acceptConnection), listener);
         }
 
         /// <summary>

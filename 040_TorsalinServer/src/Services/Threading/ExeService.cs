@@ -48,11 +48,20 @@ namespace Torsalin.Server.Services.Threading
 
         protected override void StartService()
         {
+            // Запускает внешнюю программу на время работы сервиса
+            ProcessStartInfo startInfo = new ProcessStartInfo(exeFileName, exeArguments ?? string.Empty);
+            startInfo.UseShellExecute = false;
+            if (!string.IsNullOrEmpty(workingDirectory))
+                startInfo.WorkingDirectory = workingDirectory;
+            myProc = Process.Start(startInfo);
+            log.Info("Запущен процесс " + exeFileName);
         }
 
         protected override void StopService()
         {
-            
+            if (myProc != null && !myProc.HasExited)
+                myProc.Kill();
+            myProc = null;
         }
 
         protected override void UnInitializeService()

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Configuration;
 using System.ServiceModel;
-using Torsalin.Common.Exceptions;
+using System.Threading;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Threading;
-using Torsalin.Common.Workflow;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.Server.Services.Threading
 {
@@ -43,26 +43,17 @@ namespace Torsalin.Server.Services.Threading
         {
             // The pool name is read only here, so changing ThreadPoolName after initialization has
             // no effect on the running executor.
-            executor = new Executor(threadPoolName);
-            // Configure is skipped when the configuration is absent or has no child nodes, leaving
-            // the executor on its defaults.
-            if (Instance.Configuration != null && Instance.Configuration.ChildNodes.Count > 0)
-            {
-                executor.Configure(Instance.Configuration);
-            }
-            executor.Initialize();
+            executor = new Executor(RC.Get<IThreadPool>(threadPoolName), checkUniqueness);
+            // The executor is registered under the service's Name, so schedulers find it by that name.
+            RC.Register<IExecutor>(executor, Name);
         }
 
         protected override void StartService()
         {
             if(executor != null)
             {
-                // The state check makes a repeated start a no-op instead of starting the executor
-                // twice.
-                if(executor.State != ServiceState.Running)
-                {
-                    executor.Start();
-                }
+                // A repeated start is a no-op in the executor itself.
+                executor.Start();
             }
         }
 
@@ -70,10 +61,7 @@ namespace Torsalin.Server.Services.Threading
         {
             if(executor != null)
             {
-                if(executor.State == ServiceState.Running)
-                {
-                    executor.Stop();
-                }
+                executor.Stop(Timeout.Infinite);
             }
         }
 
@@ -83,19 +71,16 @@ namespace Torsalin.Server.Services.Threading
             // StopService ran first.
             if(executor != null)
             {
-                if (executor.State == ServiceState.Running)
-                {
-                    executor.Stop();
-                }
-                executor.UnInitialize();   
+                RC.Unregister<IExecutor>(Name);
+                executor.Dispose();   
             }
         }
 
         public override List<object> GetState()
         {
             List<object> states = new List<object>();
-            // Returns a single-entry list holding the executor's own state.
-            states.Add(executor.GetState());
+            // Returns a single-entry list holding the number of the executor's running tasks.
+            states.Add(executor.ActiveThreadsCount);
             return states;
         }
     }

@@ -9,15 +9,47 @@ using System.Xml.Serialization;
 
 using Torsalin.Common.Logging;
 using Torsalin.Common.Scheduling;
-using Torsalin.Common.Scheduling.Scheduler;
 using Torsalin.Common.Threading;
+using Torsalin.ReferenceCollector;
 using Torsalin.Server;
 using Torsalin.Server.Configuration;
-using Torsalin.Server.Configuration.ServiceConfig;
 using Torsalin.Server.Services;
 
 namespace Torsalin.Server.Services.Threading
 {
+    /// <summary>
+    /// Config and objects the scheduled task services and their configurator share.
+    /// </summary>
+    internal static class Variables
+    {
+        internal static bool IsConfigured;
+        internal static XmlElement extraConfig;
+        internal static Hashtable Parameters = new Hashtable();
+    }
+
+    /// <summary>
+    /// A scheduled job: runs the action under the job's name.
+    /// </summary>
+    internal class ScheduledJob : IRunnable
+    {
+        private readonly Action action;
+
+        public ScheduledJob(string name, Action action)
+        {
+            this.Name = name;
+            this.action = action;
+        }
+
+        public string Name { get; private set; }
+        public TaskState State { get; set; }
+        public DateTime PooledTime { get; set; }
+
+        public void Run()
+        {
+            action();
+        }
+    }
+
     public class ScheduledTaskServiceManager
     {
         internal bool isConfigured = false;
@@ -157,7 +189,7 @@ namespace Torsalin.Server.Services.Threading
 
         protected override void InitializeService()
         {
-            log = Logger.ForForm(this.GetType());
+            log = Logger.GetLogger(this.GetType());
             manager = new ScheduledTaskServiceManager();
             manager.ExtraParameters["fw:" + "schedulerServiceName" + ""] = this.schedulerServiceName;
             manager.ExtraParameters["fw:" + "schedule" + ""] = this.schedule;
@@ -173,7 +205,8 @@ namespace Torsalin.Server.Services.Threading
             {
                 if (!(string.IsNullOrEmpty(this.ConfigurationString)))
                 {
-                    XmlDocument buffer = Common.Util.XmlHelper.LoadXml(this.ConfigurationString);
+                    XmlDocument buffer = new XmlDocument();
+                    buffer.LoadXml(this.ConfigurationString);
                     manager.Configuration = buffer.DocumentElement;
                 }
                 else
@@ -184,7 +217,7 @@ namespace Torsalin.Server.Services.Threading
                     }
                     else
                     {
-                        this.LoadExtraConfigParser(this.ServiceConfig.ExtraConfig);
+                        this.LoadExtraConfigParser(this.ServiceConfig.Extra);
                         // May still be null if the reader rejected the element.
                         manager.Configuration = Variables.extraConfig;
                     }
@@ -198,7 +231,9 @@ namespace Torsalin.Server.Services.Threading
             }
             else
             {
-                scheduler = new Scheduler().CreateScheduler();
+                // The scheduler runs its tasks on the executor registered under SchedulerServiceName.
+                IExecutor executor = RC.Get<IExecutor>(this.schedulerServiceName);
+                scheduler = new Scheduler(executor.MaxTreadsCount, executor);
             }
             foreach (IScheduleItem item in ServiceConfig.Schedules)
             {
@@ -221,7 +256,7 @@ namespace Torsalin.Server.Services.Threading
                             log.Info(("Scheduled task service: Task [" + item.Action + "] registered, type is [Internal action]."));
                             // The job name joins the service name and the type name, so two items
                             // naming the same type in one service produce the same job name.
-                            scheduler.Add(this.ServiceName + "_" + item.Value, item.Schedule, delegate (Torsalin.Common.Scheduling.IJobInfo j)
+                            scheduler.AddTask(new ScheduledJob(this.Name + "_" + item.Value, delegate ()
                             {
                                 log.Info(("Scheduled task service: Invoke task [" + item.Action + "]."));
                                 // execute
@@ -242,7 +277,7 @@ namespace Torsalin.Server.Services.Threading
                                 instance.GetType().InvokeMember("Dispose", BindingFlags.Public | BindingFlags.Instance | BindingFlags.InvokeMethod, null, instance, null, null);
 
                                 log.Info(("Scheduled task service: Task [" + item.Action + "] execute completed."));
-                            });
+                            }), ScheduleParser.ToSchedule(item.Schedule));
                             // Records which type was registered for this action; a later item with
                             // the same action overwrites the earlier value.
                             manager.ExtraParameters["fw:" + item.Action] = item.Value;
@@ -254,8 +289,15 @@ namespace Torsalin.Server.Services.Threading
                     }
                 }
             }
-            // The scheduler is started here during initialization, and StartService starts it
-            // again.
+            // The task named by TaskClassName runs on the service's own Schedule.
+            if (!string.IsNullOrEmpty(this.taskClassName))
+            {
+                task = (IRunnable)Activator.CreateInstance(Type.GetType(this.taskClassName + ", " + this.taskAssemblyName, true));
+                scheduleObj = ScheduleParser.ToSchedule(this.schedule);
+                scheduler.AddTask(task, scheduleObj);
+            }
+            // The scheduler is started here during initialization; starting it again in
+            // StartService does nothing.
             scheduler.Start();
         }
 
@@ -271,7 +313,7 @@ namespace Torsalin.Server.Services.Threading
         {
             if (scheduler != null)
             {
-                scheduler.Stop();
+                scheduler.Stop(System.Threading.Timeout.Infinite);
             }
         }
 
@@ -283,17 +325,22 @@ namespace Torsalin.Server.Services.Threading
             }
         }
 
-        private void LoadExtraConfigParser(ExtraServiceConfig extraConfig)
+        private void LoadExtraConfigParser(ServiceConfig.ExtraServiceConfig extraConfig)
         {
             IExtraConfigurator configurator;
+            // A service or item without extra config has nothing to configure.
+            if (extraConfig == null)
+            {
+                return;
+            }
             // Throws if the assembly cannot be loaded; a type name not found gives null and fails
             // on the next call.
-            Assembly configuratorAssembly = Assembly.Load(extraConfig.Assembly);
-            Type configuratorType = configuratorAssembly.GetType(extraConfig.ConfigClass);
+            Assembly configuratorAssembly = Assembly.Load(extraConfig.ParserAssemblyName);
+            Type configuratorType = configuratorAssembly.GetType(extraConfig.ParserClassName);
             // The configurator type needs a public parameterless constructor and must implement
             // IExtraConfigurator, otherwise the cast throws.
             configurator = ((IExtraConfigurator)(configuratorType.InvokeMember(string.Empty, BindingFlags.CreateInstance, (null), (null), (null))));
-            configurator.ConfigureExtraConfig(null, extraConfig.Config);
+            configurator.ConfigureExtraConfig(null, extraConfig.Data);
             return;
         }
     } // #End Of class

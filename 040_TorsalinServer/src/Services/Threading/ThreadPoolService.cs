@@ -1,5 +1,6 @@
 using Torsalin.Common.Logging;
 using Torsalin.Common.Threading;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.Server.Services.Threading
 {
@@ -14,7 +15,7 @@ namespace Torsalin.Server.Services.Threading
         private uint queueCapacity;
 
         /// <summary>
-        /// Stored and exposed but not passed to the pool.
+        /// How long stopping waits for the pool's tasks.
         /// </summary>
         private int waitTimeout;
 
@@ -47,31 +48,21 @@ namespace Torsalin.Server.Services.Threading
         {
             // Size and capacity are read only here, so setting them after initialization does not
             // resize the pool.
-            pool = new FixedThreadPool(maxPoolSize, queueCapacity);
-            // The pool takes the service's Name, so other services can find it by that name.
-            pool.Name = Name;
+            pool = new ThreadPool(maxPoolSize, queueCapacity);
+            // The pool is registered under the service's Name, so other services can find it by that name.
+            RC.Register<IThreadPool>(pool, Name);
         }
 
         protected override void StartService()
         {
-            if(pool != null)
-            {
-                // A pool that is already running is not started again.
-                if(pool.State != ServiceState.Running)
-                {
-                    pool.Start();
-                }
-            }
+            // The pool's workers start with the tasks given to it.
         }
 
         protected override void StopService()
         {
             if (pool != null)
             {
-                if (pool.State == ServiceState.Running)
-                {
-                    pool.Stop();
-                }
+                pool.Shutdown(waitTimeout);
             }
         }
 
@@ -79,11 +70,9 @@ namespace Torsalin.Server.Services.Threading
         {
             if (pool != null)
             {
-                // Uninitializing only stops a running pool; the pool reference is kept afterwards.
-                if (pool.State == ServiceState.Running)
-                {
-                    pool.Stop();
-                }
+                // Uninitializing stops the pool; the pool reference is kept afterwards.
+                RC.Unregister<IThreadPool>(Name);
+                pool.Dispose();
             }
         }
     }

@@ -5,7 +5,7 @@ using Torsalin.UI.MVVM;
 using System.Windows.Input;
 using Data.Galretia.Model.Old;
 using Torsalin.GenUI.Enums;
-using Priravo.Client.Logic.Yasen;
+
 using Torsalin.UI.WPF.Helpers;
 using Priravo.Controls.DictionaryControls.ViewModels;
 

@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using Torsalin.UI.WPF.Controls.ComboDateRangeExtended;
+
 using Priravo.Controls.FireControls.ViewModels;
 using System.Windows;
 namespace Priravo.Controls.FireControls.Views.SecondControls

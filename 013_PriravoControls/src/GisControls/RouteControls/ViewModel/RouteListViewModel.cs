@@ -1,6 +1,6 @@
-using Priravo.Controls.ModernDialogControl.MyModernDialog.Services;
-using Priravo.UI.MVVM.Stuff;
-using Data.NCM.Model;
+
+
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;
 using Torsalin.Exceptions;

@@ -23,6 +23,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 	using System.Data.Objects;
 	using System.Linq;
 	using System.Windows;
+	using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 	/// <summary>
 	/// View model for the waypoint (ППМ) grid. It opens add and edit cards and deletes waypoints

@@ -5,7 +5,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel {
     using System.Collections.ObjectModel;
     using System.Linq;
     using Data.Galretia.Model.Old;
-    using Priravo.Controls.GisControls.RouteSegmentsControls;
+
     using Torsalin.Common.Notification;
     using Torsalin.Exceptions;
     using Torsalin.Interfaces.Logging;
@@ -13,6 +13,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel {
     using Torsalin.UI.MVVM;
     using Torsalin.UI.WPF;
     using System.Windows;
+    using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
     /// <summary>
     /// Lists route segments with both end points loaded and opens the edit card in place; reloads

@@ -1,13 +1,13 @@
 using Priravo.Client.ViewModel;
 using Data.Galretia.Model.Old;
-using Torsalin.Common.DataObservable;
+
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
-using Torsalin.UI.MVVM.Commands;
+
 using System;
 using System.Collections.Generic;
 using System.Windows;

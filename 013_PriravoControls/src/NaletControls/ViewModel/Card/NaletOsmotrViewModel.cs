@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Priravo.Common.Interfaces;
-using Torsalin.Common.ComponentModel;
+
 using Torsalin.Common.Querying;
 using Data.Galretia.Model.Old;
 using Torsalin.ReferenceCollector;

@@ -8,7 +8,7 @@ using Data.Galretia.Model.Old;
 using Priravo.Client.ViewModel;
 using System.ComponentModel;
 using Torsalin.ReferenceCollector;
-using Priravo.Client.ReferenceCollector;
+
 using Priravo.Common.Model;
 using Torsalin.Common.Notification;
 using Priravo.Common.Interfaces;

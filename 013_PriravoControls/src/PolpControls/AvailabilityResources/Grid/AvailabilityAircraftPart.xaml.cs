@@ -4,33 +4,33 @@ using System.Windows;
 using System.Windows.Controls;
 using Torsalin.GenUI.Controls;
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid;
-using Torsalin.UI.ReferenceService;
+
 using Priravo.Client.ViewModel;
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card;
-using Priravo.Controls.Enums;
-using Priravo.Controls.Services;
+
+
 using Data.Galretia.Model.Old;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Helper;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF.ModalMessageBox;
-using Torsalin.UI.WPF.Utils;
-using WPFToolkit.Extended.Common;
-using WPFToolkit.Extended.RepresentationControl;
+
+
+
 using Xceed.Wpf.DataGrid;
 using Torsalin.GenUI.Enums;
 using Torsalin.MetaData.Configuration.Part;
-using Torsalin.MetaData.Repository;
+
 using Xceed.Wpf.DataGrid.Common;
 using Xceed.Wpf.DataGrid.Views;
 using System.ComponentModel;
 using System.Data.Objects;
 using Priravo.Common.Helpers;
-using Priravo.Controls.PolpControls.AvailabilityResources.View.Card;
-using Data.Galretia.Model.Old.Enums;
+
+
 using Torsalin.Common;
-using Priravo.Controls.Events;
+
 using Xceed.Wpf.DataGrid.Settings;
 
 namespace Priravo.Controls.PolpControls.AvailabilityResources.Grid

@@ -5,15 +5,15 @@ using System.Windows.Controls;
 using Torsalin.GenUI.Controls;
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid;
 using Torsalin.ReferenceCollector;
-using WPFToolkit.Extended.Common;
-using WPFToolkit.Extended.RepresentationControl;
+
+
 using Xceed.Wpf.DataGrid;
 using Torsalin.GenUI.Enums;
 using Torsalin.MetaData.Configuration.Part;
-using Torsalin.MetaData.Repository;
-using Torsalin.UI.ReferenceService;
+
+
 using Torsalin.UI.WPF.ModalMessageBox;
-using Torsalin.UI.WPF.Utils;
+
 using Xceed.Wpf.DataGrid.Views;
 
 namespace Priravo.Controls.PolpControls.AvailabilityResources.Grid

@@ -8,13 +8,13 @@ using Torsalin.GenUI.Enums;
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid;
 using System.Windows.Controls.Primitives;
 using Xceed.Wpf.DataGrid.Views;
-using Priravo.Client.View;
+
 using Xceed.Wpf.DataGrid;
-using Priravo.Controls.Enums;
-using Priravo.Controls.Services;
+
+
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
-using Torsalin.UI.WPF.Controls.ComboDateRangeExtended;
+
 
 namespace Priravo.Controls.PolpControls.AvailabilityResources.Grid
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using Priravo.Controls.PolpControls.EmergencyInfo.View.Card;
+
 using Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Card;
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;

@@ -4,20 +4,20 @@ using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Data.Linking.Model.Old;
 using Data.Galretia.Model.Old;
-using Torsalin.Client.Security;
-using Torsalin.Common.Localization;
+
+
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
-using Torsalin.GenUI.Api.Constants;
-using Torsalin.GenUI.Api.Exceptions;
-using Torsalin.GenUI.Api.Helpers;
+
+
+
 using Torsalin.GenUI.Enums;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF;
-using Torsalin.ViewService;
+
 using System;
 using System.Collections.Generic;
 using System.Linq;

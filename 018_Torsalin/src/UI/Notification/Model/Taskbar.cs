@@ -17,7 +17,7 @@ namespace Torsalin.UI.Notification.Model
             APPBARDATA data = new APPBARDATA();
             // The shell checks cbSize against the structure it expects, so it must be set before
             // the call.
-            data.cbSize = (int)Marshal.SizeOf(data);
+            data.cbSize = (uint)Marshal.SizeOf(data);
             data.hWnd = taskbarHandle;
 
             IntPtr result = Shell32.SHAppBarMessage(ABM.GetTaskbarPos, ref data);

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Torsalin.Common.Querying;
 using Torsalin.GenUI.Controls;
+using Torsalin.UI.WPF.Controls.ComboDateRangeExtended;
 
 namespace Torsalin.UI.WPF.Behaviors
 {

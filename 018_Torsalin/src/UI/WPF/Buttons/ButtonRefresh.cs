@@ -7,6 +7,9 @@ namespace Torsalin.UI.WPF.Buttons {
     public class ButtonRefresh : System.Windows.Controls.Button {
         
         private string text;
+
+        /// <summary>Режим обновления: кнопка открывает действие браузера вместо повтора запуска</summary>
+        public bool IsRefresh { get; set; }
         
         private System.Windows.Controls.TextBlock textBlock;
         

@@ -50,10 +50,11 @@ namespace Torsalin.UI.WPF.Card
 
         protected override void OnInitialized(EventArgs e)
         {
-            var newImage = new GeometryIcon
+            // The cancel icon is a cross drawn from geometry.
+            var newImage = new Image
             {
                 Stretch = System.Windows.Media.Stretch.UniformToFill,
-                Source = Torsalin.UI.WPF.Properties.Resources.iconcancel,
+                Source = new System.Windows.Media.DrawingImage(new System.Windows.Media.GeometryDrawing(null, new System.Windows.Media.Pen(System.Windows.Media.Brushes.DarkRed, 2), System.Windows.Media.Geometry.Parse("M0,0 L10,10 M10,0 L0,10"))),
                 Margin = new Thickness(0, 4, 6, 4),
                 VerticalAlignment = VerticalAlignment.Center
             };

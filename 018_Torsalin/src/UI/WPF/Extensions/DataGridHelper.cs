@@ -32,14 +32,14 @@ namespace Torsalin.UI.WPF.Extensions
             DataGridRow rowContainer = grid.GetRow(row);
             if (rowContainer != null)
             {
-                DataGridCellsPresenter presenter = grid.GetVisualChild<DataGridCellsPresenter>(rowContainer);
+                DataGridCellsPresenter presenter = Torsalin.UI.WPF.Helpers.TreeHelper.GetVisualChild<DataGridCellsPresenter>(rowContainer);
                 // With virtualization the row may exist without generated cells; scrolling it into
                 // view forces them to be created.
                 if (presenter == null)
                 {
                     grid.ScrollIntoView(rowContainer);
                     rowContainer = grid.GetRow(row);
-                    presenter = grid.GetVisualChild<DataGridCellsPresenter>(rowContainer);
+                    presenter = Torsalin.UI.WPF.Helpers.TreeHelper.GetVisualChild<DataGridCellsPresenter>(rowContainer);
                 }
                 if (presenter == null)
                     return null;

@@ -92,9 +92,9 @@ namespace Torsalin.UI.WPF.Extensions
                 // Both branches add the same entry, so DescriptionOnly has no effect on the
                 // result.
                 if (!descriptionOnly)
-                    d.Add(em, ((Enum)em).GetDescription());
+                    d.Add(em, Torsalin.Enums.EnumHelper.GetEnumDescription(em));
                 else
-                    d.Add(em, ((Enum)em).GetDescription());
+                    d.Add(em, Torsalin.Enums.EnumHelper.GetEnumDescription(em));
             }
             return d;
         }

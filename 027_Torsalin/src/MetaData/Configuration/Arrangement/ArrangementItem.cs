@@ -33,6 +33,7 @@ namespace Torsalin.MetaData.Configuration.Arrangement
         string _Action;
         string _Data;
         string _ExtraData;
+        ArrangementItem _Menu;
         
 
         List<ArrangementItem> _Items;
@@ -143,6 +144,43 @@ namespace Torsalin.MetaData.Configuration.Arrangement
             set { _ExtraData = value; }
         }
 
+        /// <summary>
+        /// The same as ID.
+        /// </summary>
+        public string Id
+        {
+            get { return _ID; }
+            set { _ID = value; }
+        }
+
+        /// <summary>
+        /// The normal (large) icon: the same as Image.
+        /// </summary>
+        public string NormalIcon
+        {
+            get { return _Image; }
+            set { _Image = value; }
+        }
+
+        /// <summary>
+        /// The small icon: the same as SmallImage.
+        /// </summary>
+        public string Icon
+        {
+            get { return _SmallImage; }
+            set { _SmallImage = value; }
+        }
+
+        /// <summary>
+        /// The menu this item stands for in the ribbon.
+        /// </summary>
+        [DataMember]
+        public ArrangementItem Menu
+        {
+            get { return _Menu; }
+            set { _Menu = value; }
+        }
+
         [DataMember]
         public List<ArrangementItem> Items
         {
@@ -210,6 +248,7 @@ namespace Torsalin.MetaData.Configuration.Arrangement
                 Service = this.Service,
                 SmallImage = this.SmallImage,
                 GUID = this.GUID,
+                Menu = this.Menu,
                 
         };
             return d;

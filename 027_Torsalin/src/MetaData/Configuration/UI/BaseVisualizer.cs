@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-namespace Torsalin.MetaData.Configuration.UI
+namespace Torsalin.MetaData.Configuration.UI.Visualizers
 {
     /// <summary>
     /// Each KnownType lets the data contract serializer resolve that concrete rule type inside the

@@ -24,8 +24,13 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Course
             (obj as Courses).OnCourseChanged(args);
         }
 
+        /// <summary>
+        /// The course is shown padded to at least two digits with a degree sign; unlike the KT
+        /// course, zero (north) is a real course and is shown.
+        /// </summary>
         private void OnCourseChanged(DependencyPropertyChangedEventArgs args)
         {
+            StringCourse = Course.ToString("00") + "°";
         }
 
         public static readonly DependencyProperty StringCourseProperty;
@@ -107,8 +112,8 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Course
 
         /// <summary>
         /// Both string properties start as "-". StringKTCourse keeps that default until KTCourse
-        /// changes, because the callback only runs on a change. StringCourse is never computed
-        /// here.
+        /// changes, because the callback only runs on a change; StringCourse likewise until Course
+        /// changes.
         /// </summary>
         static Courses()
         {
@@ -123,9 +128,18 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Course
             IsMagnecticVariationProperty = DependencyProperty.Register("IsMagnecticVariation", typeof(bool), typeof(Courses), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
         }
 
+        /// <summary>
+        /// Курс (ColorCourse) в верхней половине, курс на КТ (ColorKTCourse) в нижней; при учёте
+        /// магнитного склонения к курсу приписывается «М»
+        /// </summary>
         protected override void OnRender(DrawingContext drawingContext)
         {
-
+            var typeface = new Typeface("Tahoma");
+            double size = System.Math.Max(1d, RenderSize.Height / 2.5d);
+            var course = new FormattedText(StringCourse + (IsMagnecticVariation ? " М" : ""), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, size, ColorCourse);
+            var ktCourse = new FormattedText(StringKTCourse ?? "", System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface, size, ColorKTCourse);
+            drawingContext.DrawText(course, new Point((RenderSize.Width - course.Width) / 2, 0));
+            drawingContext.DrawText(ktCourse, new Point((RenderSize.Width - ktCourse.Width) / 2, RenderSize.Height / 2));
         }
     }
 }

@@ -62,8 +62,36 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.KompasDial
             KTPointColorProperty = DependencyProperty.Register("KTPointColor", typeof(SolidColorBrush), typeof(Dial), new FrameworkPropertyMetadata(Brushes.BlueViolet, FrameworkPropertyMetadataOptions.AffectsRender));
         }
 
+        private System.Drawing.Size size = new System.Drawing.Size(105, 55);
+        /// <summary>
+        /// Размер шкалы компаса (ширина и высота эллипса), меняется вместе с размером панели
+        /// </summary>
+        public System.Drawing.Size Size
+        {
+            get { return size; }
+            set { size = value; InvalidateVisual(); }
+        }
+
+        /// <summary>
+        /// Шкала компаса: эллипс размера Size по центру, стрелка курса (Angle), точка
+        /// направления на КТ (KTAngle) и значение курса в градусах; 0° вверху, по часовой стрелке
+        /// </summary>
         protected override void OnRender(DrawingContext drawingContext)
         {
+            var center = new Point(RenderSize.Width / 2, RenderSize.Height / 2);
+            double rx = size.Width / 2d, ry = size.Height / 2d;
+            var pen = new Pen(new SolidColorBrush(TextColor), 1d);
+            drawingContext.DrawEllipse(null, pen, center, rx, ry);
+
+            System.Func<int, double, Point> onDial = (angle, k) => new Point(
+                center.X + rx * k * System.Math.Sin(angle * System.Math.PI / 180d),
+                center.Y - ry * k * System.Math.Cos(angle * System.Math.PI / 180d));
+            drawingContext.DrawLine(new Pen(new SolidColorBrush(TextColor), 2d), center, onDial(Angle, .9d));
+            drawingContext.DrawEllipse(KTPointColor, null, onDial(KTAngle, 1d), 3d, 3d);
+
+            var text = new FormattedText(((Angle % 360 + 360) % 360) + "°", System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
+                new Typeface("Tahoma"), System.Math.Max(7d, ry / 2d), new SolidColorBrush(TextColor));
+            drawingContext.DrawText(text, new Point(center.X - text.Width / 2, center.Y + ry / 3));
         }
     }
 }

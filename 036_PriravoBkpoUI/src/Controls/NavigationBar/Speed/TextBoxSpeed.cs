@@ -16,30 +16,39 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Speed
 
         public int Speed
         {
-            get => 0;
+            get => (int)GetValue(SpeedProperty);
 
-            set { }
+            set { SetValue(SpeedProperty, value); }
         }
 
         public Color TextColor
         {
-            get => new Color();
-            set { }
+            get => (Color)GetValue(TextColorProperty);
+            set { SetValue(TextColorProperty, value); }
         }
 
         public Color SensorColor
         {
-            get => new Color();
-            set { }
+            get => (Color)GetValue(SensorColorProperty);
+            set { SetValue(SensorColorProperty, value); }
         }
 
         public Color SensorStroke
         {
-            get => new Color();
-            set { }
+            get => (Color)GetValue(SensorStrokeProperty);
+            set { SetValue(SensorStrokeProperty, value); }
         }
 
-        protected override void OnRender(DrawingContext drawingContext) { }
+        /// <summary>
+        /// Табло скорости: прямоугольник датчика и значение скорости по его центру
+        /// </summary>
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(new SolidColorBrush(SensorColor), new Pen(new SolidColorBrush(SensorStroke), .1d), new Rect(RenderSize));
+            var text = new FormattedText(Speed.ToString(), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
+                typeFace, System.Math.Max(1d, RenderSize.Height * .6d), new SolidColorBrush(TextColor));
+            drawingContext.DrawText(text, new Point((RenderSize.Width - text.Width) / 2, (RenderSize.Height - text.Height) / 2));
+        }
 
         /// <summary>
         /// Registers every property with AffectsRender, so a changed value triggers a new render.

@@ -8,11 +8,11 @@ using Data.Galretia.Model.Old;
 using Torsalin.Common;
 using Torsalin.Common.Notification;
 using Torsalin.Exceptions;
-using Torsalin.MetaData.Model.Common;
+
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF.ModalMessageBox;
-using Torsalin.UI.WPF.Utils;
+
 
 namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
 {

@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using Data.Gis.Model;
 using Priravo.Controls.GisControls;
-using Priravo.Controls.GisControls.ViewModel;
+
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid;
 using Torsalin.Common;
 using Torsalin.Common.Notification;
-using Torsalin.Gis.GisData.Services;
+
 using Torsalin.Server.Management;
 using Torsalin.UI.WPF.Controls;
-using Torsalin.UI.WPF.Controls.Logic;
-using Torsalin.UI.WPF.Controls.Logic.MapSelectionLogic;
+
+
 using Torsalin.UI.WPF.ModalMessageBox;
 using Xceed.Wpf.DataGrid;
 using Priravo.Client.ViewModel;
@@ -19,11 +19,11 @@ using Torsalin.UI.MVVM;
 using Data.Galretia.Model.Old;
 using System.Windows;
 using Torsalin.Interfaces.Logging;
-using Torsalin.Reporting;
+
 using Priravo.Client;
 using Priravo.Common;
-using Data.Common.Model.Old;
-using Torsalin.Entity;
+
+
 using Torsalin.Exceptions;
 using Torsalin.ReferenceCollector;
 

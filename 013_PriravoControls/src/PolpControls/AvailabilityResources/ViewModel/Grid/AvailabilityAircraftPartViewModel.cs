@@ -5,7 +5,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
 using Priravo.Client.ViewModel;
-using Priravo.Controls.PolpControls.AvailabilityResources.Card;
+
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;

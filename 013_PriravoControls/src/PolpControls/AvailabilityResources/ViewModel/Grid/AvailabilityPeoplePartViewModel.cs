@@ -8,11 +8,11 @@ using System.Data.Objects;
 using System.Linq;
 using System.Windows;
 using Priravo.Client.ViewModel;
-using Priravo.Controls.PolpControls.AvailabilityResources.Card;
+
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card;
-using Priravo.Controls.PolpControls.TaskForecast.View;
+
 using Torsalin.Common.Notification;
-using Torsalin.Common.OfflineMode;
+
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
 using Torsalin.ReferenceCollector;

@@ -8,40 +8,41 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Priravo.Calculation.Linking;
+
 using Priravo.Client;
 using Priravo.Client.Linking;
 using Priravo.Client.ViewModel;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Priravo.Controls.AbonentControls;
-using Priravo.Controls.Common.CommonActions;
-using Priravo.Controls.Common.TaskActions;
-using Priravo.Controls.Reports.Excel;
-using Data.Common.Interfaces;
+
+
+
+
 using Data.Gis.Model;
 using Data.Linking;
 using Data.Linking.Model;
 using Data.Galretia.Model.Old;
-using Torsalin.Common.Collections.Helpers;
+
 using Torsalin.Common.Extensions;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
-using Torsalin.DynamicGridView;
+
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Interfaces.Logging;
 using Torsalin.MetaData.Configuration.Editor;
 using Torsalin.ReferenceCollector;
-using Torsalin.Settings;
+
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF;
-using Torsalin.UI.WPF.DataGrid;
-using Torsalin.UI.WPF.DataGrid.Filter;
+
+
 using Xceed.Wpf.DataGrid;
-using Priravo.Controls.UserControls;
+
 using Data.Gis;
-using Priravo.Controls.PolpControls.Crisis;
+using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
+
 
 namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
 {

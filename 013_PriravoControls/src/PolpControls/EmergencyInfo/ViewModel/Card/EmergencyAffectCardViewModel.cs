@@ -1,8 +1,8 @@
 using Priravo.Client.ViewModel;
-using Priravo.Common.Message;
+
 using Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Grid;
-using Priravo.Controls.ViewModel;
-using Data.Common.Model.Context;
+
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;

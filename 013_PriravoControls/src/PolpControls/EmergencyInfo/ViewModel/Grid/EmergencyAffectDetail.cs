@@ -4,7 +4,7 @@ using System.ComponentModel;
 using Priravo.Calculation;
 using Priravo.Client.ViewModel;
 using Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Card;
-using Priravo.Controls.PolpFireDanger.Shared;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.UI.MVVM;

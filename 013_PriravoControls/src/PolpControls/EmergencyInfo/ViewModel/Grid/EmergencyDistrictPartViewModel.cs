@@ -9,7 +9,7 @@ using Priravo.Client.ViewModel;
 using Priravo.Controls.PolpControls.EmergencyInfo.Card;
 using Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Card;
 using Data.Galretia.Model.Old;
-using Torsalin.Common.Component;
+
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;

@@ -2,7 +2,7 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Grid
 {
     using Priravo.Client.Linking;
     using Priravo.Client.ViewModel;
-    using Priravo.Common.Extensions;
+
     using Priravo.Common.Interfaces;
     using Priravo.Common.Model;
     using Priravo.Controls.AbonentControls;

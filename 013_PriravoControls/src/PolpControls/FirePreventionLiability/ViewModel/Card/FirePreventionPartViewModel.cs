@@ -9,7 +9,7 @@ using Torsalin.Exceptions;
 using Torsalin.UI.WPF;
 using Priravo.Common.Interfaces;
 using Torsalin.Common.Notification;
-using Priravo.Controls.OLCommon.Dictionaries;
+
 using System.ComponentModel;
 using Priravo.Common;
 

@@ -10,9 +10,9 @@ using Priravo.Client.ViewModel;
 using Priravo.Common;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
-using Priravo.Common.Model.EntitieExtensions;
+
 using Priravo.Controls.AbonentControls;
-using Priravo.Controls.Prompt;
+
 using Data.Galretia.Model.Old;
 using Torsalin.Common;
 using Torsalin.Common.Notification;

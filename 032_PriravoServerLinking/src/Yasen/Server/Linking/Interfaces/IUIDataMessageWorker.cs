@@ -50,7 +50,7 @@ namespace Yasen.Server.Linking.Interfaces
         /// <summary>
         /// Аварийное завершение отправки данных
         /// </summary>
-        void SendingFail(int Abonent, int? ChannelId, String errorText);
+        void SendingFail(int Abonent, int? ChannelId = null, String errorText = null);
         /// <summary>
         /// Конечная отправка данных
         /// </summary>

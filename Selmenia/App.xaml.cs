@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.Windows;
+using Priravo.Client.Initialization;
+using Priravo.Client.Interfaces;
+using Priravo.Client.Logic;
+using Priravo.Report.Initialization;
+using Torsalin.Common.Notification;
+using Torsalin.Environment;
+using Torsalin.Interfaces.Environment;
+using Torsalin.Interfaces.Logging;
+using Torsalin.Logging.Nlog;
+using Torsalin.ReferenceCollector;
+using Torsalin.UI.Notification;
+using Torsalin.UI.StartClient;
+
+namespace Selmenia
+{
+    /// <summary>
+    /// Клиент: регистрирует службы, выполняет шаги запуска в окне StartClientForm, последний шаг
+    /// открывает главное окно.
+    /// </summary>
+    public partial class App : Torsalin.UI.App, IAppManager
+    {
+        private void ApplicationStartup(object sender, StartupEventArgs e)
+        {
+            // One instance: a second start brings the running one forward and ends.
+            if (CheckOneInstance.IsInstanceExist(CheckOneInstance.MutexInstance.SystemInstance))
+            {
+                CheckOneInstance.DoActiveInstance();
+                Shutdown();
+                return;
+            }
+
+            RC.Register<ILog>(new Nlogger());
+            RC.Register<IPathManager>(new PathManager());
+            RC.Register<IEntityMonitor>(new EntityMonitor());
+            RC.Register<IAppManager>(this);
+
+            // The steps in the order their dependencies give: login registers IUser; DbDisconnect
+            // (the licence message check) needs the entity monitor and registers the association;
+            // reports are registered after it; the last step opens the main window.
+            var startForm = new StartClientForm(new List<IScreenInitialization>
+            {
+                new LoginInitialization(),
+                new DbDisconnect(),
+                new ReportRegistrationInitialization(),
+                new MainWindowInitialization()
+            });
+            startForm.ApplicationName = "Selmenia";
+            startForm.Server = ConfigurationManager.AppSettings["RootWcfAddress"];
+            startForm.GetUser = () => RC.IsRegistered<IUser>() ? RC.Get<IUser>() : null;
+            // Until the main window opens, closing the start form ends the program.
+            MainWindow = startForm;
+            startForm.Closed += (s, a) => { if (MainWindow == startForm) Shutdown(); };
+            startForm.Show();
+        }
+
+        public string ShowDbSettings(Window owner)
+        {
+            return ConnectionStringWindow.Ask(owner, ConfigurationManager.AppSettings["DefaultConnectionString"]);
+        }
+
+        public void ApplicationShutdown(string message)
+        {
+            if (!string.IsNullOrEmpty(message))
+                MessageBox.Show(message, "Selmenia", MessageBoxButton.OK, MessageBoxImage.Information);
+            Dispatcher.Invoke(() => Shutdown());
+        }
+
+        /// <summary>Another user: the client starts again with the login.</summary>
+        public void ChangeUser()
+        {
+            Restart(string.Empty);
+        }
+
+        /// <summary>Another database: the client starts again asking for the database settings.</summary>
+        public void ChangeDb()
+        {
+            Restart("/changedb");
+        }
+
+        private void Restart(string arguments)
+        {
+            Process.Start(ResourceAssembly.Location, arguments);
+            Dispatcher.Invoke(() => Shutdown());
+        }
+    }
+}

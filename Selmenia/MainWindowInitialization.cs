@@ -1,0 +1,43 @@
+using System.Windows;
+using Torsalin.UI.Authentication;
+using Torsalin.UI.MainWindow;
+using Torsalin.UI.StartClient;
+
+namespace Selmenia
+{
+    /// <summary>
+    /// Последний шаг запуска: открывает главное окно и закрывает окно запуска.
+    /// </summary>
+    public class MainWindowInitialization : IScreenInitialization
+    {
+        private int progress;
+
+        public string Name { get { return "Загрузка главного окна..."; } }
+
+        public int Progress { get { return progress; } }
+
+        public bool IsPostAuthentication { get { return true; } }
+
+        public ScreenInitStruct Execute(IAuthenticationForm form)
+        {
+            // Queued, not waited for: the start form's thread is busy running the stages.
+            Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
+            {
+                var window = new GeneralWindow { ArrangementName = "default" };
+                Application.Current.MainWindow = window;
+                Application.Current.ShutdownMode = ShutdownMode.OnMainWindowClose;
+                window.Show();
+                (form as Window)?.Close();
+            }));
+            progress = 100;
+            return new ScreenInitStruct { Result = true, WindowShowed = true };
+        }
+
+        public ScreenInitStruct TryRepair(IAuthenticationForm form)
+        {
+            return Execute(form);
+        }
+
+        public void SettingsLinkClick(IAuthenticationForm form) { }
+    }
+}
