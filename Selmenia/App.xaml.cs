@@ -14,6 +14,7 @@ using Torsalin.Logging.Nlog;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.Notification;
 using Torsalin.UI.StartClient;
+using Torsalin.UI.WPF.StartClient;
 
 namespace Selmenia
 {
@@ -38,12 +39,12 @@ namespace Selmenia
             RC.Register<IEntityMonitor>(new EntityMonitor());
             RC.Register<IAppManager>(this);
 
-            // The steps in the order their dependencies give: login registers IUser; DbDisconnect
-            // (the licence message check) needs the entity monitor and registers the association;
-            // reports are registered after it; the last step opens the main window.
+            // The steps in the order their dependencies give: login (DbConnect) registers IUser;
+            // DbDisconnect (the licence message check) needs the entity monitor and registers the
+            // association; reports are registered after it; the last step opens the main window.
             var startForm = new StartClientForm(new List<IScreenInitialization>
             {
-                new LoginInitialization(),
+                new DbConnect(),
                 new DbDisconnect(),
                 new ReportRegistrationInitialization(),
                 new MainWindowInitialization()

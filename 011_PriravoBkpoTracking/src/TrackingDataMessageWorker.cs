@@ -370,7 +370,7 @@ namespace Priravo.Bkpo.Tracking
 							{
 								throw RC.Get<TrackingHelper>().CreateAndLogIE("Ошибка выполненения команды '{0}'. Не указан id абонента.".f(commandFromClient.Item1));
 							}
-							RC.Get<TrackingManager>().StartTracking(idAbonent, false, NavigationSourceType.BKPO);
+							RC.Get<TrackingManager>().StartTracking(idAbonent, false, NavigationSourceType.bkpo);
 							var dataMessage = new DataMessage()
 							{
 								MessageBody = true,

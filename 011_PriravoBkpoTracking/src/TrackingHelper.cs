@@ -62,7 +62,7 @@ namespace Priravo.Bkpo.Tracking
 							}
 							else if (badTrackingName == "BPLALastFlight") // enterprise BPLA
 							{
-								navigation = new TrackingUnit(NavigationSourceType.Bpla);
+								navigation = new TrackingUnit(NavigationSourceType.bpla);
 							}
 
 							var blastFlight = ctx.BKPOFlight.Include("gpsEvent").Include("gpsEvent1").FirstOrDefault(fl => fl.id == bkpoLastTracking.Value);

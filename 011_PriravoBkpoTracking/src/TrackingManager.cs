@@ -11,7 +11,6 @@ using Torsalin.Interfaces.Environment;
 using Torsalin.ReferenceCollector;
 using Torsalin.Server.Services.Processing;
 using Torsalin.Server.Services.Queue;
-using Torsalin.WinAPI.Helpers;
 using Torsalin.WinAPI.PowerScheme;
 using System;
 using System.Collections.Concurrent;
@@ -92,7 +91,7 @@ namespace Priravo.Bkpo.Tracking
             trackingMSaver = new TrackingMSaver(ProcessingCenter);
             // The outgoing GPS point branch holds up to 2000 messages and drops the oldest when it
             // is full.
-            RC.Get<IMService>().ConfigureBranch("OUT\\TRACKING\\GPSPOINT", 2000, QueueOverflowStrategy.DiscardOld);
+            RC.Get<IMService>().ConfigureBranch("OUT\\TRACKING\\GPSPOINT", 2000, QueueOverflowStrategy.None);
             trackingMSaver.MService = RC.Get<IMService>();
             trackingMSaver.Start();
 
@@ -185,7 +184,7 @@ namespace Priravo.Bkpo.Tracking
                     // point, and null is returned instead of an event.
                     if (ev.cSensorGraphId.Trim() == "AreaStop" && tp != null)
                     {
-                        if (tp.LocalAbonentId == abonentId || history.SourceType == NavigationSourceType.BPLA)
+                        if (tp.LocalAbonentId == abonentId || history.SourceType == NavigationSourceType.bpla)
                         {
                             try
                             {
@@ -208,7 +207,7 @@ namespace Priravo.Bkpo.Tracking
 
                                         lock (syncRoot)
                                         {
-                                            ProcessingCenter.SaveObjects(user, ev1);
+                                            ProcessingCenter.SaveObjects(user, ev1, null, true);
                                         }
 
                                         history.RemoveEventFromPoint(beforeGipPoint, ev1);
@@ -259,7 +258,7 @@ namespace Priravo.Bkpo.Tracking
                         && AutoSendNavigation && tp != null)
                     {
                         if (tp.LocalAbonentId == abonentId
-                            || history.SourceType == NavigationSourceType.BPLA)
+                            || history.SourceType == NavigationSourceType.bpla)
                         {
                             gpsEvent gpsEvent = ev;
                             var abonent = trackingHelper.GetAbonent(abonentId);
@@ -276,7 +275,7 @@ namespace Priravo.Bkpo.Tracking
                         && AutoSendNavigation && tp != null)
                     {
                         if (tp.LocalAbonentId == abonentId
-                            || history.SourceType == NavigationSourceType.BPLA)
+                            || history.SourceType == NavigationSourceType.bpla)
                         {
                             var abonent = trackingHelper.GetAbonent(abonentId);
                             var gipPoints = RC.Get<TrackingHelper>().GetLastAreaPointsInTrack(history, ev.gpsPoint.dDate);
@@ -348,7 +347,7 @@ namespace Priravo.Bkpo.Tracking
                             $"Автосоздан {DateTime.Now.ToString()}" :
                             $"Cоздан {DateTime.Now.ToString()}";
 
-                        if (sourceType == NavigationSourceType.BPLA)
+                        if (sourceType == NavigationSourceType.bpla)
                         {
                             flightComment = (autostart) ?
                                        $"БПЛА. Автосоздан {DateTime.Now.ToString()}" :
@@ -366,7 +365,7 @@ namespace Priravo.Bkpo.Tracking
 
                         lock (syncRoot)
                         {
-                            ProcessingCenter.SaveObjects(user, fl);
+                            ProcessingCenter.SaveObjects(user, fl, null, true);
                         }
                         // The saved flight is detached from change tracking before it is linked to
                         // the event, so the link itself does not cause another save.
@@ -392,7 +391,7 @@ namespace Priravo.Bkpo.Tracking
                         TrackingProcess tp = RC.Get<TrackingProcess>();
                         if (AutoSendNavigation && tp != null)
                         {
-                            if (tp.LocalAbonentId == abonentId || sourceType == NavigationSourceType.BPLA)
+                            if (tp.LocalAbonentId == abonentId || sourceType == NavigationSourceType.bpla)
                             {
                                 C_Abonent abonent = trackingHelper.GetAbonent(abonentId);
                                 RC.Get<ITrackingSendQueue>().SendFlight(int.Parse(abonent.cVip), fl, false);
@@ -437,10 +436,10 @@ namespace Priravo.Bkpo.Tracking
                         // The flight is read back from the store by the id of the current track,
                         // and its end event is set on that stored copy.
                         var f = ProcessingCenter.GetObjects<BKPOFlight>(user,
-                            x => x.Where(b => b.id == flId)).FirstOrDefault();
+                            x => x.Where(b => b.id == flId), null, true).FirstOrDefault();
                         f.StartTracking();
                         f.id_evend = evednId;
-                        ProcessingCenter.SaveObjects(user, f);
+                        ProcessingCenter.SaveObjects(user, f, null, true);
                         log.Info($"After stop track. Datetime: {DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss.fff")}, FlightId={f.id}, StartEvent='{f.id_evbegin}', StopEvent={f.id_evend}");
 
                         SaveLastFlightIdInSystemValues(sourceType, "");
@@ -450,7 +449,7 @@ namespace Priravo.Bkpo.Tracking
                         TrackingProcess tp = RC.Get<TrackingProcess>();
                         if (AutoSendNavigation && tp != null)
                         {
-                            if (tp.LocalAbonentId == abonentId || sourceType == NavigationSourceType.BPLA)
+                            if (tp.LocalAbonentId == abonentId || sourceType == NavigationSourceType.bpla)
                             {
                                 C_Abonent abonent = trackingHelper.GetAbonent(abonentId);
                                 // Unsent data is flushed before the closed flight is sent.
@@ -479,11 +478,11 @@ namespace Priravo.Bkpo.Tracking
         void SaveLastFlightIdInSystemValues(NavigationSourceType sourceType, string id)
         {
             string LastFlightId;
-            if (sourceType == NavigationSourceType.BKPO)
+            if (sourceType == NavigationSourceType.bkpo)
             {
                 LastFlightId = "BKPOLastFlight";
             }
-            else if (sourceType == NavigationSourceType.BPLA)
+            else if (sourceType == NavigationSourceType.bpla)
             {
                 LastFlightId = "BPLALastFlight";
             }
@@ -493,7 +492,7 @@ namespace Priravo.Bkpo.Tracking
             }
 
             C_SystemValues sv = ProcessingCenter.GetObjects<C_SystemValues>(user,
-                x => x.Where(a => a.Name == LastFlightId)).FirstOrDefault();
+                x => x.Where(a => a.Name == LastFlightId), null, true).FirstOrDefault();
 
             if (sv == null)
             {
@@ -506,7 +505,7 @@ namespace Priravo.Bkpo.Tracking
             sv.StartTracking();
             sv.Value = id;
 
-            ProcessingCenter.SaveObjects(user, sv);
+            ProcessingCenter.SaveObjects(user, sv, null, true);
         }
 
         // Чистка счетчиков пробега, остановок, скорости, и т.д.
@@ -547,7 +546,7 @@ namespace Priravo.Bkpo.Tracking
             pointsEndDate = pointsEndDate.AddMilliseconds(-pointsEndDate.Millisecond).AddMilliseconds(999);
 
             IList<gpsPoint> existPoints = ProcessingCenter.GetObjects<gpsPoint>(user,
-                x => x.Where(p => p.cAbonentID == abonentId && p.dDate >= pointsStartDate && p.dDate <= pointsEndDate));
+                x => x.Where(p => p.cAbonentID == abonentId && p.dDate >= pointsStartDate && p.dDate <= pointsEndDate), null, true);
 
             if (existPoints != null && existPoints.Count > 0)
             {
@@ -631,7 +630,7 @@ namespace Priravo.Bkpo.Tracking
                         e.gpsPoint.dDate.Minute == ev.GPSLocation.DateTime.Minute &&
                         ((e.gpsPoint.dDate.Second - ev.GPSLocation.DateTime.Second) < 0 ?
                         (e.gpsPoint.dDate.Second - ev.GPSLocation.DateTime.Second) >= -3 :
-                        (e.gpsPoint.dDate.Second - ev.GPSLocation.DateTime.Second) <= 3)));
+                        (e.gpsPoint.dDate.Second - ev.GPSLocation.DateTime.Second) <= 3)), null, true);
                     if (findedEvents != null && findedEvents.Count > 0)
                     {
                         continue;
@@ -657,7 +656,7 @@ namespace Priravo.Bkpo.Tracking
                             pnt.dDate.Year == ev.GPSLocation.DateTime.Year &&
                             pnt.dDate.Hour == ev.GPSLocation.DateTime.Hour &&
                             pnt.dDate.Minute == ev.GPSLocation.DateTime.Minute &&
-                            pnt.dDate.Second == ev.GPSLocation.DateTime.Second));
+                            pnt.dDate.Second == ev.GPSLocation.DateTime.Second), null, true);
 
                         // A stored point found for the event is added to the result with tracking
                         // on, so the new event is saved through it as an added collection item
@@ -731,7 +730,7 @@ namespace Priravo.Bkpo.Tracking
 
                 // Points of a BKPO source are forwarded while a flight is running only for the
                 // local abonent. Points of a BPLA source are forwarded for any abonent.
-                if (tr.SourceType == NavigationSourceType.BKPO &&
+                if (tr.SourceType == NavigationSourceType.bkpo &&
                     RC.IsRegistered<TrackingProcess>() &&
                     RC.Get<TrackingProcess>().LocalAbonentId == abonentId &&
                     tr.Track != null &&
@@ -743,7 +742,7 @@ namespace Priravo.Bkpo.Tracking
                     RC.Get<ITrackingSendQueue>().SendPointsInMove(int.Parse(abonent.cVip), gpsPoints);
                 }
 
-                if (tr.SourceType == NavigationSourceType.BPLA &&
+                if (tr.SourceType == NavigationSourceType.bpla &&
                     tr.Track != null &&
                     trackingHelper.IsStarted(tr.Track) &&
                     !trackingHelper.IsStopped(tr.Track) &&
@@ -769,7 +768,7 @@ namespace Priravo.Bkpo.Tracking
                             || (point.ChangeTracker.State == ObjectState.Unchanged
                             && (point.ChangeTracker.ObjectsAddedToCollectionProperties).Count > 0))
                         {
-                            ProcessingCenter.SaveObjects(user, point);
+                            ProcessingCenter.SaveObjects(user, point, null, true);
                             point.MarkAsUnchanged();
                             point.ChangeTracker.ChangeTrackingEnabled = false;
                         }

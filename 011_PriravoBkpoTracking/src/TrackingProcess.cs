@@ -184,7 +184,7 @@ namespace Priravo.Bkpo.Tracking
                                                                  navData.GgaData.TimeOfFix.Minute,
                                                                  navData.GgaData.TimeOfFix.Second,
                                                                  navData.GgaData.TimeOfFix.Millisecond);
-                        navData.GgaData.FixQuality = FixQualityEnum.DifferentialGPSFix;
+                        navData.GgaData.FixQuality = FixQualityEnum.DGPSFix;
                     }
                 }
 
@@ -274,7 +274,7 @@ namespace Priravo.Bkpo.Tracking
                             //попытка добавить точку в локальный трак
                             ((IGpsSaver)trackingManager).AddPoint(new List<gpsPoint> { newPoint },
                                                             LocalAbonentId,
-                                                            true, true, NavigationSourceType.BKPO);
+                                                            true, true, NavigationSourceType.bkpo);
                         }
                         catch (TorsalinException)
                         {
@@ -302,7 +302,7 @@ namespace Priravo.Bkpo.Tracking
                                     trackIsNowStarting = true;
                                     log.Info(string.Format("Berfore start new track. Datetime: {0}, TrackIsNowStarting={1}, ThreadId={2}",
                                         DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss.fff"), trackIsNowStarting, Thread.CurrentThread.ManagedThreadId));
-                                    trackingManager.StartTracking(LocalAbonentId, true, NavigationSourceType.BKPO);
+                                    trackingManager.StartTracking(LocalAbonentId, true, NavigationSourceType.bkpo);
                                 }
                             }
                             catch (TorsalinException)

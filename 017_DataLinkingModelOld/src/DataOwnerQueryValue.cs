@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Runtime.Serialization;
 
 namespace Data.Linking.Model.Old
@@ -30,6 +31,18 @@ namespace Data.Linking.Model.Old
         [DataMember]
         public string Property3Value { get { return _property3Value; } set { if (_property3Value != value) { _property3Value = value; OnPropertyChanged("Property3Value"); } } }
         private string _property3Value;
+
+        #endregion
+
+        #region Navigation Properties
+
+        [DataMember]
+        public TrackableCollection<DataOwnerQueryAbonent> DataOwnerQueryAbonent
+        {
+            get { return _dataOwnerQueryAbonent ?? (_dataOwnerQueryAbonent = ObjectWithChangeTrackerExtensions.SetCollection(this, _dataOwnerQueryAbonent, new TrackableCollection<DataOwnerQueryAbonent>(), FixupDataOwnerQueryAbonent)); }
+            set { if (!ReferenceEquals(_dataOwnerQueryAbonent, value)) { _dataOwnerQueryAbonent = ObjectWithChangeTrackerExtensions.SetCollection(this, _dataOwnerQueryAbonent, value, FixupDataOwnerQueryAbonent); OnNavigationPropertyChanged("DataOwnerQueryAbonent"); } }
+        }
+        private TrackableCollection<DataOwnerQueryAbonent> _dataOwnerQueryAbonent;
 
         #endregion
 
@@ -80,6 +93,16 @@ namespace Data.Linking.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            DataOwnerQueryAbonent.Clear();
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupDataOwnerQueryAbonent(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<DataOwnerQueryAbonent>(this, IsDeserializing, "DataOwnerQueryAbonent", e, item => item.DataOwnerQueryValueId = DataOwnerQueryValueId, item => { });
         }
 
         #endregion

@@ -105,6 +105,23 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
+        public void S5_ManagementContext_ReadsSetsAndInvokesAsTheLoggedInUser()
+        {
+            WithServer(server =>
+            {
+                var user = new Torsalin.Common.Environment.User { Login = "admin", SessionId = Guid.NewGuid() };
+                using (var context = Retry(() => new Torsalin.Server.Management.Client.ManagementContext("net.tcp://127.0.0.1:17010/ManagementServer", user)))
+                {
+                    Assert.Contains("EchoTcpChannel", Retry(() => context.GetManageableObjectNames()));
+                    context.SetProperty("EchoTcpChannel", new Property("BufferSize", 4096));
+                    Assert.Equal(4096, context.GetProperty("EchoTcpChannel", "BufferSize").Value);
+                    Assert.Equal(string.Empty, context.InvokeOperation("EchoTcpChannel", "SaveState", new object[0]));
+                    Assert.Throws<ManagementException>(() => context.GetProperty("no-such-object", "Name"));
+                }
+            });
+        }
+
+        [Fact]
         public void S6_FileManager_ListsReadsUploadsDownloadsAndRemoves()
         {
             string dir = Path.Combine(Path.GetTempPath(), "fm-" + Guid.NewGuid().ToString("N"));
@@ -200,6 +217,27 @@ namespace Torsalin.Server.Tests
             Assert.Contains("hello from the client", File.ReadAllText(logFile));
         }
 
+        [Fact]
+        public void S4_SavedState_IsReadAtTheNextStartAndTheServiceStarts()
+        {
+            string stateFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "_service.state");
+            // the lines as the service manager saves them at its stop: name, type, state
+            File.WriteAllLines(stateFile, new[] { "@EchoTcpChannel", "@Torsalin.Server.Services.Echo.EchoTcpChannelService, Torsalin.Server", "" });
+            try
+            {
+                WithServer(server =>
+                {
+                    Assert.False(File.Exists(stateFile));
+                    byte[] sent = { 7, 8, 9 };
+                    Assert.Equal(sent, Retry(() => Exchange(17007, sent)));
+                });
+            }
+            finally
+            {
+                File.Delete(stateFile);
+            }
+        }
+
         public class SignalTask : Torsalin.Common.Threading.IRunnable
         {
             public static readonly ManualResetEvent Ran = new ManualResetEvent(false);
@@ -216,7 +254,7 @@ namespace Torsalin.Server.Tests
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "ScheduledTest.Service.config"),
                 "<configuration><services><service name='ScheduledTest' assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskService'>" +
-                "<parameter name='SchedulerServiceName' value='Executor' /><parameter name='Schedule' value=\"{OnStart; Active='true'}\" />" +
+                "<parameter name='SchedulerServiceName' value='Executor' /><parameter name='Schedule' value=\"{Weekly; Days='0,1,2,3,4,5,6'; StartTime='" + DateTime.Now.AddSeconds(2).ToString("HH:mm:ss") + "'}\" />" +
                 "<parameter name='TaskAssemblyName' value='Torsalin.Server.Tests' /><parameter name='TaskClassName' value='" + typeof(SignalTask).FullName + "' />" +
                 "<depend-on name='Executor' /></service></services></configuration>");
             SignalTask.Ran.Reset();

@@ -60,7 +60,7 @@ namespace Torsalin.Tests
         }
 
         [Fact]
-        public void ScheduledTaskTakesEarliestRunAndOnStartHasNone()
+        public void ScheduledTaskTakesEarliestRunAndOnStartIsDueAtOnce()
         {
             var weekly = (WeeklySchedule)ScheduleParser.ToSchedule("{Weekly; Days='2'; StartTime='06:00:00'}")[0];
             var onStart = ScheduleParser.ToSchedule("OnStart;;;;;0;Active")[0];
@@ -70,9 +70,21 @@ namespace Torsalin.Tests
             task.UpdateNextExecutionTime(new DateTime(2024, 1, 1, 12, 0, 0));
             Assert.Equal(new DateTime(2024, 1, 2, 6, 0, 0), task.NextExecutionTime);
 
+            // OnStart is due at once until the scheduler starts it
             var startTask = new ScheduledTask(new Job(), new List<ISchedule> { onStart });
             startTask.UpdateNextExecutionTime(new DateTime(2024, 1, 1));
-            Assert.Null(startTask.NextExecutionTime);
+            Assert.True(startTask.NextExecutionTime < new DateTime(2024, 1, 1));
+        }
+
+        [Fact]
+        public void DailyStringIsActiveAndDueAtItsStartTime()
+        {
+            var daily = ScheduleParser.ToSchedule("Daily;;;08%3A00%3A00;")[0];
+            Assert.True(daily.Active);
+
+            var task = new ScheduledTask(new Job(), new List<ISchedule> { daily });
+            task.UpdateNextExecutionTime(new DateTime(2024, 1, 1, 7, 0, 0));
+            Assert.Equal(new DateTime(2024, 1, 1, 8, 0, 0), task.NextExecutionTime);
         }
 
         [Fact]

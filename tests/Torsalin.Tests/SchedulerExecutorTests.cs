@@ -82,5 +82,38 @@ namespace Torsalin.Tests
                 scheduler.Dispose();
             }
         }
+
+        [Fact]
+        public void OnStartTaskRunsOnceThroughTheScheduler()
+        {
+            var job = new Job();
+            using (var executor = new Executor(2, 10, true))
+            {
+                IScheduler scheduler = new Scheduler(4, executor);
+                scheduler.AddTask(job, ScheduleParser.ToSchedule("OnStart;;;;;0;Active"));
+                scheduler.Start();
+
+                Assert.True(job.Ran.WaitOne(5000));
+                Thread.Sleep(300);
+                Assert.Null(scheduler.GetSheduledTasks()[0].NextExecutionTime);
+                scheduler.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DisposeReturnsWhileTasksStayScheduled()
+        {
+            var schedule = new WeeklySchedule(null, null, DateTime.Now.AddHours(1).TimeOfDay, null, 0, true);
+            schedule.Days[(int)DateTime.Now.AddHours(1).DayOfWeek] = true;
+            using (var executor = new Executor(2, 10, true))
+            {
+                IScheduler scheduler = new Scheduler(4, executor);
+                scheduler.AddTask(new Job(), new List<ISchedule> { schedule });
+                scheduler.Start();
+
+                var dispose = System.Threading.Tasks.Task.Run(() => scheduler.Dispose());
+                Assert.True(dispose.Wait(5000));
+            }
+        }
     }
 }

@@ -5,6 +5,8 @@ using Torsalin.Common.Notification;
 using Torsalin.UI.Authentication;
 using Torsalin.UI.Notification;
 using Torsalin.UI.StartClient;
+using Torsalin.UI.WPF.Classes;
+using Torsalin.UI.WPF.StartClient;
 using Xunit;
 
 namespace Torsalin.UI.WPF.Tests
@@ -95,6 +97,37 @@ namespace Torsalin.UI.WPF.Tests
             monitor.Notify(EntityMonitorEvent.Added, new Licence());
             Assert.Single(typed.Got);
             Assert.Equal(2, plain.Count);
+        }
+
+        private class Form : IAuthenticationForm
+        {
+            public ILoginPassword LoginPassword { get; set; }
+            public bool AllowSavePassword { set { } }
+            public bool ResetPassword { set { } }
+            public string ApplicationName { set { } }
+            public string Server => "net.tcp://127.0.0.1:17010/";
+            public Torsalin.Interfaces.Environment.IUser User => null;
+            public void AddCombo(string label, Dictionary<object, string> list) { }
+            public void SetUsersComboBox(IList<Torsalin.Interfaces.Environment.IUser> usersList) { }
+            public void TryExecuteFromCurrentStage() { }
+            public void SetBorderEnabled(bool enabled) { }
+            public void SetProductName(string productName) { }
+            public void SetErrorMessage(string message) { }
+        }
+
+        [Fact]
+        public void LoginAsksForThePasswordUntilOneIsTypedAndNeedsTheAuthenticationClient()
+        {
+            var login = new DbConnect();
+            var empty = login.Execute(new Form());
+            Assert.False(empty.Result);
+            Assert.Equal(StartClientStrings.EnterPassword, empty.ErrorMessage);
+
+            // The test host's configuration names no authentication client, so the login stops there.
+            var typed = login.Execute(new Form { LoginPassword = new LoginPassword("operator", "secret") });
+            Assert.False(typed.Result);
+            Assert.Contains("AuthenticationClientType", typed.ErrorMessage);
+            Assert.False(login.TryRepair(new Form()).Result);
         }
     }
 }

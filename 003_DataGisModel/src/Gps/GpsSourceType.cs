@@ -31,7 +31,10 @@ namespace Data.Gis.Model.Gps
         /// </summary>
         [LocDescription("VirtualGpsByWcf")]
         [EnumMember]
-        VirtualWcf
+        VirtualWcf,
+        [LocDescription("Nsu")]
+        [EnumMember]
+        Nsu
     }
  
 }

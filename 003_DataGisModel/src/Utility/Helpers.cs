@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 
 namespace Data.Gis.Model.Utility
 {
-    public class Helpers
+    public static class Helpers
     {
         /// <summary>
         /// Any letter above code 127 counts, so accented Latin letters return true as well as
@@ -40,7 +40,7 @@ namespace Data.Gis.Model.Utility
         /// Reverses GetByteId. The input must hold an even number of hex digits; an odd length
         /// makes Substring throw.
         /// </summary>
-        public static string GetCharId(string byteId)
+        public static string GetCharId(this string byteId)
         {
             StringBuilder sb = new StringBuilder();
 

@@ -237,7 +237,7 @@ namespace Priravo.Bkpo.Tracking.Bpla
 											var isExceptionExists = false;
 											try
 											{
-												((IGpsSaver)this.trackingManager).AddPoint(new List<gpsPoint>() { bplaData.Point }, bplaAbonent.id, true, true, NavigationSourceType.Bpla);
+												((IGpsSaver)this.trackingManager).AddPoint(new List<gpsPoint>() { bplaData.Point }, bplaAbonent.id, true, true, NavigationSourceType.bpla);
 											}
 											catch (TorsalinException)
 											{
@@ -266,7 +266,7 @@ namespace Priravo.Bkpo.Tracking.Bpla
 															if (bplaData.Point.nSpeed >= nHz)
 															{
 																trackIsNowStarting = true;
-																this.trackingManager.StartTracking(bplaAbonent.id, true, NavigationSourceType.Bpla);
+																this.trackingManager.StartTracking(bplaAbonent.id, true, NavigationSourceType.bpla);
 															}
 														}
 													}
@@ -646,7 +646,7 @@ namespace Priravo.Bkpo.Tracking.Bpla
 			navigationData.GgaData = new GGA()
                                          {
                                              Altitude = pnt.nAlt ?? 0,
-                                             FixQuality = pnt.lGpsAct ?? false ? FixQualityEnum.Fix : FixQualityEnum.NoFix,
+                                             FixQuality = pnt.lGpsAct ?? false ? FixQualityEnum.GPSFix : FixQualityEnum.NoFix,
                                              Position = new Coordinate()
                                                             {
                                                                 Latitude = pnt.nLat ?? 0,

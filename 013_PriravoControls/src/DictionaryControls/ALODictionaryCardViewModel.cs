@@ -242,7 +242,7 @@ namespace Priravo.Controls.DictionaryControls
                 // Only Edit mode loads anything. The passed object serves only for its id, and the
                 // record is re-read from the context so the card edits a fresh copy. If no row
                 // matches, ALO stays null.
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (alo == null)
                     {

@@ -197,7 +197,7 @@ namespace Priravo.Controls.DictionaryControls
                     subjectFieldVisibility = Visibility.Visible;
                 }
 
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (analyticRate == null)
                     {

@@ -433,7 +433,7 @@ namespace Priravo.Controls.DictionaryControls
 
 				// Existing rows are loaded only in View mode. Every other mode starts with an
 				// empty list.
-				if (editMode == CardEditMode.View)
+				if (editMode == CardEditMode.Preview)
 				{
 					VSCostByTypeList = new System.Collections.ObjectModel.ObservableCollection<VSCostByType>(
 						cc.GetList<VSCostByType>(q => q.Where(x => x.DogovorId == dogovorId)).ToList());

@@ -259,7 +259,7 @@ namespace Priravo.Controls.DictionaryControls
             Tuple<Dogovor, Action, CardEditMode> tupleParams = data as Tuple<Dogovor, Action, CardEditMode>;
             if (tupleParams == null) return;
             if (tupleParams.Item1 != null) title = GetShortTitle(tupleParams.Item1.cNum);
-            else if (tupleParams.Item3 == CardEditMode.New) title = "Новый договор";
+            else if (tupleParams.Item3 == CardEditMode.Insert) title = "Новый договор";
             updateData = tupleParams.Item2;
             LoadData(tupleParams.Item1, tupleParams.Item3);
             DataContext = this;
@@ -462,7 +462,7 @@ namespace Priravo.Controls.DictionaryControls
                     throw new UIException("Ошибка получения объекта");
                 }
 
-                if (mode == CardEditMode.View)
+                if (mode == CardEditMode.Preview)
                 {
                     if (dogovor == null) throw new UIException("Передан нулевой объект");
                     Dogovor = context.GetList<Dogovor>(

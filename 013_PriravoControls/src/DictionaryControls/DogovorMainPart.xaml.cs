@@ -139,8 +139,8 @@ namespace Priravo.Controls.DictionaryControls
             }
             // After the first successful save the card switches to edit mode, so later saves treat
             // the contract as existing.
-            if(editMode == CardEditMode.Create)
-                editMode = CardEditMode.Edit;
+            if(editMode == CardEditMode.Insert)
+                editMode = CardEditMode.Update;
             // Listeners are told only after the data is written, so the saved id from
             // GetPrimaryData is already valid when they react.
             if (PrimaryDataSaved != null)
@@ -199,7 +199,7 @@ namespace Priravo.Controls.DictionaryControls
                 this.editMode = editMode;
                 var context = RC.GetContext<YasenOldEntities>();
                 // In edit mode, an unknown id gives a null Dogovor rather than an exception.
-                Dogovor = editMode == CardEditMode.Create
+                Dogovor = editMode == CardEditMode.Insert
                               ? context.New<Dogovor>() : context.GetList<Dogovor>(q => q.Where(x => x.id == dogovorId)).FirstOrDefault();
 
                 PodrList = context.GetList<Podr>(x => x.OrderBy(q => q.cName)).ToList();

@@ -233,7 +233,7 @@ namespace Priravo.Controls.DictionaryControls
 
                 // Existing aircraft are loaded only in view mode; in every other mode the list
                 // starts empty.
-                if (editMode == CardEditMode.ViewOnly)
+                if (editMode == CardEditMode.Preview)
                 {
                     VSList =
                         new ObservableCollection

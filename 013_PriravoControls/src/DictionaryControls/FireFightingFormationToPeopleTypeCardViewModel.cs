@@ -344,7 +344,7 @@ namespace Priravo.Controls.DictionaryControls
                     IsEdited = false;
                 }
 
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (editingItem == null)
                     {

@@ -177,7 +177,7 @@ namespace Priravo.Controls.DictionaryControls
                 else
                     this.Title = "Просмотр записи";
 
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     // Edit mode needs an existing record. The card reloads it from the context by
                     // id, so edits go to the context's copy and not to the caller's instance.

@@ -231,7 +231,7 @@ namespace Priravo.Controls.DictionaryControls
                 if (context == null)
                     throw new Torsalin.Exceptions.UIException("Ошибка получения объекта");
 
-                if (mode == Torsalin.GenUI.Enums.CardEditMode.Edit)
+                if (mode == Torsalin.GenUI.Enums.CardEditMode.Update)
                 {
                     if (ls == null)
                         throw new Torsalin.Exceptions.UIException("Передан нулевой объект");

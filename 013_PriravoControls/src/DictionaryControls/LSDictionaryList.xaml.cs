@@ -8,6 +8,7 @@ using Priravo.Controls.DictionaryControls.ViewModels;
 using Torsalin.GenUI.Interfaces;
 using Xceed.Wpf.DataGrid;
 using Torsalin.Common.Notification;
+using ReferenceCollector = Torsalin.ReferenceCollector;
 
 namespace Priravo.Controls.DictionaryControls
 {

@@ -195,7 +195,7 @@ namespace Priravo.Controls.DictionaryControls
 			// null, and LoadData then reports the error.
 			if (tuple.Item1 != null)
 				this.title = tuple.Item1.cName.Trim();
-			else if (tuple.Item3 == CardEditMode.Add)
+			else if (tuple.Item3 == CardEditMode.Insert)
 				this.title = "Новый сотрудник";
 
 			this.updateData = tuple.Item2;
@@ -226,7 +226,7 @@ namespace Priravo.Controls.DictionaryControls
 				
 				this.DinLSList = new ObservableCollection<DinLS>();
 
-				if (mode == CardEditMode.Edit)
+				if (mode == CardEditMode.Update)
 				{
 					if (ls == null)
 						throw new UIException("Передан нулевой объект");

@@ -37,6 +37,7 @@ namespace Priravo.Controls.DictionaryControls
 {
     using Data.Galretia.Model.Old;
     using Torsalin.GenUI.Enums;
+    using Priravo.Controls.DictionaryControls.Views.Dictionary;
     using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
 
 
@@ -357,7 +358,7 @@ namespace Priravo.Controls.DictionaryControls
                 // here.
                 title = string.Format("Арендатор: {0}", unboxData.Item1.Name.Trim());
             }
-            else if (unboxData.Item3 == CardEditMode.New)
+            else if (unboxData.Item3 == CardEditMode.Insert)
             {
                 title = "Новый арендатор";
             }
@@ -561,7 +562,7 @@ namespace Priravo.Controls.DictionaryControls
                 var card = new LeaseholderLeshozCard();
 
                 card.Initialize(new Tuple<LeaseholderLeshoz, Action<LeaseholderLeshoz>, CardEditMode, Action<bool>, Guid, int>
-                    (null, UpdateRecords, CardEditMode.New, null, Leaseholder.LeaseholderId, currentYear));
+                    (null, UpdateRecords, CardEditMode.Insert, null, Leaseholder.LeaseholderId, currentYear));
 
                 CardContent = card;
                 CardContainerVisibility = Visibility.Visible;
@@ -726,7 +727,7 @@ namespace Priravo.Controls.DictionaryControls
                     throw new UIException("Ошибка получения объекта");
                 }
 
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (leaseholder == null)
                     {
@@ -787,7 +788,7 @@ namespace Priravo.Controls.DictionaryControls
                 FillLeshozList();
                 FillLesvoList();
 
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     ValidateSave(context);
                 }

@@ -89,7 +89,7 @@ namespace Priravo.Controls.DictionaryControls {
             {
                 // In Create mode the title is always the one for a new district, whatever code the
                 // passed object carries. "00" in cod_lesvo marks a main district.
-                if (!string.IsNullOrEmpty(arg.Item1.cod_lesvo) && arg.Item3 != CardEditMode.Create)
+                if (!string.IsNullOrEmpty(arg.Item1.cod_lesvo) && arg.Item3 != CardEditMode.Insert)
                 {
                     if (arg.Item1.cod_lesvo.Equals("00"))
                     {
@@ -321,7 +321,7 @@ namespace Priravo.Controls.DictionaryControls {
                 if ( context == null ) throw new UIException("Ошибка получения объекта");
 
                 LeshozList.Clear();
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     // Edit mode reloads the record from the context with Ter and RNK included. The
                     // passed object only supplies the id and year.
@@ -348,7 +348,7 @@ namespace Priravo.Controls.DictionaryControls {
                         .OrderBy(o => o.DisplayName)
                         .ToList().ForEach(x => LeshozList.Add(x));
                 }
-                else if (mode == CardEditMode.Create)
+                else if (mode == CardEditMode.Insert)
                 {
                     var assoc = RC.GetUnsafe<IPriravoAssociation>();
 
@@ -378,7 +378,7 @@ namespace Priravo.Controls.DictionaryControls {
 
                 // An existing record is validated right away so the user sees a problem at once. A
                 // new, empty record is not validated yet.
-                if (mode != CardEditMode.Create)
+                if (mode != CardEditMode.Insert)
                 {
                     ValidateSave();
                 }

@@ -438,7 +438,7 @@ namespace Priravo.Controls.DictionaryControls
                 territoryCode = association.SubjectCode;
                 okrugCode = association.OkrugCode;
 
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (leshozPart == null)
                     {

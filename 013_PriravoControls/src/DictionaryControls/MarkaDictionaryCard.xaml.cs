@@ -22,6 +22,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
+using ReferenceCollector = Torsalin.ReferenceCollector;
+using ObjectState = Data.Galretia.Model.Old.ObjectState;
 
 namespace Priravo.Controls.DictionaryControls
 {
@@ -322,7 +324,7 @@ namespace Priravo.Controls.DictionaryControls
             // and the rate grid follow IsEdited and IsReadOnly, which SetPreview may still leave
             // editable.
             Title = "Просмотр записи из федерального справочника";
-            mode = CardEditMode.Read;
+            mode = CardEditMode.Preview;
 
             CtrMarkaCode.IsReadOnly = true;
             CtrMarkaName.IsReadOnly = true;
@@ -656,7 +658,7 @@ namespace Priravo.Controls.DictionaryControls
             // Trim needs Marka1 to be non-null on the passed record.
             if (target.Item1 != null)
                 title = "Тип ВС: " + target.Item1.Marka1.Trim();
-            else if (target.Item3 == CardEditMode.Create)
+            else if (target.Item3 == CardEditMode.Insert)
                 title = "Новый тип ВС";
 
             Marka = target.Item1;

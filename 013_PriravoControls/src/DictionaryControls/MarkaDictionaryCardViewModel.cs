@@ -151,7 +151,7 @@ namespace Priravo.Controls.DictionaryControls
                 if (context == null)
                     throw new UIException("Ошибка получения объекта");
 
-                if (mode == Torsalin.GenUI.Enums.CardEditMode.Edit)
+                if (mode == Torsalin.GenUI.Enums.CardEditMode.Update)
                 {
                     Title = "Редактирование записи";
                     if (marka == null)

@@ -381,7 +381,7 @@ namespace Priravo.Controls.DictionaryControls
                 // loading.
                 isEdited = true;
                 Title = "Редактирование записи";
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     // Edit mode needs an existing scale. The record is re-read through this
                     // context by its id.

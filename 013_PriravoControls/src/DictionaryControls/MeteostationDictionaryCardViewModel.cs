@@ -643,7 +643,7 @@ namespace Priravo.Controls.DictionaryControls
                 // In Edit mode the station is reloaded by its id through this context rather than
                 // using the object passed in. If the lookup returns nothing, Meteostation is null
                 // and the lookups below throw, which the general catch handles.
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (meteostation == null)
                         throw new UIException("Передан нулевой объект");

@@ -130,13 +130,14 @@ namespace Priravo.Controls.DictionaryControls
     }
 
     /// <summary>
-    /// A meteostation offered on the meteoscale card; ticking it marks the card dirty.
-    /// ToolTipList names the ALO and leshozes the station serves.
+    /// A meteostation offered on the meteoscale card; once loaded (SetIsLoaded), ticking it
+    /// marks the card dirty. ToolTipList names the ALO and leshozes the station serves.
     /// </summary>
     public class MeteostationWithSelectVM : ViewModelBase
     {
         private readonly Action<bool> changeIsDirty;
         private bool isSelected;
+        private bool isLoaded;
 
         public MeteostationWithSelectVM(Meteostation meteostation, Action<bool> changeIsDirty, string toolTipList)
         {
@@ -160,8 +161,14 @@ namespace Priravo.Controls.DictionaryControls
                 if (isSelected == value) return;
                 isSelected = value;
                 RaisePropertyChanged("IsSelected");
-                if (changeIsDirty != null) changeIsDirty(true);
+                if (isLoaded && changeIsDirty != null) changeIsDirty(true);
             }
+        }
+
+        /// <summary>Selections made from here on are the user's edits.</summary>
+        public void SetIsLoaded()
+        {
+            isLoaded = true;
         }
     }
 }

@@ -181,7 +181,7 @@ namespace Priravo.Controls.DictionaryControls
                 if (context == null)
                     throw new UIException("Ошибка получения объекта");
                 
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (okatok == null)
                         throw new UIException("Передан нулевой объект");

@@ -387,7 +387,7 @@ namespace Priravo.Controls.DictionaryControls
                 territoryCode = priravoAssoc.SubjectCode;
                 okrugCode = priravoAssoc.OkrugCode;
               
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (peopleType == null)
                     {

@@ -211,7 +211,7 @@ namespace Priravo.Controls.DictionaryControls
                 var context = RC.GetContext<YasenOldEntities>();
                 if (context == null) throw new UIException("Ошибка получения объекта");
 
-                if (mode == Torsalin.GenUI.Enums.CardEditMode.Edit)
+                if (mode == Torsalin.GenUI.Enums.CardEditMode.Update)
                 {
                     if (podr == null) throw new UIException("Передан нулевой объект");
                     // In edit mode the record is read again by id through this context rather than

@@ -296,7 +296,7 @@ namespace Priravo.Controls.DictionaryControls
 				territoryCode = priravoAssoc.SubjectCode;
 				okrugCode = priravoAssoc.OkrugCode;
 
-				if (mode == CardEditMode.Edition)
+				if (mode == CardEditMode.Update)
 				{
 					if (technicType == null)
 					{

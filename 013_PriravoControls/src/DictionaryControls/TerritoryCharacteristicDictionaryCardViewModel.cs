@@ -273,7 +273,7 @@ namespace Priravo.Controls.DictionaryControls
 				// choice from a list, while a subject code alone fixes the subject.
 				territoryCode = priravoAssotiation.SubjectCode;
 				okrugCode = priravoAssotiation.OkrugCode;
-				if (mode == CardEditMode.Edit)
+				if (mode == CardEditMode.Update)
 				{
 					if (territory == null)
 					{

@@ -253,7 +253,7 @@ namespace Priravo.Controls.DictionaryControls
                 }
 
                 // Данные загружаются только для просмотра и открытия для редактирования.
-                if (mode == CardEditMode.Display || mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Preview || mode == CardEditMode.Update)
                 {
                     if (zona == null)
                     {

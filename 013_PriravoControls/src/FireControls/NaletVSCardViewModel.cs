@@ -342,7 +342,7 @@ namespace Priravo.Controls.FireControls
                 // a new sortie.
                 Prinad = context.GetList<Prinad>(q => q.Where(x => x.pri_kpri == fire.pri_kpri)).FirstOrDefault();
 
-                if (mode == CardEditMode.Edit)
+                if (mode == CardEditMode.Update)
                 {
                     if (naletWorkModel == null)
                         throw new UIException("Передан нулевой объект");

@@ -129,7 +129,7 @@ namespace Priravo.Controls.FireControls
             NaletVSCard card = new NaletVSCard();
             // A null model together with Add mode asks the card for a new record; UpdateRecords is
             // the card's way back to this list.
-            card.Initialize(new Tuple<string, NaletWorkModel, Action<NaletWorkModel>, CardEditMode>(CurrentFireId, null, UpdateRecords, CardEditMode.Add));
+            card.Initialize(new Tuple<string, NaletWorkModel, Action<NaletWorkModel>, CardEditMode>(CurrentFireId, null, UpdateRecords, CardEditMode.Insert));
             CardContent = card;
 
             // отображаем контейнер с формой
@@ -154,7 +154,7 @@ namespace Priravo.Controls.FireControls
 
             NaletVSCard card = new NaletVSCard();
             card.Initialize(new Tuple<string, NaletWorkModel, Action<NaletWorkModel>, CardEditMode>
-                (CurrentFireId, naletWorkModel, UpdateRecords, CardEditMode.Edit));
+                (CurrentFireId, naletWorkModel, UpdateRecords, CardEditMode.Update));
             CardContent = card;
 
             // отображаем контейнер с формой

@@ -43,9 +43,9 @@ namespace Priravo.Controls.ServiceControls
             this.DataContext = viewModel;
             // Data is loaded only in View mode with a string id or in New mode; any other mode
             // leaves the view model empty.
-            if (editMode == CardEditMode.View && id != null)
+            if (editMode == CardEditMode.Preview && id != null)
                 this.viewModel.LoadData((string)id);
-            if (editMode == CardEditMode.New)
+            if (editMode == CardEditMode.Insert)
                 this.viewModel.LoadData(null);
         }
 
@@ -76,7 +76,7 @@ namespace Priravo.Controls.ServiceControls
                 return "Ошибка загрузки";
 
             // A new card shows the generic title even after its object exists.
-            if (viewModel.EditedObject == null || edit == CardEditMode.New)
+            if (viewModel.EditedObject == null || edit == CardEditMode.Insert)
                 return "Тиражирование";
             return viewModel.EditedObject.cName.Trim();
         }

@@ -1,5 +1,6 @@
 namespace Priravo.Client.Linking
 {
+    using ReferenceCollector = Torsalin.ReferenceCollector;
     using System;
     using System.Collections.Generic;
     using System.Linq;

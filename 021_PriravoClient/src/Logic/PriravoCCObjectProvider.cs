@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
+using ReferenceCollector = Torsalin.ReferenceCollector;
 using Torsalin;
 using Torsalin.Common.Querying;
 using Torsalin.GenUI.Services;

@@ -13,6 +13,12 @@ namespace Torsalin.Exceptions
         {
         }
 
+        // Several failed rules thrown together; the message lists each one on its own line.
+        public ValidationException(System.Collections.Generic.List<ValidationException> errors)
+            : base(string.Join(System.Environment.NewLine, errors.ConvertAll(e => e.Message)))
+        {
+        }
+
         public ValidationException(ValidationErrorInfo errorInfo)
             : base(errorInfo.Message)
         {

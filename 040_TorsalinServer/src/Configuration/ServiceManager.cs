@@ -132,6 +132,10 @@ namespace Torsalin.Server.Configuration {
 				throw (new Exceptions.InvalidUsageException("Service Manager can't find service: " + config.Name, this, null));
 			}
 
+			// The states saved at the last stop are loaded before the first start.
+			if (!this.servicesStateChecked)
+				this.LoadServicesState();
+
 			ServiceInfo info = (ServiceInfo)this.services[config.Name];
 
 			// Only never-instantiated or Stopped services are started. In any other state, the
@@ -528,12 +532,20 @@ namespace Torsalin.Server.Configuration {
 		/// Load services states.
 		/// </summary>
 		private void LoadServicesState() {
-			// Every line of the file is taken as a service name. A name that is not in the
+			// The file holds, per service, its name and type each prefixed with '@' and then its
+			// saved state, as SaveServicesState writes them. A name that is not in the
 			// container gives a null info, and the code below fails on it.
 			string beforeStatePath = this.servicesFolder + "/_service.state";
 
 			if (File.Exists(beforeStatePath)) {
-				string[] suspended = File.ReadAllLines(beforeStatePath);
+				string[] lines = File.ReadAllLines(beforeStatePath);
+				List<string> suspended = new List<string>();
+				for (int i = 0; i + 1 < lines.Length; i++) {
+					if (lines[i].StartsWith("@") && lines[i + 1].StartsWith("@")) {
+						suspended.Add(lines[i].Substring(1));
+						i++;
+					}
+				}
 
 				foreach (string serviceName in suspended) { 
 					this.suspendedServices.Add(serviceName);
@@ -606,7 +618,11 @@ namespace Torsalin.Server.Configuration {
 			foreach (property p in config.Properties) {				
 				// A public property is looked up first, then a public field. If neither exists, an
 				// exception is thrown and later settings are not applied.
-				PropertyInfo pi = target.GetType().GetProperty(p.NAME);
+				// A property hidden by one of the same name in a derived class is taken from the most
+				// derived class.
+				PropertyInfo pi = null;
+				for (Type t = target.GetType(); pi == null && t != null; t = t.BaseType)
+					pi = t.GetProperty(p.NAME, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 								
 				#region If Property not exist first then Field exist Condition Exception.
 				if (pi == null) {

@@ -55,8 +55,9 @@ namespace Torsalin.Server.Updater
                 var foreignModelIds = new List<Guid>();
 
 #if MANAGEMENT_CLIENT
-                // The other company bases come from the management client (010), which does not
-                // compile yet; until it does, no foreign models are migrated.
+                // The other company bases would come from the management client (010), whose
+                // ManagementContext has no CompanyBases/SaveChanges (nor ISystemCompanyBase and
+                // TorsalinServerWcfContractClient anywhere); until they exist, no foreign models are migrated.
                 var managementContext = new ManagementContext();
                 var companyBaseNames = managementContext.CompanyBases.Where(x => !(x is ISystemCompanyBase)).Select(x => x.Name).ToArray();
                 foreach (var companyBaseName in companyBaseNames)
@@ -81,7 +82,8 @@ namespace Torsalin.Server.Updater
 
                 var backUpFilePaths = moveToBackUp(root.FullName, rootFilePaths, Path.Combine(root.FullName, "Backup", result.BackupFolderSuffix));
                 log("backUpFiles");
-                var tryLogicsUpdate = true;
+                // The logics are migrated only where the management library carries the migrator.
+                var tryLogicsUpdate = managementLib.GetType("Torsalin.AutoUpgrade.MigratorManager") != null;
                 
                 while (tryLogicsUpdate)
                 {
@@ -146,65 +148,71 @@ namespace Torsalin.Server.Updater
                 log("update OK.");
                 log("recalc Xml...");
                 var recalcXmlParameters = new Torsalin.Common.RecalcXmlParameters(Path.Combine(unzipPath, "ConfigXmls"));
-                managementLib.GetType("Torsalin.Server.Management.MetadataManager").InvokeStatic("RecalcXml", recalcXmlParameters);
+                var metadataManager = managementLib.GetType("Torsalin.Server.Management.MetadataManager");
+                if (metadataManager != null)
+                    metadataManager.InvokeStatic("RecalcXml", recalcXmlParameters);
                 log("recalced Xml.");
                 log("tryUpdateConfigs...");                
-                tryUpdateConfigs(root.FullName, result, Path.Combine(Directory.GetDirectories(Path.Combine(root.FullName, "Backup")).Single(x => x.EndsWith("_" + result.BackupFolderSuffix)), "Configs"));
+                tryUpdateConfigs(root.FullName, result, Path.Combine(Directory.GetDirectories(Path.Combine(root.FullName, "Backup")).Single(x => x.EndsWith(result.BackupFolderSuffix)), "Configs"));
                 log("tryUpdateConfigs OK.");                
                 result.IsSuccessUpdate = true;
 
                 #region Перезапуск IAS
-                log("restart server...");
-                
-                if (root.GetFiles().All(x => x.Name != serviceInstanceName + ".exe"))
+                // -norestart leaves the server stopped after the update.
+                if (startAfterUpdate)
                 {
-                    var fileName = root.GetFiles().Single(x => x.Name.ToLower().Contains("torsalin.application.server")).Name;
-                    File.Copy(Path.Combine(root.FullName, fileName), Path.Combine(root.FullName, serviceInstanceName + ".exe"));
-                }
+                    log("restart server...");
+                
+                    if (root.GetFiles().All(x => x.Name != serviceInstanceName + ".exe"))
+                    {
+                        var fileName = root.GetFiles().Single(x => x.Name.ToLower().Contains("torsalin.application.server")).Name;
+                        File.Copy(Path.Combine(root.FullName, fileName), Path.Combine(root.FullName, serviceInstanceName + ".exe"));
+                    }
 
-                var allProcesses = Process.GetProcesses();
-                var proceessesInDirectory = allProcesses.Where(x => {
+                    var allProcesses = Process.GetProcesses();
+                    var proceessesInDirectory = allProcesses.Where(x => {
+                        try
+                        {
+                            var fileName = new FileInfo(x.MainModule.FileName).Name;
+                            return fileName == serviceInstanceName + ".exe" ||
+                                   fileName == serviceInstanceName + ".exe.exe"
+                                   || fileName.ToLower().Contains("torsalin.application.server");
+                        }
+                        catch { }
+                        return false;
+                    });
+
+                    foreach (var process in proceessesInDirectory)
+                    {                    
+                        try
+                        {
+                            var service = Process.GetProcessById(process.Id);
+                            service.Kill();
+                            log("closed " + process.MainModule.FileName);
+                        }
+                        catch(Exception ex) {
+                            log("ex:" + ex);
+                        }
+                    }                           
+
+                    if(File.Exists(Path.Combine(root.FullName, serviceInstanceName+".exe.exe")))
+                        File.Delete(Path.Combine(root.FullName, serviceInstanceName + ".exe.exe"));
+                
+
                     try
                     {
-                        var fileName = new FileInfo(x.MainModule.FileName).Name;
-                        return fileName == serviceInstanceName + ".exe" ||
-                               fileName == serviceInstanceName + ".exe.exe"
-                               || fileName.ToLower().Contains("torsalin.application.server");
+                        log("Start() " + serviceInstanceName + ".exe");
+                        Thread.Sleep(1000);
+                        var process = this.startServer(root.FullName, startAsExe, serviceInstanceName);
+                        log("Start() " + serviceInstanceName + ".exe process name = " + process.ProcessName + "process id=" + process.Id);
                     }
-                    catch { }
-                    return false;
-                });
-
-                foreach (var process in proceessesInDirectory)
-                {                    
-                    try
+                    catch (Exception ex)
                     {
-                        var service = Process.GetProcessById(process.Id);
-                        service.Kill();
-                        log("closed " + process.MainModule.FileName);
+                        log("Start exception: " + ex);
                     }
-                    catch(Exception ex) {
-                        log("ex:" + ex);
-                    }
-                }                           
-
-                if(File.Exists(Path.Combine(root.FullName, serviceInstanceName+".exe.exe")))
-                    File.Delete(Path.Combine(root.FullName, serviceInstanceName + ".exe.exe"));
                 
-
-                try
-                {
-                    log("Start() " + serviceInstanceName + ".exe");
-                    Thread.Sleep(1000);
-                    var process = this.startServer(root.FullName, startAsExe, serviceInstanceName);
-                    log("Start() " + serviceInstanceName + ".exe process name = " + process.ProcessName + "process id=" + process.Id);
+                    log("server started.");
                 }
-                catch (Exception ex)
-                {
-                    log("Start exception: " + ex);
-                }
-                
-                log("server started.");
                 #endregion
             }
             catch (Exception ex)
@@ -255,7 +263,8 @@ namespace Torsalin.Server.Updater
             foreach (var fromFilePath in fileNames)
             {
                 var fileName = new FileInfo(fromFilePath).Name;
-                var isException = this.includeBackupDirectory.Any(x => fileName.Contains(x) || fileName == x);
+                // Only folders are copied whole; a file of the list (the exe) is backed up as a file.
+                var isException = Directory.Exists(fromFilePath) && this.includeBackupDirectory.Any(x => fileName.Contains(x) || fileName == x);
                 var toFilePath = Path.Combine(backupPath, fileName);
 
                 if (isException)
@@ -355,8 +364,8 @@ namespace Torsalin.Server.Updater
 
             var sourceFiles = files.Where(x => 
                 x.Contains(unzipPath) 
-                && rootZipFileNames.Any(y => x.Contains(@"\" + y)))
-                .Select(x => Path.Combine(rootPath, x.Replace(unzipPath, null).Trim('\\')));
+                && rootZipFileNames.Any(y => x.Contains(Path.DirectorySeparatorChar + y)))
+                .Select(x => Path.Combine(rootPath, x.Replace(unzipPath, null).Trim(Path.DirectorySeparatorChar)));
             
             var localSourceFiles = sourceFiles.ToList();
             
@@ -507,7 +516,7 @@ namespace Torsalin.Server.Updater
             
             try
             {
-                var fileName = Path.Combine(new FileInfo(this.managementLib.Location).Directory.FullName, @"Temp\ServerUpdaterLog.txt");
+                var fileName = Path.Combine(new FileInfo(this.managementLib.Location).Directory.FullName, Path.Combine("Temp", "ServerUpdaterLog.txt"));
                 File.AppendAllText(fileName, message);
             }
             catch { }
@@ -544,8 +553,8 @@ namespace Torsalin.Server.Updater
         }
 
         private string[] includeBackupDirectory = null;
-        private Assembly ionicZip = null;
-        private Assembly managementLib = null;
+        private Assembly ionicZip = typeof(ZipFile).Assembly;
+        private Assembly managementLib = typeof(Torsalin.Server.Management.Client.ManagementContext).Assembly;
 
         private IASUpdateResult updateResult = null;        
     }

@@ -22,6 +22,7 @@ namespace Priravo.Controls.BrasarioControls.Logic
     using Torsalin.Interfaces.Environment;
     using Torsalin.ReferenceCollector;
     using Torsalin.UI.Adjustment;
+    using ReferenceCollector = Torsalin.ReferenceCollector;
 
 
     /// <summary>
@@ -243,7 +244,7 @@ namespace Priravo.Controls.BrasarioControls.Logic
                     () =>
                     {
                         ReferenceCollector.RC.Get<IEditorManager>().OpenEditor("editor.BrasarioList",
-                                                                               null, CardEditMode.CriterionReadOnly,
+                                                                               null, CardEditMode.Preview,
                                                                                new Dictionary<string, object>
                                                                                    {
                                                                                        { "fires", firesViewModel },

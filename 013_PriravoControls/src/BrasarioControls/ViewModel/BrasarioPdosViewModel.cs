@@ -237,7 +237,7 @@ namespace Priravo.Controls.BrasarioControls.ViewModel
                 else
                 {
                     FireHazardCard label = new FireHazardCard();
-                    label.Initialize(new Tuple<FireHazard, CardEditMode>(fireHazard, CardEditMode.New));
+                    label.Initialize(new Tuple<FireHazard, CardEditMode>(fireHazard, CardEditMode.Insert));
                     RC.Get<IUIPageManager>().Open(label, false);
                 }
             }

@@ -102,7 +102,7 @@ namespace Priravo.Controls.BrasarioFireHazardControls.ViewModel
                 if (clientContext == null)
                     throw new UIException("Не удалось получить IClientContext");
 
-                if (cardState == CardEditMode.Create)
+                if (cardState == CardEditMode.Insert)
                 {
                     var firehazard = clientContext.New<FireHazard>();
 
@@ -145,7 +145,7 @@ namespace Priravo.Controls.BrasarioFireHazardControls.ViewModel
                     // the update branch and does not insert again.
                     FireHazardViewModel.FireHazard.MarkAsUnchanged();
 
-                    cardState = CardEditMode.Edit;
+                    cardState = CardEditMode.Update;
                 }
                 else
                 {
@@ -337,14 +337,14 @@ namespace Priravo.Controls.BrasarioFireHazardControls.ViewModel
             // In edit mode the passed object is used only for its Id. The record is reloaded with
             // its Ter and Okatok, so edits start from the stored state rather than from the
             // caller's copy.
-            if (this.cardState==CardEditMode.Edit)
+            if (this.cardState==CardEditMode.Update)
             {
                 if (fireHazard == null) throw new UIException("Передан нулевой объект");
 
                 var fireHazardId = fireHazard.Id;
                 fireHazard = clientContext.GetList<FireHazard>(x => x.Include("Ter").Include("Okatok").Where(q => q.Id == fireHazardId)).FirstOrDefault();
             }
-            else if(this.cardState==CardEditMode.Create)
+            else if(this.cardState==CardEditMode.Insert)
             {
                 // A new blank record defaults to the first territory of the list. When the list is
                 // empty, TerId, Ter and TerCode stay null and ValidateSave later blocks saving.
@@ -369,7 +369,7 @@ namespace Priravo.Controls.BrasarioFireHazardControls.ViewModel
             // Media lookup runs only for new imported records whose PdoSource is FirePost; every
             // other path hides the wait panel below instead, so the panel always closes on one of
             // the two paths.
-            if (cardState == CardEditMode.Create && fireHazard != null && fireHazard.IsImported && PdoSource == PdoSource.FirePost)
+            if (cardState == CardEditMode.Insert && fireHazard != null && fireHazard.IsImported && PdoSource == PdoSource.FirePost)
             {
                 var dataContext = RC.Get<BrasarioClientListner>();
                 if (dataContext != null)

@@ -394,7 +394,7 @@ public sealed class FireHazardListViewModel : ViewModelBase, IEntityMonitorSubsc
 		{
 			FireHazardCard fireHazardCard = new FireHazardCard();
 			// A null entity together with Add mode tells the card to create a new record.
-			fireHazardCard.Initialize(new Tuple<FireHazard, CardEditMode>((FireHazard)null, CardEditMode.Add));
+			fireHazardCard.Initialize(new Tuple<FireHazard, CardEditMode>((FireHazard)null, CardEditMode.Insert));
 			RC.Get<IUIPageManager>().Open(fireHazardCard, false);
 		}
 		catch (UIException ex)
@@ -431,7 +431,7 @@ public sealed class FireHazardListViewModel : ViewModelBase, IEntityMonitorSubsc
 						where x.Id == selItem.FireHazard.Id
 						select x).FirstOrDefault();
 				FireHazardCard fireHazardCard = new FireHazardCard();
-				fireHazardCard.Initialize(new Tuple<FireHazard, CardEditMode>(fireHazard, CardEditMode.Edit));
+				fireHazardCard.Initialize(new Tuple<FireHazard, CardEditMode>(fireHazard, CardEditMode.Update));
 				RC.Get<IUIPageManager>().Open(fireHazardCard, false);
 			}
 		}

@@ -305,7 +305,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             // The card receives the item, UpdateRecords as its close callback, the current
             // coordinate format, the edit mode and the dirty-state callback, in this tuple order.
             card.Initialize(new Tuple<ALO, Action<ALO>, CoordinatesFormatEnum, CardEditMode, Action<bool>>
-                (selItem, UpdateRecords, coordinateFormat, CardEditMode.Edit, changeIsDirty));
+                (selItem, UpdateRecords, coordinateFormat, CardEditMode.Update, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = Visibility.Visible;
         }

@@ -140,7 +140,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels {
                                       CardEditMode, 
                                       Action<bool>>(null, 
                                                     UpdateRecords, 
-                                                    CardEditMode.Add,
+                                                    CardEditMode.Insert,
                                                     null));
             CardContent = card;
             CardContainerVisibility = System.Windows.Visibility.Visible;
@@ -160,7 +160,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels {
                                       CardEditMode,
                                       Action<bool>>(ar,
                                                     UpdateRecords,
-                                                    CardEditMode.Edit,
+                                                    CardEditMode.Update,
                                                     changeIsDirty));
             CardContent = card;
             CardContainerVisibility = System.Windows.Visibility.Visible;

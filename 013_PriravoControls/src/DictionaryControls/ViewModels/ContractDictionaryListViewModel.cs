@@ -121,7 +121,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 
             // The editor receives UpdateData so the list reloads after the card is saved.
             var parameters = new Dictionary<string, object> { { "updateData", new Action(UpdateData) } };
-            RC.GetUnsafe<IEditorManager>().OpenEditor("Dogovor", EditorKind.EDITOR, selectedItem.id, CardEditMode.EDIT, parameters, null, true, null);
+            RC.GetUnsafe<IEditorManager>().OpenEditor("Dogovor", EditorKind.EDITOR, selectedItem.id, CardEditMode.Update, parameters, null, true, null);
         }
 
         /// <summary>
@@ -372,7 +372,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 DogovorDictionaryCard contractDict = new DogovorDictionaryCard();
                 // A null contract with NEW mode tells the card to create a new record; UpdateData
                 // refreshes the list once it is saved.
-                contractDict.Initialize(new Tuple<Dogovor, Action, CardEditMode>(null, UpdateData, CardEditMode.NEW));
+                contractDict.Initialize(new Tuple<Dogovor, Action, CardEditMode>(null, UpdateData, CardEditMode.Insert));
 
                 RC.Get<IUIPageManager>().Open(contractDict, false);
             }
@@ -413,7 +413,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             try
             {
                 DogovorDictionaryCard contractDict = new DogovorDictionaryCard();
-                contractDict.Initialize(new Tuple<Dogovor, Action, CardEditMode>(selectedItem, UpdateData, CardEditMode.EDIT));
+                contractDict.Initialize(new Tuple<Dogovor, Action, CardEditMode>(selectedItem, UpdateData, CardEditMode.Update));
 
                 RC.Get<IUIPageManager>().Open(contractDict, false);
             }

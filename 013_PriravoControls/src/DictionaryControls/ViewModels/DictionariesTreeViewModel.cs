@@ -246,7 +246,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     {
                         var definition = (EditorDefinition)RC.GetUnsafe<IGenUIConfigurationManager>().GetConfiguration(Torsalin.MetaData.Configuration.ConfigurationConsumerType.GenUI, string.Empty, treeViewItem.Data);
                         view = RC.GetUnsafe<IEditorBuilder>().Build(definition);
-                        view.Initialize(null, CardEditMode.ViewOnly, null);
+                        view.Initialize(null, CardEditMode.Preview, null);
                     }
                     else
                     {

@@ -221,7 +221,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             FireFightingFormationToPeopleTypeCard card = new FireFightingFormationToPeopleTypeCard();
             // A null item with AddNew makes the card create a new record; UpdateRecords receives
             // it when the card closes.
-            card.Initialize(Tuple.Create<FireFightingFormationToPeopleType, Action<FireFightingFormationToPeopleType>, CardEditMode, Action<bool>>(null, this.UpdateRecords, CardEditMode.AddNew, changeIsDirty));
+            card.Initialize(Tuple.Create<FireFightingFormationToPeopleType, Action<FireFightingFormationToPeopleType>, CardEditMode, Action<bool>>(null, this.UpdateRecords, CardEditMode.Insert, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = System.Windows.Visibility.Visible;
             if (changeIsDirty != null)
@@ -233,7 +233,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             FireFightingFormationToPeopleType selectedType = SelectedItems.Cast<FireFightingFormationToPeopleType>().FirstOrDefault();
             // With no selected row the edit does nothing and no card is shown.
             if (selectedType == null) return;
-            card.Initialize(Tuple.Create<FireFightingFormationToPeopleType, Action<FireFightingFormationToPeopleType>, CardEditMode, Action<bool>>(selectedType, this.UpdateRecords, CardEditMode.ReadWrite, changeIsDirty));
+            card.Initialize(Tuple.Create<FireFightingFormationToPeopleType, Action<FireFightingFormationToPeopleType>, CardEditMode, Action<bool>>(selectedType, this.UpdateRecords, CardEditMode.Update, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = System.Windows.Visibility.Visible;
             if (changeIsDirty != null)

@@ -266,7 +266,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             }
             // The card receives the item, the callback invoked when editing finishes, the mode,
             // and the highlight callback, which is null outside the center.
-            card.Initialize(new Tuple<IncomingMessageType, Action<IncomingMessageType>, CardEditMode, Action<bool>>(item, new Action<IncomingMessageType>(UpdateRecords), CardEditMode.Edit, changeIsDirty));
+            card.Initialize(new Tuple<IncomingMessageType, Action<IncomingMessageType>, CardEditMode, Action<bool>>(item, new Action<IncomingMessageType>(UpdateRecords), CardEditMode.Update, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = System.Windows.Visibility.Visible;
         }
@@ -277,7 +277,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
         {
             var card = new IncomingMessageTypeDictionaryCard();
             // A null item in Add mode tells the card to create a new record.
-            card.Initialize(new Tuple<IncomingMessageType, Action<IncomingMessageType>, CardEditMode, Action<bool>>(null, new Action<IncomingMessageType>(UpdateRecords), CardEditMode.Add, changeIsDirty));
+            card.Initialize(new Tuple<IncomingMessageType, Action<IncomingMessageType>, CardEditMode, Action<bool>>(null, new Action<IncomingMessageType>(UpdateRecords), CardEditMode.Insert, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = System.Windows.Visibility.Visible;
             // Marks the screen as dirty while a new record is being entered.

@@ -348,7 +348,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 
                 // A null entity in New mode asks the card to create a leaseholder; UpdateRecord
                 // receives the result once it is saved.
-                card.Initialize(new Tuple<Leaseholder, Action<Leaseholder>, Torsalin.GenUI.Enums.CardEditMode>(null, UpdateRecord, Torsalin.GenUI.Enums.CardEditMode.New));
+                card.Initialize(new Tuple<Leaseholder, Action<Leaseholder>, Torsalin.GenUI.Enums.CardEditMode>(null, UpdateRecord, Torsalin.GenUI.Enums.CardEditMode.Insert));
 
                 RC.Get<IUIPageManager>().Open(card, false);
             }
@@ -383,7 +383,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             {
                 LeaseholderDictionaryCard card = new LeaseholderDictionaryCard();
                
-                card.Initialize(new Tuple<Leaseholder, Action<Leaseholder>, Torsalin.GenUI.Enums.CardEditMode>(leaseholder.Leaseholder, UpdateRecord, Torsalin.GenUI.Enums.CardEditMode.Edit));
+                card.Initialize(new Tuple<Leaseholder, Action<Leaseholder>, Torsalin.GenUI.Enums.CardEditMode>(leaseholder.Leaseholder, UpdateRecord, Torsalin.GenUI.Enums.CardEditMode.Update));
                 
                 RC.Get<IUIPageManager>().Open(card, false);
             }

@@ -201,7 +201,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 isReadOnly = false;
                 isEdited = true;
 
-                if (mode == CardEditMode.Edition)
+                if (mode == CardEditMode.Update)
                 {
                     Title = "Редактирование записи";
 

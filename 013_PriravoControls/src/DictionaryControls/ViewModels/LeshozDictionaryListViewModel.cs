@@ -209,7 +209,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             {
 
                 var card = new LeshozDictionaryCard();
-                card.Initialize(new Tuple<Leshoz, Action, CardEditMode>(leshoz, UpdateData, CardEditMode.Add));
+                card.Initialize(new Tuple<Leshoz, Action, CardEditMode>(leshoz, UpdateData, CardEditMode.Insert));
                 RC.Get<IUIPageManager>().Open(card);
             }
             catch (UIException ex)
@@ -254,7 +254,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             {
                 var card = new LeshozDictionaryCard();
                 // The card opens in View mode; editing rights are decided inside the card.
-                card.Initialize(new Tuple<Leshoz, Action, CardEditMode>(leshozCopy, UpdateData, CardEditMode.View));
+                card.Initialize(new Tuple<Leshoz, Action, CardEditMode>(leshozCopy, UpdateData, CardEditMode.Preview));
                 RC.Get<IUIPageManager>().Open(card);
             }
             catch (UIException ex)

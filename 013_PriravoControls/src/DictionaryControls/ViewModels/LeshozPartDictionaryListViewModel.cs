@@ -218,7 +218,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 			cardContent.Initialize(new Tuple<LeshozPart, Action<LeshozPart>, CardEditMode, Action<bool>>(
 				leshozPart,
 				UpdateRecords,
-				CardEditMode.Edit,
+				CardEditMode.Update,
 				changeIsDirty));
 
 			this.CardContent           = cardContent;
@@ -234,7 +234,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 			cardContent.Initialize(new Tuple<LeshozPart, Action<LeshozPart>, CardEditMode, Action<bool>>(
 				null,
 				UpdateRecords,
-				CardEditMode.New,
+				CardEditMode.Insert,
 				changeIsDirty));
 
 			this.CardContent = cardContent;

@@ -250,7 +250,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 var content = new MarkaDictionaryCard();
                 // A null type with Add mode opens an empty card; GetData is passed so the list
                 // reloads after the card saves.
-                content.Initialize(Tuple.Create<Marka, Action, CardEditMode>(null, GetData, CardEditMode.Add));
+                content.Initialize(Tuple.Create<Marka, Action, CardEditMode>(null, GetData, CardEditMode.Insert));
                 // Открываем карточку
                 RC.Get<IUIPageManager>().Open(content, false);
             }
@@ -290,7 +290,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 // Создаем карточку (страницу)
                 var content = new MarkaDictionaryCard();
                 content.Initialize(
-                    Tuple.Create(SelectedItems.Cast<Marka>().FirstOrDefault(), (Action)GetData, CardEditMode.Edit));
+                    Tuple.Create(SelectedItems.Cast<Marka>().FirstOrDefault(), (Action)GetData, CardEditMode.Update));
                 // Открываем карточку
                 RC.Get<IUIPageManager>().Open(content, false);
             }

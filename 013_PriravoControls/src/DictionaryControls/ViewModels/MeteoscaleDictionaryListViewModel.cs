@@ -141,7 +141,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             var card = new MeteoscaleDictionaryCard();
             // The card gets the dirty-state callback so it can report edits itself; adding marks
             // the screen dirty at once, editing does not.
-            card.Initialize(new Tuple<Meteoscale, Action<Meteoscale>, CardEditMode, Action<bool>>(null, UpdateRecords, CardEditMode.Add, changeIsDirty));
+            card.Initialize(new Tuple<Meteoscale, Action<Meteoscale>, CardEditMode, Action<bool>>(null, UpdateRecords, CardEditMode.Insert, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = Visibility.Visible;
             if (changeIsDirty != null)
@@ -159,7 +159,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             {
                 return;
             }
-            card.Initialize(new Tuple<Meteoscale, Action<Meteoscale>, CardEditMode, Action<bool>>(selectedItem.Meteoscale, UpdateRecords, CardEditMode.Edit, changeIsDirty));
+            card.Initialize(new Tuple<Meteoscale, Action<Meteoscale>, CardEditMode, Action<bool>>(selectedItem.Meteoscale, UpdateRecords, CardEditMode.Update, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = Visibility.Visible;
         }

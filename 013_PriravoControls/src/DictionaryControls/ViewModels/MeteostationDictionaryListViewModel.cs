@@ -250,7 +250,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 
                 ((UIPageContent)page).Initialize(new
                     Tuple<Meteostation, Action<Meteostation>, CoordinatesFormatEnum, CardEditMode, Int32>(null,
-                        UpdateRecords, coordinateFormat, CardEditMode.CREATE_MODE, selectedYearAsNumber));
+                        UpdateRecords, coordinateFormat, CardEditMode.Insert, selectedYearAsNumber));
                 RC.Get<IUIPageManager>().Open(page, false);
             }
             catch (UIException exc)
@@ -292,7 +292,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 // Same rule as in AddInternal: a year of digits only is passed as a number, and
                 // anything else, including "Все", is passed as 0.
                 int selectedYearAsNumber = (!(string.IsNullOrWhiteSpace(selectedYear) || selectedYear.Any(a => !Char.IsDigit(a)))) ? Convert.ToInt32(selectedYear) : 0;
-                card.Initialize(new Tuple<Meteostation, Action<Meteostation>, CoordinatesFormatEnum,CardEditMode, Int32>(viewModel.Meteostation, UpdateRecords, coordinateFormat, CardEditMode.EDIT_MODE, selectedYearAsNumber));
+                card.Initialize(new Tuple<Meteostation, Action<Meteostation>, CoordinatesFormatEnum,CardEditMode, Int32>(viewModel.Meteostation, UpdateRecords, coordinateFormat, CardEditMode.Update, selectedYearAsNumber));
                 RC.Get<IUIPageManager>().Open(card, false);
             }
             catch (UIException exc)

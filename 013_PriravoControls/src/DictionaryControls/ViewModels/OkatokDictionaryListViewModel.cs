@@ -367,9 +367,9 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 
                 var card = new RoutePointCard();
                 if (ppmVm != null)
-                    card.Initialize(new Tuple<RoutePoint, Action, GisControls.RouteControls.CardEditMode, Tuple<Action<bool>>>(routePoint, ppmVm.UpdateData, GisControls.RouteControls.CardEditMode.Inserted, new Tuple<Action<bool>>(changeIsDirty)));
+                    card.Initialize(new Tuple<RoutePoint, Action, GisControls.RouteControls.CardEditMode, Tuple<Action<bool>>>(routePoint, ppmVm.UpdateData, GisControls.RouteControls.CardEditMode.Insert, new Tuple<Action<bool>>(changeIsDirty)));
                 else
-                    card.Initialize(new Tuple<RoutePoint, Action, GisControls.RouteControls.CardEditMode, Tuple<Action<bool>>>(routePoint, null, GisControls.RouteControls.CardEditMode.Inserted, new Tuple<Action<bool>>(changeIsDirty)));
+                    card.Initialize(new Tuple<RoutePoint, Action, GisControls.RouteControls.CardEditMode, Tuple<Action<bool>>>(routePoint, null, GisControls.RouteControls.CardEditMode.Insert, new Tuple<Action<bool>>(changeIsDirty)));
 
                 PPMCardContent = card;
                 PPMCardContainerVisibility = Visibility.Visible;
@@ -446,7 +446,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
         protected override void AddInternal()
         {
             OkatokDictionaryCard content = new OkatokDictionaryCard();
-            content.Initialize(new Tuple<Okatok, string, string, Guid?, Action<Okatok>, CoordinatesFormatEnum, CardEditMode, Tuple<Action<bool>>>(null, territoryCode, okrugCode, null, UpdateRecords, coordinateFormat, CardEditMode.Inserted, new Tuple<Action<bool>>(changeIsDirty)));
+            content.Initialize(new Tuple<Okatok, string, string, Guid?, Action<Okatok>, CoordinatesFormatEnum, CardEditMode, Tuple<Action<bool>>>(null, territoryCode, okrugCode, null, UpdateRecords, coordinateFormat, CardEditMode.Insert, new Tuple<Action<bool>>(changeIsDirty)));
 
             CardContent = content;
 
@@ -464,7 +464,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             if (vm == null)
                 return;
 
-            content.Initialize(new Tuple<Okatok, string, string, Guid?, Action<Okatok>, CoordinatesFormatEnum, CardEditMode, Tuple<Action<bool>>>(vm.Okatok, territoryCode, okrugCode, vm.RnkId, UpdateRecords, coordinateFormat, CardEditMode.Modified, new Tuple<Action<bool>>(changeIsDirty)));
+            content.Initialize(new Tuple<Okatok, string, string, Guid?, Action<Okatok>, CoordinatesFormatEnum, CardEditMode, Tuple<Action<bool>>>(vm.Okatok, territoryCode, okrugCode, vm.RnkId, UpdateRecords, coordinateFormat, CardEditMode.Update, new Tuple<Action<bool>>(changeIsDirty)));
 
             CardContent = content;
 

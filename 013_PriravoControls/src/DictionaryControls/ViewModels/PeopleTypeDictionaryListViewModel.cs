@@ -245,7 +245,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 		{
 			var card = new PeopleTypeDictionaryCard();
 			card.Initialize(new Tuple<PeopleType, Action<PeopleType>, CardEditMode, Action<bool>>
-				(null, UpdateRecords, CardEditMode.New, changeIsDirty));
+				(null, UpdateRecords, CardEditMode.Insert, changeIsDirty));
 			CardContent = card;
 			CardContainerVisibility = Visibility.Visible;
 			if (changeIsDirty != null)
@@ -260,7 +260,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 			PeopleType peopleType = SelectedItems.Cast<PeopleType>().FirstOrDefault();
 			if (peopleType == null) return;
 			card.Initialize(new Tuple<PeopleType, Action<PeopleType>, CardEditMode, Action<bool>>
-				(peopleType, UpdateRecords, CardEditMode.Edit, changeIsDirty));
+				(peopleType, UpdateRecords, CardEditMode.Update, changeIsDirty));
 			CardContent = card;
 			CardContainerVisibility = Visibility.Visible;
 		}

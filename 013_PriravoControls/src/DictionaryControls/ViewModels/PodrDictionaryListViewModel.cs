@@ -231,7 +231,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
         {
             PodrDictionaryCard podrCard = new PodrDictionaryCard();
             podrCard.Initialize(new Tuple<Podr, Action<Podr>, CardEditMode, Action<bool>>
-                (null, UpdateRecords, CardEditMode.Create, changeIsDirty));
+                (null, UpdateRecords, CardEditMode.Insert, changeIsDirty));
             CardContent = podrCard;
             CardContainerVisibility = Visibility.Visible;
 
@@ -245,7 +245,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
         {
             PodrDictionaryCard podrCard = new PodrDictionaryCard();
             podrCard.Initialize(new Tuple<Podr, Action<Podr>, CardEditMode, Action<bool>>
-                (SelectedItems.Cast<Podr>().FirstOrDefault(), UpdateRecords, CardEditMode.Edit, changeIsDirty));
+                (SelectedItems.Cast<Podr>().FirstOrDefault(), UpdateRecords, CardEditMode.Update, changeIsDirty));
             CardContent = podrCard;
             CardContainerVisibility = Visibility.Visible;
         }

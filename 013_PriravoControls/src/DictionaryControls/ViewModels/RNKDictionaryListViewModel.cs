@@ -217,7 +217,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             // The card receives the record, the territory and okrug codes, the record id, and two
             // callbacks. UpdateRecords is called back when the card finishes, and ChangeIsDirty
             // carries the dirty-state changes.
-            card.Initialize(new Tuple<RNK, string, string, Guid, Action<RNK>, Torsalin.GenUI.Enums.CardEditMode, Action<bool>>(item.RNK, territoryCode, okrugCode, item.RnkId, UpdateRecords, Torsalin.GenUI.Enums.CardEditMode.Edit, ChangeIsDirty));
+            card.Initialize(new Tuple<RNK, string, string, Guid, Action<RNK>, Torsalin.GenUI.Enums.CardEditMode, Action<bool>>(item.RNK, territoryCode, okrugCode, item.RnkId, UpdateRecords, Torsalin.GenUI.Enums.CardEditMode.Update, ChangeIsDirty));
             this.CardContent = card;
             this.CardContainerVisibility = Visibility.Visible;
         }

@@ -323,7 +323,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 new Tuple<TechnicType, Action<TechnicType>, CardEditMode, Action<bool>>(
                     null,
                     this.UpdateRecords,
-                    CardEditMode.New,
+                    CardEditMode.Insert,
                     this.changeIsDirty));
 
             this.CardContent = content;
@@ -351,7 +351,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 new Tuple<TechnicType, Action<TechnicType>, CardEditMode, Action<bool>>(
                     selectedItem,
                     this.UpdateRecords,
-                    CardEditMode.Edit,
+                    CardEditMode.Update,
                     this.changeIsDirty));
 
             this.CardContent = content;

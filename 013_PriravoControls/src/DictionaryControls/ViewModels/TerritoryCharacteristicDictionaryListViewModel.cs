@@ -325,7 +325,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             // FirstOrDefault is null when the selection is empty, and then no card opens.
             Ter selectedTerritory = (Ter)SelectedItems.Cast<Ter>().FirstOrDefault();
             if (selectedTerritory == null) return;
-            card.Initialize(new Tuple<Ter, Action<Ter>, Torsalin.GenUI.Enums.CardEditMode, Action<Boolean>>(selectedTerritory, UpdateRecords, Torsalin.GenUI.Enums.CardEditMode.Edit, changeIsDirty));
+            card.Initialize(new Tuple<Ter, Action<Ter>, Torsalin.GenUI.Enums.CardEditMode, Action<Boolean>>(selectedTerritory, UpdateRecords, Torsalin.GenUI.Enums.CardEditMode.Update, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = Visibility.Visible;
         }
@@ -337,7 +337,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
         {
             var card = new TerritoryCharacteristicDictionaryCard();
             // A null record with Add mode tells the card to create a new section.
-            card.Initialize(new Tuple<Ter, Action<Ter>, Torsalin.GenUI.Enums.CardEditMode, Action<Boolean>>(null, UpdateRecords, Torsalin.GenUI.Enums.CardEditMode.Add, changeIsDirty));
+            card.Initialize(new Tuple<Ter, Action<Ter>, Torsalin.GenUI.Enums.CardEditMode, Action<Boolean>>(null, UpdateRecords, Torsalin.GenUI.Enums.CardEditMode.Insert, changeIsDirty));
             CardContent = card;
             CardContainerVisibility = Visibility.Visible;
             // The year list is rebuilt now, before the card saves anything.

@@ -27,6 +27,7 @@ using Torsalin.Enums;
 using Torsalin.Environment;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
+using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Data;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Interfaces.Environment;
@@ -1415,12 +1416,12 @@ namespace Priravo.Controls.FireControls.ViewModels
                 if (routePointListViewModel != null)
                 {
                     routePointCard.Initialize(new Tuple<RoutePoint, Action, CardEditMode>(
-                        ppmForFire, routePointListViewModel.UpdateData, CardEditMode.Inserted));
+                        ppmForFire, routePointListViewModel.UpdateData, CardEditMode.Insert));
                 }
                 else
                 {
                     routePointCard.Initialize(new Tuple<RoutePoint, Action, CardEditMode>(
-                        ppmForFire, null, CardEditMode.Inserted));
+                        ppmForFire, null, CardEditMode.Insert));
                 }
                 CardContainerContent = routePointCard;
                 CardContainerVisibility = Visibility.Visible;

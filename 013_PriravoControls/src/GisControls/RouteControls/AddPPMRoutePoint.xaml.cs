@@ -5,6 +5,7 @@ using Data.Gis.Model.BaseObject;
 using Data.Galretia.Model.Old;
 using Torsalin.ReferenceCollector;
 using Torsalin.GenUI.Interfaces;
+using Torsalin.GenUI.Enums;
 
 namespace Priravo.Controls.GisControls.RouteControls
 {
@@ -23,7 +24,7 @@ namespace Priravo.Controls.GisControls.RouteControls
 			ctrPPMadd.Initialize(new Tuple<RoutePoint, Action, CardEditMode, Tuple<Action<bool>>>(
 				new RoutePoint { Id = Guid.NewGuid(), Name = !string.IsNullOrEmpty(gPnt.Name) ? gPnt.Name.Trim() : "ППМ", Latitude = (decimal)gPnt.Latitude, Longitude = (decimal)gPnt.Longitude,IsAirField = gPnt.IsSelected},
 				OnAddMethod,
-				CardEditMode.Inserted,
+				CardEditMode.Insert,
 				new Tuple<Action<bool>>(null)));
 
 		}

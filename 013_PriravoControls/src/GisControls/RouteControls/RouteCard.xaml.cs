@@ -17,6 +17,7 @@ using Torsalin.Common.Querying;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
+using Torsalin.GenUI.Enums;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Priravo.Client.Logic;
@@ -596,7 +597,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                         RouteSegmentCard routeSegmentCard = new RouteSegmentCard();
                         routeSegmentCard.Initialize(new Tuple<RouteSegment, Action<bool>, CardEditMode, bool>
                             (new RouteSegment { Id = Guid.NewGuid(), RoutePointBegin = delItemInfo.previewItem.RoutePoint.Id, RoutePointEnd = delItemInfo.nextItem.RoutePoint.Id },
-                            DeletedItem, CardEditMode.Inserted, true));
+                            DeletedItem, CardEditMode.Insert, true));
 
                         cardContainer.Content = routeSegmentCard;
                         cardContainer.Visibility = Visibility.Visible;
@@ -911,7 +912,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                         RouteSegmentCard routeSegmentCard = new RouteSegmentCard();
                         routeSegmentCard.Initialize(new Tuple<RouteSegment, Action<bool>, CardEditMode, bool>
                             (new RouteSegment { Id = Guid.NewGuid(), RoutePointBegin = newItemInfo.previewItem.RoutePoint.Id, RoutePointEnd = newItemInfo.newPoint.Id },
-                            AddItemAfterPreview, CardEditMode.Inserted, true));
+                            AddItemAfterPreview, CardEditMode.Insert, true));
 
                         cardContainer.Content = routeSegmentCard;
                         cardContainer.Visibility = Visibility.Visible;
@@ -969,7 +970,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                         RouteSegmentCard routeSegmentCard = new RouteSegmentCard();
                         routeSegmentCard.Initialize(new Tuple<RouteSegment, Action<bool>, CardEditMode, bool>
                             (new RouteSegment { Id = Guid.NewGuid(), RoutePointBegin = newItemInfo.newPoint.Id, RoutePointEnd = newItemInfo.nextItem.RoutePoint.Id },
-                            AddItemAfterNext, CardEditMode.Inserted, true));
+                            AddItemAfterNext, CardEditMode.Insert, true));
 
                         cardContainer.Content = routeSegmentCard;
                         cardContainer.Visibility = Visibility.Visible;

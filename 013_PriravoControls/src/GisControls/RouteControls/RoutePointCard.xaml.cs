@@ -12,6 +12,7 @@ using Torsalin.Common.Querying;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
+using Torsalin.GenUI.Enums;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.WPF.Behaviors;
 using Torsalin.Interfaces.Environment;
@@ -159,7 +160,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                 ctrInfoTxt.Text = "Редактирование ППМ";
                 // New points take the default magnetic declination from the journal settings when
                 // that setting is enabled.
-                if (mode == CardEditMode.Added)
+                if (mode == CardEditMode.Insert)
                 {
                     ctrInfoTxt.Text = "Создание нового ППМ";
                     var adjModel1 = new BortJournalAdjustmentModel();
@@ -228,7 +229,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                 }
 
                 // The name must be unique only when creating; an edit may keep its current name.
-                if (mode == CardEditMode.Added)
+                if (mode == CardEditMode.Insert)
                 {
                     var isSame = coc.GetList<RoutePoint>(x => x.Where(q => q.Name == newPoint.Name)).Count > 0;
                     if (isSame)
@@ -254,7 +255,7 @@ namespace Priravo.Controls.GisControls.RouteControls
 
                 // Only edits move an existing point that segments and routes may already
                 // reference, so a newly added point skips the recalculation.
-                if (mode == CardEditMode.Edited && newPoint.Latitude != 0 && newPoint.Longitude != 0)
+                if (mode == CardEditMode.Update && newPoint.Latitude != 0 && newPoint.Longitude != 0)
                 {
                     // Route ids are collected before segments are saved so every route through the
                     // moved point gets its length recomputed afterwards.

@@ -8,6 +8,7 @@ using Data.Gis.Model.BaseObject;
 using Data.Galretia.Model.Old;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
+using Torsalin.GenUI.Enums;
 using Torsalin.Server.Management;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Interfaces.Logging;
@@ -32,7 +33,7 @@ namespace Priravo.Controls.GisControls.RouteControls
         public RouteSegmentCard()
         {
             this.InitializeComponent();
-            this.mode = CardEditMode.Inserted;
+            this.mode = CardEditMode.Insert;
             this.Loaded += RouteSegmentCardLoaded;
         }
 
@@ -94,7 +95,7 @@ namespace Priravo.Controls.GisControls.RouteControls
 
                     this.ctrInfoTxt.Text = "Создание нового отрезка";
 
-                    if (this.mode == CardEditMode.Edited)
+                    if (this.mode == CardEditMode.Update)
                     {
                         this.ctrFromCmb.IsEnabled = false;
                         this.ctrEndCmb.IsEnabled = false;
@@ -199,7 +200,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                 // Проверяются координаты на 0.
                 if ((beginPoint.Longitude == 0 && beginPoint.Latitude == 0) || (endPoint.Latitude == 0 && endPoint.Longitude == 0))
                 {
-                    if (this.mode == CardEditMode.Added)
+                    if (this.mode == CardEditMode.Insert)
                     {
                         routeSegment.Distance = 0;
                         routeSegment.MagneticAngle = 0;
@@ -286,7 +287,7 @@ namespace Priravo.Controls.GisControls.RouteControls
 
                 // Same-point and duplicate checks apply only to new segments; in edit mode the
                 // ends cannot change.
-                if (this.mode == CardEditMode.Added)
+                if (this.mode == CardEditMode.Insert)
                 {
                     // Проверка, что пункт отправления не равен пункту назначения.
                     if (beginPoint.Id == endPoint.Id)

@@ -231,7 +231,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
             {
                 // In View mode the flag never changes, so a read-only card never reports unsaved
                 // changes.
-                if (editMode == CardEditMode.View)
+                if (editMode == CardEditMode.Preview)
                 {
                     return;
                 }
@@ -309,7 +309,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
         /// </summary>
         bool SaveCommandCanExecute()
         {
-            return editMode != CardEditMode.View;
+            return editMode != CardEditMode.Preview;
         }
 
         /// <summary>
@@ -370,9 +370,9 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
                 {
                     // View mode never gets here, because of the check above. Only Add and Edit
                     // raise a monitor event, as an insert or an update.
-                    if (editMode == CardEditMode.Add)
+                    if (editMode == CardEditMode.Insert)
                         monitor.Notify(EntityMonitorEvent.Insert, IncomingMessageLog);
-                    if (editMode == CardEditMode.Edit)
+                    if (editMode == CardEditMode.Update)
                         monitor.Notify(EntityMonitorEvent.Update, IncomingMessageLog);
                 }
 
@@ -482,7 +482,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
                 if (incomingMessageLogId == null)
                 {
                     // новая запись
-                    this.editMode = CardEditMode.Add;
+                    this.editMode = CardEditMode.Insert;
                     IncomingMessageLog = context.New<IncomingMessageLog>();
                     Title = "Добавление записи";
                     IncomingMessageLog = context.New<IncomingMessageLog>();
@@ -520,7 +520,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
                                     incomingMessageLogId))
                             .FirstOrDefault();
                     Title = "Редактирование записи";
-                    this.editMode = CardEditMode.Edit;
+                    this.editMode = CardEditMode.Update;
                     // Edit mode with an id that is no longer in the database ends loading with a
                     // message to the user.
                     if (incomingMessageLog == null)
@@ -565,7 +565,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
         void Object_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Edits to the entry are ignored in View mode, which matches the IsDirty setter.
-            if (editMode == CardEditMode.View)
+            if (editMode == CardEditMode.Preview)
                 return;
 
             IsDirty = true;

@@ -483,7 +483,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
         {
             try
             {
-                RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, null, CardEditMode.Add );
+                RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, null, CardEditMode.Insert );
             }
             catch ( UIException ex )
             {
@@ -508,7 +508,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
 
             try
             {
-                RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, selectedItem.IncomingMessageLogId, CardEditMode.Edit );
+                RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, selectedItem.IncomingMessageLogId, CardEditMode.Update );
             }
             catch ( UIException ex )
             {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Data;
+using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.ReferenceCollector;
 using Torsalin.Interfaces.Logging;
@@ -49,6 +50,7 @@ using Data.Gis.Model.MapController;
 using Data.Linking.Client;
 using Data.Linking.Model;
 using System.Data.Objects.DataClasses;
+using ReferenceCollector = Torsalin.ReferenceCollector;
 
 
 
@@ -635,9 +637,9 @@ namespace Priravo.Controls.IsdmControls.ViewModel
 					routePointListViewModel = ((uiPage.PageContent as RoutePointList).dgwGrid as FrameworkElement).DataContext as RoutePointListViewModel;
 				var card = new RoutePointCard();
 				if (routePointListViewModel != null)
-					card.Initialize(Tuple.Create(point, (Action)routePointListViewModel.UpdateData, CardEditMode.Inserted));
+					card.Initialize(Tuple.Create(point, (Action)routePointListViewModel.UpdateData, CardEditMode.Insert));
 				else
-					card.Initialize(Tuple.Create(point, default(Action), CardEditMode.Inserted));
+					card.Initialize(Tuple.Create(point, default(Action), CardEditMode.Insert));
 				CardContainerContent = card;
 				CardContainerVisibility = Visibility.Visible;
 			}

@@ -208,7 +208,7 @@ namespace Priravo.Controls.IvaControls.ViewModel
                         PdoSource = PdoSource.System
                     };
                     // The card opens in View mode.
-                    iCard.Initialize(new Tuple<FireHazard, Torsalin.GenUI.Enums.CardEditMode>(fireHazard, Torsalin.GenUI.Enums.CardEditMode.View));
+                    iCard.Initialize(new Tuple<FireHazard, Torsalin.GenUI.Enums.CardEditMode>(fireHazard, Torsalin.GenUI.Enums.CardEditMode.Preview));
 
                     RC.Get<IUIPageManager>().Open(iCard);
                 }

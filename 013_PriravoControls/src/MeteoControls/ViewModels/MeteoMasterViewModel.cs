@@ -22,6 +22,7 @@ namespace Priravo.Controls.MeteoControls.ViewModels
     using System.Threading.Tasks;
     using System.Windows;
     using System.Windows.Controls;
+    using ReferenceCollector = Torsalin.ReferenceCollector;
 
     /// <summary>
     /// ViewModel для окна "Метеоинформация".
@@ -408,7 +409,7 @@ namespace Priravo.Controls.MeteoControls.ViewModels
                 return;
             }
 
-            var cardEditMode = CardEditMode.New;
+            var cardEditMode = CardEditMode.Insert;
 
             // Есть ли данные в БД по дате m_meteo?
             var context = ReferenceCollector.RC.GetContext<YasenOldEntities>();
@@ -422,7 +423,7 @@ namespace Priravo.Controls.MeteoControls.ViewModels
 
             if (meteoFirst != null)
             {
-                cardEditMode = CardEditMode.Edit;
+                cardEditMode = CardEditMode.Update;
                 meteo = new MeteoVM(meteoFirst);
             }
 
@@ -648,7 +649,7 @@ namespace Priravo.Controls.MeteoControls.ViewModels
             try
             {
                 var meteoCard = new MeteoCard();
-                meteoCard.Initialize(new Tuple<Meteo, Action<Meteo>, CardEditMode>(null, this.UpdateRecords, CardEditMode.New));
+                meteoCard.Initialize(new Tuple<Meteo, Action<Meteo>, CardEditMode>(null, this.UpdateRecords, CardEditMode.Insert));
                 ReferenceCollector.RC.Get<IUIPageManager>().Open(meteoCard);
             }
             catch (UIException uiex)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -381,6 +382,28 @@ namespace Priravo.Controls.ServiceControls.Adjustments
         #endregion
 
         #region IAdjustmentControl members
+        /// <summary>
+        /// Stores the link settings and hands them back for the adjustment notification. A changed
+        /// central address makes the server drop its cached configuration and resynchronise tables.
+        /// </summary>
+        Dictionary<string, object> IAdjustmentControl.Save()
+        {
+            var result = new Dictionary<string, object>();
+            IAdjustmentSaver providerSaver = RC.Get<IAdjustmentSaver>();
+            if (providerSaver != null)
+            {
+                providerSaver.Save(linkAdjustmentInfo, null, null);
+                result.Add(LinkAdjustmentModel.CONSTLinkAdjustmentNotification, linkAdjustmentInfo);
+            }
+            if (oldIP != txtIp.Text)
+            {
+                DropBuffConfigXmlStringOnServiceSide();
+                RestartSyncTableService();
+                oldIP = txtIp.Text;
+            }
+            return result;
+        }
+
         public string Header
         {
             get { return "Связь"; }

@@ -19,6 +19,7 @@ using Torsalin.UI.WPF.ModalMessageBox;
 using Torsalin.UI;
 using Torsalin.UI.Adjustment;
 using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
+using ReferenceCollector = Torsalin.ReferenceCollector;
 
 namespace Priravo.Controls.ServiceControls.Adjustments
 {
@@ -79,7 +80,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                     }
                 };
 
-            ctrXceedSettings.Initialize(null, CardEditMode.Edit, null);
+            ctrXceedSettings.Initialize(null, CardEditMode.Update, null);
             ctrXceedSettings.PropertyChanged += (x, e) =>
                 {
                     IsDirty = true;

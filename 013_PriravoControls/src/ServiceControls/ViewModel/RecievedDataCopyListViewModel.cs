@@ -157,7 +157,7 @@ namespace Priravo.Controls.ServiceControls.ViewModel
                 return;
             try
             {
-                RC.Get<Torsalin.GenUI.Interfaces.IEditorManager>().OpenEditor("C_RecievedDataCopy", Torsalin.MetaData.Configuration.Editor.EditorKind.Card, SelectedItem.id, Torsalin.GenUI.Enums.CardEditMode.Edit);
+                RC.Get<Torsalin.GenUI.Interfaces.IEditorManager>().OpenEditor("C_RecievedDataCopy", Torsalin.MetaData.Configuration.Editor.EditorKind.Card, SelectedItem.id, Torsalin.GenUI.Enums.CardEditMode.Update);
             }
             catch (Torsalin.Exceptions.UIException e)
             {

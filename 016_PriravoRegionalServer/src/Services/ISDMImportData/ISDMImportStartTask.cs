@@ -1,3 +1,4 @@
+using Priravo.Common.Model;
 using Torsalin.Server.Services.Processing.MessageDriven;
 
 namespace Priravo.Regional.Server.Services.ISDMImportData
@@ -9,6 +10,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
     {
         protected override object ProcessRequest(object request)
         {
+            Torsalin.ReferenceCollector.RC.Get<IISDMManagerImport>().StartImportData((IsdmDownloadRequest)request);
             return null;
         }
     }

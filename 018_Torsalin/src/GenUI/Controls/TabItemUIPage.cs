@@ -68,6 +68,32 @@ namespace Torsalin.GenUI.Controls
         /// The force flag is optional and defaults to false; without it unsaved changes are asked
         /// about first, and the answer may keep the page open (false is returned then).
         /// </summary>
+        private TabItem selectedTab;
+
+        public TabItem SelectedTab
+        {
+            get { return this.selectedTab; }
+            set
+            {
+                this.selectedTab = value;
+                if (value != null)
+                    value.IsSelected = true;
+            }
+        }
+
+        /// <summary>
+        /// Walks up from the element to the nearest tab inside this page.
+        /// </summary>
+        public TabItem GetTabOfUIElement(UIElement element)
+        {
+            for (DependencyObject d = element; d != null && d != this; d = System.Windows.Media.VisualTreeHelper.GetParent(d) ?? LogicalTreeHelper.GetParent(d))
+            {
+                if (d is TabItem tab)
+                    return tab;
+            }
+            return null;
+        }
+
         public bool Close(Boolean force = false)
         {
             if (!force && !this.OnCloseQuery())

@@ -24,4 +24,14 @@ public interface IUIPage
     /// reports whether the page was closed.
     /// </summary>
     bool Close(bool force = false);
+
+    /// <summary>
+    /// Вкладка внутри страницы, которая сейчас выбрана; присвоение выбирает её.
+    /// </summary>
+    System.Windows.Controls.TabItem SelectedTab { get; set; }
+
+    /// <summary>
+    /// Вкладка внутри страницы, на которой лежит элемент (null, если он не на вкладке).
+    /// </summary>
+    System.Windows.Controls.TabItem GetTabOfUIElement(UIElement element);
 }

@@ -403,6 +403,7 @@ namespace Torsalin.UI.StartClient
             while (!this.tsk.Join(10) && (!this.cancelToken.IsCancellationRequested))
             {
               this.ctrAllStagesProgressBar.Value = this.curStageIndex;
+              this.DoEvents();
             }
           }));
 
@@ -592,6 +593,7 @@ namespace Torsalin.UI.StartClient
             while (!this.tsk.Join(10) && (!this.cancelToken.IsCancellationRequested))
             {
               this.UpdateStageProgress();
+              this.DoEvents();
             }
           }));
 
@@ -969,6 +971,17 @@ namespace Torsalin.UI.StartClient
     private void MakeInfoArea()
     {
       this.ctrInfo.Foreground = System.Windows.SystemColors.ControlTextBrush;
+    }
+
+    /// <summary>
+    /// Runs the queued dispatcher work (the stage's calls to the form and the redraw of the
+    /// progress) while the UI thread waits for the stage.
+    /// </summary>
+    private void DoEvents()
+    {
+      var frame = new DispatcherFrame();
+      this.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)(() => frame.Continue = false));
+      Dispatcher.PushFrame(frame);
     }
 
     /// <summary>

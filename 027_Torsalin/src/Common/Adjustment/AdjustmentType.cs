@@ -7,7 +7,7 @@ namespace Torsalin.Common.Adjustment
     {
         User, Application, Hardware, Undefined, UserAndHardware,
         // Kinds the adjustment models of the parts name: where an adjustment is kept and who sees it.
-        None, Service, SubSystem, CurrentUserOnly, Global, Local, LocalWithServerNotification, Private, Public, Client, ServerSide,
+        None, Service, SubSystem, CurrentUserOnly, Global, Local, LocalWithServerNotification, Private, Public, Client, ServerSide, AdjustmentModelInfo,
         APPLICATION = Application,
     }
 }

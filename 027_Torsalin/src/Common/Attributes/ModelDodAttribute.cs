@@ -23,12 +23,19 @@ namespace Torsalin.Common.Attributes
         public string Description { get; set; }
 
         /// <summary>
-        /// Both arguments are optional, so a call with no arguments uses this constructor.
+        /// Имя поля-ключа, по которому свойство (например, название) связано с другим объектом
+        /// (LeaseholderName — по LeaseholderId).
         /// </summary>
-        public ModelDodAttribute(string DodName = null, string FieldName = null)
+        public string NavigateAttribute { get; set; }
+
+        /// <summary>
+        /// All arguments are optional, so a call with no arguments uses this constructor.
+        /// </summary>
+        public ModelDodAttribute(string DodName = null, string FieldName = null, string navigateAttribute = null)
         {
             this.DodName = DodName;
             this.FieldName = FieldName;
+            this.NavigateAttribute = navigateAttribute;
         }
 
         /// <summary>

@@ -17,5 +17,36 @@ namespace Torsalin.Common.Extensions
                     yield return item;
             }
         }
+
+        /// <summary>
+        /// Set union under the given equality and hash: of equal items the first met is kept, so items of
+        /// first win over equal items of second.
+        /// </summary>
+        public static IEnumerable<T> Union<T>(this IEnumerable<T> first, IEnumerable<T> second, Func<T, T, bool> equality, Func<T, int> hash)
+        {
+            return System.Linq.Enumerable.Union(first, second, new LambdaComparer<T>(equality, hash));
+        }
+
+        private sealed class LambdaComparer<T> : IEqualityComparer<T>
+        {
+            private readonly Func<T, T, bool> equality;
+            private readonly Func<T, int> hash;
+
+            public LambdaComparer(Func<T, T, bool> equality, Func<T, int> hash)
+            {
+                this.equality = equality;
+                this.hash = hash;
+            }
+
+            public bool Equals(T x, T y)
+            {
+                return equality(x, y);
+            }
+
+            public int GetHashCode(T obj)
+            {
+                return hash(obj);
+            }
+        }
     }
 }

@@ -217,9 +217,12 @@ namespace Torsalin.Common.Logging
 		/// </summary>
 		/// <param name="message">The message to be logged.</param>
 		/// <param name="eventID">The event ID of the message to be logged.</param>
-		public void Error(object message, int eventID = 0, bool safe = true)
+		/// <param name="withUserMessageBox">Also shows the message to the user as a message box, where a progress monitor is registered.</param>
+		public void Error(object message, int eventID = 0, bool safe = true, bool withUserMessageBox = false)
 		{
 			Log(message, LoggingLevel.Error, eventID, safe);
+			if (withUserMessageBox && message != null)
+				Torsalin.ReferenceCollector.RC.GetUnsafe<Torsalin.Common.Querying.Progress.IProgressWrappingMonitor>()?.ShowMessageBox((message as Exception)?.Message ?? message.ToString());
 		}
 		/// <summary>
 		/// Writes a log entry with Error logging level.

@@ -23,6 +23,9 @@ namespace Torsalin.Common.Querying
         /// Login of the current user, as held by the authenticator.
         /// </summary>
         string Login { get; }
+
+        // One session per user: ClientContext then opens its connection on demand, not at once.
+        bool UseSingleSession { get; }
     }
 
 

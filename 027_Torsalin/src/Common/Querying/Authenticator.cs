@@ -57,6 +57,8 @@ namespace Torsalin.Common.Querying
             return this.currentUser;
         }
 
+        public bool UseSingleSession { get; set; }
+
         public string Login
         {
             get

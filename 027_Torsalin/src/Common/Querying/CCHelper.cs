@@ -18,5 +18,15 @@ namespace Torsalin.Common.Querying
                 return root;
             return root.TrimEnd('/') + "/" + path.TrimStart('/');
         }
+
+        /// <summary>
+        /// Creates the client context of a data service: TClient is the generated duplex service
+        /// client, callbackInstance receives the server's notices, and the signed-in user
+        /// registered in RC is the context's user.
+        /// </summary>
+        public static IClientContext CreateContext<TClient>(string uri, object callbackInstance)
+        {
+            return new ClientContext(typeof(TClient), uri, Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Environment.IUser>(), callbackInstance);
+        }
     }
 }

@@ -70,7 +70,8 @@ namespace Torsalin.Common.Querying
         private readonly List<ClientSubscription> clientSubscribtions = new List<ClientSubscription>();
 
         private int updateTimeoutInterval;
-        private readonly int pingTimerPeriodInterval;
+        // Pause between ping rounds, in milliseconds (no constructor sets another).
+        private readonly int pingTimerPeriodInterval = 10000;
         private readonly string computerUniqId;
         private readonly bool isUseInstantConnection;
 
@@ -95,9 +96,13 @@ namespace Torsalin.Common.Querying
             this.callbackInstance = callbackInstance;
 
             // An explicit userInfo wins. Otherwise only the lowercased user name is filled in.
-            this.user = userInfo ?? new UserInfo { UserName = this.CurrentUser.Name.ToLower() };
+            this.user = userInfo ?? new UserInfo { UserName = this.CurrentUser.Login.ToLower() };
+            this.lockObject = new object();
+            this.pingLockObject = new object();
 
             CheckEndPointAdress = checkEndPointAdress;
+            // As in the other constructors, the service client is made at once.
+            this.next();
         }
 
         public ClientContext(Type clientServiceType, string endPointAdress, IAuthenticator authenticator, object callbackInstance, Torsalin.Common.Environment.UserInfo userInfo = null, bool checkEndPointAdress = false, bool connectOnStart = false)
@@ -107,7 +112,7 @@ namespace Torsalin.Common.Querying
             this.authenticator = authenticator;
             if (authenticator != null)
             {
-                this.CurrentUser = authenticator.CurrentUser;
+                this.CurrentUser = authenticator.GetUser();
             }
             this.callbackInstance = callbackInstance;
             this.lockObject = new object();
@@ -134,9 +139,9 @@ namespace Torsalin.Common.Querying
                 {
                     Domain = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().DomainName,
                     LocalComputer = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().HostName,
-                    UserName = this.CurrentUser.Name.ToLower(),
+                    UserName = this.CurrentUser.Login.ToLower(),
                     OperatingSystem = string.Format("{0} ({1})", GetNameValueFromOS(), System.Environment.OSVersion.ToString()),
-                    IP = Utils.GetLocalIp(),
+                    IP = Util.GetLocalIp(),
                     NetworkAdapter = strNetworkingInterface
                 };
             }
@@ -149,7 +154,7 @@ namespace Torsalin.Common.Querying
                 // The first interface's MAC is used, with a fallback text when there are no
                 // interfaces. Any exception leaves computerUniqId null, and statistics then carry
                 // null as the client id.
-                this.computerUniqId = (from ni in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces() select Torsalin.Common.Utils.GetLocalMacAddress(ni)).DefaultIfEmpty("Unknown MAC Address").FirstOrDefault();
+                this.computerUniqId = (from ni in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces() select Torsalin.Common.Util.GetLocalMacAddress(ni)).DefaultIfEmpty("Unknown MAC Address").FirstOrDefault();
             }
             catch
             {
@@ -167,7 +172,7 @@ namespace Torsalin.Common.Querying
             this.clientServiceType = clientServiceType;
             this.endPointAdress = endPointAdress;
             this.authenticator = authenticator;
-            this.CurrentUser = authenticator.CurrentUser;
+            this.CurrentUser = authenticator.GetUser();
             this.callbackInstance = callbackInstance;
             this.lockObject = new object();
             this.pingLockObject = new object();
@@ -194,9 +199,9 @@ namespace Torsalin.Common.Querying
                 {
                     Domain = host.HostName,
                     LocalComputer = System.Environment.MachineName,
-                    UserName = this.CurrentUser.Name.ToLower(),
+                    UserName = this.CurrentUser.Login.ToLower(),
                     OperatingSystem = string.Format("{0} ({1})", GetNameValueFromOS(), System.Environment.OSVersion.ToString()),
-                    IP = Torsalin.Common.Utils.GetLocalIp(),
+                    IP = Torsalin.Common.Util.GetLocalIp(),
                     NetworkAdapter = strNetworkingInterface
                 };
             }
@@ -206,7 +211,7 @@ namespace Torsalin.Common.Querying
 
             try
             {
-                this.computerUniqId = (from ni in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces() select Torsalin.Common.Utils.GetLocalMacAddress(ni)).DefaultIfEmpty("Unknown MAC Address").FirstOrDefault();
+                this.computerUniqId = (from ni in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces() select Torsalin.Common.Util.GetLocalMacAddress(ni)).DefaultIfEmpty("Unknown MAC Address").FirstOrDefault();
             }
             catch
             {
@@ -284,7 +289,7 @@ namespace Torsalin.Common.Querying
             // method gives default(T). Exceptions from the target reach the caller wrapped in
             // TargetInvocationException.
             var meth = obj.GetType().GetMethod(methName);
-            return meth == null ? default(T) : (T)meth.Invoke(obj, parameters);
+            return meth == null ? default(T) : (T)CallMessageContract(meth, obj, parameters);
         }
         /// <summary>
         /// Invokes the method.
@@ -296,7 +301,7 @@ namespace Torsalin.Common.Querying
         private object InvokeMethod(string methName, object obj, object[] parameters)
         {
             var meth = obj.GetType().GetMethod(methName);
-            return meth?.Invoke(obj, parameters);
+            return meth == null ? null : CallMessageContract(meth, obj, parameters);
         }
 
         /// <summary>
@@ -313,155 +318,155 @@ namespace Torsalin.Common.Querying
         #region ClientService methods proxies
         /// <summary>
         /// All service calls in this region reach Client by method name through reflection. The
-        /// order and types of the argument arrays must match the proxy's signatures exactly, or the
-        /// call fails at run time.
+        /// argument arrays follow the contract's operation parameters; CallMessageContract wraps
+        /// them into the generated client's request message and unwraps its response.
         /// </summary>
         private IAsyncResult CallPingBegin(Torsalin.Common.Environment.UserInfo userInfo, int val, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("PingBegin", this.Client, new object[] { userInfo, val, callback, asyncState });            
+            return (IAsyncResult)this.InvokeMethod("BeginPing", this.Client, new object[] { userInfo, val, callback, asyncState });            
         }
 
         private int CallPingEnd(IAsyncResult result)
         {
-            return this.InvokeMethod<int>("PingEnd", this.Client, new object[] { result });
+            return this.InvokeMethod<int>("EndPing", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallGetObjectsBegin(Torsalin.Common.Environment.UserInfo userInfo, string typeName, object bts, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetObjectsBegin", this.Client, new object[] { userInfo, typeName, bts, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginGetObjects", this.Client, new object[] { userInfo, typeName, bts, callback, asyncState });
         }
 
         private object CallGetObjectsEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("GetObjectsEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndGetObjects", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallSaveObjectBegin(Torsalin.Common.Environment.UserInfo userInfo, object obj, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("SaveObjectBegin", this.Client, new object[] { userInfo, obj, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginSaveObjects", this.Client, new object[] { userInfo, obj, callback, asyncState });
         }
 
         private object CallSaveObjectEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("SaveObjectEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndSaveObjects", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallValidateObjectBegin(Torsalin.Common.Environment.UserInfo userInfo, object obj, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("ValidateObjectBegin", this.Client, new object[] { userInfo, obj, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginValidateObjects", this.Client, new object[] { userInfo, obj, callback, asyncState });
         }
 
         private object CallValidateObjectEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("ValidateObjectEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndValidateObjects", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallProcessObjectBegin(Torsalin.Common.Environment.UserInfo userInfo, object obj, string methodName, Dictionary<object, object> parameters, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("ProcessObjectBegin", this.Client, new object[] { userInfo, obj, methodName, parameters, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginProcessObjects", this.Client, new object[] { userInfo, obj, methodName, parameters, callback, asyncState });
         }
 
         private object CallProcessObjectEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("ProcessObjectEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndProcessObjects", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallGetDODBegin(Torsalin.Common.Environment.UserInfo userInfo, string name, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetDODBegin", this.Client, new object[] { userInfo, name, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginGetDOD", this.Client, new object[] { userInfo, name, callback, asyncState });
         }
 
         private object CallGetDODEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("GetDODEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndGetDOD", this.Client, new object[] { result });
         }
         private IAsyncResult CallGetDODViewBegin(Torsalin.Common.Environment.UserInfo userInfo, object name, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetDODViewBegin", this.Client, new object[] { userInfo, name, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginGetDODView", this.Client, new object[] { userInfo, name, callback, asyncState });
         }
 
         private object CallGetDODViewEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("GetDODViewEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndGetDODView", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallGetConfigurationBegin(Torsalin.Common.Environment.UserInfo userInfo, RIAConfiguration.ConfigurationConsumerType consumer, string dodName, string configurationName, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetConfigurationBegin", this.Client, new object[] { userInfo, consumer, dodName, configurationName, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginGet", this.Client, new object[] { userInfo, consumer, dodName, configurationName, callback, asyncState });
         }
 
         private object CallGetConfigurationEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("GetConfigurationEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndGet", this.Client, new object[] { result });
         }
         private IAsyncResult CallGetDODsBegin(Torsalin.Common.Environment.UserInfo userInfo, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetDODsBegin", this.Client, new object[] { userInfo, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginGetDODs", this.Client, new object[] { userInfo, callback, asyncState });
         }
 
         private object CallGetDODsEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("GetDODsEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndGetDODs", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallSubscribeBegin(Torsalin.Common.Environment.UserInfo userInfo, ClientSubscription clientSubscribtion, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("SubscribeBegin", this.Client, new object[] { userInfo, clientSubscribtion, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginSubscribe", this.Client, new object[] { userInfo, clientSubscribtion, callback, asyncState });
         }
 
         private object CallSubscribeEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("SubscribeEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndSubscribe", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallUnsubscribeBegin(Torsalin.Common.Environment.UserInfo userInfo, ClientSubscription clientSubscribtion, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("UnsubscribeBegin", this.Client, new object[] { userInfo, clientSubscribtion, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginUnsubscribe", this.Client, new object[] { userInfo, clientSubscribtion, callback, asyncState });
         }
 
         private object CallUnsubscribeEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("UnsubscribeEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndUnsubscribe", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallUnsubscribeAllBegin(Torsalin.Common.Environment.UserInfo userInfo, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("UnsubscribeAllBegin", this.Client, new object[] { userInfo, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginUnsubscribeAll", this.Client, new object[] { userInfo, callback, asyncState });
         }
 
         private object CallUnsubscribeAllEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("UnsubscribeAllEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndUnsubscribeAll", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallNotifyBegin(Torsalin.Common.Environment.UserInfo userInfo, EntityStateEntry entry, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("NotifyBegin", this.Client, new object[] { userInfo, entry, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginNotify", this.Client, new object[] { userInfo, entry, callback, asyncState });
         }
 
         private object CallNotifyEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("NotifyEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndNotify", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallSaveStatisticBegin(Torsalin.Common.Environment.UserInfo userInfo, string clientUniqId, Torsalin.Statistic.StatEventInfo eventInfo, bool overwrite, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("SaveStatisticBegin", this.Client, new object[] { userInfo, clientUniqId, eventInfo, overwrite, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginSaveStatistic", this.Client, new object[] { userInfo, clientUniqId, eventInfo, overwrite, callback, asyncState });
         }
 
         private object CallSaveStatisticEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("SaveStatisticEnd", this.Client, new object[] { result });
+            return this.InvokeMethod("EndSaveStatistic", this.Client, new object[] { result });
         }
 
         private IAsyncResult CallSaveStatistic2Begin(Torsalin.Common.Environment.UserInfo userInfo, string clientUniqId, string eventType, string eventSource, string key, object value, bool overwrite, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("SaveStatistic2Begin", this.Client, new object[] { userInfo, clientUniqId, eventType, eventSource, key, value, overwrite, callback, asyncState });
+            return (IAsyncResult)this.InvokeMethod("BeginSaveStatistic2", this.Client, new object[] { userInfo, clientUniqId, eventType, eventSource, key, value, overwrite, callback, asyncState });
         }
 
         private object CallSaveStatistic2End(IAsyncResult result)
         {
-            return this.InvokeMethod("SaveStatistic2End", this.Client, new object[] { result });
+            return this.InvokeMethod("EndSaveStatistic2", this.Client, new object[] { result });
         }
         #endregion ClientService methods proxies
 
@@ -515,7 +520,7 @@ namespace Torsalin.Common.Querying
         /// <returns></returns>
         private IAsyncResult getListBegin(System.Type objectType, object query, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetObjectsBegin", this.Client, new object[]
+            return (IAsyncResult)this.InvokeMethod("BeginGetObjects", this.Client, new object[]
             {
                 this.user,
                 objectType.FullName,
@@ -532,12 +537,12 @@ namespace Torsalin.Common.Querying
         /// <returns></returns>
         private IList getListEnd(IAsyncResult result)
         {
-            return (IList)this.InvokeMethod("GetObjectsEnd", this.Client, new object[] { result });
+            return (IList)this.InvokeMethod("EndGetObjects", this.Client, new object[] { result });
         }
 
         private IAsyncResult sayHelloBegin(System.Type objectType, object query, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetObjectsBegin", this.Client, new object[]
+            return (IAsyncResult)this.InvokeMethod("BeginGetObjects", this.Client, new object[]
            {
                 this.user,
                 objectType.FullName,
@@ -549,7 +554,7 @@ namespace Torsalin.Common.Querying
 
         private IList sayHelloEnd(IAsyncResult result)
         {
-            return (IList)this.InvokeMethod("GetObjectsEnd", this.Client, new object[] { result });
+            return (IList)this.InvokeMethod("EndGetObjects", this.Client, new object[] { result });
         }
 
         /// <summary>
@@ -579,8 +584,7 @@ namespace Torsalin.Common.Querying
 
         public System.Linq.Expressions.Expression BuildExpression<T>(FilterGroup filters, string[] includes) where T : class
         {
-            var ep = ExpressionBuilder.toExpression<T>(filters);
-            var expr = System.Linq.Expressions.Expression.Lambda(ep.toExpression(), ep.ParamExpression);
+            var expr = filters.ToExpression<T>();
             return expr;
         }
 
@@ -610,7 +614,7 @@ namespace Torsalin.Common.Querying
         /// <returns></returns>
         public IAsyncResult GetListBegin<T>(Expression<Func<ObjectQuery<T>, IQueryable<T>>> query, AsyncCallback callback, object asyncState) where T : class
         {
-            return (IAsyncResult)this.InvokeMethod("GetObjectsBegin", this.Client, new object[]
+            return (IAsyncResult)this.InvokeMethod("BeginGetObjects", this.Client, new object[]
            {
                 this.user,
                 typeof(T).FullName,
@@ -627,7 +631,7 @@ namespace Torsalin.Common.Querying
         /// <returns></returns>
         public IList<T> GetListEnd<T>(IAsyncResult result) where T : class
         {
-            return list2list<T>(this.InvokeMethod("GetObjectsEnd", this.Client, new object[] { result }));
+            return list2list<T>(this.InvokeMethod("EndGetObjects", this.Client, new object[] { result }));
         }
 
         /// <summary>
@@ -986,7 +990,7 @@ namespace Torsalin.Common.Querying
 
         public IAsyncResult GetStatisticSourcesBegin(AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetStatisticSourcesBegin", this.Client, new object[]
+            return (IAsyncResult)this.InvokeMethod("BeginGetStatisticSources", this.Client, new object[]
             {
                 this.user,
                 callback,
@@ -996,7 +1000,7 @@ namespace Torsalin.Common.Querying
 
         public List<string> GetStatisticSourcesEnd(IAsyncResult asyncResult)
         {
-            return (List<string>)this.InvokeMethod("GetStatisticSourcesEnd", this.Client, new object[]
+            return (List<string>)this.InvokeMethod("EndGetStatisticSources", this.Client, new object[]
             {
                 asyncResult
             });
@@ -1052,7 +1056,7 @@ namespace Torsalin.Common.Querying
 
         private IAsyncResult CallGetStatisticSourcesBegin(UserInfo userInfo, AsyncCallback callback, object asyncState)
         {
-            return (IAsyncResult)this.InvokeMethod("GetStatisticSourcesBegin", this.Client, new object[]
+            return (IAsyncResult)this.InvokeMethod("BeginGetStatisticSources", this.Client, new object[]
             {
                 userInfo,
                 callback,
@@ -1062,7 +1066,7 @@ namespace Torsalin.Common.Querying
 
         private object CallGetStatisticSourcesEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("GetStatisticSourcesEnd", this.Client, new object[]
+            return this.InvokeMethod("EndGetStatisticSources", this.Client, new object[]
             {
                 result
             });
@@ -1092,7 +1096,7 @@ namespace Torsalin.Common.Querying
         /// <returns>IAsyncResult</returns>
         public IAsyncResult GetStatisticsBegin(AsyncCallback callback, object asyncState, string eventName)
         {
-            return (IAsyncResult)this.InvokeMethod("GetStatisticsBegin", this.Client, new object[]
+            return (IAsyncResult)this.InvokeMethod("BeginGetStatistics", this.Client, new object[]
             {
                 this.user,
                 eventName,
@@ -1108,7 +1112,7 @@ namespace Torsalin.Common.Querying
         /// <returns>All statistic-event-source values, for the requested event-source, in a JSON string format.</returns>
         public string GetStatisticsEnd(IAsyncResult asyncResult)
         {
-            return (string)this.InvokeMethod("GetStatisticsEnd", this.Client, new object[]
+            return (string)this.InvokeMethod("EndGetStatistics", this.Client, new object[]
             {
                 asyncResult
             });
@@ -1116,7 +1120,7 @@ namespace Torsalin.Common.Querying
 
         private IAsyncResult CallGetStatisticsBegin(UserInfo userInfo, AsyncCallback callback, object asyncState, string eventName)
         {
-            return (IAsyncResult)this.InvokeMethod("GetStatisticsBegin", this.Client, new object[]
+            return (IAsyncResult)this.InvokeMethod("BeginGetStatistics", this.Client, new object[]
            {
                 userInfo,
                 eventName,
@@ -1127,7 +1131,7 @@ namespace Torsalin.Common.Querying
 
         private object CallGetStatisticsEnd(IAsyncResult result)
         {
-            return this.InvokeMethod("GetStatisticsEnd", this.Client, new object[]
+            return this.InvokeMethod("EndGetStatistics", this.Client, new object[]
             {
                 result
             });
@@ -1174,7 +1178,7 @@ namespace Torsalin.Common.Querying
 
             try
             {
-                this.InvokeMethod("SaveObject", this.Client, new object[] { this.user, obj });
+                this.InvokeMethod("SaveObjects", this.Client, new object[] { this.user, obj });
             }
             catch (ClientContextException ex)
             {
@@ -1362,7 +1366,7 @@ namespace Torsalin.Common.Querying
             // Local rules run first. A local validation failure throws before any server call is
             // made.
             this.ValidateSimpleRules(obj);
-            this.InvokeMethod("ValidateObject", this.Client, new object[] { this.user, obj });
+            this.InvokeMethod("ValidateObjects", this.Client, new object[] { this.user, obj });
         }
         /// <summary>
         /// Validates the object begin.
@@ -1420,7 +1424,7 @@ namespace Torsalin.Common.Querying
         public object ProcessObject(object obj, string methodName, Dictionary<object, object> parameters)
         {
 
-            var ret = this.InvokeMethod("ProcessObject", this.Client, new object[] { this.user, obj, methodName, parameters });
+            var ret = this.InvokeMethod("ProcessObjects", this.Client, new object[] { this.user, obj, methodName, parameters });
             return ret;
         }
 
@@ -1474,6 +1478,17 @@ namespace Torsalin.Common.Querying
         {
             this.InvokeMethod("MarkObjectAsDeleted", this.Client, new object[] { obj });
         }
+        public string SessionID { get; set; }
+
+        public void Create(object obj)
+        {
+            this.SaveObject(obj);
+        }
+
+        public TResult PerformOperation<TResult>(ClientOperation<TResult> operation)
+        {
+            return operation.Perform(this);
+        }
         #endregion IClientContext data management methods
         #region IClientContext subscribtion methods
 
@@ -1524,7 +1539,7 @@ namespace Torsalin.Common.Querying
             // {0} becomes "DODName.ClassName" and {1} the callback interface name.
             var msg = "Provided notification listener does not implement {1} interface required to registrate for {0}. Subscription attempt will be ignored.";
 
-            (new global::Torsalin.Common.Environment.ClientLogger()).LogError(string.Format(msg, clientSubscribtion.Expression.DODName + '.' + clientSubscribtion.Expression.ClassName, typeof(ClientServiceMainContractCallback).Name), new ArgumentException(msg));
+            (new global::Torsalin.Common.Environment.ClientLogger()).LogError(string.Format(msg, ((dynamic)clientSubscribtion.Expression).DODName + "." + ((dynamic)clientSubscribtion.Expression).ClassName, typeof(ClientServiceMainContractCallback).Name), new ArgumentException(msg));
 
             return null;
         }
@@ -1685,7 +1700,7 @@ namespace Torsalin.Common.Querying
         {
 
             object retVal = null;
-            switch (dataDef.SourceType)
+            switch (((RIAConfiguration.DataSourceDefinition)dataDef).SourceType)
             {
                 case RIAConfiguration.DataSourceDefinition.SourceTypeEnum.Constant:
                     return (dataDef as global::Torsalin.MetaData.Configuration.ConstantBindingDefinition).Value;
@@ -1793,7 +1808,7 @@ namespace Torsalin.Common.Querying
             {
                 if (f is Torsalin.MetaData.Configuration.DataSourceFilterGroupDefinition)
                 {
-                    retVal.Filters.Add(this.GetFilterFromConfiguration(f as RIAConfiguration.DataSourceFilterGroupDefinition, dataObject));
+                    retVal.Add(this.GetFilterFromConfiguration(f as RIAConfiguration.DataSourceFilterGroupDefinition, dataObject));
                     continue;
                 }
                 // The resolved value is used dynamically: its UserDataSource and Name members are
@@ -1808,16 +1823,16 @@ namespace Torsalin.Common.Querying
                         // The left side always becomes a LocalProperty definition, whatever its
                         // original source type.
                         var propDef = new Torsalin.MetaData.Configuration.CustomBindingDefinition() { UserDataSource = tVal.UserDataSource, Name = tVal.Name, SourceType = RIAConfiguration.DataSourceDefinition.SourceTypeEnum.LocalProperty };
-                        retVal.Add(new FilterCondition<object>(propDef,
-                            (f.Condition as Torsalin.MetaData.Configuration.ConditionalDataSourceDefinition).PredicateType,
-                            this.GetDataByDefinition((f.Condition as Torsalin.MetaData.Configuration.ConditionalDataSourceDefinition).DataSource, dataObject as dynamic)));
+                        retVal.Add(new FilterDescriptor(propDef.UserDataSource,
+                            f.Condition,
+                            this.GetDataByDefinition(f.DataSources.FirstOrDefault(), dataObject as object)));
                         break;
                     default:
                         // For other source types, the resolved value must be a
                         // ConditionalDataSourceDefinition, or the cast throws
                         // InvalidCastException.
                         propDef = new Torsalin.MetaData.Configuration.CustomBindingDefinition() { UserDataSource = ((Torsalin.MetaData.Configuration.ConditionalDataSourceDefinition)tVal).DataSource.UserDataSource, Name = ((Torsalin.MetaData.Configuration.ConditionalDataSourceDefinition)tVal).DataSource.Name, SourceType = RIAConfiguration.DataSourceDefinition.SourceTypeEnum.LocalProperty };
-                        retVal.Add(new FilterCondition<object>(propDef, f.Condition.PredicateType, this.GetDataByDefinition(((Torsalin.MetaData.Configuration.ConditionalDataSourceDefinition)tVal).DataSource, dataObject as dynamic)));
+                        retVal.Add(new FilterDescriptor(propDef.UserDataSource, ((Torsalin.MetaData.Configuration.ConditionalDataSourceDefinition)tVal).PredicateType, this.GetDataByDefinition(((Torsalin.MetaData.Configuration.ConditionalDataSourceDefinition)tVal).DataSource, dataObject as object)));
                         break;
                 }
 
@@ -2058,9 +2073,8 @@ namespace Torsalin.Common.Querying
                         if (!(this.callbackInstance is ClientServiceMainContractCallback)) continue;
                         var callback = (ClientServiceMainContractCallback)this.callbackInstance;
                         var listener = (IContextListener)callback.Listener;
-                        // The state string is passed twice, and listeners receive tmpSubscribtions
-                        // as their subscription list.
-                        listener.OnNotify(entry.Entity, entry.ObjectStateEx.ToString(), entry.ObjectStateEx.ToString(), entry.ObjectTrackingChanges, null, this.tmpSubscribtions);
+                        // The listener receives the entry through its Update contract.
+                        listener.Update(entry);
                         try
                         {
                             // A failure to accept changes is ignored, so the listener has already

@@ -18,6 +18,15 @@ namespace Torsalin.Common.Querying
         {
         }
 
+        // A fault reported by the server for this context.
+        public ClientContextException(ServerContextFault fault, ClientContext context)
+            : base(fault.Message)
+        {
+        }
+
+        // The tracking state of the object the failed call worked on.
+        public object State { get; set; }
+
         public ClientContextException(string message, Exception innerException)
             : base(message, innerException)
         {

@@ -14,6 +14,11 @@ namespace Torsalin.Common.Querying
         DisconnectedBecauseCanNotConnect,
         DisconnectedBecauseCanNotPing,
         Connected,
-        AutoReConnect
+        AutoReConnect,
+        // States ClientContext moves through: Empty before the first Open, Open while the
+        // service answers, Closed after CloseConnection or a dropped channel.
+        Empty,
+        Open,
+        Closed
     }
 }

@@ -168,6 +168,11 @@ namespace Torsalin.Common.Querying
             }
         }
 
+        /// <summary>
+        /// Pings that failed minus pings that answered for this subscription (ClientContext).
+        /// </summary>
+        public int AliveCheckCount { get; set; }
+
         public object Expression
         {
             get { return expression; }

@@ -53,6 +53,17 @@ namespace Torsalin.Common.Querying
             get { return state; }
         }
 
+        /// <summary>
+        /// Accepts the entity's changes once listeners have seen them: calls the entity's own
+        /// AcceptChanges() where it has one.
+        /// </summary>
+        public void AcceptChanges()
+        {
+            var meth = entity == null ? null : entity.GetType().GetMethod("AcceptChanges", Type.EmptyTypes);
+            if (meth != null)
+                meth.Invoke(entity, null);
+        }
+
         public AuditTemplate AuditTemplate
         {
             get { return this.auditTemplate; }

@@ -513,6 +513,21 @@ namespace Torsalin.Common.Querying
         /// </summary>
         void Stop(int waitTimeout = 300);
 
+        /// <summary>
+        /// Id of the user's work session, set by the caller.
+        /// </summary>
+        string SessionID { get; set; }
+
+        /// <summary>
+        /// Stores a new object.
+        /// </summary>
+        void Create(object obj);
+
+        /// <summary>
+        /// Runs an operation against this context and returns its result.
+        /// </summary>
+        TResult PerformOperation<TResult>(ClientOperation<TResult> operation);
+
     }
 
     /// <summary>

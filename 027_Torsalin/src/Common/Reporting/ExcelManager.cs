@@ -51,6 +51,7 @@ namespace Torsalin.Common.Reporting
             // Report files are kept for five minutes by default. The value can be changed through
             // ReportKeepTimeOut.
             this.reportKeepTimeOut = TimeSpan.FromMinutes(5);
+            this.pathManager = Torsalin.ReferenceCollector.RC.GetUnsafe<IPathManager>();
         }
 
         /// <summary>
@@ -61,7 +62,7 @@ namespace Torsalin.Common.Reporting
         /// <returns>The new excel work book file</returns>
         public IExcelWriter CreateNew(string fileName, OverwriteMode overwriteMode = OverwriteMode.None)
         {
-            return new ExcelSegmentor(fileName, this, overwriteMode);
+            return new ExcelWriter(fileName, null, overwriteMode);
         }
 
         /// <summary>
@@ -74,19 +75,19 @@ namespace Torsalin.Common.Reporting
         /// <exception cref="System.IO.FileNotFoundException">Template file not found</exception>
         public IExcelWriter OpenTemplate(string templateFileName, string filePath = null, bool overWriteOld = true)
         {
-            // Templates are always looked up under TemplatPath, and a missing template fails
+            // Templates are always looked up under Templates, and a missing template fails
             // before any output name or folder is made.
-            string fileLocation = System.IO.Path.Combine(this.pathManager.TemplatPath, templateFileName);
+            string fileLocation = System.IO.Path.Combine(this.pathManager.Templates, templateFileName);
 
             if (!System.IO.File.Exists(fileLocation))
             {
                 throw new FileNotFoundException("Template file not found", fileLocation);
             }
             
-            // This also makes sure the target folder exists, through EnsurePathIsAvailable.
+            // This also makes sure the target folder exists.
             var fileName = this.GenerateFileName(templateFileName, filePath, overWriteOld);
 
-            return new ExcelSegmentor(fileName, this);
+            return new ExcelWriter(fileName, fileLocation);
         }
 
         /// <summary>
@@ -99,7 +100,7 @@ namespace Torsalin.Common.Reporting
         /// <exception cref="System.IO.FileNotFoundException">Template file not found</exception>
         public IExcelWriter OpenTemplate(string templateFileName, string filePath, string fileName)
         {
-            string fileLocation = System.IO.Path.Combine(this.pathManager.TemplatPath, templateFileName);
+            string fileLocation = System.IO.Path.Combine(this.pathManager.Templates, templateFileName);
 
             if (!System.IO.File.Exists(fileLocation))
             {
@@ -107,7 +108,7 @@ namespace Torsalin.Common.Reporting
             }
 
             // The given file name is used exactly as passed, and filePath is not used to build it.
-            return new ExcelSegmentor(fileName, this);
+            return new ExcelWriter(fileName, fileLocation);
         }
 
         /// <summary>
@@ -119,7 +120,7 @@ namespace Torsalin.Common.Reporting
         /// <exception cref="System.IO.FileNotFoundException">Template file not found</exception>
         public IExcelWriter OpenTemplateInMemory(string templateFileName)
         {
-            string fileLocation = System.IO.Path.Combine(this.pathManager.TemplatPath, templateFileName);
+            string fileLocation = System.IO.Path.Combine(this.pathManager.Templates, templateFileName);
 
             if (!System.IO.File.Exists(fileLocation))
             {
@@ -130,7 +131,7 @@ namespace Torsalin.Common.Reporting
             // dated name.
             string fileName = this.GenerateFileName(templateFileName, true);
 
-            return new ExcelSegmentor(fileName, this);
+            return new ExcelWriter(fileName, fileLocation);
         }
 
         /// <summary>
@@ -194,8 +195,8 @@ namespace Torsalin.Common.Reporting
             DateTime dNow = DateTime.Now;
 
             var directoryPath = myDocumentsFolder ? 
-                    MainEnvironment.MyDocumentPath :
-                    this.pathManager.LocalDataPath;
+                    this.pathManager.MyDocuments :
+                    this.pathManager.ReportTempPath;
 
             // The name is built as template name, date, time slot, thread id and extension. The
             // time slot scales the time of day to 0..65535, so at noon it is 0xffff * 0.5 = 32767.
@@ -222,7 +223,7 @@ namespace Torsalin.Common.Reporting
         /// <returns>Returns the new file name</returns>
         private string GenerateFileName(string templateFileName, string location, bool overWriteOld = true)
         {
-            this.pathManager.EnsurePathIsAvailable(location);
+            Directory.CreateDirectory(location);
 
             var ext = Path.GetExtension(templateFileName);
 
@@ -274,15 +275,19 @@ namespace Torsalin.Common.Reporting
         {
             var filePath = fileName;
 
-            // In Rename mode any given name is ignored and a fresh dated name in LocalDataPath is
+            // In Suffix mode any given name is ignored and a fresh dated name in ReportTempPath is
             // used instead.
-            if (string.IsNullOrEmpty(filePath) || overwriteMode == OverwriteMode.Rename)
+            if (string.IsNullOrEmpty(filePath) || overwriteMode == OverwriteMode.Suffix)
             {
-                filePath = this.GenerateFileName(writer.WorkBookFileName, false);
+                filePath = this.GenerateFileName(writer.FileName, false);
             }
 
             // The stream stays open until the document below is disposed. The package writes its
             // parts into it on dispose, so the Close call must stay after the using block.
+            // The writer's content is saved first and copied to the target name when that differs.
+            writer.Save();
+            if (!string.Equals(Path.GetFullPath(writer.FileName), Path.GetFullPath(filePath), StringComparison.OrdinalIgnoreCase))
+                File.Copy(writer.FileName, filePath, true);
             FileStream fileStream = File.Open(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite);
 
             using (SpreadsheetDocument excelDoc = SpreadsheetDocument.Open(fileStream, true))
@@ -307,7 +312,7 @@ namespace Torsalin.Common.Reporting
                 excelDoc.WorkbookPart.ThemePart.Theme.Save(excelDoc.WorkbookPart.ThemePart.GetStream(FileMode.Create, System.IO.FileAccess.ReadWrite));
                 excelDoc.WorkbookPart.ThemePart.Theme.Save(excelDoc.WorkbookPart.ThemePart.GetStream(FileMode.Open, System.IO.FileAccess.ReadWrite));
 
-                ((ExcelSegmentor)writer).WattForSave(excelDoc);
+                ((ExcelWriter)writer).WattForSave(excelDoc);
             }
 
             fileStream.Close();

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace Torsalin.Common.Reporting
 {
     internal static class Extensions
@@ -116,6 +118,45 @@ namespace Torsalin.Common.Reporting
 
         public static void CheckColumnName(object column)
         {
+            var name = column as string;
+            if (string.IsNullOrEmpty(name) || name.Any(c => c < 'A' || c > 'Z'))
+                throw new System.ArgumentException("Column name must be capital Latin letters: " + column, "column");
+        }
+
+        /// <summary>
+        /// First cell of a merged region (a MergeCell or an "A1:B2" reference).
+        /// </summary>
+        public static string GetBeginCellRef(this object merge)
+        {
+            return MergeReference(merge).Split(':')[0];
+        }
+
+        public static string GetEndCellRef(this object merge)
+        {
+            var parts = MergeReference(merge).Split(':');
+            return parts[parts.Length - 1];
+        }
+
+        private static string MergeReference(object merge)
+        {
+            var mergeCell = merge as DocumentFormat.OpenXml.Spreadsheet.MergeCell;
+            return mergeCell != null ? mergeCell.Reference.Value : merge.ToString();
+        }
+
+        /// <summary>
+        /// The column letters of a cell reference: "AB12" gives "AB".
+        /// </summary>
+        public static string TrimRowIndex(this object cellRef)
+        {
+            return new string(cellRef.ToString().TakeWhile(char.IsLetter).ToArray());
+        }
+
+        /// <summary>
+        /// The row number of a cell reference: "AB12" gives 12.
+        /// </summary>
+        public static int RowIndexFromCellRef(this object cellRef)
+        {
+            return int.Parse(new string(cellRef.ToString().SkipWhile(char.IsLetter).ToArray()), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         #endregion

@@ -124,6 +124,8 @@ namespace Torsalin.Common.Scheduling
       EndDate = dt_end != null ? DateTime.Parse(dt_end) : (DateTime?)null;
       StartTime = tm_start != null ? TimeSpan.Parse(tm_start) : (TimeSpan?)null;
       EndTime = tm_end != null ? TimeSpan.Parse(tm_end) : (TimeSpan?)null;
+      // The positional form carries no active flag, so it is active; the named form gives it at index 6.
+      Active = parameters.Count <= 6 || parameters[6].Trim() == "Active";
     }
   }
 }

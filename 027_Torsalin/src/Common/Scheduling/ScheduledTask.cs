@@ -14,6 +14,10 @@ namespace Torsalin.Common.Scheduling
         private IRunnable runnable;
         private IList<ISchedule> schedules;
         private DateTime? nextExecutionTime;
+        /// <summary>
+        /// Set by the Scheduler once it has handed the task to the executor.
+        /// </summary>
+        internal bool started;
 
         #endregion
 
@@ -59,8 +63,8 @@ namespace Torsalin.Common.Scheduling
         #region Methods
 
         /// <summary>
-        /// Sets nextExecutionTime from checkTime. When the first schedule is OnStart, the time is
-        /// always null.
+        /// Sets nextExecutionTime from checkTime. When the first schedule is OnStart, the task is
+        /// due at once until the scheduler has started it, and never after.
         /// </summary>
         public void UpdateNextExecutionTime(DateTime checkTime)
         {
@@ -68,7 +72,7 @@ namespace Torsalin.Common.Scheduling
 
             if (schedules[0] is OnStartSchedule)
             {
-                nextExecutionTime = null;
+                nextExecutionTime = started ? (DateTime?)null : DateTime.MinValue;
                 return;
             }
 

@@ -223,7 +223,15 @@ namespace Torsalin.Common.Scheduling
 
         bool IScheduler.WaitExecutingTasks(int waitTimeout)
         {
-            return eventWaiting.WaitOne(waitTimeout);
+            // Waits until the executor holds none of the tasks, so that it returns once they end
+            // even while tasks stay scheduled.
+            DateTime until = DateTime.Now.AddMilliseconds(waitTimeout);
+            while (executor.ExecutingTasks.Count > 0)
+            {
+                if (waitTimeout != Timeout.Infinite && DateTime.Now >= until) return false;
+                Thread.Sleep(10);
+            }
+            return true;
         }
 
         IList<ScheduledTaskInfo> IScheduler.GetSheduledTasks()
@@ -355,6 +363,7 @@ namespace Torsalin.Common.Scheduling
                         // Hands snapshots to the caller, so the caller can use them without
                         // holding the lock.
                         executionList.Add(new ScheduledTask(taskList[i]));
+                        taskList[i].started = true;
                     }
                 }
             }

@@ -15,7 +15,7 @@ namespace Torsalin.Common.Serialization
     /// <summary>
     /// XML的序列化与反序列化工具类
     /// </summary>
-    public class XmlSerializationHelper
+    public static class XmlSerializationHelper
     {
         /// <summary>
         /// 把对象序列化成Xml内容
@@ -124,7 +124,7 @@ namespace Torsalin.Common.Serialization
         /// </summary>
         /// <returns>(的Xml字符串</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static XElement Obj2XElementDataContractSerializer(object data)
+        public static XElement Obj2XElementDataContractSerializer(this object data)
         {
             DataContractSerializer dcs = SerializerCache.GetDataContractSerializer(data.GetType());
             using (var stringWriter = new ExtentedStringWriter(new StringBuilder(), null, new UTF8Encoding(false)))

@@ -26,7 +26,18 @@ namespace Torsalin.MetaData.Configuration
             [EnumMember]
             ClientContext,
             [EnumMember]
-            This
+            This,
+            // Binding sources read by ClientContext.GetDataByDefinition.
+            [EnumMember] Constant,
+            [EnumMember] ConstantList,
+            [EnumMember] CurrentUser,
+            [EnumMember] EntityFramework,
+            [EnumMember] LocalProperty,
+            [EnumMember] RelatedProperty,
+            [EnumMember] LocalField,
+            [EnumMember] Method,
+            [EnumMember] EnumMember,
+            [EnumMember] Custom
         };
 
         /// <summary>
@@ -62,6 +73,13 @@ namespace Torsalin.MetaData.Configuration
             get { return sourceType; }
             set { sourceType = value; }
         }
+
+        // The property, field, method, enum member or type name a binding reads (ClientContext.GetDataByDefinition).
+        [DataMember]
+        public string UserDataSource { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
 
         [DataMember]
         public string Type

@@ -37,6 +37,10 @@ namespace Torsalin.MetaData.Configuration
         /// Stays null until deserialized or assigned internally; callers must allow for a missing
         /// list.
         /// </summary>
+        // The left side of the condition, resolved by ClientContext.GetFilterFromConfiguration.
+        [DataMember]
+        public DataSourceDefinition LeftValueDataSource { get; set; }
+
         [DataMember]
         public List<IDataDefinition> DataSources
         {

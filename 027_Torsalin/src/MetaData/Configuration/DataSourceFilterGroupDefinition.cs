@@ -11,7 +11,7 @@ namespace Torsalin.MetaData.Configuration
     [DataContract]
     [KnownType(typeof(DataValueDefinition))]
     [KnownType(typeof(DataSourceDefinition))]
-    public class DataSourceFilterGroupDefinition
+    public class DataSourceFilterGroupDefinition : DataSourceFilterDefinition
     {
         /// <summary>
         /// Фильтр запроса данных ( вложенная группа фильтров

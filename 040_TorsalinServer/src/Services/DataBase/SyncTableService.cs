@@ -8,20 +8,13 @@ namespace Torsalin.Server.Services.DataBase
     using System.Xml;
     using Torsalin.Common;
     using Torsalin.Common.DataBase;
-    using Torsalin.Interfaces.DataModels.Options.SyncOptions;
     using Torsalin.Interfaces.Environment;
     using Torsalin.MetaData.Configuration;
     using Torsalin.MetaData.Configuration.DOD;
-    using Torsalin.Interfaces.IO;
-    using Torsalin.MetaData.Managment.Contracts;
     using Torsalin.MetaData.Interfaces;
-    using Torsalin.Network.WcfClient;
-    using Torsalin.Server.DataBase;
-    using Torsalin.Server.Management.Contracts;
     using System.Data.SqlClient;
     using Data.Common.Model;
     using System.Data.Entity;
-    using Torsalin.MetaData.Implementation.Relations;
 
     /// <summary>
     /// Данный сервис является связующим звеном между датацентров и удалёнными серверами. 

@@ -1,13 +1,10 @@
 using Torsalin.Common;
 
-using Torsalin.Server.Common.Utils;
 using Torsalin.Server.Configuration;
-using Torsalin.Server.Modules;
 
 using Torsalin.MetaData.Interfaces;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.DOD;
-using Torsalin.Server.Common.Data.Access.DOD;
 using System.Xml;
 
 

@@ -7,9 +7,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 using Data.Common.Model;
 using Torsalin.Common.DataBase;
-using Torsalin.Common.Linq;
 using Torsalin.Common.Querying;
-using Torsalin.Server.Services.Management.OMH;
 using Torsalin.Server.Services.Processing;
 namespace Torsalin.Server.Services.DataBase {
 #region ClassDoc

@@ -2,7 +2,6 @@ using System;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Manager;
 using Torsalin.Server.Management.Registry;
-using Torsalin.Server.Services.Contracts;
 
 namespace Torsalin.Server.Services.Mail
 {

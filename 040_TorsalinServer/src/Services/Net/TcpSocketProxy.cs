@@ -417,6 +417,9 @@ namespace Torsalin.Server.Services.Net
                 {
                     if (this.stopRequested)
                         return;
+                    // A client already closed by its callback throws here; the others are still closed.
+                    try
+                    {
                     log.Debug("Остановка отношений соединений  - {0}", x.Key.Client.RemoteEndPoint);
                     var readClient = x.Key;
                     var writeClient = x.Value;
@@ -427,6 +430,11 @@ namespace Torsalin.Server.Services.Net
                         SafeCloseTcpClient(readClient);
                     if (writeClient.Connected)
                         SafeCloseTcpClient(writeClient);
+                    }
+                    catch (Exception ex)
+                    {
+                        log.Error(ex.Message);
+                    }
                 }
                 inToOutClients.Clear();
             

@@ -11,7 +11,6 @@ using System.ServiceModel;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Data.Objects;
-using Torsalin.ContextGenerator;
 using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.UI;
 using Torsalin.MetaData.Interfaces;

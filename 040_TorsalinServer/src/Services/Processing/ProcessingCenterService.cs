@@ -1,24 +1,13 @@
 using System;
 using System.Xml;
 using System.ServiceModel;
-using Torsalin.Server.Databases;
 using System.Data.Entity;
 using Torsalin.Common.Collections;
 using Torsalin.Common.Querying;
-using Torsalin.Extensions.Casting;
-using Torsalin.Common.Reflection;
-using Torsalin.Common.Metadata;
-using Torsalin.Data.Model;
-using Torsalin.Server.Processing.Extensions;
-using Torsalin.Metadata;
-using Torsalin.Server.Database;
 using Torsalin.Common.Data;
-using Torsalin.Server.Hardware;
 using Torsalin.Common.Logging;
 using Ionic.Zip;
 using System.Xml.Serialization;
-using Torsalin.Extensions.Linq;
-using Torsalin.Common.Transferring;
 
 namespace Torsalin.Server.Services.Processing
 {

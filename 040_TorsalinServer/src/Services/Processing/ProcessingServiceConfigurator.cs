@@ -1,5 +1,4 @@
 using Torsalin.Server.Configuration;
-using Torsalin.Server.View;
 using System.Xml;
 using System.Windows.Forms;
 using Torsalin.Common;

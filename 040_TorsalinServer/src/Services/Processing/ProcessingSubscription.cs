@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Torsalin.Common;
-using Torsalin.Server.Message;
 using Torsalin.Common.Querying;
-using Torsalin.Extensions.Casting;
 
 namespace Torsalin.Server.Services.Processing
 {

@@ -6,19 +6,11 @@ using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
 using Torsalin.Interfaces;
 using Torsalin.Common.Reporting;
-using Torsalin.common.Extensions;
-using Torsalin.Serialization.Json;
 using Torsalin.Environment;
-using Torsalin.Configuration;
-using Torsalin.Common.Validation;
 using Torsalin.Common.Management;
-using Torsalin.Common.TransactionManagement;
-using Torsalin.Interfaces.Audit;
 using Torsalin.Interfaces.Statistic;
-using Torsalin.Interfaces.Processing.ReportMDDescription;
 using Torsalin.Server.Services.Processing.MessageDriven;
 
-using ExceptionHandling = Torsalin.Common.ExceptionHandling;
 
 namespace Torsalin.Server.Services.Reporting
 {

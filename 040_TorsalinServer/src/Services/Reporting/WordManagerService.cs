@@ -1,7 +1,6 @@
 using Torsalin.Common;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Reporting;
-using Torsalin.Common.Resources;
 using Torsalin.Server.Management;
 
 namespace Torsalin.Server.Services.Reporting

@@ -313,6 +313,10 @@ namespace Torsalin.Server.Services.Threading
         {
             if (scheduler != null)
             {
+                // The schedule is dropped and the running tasks awaited first: the scheduler's
+                // Dispose waits for an empty schedule, which only its running worker reports.
+                scheduler.Clear();
+                scheduler.WaitExecutingTasks(System.Threading.Timeout.Infinite);
                 scheduler.Stop(System.Threading.Timeout.Infinite);
             }
         }

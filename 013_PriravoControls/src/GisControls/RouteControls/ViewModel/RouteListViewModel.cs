@@ -5,6 +5,7 @@ using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;
 using Torsalin.Exceptions;
 using Torsalin.GenUI.Controls;
+using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
@@ -87,7 +88,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
                 IsActive=true
             };
 
-            ShowRouteCard(item, CardEditMode.Inserted);
+            ShowRouteCard(item, CardEditMode.Insert);
         }
 
         protected override void EditInternal()
@@ -102,7 +103,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 
             if (item != null)
             {
-                ShowRouteCard(item, CardEditMode.Edited);
+                ShowRouteCard(item, CardEditMode.Update);
             }
         }
 

@@ -11,6 +11,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 	using Torsalin.Enums;
 	using Torsalin.Exceptions;
 	using Torsalin.GenUI.Interfaces;
+	using Torsalin.GenUI.Enums;
 	using Torsalin.Interfaces.Environment;
 	using Torsalin.Interfaces.Logging;
 	using Torsalin.UI.Adjustment;
@@ -24,6 +25,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 	using System.Linq;
 	using System.Windows;
 	using ModalMessageBox = Torsalin.UI.WPF.ModalMessageBox;
+	using ReferenceCollector = Torsalin.ReferenceCollector;
 
 	/// <summary>
 	/// View model for the waypoint (ППМ) grid. It opens add and edit cards and deletes waypoints
@@ -193,7 +195,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 				RoutePointCard card = new RoutePointCard();
 				// A fresh Guid is given here so the new point has its identity before the card
 				// saves it. UpdateData refreshes the grid after the card finishes.
-				card.Initialize(new Tuple<RoutePoint, Action, CardEditMode, Tuple<Action<bool>>>(new RoutePoint { Id = Guid.NewGuid() }, this.UpdateData, CardEditMode.Inserted, new Tuple<Action<bool>>(this.CloseCardContaitener)));
+				card.Initialize(new Tuple<RoutePoint, Action, CardEditMode, Tuple<Action<bool>>>(new RoutePoint { Id = Guid.NewGuid() }, this.UpdateData, CardEditMode.Insert, new Tuple<Action<bool>>(this.CloseCardContaitener)));
 				this.CardContainerContent = card;
 				this.CardContainerVisibility = Visibility.Visible;
 			}
@@ -230,7 +232,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 				}
 
 				RoutePointCard card = new RoutePointCard();
-				card.Initialize(new Tuple<RoutePoint, Action, CardEditMode, Tuple<Action<bool>>>(elem, this.UpdateData, CardEditMode.Edited, new Tuple<Action<bool>>(this.CloseCardContaitener)));
+				card.Initialize(new Tuple<RoutePoint, Action, CardEditMode, Tuple<Action<bool>>>(elem, this.UpdateData, CardEditMode.Update, new Tuple<Action<bool>>(this.CloseCardContaitener)));
 
 				this.CardContainerContent = card;
 				this.CardContainerVisibility = Visibility.Visible;
@@ -440,7 +442,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 					this.listCreateSegments.Remove(elem);
 
 					RouteSegmentCard card = new RouteSegmentCard();
-					card.Initialize(new Tuple<RouteSegment, Action<bool>, CardEditMode, bool>(elem, this.CreatedSegmets, CardEditMode.Inserted, false));
+					card.Initialize(new Tuple<RouteSegment, Action<bool>, CardEditMode, bool>(elem, this.CreatedSegmets, CardEditMode.Insert, false));
 					this.CardContainerContent = card;
 					this.CardContainerVisibility = Visibility.Visible;
 				}

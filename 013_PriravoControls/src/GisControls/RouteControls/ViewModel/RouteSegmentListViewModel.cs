@@ -1,6 +1,7 @@
 namespace Priravo.Controls.GisControls.RouteControls.ViewModel {
 
     using System;
+    using Torsalin.GenUI.Enums;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
@@ -112,7 +113,7 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel {
                 var segmentCard = new RouteSegmentCard();
                 
                 // The card gets the close callback, so it reports back whether it saved.
-                segmentCard.Initialize(new Tuple<RouteSegment, Action<bool>, CardEditMode, bool>(selectedItem, CloseCardContaitener, CardEditMode.Edited, true));
+                segmentCard.Initialize(new Tuple<RouteSegment, Action<bool>, CardEditMode, bool>(selectedItem, CloseCardContaitener, CardEditMode.Update, true));
                 CardContainerContent = segmentCard;
                 CardContainerVisibility = Visibility.Visible;
 

@@ -196,12 +196,12 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
 			{
 				// Any mode other than Edit is treated as a new record, and so is Edit without an
 				// id.
-				if (!dataOwnerQueryAbonentId.HasValue || cardEditMode != CardEditMode.Edit)
+				if (!dataOwnerQueryAbonentId.HasValue || cardEditMode != CardEditMode.Update)
 				{// Создание нового ответственного
 					Title = "Новый ответственный";
 					LoadData();
 				}
-				else if (cardEditMode == CardEditMode.Edit)
+				else if (cardEditMode == CardEditMode.Update)
 				{// Открытие на редактирование 
 					// First throws if the record is missing, and the general catch below turns
 					// that into a load error.
@@ -294,7 +294,7 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
 
 				// Сохранение заполненного запроса (Значение 1, Значение 2, Значение 3)
 				Data.Galretia.Model.Old.DataOwnerQueryValue doqv = null;
-				if (cardEditMode == CardEditMode.Edit)
+				if (cardEditMode == CardEditMode.Update)
 				{// Редактирование
 					doqv = context.GetList<Data.Galretia.Model.Old.DataOwnerQueryValue>(t => t)
 						.FirstOrDefault(p => p.DataOwnerQueryValueId == Doqa.DataOwnerQueryValueId);
@@ -349,7 +349,7 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
 
 				// Сохранение ответственного (Конкрентный Абонент для данного запроса)
 				Data.Galretia.Model.Old.DataOwnerQueryAbonent doqa = null;
-				if (cardEditMode == CardEditMode.Edit)
+				if (cardEditMode == CardEditMode.Update)
 				{// Редактирование
 					doqa = context.GetList<Data.Galretia.Model.Old.DataOwnerQueryAbonent>(t => t)
 						.FirstOrDefault(p => p.DataOwnerQueryAbonentId == Doqa.DataOwnerQueryAbonentId);
@@ -379,7 +379,7 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
 
 				// After the first successful save the card switches to Edit, so saving again
 				// updates these rows instead of inserting new ones.
-				cardEditMode = CardEditMode.Edit;
+				cardEditMode = CardEditMode.Update;
 
 				return true;
 			}

@@ -110,7 +110,7 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
             {
                 // Throws a NullReferenceException, caught below, when nothing is selected. The
                 // card always opens read-only from this command.
-                RC.GetUnsafe<IEditorManager>().OpenEditor("DataOwnerQueryAbonent", objectKey: SelectedItem.DataOwnerQueryAbonentId, editMode: CardEditMode.ReadOnly);
+                RC.GetUnsafe<IEditorManager>().OpenEditor("DataOwnerQueryAbonent", objectKey: SelectedItem.DataOwnerQueryAbonentId, editMode: CardEditMode.Preview);
             }
             catch (UIException ex)
             {

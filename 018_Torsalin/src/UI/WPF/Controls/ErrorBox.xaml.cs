@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.UI.MVVM;
+using Torsalin.UI.WPF.Helpers;
 using Media = System.Windows.Media;
 
 namespace Torsalin.UI.WPF.Controls

@@ -8,7 +8,7 @@ namespace Torsalin.UI.WPF.Helpers
     /// <summary>
     /// Класс вспомогательных методов обработки исключений
     /// </summary>
-    public static class ExceptionHelper
+    public static partial class ExceptionHelper
     {
 		/// <summary>
 		/// Обработать исключение со стандартной реализацией пользовательского интерфейса

@@ -10,9 +10,14 @@ namespace Priravo.Bkpo.UI.Controls.Tkl.ViewModel
 {
 	public class TklPhotoConverter : IValueConverter
 	{
+		/// <summary>
+		/// Reverse of GetMediaString: one path per line; null or blank media gives null.
+		/// </summary>
 		public static List<string> GetPhotoPath( string media )
 		{
-			return null;
+			if( string.IsNullOrWhiteSpace(media) )
+				return null;
+			return media.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0).ToList();
 		}
 
 		public static string GetMediaString( List<FileInfo> photos )

@@ -6,7 +6,6 @@ using Torsalin.Common.Scheduling;
 using Torsalin.Common.Threading;
 using Torsalin.Server.Services.Context;
 using Torsalin.Server.Services.DataBase.Archive.Command;
-using Torsalin.Server.Services.DataBase.Runner;
 using Torsalin.Server.Services.Management;
 using Torsalin.Server.Services.Processing;
 using System;

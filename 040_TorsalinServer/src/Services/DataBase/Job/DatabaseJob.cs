@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using Torsalin.Common;
-using Torsalin.Common.Exceptions;
 using Torsalin.Common.Logging;
 using System.Data.SqlClient;
 using Torsalin.Common.Data;
@@ -31,7 +30,7 @@ namespace Torsalin.Server.Services.DataBase.Job
         /// <summary>
         /// The default logger of this subsystem
         /// </summary>
-        private Logger _logger = GlobalSettings.Default.GetLogger("torsalin.Database.Job");
+        private Logger _logger = Logger.GetLogger("torsalin.Database.Job");
         /// <summary>
         /// Query to execute on target database
         /// </summary>
@@ -139,18 +138,18 @@ namespace Torsalin.Server.Services.DataBase.Job
             {
                 // ExecuteJob only checks that configuration, data source and query are all set,
                 // and throws on the first one missing; it sends nothing to the database.
-                throw new InvalidConfigurationException("Job configuration is null !");
+                throw new System.Configuration.ConfigurationErrorsException("Job configuration is null !");
             }
 
             if (this._dataSourceSetting == null)
             {
-                throw new InvalidConfigurationException("DatasourceSetting is null !");
+                throw new System.Configuration.ConfigurationErrorsException("DatasourceSetting is null !");
             }
 
             // A query that is empty or only whitespace fails the same way as a null one.
             if (String.IsNullOrWhiteSpace(this._query))
             {
-                throw new InvalidConfigurationException("Query is null !");
+                throw new System.Configuration.ConfigurationErrorsException("Query is null !");
             }  
         }
 
@@ -160,22 +159,18 @@ namespace Torsalin.Server.Services.DataBase.Job
         /// </summary>
         public SqlConnection GetSqlConnection()
         {
-            // Host and port are joined with a comma, the SqlClient form for an explicit port, e.g.
-            // Host "db1" and Port 1433 give "db1,1433".
+            // The server name carries an explicit port in the SqlClient form, e.g. "db1,1433".
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
             // A null setting here throws NullReferenceException, because this method does not run
             // the ExecuteJob checks.
-            builder.DataSource = this._dataSourceSetting.Host + "," + this._dataSourceSetting.Port;
+            builder.DataSource = this._dataSourceSetting.DataSource;
 
-            builder.InitialCatalog = this._dataSourceSetting.Database;
+            builder.InitialCatalog = this._dataSourceSetting.InitialCatalog;
 
-            builder.UserID = this._dataSourceSetting.Username;
+            builder.UserID = this._dataSourceSetting.UserID;
             builder.Password = this._dataSourceSetting.Password;
 
                                     
-            // Timeout is passed straight to the "Connection Timeout" keyword, which SqlClient
-            // reads as seconds for opening the connection.
-            builder.Add("Connection Timeout", this._dataSourceSetting.Timeout);
 
             var connection = new SqlConnection(builder.ConnectionString);
 

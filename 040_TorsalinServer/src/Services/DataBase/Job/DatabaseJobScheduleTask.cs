@@ -49,9 +49,9 @@ namespace Torsalin.Server.Services.DataBase.Job
         /// </summary>
         public void Run()
         {
-            // The state goes to Running before the job runs and back to Ready afterwards, even
+            // The state goes to Started before the job runs and back to Pooled afterwards, even
             // when the job threw.
-            this.State = TaskState.Running;
+            this.State = TaskState.Started;
 
             // Exceptions are logged and not rethrown, so a failed run never reaches the scheduler.
             try
@@ -65,7 +65,7 @@ namespace Torsalin.Server.Services.DataBase.Job
                 _workJob.Logger.Error(exception.ToString());
             }
 
-            this.State = TaskState.Ready;
+            this.State = TaskState.Pooled;
         }
 
         /// <summary>

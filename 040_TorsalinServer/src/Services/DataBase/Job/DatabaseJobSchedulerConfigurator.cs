@@ -1,13 +1,9 @@
-using Torsalin.Server.System.Services;
 using Torsalin.Server.Configuration;
 using Torsalin.Common;
-using Torsalin.Common.Exceptions;
-using Torsalin.Common.Validation;
 using System.Xml;
 using Torsalin.Common.Helpers;
 
 using System.Data.Common;
-using Torsalin.Common.Scheduling.StartConditions;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Scheduling;
 using Torsalin.Common.Data;       

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic; 
-using Torsalin.Server.System.Services;
 using Torsalin.Common;
 using System.Data.SqlClient;
 using System.Linq;
@@ -10,7 +9,7 @@ using Torsalin.Common.Threading;
 using Torsalin.Common.Scheduling;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Data;
-using Torsalin.Server.Services.Storage;
+using Torsalin.ReferenceCollector;
 using Torsalin.Server.Services.DataBase.Job;
  
 
@@ -24,14 +23,14 @@ namespace Torsalin.Server.Services.DataBase.Job
         /// <summary>
         /// The default log
         /// </summary>
-        Logger _log = GlobalSettings.Default.GetLogger("torsalin.Services.DatabaseJobSchedular");
+        Logger _log = Logger.GetLogger("torsalin.Services.DatabaseJobSchedular");
               
 
 
         /// <summary>
         /// The <see cref="IRootContextService"/> instance.
         /// </summary>
-        IRootContextService _rootContextService = ServiceContainer.Default.GetService<IRootContextService>();
+        IRootContextService _rootContextService = RC.IsRegistered<IRootContextService>() ? RC.Get<IRootContextService>() : null;
         
         
         /// <summary>
@@ -63,6 +62,16 @@ namespace Torsalin.Server.Services.DataBase.Job
             set;
         }
 
+        /// <summary>
+        /// The jobs, one child element each: a name attribute, a schedule attribute and the query
+        /// as the element's text.
+        /// </summary>
+        public XElement Configuration
+        {
+            get;
+            set;
+        }
+
 
         /// <summary>
         /// Configures the jobs to be scheduled from the specified data.
@@ -83,9 +92,12 @@ namespace Torsalin.Server.Services.DataBase.Job
                     this._log.Debug("Setting job name={0}", entry.Key);
                     DatabaseJob job;
 
-                    // Every entry becomes a BaseExecuteJob whatever its configuration holds, and
-                    // its query, data source and schedules are not set here.
+                    // Every entry becomes a BaseExecuteJob whatever its configuration holds; its
+                    // query is the element's text and it runs on the service's data source.
                     job = new BaseExecuteJob();
+                    job.Query = entry.Value.Value;
+                    job.DataSourceSetting = new DataSourceSetting(this.DataSource);
+                    job.Schedules.AddRange(ScheduleParser.ToSchedule((string)entry.Value.Attribute("schedule")));
                  
                     // Jobs share the service logger, so task failures are logged under the
                     // service's logger name.
@@ -112,7 +124,8 @@ namespace Torsalin.Server.Services.DataBase.Job
         protected override void InitializeService()
         {
             // The scheduler must exist before StartService, which schedules through it.
-            this._scheduler = new StandaloneScheduler(this._log);
+            IExecutor executor = RC.Get<IExecutor>(this.SchedulerServiceName);
+            this._scheduler = new Scheduler(executor.MaxTreadsCount, executor);
             ParseJobsConfiguration(this.Configuration);
         }
 
@@ -129,9 +142,10 @@ namespace Torsalin.Server.Services.DataBase.Job
                 {
                    // Each schedule gets its own task object, so each has its own state and pooled
                    // time.
-                   this._scheduler.Schedule(new DatabaseJobScheduleTask(job), schedule);
+                   this._scheduler.AddTask(new DatabaseJobScheduleTask(job), new List<ISchedule> { schedule });
                 }
             }
+            this._scheduler.Start();
         }
 
         /// <summary>
@@ -139,6 +153,7 @@ namespace Torsalin.Server.Services.DataBase.Job
         /// </summary>
         protected override void StopService()
         {
+            this._scheduler.Stop(System.Threading.Timeout.Infinite);
         }
 
         /// <summary>
@@ -166,11 +181,11 @@ namespace Torsalin.Server.Services.DataBase.Job
             // Job : {Total:'2'}".
             states.Add(string.Format("Database Job : {{Total:'{0}'}}", this._jobs.Count));
 
-            // One line per job listing its schedule types joined by commas; a job with no
+            // One line per job listing its schedules joined by commas; a job with no
             // schedules shows an empty list.
             states.AddRange(from job in this._jobs
                             select (object)string.Format("Database Job '{0}' : {{Schedules:'{1}'}}", job.GetType().Name, string.Join(",", (from schedule in job.Schedules
-                                                                                                                                                                select schedule.ScheduleType.ToString()).ToArray())));
+                                                                                                                                                                select ScheduleParser.ToString(schedule)).ToArray())));
             return states;
         }
     }

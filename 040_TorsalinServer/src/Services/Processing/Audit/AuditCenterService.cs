@@ -1,6 +1,6 @@
 using System;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Processing;
+using Torsalin.ReferenceCollector;
 using Torsalin.Server.Services.Processing.Audit;
 namespace Torsalin.Server.Services.Processing.Audit
 {
@@ -40,7 +40,7 @@ namespace Torsalin.Server.Services.Processing.Audit
         protected override void InitializeService()
         {
             IProcessingCenter processingCenter =
-                ProcessingServiceAlpha.GetProcessingCenterByName(this.processingCenterName);
+                RC.IsRegistered<IProcessingCenter>(this.processingCenterName) ? RC.Get<IProcessingCenter>(this.processingCenterName) : null;
             if (processingCenter == null)
             {
                 throw new Exception(
@@ -49,7 +49,7 @@ namespace Torsalin.Server.Services.Processing.Audit
 
             this.processingCenter = processingCenter;
 
-            this.auditCenter = this.processingCenter.CreateAuditCenter();
+            this.auditCenter = new AuditCenter(this.processingCenter);
         }
 
         protected override void StartService()

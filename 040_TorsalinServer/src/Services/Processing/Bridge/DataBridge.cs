@@ -3,18 +3,9 @@
 using System;
 using System.Diagnostics;
 using System.Xml;
-using Torsalin.Common.Core;
 using Torsalin.Common.Environment;
 using Torsalin.Common.Querying;
 using Environment = System.Environment;
-using Torsalin.BackgroundProcess;
-using Torsalin.Server.Management.Configuration;
-using Torsalin.Common.Dynamics;
-using Torsalin.Server.Management.Processing.Batches;
-using Torsalin.Common.DynamicQuerying;
-using Torsalin.Server.Management.Processing.Bridge;
-using Torsalin.Server.Management.Processing.Data;
-using Torsalin.Server.Management.TypeServices.Factories;
 
 #endregion
 

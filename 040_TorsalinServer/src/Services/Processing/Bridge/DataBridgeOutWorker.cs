@@ -3,16 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Logging;
-using Torsalin.Extensions.Casting;
-using Torsalin.Common.Data.Derive;
 using System.Data.Entity;
 using System.Data;
-using Torsalin.Common.Metadata;
 using Torsalin.Common.Data;
-using Torsalin.Common.Reflection;
-using Torsalin.Data.Model;
-using Torsalin.Server.Services.Processing.Extensions;
-using Torsalin.Server.Database;
 
 namespace Torsalin.Server.Services.Processing.Bridge
 {

@@ -4,7 +4,6 @@ namespace Torsalin.Server.Services.Processing.Bridge
 
 	using System.Xml;
 	using Torsalin.Common.Logging;
-	using Torsalin.Server.Db;
 
 	#endregion
 

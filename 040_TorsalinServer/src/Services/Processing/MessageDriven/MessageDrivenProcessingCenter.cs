@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Torsalin.Common.Communication.Messages;
 using Torsalin.Common.Environment;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Querying.Progress.Command;
-using Torsalin.Common.Querying.Progress.Status;
-using Torsalin.Common.Querying.Query;
-using Torsalin.Common.Querying.Subscription;
-using Torsalin.Common.Querying.Subscription.Message;
 using Torsalin.Common.Threading;
 using Torsalin.Server.Configuration;
 using Torsalin.Server.Services.Processing.Progress;

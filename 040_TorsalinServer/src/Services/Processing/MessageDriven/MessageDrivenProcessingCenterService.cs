@@ -3,13 +3,8 @@ using Torsalin.Common.Collections;
 using Torsalin.Common.Configuration;
 using Torsalin.Common.Management;
 using Torsalin.Common.Querying;
-using Torsalin.Common.Querying.Filtering;
-using Torsalin.Common.Querying.Query;
-using Torsalin.Common.Querying.SelectionList;
 using Torsalin.Common.Threading;
-using Torsalin.Server.Data;
 using Torsalin.Server.Management;
-using Torsalin.Server.Management.Processing;
 using System.Collections.Generic;
 using System.Xml;
 

@@ -2,7 +2,6 @@ using System.Xml;
 using Torsalin.Common;
 using Torsalin.Common.Configuration;
 using Torsalin.Common.Management;
-using Torsalin.Common.Processing;
 using Torsalin.Common.Querying;
 using Torsalin.Server.Configuration;
 

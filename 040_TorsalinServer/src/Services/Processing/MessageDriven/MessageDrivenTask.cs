@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using Torsalin.Common;
 using Torsalin.Common.Querying;
 using Torsalin.Server.Services.Processing.Progress;
@@ -35,7 +36,7 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
         {
             try
             {
-                object response = ProcessRequest(MessageFromClient.Request);
+                object response = ProcessRequest(MessageFromClient.MessageBody);
 
                 // ExceptionInfo takes precedence over the result: when it is set, the value from
                 // ProcessRequest is never sent.
@@ -43,8 +44,8 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
                     SendMessage(ExceptionInfo);
                 else
                 {
-                    DataMessage responseMessage = MessageFactory.GetMessage(MessageSendMode.Response);
-                    responseMessage.Request = response;
+                    DataMessage responseMessage = new DataMessage();
+                    responseMessage.MessageBody = response;
                     SendMessage(responseMessage);
                 }
             }
@@ -81,8 +82,34 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
         }
 
         /// <summary>
+        /// Set by ProcessRequest when the request fails; it is sent to the client instead of the
+        /// result.
+        /// </summary>
+        protected DataMessage ExceptionInfo { get; set; }
+
+        /// <summary>
+        /// Sends the message back to the client that sent MessageFromClient, through the processing
+        /// center the request came from.
+        /// </summary>
+        protected void SendMessage(DataMessage message)
+        {
+            DataMessageHeader request = MessageFromClient.MessageHeader;
+            message.MessageHeader = new DataMessageHeader
+            {
+                MessageFrom = request.MessageTo,
+                MessageTo = request.MessageFrom,
+                MessageSubject = request.MessageSubject,
+                ClientId = request.ClientId,
+                UniqueMessageId = request.UniqueMessageId,
+                UserId = request.UserId,
+                SessionId = request.SessionId
+            };
+            SenderProcessingCenter.Update(new EntityStateEntry(message, EntityState.Added));
+        }
+
+        /// <summary>
         /// Implementations receive the request carried by MessageFromClient; the returned object
-        /// becomes the Request of the response message.
+        /// becomes the MessageBody of the response message.
         /// </summary>
         protected abstract object ProcessRequest(object request);
 

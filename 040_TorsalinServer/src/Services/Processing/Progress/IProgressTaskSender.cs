@@ -1,4 +1,6 @@
 using System;
+using Torsalin.Common.Querying;
+using Torsalin.Common.Threading;
 
 namespace Torsalin.Server.Services.Processing.Progress {
     /// <summary>
@@ -7,5 +9,10 @@ namespace Torsalin.Server.Services.Processing.Progress {
     public interface IProgressTaskSender {
         void RunProgressTask(ProgressTask task);
         IProcessingCenter ProcessingCenter { get; }
+        /// <summary>
+        /// Passes the task's state, progress, message or result on to the requesting client.
+        /// </summary>
+        void SendToClient(TaskState state, int percent = -1, MessageDrivenDictionary taskInfo = null, bool allowDecrease = false,
+            string subText = null, bool isCriticalSubText = false, bool isShowMsgBox = false, object response = null);
     }
 }

@@ -4,7 +4,6 @@ using Torsalin.Common;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Threading;
-using Torsalin.Server.Management.Processing;
 
 namespace Torsalin.Server.Services.Processing.Progress
 {
@@ -15,12 +14,12 @@ namespace Torsalin.Server.Services.Processing.Progress
     public abstract class ProgressTask : IDisposable, IRunnable
     {
         private bool disposed;
-        private TaskState state = TaskState.Starting;
+        private TaskState state = TaskState.Pooled;
         private DateTime pooledTime = DateTime.Now;
 
         private IProgressTaskSender progressTaskSender;
 
-        private Logger log = new Logger(typeof(ProgressTask));
+        private Logger log = Logger.GetLogger(typeof(ProgressTask));
         /// <summary>
         /// -1 means no progress has been reported yet; SendToClientProgress overwrites it with the
         /// last value sent.
@@ -94,29 +93,29 @@ namespace Torsalin.Server.Services.Processing.Progress
         }
 
         /// <summary>
-        /// Moves Starting to Running, runs the work, and turns a Cancelling state set during
-        /// RunTask into Cancelled; a task in any other state skips RunTask.
+        /// Moves Pooled to Started, runs the work, and turns a cancel requested (IsCancelling)
+        /// during RunTask into Canceled; a task in any other state skips RunTask.
         /// </summary>
         public void Run()
         {
-            if (State == TaskState.Starting)
+            if (State == TaskState.Pooled)
             {
-                State = TaskState.Running;
+                State = TaskState.Started;
             }
 
-            if (State == TaskState.Running)
+            if (State == TaskState.Started)
             {
                 RunTask();
 
-                if (State == TaskState.Cancelling)
+                if (IsCancelling)
                 {
-                    State = TaskState.Cancelled;
+                    State = TaskState.Canceled;
                 }
             }
 
-            // A task still in Starting here (state changed elsewhere) is not disposed; every other
+            // A task still in Pooled here (state changed elsewhere) is not disposed; every other
             // path disposes after the run attempt.
-            if (State != TaskState.Starting)
+            if (State != TaskState.Pooled)
             {
                 try
                 {
@@ -126,7 +125,7 @@ namespace Torsalin.Server.Services.Processing.Progress
                 }
                 catch (Exception exception)
                 {
-                    Log.Exception(exception);
+                    Log.Error(exception.Message, exception);
                 }
             }
         }
@@ -284,27 +283,27 @@ namespace Torsalin.Server.Services.Processing.Progress
         }
 
         /// <summary>
-        /// Reports Running at 0% whatever State currently holds.
+        /// Reports Started at 0% whatever State currently holds.
         /// </summary>
         public virtual void SendToClientTaskAsStarted()
         {
             if (ProgressTaskSender != null)
             {
-                ProgressTaskSender.SendToClient(state: TaskState.Running, percent: 0);
+                ProgressTaskSender.SendToClient(state: TaskState.Started, percent: 0);
             }
         }
 
         /// <summary>
-        /// Sends nothing unless the task has actually reached Cancelled, so a call while still
-        /// Cancelling is silent.
+        /// Sends nothing unless the task has actually reached Canceled, so a call while still
+        /// cancelling is silent.
         /// </summary>
         public virtual void SendToClientTaskAsCanceled()
         {
-            if (state == TaskState.Cancelled)
+            if (state == TaskState.Canceled)
             {
                 if (ProgressTaskSender != null)
                 {
-                    ProgressTaskSender.SendToClient(state: TaskState.Cancelled, percent: 0);
+                    ProgressTaskSender.SendToClient(state: TaskState.Canceled, percent: 0);
                 }
             }
         }

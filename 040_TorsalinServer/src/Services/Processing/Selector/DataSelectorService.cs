@@ -1,6 +1,5 @@
 using System;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Processing;
 
 namespace Torsalin.Server.Services.Processing.Selector
 {

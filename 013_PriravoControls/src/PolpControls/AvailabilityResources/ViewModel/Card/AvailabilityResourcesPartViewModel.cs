@@ -60,7 +60,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
         public void LoadData(object data, CardEditMode editMode, Dictionary<string, object> args)
         {
             var AvailabilityResourcesId = data as Guid?;
-            if (editMode == CardEditMode.Create)
+            if (editMode == CardEditMode.Insert)
             {
                 AvailabilityResources = new AvailabilityResources();
                 // A new id is generated on the client so that the duplicate check in Save can

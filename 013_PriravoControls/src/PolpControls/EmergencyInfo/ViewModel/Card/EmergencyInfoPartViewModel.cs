@@ -37,7 +37,7 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Card
             // In New mode the incoming data is ignored; otherwise it must be a boxed Guid.
             var emergencyInfoId = data as Guid?;
             IsDirty = false;
-            if (editMode == CardEditMode.New)
+            if (editMode == CardEditMode.Insert)
             {
                 EmergencyInfo = new Data.Galretia.Model.Old.EmergencyInfo();                
                 emergencyInfo.EmergencyInfoId = Guid.NewGuid();

@@ -90,7 +90,7 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Card
             // In create mode data is ignored; otherwise it must be a Guid, and a null data here
             // throws NullReferenceException from GetType instead of the ArgumentException.
             Guid? FirePreventionLiabilityId = data as Guid?;
-            if (editMode == CardEditMode.Create)
+            if (editMode == CardEditMode.Insert)
             {
                 this.FirePreventionLiability = new Data.Galretia.Model.Old.FirePreventionLiability();
                 this.FirePreventionLiability.FirePreventionLiabilityId = Guid.NewGuid();

@@ -140,7 +140,7 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Grid
         {
             try
             {
-                RC.GetUnsafe<IEditorManager>().OpenEditor(card, null, CardEditMode.Add, null, null, true, null);
+                RC.GetUnsafe<IEditorManager>().OpenEditor(card, null, CardEditMode.Insert, null, null, true, null);
             }
             catch (UIException uix)
             {
@@ -163,7 +163,7 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Grid
             {
                 if (SelectedFirePreventionLiability != null)
                 {
-                    RC.GetUnsafe<IEditorManager>().OpenEditor("FirePreventionLiability", EditorKind.Editor, SelectedFirePreventionLiability.FirePreventionLiability.FirePreventionLiabilityId, CardEditMode.Edit, null, null, true, null);
+                    RC.GetUnsafe<IEditorManager>().OpenEditor("FirePreventionLiability", EditorKind.Editor, SelectedFirePreventionLiability.FirePreventionLiability.FirePreventionLiabilityId, CardEditMode.Update, null, null, true, null);
                 }
             }
             catch (UIException uix)

@@ -1391,6 +1391,40 @@ namespace Data.Galretia.Model.Old
         public string VSList { get; set; }
 
         /// <summary>
+        /// The links and the border length under the names the client's view models read.
+        /// </summary>
+        [NotVisibleForAudit(true)] public Pvid cm_pvid { get { return Pvid; } }
+        [NotVisibleForAudit(true)] public Nevisad cm_nevisad { get { return Nevisad; } }
+        [NotVisibleForAudit(true)] public Plhar cm_plhar { get { return Plhar; } }
+        [NotVisibleForAudit(true)] public Pstate cm_sost { get { return Pstate; } }
+        [NotVisibleForAudit(true)] public Intensity cm_intense { get { return Intensity; } }
+        [NotVisibleForAudit(true)] public Nullable<decimal> nFireBorderLength { get { return FireBorderLength; } }
+
+        /// <summary>
+        /// Classification by form 5 and the counts of teams and vehicles by kind. Like the lists
+        /// above they are no columns of this model and are not sent over the wire; whoever loads
+        /// the report fills them.
+        /// </summary>
+        [NotVisibleForAudit(true)] public Pvid cm_pvid5 { get; set; }
+        [NotVisibleForAudit(true)] public Nevisad cm_nevisad5 { get; set; }
+        [NotVisibleForAudit(true)] public Plhar cm_plhar5 { get; set; }
+        [NotVisibleForAudit(true)] public string sYaPloPers_Mod { get; set; }
+        [NotVisibleForAudit(true)] public string sYaPloMehan_Mod { get; set; }
+        [NotVisibleForAudit(true)] public decimal nPles_Mod { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_pd_Mod { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_lpr_Mod { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_spavp_Mod { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_ZOCh_Mod { get; set; }
+        [NotVisibleForAudit(true)] public decimal nPneles_Mod { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_pcht { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_ptsvch { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_pl { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_mplch { get; set; }
+        [NotVisibleForAudit(true)] public decimal nPneles_AeroMod { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_ss { get; set; }
+        [NotVisibleForAudit(true)] public decimal cm_vsja { get; set; }
+
+        /// <summary>
         /// por_kod is serialized, but its setter is private, so this class never sets it.
         /// </summary>
         [DataMember]

@@ -68,6 +68,25 @@ namespace Data.Galretia.Model.Old
         }
         private TrackableCollection<VSCostByType> _vSCostByType;
 
+        /// <summary>
+        /// Subdivision the contract is made with (id_podr).
+        /// </summary>
+        [DataMember]
+        public Podr Podr
+        {
+            get { return _podr; }
+            set
+            {
+                if (!ReferenceEquals(_podr, value))
+                {
+                    _podr = value;
+                    if (value != null && !IsDeserializing) id_podr = value.id;
+                    OnNavigationPropertyChanged("Podr");
+                }
+            }
+        }
+        private Podr _podr;
+
         #endregion
 
         #region ChangeTracking
@@ -119,6 +138,7 @@ namespace Data.Galretia.Model.Old
         {
             VS.Clear();
             VSCostByType.Clear();
+            Podr = null;
         }
 
         #endregion

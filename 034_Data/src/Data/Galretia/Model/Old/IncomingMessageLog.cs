@@ -28,8 +28,8 @@ namespace Data.Galretia.Model.Old
         private DateTime _date;
 
         [DataMember]
-        public Nullable<decimal> Contact { get { return _contact; } set { if (_contact != value) { _contact = value; OnPropertyChanged("Contact"); } } }
-        private Nullable<decimal> _contact;
+        public string Contact { get { return _contact; } set { if (_contact != value) { _contact = value; OnPropertyChanged("Contact"); } } }
+        private string _contact;
 
         [DataMember]
         public string Description { get { return _description; } set { if (_description != value) { _description = value; OnPropertyChanged("Description"); } } }
@@ -40,16 +40,16 @@ namespace Data.Galretia.Model.Old
         private string _location;
 
         [DataMember]
-        public Nullable<decimal> Measure { get { return _measure; } set { if (_measure != value) { _measure = value; OnPropertyChanged("Measure"); } } }
-        private Nullable<decimal> _measure;
+        public string Measure { get { return _measure; } set { if (_measure != value) { _measure = value; OnPropertyChanged("Measure"); } } }
+        private string _measure;
 
         [DataMember]
         public string Result { get { return _result; } set { if (_result != value) { _result = value; OnPropertyChanged("Result"); } } }
         private string _result;
 
         [DataMember]
-        public Nullable<decimal> Receiver { get { return _receiver; } set { if (_receiver != value) { _receiver = value; OnPropertyChanged("Receiver"); } } }
-        private Nullable<decimal> _receiver;
+        public string Receiver { get { return _receiver; } set { if (_receiver != value) { _receiver = value; OnPropertyChanged("Receiver"); } } }
+        private string _receiver;
 
         [DataMember]
         public DateTime DateModify { get { return _dateModify; } set { if (_dateModify != value) { _dateModify = value; OnPropertyChanged("DateModify"); } } }
@@ -58,6 +58,29 @@ namespace Data.Galretia.Model.Old
         [DataMember]
         public Nullable<short> Number { get { return _number; } set { if (_number != value) { _number = value; OnPropertyChanged("Number"); } } }
         private Nullable<short> _number;
+
+        #endregion
+
+        #region Navigation Properties
+
+        /// <summary>
+        /// Type of the message (IncomingMessageTypeId); the client reads its Code.
+        /// </summary>
+        [DataMember]
+        public IncomingMessageType Dictionaries
+        {
+            get { return _dictionaries; }
+            set
+            {
+                if (!ReferenceEquals(_dictionaries, value))
+                {
+                    _dictionaries = value;
+                    if (value != null && !IsDeserializing) IncomingMessageTypeId = value.IncomingMessageTypeId;
+                    OnNavigationPropertyChanged("Dictionaries");
+                }
+            }
+        }
+        private IncomingMessageType _dictionaries;
 
         #endregion
 
@@ -108,6 +131,7 @@ namespace Data.Galretia.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            Dictionaries = null;
         }
 
         #endregion

@@ -20,8 +20,8 @@ namespace Data.Galretia.Model.Old
         private string _name;
 
         [DataMember]
-        public int Code { get { return _code; } set { if (_code != value) { _code = value; OnPropertyChanged("Code"); } } }
-        private int _code;
+        public short Code { get { return _code; } set { if (_code != value) { _code = value; OnPropertyChanged("Code"); } } }
+        private short _code;
 
         [DataMember]
         public DateTime DateModify { get { return _dateModify; } set { if (_dateModify != value) { _dateModify = value; OnPropertyChanged("DateModify"); } } }

@@ -206,5 +206,7 @@ protected virtual void OnPropertyChanged(String propertyName)
         [Torsalin.Common.Attributes.NotVisibleForAudit(true)]
         [DataMember]
         public TrackableCollection<Dinamika> Dinamika { get; private set; }
+
+        public override string ToString() { return name; }
     }
 }

@@ -83,5 +83,12 @@ namespace Data.Galretia.Model.Old
         }
 
         #endregion
+
+        /// <summary>
+        /// The client shows the fire's character by its name.
+        /// </summary>
+        public string Name { get { return name; } }
+
+        public override string ToString() { return name; }
     }
 }

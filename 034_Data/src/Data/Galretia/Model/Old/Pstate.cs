@@ -83,5 +83,11 @@ namespace Data.Galretia.Model.Old
         }
 
         #endregion
+
+        /// <summary>
+        /// Full and short text of the state, under the names the client's view models read.
+        /// </summary>
+        public string cOpiWork { get { return name; } }
+        public string cVydOtch { get { return short_name; } }
     }
 }

@@ -79,5 +79,12 @@ namespace Data.Galretia.Model.Old
         }
 
         #endregion
+
+        /// <summary>
+        /// The client shows the kind of fire by its name.
+        /// </summary>
+        public string Name { get { return name; } }
+
+        public override string ToString() { return name; }
     }
 }

@@ -1,0 +1,19 @@
+using System;
+using System.Linq;
+
+namespace Torsalin.Common.Querying
+{
+    public static class DataContextUtils
+    {
+        /// <summary>
+        /// Creates an instance of the type named by an assembly-qualified or full name, looked up
+        /// among the loaded assemblies; null when no such type exists.
+        /// </summary>
+        public static object typeInstanceByName(string typeName)
+        {
+            var type = Type.GetType(typeName) ?? AppDomain.CurrentDomain.GetAssemblies()
+                .Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
+            return type == null ? null : Activator.CreateInstance(type);
+        }
+    }
+}
