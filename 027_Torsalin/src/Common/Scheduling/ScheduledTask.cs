@@ -63,8 +63,8 @@ namespace Torsalin.Common.Scheduling
         #region Methods
 
         /// <summary>
-        /// Sets nextExecutionTime from checkTime. When the first schedule is OnStart, the task is
-        /// due at once until the scheduler has started it, and never after.
+        /// Sets nextExecutionTime from checkTime. When the first schedule is OnStart, an active task
+        /// is due at once until the scheduler has started it, and never after.
         /// </summary>
         public void UpdateNextExecutionTime(DateTime checkTime)
         {
@@ -72,7 +72,7 @@ namespace Torsalin.Common.Scheduling
 
             if (schedules[0] is OnStartSchedule)
             {
-                nextExecutionTime = started ? (DateTime?)null : DateTime.MinValue;
+                nextExecutionTime = started || !schedules[0].Active ? (DateTime?)null : DateTime.MinValue;
                 return;
             }
 

@@ -181,6 +181,28 @@ namespace Torsalin.MetaData.Configuration.Arrangement
             set { _Menu = value; }
         }
 
+        /// <summary>
+        /// Key tip of the ribbon element built from the item.
+        /// </summary>
+        [DataMember]
+        public string KeyTip { get; set; }
+
+        /// <summary>
+        /// Text shown in italics under the description in the element's tooltip.
+        /// </summary>
+        [DataMember]
+        public string DataContext { get; set; }
+
+        /// <summary>
+        /// Command run by the ribbon element; it lives in memory only.
+        /// </summary>
+        public System.Windows.Input.ICommand Command { get; set; }
+
+        /// <summary>
+        /// Controller built for the item's element; it lives in memory only.
+        /// </summary>
+        public IActionController ActController { get; set; }
+
         [DataMember]
         public List<ArrangementItem> Items
         {

@@ -44,6 +44,17 @@ namespace Data.Galretia.Model.Old
         }
         private TrackableCollection<FlightLog> _flightLog;
 
+        /// <summary>
+        /// Points of the route with their order (Number).
+        /// </summary>
+        [DataMember]
+        public TrackableCollection<Route2Point> Route2Point
+        {
+            get { return _route2Point ?? (_route2Point = ObjectWithChangeTrackerExtensions.SetCollection(this, _route2Point, new TrackableCollection<Route2Point>(), FixupRoute2Point)); }
+            set { if (!ReferenceEquals(_route2Point, value)) { _route2Point = ObjectWithChangeTrackerExtensions.SetCollection(this, _route2Point, value, FixupRoute2Point); OnNavigationPropertyChanged("Route2Point"); } }
+        }
+        private TrackableCollection<Route2Point> _route2Point;
+
         #endregion
 
         #region ChangeTracking
@@ -94,6 +105,7 @@ namespace Data.Galretia.Model.Old
         protected virtual void ClearNavigationProperties()
         {
             FlightLog.Clear();
+            Route2Point.Clear();
         }
 
         #endregion
@@ -103,6 +115,11 @@ namespace Data.Galretia.Model.Old
         private void FixupFlightLog(object sender, NotifyCollectionChangedEventArgs e)
         {
             ObjectWithChangeTrackerExtensions.RecordCollectionChange<FlightLog>(this, IsDeserializing, "FlightLog", e, item => item.Route = this, item => { if (ReferenceEquals(item.Route, this)) item.Route = null; });
+        }
+
+        private void FixupRoute2Point(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<Route2Point>(this, IsDeserializing, "Route2Point", e, item => item.Route = this, item => { if (ReferenceEquals(item.Route, this)) item.Route = null; });
         }
 
         #endregion

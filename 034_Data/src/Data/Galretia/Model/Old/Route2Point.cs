@@ -29,6 +29,26 @@ namespace Data.Galretia.Model.Old
 
         #endregion
 
+        #region Navigation Properties
+
+        [DataMember]
+        public Route Route
+        {
+            get { return _route; }
+            set { if (!ReferenceEquals(_route, value)) { _route = value; if (value != null && !IsDeserializing) RouteId = value.Id; OnNavigationPropertyChanged("Route"); } }
+        }
+        private Route _route;
+
+        [DataMember]
+        public RoutePoint RoutePoint
+        {
+            get { return _routePoint; }
+            set { if (!ReferenceEquals(_routePoint, value)) { _routePoint = value; if (value != null && !IsDeserializing) RoutePointId = value.Id; OnNavigationPropertyChanged("RoutePoint"); } }
+        }
+        private RoutePoint _routePoint;
+
+        #endregion
+
         #region ChangeTracking
 
         protected virtual void OnPropertyChanged(String propertyName)
@@ -76,6 +96,8 @@ namespace Data.Galretia.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            Route = null;
+            RoutePoint = null;
         }
 
         #endregion

@@ -21,12 +21,12 @@ namespace Data.Galretia.Model.Old
         private string _name;
 
         [DataMember]
-        public Nullable<double> Latitude { get { return _latitude; } set { if (_latitude != value) { _latitude = value; OnPropertyChanged("Latitude"); } } }
-        private Nullable<double> _latitude;
+        public Nullable<decimal> Latitude { get { return _latitude; } set { if (_latitude != value) { _latitude = value; OnPropertyChanged("Latitude"); } } }
+        private Nullable<decimal> _latitude;
 
         [DataMember]
-        public Nullable<double> Longitude { get { return _longitude; } set { if (_longitude != value) { _longitude = value; OnPropertyChanged("Longitude"); } } }
-        private Nullable<double> _longitude;
+        public Nullable<decimal> Longitude { get { return _longitude; } set { if (_longitude != value) { _longitude = value; OnPropertyChanged("Longitude"); } } }
+        private Nullable<decimal> _longitude;
 
         [DataMember]
         public Nullable<decimal> MagneticDeclination { get { return _magneticDeclination; } set { if (_magneticDeclination != value) { _magneticDeclination = value; OnPropertyChanged("MagneticDeclination"); } } }
