@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Adjustment;
 using Torsalin.Common.Collections;
+using Torsalin.ReferenceCollector;
 using JetBrains.Annotations;
 
 namespace Priravo.Common.Model.Adjustments
@@ -29,44 +32,44 @@ namespace Priravo.Common.Model.Adjustments
 
         #region PUBLIC
         /// <summary>
-        /// Every setting below returns a fixed value and its setter discards the assigned value, so
-        /// a saved or edited setting never changes what is read back.
+        /// Each setting keeps the value assigned by the adjustment saver or the settings screen and
+        /// tells bound views of the change.
         /// </summary>
         [Adjustment("AutoSetFireNumberOnForester", AdjustmentType.Private)]
-        public bool AutoSetFireNumberOnForester { get => true; set { } }
+        public bool AutoSetFireNumberOnForester { get => _autoSetFireNumberOnForester; set { _autoSetFireNumberOnForester = value; RaisePropertyChanged(nameof(AutoSetFireNumberOnForester)); } }
         [Adjustment("AutoSetFireNumberOnAo", AdjustmentType.Private)]
-        public bool AutoSetFireNumberOnAo { get => true; set { } }
+        public bool AutoSetFireNumberOnAo { get => _autoSetFireNumberOnAo; set { _autoSetFireNumberOnAo = value; RaisePropertyChanged(nameof(AutoSetFireNumberOnAo)); } }
         [Adjustment("AutoSetBigFire", AdjustmentType.Private)]
-        public bool AutoSetBigFire { get => true; set { } }
+        public bool AutoSetBigFire { get => _autoSetBigFire; set { _autoSetBigFire = value; RaisePropertyChanged(nameof(AutoSetBigFire)); } }
         [Adjustment("TakeIntoAccountDecisionOfCommissionForEmergencySituations", AdjustmentType.Private)]
-        public bool TakeIntoAccountDecisionOfCommissionForEmergencySituations { get => true; set { } }
+        public bool TakeIntoAccountDecisionOfCommissionForEmergencySituations { get => _takeIntoAccountDecisionOfCommissionForEmergencySituations; set { _takeIntoAccountDecisionOfCommissionForEmergencySituations = value; RaisePropertyChanged(nameof(TakeIntoAccountDecisionOfCommissionForEmergencySituations)); } }
         [Adjustment("ShowAirBase", AdjustmentType.Private)]
-        public bool ShowAirBase { get => true; set { } }
+        public bool ShowAirBase { get => _showAirBase; set { _showAirBase = value; RaisePropertyChanged(nameof(ShowAirBase)); } }
         [Adjustment("FireAreaTemplateType", AdjustmentType.Private)]
-        public int FireAreaTemplateType { get => 0; set { } }
+        public int FireAreaTemplateType { get => _fireAreaTemplateType; set { _fireAreaTemplateType = value; RaisePropertyChanged(nameof(FireAreaTemplateType)); } }
         [Adjustment("TypeCalculationFireByNp")]
-        public TypeCalculation TypeCalculationFireByNp { get => default; set { } }
+        public TypeCalculation TypeCalculationFireByNp { get => _typeCalculationFireByNp; set { _typeCalculationFireByNp = value; RaisePropertyChanged(nameof(TypeCalculationFireByNp)); } }
         [Adjustment("SquareViewType")]
-        public SquareView SquareViewType { get => default; set { } }
+        public SquareView SquareViewType { get => _squareViewType; set { _squareViewType = value; RaisePropertyChanged(nameof(SquareViewType)); } }
         /// <summary>
         /// Stored under the key "AutoSetFireKPO", not the property name AutoSetKpo.
         /// </summary>
         [Adjustment("AutoSetFireKPO", AdjustmentType.Private)]
-        public bool AutoSetKpo { get => true; set { } }
+        public bool AutoSetKpo { get => _autoSetKpo; set { _autoSetKpo = value; RaisePropertyChanged(nameof(AutoSetKpo)); } }
         [Adjustment("ShowCulpritFire")]
-        public bool ShowCulpritFire { get => true; set { } }
+        public bool ShowCulpritFire { get => _showCulpritFire; set { _showCulpritFire = value; RaisePropertyChanged(nameof(ShowCulpritFire)); } }
         [Adjustment("FireNumberOutputType")]
-        public FireNumberOutput FireNumberOutputType { get => default; set { } }
+        public FireNumberOutput FireNumberOutputType { get => _fireNumberOutputType; set { _fireNumberOutputType = value; RaisePropertyChanged(nameof(FireNumberOutputType)); } }
         [Adjustment("NextNumberRegion", AdjustmentType.Private)]
-        public int NextNumberRegion { get => 0; set { } }
+        public int NextNumberRegion { get => _nextNumberRegion; set { _nextNumberRegion = value; RaisePropertyChanged(nameof(NextNumberRegion)); } }
         /// <summary>
         /// The stored key "HighlightBigFires" differs from the property name MarkBigFire, so
         /// lookups by key must use the attribute string.
         /// </summary>
         [Adjustment("HighlightBigFires")]
-        public bool MarkBigFire { get => true; set { } }
+        public bool MarkBigFire { get => _markBigFire; set { _markBigFire = value; RaisePropertyChanged(nameof(MarkBigFire)); } }
         [Adjustment("LastFireBigNumbers")]
-        public SerializableDictionary<decimal, decimal> LastFireBigNumbers { get => default; set { } }
+        public SerializableDictionary<decimal, decimal> LastFireBigNumbers { get => _lastFireBigNumbers; set { _lastFireBigNumbers = value; RaisePropertyChanged(nameof(LastFireBigNumbers)); } }
 
         #endregion
 
@@ -74,33 +77,45 @@ namespace Priravo.Common.Model.Adjustments
 
 
         /// <summary>
-        /// Always returns null, never an empty list, so callers must check for null before
-        /// iterating.
+        /// For each owner (Prinad) the next big-fire number: one above the largest number given
+        /// to this year's fires of that owner.
         /// </summary>
         public List<LastBigFireNumber> GetMinimumLastBigNumbers()
         {
-            return null;
+            var cc = RC.GetContext<YasenOldEntities>();
+            decimal year = DateTime.Now.Year;
+            var used = cc.GetList<Fires>(q => q.Where(x => x.nYear == year && x.nNumberKrup != null))
+                .GroupBy(x => x.pri_kpri).ToDictionary(g => g.Key, g => g.Max(x => x.nNumberKrup.Value));
+            return cc.GetList<Prinad>(q => q).Select(p =>
+            {
+                decimal last;
+                used.TryGetValue(p.pri_kpri, out last);
+                return new LastBigFireNumber { Prinad = p, MinimumLastBigNumber = last + 1, LastBigNumber = last + 1 };
+            }).ToList();
         }
 
         /// <summary>
-        /// Returns null like GetMinimumLastBigNumbers; no user corrections are ever applied to a
-        /// list here.
+        /// The numbers of GetMinimumLastBigNumbers, raised to the user's stored number
+        /// (LastFireBigNumbers) where that one is higher.
         /// </summary>
         public List<LastBigFireNumber> GetLastBigNumbersWithUserCorrect()
         {
-            return null;
+            var list = GetMinimumLastBigNumbers();
+            decimal stored;
+            foreach (var item in list)
+                if (LastFireBigNumbers != null && LastFireBigNumbers.TryGetValue(item.PrinadCode, out stored) && stored > item.LastBigNumber)
+                    item.LastBigNumber = stored;
+            return list;
         }
 
 
         //Events
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>
-        /// Has an empty body, so PropertyChanged is never raised and bound views never see updates.
-        /// </summary>
         [NotifyPropertyChangedInvocator]
         private void RaisePropertyChanged(string propName)
         {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propName));
         }
     }
 
@@ -111,11 +126,11 @@ namespace Priravo.Common.Model.Adjustments
         private decimal _minimumLastBigNumber;
 
         /// <summary>
-        /// Fixed at zero regardless of Prinad, which itself always reads as null.
+        /// Code of the owner (pri_kpri); zero while no Prinad is set.
         /// </summary>
-        public decimal PrinadCode => 0;
-        public Data.Galretia.Model.Old.Prinad Prinad { get => null; set { } }
-        public decimal LastBigNumber { get => 0; set { } }
-        public decimal MinimumLastBigNumber { get => 0; set { } }
+        public decimal PrinadCode => _prinad == null ? 0 : _prinad.pri_kpri;
+        public Data.Galretia.Model.Old.Prinad Prinad { get => _prinad; set => _prinad = value; }
+        public decimal LastBigNumber { get => _lastBigNumber; set => _lastBigNumber = value; }
+        public decimal MinimumLastBigNumber { get => _minimumLastBigNumber; set => _minimumLastBigNumber = value; }
     }
 }

@@ -22,24 +22,23 @@ namespace Priravo.Common.Model.Adjustments
         #region PUBLIC
 
         [Adjustment("MaxVectorMapCount")]
-        public int MaxVectorMapCount { get => 0; set { } }
+        public int MaxVectorMapCount { get => _maxVectorMapCount; set { _maxVectorMapCount = value; OnPropertyChanged(nameof(MaxVectorMapCount)); } }
         [Adjustment("DrawLineToFollowPoint")]
-        public bool DrawLineToFollowPoint { get => true; set { } }
+        public bool DrawLineToFollowPoint { get => _drawLineToFollowPoint; set { _drawLineToFollowPoint = value; OnPropertyChanged(nameof(DrawLineToFollowPoint)); } }
         [Adjustment("ShowStoredObjectsOnStart")]
-        public bool ShowStoredObjectsOnStart { get => true; set { } }
+        public bool ShowStoredObjectsOnStart { get => _showStoredObjectsOnStart; set { _showStoredObjectsOnStart = value; OnPropertyChanged(nameof(ShowStoredObjectsOnStart)); } }
         [Adjustment("ZoomButtonIsRepeat")]
-        public bool ZoomButtonIsRepeat { get => true; set { } }
+        public bool ZoomButtonIsRepeat { get => _zoomButtonIsRepeat; set { _zoomButtonIsRepeat = value; OnPropertyChanged(nameof(ZoomButtonIsRepeat)); } }
         [Adjustment("RadiusToSearchObjectsOnMap")]
-        public int RadiusToSearchObjectsOnMap { get => 0; set { } }
+        public int RadiusToSearchObjectsOnMap { get => _radiusToSearchObjectsOnMap; set { _radiusToSearchObjectsOnMap = value; OnPropertyChanged(nameof(RadiusToSearchObjectsOnMap)); } }
 
         [Adjustment("StoredObjectsToShowOnMap2")]
-        public SerializableDictionary<string, string> StoredObjectsToShowOnMap2 { get => null; private set { } }
+        public SerializableDictionary<string, string> StoredObjectsToShowOnMap2 { get => _storedObjectsToShowOnMap2; private set { _storedObjectsToShowOnMap2 = value; OnPropertyChanged(nameof(StoredObjectsToShowOnMap2)); } }
 
         #endregion
-        public bool IsMobile => true;
+        public bool IsMobile => Torsalin.Common.MobileDetector.DetectMobile();
         /// <summary>
-        /// These assignments reach setters that discard their values, so MaxVectorMapCount still
-        /// reads 0 and the boolean settings still read true after construction.
+        /// Defaults used until the saved settings are filled in.
         /// </summary>
         public GisAdjustmentInfo()
         {
@@ -54,9 +53,16 @@ namespace Priravo.Common.Model.Adjustments
 
         public object Clone()
         {
-            // Returns null rather than a copy, so callers cannot rely on cloning to get an
-            // independent instance.
-            return null;
+            // A copy with its own table of stored objects.
+            var copy = (GisAdjustmentInfo)MemberwiseClone();
+            copy.PropertyChanged = null;
+            if (_storedObjectsToShowOnMap2 != null)
+            {
+                copy._storedObjectsToShowOnMap2 = new SerializableDictionary<string, string>();
+                foreach (var pair in _storedObjectsToShowOnMap2)
+                    copy._storedObjectsToShowOnMap2.Add(pair.Key, pair.Value);
+            }
+            return copy;
         }
 
     #endregion
@@ -65,12 +71,10 @@ namespace Priravo.Common.Model.Adjustments
 
     public event PropertyChangedEventHandler PropertyChanged;
 
-    /// <summary>
-    /// Has an empty body, so PropertyChanged never fires from this class.
-    /// </summary>
     [NotifyPropertyChangedInvocator]
     public void OnPropertyChanged(string propertyName)
     {
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 
     #endregion
