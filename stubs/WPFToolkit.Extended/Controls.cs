@@ -48,7 +48,9 @@ namespace Microsoft.Windows.Controls
     public class IntegerUpDown : TextBox
     {
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(int?), typeof(IntegerUpDown),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((IntegerUpDown)d).Text = Convert.ToString(e.NewValue, CultureInfo.CurrentCulture)));
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((IntegerUpDown)d).OnValueChanged((int?)e.OldValue, (int?)e.NewValue)));
+
+        public static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<object>), typeof(IntegerUpDown));
 
         public IntegerUpDown()
         {
@@ -65,6 +67,14 @@ namespace Microsoft.Windows.Controls
         public int Minimum { get; set; } = int.MinValue;
 
         public int Maximum { get; set; } = int.MaxValue;
+
+        public event RoutedPropertyChangedEventHandler<object> ValueChanged { add => this.AddHandler(ValueChangedEvent, value); remove => this.RemoveHandler(ValueChangedEvent, value); }
+
+        protected virtual void OnValueChanged(int? oldValue, int? newValue)
+        {
+            this.Text = Convert.ToString(newValue, CultureInfo.CurrentCulture);
+            this.RaiseEvent(new RoutedPropertyChangedEventArgs<object>(oldValue, newValue, ValueChangedEvent));
+        }
     }
 
     /// <summary>A button that opens its DropDownContent in a popup below it.</summary>

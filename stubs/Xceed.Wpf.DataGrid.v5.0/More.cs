@@ -16,6 +16,8 @@ using System.Windows.Markup;
 
 namespace Xceed.Wpf.DataGrid
 {
+    public delegate void DataGridSelectionChangedEventHandler(object sender, DataGridSelectionChangedEventArgs e);
+
     /// <summary>Details of an entity: the collection in the parent's property named RelationName.</summary>
     public class EntityDetailDescription : DataGridDetailDescription
     {
@@ -93,6 +95,20 @@ namespace Xceed.Wpf.DataGrid
         public ObservableCollection<DetailConfiguration> DetailConfigurations { get; } = new ObservableCollection<DetailConfiguration>();
 
         public bool ShowInsertionRow { get => this.CanUserAddRows; set => this.CanUserAddRows = value; }
+
+        /// <summary>Whether the grid offers a button that shows its search panel.</summary>
+        public bool ShowSearchPanelVisibilityButton { get; set; }
+
+        public static new readonly RoutedEvent SelectionChangedEvent = EventManager.RegisterRoutedEvent("SelectionChanged", RoutingStrategy.Direct, typeof(DataGridSelectionChangedEventHandler), typeof(DataGridControl));
+
+        /// <summary>Raised with the added and removed items after the selection changed.</summary>
+        public new event DataGridSelectionChangedEventHandler SelectionChanged { add => this.AddHandler(SelectionChangedEvent, value); remove => this.RemoveHandler(SelectionChangedEvent, value); }
+
+        protected override void OnSelectionChanged(System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            this.RaiseEvent(new DataGridSelectionChangedEventArgs(e.AddedItems, e.RemovedItems) { RoutedEvent = SelectionChangedEvent });
+        }
 
         public Views.ViewBase View { get; set; }
 

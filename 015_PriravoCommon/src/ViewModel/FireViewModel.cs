@@ -4,19 +4,14 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Priravo.Common.Extensions;
-using Priravo.Common.Helper;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Priravo.Common.Model.Adjustments;
-using Torsalin.Helper;
 using Torsalin.Common.Attributes;
 using Torsalin.Common.Extensions;
-using Torsalin.Common.Helpers;
 using Torsalin.Enums;
 using Torsalin.Exceptions;
 using Torsalin.Processing;
-using Torsalin.Query;
 using Data.Gis.Model;
 using Data.Galretia.Model.Old;
 
@@ -1009,12 +1004,12 @@ namespace Priravo.Common.ViewModel
         /// Заполнение модели по объекту 
         /// </summary>
         /// <param name="fire">пожар из БД</param>
-        /// <param name="coordinateFormat">формат вывода координат (DegreesMinutesSeconds)</param>
+        /// <param name="coordinateFormat">формат вывода координат (DMS)</param>
         /// <param name="reportFireNumberFormat">формат вывода номера пожара (Lesvo)</param>
         /// <param name="calculateDataToNp">расчет данных по пожару для НП, необходимо выполнить для получения
         /// времени доезда до местоположения пожара</param>
         /// <param name="isLoadTechnic">необходимо загружать технику по пожарам? (Техника и привлечение техники)</param>
-        public FireViewModel(Fires fire, CoordinatesFormatEnum coordinateFormat = CoordinatesFormatEnum.DegreesMinutesSeconds,
+        public FireViewModel(Fires fire, CoordinatesFormatEnum coordinateFormat = CoordinatesFormatEnum.DMS,
             FireNumberOutput reportFireNumberFormat = FireNumberOutput.Lesvo, bool calculateDataToNp = false, bool isLoadTechnic = false)
             
         {

@@ -2,6 +2,7 @@ using Data.Galretia.Model.Old;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Torsalin.Processing;
 
 namespace Priravo.Common.ViewModel
 {
@@ -12,6 +13,14 @@ namespace Priravo.Common.ViewModel
 	public static class FireViewModelExtensions
 	{
 		/// <summary>
+		/// Отличия пожара от исходных значений из БД, записанных его трекером изменений
+		/// </summary>
+		public static ObjectDifference GetDifferences(this Fires fire)
+		{
+			return ObjectDifference.FromOriginalValues(fire, fire.ChangeTracker.OriginalValues);
+		}
+
+		/// <summary>
 		/// поиск по списку объектов таблицы связей загорания. возвращает список объектов модели данных загорания, подходящих по условию
 		/// </summary>
 		static IEnumerable<FireViewModel> filterVMList(this IEnumerable<Fires> fires, IEnumerable<FireViewModel> firesVM)
@@ -19,7 +28,7 @@ namespace Priravo.Common.ViewModel
 			// Keeps each view model whose Fires is in the filtered set, matched by Fires equality.
 			// Input order and duplicates are kept. The query is deferred, so it runs again on each
 			// enumeration.
-			IEnumerable<FireViewModel> ret = firesVM.Where(x => fires.Contains(x.Fires));
+			IEnumerable<FireViewModel> ret = firesVM.Where(x => fires.Contains(x.Fire));
 			// Count() enumerates the whole query once just to test for a match.
 			if (ret.Count() > 0)
 			{
@@ -38,7 +47,7 @@ namespace Priravo.Common.ViewModel
 		/// <param name="q">Список загораний</param>
 		public static IQueryable<FireViewModel> SelectFiresLikvidForDate(this IEnumerable<FireViewModel> q, DateTime date)
 		{
-			return q.Select(x => x.Fires).IncludeActiveFires().filterVMList(q).AsQueryable();
+			return q.Select(x => x.Fire).IncludeActiveFires().filterVMList(q).AsQueryable();
 		}
 
 
@@ -47,7 +56,7 @@ namespace Priravo.Common.ViewModel
 		/// </summary>
 		public static IQueryable<FireViewModel> SelectFiresActiveForDate(this IEnumerable<FireViewModel> q, DateTime date)
 		{
-			return q.Select(x => x.Fires).FiresActiveForDate(date).filterVMList(q).AsQueryable();
+			return q.Select(x => x.Fire).FiresActiveForDate(date).filterVMList(q).AsQueryable();
 		}
 
 		/// <summary>
@@ -55,7 +64,7 @@ namespace Priravo.Common.ViewModel
 		/// </summary>
 		public static IQueryable<FireViewModel> SelectFiresActiveForDateIncludeLiquid(this IEnumerable<FireViewModel> q, DateTime date)
 		{
-			return q.Select(x => x.Fires).FiresActiveForDateIncludeLiquid(date).filterVMList(q).AsQueryable();
+			return q.Select(x => x.Fire).FiresActiveForDateIncludeLiquid(date).filterVMList(q).AsQueryable();
 		}
 
 
@@ -65,7 +74,7 @@ namespace Priravo.Common.ViewModel
 		public static IQueryable<FireViewModel> SelectFiresForPeriod(this IEnumerable<FireViewModel> q, DateTime date1, DateTime date2)
 		{
 			// Which ends of the date1 to date2 range count is decided by FiresForPeriod.
-			return q.Select(x => x.Fires).FiresForPeriod(date1, date2).filterVMList(q).AsQueryable();
+			return q.Select(x => x.Fire).FiresForPeriod(date1, date2).filterVMList(q).AsQueryable();
 		}
 	}
 }

@@ -6,6 +6,7 @@ using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF.ModalMessageBox;
+using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 using System;
 using System.Collections.Generic;
 using System.Linq;

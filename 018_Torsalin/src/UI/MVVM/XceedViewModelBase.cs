@@ -14,6 +14,8 @@ namespace Torsalin.UI.MVVM
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        public bool IsInDesignMode => DesignerProperties.GetIsInDesignMode(new System.Windows.DependencyObject());
+
         protected override IEnumerable GetDetailsForParentItem(DataGridCollectionViewBase parentCollectionView, object parentItem)
         {
             if (parentItem == null || string.IsNullOrEmpty(this.RelationName))

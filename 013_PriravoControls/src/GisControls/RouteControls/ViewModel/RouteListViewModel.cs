@@ -12,6 +12,7 @@ using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
 using Torsalin.UI.WPF;
 using Torsalin.UI.WPF.ModalMessageBox;
+using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
