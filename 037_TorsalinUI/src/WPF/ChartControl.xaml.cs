@@ -118,7 +118,7 @@ namespace Torsalin.UI.WPF
 
         public virtual CardEditMode GetEditMode()
         {
-            return CardEditMode.None;
+            return CardEditMode.Preview;
         }
 
         #region IUIContainer member
