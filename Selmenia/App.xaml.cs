@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
+using System.Linq;
 using System.Windows;
 using Priravo.Client.Initialization;
 using Priravo.Client.Interfaces;
@@ -39,13 +40,20 @@ namespace Selmenia
             RC.Register<IEntityMonitor>(new EntityMonitor());
             RC.Register<IAppManager>(this);
 
-            // The steps in the order their dependencies give: login (DbConnect) registers IUser;
-            // DbDisconnect (the licence message check) needs the entity monitor and registers the
-            // association; reports are registered after it; the last step opens the main window.
+            // The steps in the order their dependencies give: addresses; management login (registers
+            // the IAS configurer); wait for the server's services; database update progress; login
+            // (DbConnect) registers IUser; DbDisconnect (the licence message check) needs the entity
+            // monitor and registers the association; subsystem rights give "LinkingDisabled";
+            // reports are registered after them; the last step opens the main window.
             var startForm = new StartClientForm(new List<IScreenInitialization>
             {
+                new UriInitialization(),
+                new ManagementContextInitialization(true),
+                new WaitForStartServices(),
+                new DbUpdateInitialization(e.Args.Contains("/changedb")),
                 new DbConnect(),
                 new DbDisconnect(),
+                new CheckSubsytemRightsInitialization("default", "Linking"),
                 new ReportRegistrationInitialization(),
                 new MainWindowInitialization()
             });
@@ -61,6 +69,13 @@ namespace Selmenia
         public string ShowDbSettings(Window owner)
         {
             return ConnectionStringWindow.Ask(owner, ConfigurationManager.AppSettings["DefaultConnectionString"]);
+        }
+
+        public System.Uri ShowIasIpSettings(Window owner, System.Uri current)
+        {
+            var address = ConnectionStringWindow.Ask(owner, current != null ? current.ToString() : null, "Адрес сервера приложений");
+            System.Uri uri;
+            return address != null && System.Uri.TryCreate(address, System.UriKind.Absolute, out uri) ? uri : null;
         }
 
         public void ApplicationShutdown(string message)

@@ -9,7 +9,7 @@ namespace Selmenia
     internal static class ConnectionStringWindow
     {
         /// <summary>Returns the entered connection string, or null when cancelled.</summary>
-        public static string Ask(Window owner, string current)
+        public static string Ask(Window owner, string current, string title = "Строка подключения к базе данных")
         {
             var text = new TextBox { Text = current ?? string.Empty, Margin = new Thickness(6), MinWidth = 420 };
             var ok = new Button { Content = "ОК", IsDefault = true, Width = 80, Margin = new Thickness(6) };
@@ -17,7 +17,7 @@ namespace Selmenia
             var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Children = { ok, cancel } };
             var window = new Window
             {
-                Title = "Строка подключения к базе данных",
+                Title = title,
                 SizeToContent = SizeToContent.WidthAndHeight,
                 WindowStartupLocation = owner != null ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen,
                 Owner = owner,

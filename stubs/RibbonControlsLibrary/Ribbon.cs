@@ -18,7 +18,11 @@ namespace Microsoft.Windows.Controls.Ribbon
         }
     }
 
-    public class RibbonTab : System.Windows.Controls.Ribbon.RibbonTab { }
+    public class RibbonTab : System.Windows.Controls.Ribbon.RibbonTab
+    {
+        /// <summary>The tab's groups are its items.</summary>
+        public System.Windows.Controls.ItemCollection Groups => this.Items;
+    }
     public class RibbonGroup : System.Windows.Controls.Ribbon.RibbonGroup { }
     public class RibbonButton : System.Windows.Controls.Ribbon.RibbonButton { public object Header { get; set; } }
     public class RibbonApplicationMenu : System.Windows.Controls.Ribbon.RibbonApplicationMenu { }

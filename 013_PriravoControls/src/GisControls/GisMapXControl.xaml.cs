@@ -72,7 +72,7 @@ namespace Priravo.Controls.GisControls
 		public const string TrackStyle = "TrackStyle";
 		public const string MobObjInGroup = "MobObjInGroup";
 
-		Wpf.WpfMapX mapControl;
+		WpfMapX mapControl;
 
 		string title;
 		bool isClosable;
@@ -114,7 +114,7 @@ namespace Priravo.Controls.GisControls
 			var avaAss = RC.Get<IPriravoAssociation>();
 
 			MapController = RC.Get<MapResolver>().GetMapController(typeof(MapController)) as MapController;
-			mapControl = new Wpf.WpfMapX();
+			mapControl = new WpfMapX();
 
 			mapSetSaver = RC.Get<IQuickMapSaver>();
 

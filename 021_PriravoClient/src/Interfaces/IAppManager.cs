@@ -15,6 +15,12 @@ namespace Priravo.Client.Interfaces
         string ShowDbSettings(Window owner);
 
         /// <summary>
+        /// Показывает окно адреса сервера приложений
+        /// </summary>
+        /// <returns>новый корневой адрес WCF или null, если пользователь отказался</returns>
+        System.Uri ShowIasIpSettings(Window owner, System.Uri current);
+
+        /// <summary>
         /// Завершает приложение с показом сообщения
         /// </summary>
         void ApplicationShutdown(string message);

@@ -149,7 +149,7 @@ namespace Priravo.Client.Logic
                     foreach(var service in services)
                         try
                         {
-                            mServer.InvokeOperation("ServiceManager", "Start", service, true);
+                            mServer.InvokeOperation("ServiceManager", "Start", new object[] { service, true });
                         }
                         catch(Exception ex)
                         {
@@ -191,13 +191,13 @@ namespace Priravo.Client.Logic
         public DataSourceSetting GetDataSourceSettings(string subSystemName)
         {
             using(var mServer = GetManagementContext())
-                return mServer.InvokeOperation("RootContextService", "GetDataSourceSetting", subSystemName) as DataSourceSetting;
+                return mServer.InvokeOperation("RootContextService", "GetDataSourceSetting", new object[] { subSystemName }) as DataSourceSetting;
         }
 
         public DataBaseInfo GetDBInformation()
         {
             using(var mServer = GetManagementContext())
-                return mServer.InvokeOperation("DataBaseManager", "GetDataBaseInfo") as DataBaseInfo;
+                return mServer.InvokeOperation("DataBaseManager", "GetDataBaseInfo", null) as DataBaseInfo;
         }
 
         public void CheckUpdateConfig()
@@ -249,8 +249,8 @@ namespace Priravo.Client.Logic
                     {
                         // Stop and then Start are issued only after a change, so the service
                         // reloads the new configuration string.
-                        mServer.InvokeOperation("ServiceManager", "Stop", "UpdateTaskService2", true);
-                        mServer.InvokeOperation("ServiceManager", "Start", "UpdateTaskService2", true);
+                        mServer.InvokeOperation("ServiceManager", "Stop", new object[] { "UpdateTaskService2", true });
+                        mServer.InvokeOperation("ServiceManager", "Start", new object[] { "UpdateTaskService2", true });
                     }
                 }
             }
@@ -261,7 +261,7 @@ namespace Priravo.Client.Logic
             using(var mServer = GetManagementContext())
                 try
                 {
-                    var dsSetting = mServer.InvokeOperation("RootContextService", "GetDataSourceSetting", subSystemName) as DataSourceSetting;
+                    var dsSetting = mServer.InvokeOperation("RootContextService", "GetDataSourceSetting", new object[] { subSystemName }) as DataSourceSetting;
                     // All fields except Password are compared case-insensitively.
                     // IntegratedSecurity is compared as text because the stored setting holds it
                     // as a string.
@@ -278,9 +278,9 @@ namespace Priravo.Client.Logic
                         dsSetting.UserID = dsSet.UserID;
                         // The new setting is written before the restart, so RootContextService
                         // comes back up with it.
-                        mServer.InvokeOperation("RootContextService", "SetDataSourceSetting", subSystemName, dsSetting);
-                        mServer.InvokeOperation("ServiceManager", "Stop", "RootContextService", true);
-                        mServer.InvokeOperation("ServiceManager", "Start", "RootContextService", true);
+                        mServer.InvokeOperation("RootContextService", "SetDataSourceSetting", new object[] { subSystemName, dsSetting });
+                        mServer.InvokeOperation("ServiceManager", "Stop", new object[] { "RootContextService", true });
+                        mServer.InvokeOperation("ServiceManager", "Start", new object[] { "RootContextService", true });
                     }
                 }
                 catch(Exception ex)
@@ -336,9 +336,9 @@ namespace Priravo.Client.Logic
                                 // The order is Stop, then SaveServiceConfig, then Start. The new
                                 // configuration is persisted while the service is down, and it is
                                 // loaded on restart.
-                                mServer.InvokeOperation("ServiceManager", "Stop", "TableSync", true);
-                                mServer.InvokeOperation("ServiceManager", "SaveServiceConfig", "TableSync");
-                                mServer.InvokeOperation("ServiceManager", "Start", "TableSync", true);
+                                mServer.InvokeOperation("ServiceManager", "Stop", new object[] { "TableSync", true });
+                                mServer.InvokeOperation("ServiceManager", "SaveServiceConfig", new object[] { "TableSync" });
+                                mServer.InvokeOperation("ServiceManager", "Start", new object[] { "TableSync", true });
                             }
                         }
                         //если нет - поставить Сервер пока localhost
@@ -358,9 +358,9 @@ namespace Priravo.Client.Logic
 
                                 mServer.SetProperty("TableSync", newSyncConfig);
 
-                                mServer.InvokeOperation("ServiceManager", "Stop", "TableSync", true);
-                                mServer.InvokeOperation("ServiceManager", "SaveServiceConfig", "TableSync");
-                                mServer.InvokeOperation("ServiceManager", "Start", "TableSync", true);
+                                mServer.InvokeOperation("ServiceManager", "Stop", new object[] { "TableSync", true });
+                                mServer.InvokeOperation("ServiceManager", "SaveServiceConfig", new object[] { "TableSync" });
+                                mServer.InvokeOperation("ServiceManager", "Start", new object[] { "TableSync", true });
                             }
                         }
                     }

@@ -15,9 +15,28 @@ namespace Torsalin.GenUI.Builders
 {
     public class RibbonBuilder : Interfaces.IRibbonBuilder
     {
+        /// <summary>
+        /// Builds the ribbon of a menu layout: its RibbonTab children become tabs in their order,
+        /// and an item that links a menu also gets the application menu (built after the tabs,
+        /// since system menus take their entries from a tab).
+        /// </summary>
         public virtual object Build(IConfiguration ribbonDefinition)
         {
-            return null;
+            ArrangementItem confRibbon = ribbonDefinition as ArrangementItem;
+            if (confRibbon == null)
+                return null;
+
+            Ribbon ribbon = new Ribbon();
+
+            foreach (ArrangementItem confTab in confRibbon.Items.Where(it => it.Type == typeof(RibbonTab).Name))
+            {
+                AddTab(ribbon, confTab);
+            }
+
+            if (confRibbon.Menu != null)
+                AddRibbonMenu(ribbon, confRibbon);
+
+            return ribbon;
         }
 
         public static void AddRibbonMenu(Ribbon ribbon, ArrangementItem confRibbonMenu)
@@ -388,6 +407,9 @@ namespace Torsalin.GenUI.Builders
             string d = string.Format("{0}{1}", arr.Command, "Active");
             Window window = Context.Instance.ScopeObject as Window;
             bool isOpen = window != null && (window.FindName(d) as bool? ?? false);
+            // A button with its own command runs that command; the others open the item's page.
+            if (!isOpen && arr.Command == null)
+                MenuController.Open(arr);
         }
 
 

@@ -13,6 +13,11 @@ using Torsalin.MetaData;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.Arrangement;
 using Microsoft.Windows.Controls.Ribbon;
+using Torsalin.GenUI.Builders;
+using Torsalin.GenUI.Interfaces;
+using Torsalin.GenUI.Services;
+using Torsalin.MetaData.Interfaces;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.UI.MainWindow
 {
@@ -101,9 +106,18 @@ namespace Torsalin.UI.MainWindow
             return string.IsNullOrEmpty(v) ? "Torsalin Server Management" : v;
         }
 
+        /// <summary>
+        /// Pages open as tabs of the document pane; the ribbon is built from the first item of the
+        /// server's menu layout named by ArrangementName.
+        /// </summary>
         private void GeneralWindow_Loaded(object sender, RoutedEventArgs e)
         {
             if (App.Current == null) return;
+            RC.Register<IUIPageManager>(new TabsUIPageManager(ListDocumentPane));
+            var configuration = RC.GetUnsafe<IGenUIConfigurationManager>();
+            var arrangement = configuration?.GetConfiguration(ConfigurationConsumerType.Arrangement, "default", ArrangementName) as ArrangementItem;
+            if (arrangement != null && arrangement.Items.Count > 0)
+                BuildRibbon(arrangement.Items[0]);
         }
 
         private void Timer_Tick(object sender, EventArgs e)
@@ -192,12 +206,22 @@ namespace Torsalin.UI.MainWindow
 
         /// <summary>
         /// Width and height are queued as two separate dispatcher operations that resize to 80% of
-        /// the primary screen. ribConf is not used.
+        /// the primary screen. The ribbon built by RibbonBuilder from ribConf replaces the
+        /// window's ribbon in the top row.
         /// </summary>
         public void BuildRibbon(ArrangementItem ribConf)
         {
             App.Current.Dispatcher.BeginInvoke((Action) (() => RibbonWindow.Width = SystemParameters.PrimaryScreenWidth * 0.8));
             App.Current.Dispatcher.BeginInvoke((Action) (() => RibbonWindow.Height = SystemParameters.PrimaryScreenHeight * 0.8));
+            App.Current.Dispatcher.BeginInvoke((Action) (() =>
+            {
+                var ribbon = new RibbonBuilder().Build(ribConf) as Ribbon;
+                if (ribbon == null) return;
+                LayoutRoot.Children.OfType<Ribbon>().ToList().ForEach(x => LayoutRoot.Children.Remove(x));
+                Grid.SetRow(ribbon, 0);
+                LayoutRoot.Children.Add(ribbon);
+                RestoreRibbonSize(ribbon);
+            }));
         }
 
         /// <summary>

@@ -30,11 +30,12 @@ namespace Torsalin.Common.Attributes
 
         /// <summary>
         /// All arguments are optional, so a call with no arguments uses this constructor.
+        /// sourceProperty is the named form of FieldName: the property the value comes from.
         /// </summary>
-        public ModelDodAttribute(string DodName = null, string FieldName = null, string navigateAttribute = null)
+        public ModelDodAttribute(string DodName = null, string FieldName = null, string navigateAttribute = null, string sourceProperty = null)
         {
             this.DodName = DodName;
-            this.FieldName = FieldName;
+            this.FieldName = FieldName ?? sourceProperty;
             this.NavigateAttribute = navigateAttribute;
         }
 

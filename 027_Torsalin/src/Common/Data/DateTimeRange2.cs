@@ -18,7 +18,7 @@ namespace Torsalin.Common.Data
         [DataMember]
         private DateTime dateEnd;
         [DataMember]
-        private DateTimeRangeType range = DateTimeRangeType.Day;
+        private DateTimeRangeType range = DateTimeRangeType.OneDay;
 
         [DataMember]
         private DateTime dateEnd2;
@@ -134,7 +134,7 @@ namespace Torsalin.Common.Data
                     if ((int)range > 1)
                         DateEnd2 += (dateBegin - oldValue);
                     else
-                        DateEnd = dateBegin.ToEndOfDay();
+                        DateEnd = dateBegin.EndOfDay();
                 }
             }
         }
@@ -153,19 +153,19 @@ namespace Torsalin.Common.Data
                     if (dateEnd == DateTime.MinValue
                        && !
                        (
-                           DateTime.Now.ToStartOfDay() >= dateBegin
-                           && DateTime.Now.ToEndOfDay() <= dateEnd
+                           DateTime.Now.Date >= dateBegin
+                           && DateTime.Now.EndOfDay() <= dateEnd
                        ))
                     {
                         // Like the begin date, an unset end is replaced once by the end of the
                         // current day and kept.
-                        dateEnd = DateTime.Now.ToEndOfDay();
+                        dateEnd = DateTime.Now.EndOfDay();
                     }
                     result = dateEnd;
                 }
                 catch
                 {
-                    result = DateTime.Now.ToEndOfDay();
+                    result = DateTime.Now.EndOfDay();
                 }
 
                 return result;
@@ -241,7 +241,7 @@ namespace Torsalin.Common.Data
                         case DateTimeRangeType.Hour:
                             DateEnd2 = GetDateEnd(dateBegin.AddHours(1));
                             break;
-                        case DateTimeRangeType.Day:
+                        case DateTimeRangeType.OneDay:
                             DateEnd2 = GetDateEnd(dateBegin.AddDays(1));
                             break;
                         case DateTimeRangeType.Week:
@@ -252,7 +252,7 @@ namespace Torsalin.Common.Data
                         case DateTimeRangeType.Month:
                             DateEnd2 = GetDateEnd(dateBegin.AddMonths(1));
                             break;
-                        case DateTimeRangeType.ToDate:
+                        case DateTimeRangeType.DateRange:
                         default:
                             {
                                 var newRange = dateEnd2.Subtract(dateBegin);
@@ -285,7 +285,7 @@ namespace Torsalin.Common.Data
                 case DateTimeRangeType.Hour:
                     result = dateTime.AddSeconds(-1);
                     break;
-                case DateTimeRangeType.Day:
+                case DateTimeRangeType.OneDay:
                     result = dateTime.AddMinutes(-1);
                     break;
                 case DateTimeRangeType.Week:

@@ -625,6 +625,14 @@ namespace Torsalin.Common.Querying
         }
 
         /// <summary>
+        /// Gets the list begin without a callback; GetListEnd waits for the result.
+        /// </summary>
+        public IAsyncResult GetListBegin<T>(Expression<Func<ObjectQuery<T>, IQueryable<T>>> query) where T : class
+        {
+            return this.GetListBegin<T>(query, null, null);
+        }
+
+        /// <summary>
         /// Gets the list end.
         /// </summary>
         /// <param name="result">The result.</param>

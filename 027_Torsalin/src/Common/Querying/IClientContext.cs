@@ -44,6 +44,11 @@ namespace Torsalin.Common.Querying
                                             Object asyncState) where T : class;
 
         /// <summary>
+        /// Применяется для констунтр. выражений. Асинхронный вызов без callback: результат забирает GetListEnd.
+        /// </summary>
+        IAsyncResult GetListBegin<T>(Expression<Func<ObjectQuery<T>, IQueryable<T>>> query) where T : class;
+
+        /// <summary>
         /// Применяется для констунтр. выражений. Асинхронный вызов.
         /// </summary>
         /// <param name="result"></param>

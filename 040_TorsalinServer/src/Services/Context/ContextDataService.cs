@@ -19,8 +19,8 @@ using Torsalin.Server.Services.Context.SqlLogger;
 using ExpressionBuilder.Common;
 using NLog;
 using SameSchema;
-using ECM7Migrator.Framework.Loggers;
-using ECM7Migrator.Framework;
+using ELNOVIK.Migrator.Framework.Loggers;
+using ELNOVIK.Migrator.Framework;
 
 #endregion
 

@@ -63,6 +63,16 @@ namespace Torsalin.Server.Management.Services
             (obj as IRegistrationListener)?.OnRegister(this, name);
         }
 
+        /// <summary>
+        /// Registers the database update's management object ("DataBaseManager") that the clients
+        /// poll for the migrations' progress; an earlier one is replaced.
+        /// </summary>
+        public void RegisterECM7Management(Torsalin.Server.Implementations.DataBaseManager manager)
+        {
+            UnregisterManageableObject(Torsalin.Server.Implementations.DataBaseManager.ObjectName);
+            RegisterManageableObject(Torsalin.Server.Implementations.DataBaseManager.ObjectName, manager);
+        }
+
         public void UnregisterManageableObject(string name)
         {
             object obj;

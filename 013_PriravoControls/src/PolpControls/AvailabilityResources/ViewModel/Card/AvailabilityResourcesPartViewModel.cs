@@ -21,6 +21,8 @@ using Priravo.Common.Model.Adjustments;
 
 namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
 {
+    using AvailabilityResources = Data.Galretia.Model.Old.AvailabilityResources;
+
     /// <summary>
     /// Модель представления для части карточки "Готовность сил и средств подразделений ФПС к тушению природных пожаров".
     /// </summary>
