@@ -3,10 +3,8 @@ using System.Configuration;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows;
-using Priravo.Client.Initialization;
 using Priravo.Client.Interfaces;
 using Priravo.Client.Logic;
-using Priravo.Report.Initialization;
 using Torsalin.Common.Notification;
 using Torsalin.Environment;
 using Torsalin.Interfaces.Environment;
@@ -15,7 +13,6 @@ using Torsalin.Logging.Nlog;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.Notification;
 using Torsalin.UI.StartClient;
-using Torsalin.UI.WPF.StartClient;
 
 namespace Selmenia
 {
@@ -39,24 +36,11 @@ namespace Selmenia
             RC.Register<IPathManager>(new PathManager());
             RC.Register<IEntityMonitor>(new EntityMonitor());
             RC.Register<IAppManager>(this);
+            // services the screens take from RC
+            RC.Register<Torsalin.GenUI.Interfaces.IEventDispatcher>(new Torsalin.GenUI.Services.EventDispatcher());
+            RC.Register<Torsalin.GenUI.Interfaces.IUIImageResolver>(new Torsalin.GenUI.Helper.WPFImageResolver());
 
-            // The steps in the order their dependencies give: addresses; management login (registers
-            // the IAS configurer); wait for the server's services; database update progress; login
-            // (DbConnect) registers IUser; DbDisconnect (the licence message check) needs the entity
-            // monitor and registers the association; subsystem rights give "LinkingDisabled";
-            // reports are registered after them; the last step opens the main window.
-            var startForm = new StartClientForm(new List<IScreenInitialization>
-            {
-                new UriInitialization(),
-                new ManagementContextInitialization(true),
-                new WaitForStartServices(),
-                new DbUpdateInitialization(e.Args.Contains("/changedb")),
-                new DbConnect(),
-                new DbDisconnect(),
-                new CheckSubsytemRightsInitialization("default", "Linking"),
-                new ReportRegistrationInitialization(),
-                new MainWindowInitialization()
-            });
+            var startForm = new StartClientForm(StartSteps.Create(e.Args.Contains("/changedb"), Dispatcher));
             startForm.ApplicationName = "Selmenia";
             startForm.Server = ConfigurationManager.AppSettings["RootWcfAddress"];
             startForm.GetUser = () => RC.IsRegistered<IUser>() ? RC.Get<IUser>() : null;

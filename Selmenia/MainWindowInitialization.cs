@@ -1,4 +1,7 @@
 using System.Windows;
+using Torsalin.Common.Querying;
+using Torsalin.MetaData.Interfaces;
+using Torsalin.ReferenceCollector;
 using Torsalin.UI.Authentication;
 using Torsalin.UI.MainWindow;
 using Torsalin.UI.StartClient;
@@ -20,6 +23,11 @@ namespace Selmenia
 
         public ScreenInitStruct Execute(IAuthenticationForm form)
         {
+            // The main window builds its ribbon from the server's menu layout read through the
+            // configuration manager of the main data context.
+            var context = RC.GetUnsafe<IClientContext>();
+            if (context != null && !RC.IsRegistered<IGenUIConfigurationManager>())
+                RC.Register<IGenUIConfigurationManager>(context);
             // Queued, not waited for: the start form's thread is busy running the stages.
             Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
             {

@@ -20,7 +20,7 @@ namespace Data.Linking.Model.Old
         private string _cOptions;
 
         [DataMember]
-        public byte nSubChannel { get { return _nSubChannel; } set { if (_nSubChannel != value) { _nSubChannel = value; OnPropertyChanged("nSubChannel"); } } }
+        public byte nSubChannel { get { return _nSubChannel; } set { if (_nSubChannel != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "nSubChannel"); _nSubChannel = value; OnPropertyChanged("nSubChannel"); } } }
         private byte _nSubChannel;
 
         #endregion

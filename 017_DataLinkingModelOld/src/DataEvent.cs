@@ -24,16 +24,16 @@ namespace Data.Linking.Model.Old
         private string _cKeyID;
 
         [DataMember]
-        public Guid nEventID { get { return _nEventID; } set { if (_nEventID != value) { _nEventID = value; OnPropertyChanged("nEventID"); } } }
-        private Guid _nEventID;
+        public int nEventID { get { return _nEventID; } set { if (_nEventID != value) { _nEventID = value; OnPropertyChanged("nEventID"); } } }
+        private int _nEventID;
 
         [DataMember]
         public string cRcvr { get { return _cRcvr; } set { if (_cRcvr != value) { _cRcvr = value; OnPropertyChanged("cRcvr"); } } }
         private string _cRcvr;
 
         [DataMember]
-        public byte[] ExtraData { get { return _extraData; } set { if (_extraData != value) { _extraData = value; OnPropertyChanged("ExtraData"); } } }
-        private byte[] _extraData;
+        public string ExtraData { get { return _extraData; } set { if (_extraData != value) { _extraData = value; OnPropertyChanged("ExtraData"); } } }
+        private string _extraData;
 
         [DataMember]
         public DateTime Date { get { return _date; } set { if (_date != value) { _date = value; OnPropertyChanged("Date"); } } }

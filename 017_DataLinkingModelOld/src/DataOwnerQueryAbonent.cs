@@ -16,7 +16,7 @@ namespace Data.Linking.Model.Old
         private Guid _dataOwnerQueryAbonentId;
 
         [DataMember]
-        public Guid DataOwnerQueryValueId { get { return _dataOwnerQueryValueId; } set { if (_dataOwnerQueryValueId != value) { _dataOwnerQueryValueId = value; OnPropertyChanged("DataOwnerQueryValueId"); } } }
+        public Guid DataOwnerQueryValueId { get { return _dataOwnerQueryValueId; } set { if (_dataOwnerQueryValueId != value) { ChangeTracker.RecordOriginalValue("DataOwnerQueryValueId", _dataOwnerQueryValueId); if (!IsDeserializing && DataOwnerQueryValue != null && DataOwnerQueryValue.DataOwnerQueryValueId != value) DataOwnerQueryValue = null; _dataOwnerQueryValueId = value; OnPropertyChanged("DataOwnerQueryValueId"); } } }
         private Guid _dataOwnerQueryValueId;
 
         [DataMember]
@@ -47,6 +47,14 @@ namespace Data.Linking.Model.Old
             set { if (!ReferenceEquals(_c_Abonent, value)) { var previousValue = _c_Abonent; _c_Abonent = value; FixupC_Abonent(previousValue); OnNavigationPropertyChanged("C_Abonent"); } }
         }
         private Abonent _c_Abonent;
+
+        [DataMember]
+        public DataOwnerQueryValue DataOwnerQueryValue
+        {
+            get { return _dataOwnerQueryValue; }
+            set { if (!ReferenceEquals(_dataOwnerQueryValue, value)) { var previousValue = _dataOwnerQueryValue; _dataOwnerQueryValue = value; FixupDataOwnerQueryValue(previousValue); OnNavigationPropertyChanged("DataOwnerQueryValue"); } }
+        }
+        private DataOwnerQueryValue _dataOwnerQueryValue;
 
         #endregion
 
@@ -98,6 +106,7 @@ namespace Data.Linking.Model.Old
         protected virtual void ClearNavigationProperties()
         {
             C_Abonent = null;
+            DataOwnerQueryValue = null;
         }
 
         #endregion
@@ -120,6 +129,24 @@ namespace Data.Linking.Model.Old
                 AbonentId = C_Abonent.id;
             }
             ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "C_Abonent", previousValue, C_Abonent);
+        }
+
+        private void FixupDataOwnerQueryValue(DataOwnerQueryValue previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.DataOwnerQueryAbonent.Contains(this))
+            {
+                previousValue.DataOwnerQueryAbonent.Remove(this);
+            }
+            if (DataOwnerQueryValue != null)
+            {
+                if (!DataOwnerQueryValue.DataOwnerQueryAbonent.Contains(this))
+                {
+                    DataOwnerQueryValue.DataOwnerQueryAbonent.Add(this);
+                }
+                DataOwnerQueryValueId = DataOwnerQueryValue.DataOwnerQueryValueId;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "DataOwnerQueryValue", previousValue, DataOwnerQueryValue);
         }
 
         #endregion

@@ -17,7 +17,7 @@ namespace Data.Linking.Model.Old
         private Guid _dataOwnerQueryValueId;
 
         [DataMember]
-        public Guid DataOwnerQueryId { get { return _dataOwnerQueryId; } set { if (_dataOwnerQueryId != value) { _dataOwnerQueryId = value; OnPropertyChanged("DataOwnerQueryId"); } } }
+        public Guid DataOwnerQueryId { get { return _dataOwnerQueryId; } set { if (_dataOwnerQueryId != value) { ChangeTracker.RecordOriginalValue("DataOwnerQueryId", _dataOwnerQueryId); if (!IsDeserializing && DataOwnerQuery != null && DataOwnerQuery.DataOwnerQueryId != value) DataOwnerQuery = null; _dataOwnerQueryId = value; OnPropertyChanged("DataOwnerQueryId"); } } }
         private Guid _dataOwnerQueryId;
 
         [DataMember]
@@ -43,6 +43,14 @@ namespace Data.Linking.Model.Old
             set { if (!ReferenceEquals(_dataOwnerQueryAbonent, value)) { _dataOwnerQueryAbonent = ObjectWithChangeTrackerExtensions.SetCollection(this, _dataOwnerQueryAbonent, value, FixupDataOwnerQueryAbonent); OnNavigationPropertyChanged("DataOwnerQueryAbonent"); } }
         }
         private TrackableCollection<DataOwnerQueryAbonent> _dataOwnerQueryAbonent;
+
+        [DataMember]
+        public DataOwnerQuery DataOwnerQuery
+        {
+            get { return _dataOwnerQuery; }
+            set { if (!ReferenceEquals(_dataOwnerQuery, value)) { var previousValue = _dataOwnerQuery; _dataOwnerQuery = value; FixupDataOwnerQuery(previousValue); OnNavigationPropertyChanged("DataOwnerQuery"); } }
+        }
+        private DataOwnerQuery _dataOwnerQuery;
 
         #endregion
 
@@ -94,15 +102,26 @@ namespace Data.Linking.Model.Old
         protected virtual void ClearNavigationProperties()
         {
             DataOwnerQueryAbonent.Clear();
+            DataOwnerQuery = null;
         }
 
         #endregion
 
         #region Association Fixup
 
+        private void FixupDataOwnerQuery(DataOwnerQuery previousValue)
+        {
+            if (IsDeserializing) return;
+            if (DataOwnerQuery != null)
+            {
+                DataOwnerQueryId = DataOwnerQuery.DataOwnerQueryId;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "DataOwnerQuery", previousValue, DataOwnerQuery);
+        }
+
         private void FixupDataOwnerQueryAbonent(object sender, NotifyCollectionChangedEventArgs e)
         {
-            ObjectWithChangeTrackerExtensions.RecordCollectionChange<DataOwnerQueryAbonent>(this, IsDeserializing, "DataOwnerQueryAbonent", e, item => item.DataOwnerQueryValueId = DataOwnerQueryValueId, item => { });
+            ObjectWithChangeTrackerExtensions.RecordCollectionChange<DataOwnerQueryAbonent>(this, IsDeserializing, "DataOwnerQueryAbonent", e, item => item.DataOwnerQueryValue = this, item => { if (ReferenceEquals(item.DataOwnerQueryValue, this)) item.DataOwnerQueryValue = null; });
         }
 
         #endregion

@@ -20,7 +20,7 @@ namespace Data.Linking.Model.Old
         private string _cAbonent;
 
         [DataMember]
-        public short nPartNumber { get { return _nPartNumber; } set { if (_nPartNumber != value) { _nPartNumber = value; OnPropertyChanged("nPartNumber"); } } }
+        public short nPartNumber { get { return _nPartNumber; } set { if (_nPartNumber != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "nPartNumber"); _nPartNumber = value; OnPropertyChanged("nPartNumber"); } } }
         private short _nPartNumber;
 
         [DataMember]
@@ -31,6 +31,7 @@ namespace Data.Linking.Model.Old
             {
                 if (_nChannelSubID != value)
                 {
+                    ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "nChannelSubID");
                     ChangeTracker.RecordOriginalValue("nChannelSubID", _nChannelSubID);
                     if (!IsDeserializing && ChannelSub != null && ChannelSub.id != value) ChannelSub = null;
                     _nChannelSubID = value;

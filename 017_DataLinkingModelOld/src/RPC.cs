@@ -15,6 +15,10 @@ namespace Data.Linking.Model.Old
         public string id { get { return _id; } set { if (_id != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "id"); _id = value; OnPropertyChanged("id"); } } }
         private string _id;
 
+        [DataMember]
+        public string cParameters { get { return _cParameters; } set { if (_cParameters != value) { _cParameters = value; OnPropertyChanged("cParameters"); } } }
+        private string _cParameters;
+
         #endregion
 
         #region ChangeTracking

@@ -46,7 +46,7 @@ namespace Torsalin.Permission
         {
             this.dataSource = dataSource;
 
-            log = LogManager.GetLogger(this.GetType().FullName);
+            log = LogManager.GetLogger(this.GetType());
         }
 
 

@@ -54,7 +54,7 @@ namespace Torsalin.Updater.Service
             Dictionary<string, ObjectTypes> delObjs;
             try
             {
-                if (NetLib.CheckAddressAvailability(UpdateServer))
+                if (!NetLib.CheckAddressAvailability(UpdateServer))
                     throw new TorsalinException(string.Format("Сервер {0} не доступен для скачки обновлений", UpdateServer));
 
                 #region Регистрация

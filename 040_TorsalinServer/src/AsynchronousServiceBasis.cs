@@ -48,6 +48,17 @@ namespace Torsalin.Server
         }
 
         /// <summary>
+        /// Инициализация и выгрузка по умолчанию ничего не делают; наследники вызывают их из своих.
+        /// </summary>
+        protected override void InitializeService()
+        {
+        }
+
+        protected override void UnInitializeService()
+        {
+        }
+
+        /// <summary>
         /// Перевод сервиса в режим работы.
         /// </summary>
         public override void Start()

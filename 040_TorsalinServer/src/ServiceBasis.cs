@@ -41,6 +41,16 @@ namespace Torsalin.Server
         {
         }
 
+        /// <summary>
+        /// WCF-хосты сервиса: открываются при запуске сервиса и закрываются при его остановке.
+        /// </summary>
+        protected List<System.ServiceModel.ServiceHost> ServiceHosts
+        {
+            get { return this.serviceHosts; }
+        }
+
+        private readonly List<System.ServiceModel.ServiceHost> serviceHosts = new List<System.ServiceModel.ServiceHost>();
+
         public IServiceManager ServiceManager
         {
             get { return this.serviceManager; }
@@ -91,6 +101,11 @@ namespace Torsalin.Server
 
                 // Инициализация работы сервиса может не требоваться
                 this.StartService();
+
+                // WCF-хосты сервиса открываются после его запуска
+                foreach (System.ServiceModel.ServiceHost host in this.ServiceHosts)
+                    if (host.State == System.ServiceModel.CommunicationState.Created)
+                        host.Open();
             }
             catch (Exception)
             {
@@ -134,6 +149,9 @@ namespace Torsalin.Server
                 {
                     // Установить состояние сервиса
                     this.State = ServiceState.Stopped;
+                    foreach (System.ServiceModel.ServiceHost host in this.ServiceHosts)
+                        if (host.State == System.ServiceModel.CommunicationState.Opened)
+                            host.Close();
                     this.StopService();
                 }
                 catch (Exception)

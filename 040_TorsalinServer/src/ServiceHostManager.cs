@@ -60,6 +60,12 @@ namespace Torsalin.Server
                 return new WebHttpBinding { MaxReceivedMessageSize = int.MaxValue };
             }
 
+            if (kind.Contains("streamed"))
+            {
+                // the client's loader binds streamed; a buffered endpoint would make its calls hang
+                return new NetTcpBinding(SecurityMode.None) { TransferMode = TransferMode.Streamed, MaxReceivedMessageSize = long.MaxValue };
+            }
+
             return new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue };
         }
 

@@ -77,6 +77,9 @@ namespace Torsalin.Server {
 				// Инициализация параметров конфигурации
 				configManager.InitServerConfig(config);
 
+				// Модули находят сервер управления через RC при своём запуске
+				Torsalin.ReferenceCollector.RC.Register<IManagementServer>(managementServer);
+
 				// Загружаем сервисы
 				while (serviceManager.Services.Count == 0) {
 					// Сервисы загружаются из конфигурации
@@ -154,6 +157,7 @@ namespace Torsalin.Server {
 
 			// Выключаем сервер управления
 			managementServer.Stop();
+			Torsalin.ReferenceCollector.RC.Unregister<IManagementServer>();
 
 			Logger.MainLog.Info("Остановка завершена");
 

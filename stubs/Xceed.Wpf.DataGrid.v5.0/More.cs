@@ -154,6 +154,24 @@ namespace Xceed.Wpf.DataGrid
         private DataGridCollectionViewSource FindSource() =>
             BindingOperations.GetBinding(this, ItemsSourceProperty)?.Source as DataGridCollectionViewSource;
     }
+
+    /// <summary>A column's width: WPF's DataGridLength, to and from which it converts.</summary>
+    public struct ColumnWidth
+    {
+        private readonly System.Windows.Controls.DataGridLength length;
+
+        public ColumnWidth(double value) { this.length = new System.Windows.Controls.DataGridLength(value); }
+
+        private ColumnWidth(System.Windows.Controls.DataGridLength length) { this.length = length; }
+
+        public double Value => this.length.Value;
+
+        public static implicit operator ColumnWidth(System.Windows.Controls.DataGridLength length) => new ColumnWidth(length);
+
+        public static implicit operator System.Windows.Controls.DataGridLength(ColumnWidth width) => width.length;
+
+        public static implicit operator ColumnWidth(double value) => new ColumnWidth(value);
+    }
 }
 
 namespace Xceed.Wpf.DataGrid.Views

@@ -117,6 +117,20 @@ namespace Data.Galretia.Model.Tests
             Assert.True(copy.ChangeTracker.ChangeTrackingEnabled);
         }
 
+        [Fact]
+        public void SettingAReferenceSetsItsForeignKeyAndAnotherKeyDropsIt()
+        {
+            var value = new Data.Linking.Model.Old.DataOwnerQueryValue { DataOwnerQueryValueId = Guid.NewGuid() };
+            var owner = new Data.Linking.Model.Old.DataOwnerQueryAbonent { DataOwnerQueryAbonentId = Guid.NewGuid() };
+            owner.DataOwnerQueryValue = value;
+            Assert.Equal(value.DataOwnerQueryValueId, owner.DataOwnerQueryValueId);
+            Assert.Same(owner, value.DataOwnerQueryAbonent.Single());
+
+            owner.DataOwnerQueryValueId = Guid.NewGuid();
+            Assert.Null(owner.DataOwnerQueryValue);
+            Assert.Empty(value.DataOwnerQueryAbonent);
+        }
+
         [EntityFrameworkFact]
         public void ApplyChangesPutsEachRecordedStateIntoTheContext()
         {

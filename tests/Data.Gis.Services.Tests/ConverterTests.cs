@@ -219,5 +219,23 @@ namespace Data.Gis.Services.Tests
             }
             Assert.Throws<InvalidDataException>(() => ImageConverter.ConvertTo8bBMP(bad, dst));
         }
+
+        [Fact]
+        public void PointExportWritesCsvAndAnExcelWorkbook()
+        {
+            var points = MakeTrack().TrackPoints.Values.ToList();
+            points[1].Reliability = true;
+            var manager = new PointExportManager();
+
+            string csv = manager.ExportPointAndSave(points, ExportFomat.Csv, Path.Combine(_dir, "points"));
+            string[] lines = File.ReadAllLines(csv, System.Text.Encoding.Default);
+            Assert.Equal(4, lines.Length);
+            Assert.Equal("01.06.2024 12:00:10;55,01;37,02;0;0;101;1;", lines[2]);
+
+            Torsalin.ReferenceCollector.RC.Register<Torsalin.Common.Reporting.IExcelManager>(new Torsalin.Common.Reporting.ExcelManager());
+            string xlsx = manager.ExportPointAndSave(points, ExportFomat.Excel, Path.Combine(_dir, "points"));
+            using (var zip = System.IO.Packaging.Package.Open(xlsx, FileMode.Open, FileAccess.Read))
+                Assert.True(zip.PartExists(new Uri("/xl/workbook.xml", UriKind.Relative)));
+        }
     }
 }

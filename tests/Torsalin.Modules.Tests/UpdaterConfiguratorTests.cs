@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Torsalin.Modules.Tests
 {
+    [Collection("CurrentDirectory")]
     public class UpdaterConfiguratorTests
     {
         [Fact]

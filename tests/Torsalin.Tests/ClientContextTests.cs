@@ -47,6 +47,42 @@ namespace Torsalin.Tests
 
         public class Fire { }
 
+        [MessageContract(IsWrapped = true)]
+        public class LoginRequest
+        {
+            [MessageBodyMember] public string login;
+            [MessageBodyMember] public string password;
+            public LoginRequest(string login, string password) { this.login = login; this.password = password; }
+        }
+
+        [MessageContract(IsWrapped = true)]
+        public class LoginResponse
+        {
+            [MessageBodyMember] public object LoginResult;
+        }
+
+        public class FakeAuthenticationClient
+        {
+            public static string Address;
+            public FakeAuthenticationClient(Binding binding, EndpointAddress address) { Address = address.Uri.ToString(); }
+
+            public LoginResponse Login(LoginRequest request)
+            {
+                return new LoginResponse { LoginResult = request.password == "secret" ? new User { Login = request.login } : null };
+            }
+        }
+
+        [Fact]
+        public void AuthenticationSignsInThroughTheServiceLoginOperation()
+        {
+            using (var authentication = new ClientAuthentication(typeof(FakeAuthenticationClient), "net.tcp://127.0.0.1:2666/Intranet/Auth/Auth"))
+            {
+                Assert.Equal("Operator", authentication.Authenticate("Operator", "secret").Login);
+                Assert.Null(authentication.Authenticate("Operator", "wrong"));
+            }
+            Assert.Equal("net.tcp://127.0.0.1:2666/Intranet/Auth/Auth", FakeAuthenticationClient.Address);
+        }
+
         [Fact]
         public void CreatedContextSendsQueriesThroughTheGeneratedClientMessages()
         {
@@ -62,6 +98,10 @@ namespace Torsalin.Tests
                 Assert.Equal(typeof(Fire).FullName, FakeDataClient.LastRequest.objectTypeString);
                 Assert.Equal("where Area > 5", FakeDataClient.LastRequest.query);
                 Assert.Equal(ClientContextState.Empty, ((ClientContext)context).State);
+
+                var typed = context.GetList<string>(new List<Torsalin.Common.Querying.Filters.FilterDescriptor>(), "Abonent.Group");
+                Assert.Equal(new[] { "fire-1", "fire-2" }, typed);
+                Assert.Equal(new[] { "Abonent.Group" }, ((QueryArgs)FakeDataClient.LastRequest.query).Includes);
             }
             finally
             {

@@ -41,7 +41,8 @@ namespace Torsalin.Tests
         {
             var listener = new Listener();
             var subscription = new ClientSubscription(listener);
-            subscription.SetTypeQuery(typeof(DataMessage));
+            // No query: the whole table of the type.
+            subscription.SetQuery<DataMessage>();
 
             Assert.True(subscription.Update(new EntityStateEntry(Message("a"), EntityState.Modified)));
             subscription.Update(new EntityStateEntry("other type", EntityState.Modified));

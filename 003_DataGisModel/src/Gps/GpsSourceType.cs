@@ -34,7 +34,16 @@ namespace Data.Gis.Model.Gps
         VirtualWcf,
         [LocDescription("Nsu")]
         [EnumMember]
-        Nsu
+        Nsu,
+        [LocDescription("Undefined")]
+        [EnumMember]
+        Undefined,
+        [LocDescription("Garmin")]
+        [EnumMember]
+        Garmin,
+        [LocDescription("GpsSensorApi")]
+        [EnumMember]
+        GpsSensorApi
     }
  
 }

@@ -88,10 +88,13 @@ namespace Priravo.Bkpo.Tracking.Bpla
         /// </summary>
         protected override void StopService()
         {
-            // Throws if StartService failed before BplaManager was created, since the field is
-            // then null.
-            BplaManager.StopAll();
-            RC.Get<IManagementServer>().UnregisterManageableObject("BplaManagerInstance");
+            // StartService may have failed before BplaManager was created and registered (it only
+            // logs), so there is then nothing to stop.
+            if (BplaManager != null)
+            {
+                BplaManager.StopAll();
+                RC.Get<IManagementServer>().UnregisterManageableObject("BplaManagerInstance");
+            }
         }
         #endregion
 

@@ -315,8 +315,8 @@ namespace Priravo.Controls.AbonentControls
 			// Only active rows (lState true) for the current login are loaded, ordered by
 			// nSortOrder, with Abonent and its AbonentGroup included so the name column can bind
 			// without further queries.
-			var list = context.GetList<ServerLoginAbonent>(l => l.Where(Q => (Q.cServerLoginID == IdServerlogin) && (Q.lState == true))
-			                  .OrderBy(Q => Q.nSortOrder).Include("Abonent.AbonentGroup") ).ToList().Select(x => new SLAWithStatusViewModel { SLA = x }).ToList();
+			var list = context.GetList<ServerLoginAbonent>(l => l.Include("Abonent.AbonentGroup").Where(Q => (Q.cServerLoginID == IdServerlogin) && (Q.lState == true))
+			                  .OrderBy(Q => Q.nSortOrder) ).ToList().Select(x => new SLAWithStatusViewModel { SLA = x }).ToList();
 
 			// An ObservableCollection lets mnuHide_Click remove rows through the IList cast and
 			// have the grid update at once.

@@ -24,6 +24,8 @@ using System.Data.Objects;
 using System.Text;
 using System.Windows.Media;
 using Torsalin.Interfaces.Logging;
+using Priravo.Common.Interfaces;
+using Message = Data.Linking.Model.Old.Message;
 
 namespace Priravo.Controls.AbonentControls
 {
@@ -78,8 +80,8 @@ namespace Priravo.Controls.AbonentControls
 
             // Only active contacts of this login are kept, in their sort order; the Abonent
             // navigation is loaded eagerly because the group recipient list reads Abonent.cVip.
-            srcInvAbonent = context.GetList<ServerLoginAbonent>(x => x.OrderBy(q => q.nSortOrder)
-                .Where(Q => Q.cServerLoginID == IdServLog && Q.lState == true).Include("Abonent"));
+            srcInvAbonent = context.GetList<ServerLoginAbonent>(x => x.Include("Abonent").OrderBy(q => q.nSortOrder)
+                .Where(Q => Q.cServerLoginID == IdServLog && Q.lState == true));
 
             // The own profile is found through the login record; if none matches, MyName stays
             // empty and MyVip stays null.
@@ -167,7 +169,7 @@ namespace Priravo.Controls.AbonentControls
             context = GetContext();
             // The active contact list is read again; each group tab's recipient list is then
             // brought in line with it by adding new contacts and removing missing ones.
-            srcInvAbonent = context.GetList<ServerLoginAbonent>(x => x.OrderBy(q => q.nSortOrder).Where(Q => Q.cServerLoginID == IdServLog && Q.lState == true).Include("Abonent"));
+            srcInvAbonent = context.GetList<ServerLoginAbonent>(x => x.Include("Abonent").OrderBy(q => q.nSortOrder).Where(Q => Q.cServerLoginID == IdServLog && Q.lState == true));
             foreach (var item in MainTab.Items)
             {
                 TabItem chatTab = item as TabItem;

@@ -13,7 +13,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using UIControls = Torsalin.GenUI.Controls;
-using View = Torsalin.GenUI.View;
 
 namespace Priravo.Controls.DictionaryControls
 {

@@ -623,7 +623,7 @@ namespace Priravo.Controls.DictionaryControls {
                 var context = RC.GetContext<YasenOldEntities>();
                 if ( context == null ) throw new UIException("Невозможно сохранить объект");
 
-                var result = context.SaveObjectBegin(Leshoz);
+                var result = context.SaveObjectBegin(Leshoz, null, null);
                 result.AsyncWaitHandle.WaitOne();
                 context.SaveObjectEnd(result);
 
@@ -640,7 +640,7 @@ namespace Priravo.Controls.DictionaryControls {
                     // Only rows that already existed are in deletedList, because DeleteRecord
                     // never adds rows still in the Added state. Rows that were only created in
                     // memory are dropped without a database call.
-                    result = context.SaveObjectBegin(deletedList);
+                    result = context.SaveObjectBegin(deletedList, null, null);
                     result.AsyncWaitHandle.WaitOne();
                     context.SaveObjectEnd(result);
                 }
@@ -702,7 +702,7 @@ namespace Priravo.Controls.DictionaryControls {
                         // frees the codes the rows held before. Only then can the second pass hand
                         // out the codes the user typed without two rows holding the same code at
                         // once.
-                        var saveLesvoResult = context.SaveObjectBegin(LesvoList.ToList());
+                        var saveLesvoResult = context.SaveObjectBegin(LesvoList.ToList(), null, null);
                         saveLesvoResult.AsyncWaitHandle.WaitOne();
                         context.SaveObjectEnd(saveLesvoResult);
 
@@ -732,7 +732,7 @@ namespace Priravo.Controls.DictionaryControls {
                             }
                         }
 
-                        var endSaveLesvoResult = context.SaveObjectBegin(LesvoList.ToList());
+                        var endSaveLesvoResult = context.SaveObjectBegin(LesvoList.ToList(), null, null);
                         endSaveLesvoResult.AsyncWaitHandle.WaitOne();
                         context.SaveObjectEnd(endSaveLesvoResult);
 
@@ -754,7 +754,7 @@ namespace Priravo.Controls.DictionaryControls {
                 {
                     // Without code changes all sub-districts are saved in one pass. They are then
                     // put back into Modified with tracking on, so the next save writes them again.
-                    result = context.SaveObjectBegin(LesvoList.ToList());
+                    result = context.SaveObjectBegin(LesvoList.ToList(), null, null);
                     result.AsyncWaitHandle.WaitOne();
                     context.SaveObjectEnd(result);
 

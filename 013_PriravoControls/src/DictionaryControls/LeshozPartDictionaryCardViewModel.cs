@@ -22,6 +22,7 @@ namespace Priravo.Controls.DictionaryControls
     using Torsalin.UI.Adjustment;
     using Torsalin.UI.MVVM;
     using Torsalin.UI.WPF.ModalMessageBox;
+    using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 
     /// <summary>
     /// Модель представления для справочника урочищ.

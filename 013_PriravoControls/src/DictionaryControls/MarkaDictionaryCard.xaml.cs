@@ -601,7 +601,7 @@ namespace Priravo.Controls.DictionaryControls
                     DataContext = this;
                     
                     title = string.Format("Тип ВС: {0}", Marka.Marka1.Trim());
-                    ReferenceCollector.RC.Get<IUIPageManager>().SetCaption(title, data: Marka);
+                    ReferenceCollector.RC.Get<IUIPageManager>().SetCaption(title, null, Marka);
                 });
 
                 ErrorMessage = "";

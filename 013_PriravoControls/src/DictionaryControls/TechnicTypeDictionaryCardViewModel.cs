@@ -15,6 +15,7 @@ using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Torsalin.Exceptions;
 using Torsalin.UI.WPF.ModalMessageBox;
+using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 
 namespace Priravo.Controls.DictionaryControls
 {

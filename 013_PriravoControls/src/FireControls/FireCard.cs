@@ -97,7 +97,6 @@ using Torsalin.UI.WPF;
 
 using Fires = Data.Galretia.Model.Old.Fires;
 using FiresLog = Data.Galretia.Model.Old.FiresLog;
-using RoundingDirection = Torsalin.Common.Ext.RoundingDirection;
 
 namespace Priravo.Controls.FireControls
 {

@@ -44,6 +44,43 @@ namespace Priravo.Controls.TempFireControls
         }
 
         /// <summary>
+        /// The card reads its fire from the temporary fires this provider was built with.
+        /// </summary>
+        public Fires ReadObjectById(object id, string[] includes = null)
+        {
+            string fireId = Convert.ToString(id);
+            return tempFires.FirstOrDefault(fire => fire.id == fireId);
+        }
+
+        object IObjectProvider.ReadObjectById(object id, string[] includes)
+        {
+            return ReadObjectById(id, includes);
+        }
+
+        public Fires New()
+        {
+            return new Fires();
+        }
+
+        object IObjectProvider.New()
+        {
+            return New();
+        }
+
+        public IList<Fires> GetList(IList<Torsalin.Common.Querying.Filters.FilterDescriptor> filterDescriptors, string[] includes = null)
+        {
+            return ((IObjectProvider)this).GetList(filterDescriptors, includes).Cast<Fires>().ToList();
+        }
+
+        /// <summary>
+        /// Temporary fires carry no data described by metadata definitions.
+        /// </summary>
+        public object GetDataByDefinition(IDataDefinition dataDef, object dataObject)
+        {
+            return null;
+        }
+
+        /// <summary>
         /// The query-based overload always returns an empty list.
         /// </summary>
         public IList<Fires> GetList(Expression<Func<ObjectQuery<Fires>, IQueryable<Fires>>> query)

@@ -1,7 +1,7 @@
 namespace Priravo.Common.Model 
 {
 	/// <summary>
-	/// Lower-case member names; Enum.Parse with default settings is case-sensitive, so parsed text
+	/// Mixed-case member names (bkpo, GPS_OLD); Enum.Parse with default settings is case-sensitive, so parsed text
 	/// must match this exact case.
 	/// </summary>
 	public enum NavigationSourceType
@@ -9,6 +9,12 @@ namespace Priravo.Common.Model
 		bkpo,
 		bpla,
 		mobobj,
-		FireAmbulance
+		FireAmbulance,
+		None,
+		Auto,
+		Unknown,
+		Enterprise,
+		Track,
+		GPS_OLD
 	}
 }

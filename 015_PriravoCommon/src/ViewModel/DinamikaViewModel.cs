@@ -52,6 +52,41 @@ namespace Priravo.Common.ViewModel
             }
         }
 
+        /// <summary>
+        /// Дата и время записи динамики
+        /// </summary>
+        public DateTime? DDateTime
+        {
+            get
+            {
+                return this.Dinamika.tDateTime;
+            }
+        }
+
+        /// <summary>
+        /// Площадь активного горения; 0 - огонь остановлен (локализован)
+        /// </summary>
+        public decimal? NFire
+        {
+            get
+            {
+                return this.Dinamika.ActiveBurningArea;
+            }
+        }
+
+        /// <summary>
+        /// Ticks of the day the emergency commission (КЧС) crew left for the fire; zero or below
+        /// means no departure is recorded, and this model's Dinamika holds no such column, so none
+        /// is ever recorded.
+        /// </summary>
+        public long KchsLeaveDayTicks
+        {
+            get
+            {
+                return 0;
+            }
+        }
+
         public string cKvartal
         {
             get

@@ -133,13 +133,13 @@ namespace Priravo.Common.ViewModel
         [ModelDod("Состояние отправки")]
         public SendStatus SendStatus
         {
-            // A fire received from an abonent is a temporary fire. It always reports SendSuccess,
-            // whatever status was stored.
+            // A fire received from an abonent is a temporary fire. It always reports Recieved
+            // ("Принято"), whatever status was stored.
             get
             {
 //                Получен от абонента – если true, то временный пожар
                 if (ReceivedFromAbonent)
-                    return SendStatus.SendSuccess;
+                    return SendStatus.Recieved;
 
                 return sendStatus;
             }
@@ -162,7 +162,8 @@ namespace Priravo.Common.ViewModel
 
         private string GetFireManager()
         {
-            return null;
+            // Руководитель тушения - из последней записи динамики
+            return LastDinamika != null ? LastDinamika.FireManager : null;
         }
 
 
@@ -1016,9 +1017,174 @@ namespace Priravo.Common.ViewModel
             // Fire is assigned before the handlers run, because they run against this instance.
             // The handlers are called directly, Before then After, to fill the model once as if
             // Fire had just been replaced.
+            FireNumberFormat = reportFireNumberFormat;
             Fire = fire;
             Fire_BeforeChanging(this, EventArgs.Empty);
             Fire_AfterChanging(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Формат вывода номера пожара (ToString, CompareTo)
+        /// </summary>
+        public FireNumberOutput FireNumberFormat { get; private set; }
+
+        /// <summary>
+        /// Before Fire is replaced: forgets what was computed from the previous fire.
+        /// </summary>
+        private void Fire_BeforeChanging(object sender, EventArgs e)
+        {
+            difference = null;
+            fireManager = null;
+            DinamikaList = null;
+            FirstDinamika = null;
+            LastDinamika = null;
+            NaletWorks = null;
+            CulpritFire = null;
+        }
+
+        /// <summary>
+        /// After Fire is replaced: fills the model from the fire, its dictionaries and its dynamics.
+        /// </summary>
+        private void Fire_AfterChanging(object sender, EventArgs e)
+        {
+            var f = Fire;
+            if (f == null)
+                return;
+
+            id = f.id;
+            nNumber = f.nNumber;
+            nNumberKrup = f.nNumberKrup;
+            NumberIsdm = f.NumberIsdm;
+            nAzimut = f.nAzimut;
+            nUdalen = f.nUdalen;
+            nAzimutNP = f.nAzimutNP;
+            nUdalenNP = f.nUdalenNP;
+            nUdalenVys = f.nUdalenVys;
+            nUdalenPut = f.nUdalenPut;
+            dOsadki = f.dOsadki;
+            cNumProtocol = f.cNumProtocol;
+            dDateProtocol = f.dDateProtocol;
+            ProtocolCreator = f.ProtocolCreator;
+            WasNotViewed = f.WasNotViewed;
+            ParsingErrors = f.ParsingErrors;
+            pri_kpri = f.pri_kpri;
+            zon_kod = f.zon_kod;
+            pr_kod = f.pr_kod;
+            spo_kod = f.spo_kod;
+            les_kod = f.les_kod;
+            por_kod = f.por_kod;
+            pok_kod = f.pok_kod;
+            zem_kod = f.zem_kod;
+            OkatokId = f.OkatokId;
+            RnkId = f.RnkId;
+            tTush = f.tTush;
+            cPrim = f.cPrim;
+            id_dinamika = f.id_dinamika;
+            nYear = f.nYear;
+            tSoob = f.tSoob;
+            nVeter = f.nVeter;
+            nKPOob = f.nKPOob;
+            nKPOlik = f.nKPOlik;
+            nNumberLes = f.nNumberLes;
+            nShirota = f.ShirotaPartial ?? (f.nShirota.HasValue ? f.nShirota.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : null);
+            nDolgota = f.DolgotaPartial ?? (f.nDolgota.HasValue ? f.nDolgota.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : null);
+            CostTotal = f.CostTotal;
+            CostRent = f.CostRent;
+            CostDamage = f.CostDamage;
+            LossOfWoodM3 = f.LossOfWoodM3;
+            LossOfWoodRub = f.LossOfWoodRub;
+            YoungForestLossHa = f.YoungForestLossHa;
+            YoungForestLossRub = f.YoungForestLossRub;
+            ProductsLossRub = f.ProductsLossRub;
+            IncludingHarvestedWoodM3 = f.IncludingHarvestedWoodM3;
+            IncludingHarvestedWoodRub = f.IncludingHarvestedWoodRub;
+            LeaseholderId = f.LeaseholderId;
+            AloId = f.AloId;
+            LeshozId = f.LeshozId;
+            LesvoId = f.LesvoId;
+
+            // Номер пожара для отчётов: по лесничеству (nNumberLes) и/или по авиаотделению (nNumber)
+            switch (FireNumberFormat)
+            {
+                case FireNumberOutput.Aviabase:
+                    reportNumber = string.Format("{0}", nNumber);
+                    break;
+                case FireNumberOutput.LesvoAndAviaBase:
+                    reportNumber = string.Format("{0} ({1})", nNumberLes, nNumber);
+                    break;
+                case FireNumberOutput.AviaBaseAndLesvo:
+                    reportNumber = string.Format("{0} ({1})", nNumber, nNumberLes);
+                    break;
+                default:
+                    reportNumber = string.Format("{0}", nNumberLes);
+                    break;
+            }
+
+            // Справочники
+            Prinad = f.Prinad != null ? f.Prinad.pri_name : null;
+            Poroda = f.Poroda != null ? f.Poroda.por_name : null;
+            PorodaShort = f.Poroda != null ? f.Poroda.por_sokr : null;
+            LeaseholderName = f.Leaseholder != null ? f.Leaseholder.Name : null;
+            DisplayKvartalVydel = f.DisplayKvartalVydel;
+            TerName = f.TerName;
+            TerCode = f.TerCode;
+            Alo = f.ALO != null ? f.ALO.alo_name : f.ALOName;
+            AloSokr = f.ALO != null ? f.ALO.alo_sokr : null;
+            AloCode = f.ALO != null ? f.ALO.alo_bzo : f.alo_bzo;
+            Leshoz = f.Leshoz != null ? f.Leshoz.name_lesh : f.NameLeshoz;
+            LeshozCode = f.Leshoz != null ? f.Leshoz.cod_leshoz : f.cod_leshoz;
+            Lesvo = f.Lesvo != null ? f.Lesvo.name_lesh : f.NameSubLeshoz;
+            Zona = f.Zona != null ? f.Zona.zon_name : null;
+            ZonaShort = f.Zona != null ? f.Zona.zon_sokr : null;
+            District = f.RNK != null ? f.RNK.rn_name : null;
+            DistrictCode = f.RNK != null ? f.RNK.rn_kod : null;
+            Locality = f.Okatok != null ? f.Okatok.name : null;
+            LocalityCode = f.Okatok != null ? f.Okatok.code : null;
+            ForestCategory = f.Les != null ? f.Les.les_name : null;
+            ForestCategoryShort = f.Les != null ? f.Les.les_sokr : null;
+            Cover = f.Pokrov != null ? f.Pokrov.pok_name : null;
+            CoverShort = f.Pokrov != null ? f.Pokrov.pok_sokr : null;
+            AcresCategory = f.Zem != null ? f.Zem.zem_name : null;
+            AcresCategoryShort = f.Zem != null ? f.Zem.zem_sokr : null;
+            Reason = f.Prich != null ? f.Prich.pr_name : null;
+            ReasonShort = f.Prich != null ? f.Prich.pr_sokr : null;
+            DetectionMethod = f.Spob != null ? f.Spob.spo_name : null;
+            DetectionMethodShort = f.Spob != null ? f.Spob.spo_sokr : null;
+
+            NaletWorks = f.NaletWork != null ? new List<NaletWork>(f.NaletWork) : new List<NaletWork>();
+            CulpritFire = f.CulpritFire != null ? new List<CulpritFire>(f.CulpritFire) : new List<CulpritFire>();
+
+            // Динамика по времени: первая запись - обнаружение, последняя - текущее состояние
+            var dinamika = new List<Dinamika>(f.Dinamika ?? (IEnumerable<Dinamika>)new Dinamika[0]);
+            dinamika.Sort((a, b) => a.tDateTime.CompareTo(b.tDateTime));
+            DinamikaList = dinamika.ConvertAll(d => new DinamikaViewModel(d));
+            FirstDinamika = DinamikaList.Count > 0 ? DinamikaList[0] : null;
+            LastDinamika = DinamikaList.Count > 0 ? DinamikaList[DinamikaList.Count - 1] : null;
+            DetectTime = FirstDinamika != null ? FirstDinamika.tDateTime : (DateTime?)null;
+            InspectTime = LastDinamika != null ? LastDinamika.tDateTime : (DateTime?)null;
+            // Время локализации - первая запись в состоянии 5 (локализован)
+            var localized = DinamikaList.Find(d => d.kod == 5m);
+            LocTime = localized != null ? localized.tDateTime : (DateTime?)null;
+
+            if (FirstDinamika != null)
+            {
+                SquareDetectionCovered = FirstDinamika.nPles ?? 0;
+                SquareDetectionNotCovered = FirstDinamika.nPneles ?? 0;
+                SquareDetectionNotForest = FirstDinamika.nPneles2008 ?? 0;
+                SquareDetection = SquareDetectionCovered + SquareDetectionNotCovered + SquareDetectionNotForest;
+            }
+            if (LastDinamika != null)
+            {
+                SquareCovered = LastDinamika.nPles ?? 0;
+                SquareNotCovered = LastDinamika.nPneles ?? 0;
+                SquareNotForest = LastDinamika.nPneles2008 ?? 0;
+                SquareForest = SquareCovered + SquareNotCovered;
+                SquareCommon = SquareForest + SquareNotForest;
+                SquareCrowning = LastDinamika.nPverh ?? 0;
+                SquareUnderground = LastDinamika.nPpodz ?? 0;
+                Sost = LastDinamika.Sost;
+                SostShort = LastDinamika.SostShort;
+            }
         }
         #endregion
 
@@ -1062,38 +1228,19 @@ namespace Priravo.Common.ViewModel
         public int CompareTo(object obj)
         {
             // The argument must be a FireViewModel. Any other type throws InvalidCastException,
-            // and null fails on the first member access. The sort key follows this instance's
-            // FireNumberFormat, not the other model's.
+            // and null fails on the first member access. The sort key is the report number built
+            // in this instance's FireNumberFormat.
             var m = (FireViewModel)obj;
-            switch (FireNumberFormat)
-            {
-                case FireNumberOutput.NACafu:
-                    // The comparison is ordinal, so digit strings are compared character by
-                    // character. For example, "10" sorts before "9".
-                    return string.CompareOrdinal(NACafu, m.NACafu);
-                case FireNumberOutput.NumberAndYear:
-                    return string.CompareOrdinal(NumberAndYear, m.NumberAndYear);
-                case FireNumberOutput.Les:
-                default:
-                    // Les and any unlisted format both sort by nNumberLes_String_Year.
-                    return string.CompareOrdinal(nNumberLes_String_Year, m.nNumberLes_String_Year);
-            }
+            // The comparison is ordinal, so digit strings are compared character by character.
+            // For example, "10" sorts before "9".
+            return string.CompareOrdinal(reportNumber, m.reportNumber);
         }
 
         public override string ToString()
         {
             // Uses the same key as CompareTo, so a sorted list reads in the order of its displayed
             // text.
-            switch (FireNumberFormat)
-            {
-                case FireNumberOutput.NACafu:
-                    return NACafu;
-                case FireNumberOutput.NumberAndYear:
-                    return NumberAndYear;
-                case FireNumberOutput.Les:
-                default:
-                    return nNumberLes_String_Year;
-            }
+            return reportNumber;
         }
         #endregion
 

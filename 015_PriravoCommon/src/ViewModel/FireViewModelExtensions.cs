@@ -21,6 +21,54 @@ namespace Priravo.Common.ViewModel
 		}
 
 		/// <summary>
+		/// Последняя запись динамики пожара на момент date (null - записей до date нет)
+		/// </summary>
+		static Dinamika LastDinamikaToDate(Fires fire, DateTime date)
+		{
+			return fire.Dinamika.Where(x => x.tDateTime <= date).OrderByDescending(x => x.tDateTime).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// Активный на дату: первая запись не позже дня date, последняя на date не в состоянии
+		/// 5 (локализован) и не 7 (ликвидирован), как QueryExpressions.SelectFiresActiveForDateTime.
+		/// </summary>
+		static bool IsActiveForDate(Fires fire, DateTime date)
+		{
+			var last = LastDinamikaToDate(fire, date);
+			return fire.Dinamika.Any(x => x.tDateTime.Date <= date) && last != null && last.kod != 5m && last.kod != 7m;
+		}
+
+		/// <summary>
+		/// Активные пожары: последняя запись динамики не в состоянии 5 и не 7
+		/// </summary>
+		static IEnumerable<Fires> IncludeActiveFires(this IEnumerable<Fires> fires)
+		{
+			return fires.Where(f => IsActiveForDate(f, DateTime.MaxValue));
+		}
+
+		static IEnumerable<Fires> FiresActiveForDate(this IEnumerable<Fires> fires, DateTime date)
+		{
+			return fires.Where(f => IsActiveForDate(f, date));
+		}
+
+		/// <summary>
+		/// Активные на дату и ликвидированные в день date
+		/// </summary>
+		static IEnumerable<Fires> FiresActiveForDateIncludeLiquid(this IEnumerable<Fires> fires, DateTime date)
+		{
+			return fires.Where(f => IsActiveForDate(f, date) || f.Dinamika.Any(x => x.kod == 7m && x.tDateTime.Date == date.Date));
+		}
+
+		/// <summary>
+		/// Обнаруженные за период: первая запись динамики в днях from..to включительно,
+		/// как QueryExpressions.SelectFiresForPeriod.
+		/// </summary>
+		static IEnumerable<Fires> FiresForPeriod(this IEnumerable<Fires> fires, DateTime from, DateTime to)
+		{
+			return fires.Where(f => f.Dinamika.Any() && f.Dinamika.Min(x => x.tDateTime).Date >= from.Date && f.Dinamika.Min(x => x.tDateTime).Date <= to.Date);
+		}
+
+		/// <summary>
 		/// поиск по списку объектов таблицы связей загорания. возвращает список объектов модели данных загорания, подходящих по условию
 		/// </summary>
 		static IEnumerable<FireViewModel> filterVMList(this IEnumerable<Fires> fires, IEnumerable<FireViewModel> firesVM)

@@ -53,6 +53,16 @@ namespace Priravo.Report.Logic
             }
         }
 
+        /// <summary>
+        /// The report form of a fire in the given coordinate and fire number formats.
+        /// </summary>
+        public ReportFireViewModel(Data.Galretia.Model.Old.Fires fire, CoordinatesFormatEnum coordinatesFormat, FireNumberOutput fireNumberOutput)
+            : base(fire, coordinatesFormat, fireNumberOutput)
+        {
+            _peopleCount = new Dictionary<string, int?>();
+            _technicCount = new Dictionary<string, int?>();
+        }
+
         internal static void Initialize()
         {
         }

@@ -6,8 +6,6 @@ using Torsalin.ReferenceCollector;
 using Torsalin.Common.Querying;
 using Data.Linking.Model.Old;
 using Priravo.Client.Linking;
-using Torsalin.Server.Management.DataAccess.Querying;
-using Torsalin.Server.Management.DataAccess;
 
 namespace Priravo.Client.Helpers
 {

@@ -4,6 +4,9 @@ namespace Priravo.Client.Linking
     using System.Collections.Generic;
     using System.Linq;
     using Data.Linking.Model.Old;
+    using DataOwnerQuery = Data.Linking.Model.Old.DataOwnerQuery;
+    using DataOwnerQueryValue = Data.Linking.Model.Old.DataOwnerQueryValue;
+    using DataOwnerQueryAbonent = Data.Linking.Model.Old.DataOwnerQueryAbonent;
 	using Data.Common.Model;
     using Torsalin;
     using Torsalin.Common.Querying;
@@ -49,7 +52,7 @@ namespace Priravo.Client.Linking
                 {
                     var cl = Torsalin.ReferenceCollector.RC.GetContext<YasenOldEntities>();
                     // фильтр для ключа запроса
-                    var filKey = new List<FilterDescriptor>() { new FilterDescriptor(keyProp.Name, FilterCondition.Equals, new object[] { cKeyID }) };
+                    var filKey = new List<FilterDescriptor>() { new FilterDescriptor(keyProp.Name, FilterCondition.Equal, new object[] { cKeyID }) };
                     // получить значение ключа
                     var obj = cl.GetList(tableType, filKey).Cast<object>().FirstOrDefault();
                     if (obj != null)
@@ -64,17 +67,17 @@ namespace Priravo.Client.Linking
                             if (propValue == null)
                                 continue;
                             else
-                                fil.Add(new FilterDescriptor("Property1Value", FilterCondition.Equals, new object[] { propValue }));
+                                fil.Add(new FilterDescriptor("Property1Value", FilterCondition.Equal, new object[] { propValue }));
 
                         }
                         // The second and third properties are filtered by value even when null,
                         // unlike the first.
                         if (!String.IsNullOrEmpty(owner.Property2Name))
-                            fil.Add(new FilterDescriptor("Property2Value", FilterCondition.Equals, new object[] { 
+                            fil.Add(new FilterDescriptor("Property2Value", FilterCondition.Equal, new object[] { 
                                 getPropertyValue(obj, owner.Property2Name) }));
 
                         if (!String.IsNullOrEmpty(owner.Property3Name))
-                            fil.Add(new FilterDescriptor("Property3Value", FilterCondition.Equals, new object[] { 
+                            fil.Add(new FilterDescriptor("Property3Value", FilterCondition.Equal, new object[] { 
                                 getPropertyValue(obj, owner.Property3Name) }));
 
                         // All filters are combined into one query; with no property names set the

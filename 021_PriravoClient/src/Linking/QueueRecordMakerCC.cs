@@ -10,6 +10,7 @@ namespace Priravo.Client.Linking
     using Priravo.Common.Interfaces;
     using Torsalin.Common.Querying;
     using Data.Linking.Model.Old;
+    using Message = Data.Linking.Model.Old.Message;
 	using System.Data.Metadata.Edm;
     using Data.Galretia.Model.Old;
 

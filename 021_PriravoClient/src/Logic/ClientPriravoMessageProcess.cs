@@ -254,18 +254,17 @@ namespace Priravo.Client.Logic
         {
             switch (e.State)
             {
-                // Loaded counts as connected.
-                case ClientContextState.Loaded:
+                // Open counts as connected.
+                case ClientContextState.Open:
                     if (ConnectedCallback != null)
                     {
                         ConnectedCallback();
                     }
                     break;
-                // Inited counts as a lost connection together with both error states. So a context
-                // that is re-initialised reports a loss before it reports Loaded again.
-                case ClientContextState.Inited:
-                case ClientContextState.Error_ConnectToServer:
-                case ClientContextState.Error_Unknown:
+                // Empty counts as a lost connection together with Closed (a dropped channel). So a
+                // context that is re-initialised reports a loss before it reports Open again.
+                case ClientContextState.Empty:
+                case ClientContextState.Closed:
                     if (ConnectionLostCallback != null)
                     {
                         ConnectionLostCallback();
@@ -596,7 +595,7 @@ namespace Priravo.Client.Logic
                                                     invoker.BeginInvoke(NewUserSendOperation, new object[] { });
                                                 }
                                             }
-                                            OperationStarted(ISClientOperationsEnum.Sending, ch);
+                                            OperationStarted(ISClientOperationsEnum.DataSending, ch);
                                         }
                                         else
                                         {
@@ -661,7 +660,7 @@ namespace Priravo.Client.Logic
                                         // running.
                                         if (abon == 0)
                                         {
-                                            OperationEnded(ISClientOperationsEnum.Sending, ch);
+                                            OperationEnded(ISClientOperationsEnum.DataSending, ch);
                                             if (RC.Get<ILinkingClient>().IsSomeOperationProceed == false)
                                             {
                                                 isAllOperationsEnded = true;
@@ -678,7 +677,7 @@ namespace Priravo.Client.Logic
                                         var message = sfElement.Attribute("Message") != null ? sfElement.Attribute("Message").Value : "";
                                         // The UI is told the operation failed before the progress
                                         // task is removed and the state event is raised.
-                                        OperationFailed(ISClientOperationsEnum.Sending, ch);
+                                        OperationFailed(ISClientOperationsEnum.DataSending, ch);
 
                                         currentProgressWrapping = progressWrapping.GetAllTasks().FirstOrDefault(
                                             x => x.Name == "DataTransferTo{0}".f(abon));
@@ -963,7 +962,7 @@ namespace Priravo.Client.Logic
                         }
                         // The view model is marked as received from a subscriber, so refreshed
                         // views can tell it apart from locally created fires.
-                        var fvm = new FireViewModel(fire, CoordinatesFormatEnum.LatLng, Priravo.Common.Model.Adjustments.FireNumberOutput.LeshozNumber, false, false) { ReceivedFromAbonent = true };
+                        var fvm = new FireViewModel(fire, CoordinatesFormatEnum.LatLng, Priravo.Common.Model.Adjustments.FireNumberOutput.Lesvo, false, false) { ReceivedFromAbonent = true };
 
                         if (entityMonitor != null)
                         {
@@ -1131,53 +1130,53 @@ namespace Priravo.Client.Logic
         /// <param name="operation">Операция</param>
         public string GetOperationName(ISClientOperationsEnum operation)
         {
-            // Unknown operations are labelled the same as Sending.
+            // Unknown operations are labelled the same as DataSending.
             string operationName = null;
             switch (operation)
             {
-                case ISClientOperationsEnum.Gathering:
+                case ISClientOperationsEnum.RequestData:
                     operationName = "Сбор";
                     break;
-                case ISClientOperationsEnum.Sending:
+                case ISClientOperationsEnum.DataSending:
                     operationName = "Передача";
                     break;
-                case ISClientOperationsEnum.QueryRoute:
+                case ISClientOperationsEnum.GPSRouteRequest:
                     operationName = "Запрос маршрута";
                     break;
-                case ISClientOperationsEnum.QueryLines:
+                case ISClientOperationsEnum.GPSContourRequest:
                     operationName = "Запрос контура";
                     break;
-                case ISClientOperationsEnum.QueryQuota:
+                case ISClientOperationsEnum.GPSFireAsPointRequest:
                     operationName = "Точка фиксации пожара";
                     break;
-                case ISClientOperationsEnum.TestConnect:
+                case ISClientOperationsEnum.TestConnection:
                     operationName = "Проверка связи";
                     break;
-                case ISClientOperationsEnum.LocalizeStart:
+                case ISClientOperationsEnum.MobileObjectTrackingStart:
                     operationName = "Начало слежения";
                     break;
-                case ISClientOperationsEnum.LocalizeStop:
+                case ISClientOperationsEnum.MobileObjectTrackingStop:
                     operationName = "Окончание слежения";
                     break;
-                case ISClientOperationsEnum.SetParameters:
+                case ISClientOperationsEnum.GPSSettingsUpdate:
                     operationName = "Установка параметров навигации";
                     break;
-                case ISClientOperationsEnum.QueryGPS:
+                case ISClientOperationsEnum.GPSPositionRequest:
                     operationName = "Запрос местоположения";
                     break;
-                case ISClientOperationsEnum.ExpeditionStart:
+                case ISClientOperationsEnum.MobileObjectWriteRouteStart:
                     operationName = "Начать запись маршрута";
                     break;
-                case ISClientOperationsEnum.ExpeditionEnd:
+                case ISClientOperationsEnum.MobileObjectWriteRouteStop:
                     operationName = "Завершить запись маршрута";
                     break;
-                case ISClientOperationsEnum.QueryData:
+                case ISClientOperationsEnum.DataAcception:
                     operationName = "Прием данных";
                     break;
-                case ISClientOperationsEnum.SendingInfo:
+                case ISClientOperationsEnum.ChannelBusyBySystemOperation:
                     operationName = "Системный обмен информацией";
                     break;
-                case ISClientOperationsEnum.Deleting:
+                case ISClientOperationsEnum.DataDeleted:
                     operationName = "Удалены данные";
                     break;
                 default:

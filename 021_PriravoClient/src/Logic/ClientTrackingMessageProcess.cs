@@ -8,7 +8,6 @@ using Data.Galretia.Model;
 using Torsalin.Exceptions;
 using Torsalin.Common.Querying;
 using Data.Galretia.Model.Old;
-using Data.Gis.Model.Files;
 using System.Data.Entity;
 using Torsalin.Interfaces.Logging;
 using Torsalin.Common.Extensions;
@@ -16,7 +15,6 @@ using Data.Gis.Model.Gps;
 using System.Globalization;
 using Data.Gis.Model.Utility;
 using System.Windows;
-using Torsalin.Server.Management.Interfaces;
 using Data.Common.Model;
 using Torsalin.Common.Notification;
 

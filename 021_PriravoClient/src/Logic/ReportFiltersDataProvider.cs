@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 
 using Torsalin.Common.Querying;
 using Torsalin.ReferenceCollector;
-using Torsalin.Server.Management.Sessioning;
 
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;

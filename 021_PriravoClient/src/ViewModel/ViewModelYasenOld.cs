@@ -6,7 +6,6 @@ using Torsalin.Exceptions;
 using Torsalin.Interfaces.Logging;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
-using Torsalin.UI.MVVM.Validation;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Logic;
 using Data.Linking.Model.Old;
@@ -16,15 +15,10 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using Torsalin.Server.Management.Querying;
-using Priravo.Common.Enums;
 using Data.Gis.Model;
 using Torsalin.Server.Management;
-using Priravo.Client.Enums;
 using Data.Galretia.Client;
 using Priravo.Common;
-using Priravo.Client.Messages;
-using Priravo.Common.Entities;
 
 namespace Priravo.Client.ViewModel
 {
@@ -934,6 +928,68 @@ namespace Priravo.Client.ViewModel
         public object GetRealObject()
         {
             return EmergencyInfo;
+        }
+    }
+
+    /// <summary>
+    /// Municipal district under an emergency regime; the grid sorts by DistrictName (RNK loaded
+    /// with the row).
+    /// </summary>
+    [ModelDod("EmergencyDistrict")]
+    public class EmergencyDistrictModel : INotifyPropertyChanged
+    {
+        /// <summary>
+        /// The entity is exposed as is, and bindings edit it directly through this property.
+        /// </summary>
+        public EmergencyDistrict EmergencyDistrict { get; private set; }
+
+        public string DistrictName { get { return EmergencyDistrict.RNK != null ? EmergencyDistrict.RNK.rn_name : null; } }
+
+        public EmergencyDistrictModel(EmergencyDistrict emergencyDistrict)
+        {
+            EmergencyDistrict = emergencyDistrict;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Affected area of an emergency regime (dead, injured, damaged); the grid sorts by
+    /// DistrictName (RNK loaded with the row).
+    /// </summary>
+    [ModelDod("EmergencyAffect")]
+    public class EmergencyAffectModel : INotifyPropertyChanged
+    {
+        /// <summary>
+        /// The entity is exposed as is, and bindings edit it directly through this property.
+        /// </summary>
+        public EmergencyAffect EmergencyAffect { get; private set; }
+
+        public string DistrictName { get { return EmergencyAffect.RNK != null ? EmergencyAffect.RNK.rn_name : null; } }
+
+        public EmergencyAffectModel(EmergencyAffect emergencyAffect)
+        {
+            EmergencyAffect = emergencyAffect;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.ServiceModel.Channels;
 using System.ServiceModel;
-using WCFSecureConnection.Services;
 using Torsalin.Interfaces.WCF;
 
 namespace Torsalin.WCF

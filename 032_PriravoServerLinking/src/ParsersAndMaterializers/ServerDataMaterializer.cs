@@ -25,7 +25,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
     {
         string contextServiceName;
         public ServerDataMaterializer(string contextServiceName)
-            : base(contextService:null)
+            : base(getContextFunction:null)
         {
             this.contextServiceName = contextServiceName;
         }

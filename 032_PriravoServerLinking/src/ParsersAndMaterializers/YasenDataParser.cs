@@ -736,7 +736,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                 return base.MakeTempObject(o, cntx,visitedTypes, abonentId);
 
             object prop = GetIdProp(cntx, o).GetValue(o, new object[0]);
-            return new TempData
+            return new Data.Galretia.Model.Old.TempData
             {
                 Data = XmlSerializationHelper.Obj2XmlDataContractSerializer(o),
                 Date = DateTime.Now,

@@ -26,9 +26,9 @@ namespace Priravo.Server.Linking.Services
 			
 			// A retransmission route wins only when its subchannel resolves to a live channel;
 			// otherwise selection continues.
-			if(data!=null && data.lRetranslate && data.nChannelSub!=null)
+			if(data!=null && data.lRetranslate == true && data.nChannelSub!=null)
 			{
-				var RetranslateChannel = RC.Get<IChannelManager>().GetChannelById(data.nChannelSub.Value);
+				var RetranslateChannel = RC.Get<IChannelManager>().GetChannelById((int)data.nChannelSub.Value);
 
 				if(RetranslateChannel!=null)
 				{
@@ -67,9 +67,9 @@ namespace Priravo.Server.Linking.Services
 					channelsForward = toSend;
 					// The routed subchannel is preferred when it is among the usable channels,
 					// even without retransmission.
-					if (data!=null && data.nChannelSub != null && channelsForward.Contains(data.nChannelSub.Value))
+					if (data!=null && data.nChannelSub != null && channelsForward.Contains((int)data.nChannelSub.Value))
 					{
-						var ch = RC.Get<IChannelManager>().GetChannelById(data.nChannelSub.Value);
+						var ch = RC.Get<IChannelManager>().GetChannelById((int)data.nChannelSub.Value);
 						return ch;
 					}
 					foreach(var c in channelsForward)

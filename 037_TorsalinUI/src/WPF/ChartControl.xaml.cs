@@ -80,6 +80,21 @@ namespace Torsalin.UI.WPF
             set { objectProvider = value; }
         }
 
+        /// <summary>
+        /// The chart page is found under the full name of its type.
+        /// </summary>
+        public string Key
+        {
+            get { return this.GetType().FullName; }
+        }
+
+        public Type PageType
+        {
+            get { return this.GetType(); }
+        }
+
+        public object Data { get; set; }
+
         public void PageContentUnloaded()
         {
             if (mainChart != null)

@@ -21,8 +21,15 @@ namespace Torsalin.Server.Configuration {
 		/// </summary>
 		public void LoadServices(IList<ServiceConfig> configs) {
 			foreach (ServiceConfig config in configs) {
-				if (!this.services.ContainsKey(config.Name))
-					this.Add(config);
+				// Like a failed start below, a service whose extra parser cannot be loaded (its
+				// module is not beside the exe) is logged; it stays in the container and the others load.
+				try {
+					if (!this.services.ContainsKey(config.Name))
+						this.Add(config);
+				}
+				catch (Exception e) {
+					this.log.Error("Сервис '" + config.Name + "' не загружен.", e);
+				}
 			}
 
 			foreach (ServiceInfo info in this.services.Values) {

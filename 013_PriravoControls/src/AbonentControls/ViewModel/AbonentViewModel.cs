@@ -78,4 +78,23 @@ namespace Priravo.Controls.AbonentControls.ViewModel {
 
 	}
 
+	/// <summary>
+	/// Строка списка абонентов: запись логина сервера (SLA) и состояние передачи по каждому каналу
+	/// </summary>
+	public class SLAWithStatusViewModel : BaseViewModel {
+		private Data.Linking.Model.Old.ServerLoginAbonent sla;
+		public Data.Linking.Model.Old.ServerLoginAbonent SLA {
+			get { return sla; }
+			set { sla = value; RaisePC("SLA"); }
+		}
+
+		private readonly System.Collections.ObjectModel.ObservableCollection<ChannelInfoViewModel> channelST = new System.Collections.ObjectModel.ObservableCollection<ChannelInfoViewModel>();
+		/// <summary>
+		/// Один ChannelInfoViewModel на канал, сопоставляется по IdChannel
+		/// </summary>
+		public System.Collections.ObjectModel.ObservableCollection<ChannelInfoViewModel> ChannelST {
+			get { return channelST; }
+		}
+	}
+
 }

@@ -23,6 +23,7 @@ namespace Priravo.Controls.BrasarioControls.Logic
     using Torsalin.ReferenceCollector;
     using Torsalin.UI.Adjustment;
     using ReferenceCollector = Torsalin.ReferenceCollector;
+    using Fire = Priravo.Common.Brasario.Model.Fire;
 
 
     /// <summary>

@@ -137,7 +137,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 // Blocks the calling thread until the asynchronous query completes, which makes
                 // the refresh synchronous.
                 task.AsyncWaitHandle.WaitOne();
-                SpobList = context.GetListEnd(task).ToList();
+                SpobList = context.GetListEnd<Spob>(task).ToList();
 
                 DetectionMethodList = SpobList.Select(x => new DetectionMethodViewModel(x)).ToList();
                 RaisePropertyChanged("DetectionMethodList");

@@ -140,7 +140,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 task.AsyncWaitHandle.WaitOne();
                 // If GetListEnd throws, PokrovList keeps its previous value and the generic
                 // handler logs the exception.
-                PokrovList = context.GetListEnd(task).ToList();
+                PokrovList = context.GetListEnd<Pokrov>(task).ToList();
 
                 GroundCoverList = PokrovList.Select(x => new GroundCoverViewModel(x)).ToList();
                 RaisePropertyChanged("GroundCoverList");

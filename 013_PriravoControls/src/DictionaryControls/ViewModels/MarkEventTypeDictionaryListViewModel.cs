@@ -81,7 +81,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     })); });
                 // The save is begun asynchronously but waited on here, so the list notification
                 // below is raised only after the save has ended without throwing.
-                var result = context.SaveObjectBegin(selectedMarkList);
+                var result = context.SaveObjectBegin(selectedMarkList, null, null);
                 result.AsyncWaitHandle.WaitOne();
                 context.SaveObjectEnd(result);
                 RaisePropertyChanged("MarkList");

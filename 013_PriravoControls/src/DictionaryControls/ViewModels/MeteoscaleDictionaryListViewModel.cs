@@ -115,7 +115,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     }
                 }));
 
-                var result = context.SaveObjectBegin(metscaleList);
+                var result = context.SaveObjectBegin(metscaleList, null, null);
                 result.AsyncWaitHandle.WaitOne();
                 context.SaveObjectEnd(result);
 

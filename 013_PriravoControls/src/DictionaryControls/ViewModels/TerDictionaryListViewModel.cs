@@ -149,7 +149,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 var async = context.GetListBegin<Ter>(q => q.Include("Okrug").Where(x => x.Okrug.cod == okrugCode));
 
                 async.AsyncWaitHandle.WaitOne();
-                terList = context.GetListEnd(async).ToList();
+                terList = context.GetListEnd<Ter>(async).ToList();
                 // TerList is raised before the years are set up, so the grid rebinds before the
                 // filter is applied.
                 RaisePropertyChanged("TerList");

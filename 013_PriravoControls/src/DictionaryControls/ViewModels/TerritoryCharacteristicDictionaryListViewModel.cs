@@ -289,7 +289,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 
                 // The method blocks until the save completes. Local lists change only after
                 // SaveObjectEnd returns, so a failed save leaves the grid unchanged.
-                var async = context.SaveObjectBegin(territoryList);
+                var async = context.SaveObjectBegin(territoryList, null, null);
                 async.AsyncWaitHandle.WaitOne();
                 context.SaveObjectEnd(async);
 
@@ -394,7 +394,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 
                 // Blocks the calling thread until the query returns.
                 async.AsyncWaitHandle.WaitOne();
-                territoryList = context.GetListEnd(async).ToList();
+                territoryList = context.GetListEnd<Ter>(async).ToList();
                 UpdateYearDictionary();
                 SetSelectedYear();
 

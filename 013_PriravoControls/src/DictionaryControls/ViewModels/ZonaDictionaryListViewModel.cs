@@ -237,7 +237,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 // thread until the query finishes.
                 IAsyncResult result = context.GetListBegin<Zona>(q => q.Where(w => w.act != 0));
                 result.AsyncWaitHandle.WaitOne();
-                zonaList = context.GetListEnd(result).ToList();
+                zonaList = context.GetListEnd<Zona>(result).ToList();
                 RaisePropertyChanged("ZonaList");
 
                 // Selects the first zone, or nothing when the list is empty.

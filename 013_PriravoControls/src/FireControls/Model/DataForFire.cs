@@ -10,6 +10,7 @@ using Priravo.Calculation;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Priravo.Controls.FireControls.ViewModels;
+using Priravo.Controls.SitControls.ViewModels;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
 using Torsalin.Enums;

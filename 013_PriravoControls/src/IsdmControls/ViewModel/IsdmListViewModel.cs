@@ -29,7 +29,6 @@ using Torsalin.Common.Querying;
 using Torsalin.UI.Adjustment;
 using Torsalin.UI.WPF;
 using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
-using BeginEditTransaction = Torsalin.UI.Adjustment.BeginEditTransaction;
 using MenuItem = System.Windows.Controls.MenuItem;
 using Xceed.Wpf.DataGrid;
 using Xceed.Wpf.DataGrid.Views;

@@ -145,6 +145,71 @@ namespace Torsalin.GenUI.Controls
             Torsalin.UI.WPF.ModalMessageBox.MessageBox.Show(mesage + System.Environment.NewLine + exception.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
         }
         public TabItemUIPage() { }
+        /// <summary>
+        /// Tab showing a page opened by the page manager: the page's content and element, headed
+        /// by the page's caption or the content's title.
+        /// </summary>
+        public TabItemUIPage(IUIPage page)
+        {
+            this.UIPage = page;
+            if (page is UIPage uiPage)
+                uiPage.Host = this;
+            // Content created from the page type is initialized with the page's data; an editor's
+            // data list holds the data, edit mode, arguments and object provider.
+            if (page.PageContent == null && page.Control is IUIPageContent created && page is UIPage)
+            {
+                page.PageContent = created;
+                var editor = page.PageInfo.Data as System.Collections.ArrayList;
+                if (editor != null && editor.Count == 4 && editor[1] is CardEditMode)
+                {
+                    if (editor[3] is IObjectProvider provider)
+                        created.ObjectProvider = provider;
+                    created.Initialize(editor[0], (CardEditMode)editor[1], editor[2] as System.Collections.Generic.Dictionary<string, object> ?? new System.Collections.Generic.Dictionary<string, object>());
+                }
+                else
+                    created.Initialize(page.PageInfo.Data);
+            }
+            if (page.PageContent != null)
+                this.PageContent = page.PageContent;
+            else
+                this.Content = page.Control;
+            this.Caption = page.PageInfo.Caption ?? page.PageContent?.GetPageTitle();
+        }
+        /// <summary>
+        /// The page this tab shows (the tab itself when it was made without one).
+        /// </summary>
+        private IUIPage uiPage;
+        public IUIPage UIPage { get { return this.uiPage ?? this; } private set { this.uiPage = value; } }
+        private Torsalin.Common.Notification.PageInfo pageInfo;
+        public Torsalin.Common.Notification.PageInfo PageInfo
+        {
+            get { return this.uiPage != null ? this.uiPage.PageInfo : this.pageInfo ?? (this.pageInfo = new Torsalin.Common.Notification.PageInfo()); }
+        }
+        object IUIPage.Control { get { return this.Content; } }
+        /// <summary>
+        /// The page holds unsaved changes.
+        /// </summary>
+        public bool IsDirtyChanged { get { return this.IsDirty; } }
+        /// <summary>
+        /// Caption shown on the tab.
+        /// </summary>
+        public string Caption
+        {
+            get { return Convert.ToString(this.Header); }
+            set { this.Header = value; }
+        }
+        /// <summary>
+        /// Selects the tab and hands focus to its page.
+        /// </summary>
+        public void Focus(Torsalin.Common.Notification.PageInfo info)
+        {
+            this.Activate();
+            (this.Content as UIElement)?.Focus();
+        }
+        /// <summary>
+        /// Asks the page whether it may close (unsaved changes are asked about first).
+        /// </summary>
+        public bool CloseRequested() { return this.IsCloseable(this) && this.OnCloseQuery(); }
         private void OnContentLoaded()
         {
             (this.pageContent as UIPageContent)?.OnPageContentLoading();

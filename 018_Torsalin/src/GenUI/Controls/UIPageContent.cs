@@ -15,6 +15,12 @@ namespace Torsalin.GenUI.Controls
     {
         private IObjectProvider objectProvider;
         public IObjectProvider ObjectProvider { get { return this.objectProvider; } set { this.objectProvider = value; } }
+        /// <summary>
+        /// By default a page is found under the full name of its type, as callers look it up.
+        /// </summary>
+        public virtual String Key { get { return this.GetType().FullName; } }
+        public virtual Type PageType { get { return this.GetType(); } }
+        public virtual Object Data { get; set; }
         private EventHandler pageContentLoading;
         private EventHandler pageContentUnloading;
         /// <summary>

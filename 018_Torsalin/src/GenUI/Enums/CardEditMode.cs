@@ -11,5 +11,13 @@ public enum CardEditMode
     /// </summary>
     Insert,
     Update,
-    Preview
+    Preview,
+    /// <summary>
+    /// The card is shown in a modal window, which closes once it is saved.
+    /// </summary>
+    Modal,
+    /// <summary>
+    /// The editor chooses the mode itself.
+    /// </summary>
+    Default
 }

@@ -10,6 +10,16 @@ namespace Torsalin.GenUI.Interfaces;
 public interface IUIPage
 {
     /// <summary>
+    /// Описание страницы: ключ, тип элемента, данные.
+    /// </summary>
+    Torsalin.Common.Notification.PageInfo PageInfo { get; }
+
+    /// <summary>
+    /// Элемент, который показывает страница.
+    /// </summary>
+    object Control { get; }
+
+    /// <summary>
     /// Used to find an existing page for the same key and data, so the same data is not opened
     /// twice.
     /// </summary>

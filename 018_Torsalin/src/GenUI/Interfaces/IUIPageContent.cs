@@ -7,6 +7,21 @@ namespace Torsalin.GenUI.Interfaces;
 public interface IUIPageContent
 {
     /// <summary>
+    /// Ключ страницы, под которым её ищет IUIPageManager.
+    /// </summary>
+    string Key { get; }
+
+    /// <summary>
+    /// Тип элемента страницы.
+    /// </summary>
+    System.Type PageType { get; }
+
+    /// <summary>
+    /// Данные, которые показывает страница.
+    /// </summary>
+    object Data { get; }
+
+    /// <summary>
     /// Called when the page's control is loaded; it is paired with PageContentUnloaded.
     /// </summary>
     void PageContentLoaded();

@@ -15,7 +15,7 @@ namespace Torsalin.GenUI.Services
         /// <summary>
         /// Maps action names to executors for registration lookups.
         /// </summary>
-        private Dictionary<string, IActionExecutor> executors;
+        private Dictionary<string, IActionExecutor> executors = new Dictionary<string, IActionExecutor>();
 
         /// <summary>
         /// Registration of new execution action
@@ -24,6 +24,8 @@ namespace Torsalin.GenUI.Services
         /// <param name="executor">Action executor</param>
         public void Register(string actionName, IActionExecutor executor)
         {
+            // A later registration under the same name replaces the earlier executor.
+            executors[actionName] = executor;
         }
 
         /// <summary>
@@ -32,6 +34,7 @@ namespace Torsalin.GenUI.Services
         /// <param name="actionName">Action name</param>
         public void Unregister(string actionName)
         {
+            executors.Remove(actionName);
         }
 
         /// <summary>
@@ -40,7 +43,7 @@ namespace Torsalin.GenUI.Services
         /// <param name="actionName">Action name</param>
         public bool Exists(string actionName)
         {
-            return true;
+            return executors.ContainsKey(actionName);
         }
 
         /// <summary>
@@ -49,6 +52,10 @@ namespace Torsalin.GenUI.Services
         /// <param name="action">Action unit</param>
         public void Execute(IActionUnit action)
         {
+            // An action nobody registered an executor for is not executed.
+            IActionExecutor executor;
+            if (executors.TryGetValue(action.Name, out executor))
+                executor.Execute(action);
         }
 
         /// <summary>

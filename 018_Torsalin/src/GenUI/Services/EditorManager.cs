@@ -3,6 +3,11 @@ using System.Linq;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.MetaData.Configuration.Editor;
 using Torsalin.Server;
+using Torsalin.Common.Notification;
+using Torsalin.MetaData.Configuration;
+using Torsalin.MetaData.Interfaces;
+using Torsalin.ReferenceCollector;
+using Torsalin.GenUI.Data;
 
 namespace Torsalin.GenUI.Services
 {
@@ -65,7 +70,7 @@ namespace Torsalin.GenUI.Services
 
         public bool Exists(string name)
         {
-            return true;
+            return editors.Any(x => x.Name == name);
         }
 
         public void OpenEditor(string name, object data, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null)
@@ -81,7 +86,9 @@ namespace Torsalin.GenUI.Services
             // so later ones with the same name are shadowed.
             var editorHolder = editors.FirstOrDefault(x => x.Name == name) ?? GetConfigurationFromServer(name);
 
-            OpenEditor(editorHolder?.Configuration, data, editMode, args, customProvider, nextToActive, partName);
+            // An editor registered by type name opens a page of that type.
+            var configuration = editorHolder?.Configuration ?? (editorHolder?.Type == null ? null : new EditorDefinition { Name = editorHolder.Name, Type = editorHolder.Type });
+            OpenEditor(configuration, data, editMode, args, customProvider, nextToActive, partName);
         }
 
         public void OpenEditor(string dodName, EditorKind editorKind, object data, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null)
@@ -93,22 +100,47 @@ namespace Torsalin.GenUI.Services
         {
             // A match here needs a stored Configuration; holders added through Register(name,
             // type) have none, so they never satisfy a lookup by kind.
-            EditorHolder editorHolder = editors.FirstOrDefault(x => x.Name == dodName && x.Configuration != null && x.Configuration.Kind == editorKind) ?? GetConfigurationFromServer(dodName, editorKind);
+            EditorHolder editorHolder = editors.FirstOrDefault(x => x.Name == dodName && x.Configuration != null && x.Configuration.EditorKind == editorKind) ?? GetConfigurationFromServer(dodName, editorKind);
             OpenEditor(editorHolder?.Configuration, data, editMode, args, customProvider, nextToActive, partName);
         }
 
+        /// <summary>
+        /// The editor definition of this name from the server's configuration; null when there is none.
+        /// </summary>
         private EditorHolder GetConfigurationFromServer(string name)
         {
-            return null;
+            var definition = RC.GetUnsafe<IGenUIConfigurationManager>()?.GetConfiguration(ConfigurationConsumerType.Editor, string.Empty, name) as EditorDefinition;
+            return definition == null ? null : new EditorHolder(name, definition);
         }
 
+        /// <summary>
+        /// The server's editor of this kind for the object definition; null when there is none.
+        /// </summary>
         private EditorHolder GetConfigurationFromServer(string dodName, EditorKind editorKind)
         {
-            return null;
+            var definition = RC.GetUnsafe<IGenUIConfigurationManager>()?.GetConfiguration(ConfigurationConsumerType.Editor, dodName, editorKind.ToString()) as EditorDefinition;
+            return definition == null || definition.EditorKind != editorKind ? null : new EditorHolder(dodName, definition);
         }
 
+        /// <summary>
+        /// Opens the editor's page (its Type) as a tab keyed by the editor name; the page is
+        /// initialized with the data, edit mode and arguments. An unknown editor opens nothing.
+        /// </summary>
         private void OpenEditor(EditorDefinition editorDefinition, object data, Enums.CardEditMode editMode, Dictionary<string, object> args, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null)
         {
+            if (editorDefinition == null)
+                return;
+            var pageInfo = new PageInfo
+            {
+                ID = editorDefinition.Name,
+                Key = editorDefinition.Name,
+                Caption = editorDefinition.Caption,
+                Type = editorDefinition.Type,
+                ExtraData = partName,
+                // The tabs compare the first data element to find an open page of the same data.
+                Data = new System.Collections.ArrayList { data, editMode, args, customProvider }
+            };
+            RC.Get<IUIPageManager>().Open(pageInfo, nextToActive);
         }
 
         public void Execute(IActionUnit action)

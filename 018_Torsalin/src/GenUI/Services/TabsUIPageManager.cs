@@ -117,13 +117,13 @@ namespace Torsalin.GenUI.Services
 
         /// <summary>
         /// Matches on key alone when data is null, so if several tabs share the key this throws
-        /// instead of picking one.
+        /// instead of picking one; with data, the page decides whether it shows that data.
         /// </summary>
         public IUIPage Find(string key, object data)
         {
             return this.documentPane.Items.OfType<TabItemUIPage>().SingleOrDefault(x =>
                                  x.UIPage.PageInfo.Key == key &&
-                                 (data == null || ((ArrayList)x.UIPage.PageInfo.Data)[0] == ((ArrayList)data)[0]));
+                                 (data == null || x.UIPage.IsSameData(key, data)));
         }
 
         public IEnumerable<IUIPage> Find(string key)

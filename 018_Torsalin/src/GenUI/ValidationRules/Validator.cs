@@ -28,10 +28,16 @@ namespace Torsalin.GenUI.ValidationRules
                 validValue = null;
             else
                 validValue = value.ToString();
-            var validationResult = rule.Validate(validValue);
-            // The pair's Key is the validity flag and its Value is the error content, as the
-            // ValidationResult constructor expects.
-            return new ValidationResult(validationResult.Key, validationResult.Value);
+            // The rule throws a ValidationException with its message for an invalid value.
+            try
+            {
+                rule.Validate(validValue, cultureInfo);
+            }
+            catch (Torsalin.Exceptions.ValidationException e)
+            {
+                return new ValidationResult(false, e.Message);
+            }
+            return ValidationResult.ValidResult;
         }
     }
 }

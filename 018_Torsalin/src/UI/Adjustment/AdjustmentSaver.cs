@@ -34,10 +34,11 @@ namespace Torsalin.UI.Adjustment
                 this.clientContext.PerformOperation(
                     new SaveOperation(new Data.Common.Model.Adjustment
                     {
-                        SubSystemKey = adj.SubSystemKey,
+                        SubSystem = adj.SubSystem,
                         KeyName = adj.KeyName,
-                        NameValueJson = adj.NameValueJson,
-                        Id = adj.Id,
+                        TypeName = adj.TypeName,
+                        Value = adj.Value,
+                        AdjustmentId = adj.AdjustmentId,
                         UserId = adj.UserId,
                         HardwareId = adj.HardwareId
                     }));
@@ -52,7 +53,7 @@ namespace Torsalin.UI.Adjustment
         protected override System.Collections.Generic.IEnumerable<AdjustmentDatabaseRecord> LoadFromDb(string subSystemKey, string keyName, Guid? userId, string hardwareId)
         {
             Expression<Func<Data.Common.Model.Adjustment, Boolean>> subSysWhere =
-                t => t.SubSystemKey == subSystemKey;
+                t => t.SubSystem == subSystemKey;
             Expression<Func<Data.Common.Model.Adjustment, Boolean>> keyNameWhere =
                 t => t.KeyName == keyName;
             Expression<Func<Data.Common.Model.Adjustment, Boolean>> userIdWhere =
@@ -68,11 +69,12 @@ namespace Torsalin.UI.Adjustment
                         hardwareIdWhere))
                         .Select(x => new AdjustmentDatabaseRecord
                         {
-                            Id = x.Id,
+                            AdjustmentId = x.AdjustmentId,
                             HardwareId = x.HardwareId,
                             KeyName = x.KeyName,
-                            NameValueJson = x.NameValueJson,
-                            SubSystemKey = x.SubSystemKey,
+                            TypeName = x.TypeName,
+                            Value = x.Value,
+                            SubSystem = x.SubSystem,
                             UserId = x.UserId
                         });
 

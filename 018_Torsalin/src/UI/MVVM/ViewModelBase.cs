@@ -30,6 +30,14 @@ namespace Torsalin.UI.MVVM
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>
+        /// Raises PropertyChanged for the member the expression reads: RaisePropertyChanged(() => Name).
+        /// </summary>
+        protected void RaisePropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property)
+        {
+            this.RaisePropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
+        }
+
         protected void NotifyPropertyChanged(string propertyName) => this.RaisePropertyChanged(propertyName);
 
         /// <summary>

@@ -114,10 +114,9 @@ namespace Torsalin.UI.MainWindow
         {
             if (App.Current == null) return;
             RC.Register<IUIPageManager>(new TabsUIPageManager(ListDocumentPane));
-            var configuration = RC.GetUnsafe<IGenUIConfigurationManager>();
-            var arrangement = configuration?.GetConfiguration(ConfigurationConsumerType.Arrangement, "default", ArrangementName) as ArrangementItem;
-            if (arrangement != null && arrangement.Items.Count > 0)
-                BuildRibbon(arrangement.Items[0]);
+            var ribbon = Torsalin.UI.StartClient.ApplicationState.GetRibbonDefinition(RC.GetUnsafe<IGenUIConfigurationManager>(), ArrangementName);
+            if (ribbon != null)
+                BuildRibbon(ribbon);
         }
 
         private void Timer_Tick(object sender, EventArgs e)

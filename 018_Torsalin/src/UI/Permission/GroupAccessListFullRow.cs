@@ -110,29 +110,29 @@ namespace Torsalin.UI.Permission
     }
 
     /// <summary>
-    /// This getter requires CreateType to be set, because a null id cannot be cast to the enum. The
+    /// This getter requires CreateType to be set, because a null ACL type id cannot be cast to the enum. The
     /// same holds for the three getters below it.
     /// </summary>
     public ACLType CreateACLType
     {
-      get { return (ACLType) (CreateType?.AccessListTypeId); }
+      get { return (ACLType) (CreateType?.ACLTypeId); }
       // Writes from a binding are dropped here, so this value only ever follows CreateType. The
       // other three ACL setters work the same way.
       set { }
     }
     public ACLType ReadACLType
     {
-      get { return (ACLType)(ReadType?.AccessListTypeId); }
+      get { return (ACLType)(ReadType?.ACLTypeId); }
       set {  }
     }
     public ACLType UpdateACLType
     {
-      get { return (ACLType)(UpdateType?.AccessListTypeId); }
+      get { return (ACLType)(UpdateType?.ACLTypeId); }
       set {  }
     }
     public ACLType DeleteACLType
     {
-      get { return (ACLType)(DeleteType?.AccessListTypeId); }
+      get { return (ACLType)(DeleteType?.ACLTypeId); }
       set {  }
     }
 

@@ -57,19 +57,18 @@ namespace Torsalin.UI.Permission
 		{
 			// A null source leaves an empty id and null name and description, with Active false.
 			if(clon==null) return;
-			this.UserGroupId = clon.Id;
+			this.UserGroupId = clon.UserGroupId;
 			this.Name = clon.Name;
-			// A null IsActive in storage is read as inactive.
-			this.Active = clon.IsActive ?? false;
+			this.Active = clon.Active;
 			this.Description = clon.Description;
 		}
 
 		public void CopyTo(UserGroup clon)
 		{
 			if(clon == null) return;
-			clon.Id= this.UserGroupId;
+			clon.UserGroupId= this.UserGroupId;
 			clon.Name= this.Name;
-			clon.IsActive= this.Active;
+			clon.Active= this.Active;
 			clon.Description= this.Description;
 		}
 		/// <summary>

@@ -27,6 +27,8 @@ namespace Torsalin.UI.StartClient
             // The ribbon application is started here; any exception is handled by the base class,
             // since this override runs without its own try/catch.
             ApplicationState.StartRibbonApplication();
+            // The step counts as done only at full progress.
+            progress = 100;
         }
     }
 }

@@ -80,11 +80,12 @@ namespace Torsalin.Common.Data
         {
             get
             {
-                return default(DateTime);
+                return this.dateBegin;
             }
 
             set
             {
+                this.dateBegin = value;
             }
         }
 
@@ -92,11 +93,12 @@ namespace Torsalin.Common.Data
         {
             get
             {
-                return default(DateTime);
+                return this.dateEnd;
             }
 
             set
             {
+                this.dateEnd = value;
             }
         }
 
@@ -104,11 +106,12 @@ namespace Torsalin.Common.Data
         {
             get
             {
-                return default(DateTime);
+                return this.dateEnd2;
             }
 
             private set
             {
+                this.dateEnd2 = value;
             }
         }
 
@@ -116,11 +119,12 @@ namespace Torsalin.Common.Data
         {
             get
             {
-                return default(DateTimeRangeEnum);
+                return this.range;
             }
 
             set
             {
+                this.range = value;
             }
         }
 

@@ -2,6 +2,7 @@ namespace Torsalin.Common.Data
 {
     using Torsalin.MetaData.Configuration.UI.Enums;
     using System;
+    using Torsalin.Common.Extensions;
     using System.ComponentModel;
     using System.Runtime.Serialization;
 
@@ -232,7 +233,7 @@ namespace Torsalin.Common.Data
                     // The mode is assigned before the switch because GetDateEnd reads it to choose
                     // how much to subtract.
                     range = value;
-                    // Measured before the new end is computed, so the ToDate branch can compare
+                    // Measured before the new end is computed, so the DateRange (to date) branch can compare
                     // against the length the period had before.
                     var oldRange = dateEnd2.Subtract(dateBegin);
 
@@ -256,7 +257,7 @@ namespace Torsalin.Common.Data
                         default:
                             {
                                 var newRange = dateEnd2.Subtract(dateBegin);
-                                // The ToDate branch never makes the period shorter than it was. It
+                                // The DateRange (to date) branch never makes the period shorter than it was. It
                                 // writes the field directly, bypassing the DateEnd2 setter.
                                 if (newRange < oldRange)
                                     dateEnd2 = GetDateEnd(dateBegin.Add(oldRange));
@@ -272,8 +273,8 @@ namespace Torsalin.Common.Data
 
         /// <summary>
         /// Turns an exclusive boundary into an inclusive end by stepping back one unit for the
-        /// current mode: Hour a second, Day a minute, Week an hour, Month a day. Any other mode
-        /// steps back 1 ms. Example in Day mode: begin 10:00 plus 1 day gives 10:00 the next day,
+        /// current mode: Hour a second, OneDay a minute, Week an hour, Month a day. Any other mode
+        /// steps back 1 ms. Example in OneDay mode: begin 10:00 plus 1 day gives 10:00 the next day,
         /// returned as 09:59.
         /// </summary>
         private DateTime GetDateEnd(DateTime dateTime)

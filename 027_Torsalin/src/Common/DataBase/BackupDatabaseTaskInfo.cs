@@ -20,11 +20,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return null;
+                return this.dataSourceSetting;
             }
 
             set
             {
+                this.dataSourceSetting = value;
             }
         }
 
@@ -32,11 +33,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return null;
+                return this.databaseName;
             }
 
             set
             {
+                this.databaseName = value;
             }
         }
 
@@ -44,11 +46,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return null;
+                return this.databaseBackupPath;
             }
 
             set
             {
+                this.databaseBackupPath = value;
             }
         }
     }

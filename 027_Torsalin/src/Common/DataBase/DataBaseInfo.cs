@@ -27,11 +27,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return null;
+                return this.name;
             }
 
             set
             {
+                this.name = value;
             }
         }
 
@@ -43,11 +44,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return default(int);
+                return this.size;
             }
 
             set
             {
+                this.size = value;
             }
         }
 
@@ -56,11 +58,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return default(DateTime);
+                return this.lastBackUpDate;
             }
 
             set
             {
+                this.lastBackUpDate = value;
             }
         }
 
@@ -69,11 +72,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return null;
+                return this.tablesVersionXml;
             }
 
             set
             {
+                this.tablesVersionXml = value;
             }
         }
     }

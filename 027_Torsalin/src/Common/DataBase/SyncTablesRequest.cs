@@ -17,11 +17,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return null;
+                return this.subjectCode;
             }
 
             set
             {
+                this.subjectCode = value;
             }
         }
 
@@ -33,11 +34,12 @@ namespace Torsalin.Common.DataBase
         {
             get
             {
-                return 0;
+                return this.year;
             }
 
             set
             {
+                this.year = value;
             }
         }
     }

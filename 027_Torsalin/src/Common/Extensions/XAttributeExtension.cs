@@ -34,13 +34,16 @@ namespace Torsalin.Common.Extensions
             if(((attr == null) || (String.IsNullOrEmpty(attr.Value))) &&
                 (DefaultValue != null)) return DefaultValue;
             if((attr == null) || (String.IsNullOrEmpty(attr.Value))) return default(T);
-            // Only these five types are parsed, and a malformed value throws. Parsing uses the
+            // These five types and enums are parsed, and a malformed value throws. Parsing uses the
             // current culture for Double and DateTime.
             if(typeof(T) == typeof(Boolean)) return (T)(Object)Boolean.Parse(attr.Value);
             if(typeof(T) == typeof(Int32)) return (T)(Object)Int32.Parse(attr.Value);
             if(typeof(T) == typeof(Double)) return (T)(Object)Double.Parse(attr.Value);
             if(typeof(T) == typeof(DateTime)) return (T)(Object)DateTime.Parse(attr.Value);
             if(typeof(T) == typeof(Guid)) return (T)(Object)Guid.Parse(attr.Value);
+
+            // An enum is parsed by member name or number.
+            if(typeof(T).IsEnum) return (T)Enum.Parse(typeof(T), attr.Value);
 
             // Any other T is a direct cast of the string, so it throws InvalidCastException unless
             // T accepts a string.

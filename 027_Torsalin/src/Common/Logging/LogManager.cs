@@ -184,6 +184,14 @@ namespace Torsalin.Common.Logging
         }
 
         /// <summary>
+        /// The logger whose source is the type's full name.
+        /// </summary>
+        public static Logger GetLogger(Type sourceType)
+        {
+            return Logger.GetLogger(sourceType);
+        }
+
+        /// <summary>
         /// Returns the writer kept under the name; a name met for the first time gets a writer
         /// that sends to the default receivers.
         /// </summary>

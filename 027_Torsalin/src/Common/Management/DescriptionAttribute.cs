@@ -25,7 +25,7 @@ namespace Torsalin.Common.Management
         /// </summary>
         public string Description
         {
-            get { return null; }
+            get { return description; }
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Torsalin.Common.Management
         /// <returns>Returns a string that represents current object.</returns>
         public override string ToString()
         {
-            return null;
+            return description;
         }
     }
 }

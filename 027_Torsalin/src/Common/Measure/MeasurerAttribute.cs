@@ -24,10 +24,10 @@ namespace Torsalin.Common.Measure
         /// </summary>
         public bool IsMeasurer
         {
-            get { return true; }
+            get { return this.isMeasurer; }
             set
             {
-
+                this.isMeasurer = value;
             }
         }
     }

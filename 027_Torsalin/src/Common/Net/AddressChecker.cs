@@ -26,6 +26,7 @@ namespace Torsalin.Common.Net
         /// Timeout held as an IntervalValue of int rather than a plain int.
         /// </summary>
         private IntervalValue<int> timeout = null;
+        private bool available;
 
         #endregion
 
@@ -34,7 +35,9 @@ namespace Torsalin.Common.Net
 
         public AddressChecker( string fullAddress, int timeout )
         {
-
+            this.fullAddress = fullAddress;
+            // Milliseconds: 5 s by default, from 100 ms to 1 min.
+            this.timeout = new IntervalValue<int>( timeout, 5000, 100, 60000 );
         }
 
         #endregion
@@ -44,7 +47,8 @@ namespace Torsalin.Common.Net
 
         public void Dispose()
         {
-
+            Dispose( true );
+            GC.SuppressFinalize( this );
         }
 
         /// <summary>
@@ -52,7 +56,17 @@ namespace Torsalin.Common.Net
         /// </summary>
         private void Dispose( bool disposing )
         {
-
+            if ( disposed )
+                return;
+            if ( disposing )
+            {
+                StopInternalThread( 0 );
+                var done = workerDoneEvent as System.Threading.ManualResetEvent;
+                if ( done != null )
+                    done.Close();
+                workerDoneEvent = null;
+            }
+            disposed = true;
         }
 
         #endregion
@@ -66,7 +80,12 @@ namespace Torsalin.Common.Net
         /// <returns>Returns true if sevice is responding, false otherwise.</returns>
         public bool Check()
         {
-            return true;
+            available = false;
+            StartInternalThread();
+            // The worker is given the timeout; a check still running then counts as no answer.
+            bool done = ( (System.Threading.ManualResetEvent)workerDoneEvent ).WaitOne( timeout.Value );
+            StopInternalThread( 0 );
+            return done && available;
         }
 
         #endregion
@@ -76,12 +95,23 @@ namespace Torsalin.Common.Net
 
         private void StartInternalThread()
         {
-
+            if ( workerDoneEvent == null )
+                workerDoneEvent = new System.Threading.ManualResetEvent( false );
+            ( (System.Threading.ManualResetEvent)workerDoneEvent ).Reset();
+            var thread = new System.Threading.Thread( ThreadProc );
+            thread.IsBackground = true;
+            thread.Name = "AddressChecker";
+            workThread = thread;
+            thread.Start();
         }
 
         private void StopInternalThread( int waitTimeout )
         {
-
+            var thread = workThread as System.Threading.Thread;
+            // A connect still hanging is left to end on its own (it is a background thread).
+            if ( thread != null )
+                thread.Join( waitTimeout );
+            workThread = null;
         }
 
         /// <summary>
@@ -89,13 +119,58 @@ namespace Torsalin.Common.Net
         /// </summary>
         private void ThreadProc()
         {
+            try
+            {
+                // "host:port" checks that a service accepts connections on the port; a bare host
+                // is pinged.
+                string address = Convert.ToString( fullAddress );
+                int port = 0;
+                int colon = address.LastIndexOf( ':' );
+                if ( colon > 0 && int.TryParse( address.Substring( colon + 1 ), out port ) )
+                    address = address.Substring( 0, colon );
 
+                IPAddress ip = getIpAddress( address );
+                if ( ip != null )
+                {
+                    if ( port > 0 )
+                    {
+                        using ( var client = new TcpClient( ip.AddressFamily ) )
+                        {
+                            client.Connect( ip, port );
+                            available = client.Connected;
+                        }
+                    }
+                    else
+                    {
+                        using ( var ping = new Ping() )
+                        {
+                            available = ping.Send( ip, timeout.Value ).Status == IPStatus.Success;
+                        }
+                    }
+                }
+            }
+            catch ( Exception )
+            {
+                available = false;
+            }
+            finally
+            {
+                var done = workerDoneEvent as System.Threading.ManualResetEvent;
+                if ( done != null )
+                    done.Set();
+            }
         }
 
         private IPAddress getIpAddress( string address )
         {
-            return null;
-            
+            IPAddress ip;
+            if ( IPAddress.TryParse( address, out ip ) )
+                return ip;
+            IPAddress[] addresses = Dns.GetHostAddresses( address );
+            foreach ( IPAddress candidate in addresses )
+                if ( candidate.AddressFamily == AddressFamily.InterNetwork )
+                    return candidate;
+            return addresses.Length > 0 ? addresses[0] : null;
         }
 
         #endregion
@@ -108,7 +183,10 @@ namespace Torsalin.Common.Net
         /// </summary>
         public static bool CheckAddressAvailability( Object fullAddress )
         {
-            return true;
+            using ( var checker = new AddressChecker( Convert.ToString( fullAddress ), 5000 ) )
+            {
+                return checker.Check();
+            }
         }
 
         #endregion

@@ -13,12 +13,15 @@ namespace Torsalin.Common.Net
     {
         public static bool CheckAddressAvailability( String fullAddress )
         {
-            return true;
+            return AddressChecker.CheckAddressAvailability( fullAddress );
         }
 
         public static bool CheckAddressAvailability( string fullAddress, int timeout )
         {
-            return true;
+            using ( var checker = new AddressChecker( fullAddress, timeout ) )
+            {
+                return checker.Check();
+            }
         }
 
         /// <summary>

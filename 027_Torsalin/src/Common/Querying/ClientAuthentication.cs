@@ -43,12 +43,48 @@ namespace Torsalin.Common.Querying
         }
         #endregion
         #region Методы
+        /// <summary>
+        /// Creates the generated service client on the address: net.tcp as the data contexts
+        /// use it (no security), http with a basic binding.
+        /// </summary>
         public void Open()
         {
-           
+            if (Client != null)
+                return;
+            Binding binding;
+            if (_endPointAdress.StartsWith("http", StringComparison.OrdinalIgnoreCase))
+            {
+                binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
+            }
+            else
+            {
+                var tcp = new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue };
+                tcp.ReaderQuotas.MaxArrayLength = int.MaxValue;
+                tcp.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+                binding = tcp;
+            }
+            Client = Activator.CreateInstance(_authenticationServiceType, binding, new EndpointAddress(_endPointAdress));
         }
 
+        /// <summary>
+        /// Closes the service client; one that cannot close cleanly is aborted.
+        /// </summary>
         public void CloseConnection() {
+            var channel = Client as ICommunicationObject;
+            Client = null;
+            if (channel == null)
+                return;
+            try
+            {
+                if (channel.State == CommunicationState.Opened)
+                    channel.Close();
+                else
+                    channel.Abort();
+            }
+            catch (Exception)
+            {
+                channel.Abort();
+            }
         }
 
         private void ApplyHeadersToContext()
@@ -84,8 +120,7 @@ namespace Torsalin.Common.Querying
         }
 
         /// <summary>
-        /// The setter is private and no code here calls it, so callers see null unless it is set by
-        /// reflection.
+        /// Set by Open, cleared by CloseConnection.
         /// </summary>
         internal object Client
         {
@@ -197,31 +232,52 @@ namespace Torsalin.Common.Querying
 
         #region Вызовы методов
 
+        /// <summary>
+        /// Calls an operation of the generated client (opened on first use). Its operations take
+        /// one request message built from the arguments and return a response message whose single
+        /// field is the result.
+        /// </summary>
+        private object CallService(string methName, params object[] args)
+        {
+            Open();
+            var mi = Client.GetType().GetMethod(methName);
+            var formal = mi.GetParameters();
+            object[] parameters = args;
+            if (formal.Length == 1 && formal[0].ParameterType.IsDefined(typeof(MessageContractAttribute), false))
+                parameters = new[] { Activator.CreateInstance(formal[0].ParameterType, args) };
+            var result = mi.Invoke(Client, parameters);
+            if (result != null && result.GetType().IsDefined(typeof(MessageContractAttribute), false))
+            {
+                var fields = result.GetType().GetFields();
+                return fields.Length == 1 ? fields[0].GetValue(result) : null;
+            }
+            return result;
+        }
 
         /// <summary>
-        /// With Client still null this throws RuntimeBinderException; the member name must match
-        /// the service contract exactly, as nothing is checked at compile time.
+        /// The service's operation for sign-in by password is Login.
         /// </summary>
         private IUser CallAuthenticate(string login, string password)
         {
-            return ((dynamic)Client).Authenticate(login, password);
+            return (IUser)CallService("Login", login, password);
         }
 
         private IUser CallAuthenticateByHash(string login, string passwordHash)
         {
-            return ((dynamic)Client).AuthenticateByHash(login, passwordHash);
+            return (IUser)CallService("AuthenticateByHash", login, passwordHash);
         }
 
         private string CallDongleAuthenticate(byte[] data)
         {
-            return ((dynamic)Client).DongleAuthenticate(data);
+            return (string)CallService("DongleAuthenticate", data);
         }
 
 
 
         private IList<IUser> CallGetUsers()
         {
-            return ((dynamic)Client).GetUsers();
+            var users = CallService("GetUsers") as System.Collections.IEnumerable;
+            return users == null ? null : System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<IUser>(users));
         }
 
         #endregion

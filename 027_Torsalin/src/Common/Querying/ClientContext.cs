@@ -659,10 +659,22 @@ namespace Torsalin.Common.Querying
         /// <param name="filters">The filters.</param>
         /// <param name="includes">The includes.</param>
         /// <returns></returns>
-        public IList<T> GetList<T>(FilterGroup filters, string[] includes) where T : class
+        public IList<T> GetList<T>(FilterGroup filters, params string[] includes) where T : class
         {
-            // The includes argument is not forwarded. Only the filters reach the server.
-            return GetList<T>(filters, (Expression<Func<ObjectQuery<T>, IQueryable<T>>>)null);
+            // The includes reach the server with the filters, as in the untyped GetList.
+            return
+                GetDODUtil.ApplyDODToList<T>(list2list<T>(this.InvokeMethod("GetObjects", this.Client, new object[]
+                {
+                    this.user,
+                    typeof(T).FullName,
+                    new Torsalin.Common.Querying.QueryArgs
+                    {
+                        Filters = filters,
+                        Includes = includes
+                    }
+                })),
+                this
+                );
         }
 
         public IList<T> GetList<T>(FilterGroup filters, Expression<Func<ObjectQuery<T>, IQueryable<T>>> query = null) where T : class
@@ -746,7 +758,7 @@ namespace Torsalin.Common.Querying
         /// <param name="filters">The filters.</param>
         /// <param name="includes">The includes.</param>
         /// <returns></returns>
-        public IList GetList(Type objectType, FilterGroup filters, string[] includes)
+        public IList GetList(Type objectType, FilterGroup filters, params string[] includes)
         {
             return
                 GetDODUtil.ApplyDODToList(
@@ -993,7 +1005,10 @@ namespace Torsalin.Common.Querying
         /// <returns>List of all statistic-event sources.</returns>
         public List<string> GetStatisticSources()
         {
-            return null;
+            return (List<string>)this.InvokeMethod("GetStatisticSources", this.Client, new object[]
+            {
+                this.user
+            });
         }
 
         public IAsyncResult GetStatisticSourcesBegin(AsyncCallback callback, object asyncState)

@@ -298,12 +298,18 @@ namespace Torsalin.Common.Querying
         }
 
         /// <summary>
-        /// The default of null for query is passed straight to CreateExpression.
+        /// A null query (the default) is the whole table of the type, as for a subscription made
+        /// with a type.
         /// </summary>
         public void SetQuery<T>(Expression<Func<List<T>, IEnumerable<T>>> query = null) where T : class
         {
             var local = default(T); 
             var type = typeof(T).GetTableType(out local);
+            if (query == null)
+            {
+                this.SetTypeQuery(type);
+                return;
+            }
             var exp = query.CreateExpression();
             typeString = type.FullName + ": " + exp.ToString();
             this.rawType = type;

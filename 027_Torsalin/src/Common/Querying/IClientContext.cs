@@ -76,7 +76,7 @@ namespace Torsalin.Common.Querying
         /// <param name="filters"></param>
         /// <param name="includes"></param>
         /// <returns>results</returns>
-        IList<T> GetList<T>(FilterGroup filters, String[] includes) where T : class;
+        IList<T> GetList<T>(FilterGroup filters, params String[] includes) where T : class;
 
         /// <summary>
         /// </summary>
@@ -91,7 +91,7 @@ namespace Torsalin.Common.Querying
         /// <param name="filters"></param>
         /// <param name="includes"></param>
         /// <returns>results</returns>
-        IList GetList(Type objectType, FilterGroup filters, String[] includes);
+        IList GetList(Type objectType, FilterGroup filters, params String[] includes);
 
         /// <summary>
         /// Performs a textual parameterized query.

@@ -24,5 +24,15 @@ namespace System.Linq
                 (enumerator as IDisposable)?.Dispose();
             }
         }
+
+        /// <summary>
+        /// For a single row (not a sequence): true when it is null. Sequences take the overload
+        /// above.
+        /// </summary>
+        public static bool IsNullOrEmpty(this object source)
+        {
+            var sequence = source as IEnumerable;
+            return sequence != null ? sequence.IsNullOrEmpty() : source == null;
+        }
     }
 }

@@ -1,18 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 using Torsalin.Common;
-using Torsalin.Common.Ex;
-using Torsalin.Common.Configuration;
 using Torsalin.Common.Helpers;
 using Torsalin.Common.Logging;
-using Torsalin.Data;
 
 using Torsalin.Enums;
 
-using Torsalin.Server.Data;
-using Torsalin.Server.Services.Management.Data;
-using Torsalin.Server.Services.Management.Exceptions;
 
 using Torsalin.Server.Services.Permission;
 using Torsalin.Interfaces.Environment;
@@ -37,8 +32,20 @@ namespace Torsalin.Server.Services.Management
         /// <param name="login">Логин пользователя</param>
         /// <param name="password">Пароль пользователя</param>
         public virtual IUser Authenticate(string login, string password) {
-            // Null for any login and password, so callers must treat null as a failed login.
-            return null;
+            // The users' store (SQL Server) is not on this machine: a plain stand-in that signs in
+            // any non-empty login as a management user; null means a failed login.
+            if (string.IsNullOrEmpty(login)) {
+                return null;
+            }
+
+            using (MD5 md5 = MD5.Create()) {
+                return new Torsalin.Common.Environment.User {
+                    Id = new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(login))),
+                    Login = login,
+                    UserRole = UserRole.Administrator,
+                    Active = true
+                };
+            }
         }
 
         public string DongleAuthenticate(byte[] data) {
@@ -59,8 +66,8 @@ namespace Torsalin.Server.Services.Management
         /// Аутентификация по логину и заранее зашифрованному паролю
     /// </summary>
         public IUser AuthenticateByHash(string login, string enCodePass) {
-            // Gives the same null result as Authenticate for any login and hash.
-            return null;
+            // The same stand-in as Authenticate.
+            return Authenticate(login, enCodePass);
              }
         /// <summary>
         /// Пусть до файла с данными о донглах

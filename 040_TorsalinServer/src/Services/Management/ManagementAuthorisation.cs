@@ -7,20 +7,13 @@ using System.Runtime.CompilerServices;
 using Torsalin.Enums;
 
 using Torsalin.Common;
-using Torsalin.Common.Extentions;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
-using Torsalin.Common.Ex;
-using Torsalin.Common.LINQ;
-using Torsalin.Common.IoC;
 
 using Torsalin.Server.Services.Management;
-using Torsalin.Server.Services.Management.Exceptions;
-using Torsalin.Server.Services.Management.Data;
 using Torsalin.Server.Services.Permission;
 
 using Torsalin.Interfaces.Environment;
-using Torsalin.Server.Data;
 
 namespace Torsalin.Server.Services.Management {
     /// <summary>

@@ -4,6 +4,7 @@ using Torsalin.Server.Services.Modem.ComPort;
 using Torsalin.Interfaces.GSM;
 using Torsalin.Impl.GSM;
 using Torsalin.Common.Utils;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.Server.Services.Modem
 {
@@ -99,7 +100,7 @@ namespace Torsalin.Server.Services.Modem
         }
         #endregion
         #region Fields
-        private Logger log = LogService.GetLogger(typeof(ModemService));
+        private Logger log = Logger.GetLogger(typeof(ModemService));
         private IModem modem;
         #endregion
 
@@ -138,13 +139,16 @@ namespace Torsalin.Server.Services.Modem
         }
         protected override void StartService()
         {
-            // Open and Close depend on InitializeService having created the modem; starting after
+            // Start and Stop depend on InitializeService having created the modem; starting after
             // UnInitializeService would hit a null reference.
-            modem.Open();
+            modem.Start();
+            // The SMS senders find the modem under the service's name.
+            RC.Register<IModem>(modem, Name);
         }
         protected override void StopService()
         {
-            modem.Close();
+            RC.Unregister<IModem>(Name);
+            modem.Stop();
         }
 
         protected override void UnInitializeService()

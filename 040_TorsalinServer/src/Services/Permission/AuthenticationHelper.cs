@@ -23,17 +23,14 @@ namespace Torsalin.Server.Services.Permission
 
 		static AuthenticationHelper()
 		{
-			SerializationHelper.SerializationHelper.GetKnownTypes -= RegisterKnownTypes;
-			SerializationHelper.SerializationHelper.GetKnownTypes += RegisterKnownTypes;
+			SerializationHelper.GetKnownTypes -= RegisterKnownTypes;
+			SerializationHelper.GetKnownTypes += RegisterKnownTypes;
 		}
 
 		public static IEnumerable<Type> RegisterKnownTypes(ICustomAttributeProvider provider)
 		{
-			// checking type
-			if (nowLoadingType == null)
-				return null;
-
-			return null;
+			// the users the authentication operations return travel as their IUser implementation
+			return new[] { typeof(Torsalin.Common.Environment.User) };
 		}
 	}
 }

@@ -39,7 +39,7 @@ namespace Torsalin.Server.Services.Permission
 
 			try
 			{
-				var record = this.userSessions.FirstOrDefault(x => x.Value.User.UserId == user.UserId);
+				var record = this.userSessions.FirstOrDefault(x => x.Value.User.Id == user.Id);
 
 				// Upgrading to the write lock is allowed only from the upgradeable read lock, and
 				// only one thread can hold that at a time, so the lookup and the replacement
@@ -109,7 +109,7 @@ namespace Torsalin.Server.Services.Permission
 			{
 				// Linear scan over all sessions; with several records for one user id, the first
 				// one in dictionary order wins.
-				var record = this.userSessions.Select(x => x.Value).FirstOrDefault(x => x.User.UserId == userId);
+				var record = this.userSessions.Select(x => x.Value).FirstOrDefault(x => x.User.Id == userId);
 
 				return record != default(UserSessionRecord) ? record : null;
 			}
@@ -186,7 +186,7 @@ namespace Torsalin.Server.Services.Permission
 
 			try
 			{
-				var record = this.userSessions.FirstOrDefault(x => x.Value.User.UserId == userId);
+				var record = this.userSessions.FirstOrDefault(x => x.Value.User.Id == userId);
 
 				this.userSessionsLocker.EnterWriteLock();
 
@@ -237,8 +237,8 @@ namespace Torsalin.Server.Services.Permission
 		}
 
 		/// <summary>
-		/// Reads the session guid from the incoming WCF message header; GetHeader throws if the
-		/// header is missing.
+		/// Reads the session guid from the incoming WCF message header the management client sends
+		/// ("Guid", "ns"); GetHeader throws if the header is missing.
 		/// </summary>
 		public IUser TryGetUser(OperationContext context)
 		{
@@ -247,7 +247,7 @@ namespace Torsalin.Server.Services.Permission
 				return null;
 			}
 
-			var session = context.IncomingMessageHeaders.GetHeader<Guid>(SessionService.ParameterName, "session");
+			var session = context.IncomingMessageHeaders.GetHeader<Guid>("Guid", "ns");
 
 			return this.TryGetUser(session);
 		}

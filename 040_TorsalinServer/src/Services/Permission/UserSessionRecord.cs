@@ -4,7 +4,6 @@ using System;
 using System.ServiceModel;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Common.Environment;
-using Torsalin.Common.Communication;
 
 #endregion
 
@@ -31,7 +30,12 @@ namespace Torsalin.Server.Services.Permission
 		private DateTime lastActivityTime;
 		#endregion
 
-
+		public UserSessionRecord(IUser user, UserInfo userInfo)
+		{
+			this.user = user;
+			this.userInfo = userInfo;
+			this.lastActivityTime = DateTime.Now;
+		}
 
 		public IUser User
 		{
@@ -49,6 +53,14 @@ namespace Torsalin.Server.Services.Permission
 		{
 			get { return lastActivityTime; }
 			set { lastActivityTime = value; }
+		}
+
+		/// <summary>
+		/// Токен доступа пользователя сессии
+		/// </summary>
+		public string Token
+		{
+			get { return user == null ? null : user.Token; }
 		}
 	}
 

@@ -20,7 +20,8 @@ namespace Torsalin.Server.Services.Processing
         bool usePerdurableContext;
         XmlElement configElement;
         string mcsName;
-        Logger log = new Logger(typeof(ProcessingCenterService));
+        string address;
+        Logger log = Logger.GetLogger(typeof(ProcessingCenterService));
         ProcessingCenter processingCenter;
 
         /// <summary>
@@ -84,6 +85,21 @@ namespace Torsalin.Server.Services.Processing
         }
 
         /// <summary>
+        /// Возвращает или задаёт базовый адрес WCF-точек центра (RemoteBridgeIn, Control)
+        /// </summary>
+        public string Address
+        {
+            get
+            {
+                return address;
+            }
+            set
+            {
+                address = value;
+            }
+        }
+
+        /// <summary>
         /// Инициализация сервиса.
         /// </summary>
         /// <remarks>
@@ -121,6 +137,9 @@ namespace Torsalin.Server.Services.Processing
         /// </summary>
         protected override void UnInitializeService()
         {
+            if (processingCenter != null)
+                processingCenter.Dispose();
+            processingCenter = null;
         }
 	}
 }

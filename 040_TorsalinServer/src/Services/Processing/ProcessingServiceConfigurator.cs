@@ -13,6 +13,8 @@ namespace Torsalin.Server.Services.Processing
         public void ConfigureExtraConfig(object target, XmlElement data)
         {
             var service = ((ProcessingCenterService)target);
+            // the extra XML is the centre's configuration
+            service.Configuration = data;
         }
 
         public void SaveExtraConfig(object target, XmlElement data)

@@ -4,13 +4,12 @@ using System.Linq;
 using System.ServiceModel;
 using Torsalin.Common.Logging.Exceptions;
 using Torsalin.Common.Utils;
-using Torsalin.Common.Database;
-using Torsalin.Common.Database.Exceptions;
+using Torsalin.Common.DataBase;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
 using Torsalin.Server.Management;
 using System.Collections;
-using Torsalin.Common.Logging.EventArgs;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.Server.Services.Queue
 {
@@ -56,6 +55,11 @@ namespace Torsalin.Server.Services.Queue
 
         readonly Dictionary<string, List<System.Collections.Queue>> treeBranches = 
             new Dictionary<string, List<System.Collections.Queue>>();
+
+        /// <summary>
+        /// Set when data was put into any branch.
+        /// </summary>
+        bool hasData;
         #endregion
 
         #region private method
@@ -75,17 +79,46 @@ namespace Torsalin.Server.Services.Queue
         }
 
         /// <summary>
-        /// Keys get a trailing slash, so "/a" is stored as "/a/". Adding a name that already exists
-        /// throws ArgumentException from Dictionary.Add.
+        /// Keys get a trailing slash, so "/a" is stored as "/a/". A name that already exists
+        /// returns its branch.
         /// </summary>
-        private void createBranch(string Name, System.Collections.Queue q = null)
+        private QueueContainer createBranch(string Name, System.Collections.Queue q = null)
         {
             if (Name[Name.Length - 1] != BranchNameMap.Slash)
                 Name += BranchNameMap.Slash;
 
-            dictBranches.Add(Name, new QueueContainer(q == null ? new System.Collections.Queue() : q) { 
-                Strategy = QueueOverflowStrategy.None
-            });
+            QueueContainer qc;
+            lock (allLocker)
+            {
+                if (!dictBranches.TryGetValue(Name, out qc))
+                    dictBranches.Add(Name, qc = new QueueContainer(q == null ? new System.Collections.Queue() : q) { 
+                        Strategy = QueueOverflowStrategy.None
+                    });
+            }
+            return qc;
+        }
+
+        /// <summary>
+        /// Enqueues under the branch's limit: on overflow None drops the oldest object, IgnoreNew
+        /// drops the new one, Clear empties the queue first.
+        /// </summary>
+        private void enqueue(QueueContainer qc, object data)
+        {
+            lock (allLocker)
+            {
+                System.Collections.Queue q = qc.Q as System.Collections.Queue;
+                if (qc.MaxLength > 0 && q.Count >= qc.MaxLength)
+                {
+                    if (qc.Strategy == QueueOverflowStrategy.IgnoreNew)
+                        return;
+                    if (qc.Strategy == QueueOverflowStrategy.Clear)
+                        q.Clear();
+                    else
+                        q.Dequeue();
+                }
+                q.Enqueue(data);
+                hasData = true;
+            }
         }
         #endregion
 
@@ -121,16 +154,12 @@ namespace Torsalin.Server.Services.Queue
                 if (i == 0)
                     throw new MsgQueueException(SeverityLevel.Error, "no branch {0} found.", brName);
                 else if (i >= brName.Length)
-                    createBranch(brName);
+                    qc = createBranch(brName);
                 else
-                    createBranch(brName.Substring(0, i));
+                    qc = createBranch(brName.Substring(0, i));
             }
 
-            lock (allLocker)
-            {
-                (qc.Q as System.Collections.Queue).Enqueue(data);
-                hasData = true;
-            }
+            enqueue(qc, data);
         }
 
         public void Put(string brName, Message msg)
@@ -144,16 +173,12 @@ namespace Torsalin.Server.Services.Queue
                 if (i < 0)
                     throw new MsgQueueException(SeverityLevel.Error, "Creat queue {0} failure, need establish root of it.", brName);
                 else if (i >= brName.Length - 1)
-                    createBranch(brName);
+                    qc = createBranch(brName);
                 else
-                    createBranch(brName.Substring(0, i));
+                    qc = createBranch(brName.Substring(0, i));
             }
 
-            lock (allLocker)
-            {
-                (qc.Q as System.Collections.Queue).Enqueue(msg);
-                hasData = true;
-            }
+            enqueue(qc, msg);
         }
 
         public Message Get(string brName)
@@ -198,14 +223,18 @@ namespace Torsalin.Server.Services.Queue
 
         }
 
+        /// <summary>
+        /// The queue is found by the channels and services through RC.
+        /// </summary>
         protected override void StartService()
         {
-            
+            RC.Register<IMService>(this);
         }
 
         protected override void StopService()
         {
-          
+            if (RC.IsRegistered<IMService>() && RC.Get<IMService>() == this)
+                RC.Unregister<IMService>();
         }
 
         protected override void UnInitializeService()

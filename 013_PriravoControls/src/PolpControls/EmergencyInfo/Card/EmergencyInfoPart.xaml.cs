@@ -9,7 +9,6 @@ using Torsalin.GenUI.Interfaces;
 using Torsalin.MetaData.Configuration.Part;
 using Microsoft.Windows.Controls;
 using System.Windows;
-using TextChangedEventArgs = Microsoft.Windows.Controls.TextChangedEventArgs;
 using System.Windows.Controls.Primitives;
 using Button = System.Windows.Controls.Button;
 

@@ -7,7 +7,7 @@ namespace Priravo.Regional.Server.Services.Messenger.Telegram
 {
     public class PriravoTelegramManager : IPriravoTelegramManager
     {
-        private readonly Logger log = LogManager.GetLogger(typeof(PriravoTelegramManager));
+        private readonly Logger log = Logger.GetLogger(typeof(PriravoTelegramManager));
         
         private long telegramChatId;
         private ITelegramManager telegramManager;
@@ -22,7 +22,7 @@ namespace Priravo.Regional.Server.Services.Messenger.Telegram
         /// </summary>
         public void Configure(PriravoTelegramManagerConfiguration configuration)
         {
-            log.ForInfoEvent().Message("Configuring").Write();
+            log.Info("Configuring");
             telegramManager = configuration.TelegramManager;
             telegramChatId = configuration.TelegramChatId;
         }
@@ -31,7 +31,7 @@ namespace Priravo.Regional.Server.Services.Messenger.Telegram
         {
             // A chat id of 0 means none is configured, so sending is silently skipped.
             if (telegramChatId != 0)
-                telegramManager.SendTextMessageToUser(telegramChatId, textMessage);
+                telegramManager.SendTextMessage(telegramChatId, textMessage);
         }
     }
 }

@@ -9,6 +9,7 @@ using Torsalin.Common.Helpers;
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Enums;
 using Torsalin.MetaData.Configuration.Part;
+using Torsalin.UI.WPF.Controls;
 
 namespace Torsalin.UI.Adjustment.Controls
 {
@@ -26,7 +27,7 @@ namespace Torsalin.UI.Adjustment.Controls
         /// <summary>
         /// The toolbar tray is visible by default until the property is set otherwise.
         /// </summary>
-        public static readonly DependencyProperty ToolBarTrayVisibilityProperty = DependencyProperty.Register("ToolBarTrayVisibility", typeof(System.Windows.Visibility), typeof(LogsControl), new PropertyMetadata(System.Windows.Visibility.Visible));
+        public static readonly DependencyProperty ToolBarTrayVisibilityProperty = DependencyProperty.Register("ToolBarTrayVisibility", typeof(System.Windows.Visibility), typeof(XceedSettingsAdjustmentControl), new PropertyMetadata(System.Windows.Visibility.Visible));
 
         public Visibility ToolBarTrayVisibility
         {
@@ -68,7 +69,7 @@ namespace Torsalin.UI.Adjustment.Controls
 
         public override void Initialize(object data, CardEditMode editMode, Dictionary<string, object> args)
         {
-            var userId = Connector.Identity.Current().UserId;
+            var userId = Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Environment.IUser>().Id;
         }
 
         private void SaveAll()

@@ -21,7 +21,7 @@ namespace Torsalin.UI.Audit.Converters
             // returns null.
             if (!(values[0] is string val)) return string.Empty;
             if (!(values[1] is IEnumerable<ObjectDefinition> lst)) return string.Empty;
-            var res = lst.FirstOrDefault(l => l.Name == val)?.NativeCaption;
+            var res = lst.FirstOrDefault(l => l.Name == val)?.NativeName;
             // With no matching definition or no caption, the raw entity name is shown.
             if (res == null) return values[0];
             return res;

@@ -24,7 +24,7 @@ namespace Torsalin.UI.Audit.Converters
             // When the second value is not a collection, the raw id is shown.
             if (!(values[1] is IEnumerable)) return values[0];
             // The cast throws if the collection holds anything other than User.
-            if ((((IEnumerable<User>)values[1]).FirstOrDefault(u => u.__id == usrId) is User usr))
+            if ((((IEnumerable<User>)values[1]).FirstOrDefault(u => u.UserId == usrId) is User usr))
             {
                 return ShortDisplayName(usr);
             }
@@ -42,7 +42,7 @@ namespace Torsalin.UI.Audit.Converters
             {
                 // Example: last name Ivanov, first Petr, middle Sergeevich gives "Ivanov P. S.";
                 // an empty first or middle name throws.
-                return $@"{usrModel.LastName} {usrModel.FirstName[0]}. {usrModel.SurName[0]}.";
+                return $@"{usrModel.LastName} {usrModel.FirstName[0]}. {usrModel.MiddleName[0]}.";
             }
             return user.ToString();
         }

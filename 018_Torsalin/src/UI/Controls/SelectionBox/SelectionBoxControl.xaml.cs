@@ -64,12 +64,12 @@ namespace Torsalin.UI.Controls.SelectionBox
             if (!popLink.IsOpen)
             {
                 popLink.IsOpen = !popLink.IsOpen;
-                // The popup's child must implement ISelectControl; with no child or another type
+                // The popup's child must implement ISelectionBoxControl; with no child or another type
                 // this cast throws or leaves c2 null.
-                ISelectControl c2 = (ISelectControl) popLink.Child;
+                ISelectionBoxControl c2 = (ISelectionBoxControl) popLink.Child;
                 // A handler is added on every opening and never removed, so after n openings one
                 // Apply runs control_ApplyPressing n times.
-                c2.Apply += control_ApplyPressing;
+                c2.ApplyPressing += control_ApplyPressing;
                 if ((c2 as System.Windows.Controls.Control) != null)
                     (c2 as System.Windows.Controls.Control).Focus();
             }
@@ -123,7 +123,7 @@ namespace Torsalin.UI.Controls.SelectionBox
                     // open still reaches other handlers.
                     e.Handled = true;
                     popLink.IsOpen = true;
-                    ((ISelectControl)popLink.Child).Apply += control_ApplyPressing;
+                    ((ISelectionBoxControl)popLink.Child).ApplyPressing += control_ApplyPressing;
                 }
             }
         }

@@ -9,7 +9,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using DataGrid = Microsoft.Windows.Controls.DataGrid;
+using DataGrid = System.Windows.Controls.DataGrid; // the WPF Toolkit grid became WPF's own DataGrid
 
 namespace Torsalin.UI.WPF.Controls
 {

@@ -53,6 +53,18 @@ namespace Torsalin.UI.WPF.Controls
             set => SetValue(InteractiveErrorsProperty, value);
         }
 
+        /// <summary>
+        /// An error is framed in red, a plain message in blue.
+        /// </summary>
+        public static readonly DependencyProperty IsErrorProperty = DependencyProperty.Register("IsError", typeof(bool),
+            typeof(ErrorBox), new PropertyMetadata(true, (d, e) => ((ErrorBox)d).frame.BorderBrush = (bool)e.NewValue ? System.Windows.Media.Brushes.Red : System.Windows.Media.Brushes.Blue));
+
+        public bool IsError
+        {
+            get { return (bool)GetValue(IsErrorProperty); }
+            set { SetValue(IsErrorProperty, value); }
+        }
+
         public string Text
         {
             get => (string) GetValue(TextProperty);

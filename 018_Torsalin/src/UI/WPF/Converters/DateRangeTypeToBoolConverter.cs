@@ -20,8 +20,8 @@ namespace Torsalin.UI.WPF.Converters
             // A null or non-enum value throws here.
             DateTimeRangeType setting = (DateTimeRangeType)value;
 
-            // True only for Range; every other mode gives false.
-            return setting.Equals(DateTimeRangeType.Range);
+            // True only for DateRange (the date interval); every other mode gives false.
+            return setting.Equals(DateTimeRangeType.DateRange);
         }
 
 

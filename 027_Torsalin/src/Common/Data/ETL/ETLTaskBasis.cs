@@ -40,11 +40,12 @@ namespace Torsalin.Common.Data.ETL
         {
             get
             {
-                return null;
+                return this.source;
             }
 
             set
             {
+                this.source = value;
             }
         }
 
@@ -52,11 +53,12 @@ namespace Torsalin.Common.Data.ETL
         {
             get
             {
-                return null;
+                return this.dest;
             }
 
             set
             {
+                this.dest = value;
             }
         }
 
@@ -72,11 +74,12 @@ namespace Torsalin.Common.Data.ETL
         {
             get
             {
-                return default(TaskState);
+                return this.state;
             }
 
             set
             {
+                this.state = value;
             }
         }
 
@@ -84,11 +87,12 @@ namespace Torsalin.Common.Data.ETL
         {
             get
             {
-                return default(DateTime);
+                return this.pooledTime;
             }
 
             set
             {
+                this.pooledTime = value;
             }
         }
 
@@ -96,11 +100,12 @@ namespace Torsalin.Common.Data.ETL
         {
             get
             {
-                return null;
+                return this.description;
             }
 
             set
             {
+                this.description = value;
             }
         }
 

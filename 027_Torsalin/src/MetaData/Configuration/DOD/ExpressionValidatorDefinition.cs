@@ -41,10 +41,11 @@ namespace Torsalin.MetaData.Configuration.DOD
         {
             get
             {
-                return null;
+                return this.expression;
             }
             set
             {
+                this.expression = value;
             }
         }
         
@@ -56,10 +57,11 @@ namespace Torsalin.MetaData.Configuration.DOD
         {
             get
             {
-                return null;
+                return this.message;
             }
             private set
             {
+                this.message = value;
             }
         }
         
@@ -69,10 +71,11 @@ namespace Torsalin.MetaData.Configuration.DOD
         {
             get
             {
-                return null;
+                return this.messageParameters;
             }
             private set
             {
+                this.messageParameters = value;
             }
         }
     }

@@ -40,10 +40,11 @@ namespace Torsalin.MetaData.Configuration.DOD
         {
             get
             {
-                return null;
+                return this.name;
             }
             set
             {
+                this.name = value;
             }
         }
 
@@ -52,10 +53,11 @@ namespace Torsalin.MetaData.Configuration.DOD
         {
             get
             {
-                return null;
+                return this.type;
             }
             set
             {
+                this.type = value;
             }
         }
 
@@ -68,10 +70,11 @@ namespace Torsalin.MetaData.Configuration.DOD
         {
             get
             {
-                return null;
+                return this.parameters;
             }
             private set
             {
+                this.parameters = value;
             }
         }
         

@@ -77,10 +77,11 @@ namespace Torsalin.MetaData.Configuration.Report
         {
             get
             {
-                return null;
+                return this.items;
             }
             private set
             {
+                this.items = value;
             }
         }
 

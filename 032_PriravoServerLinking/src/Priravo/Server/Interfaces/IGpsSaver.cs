@@ -37,10 +37,10 @@ namespace Priravo.Server.Interfaces
         /// <param name="gpsPoints">GPS-координаты.</param>
         /// <param name="gpsEvents">События GPS-координат.</param>
         /// <param name="abonentId">ID абонента.</param>
-        /// <param name="save">Флаг сохранения.</param>
-        /// <param name="sendToUI">Флаг отправки на УИ.</param>
-        /// <param name="sourceType">Тип источника местоположения.</param>
-        void AddPoint(IList<GPSPoint> gpsPoints, IList<GPSEventBase> gpsEvents, string abonentId, bool save, bool sendToUI, NavigationSourceType sourceType);
+        /// <param name="isVip">Флаг сохранения.</param>
+        /// <param name="isOnline">Флаг отправки на УИ.</param>
+        /// <param name="SourceType">Тип источника местоположения.</param>
+        void AddPoint(IList<GPSPoint> gpsPoints, IList<GPSEventBase> gpsEvents, string abonentId, bool isVip = false, bool isOnline = true, NavigationSourceType SourceType = NavigationSourceType.Track);
 
         /// <summary>
         /// Сохранение GPS-координат.
@@ -48,9 +48,9 @@ namespace Priravo.Server.Interfaces
         /// <param name="gpsPoints">GPS-координаты.</param>
         /// <param name="gpsEvents">События GPS-координат.</param>
         /// <param name="abonentNumber">Номер абонента.</param>
-        /// <param name="save">Флаг сохранения.</param>
-        /// <param name="sendToUI">Флаг отправки на УИ.</param>
-        /// <param name="sourceType">Тип источника местоположения.</param>
-        void AddPoint(IList<GPSPoint> gpsPoints, IList<GPSEventBase> gpsEvents, int abonentNumber, bool save, bool sendToUI, NavigationSourceType sourceType);
+        /// <param name="isVip">Флаг сохранения.</param>
+        /// <param name="isOnline">Флаг отправки на УИ.</param>
+        /// <param name="SourceType">Тип источника местоположения.</param>
+        void AddPoint(IList<GPSPoint> gpsPoints, IList<GPSEventBase> gpsEvents, int abonentNumber, bool isVip = false, bool isOnline = true, NavigationSourceType SourceType = NavigationSourceType.Track);
     }
 }

@@ -141,7 +141,7 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange
         /// </summary>
         public static readonly DependencyProperty SelectedIntervalProperty = DependencyProperty.Register(
             "SelectedInterval", typeof(SelectedIntervalEnum), typeof(ComboDateRangeControl),
-            new FrameworkPropertyMetadata(SelectedIntervalEnum.Day,
+            new FrameworkPropertyMetadata(SelectedIntervalEnum.OneDay,
                 FrameworkPropertyMetadataOptions.BindsTwoWayByDefault |
                 FrameworkPropertyMetadataOptions.Inherits,
                 selectefIntervalChanged, selectedIntervalSet));

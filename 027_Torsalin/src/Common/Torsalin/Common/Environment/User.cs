@@ -68,5 +68,21 @@ namespace Torsalin.Common.Environment
         {
             get { return _claims ?? (_claims = new List<UserClaim>()); }
         }
+
+        /// <summary>
+        /// The server's own user (role System, IAS), under which the server's tasks log in to
+        /// its local services, e.g. management.
+        /// </summary>
+        public static IUser GetSystemUser()
+        {
+            return new User
+            {
+                Login = "System",
+                Description = "Система (IAS)",
+                UserRole = UserRole.System,
+                Active = true,
+                SessionId = Guid.NewGuid()
+            };
+        }
     }
 }

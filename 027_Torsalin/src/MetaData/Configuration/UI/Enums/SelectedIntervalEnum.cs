@@ -94,12 +94,18 @@ namespace Torsalin.MetaData.Configuration.UI.Enums
         [EnumMember]
         OneDay = 16,
         /// <summary>
-        /// This is the highest value; add new members after it so stored numbers keep their
-        /// meaning.
+        /// New members go after the highest value so stored numbers keep their meaning.
         /// </summary>
         [EnumDisplayName("Два предыдущих года")]
         [Description("Два предыдущих года")]
         [EnumMember]
-        TwoPreviousYears = 17
+        TwoPreviousYears = 17,
+        /// <summary>
+        /// The interval the user typed by hand: the dates entered are kept as they are.
+        /// </summary>
+        [EnumDisplayName("Произвольный интервал")]
+        [Description("Произвольный интервал")]
+        [EnumMember]
+        ManualInterval = 18
     }
 }

@@ -15,9 +15,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public IDataDefinition DataSourсe
         {
-            get => default(IDataDefinition);
+            get => this._dataSource;
             set
             {
+                this._dataSource = value;
             }
         }
         public override IVisualizer Clone()
@@ -50,9 +51,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public List<ConfigItemDefinition> SortColumns
         {
-            get => default(List<ConfigItemDefinition>);
+            get => this._sortColumns;
             private set
             {
+                this._sortColumns = value;
             }
         }
     }

@@ -18,9 +18,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public string Value
         {
-            get => default(string);
+            get => this._value;
             set
             {
+                this._value = value;
             }
         }
         /// <summary>
@@ -29,9 +30,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public string Name
         {
-            get => default(string);
+            get => this._name;
             set
             {
+                this._name = value;
             }
         }
         public ComboBoxItem Clone()

@@ -26,9 +26,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public List<ComboBoxItem> Items
         {
-            get => default(List<ComboBoxItem>);
+            get => this._items;
             set
             {
+                this._items = value;
             }
         }
     }

@@ -22,41 +22,46 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public string ValueMember
         {
-            get => default(string);
+            get => this._valueMember;
             set
             {
+                this._valueMember = value;
             }
         }
         [DataMember]
         public string Dod
         {
-            get => default(string);
+            get => this._dod;
             set
             {
+                this._dod = value;
             }
         }
         [DataMember]
         public IList<string> DisplayMembers
         {
-            get => default(IList<string>);
+            get => this._displayMembers;
             set
             {
+                this._displayMembers = value;
             }
         }
         [DataMember]
         public bool CanBeNull
         {
-            get => true;
+            get => this._canBeNull;
             set
             {
+                this._canBeNull = value;
             }
         }
         [DataMember]
         public bool IsEnabled
         {
-            get => true;
+            get => this._isEnabled;
             set
             {
+                this._isEnabled = value;
             }
         }
         /// <summary>

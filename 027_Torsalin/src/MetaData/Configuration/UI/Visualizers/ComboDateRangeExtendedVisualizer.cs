@@ -17,9 +17,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public SelectedIntervalEnum Range
         {
-            get => default(SelectedIntervalEnum);
+            get => this._range;
             set
             {
+                this._range = value;
             }
         }
         /// <summary>
@@ -33,9 +34,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public string DateRangeType
         {
-            get => default(string);
+            get => this._dateRangeType;
             set
             {
+                this._dateRangeType = value;
             }
         }
     }

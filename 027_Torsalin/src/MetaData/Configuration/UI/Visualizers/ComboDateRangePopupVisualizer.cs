@@ -23,9 +23,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public DateTimeRangeType Range
         {
-            get => default(DateTimeRangeType);
+            get => this._range;
             set
             {
+                this._range = value;
             }
         }
         public override IVisualizer Clone()
@@ -42,9 +43,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public int MaximumDaysRange
         {
-            get => 0;
+            get => this._maximumDaysRange;
             set
             {
+                this._maximumDaysRange = value;
             }
         }
         [DataMember]

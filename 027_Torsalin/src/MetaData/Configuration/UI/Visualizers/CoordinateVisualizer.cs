@@ -16,9 +16,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public string Type
         {
-            get => default(string);
+            get => this._type;
             set
             {
+                this._type = value;
             }
         }
         public override IVisualizer Clone()

@@ -19,9 +19,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public DateTimeRangeEnum Range
         {
-            get => default(DateTimeRangeEnum);
+            get => this._range;
             set
             {
+                this._range = value;
             }
         }
         /// <summary>

@@ -30,9 +30,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         [DataMember]
         public DateTimeFormat Format
         {
-            get => default(DateTimeFormat);
+            get => this._format;
             set
             {
+                this._format = value;
             }
         }
         public override IVisualizer Clone()

@@ -50,8 +50,8 @@ namespace Data.Galretia.Model.Old
         private byte _nChannelSubID;
 
         [DataMember]
-        public Nullable<decimal> nTryNumber { get { return _nTryNumber; } set { if (_nTryNumber != value) { _nTryNumber = value; OnPropertyChanged("nTryNumber"); } } }
-        private Nullable<decimal> _nTryNumber;
+        public byte nTryNumber { get { return _nTryNumber; } set { if (_nTryNumber != value) { _nTryNumber = value; OnPropertyChanged("nTryNumber"); } } }
+        private byte _nTryNumber;
 
         [DataMember]
         public DateTime dDate { get { return _dDate; } set { if (_dDate != value) { _dDate = value; OnPropertyChanged("dDate"); } } }
@@ -66,8 +66,8 @@ namespace Data.Galretia.Model.Old
         private Nullable<decimal> _nStatus;
 
         [DataMember]
-        public Nullable<decimal> ChangedFields { get { return _changedFields; } set { if (_changedFields != value) { _changedFields = value; OnPropertyChanged("ChangedFields"); } } }
-        private Nullable<decimal> _changedFields;
+        public string ChangedFields { get { return _changedFields; } set { if (_changedFields != value) { _changedFields = value; OnPropertyChanged("ChangedFields"); } } }
+        private string _changedFields;
 
         #endregion
 

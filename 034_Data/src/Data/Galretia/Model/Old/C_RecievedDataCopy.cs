@@ -296,7 +296,7 @@ namespace Data.Galretia.Model.Old
 
         #region INotifyPropertyChanged Members
 
-        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged
         {
             add
             {

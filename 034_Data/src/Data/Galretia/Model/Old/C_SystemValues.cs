@@ -16,8 +16,8 @@ namespace Data.Galretia.Model.Old
         private string _name;
 
         [DataMember]
-        public decimal Value { get { return _value; } set { if (_value != value) { _value = value; OnPropertyChanged("Value"); } } }
-        private decimal _value;
+        public string Value { get { return _value; } set { if (_value != value) { _value = value; OnPropertyChanged("Value"); } } }
+        private string _value;
 
         #endregion
 

@@ -16,8 +16,8 @@ namespace Data.Galretia.Model.Old
         private Guid _culpritFireId;
 
         [DataMember]
-        public Guid FireId { get { return _fireId; } set { if (_fireId != value) { _fireId = value; OnPropertyChanged("FireId"); } } }
-        private Guid _fireId;
+        public string FireId { get { return _fireId; } set { if (_fireId != value) { _fireId = value; OnPropertyChanged("FireId"); } } }
+        private string _fireId;
 
         [DataMember]
         public Nullable<decimal> DeedNumber { get { return _deedNumber; } set { if (_deedNumber != value) { _deedNumber = value; OnPropertyChanged("DeedNumber"); } } }
@@ -172,6 +172,7 @@ namespace Data.Galretia.Model.Old
                 {
                     Fires.CulpritFire.Add(this);
                 }
+                FireId = Fires.id;
             }
             ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Fires", previousValue, Fires);
         }

@@ -57,6 +57,22 @@ namespace Data.Galretia.Model.Old
         #region Navigation Properties
 
         [DataMember]
+        public Ter Ter
+        {
+            get { return _ter; }
+            set { if (!ReferenceEquals(_ter, value)) { var previousValue = _ter; _ter = value; FixupTer(previousValue); OnNavigationPropertyChanged("Ter"); } }
+        }
+        private Ter _ter;
+
+        [DataMember]
+        public EmergencyType EmergencyType
+        {
+            get { return _emergencyType; }
+            set { if (!ReferenceEquals(_emergencyType, value)) { var previousValue = _emergencyType; _emergencyType = value; FixupEmergencyType(previousValue); OnNavigationPropertyChanged("EmergencyType"); } }
+        }
+        private EmergencyType _emergencyType;
+
+        [DataMember]
         public TrackableCollection<EmergencyAffect> EmergencyAffect
         {
             get { return _emergencyAffect ?? (_emergencyAffect = ObjectWithChangeTrackerExtensions.SetCollection(this, _emergencyAffect, new TrackableCollection<EmergencyAffect>(), FixupEmergencyAffect)); }
@@ -123,11 +139,33 @@ namespace Data.Galretia.Model.Old
         {
             EmergencyAffect.Clear();
             EmergencyDistrict.Clear();
+            Ter = null;
+            EmergencyType = null;
         }
 
         #endregion
 
         #region Association Fixup
+
+        private void FixupTer(Ter previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Ter != null)
+            {
+                TerId = Ter.TerId;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Ter", previousValue, Ter);
+        }
+
+        private void FixupEmergencyType(EmergencyType previousValue)
+        {
+            if (IsDeserializing) return;
+            if (EmergencyType != null)
+            {
+                EmergencyTypeId = EmergencyType.EmergencyTypeId;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "EmergencyType", previousValue, EmergencyType);
+        }
 
         private void FixupEmergencyAffect(object sender, NotifyCollectionChangedEventArgs e)
         {

@@ -52,8 +52,8 @@ namespace Data.Galretia.Model.Old
         private Nullable<decimal> _windAngle;
 
         [DataMember]
-        public Nullable<Guid> FiresId { get { return _firesId; } set { if (_firesId != value) { _firesId = value; OnPropertyChanged("FiresId"); } } }
-        private Nullable<Guid> _firesId;
+        public string FiresId { get { return _firesId; } set { if (_firesId != value) { _firesId = value; OnPropertyChanged("FiresId"); } } }
+        private string _firesId;
 
         #endregion
 
@@ -136,6 +136,7 @@ namespace Data.Galretia.Model.Old
                 {
                     Fires.FireForecast.Add(this);
                 }
+                FiresId = Fires.id;
             }
             ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Fires", previousValue, Fires);
         }

@@ -36,7 +36,7 @@ namespace Data.Galretia.Model.Old
         private string _terCode;
 
         [DataMember]
-        public Guid TerId
+        public Nullable<Guid> TerId
         {
             get { return _terId; }
             set
@@ -50,10 +50,10 @@ namespace Data.Galretia.Model.Old
                 }
             }
         }
-        private Guid _terId;
+        private Nullable<Guid> _terId;
 
         [DataMember]
-        public Guid OkatokId
+        public Nullable<Guid> OkatokId
         {
             get { return _okatokId; }
             set
@@ -67,7 +67,7 @@ namespace Data.Galretia.Model.Old
                 }
             }
         }
-        private Guid _okatokId;
+        private Nullable<Guid> _okatokId;
 
         [DataMember]
         public string Description { get { return _description; } set { if (_description != value) { _description = value; OnPropertyChanged("Description"); } } }
@@ -131,7 +131,7 @@ namespace Data.Galretia.Model.Old
             if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
 
-        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
         private ObjectChangeTracker _changeTracker;
 

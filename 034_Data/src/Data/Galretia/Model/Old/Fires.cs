@@ -1492,7 +1492,7 @@ namespace Data.Galretia.Model.Old
 
         #region ChangeTracking
 
-        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        public event PropertyChangedEventHandler PropertyChanged
         {
             add { _propertyChanged += value; }
             remove { _propertyChanged -= value; }

@@ -632,7 +632,7 @@ namespace Data.Galretia.Model.Old
         /// This is implemented explicitly, so subscribers must cast to INotifyPropertyChanged to
         /// listen.
         /// </summary>
-        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        public event PropertyChangedEventHandler PropertyChanged
         {
             add
             {

@@ -33,6 +33,18 @@ namespace Data.Galretia.Model.Old
 
         #endregion
 
+        #region Navigation Properties
+
+        [DataMember]
+        public Leshoz Leshoz
+        {
+            get { return _leshoz; }
+            set { if (!ReferenceEquals(_leshoz, value)) { var previousValue = _leshoz; _leshoz = value; FixupLeshoz(previousValue); OnNavigationPropertyChanged("Leshoz"); } }
+        }
+        private Leshoz _leshoz;
+
+        #endregion
+
         #region ChangeTracking
 
         protected virtual void OnPropertyChanged(String propertyName)
@@ -80,6 +92,21 @@ namespace Data.Galretia.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            Leshoz = null;
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupLeshoz(Leshoz previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Leshoz != null)
+            {
+                LesvoId = Leshoz.LeshozId;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Leshoz", previousValue, Leshoz);
         }
 
         #endregion

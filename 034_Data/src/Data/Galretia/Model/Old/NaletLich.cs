@@ -60,6 +60,14 @@ namespace Data.Galretia.Model.Old
         }
         private Nalet _nalet;
 
+        [DataMember]
+        public LS LS
+        {
+            get { return _lS; }
+            set { if (!ReferenceEquals(_lS, value)) { var previousValue = _lS; _lS = value; FixupLS(previousValue); OnNavigationPropertyChanged("LS"); } }
+        }
+        private LS _lS;
+
         #endregion
 
         #region ChangeTracking
@@ -115,6 +123,7 @@ namespace Data.Galretia.Model.Old
         protected virtual void ClearNavigationProperties()
         {
             Nalet = null;
+            LS = null;
         }
 
         #endregion
@@ -137,6 +146,16 @@ namespace Data.Galretia.Model.Old
                 id_nalet = Nalet.id;
             }
             ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Nalet", previousValue, Nalet);
+        }
+
+        private void FixupLS(LS previousValue)
+        {
+            if (IsDeserializing) return;
+            if (LS != null)
+            {
+                id_ls = LS.id;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "LS", previousValue, LS);
         }
 
         #endregion

@@ -68,6 +68,14 @@ namespace Data.Galretia.Model.Old
         }
         private Tip _tip;
 
+        [DataMember]
+        public Ter Ter
+        {
+            get { return _ter; }
+            set { if (!ReferenceEquals(_ter, value)) { var previousValue = _ter; _ter = value; FixupTer(previousValue); OnNavigationPropertyChanged("Ter"); } }
+        }
+        private Ter _ter;
+
         #endregion
 
         #region ChangeTracking
@@ -118,11 +126,22 @@ namespace Data.Galretia.Model.Old
         protected virtual void ClearNavigationProperties()
         {
             Tip = null;
+            Ter = null;
         }
 
         #endregion
 
         #region Association Fixup
+
+        private void FixupTer(Ter previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Ter != null)
+            {
+                TerGuid = Ter.TerId;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Ter", previousValue, Ter);
+        }
 
         private void FixupTip(Tip previousValue)
         {

@@ -447,7 +447,7 @@ namespace Data.Galretia.Model.Old
             }
         }
 
-        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        public event PropertyChangedEventHandler PropertyChanged
         {
             add
             {

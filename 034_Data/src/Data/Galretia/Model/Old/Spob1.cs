@@ -13,7 +13,7 @@ namespace Data.Galretia.Model.Old
         #region Primitive Properties
 
         [DataMember]
-        public decimal cod { get { return _cod; } set { if (_cod != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "cod"); _cod = value; OnPropertyChanged("cod"); } } }
+        public decimal cod { get { return _cod; } set { if (_cod != value) { _cod = value; OnPropertyChanged("cod"); } } }
         private decimal _cod;
 
         [DataMember]
@@ -29,7 +29,7 @@ namespace Data.Galretia.Model.Old
         private Nullable<decimal> _act;
 
         [DataMember]
-        public string id { get { return _id; } set { if (_id != value) { _id = value; OnPropertyChanged("id"); } } }
+        public string id { get { return _id; } set { if (_id != value) { ObjectWithChangeTrackerExtensions.CheckKeyChange(this, "id"); _id = value; OnPropertyChanged("id"); } } }
         private string _id;
 
         [DataMember]

@@ -45,6 +45,26 @@ namespace Data.Galretia.Model.Old
 
         #endregion
 
+        #region Navigation Properties
+
+        [DataMember]
+        public Ter Ter
+        {
+            get { return _ter; }
+            set { if (!ReferenceEquals(_ter, value)) { var previousValue = _ter; _ter = value; FixupTer(previousValue); OnNavigationPropertyChanged("Ter"); } }
+        }
+        private Ter _ter;
+
+        [DataMember]
+        public Sr Sr
+        {
+            get { return _sr; }
+            set { if (!ReferenceEquals(_sr, value)) { var previousValue = _sr; _sr = value; FixupSr(previousValue); OnNavigationPropertyChanged("Sr"); } }
+        }
+        private Sr _sr;
+
+        #endregion
+
         #region ChangeTracking
 
         protected virtual void OnPropertyChanged(String propertyName)
@@ -92,6 +112,32 @@ namespace Data.Galretia.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            Ter = null;
+            Sr = null;
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupTer(Ter previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Ter != null)
+            {
+                TerGuid = Ter.TerId;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Ter", previousValue, Ter);
+        }
+
+        private void FixupSr(Sr previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Sr != null)
+            {
+                SrCode = Sr.sr_kod;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Sr", previousValue, Sr);
         }
 
         #endregion

@@ -33,8 +33,8 @@ namespace Data.Galretia.Model.Old
         private string _abonentId;
 
         [DataMember]
-        public byte[] Data { get { return _data; } set { if (_data != value) { _data = value; OnPropertyChanged("Data"); } } }
-        private byte[] _data;
+        public string Data { get { return _data; } set { if (_data != value) { _data = value; OnPropertyChanged("Data"); } } }
+        private string _data;
 
         [DataMember]
         public DateTime Date { get { return _date; } set { if (_date != value) { _date = value; OnPropertyChanged("Date"); } } }

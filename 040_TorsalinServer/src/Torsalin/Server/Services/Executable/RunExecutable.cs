@@ -9,8 +9,8 @@ using Ionic.Zip;
 namespace Torsalin.Server.Services.Executable
 {
     /// <summary>
-    /// A runnable entry for an external program. Run has no body, so running it changes nothing;
-    /// State and PooledTime hold only what callers assign.
+    /// A runnable entry for an external program: Run starts the program at Path and waits for it;
+    /// State ends Completed on a zero exit code, else Failed.
     /// </summary>
     public class RunExecutable : IRunnable
     {
@@ -31,7 +31,12 @@ namespace Torsalin.Server.Services.Executable
 
         public void Run()
         {
-            
+            State = TaskState.Started;
+            using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Path) { UseShellExecute = false }))
+            {
+                process.WaitForExit();
+                State = process.ExitCode == 0 ? TaskState.Completed : TaskState.Failed;
+            }
         }
 
         public string Name

@@ -1,0 +1,41 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using Data.Galretia.Model;
+using Data.Galretia.Model.Old;
+using Torsalin.Common.Querying;
+using Xunit;
+using Yasen = Data.Galretia.Client.WcfYasenEntities;
+
+namespace Data.Galretia.Model.Tests
+{
+    public class DataClientTests
+    {
+        [Theory]
+        [InlineData(typeof(Yasen.IWcfContextDataService), typeof(Yasen.IWcfContextDataServiceCallback))]
+        [InlineData(typeof(Data.Linking.Client.LinkingDataClient.IWcfContextDataService), typeof(Data.Linking.Client.LinkingDataClient.IWcfContextDataServiceCallback))]
+        [InlineData(typeof(Data.Common.Client.WcfCommon.IWcfContextDataService), typeof(Data.Common.Client.WcfCommon.IWcfContextDataServiceCallback))]
+        public void EachDataClientContractIsAValidDuplexContract(Type contract, Type callback)
+        {
+            ContractDescription description = ContractDescription.GetContract(contract);
+            Assert.Equal(callback, description.CallbackContractType);
+            Assert.NotEmpty(description.Operations);
+        }
+
+        [Fact]
+        public void CallbackQueuesEachNoticeAndSignalsAndIgnoresAnEmptyOne()
+        {
+            var callback = new ClientContextCallback();
+            var fire = new Fires { id = "F1" };
+
+            IAsyncResult pending = callback.BeginUpdate(new Yasen.UpdateSolicit(new EntityStateEntry(fire, System.Data.EntityState.Modified)), null, null);
+            Assert.NotNull(callback.EndUpdate(pending));
+            Assert.True(callback.UpdateEvent.WaitOne(0));
+            Assert.Same(fire, Assert.Single(callback.ChangeEvents).Entity);
+
+            callback.Update(new Yasen.UpdateSolicit());
+            Assert.Single(callback.ChangeEvents);
+            Assert.False(callback.UpdateEvent.WaitOne(0));
+        }
+    }
+}
