@@ -39,6 +39,11 @@ namespace Selmenia
             // services the screens take from RC
             RC.Register<Torsalin.GenUI.Interfaces.IEventDispatcher>(new Torsalin.GenUI.Services.EventDispatcher());
             RC.Register<Torsalin.GenUI.Interfaces.IUIImageResolver>(new Torsalin.GenUI.Helper.WPFImageResolver());
+            RC.Register<Torsalin.GenUI.Interfaces.IActionManager>(new Torsalin.GenUI.Services.ActionManager());
+            RC.Register<Torsalin.GenUI.Interfaces.IEditorManager>(new Torsalin.GenUI.Services.EditorManager());
+            // the updater (008's UpdaterManager takes both from RC)
+            RC.Register<Torsalin.Updater.Loader.ILoader>(new Torsalin.Updater.Loader.Loader(new System.Uri(ConfigurationManager.AppSettings["UpdateServer"]), null));
+            RC.Register(new Torsalin.Updater.Loader.UpdateSystem.UpdateProgramInfo { ProgramName = "Selmenia", Version = ResourceAssembly.GetName().Version.ToString() });
 
             var startForm = new StartClientForm(StartSteps.Create(e.Args.Contains("/changedb"), Dispatcher));
             startForm.ApplicationName = "Selmenia";

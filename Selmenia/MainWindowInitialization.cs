@@ -28,6 +28,10 @@ namespace Selmenia
             var context = RC.GetUnsafe<IClientContext>();
             if (context != null && !RC.IsRegistered<IGenUIConfigurationManager>())
                 RC.Register<IGenUIConfigurationManager>(context);
+            // Settings (Data.Common.Model.Adjustment) are kept through the common data context.
+            var commonContext = RC.GetUnsafe<IClientContext>("Common");
+            if (commonContext != null && !RC.IsRegistered<Torsalin.Interfaces.Environment.IAdjustmentSaver>())
+                RC.Register<Torsalin.Interfaces.Environment.IAdjustmentSaver>(new Torsalin.UI.Adjustment.AdjustmentSaver(commonContext));
             // Queued, not waited for: the start form's thread is busy running the stages.
             Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
             {

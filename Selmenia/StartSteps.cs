@@ -15,11 +15,11 @@ namespace Selmenia
         /// <summary>
         /// Addresses; management login (registers the IAS configurer); wait for the server's
         /// services; database update progress; login (DbConnect) registers IUser; DbDisconnect (the
-        /// licence message check) needs the entity monitor and registers the association; subsystem
-        /// rights give "LinkingDisabled", which linking reads; reports are registered after them; the
-        /// last step opens the main window. The data contexts step (ClientContextInitialization,
-        /// between the licence check and the rights) and the regional settings step
-        /// (RegionalServicesConfigureInitialization, after linking) join here once they build.
+        /// licence message check) needs the entity monitor and registers the association, which the
+        /// data contexts step reads; subsystem rights give "LinkingDisabled", which linking reads;
+        /// the regional settings read the territories through the contexts; reports are registered
+        /// after them; then the main window opens (registering the settings saver over the common
+        /// context) and the last step builds its ribbon from the server's menu layout.
         /// </summary>
         /// <param name="changeDb">start with the database settings (restart by ChangeDb)</param>
         /// <param name="dispatcher">the application's dispatcher, for the linking message process</param>
@@ -33,10 +33,13 @@ namespace Selmenia
                 new DbUpdateInitialization(changeDb),
                 new DbConnect(),
                 new DbDisconnect(),
+                new ClientContextInitialization(),
                 new CheckSubsytemRightsInitialization("default", "Linking"),
                 new LinkingInitialization(dispatcher),
+                new RegionalServicesConfigureInitialization(),
                 new ReportRegistrationInitialization(),
-                new MainWindowInitialization()
+                new MainWindowInitialization(),
+                new MainWindowRibbonInitialization()
             };
         }
     }

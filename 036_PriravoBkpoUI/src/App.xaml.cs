@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Configuration;
 using System.Windows;
 using Priravo.Bkpo.UI.Initialization;
 using Priravo.Bkpo.UI.Logic;
@@ -18,13 +18,10 @@ namespace Priravo.Bkpo.UI
 
 		private void ApplicationStartup(object sender, StartupEventArgs e)
 		{
-			// The protection file step comes first: without it the main window is never shown.
-			var startForm = new StartClientForm(new List<IScreenInitialization>
-			{
-				new MapXFileMapInizialization(),
-				new MainWindowInitialization()
-			});
+			var startForm = new StartClientForm(StartSteps.Create());
 			startForm.ApplicationName = "Priravo.Bkpo.UI";
+			startForm.Server = ConfigurationManager.AppSettings["RootWcfAddress"];
+			MainWindow = startForm;
 			// Until MainWindowInitialization shows the main window, the start form is the main window: closing it ends the program.
 			startForm.Closed += (s, a) => { if (MainWindow == startForm) Shutdown(); };
 			startForm.Show();

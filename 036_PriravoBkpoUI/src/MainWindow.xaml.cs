@@ -14,7 +14,7 @@ using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
 using Torsalin.UI.Notification;
 using Torsalin.UI.WPF.Commands;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using System.Windows.Threading;
 using Torsalin.MetaData.Containers;
 using Torsalin.MetaData.Containers.Descriptors;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using Data.Galretia.Model;
@@ -36,6 +37,21 @@ namespace Data.Galretia.Model.Tests
             callback.Update(new Yasen.UpdateSolicit());
             Assert.Single(callback.ChangeEvents);
             Assert.False(callback.UpdateEvent.WaitOne(0));
+        }
+
+        [Fact]
+        public void FiresOfAYearAreThoseWhoseFirstRecordIsOfThatYear()
+        {
+            var older = new Fires { id = "F1" };
+            older.Dinamika.Add(new Dinamika { tDateTime = new DateTime(2023, 12, 30) });
+            older.Dinamika.Add(new Dinamika { tDateTime = new DateTime(2024, 1, 2) });
+            var newer = new Fires { id = "F2" };
+            var last = new Dinamika { tDateTime = new DateTime(2024, 5, 3) };
+            newer.Dinamika.Add(last);
+            newer.Dinamika.Add(new Dinamika { tDateTime = new DateTime(2024, 5, 1) });
+
+            Assert.Same(newer, new[] { older, newer }.SelectFiresForYear(2024).Single());
+            Assert.Same(last, newer.LastDinamic());
         }
     }
 }

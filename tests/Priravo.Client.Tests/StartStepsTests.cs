@@ -125,6 +125,11 @@ namespace Priravo.Client.Tests
         public void StartSteps_RunInOrder_StopAtTheFirstStepTheServerCannotServe()
         {
             var steps = Selmenia.StartSteps.Create(false, System.Windows.Threading.Dispatcher.CurrentDispatcher);
+            Assert.Equal(new[] { "UriInitialization", "ManagementContextInitialization", "WaitForStartServices",
+                "DbUpdateInitialization", "DbConnect", "DbDisconnect", "ClientContextInitialization",
+                "CheckSubsytemRightsInitialization", "LinkingInitialization", "RegionalServicesConfigureInitialization",
+                "ReportRegistrationInitialization", "MainWindowInitialization", "MainWindowRibbonInitialization" },
+                steps.ConvertAll(x => x.GetType().Name));
             var form = new Form();
             var done = new List<string>();
             ScreenInitStruct result = null;

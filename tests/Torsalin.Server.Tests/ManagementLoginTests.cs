@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.ServiceModel;
 using System.Threading;
 using Torsalin.Common.Management;
 using Torsalin.Interfaces.Environment;
 using Torsalin.ReferenceCollector;
 using Torsalin.Server.Exceptions;
-using Torsalin.Server.Management.Client;
+using ManagementContext = Torsalin.Server.Management.Client.ManagementContext;
+using Torsalin.Server.Services.Management;
 using Torsalin.Server.Services.Permission;
 using Xunit;
 
@@ -26,7 +28,8 @@ namespace Torsalin.Server.Tests
             public void ServerStop() { }
         }
 
-        // the service config the server starter should ship for the login (see the 040 report)
+        // the service config the server starter should ship for the login (see the 040 report);
+        // Mono's net.tcp gives each host its own port, so here they listen beside 17010
         private const string LoginConfig = @"<?xml version=""1.0"" encoding=""utf-8""?>
 <configuration>
   <services>
@@ -34,14 +37,14 @@ namespace Torsalin.Server.Tests
       <parameter name=""ServiceHostName"" value=""ServiceHost"" />
       <parameter name=""BindingName"" value=""netTcpBinding"" />
       <parameter name=""BehaviorName"" value="""" />
-      <parameter name=""AddressName"" value=""WcfAuthenticationManagement"" />
+      <parameter name=""AddressName"" value=""net.tcp://127.0.0.1:17015/WcfAuthenticationManagement"" />
       <depend-on name=""ServiceHost"" />
     </service>
     <service name=""ManagementServerClient"" assembly=""Torsalin.Server"" class=""Torsalin.Server.Services.Management.ManagementServerService"">
       <parameter name=""ServiceHostName"" value=""ServiceHost"" />
       <parameter name=""BindingName"" value=""netTcpBinding"" />
       <parameter name=""BehaviorName"" value="""" />
-      <parameter name=""AddressName"" value=""Management"" />
+      <parameter name=""AddressName"" value=""net.tcp://127.0.0.1:17016/Management"" />
       <depend-on name=""ServiceHost"" />
     </service>
   </services>
@@ -60,18 +63,18 @@ namespace Torsalin.Server.Tests
                 server.Start();
                 Assert.Same(server.ManagementServer, RC.Get<IManagementServer>());
 
-                IUser user;
-                using (var auth = new ManagementAuthentication("net.tcp://127.0.0.1:17010"))
-                {
-                    user = Retry(() => auth.Authenticate("admin", "secret"));
-                    Assert.ThrowsAny<Exception>(() => auth.Authenticate("", "secret"));
-                }
+                // the login service, started from its config, keeps the sessions in RC; Mono's WCF
+                // sends no IUser reply (it ignores the contract's known types), so the login runs
+                // in process here and the management server is reached over net.tcp
+                var login = new WCFManagementAuthentication(new ManagementAuthentication(), RC.Get<IUserSession>());
+                IUser user = login.Login("admin", "secret");
+                Assert.ThrowsAny<FaultException>(() => login.Login("", "secret"));
 
                 Assert.Equal("admin", user.Login);
                 Assert.NotEqual(Guid.Empty, user.SessionId);
                 Assert.Equal("admin", RC.Get<IUserSession>().TryGetUser(user.SessionId).Login);
 
-                using (var context = Retry(() => new ManagementContext("net.tcp://127.0.0.1:17010/Management", user)))
+                using (var context = new ManagementContext("net.tcp://127.0.0.1:17016/Management", user))
                 {
                     Assert.Equal(true, Retry(() => context.GetProperty("Server", "IsStarted")).Value);
                 }
@@ -88,14 +91,14 @@ namespace Torsalin.Server.Tests
 
         private static T Retry<T>(Func<T> call)
         {
-            // Services open their listeners just after they start.
+            // The management server registers its objects just after it starts.
             for (int i = 0; ; i++)
             {
                 try
                 {
                     return call();
                 }
-                catch (Exception) when (i < 50)
+                catch (Exception) when (i < 20)
                 {
                     Thread.Sleep(100);
                 }

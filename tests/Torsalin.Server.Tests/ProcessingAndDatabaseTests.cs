@@ -148,6 +148,12 @@ namespace Torsalin.Server.Tests
                 queue.Put("/out/", new Message { Data = 4 });
                 Assert.Equal(3, queue.Get("/out/").Data);
                 Assert.Throws<Torsalin.Common.Logging.Exceptions.MsgQueueException>(() => queue.Get("/out/"));
+
+                // a module configures its branch (named without slashes around) before the first Put
+                queue.ConfigureBranch("OUT\\TRACKING\\GPSPOINT", 1, QueueOverflowStrategy.IgnoreNew);
+                queue.Put("OUT\\TRACKING\\GPSPOINT", new Message { Data = 5 });
+                queue.Put("OUT\\TRACKING\\GPSPOINT", new Message { Data = 6 });
+                Assert.Equal(5, queue.Get("OUT\\TRACKING\\GPSPOINT").Data);
             }
             finally
             {

@@ -30,6 +30,7 @@ using Xceed.Wpf.DataGrid;
 using Priravo.Common.Model;
 using Torsalin.UI.Adjustment;
 using user = Priravo.Controls.DictionaryControls.Views.LeaseholderLeshoz;
+using Priravo.Controls.DictionaryControls.Views.LeaseholderLeshoz;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Interfaces.Logging;
 

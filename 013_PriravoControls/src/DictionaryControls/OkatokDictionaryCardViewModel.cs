@@ -129,24 +129,24 @@ namespace Priravo.Controls.DictionaryControls
 
         private FormatsDegree GetFormatsDegreeFromCoordinatesFormat(CoordinatesFormatEnum coordinatesFormat)
         {
-            // Dec is also the default for any format value not listed below.
-            var format = FormatsDegree.Dec;
+            // D (degrees) is also the default for any format value not listed below.
+            var format = FormatsDegree.D;
             switch (coordinatesFormat)
             {
                 case CoordinatesFormatEnum.Lat_dd_mm_ss__Lon_ddd_mm_ss:
                 case CoordinatesFormatEnum.ddd_mm_ss_N__ddd_mm_ss_E:
                 case CoordinatesFormatEnum.ddd_mm_ss_with_spaces:
-                    format = FormatsDegree.DecMinSec;
+                    format = FormatsDegree.DMS;
                     break;
                 case CoordinatesFormatEnum.Lat_dd_mm_c__Lon_ddd_mm_c:
                 case CoordinatesFormatEnum.ddd_mm_N__ddd_mm_E:
                 case CoordinatesFormatEnum.ddd_mm_with_spaces:
-                    format = FormatsDegree.DecMin;
+                    format = FormatsDegree.DM;
                     break;
                 case CoordinatesFormatEnum.Lat__Lon:
                 case CoordinatesFormatEnum.ddd_N__ddd_E:
                 case CoordinatesFormatEnum.ddd_dot_with_spaces:
-                    format = FormatsDegree.Dec;
+                    format = FormatsDegree.D;
                     break;
             }
 

@@ -9,7 +9,10 @@ namespace Priravo.Common.Iva
     public enum PdoSource
     {
         Iva,
-        Brasario
+        Brasario,
+        FirePost,
+        Research,
+        System
     } 
 
     public interface IIvaClient

@@ -425,24 +425,24 @@ namespace Priravo.Client.ViewModel
         {
             CulpritFireId = culpritFire.CulpritFireId;
             FireId = culpritFire.FireId;
-            DeedNumber = culpritFire.DeedNumber;
+            DeedNumber = culpritFire.DeedNumber?.ToString();
             DeedDate = culpritFire.DeedDate;
-            CriminalProceedingsNumber = culpritFire.CriminalProceedingsNumber;
+            CriminalProceedingsNumber = culpritFire.CriminalProceedingsNumber?.ToString();
             CriminalProceedingsDate = culpritFire.CriminalProceedingsDate;
-            CriminalProceedingsParagraph = culpritFire.CriminalProceedingsParagraph;
-            AppealDocumentNumber = culpritFire.AppealDocumentNumber;
+            CriminalProceedingsParagraph = culpritFire.CriminalProceedingsParagraph?.ToString();
+            AppealDocumentNumber = culpritFire.AppealDocumentNumber?.ToString();
             AppealDocumentDate = culpritFire.AppealDocumentDate;
             RecoveryOfDamages = culpritFire.RecoveryOfDamages;
-            CriminalCaseNumber = culpritFire.CriminalCaseNumber;
+            CriminalCaseNumber = culpritFire.CriminalCaseNumber?.ToString();
             CriminalCaseDate = culpritFire.CriminalCaseDate;
             PaymentOfDamages = culpritFire.PaymentOfDamages;
-            AboutCulprit = culpritFire.AboutCulprit;
+            AboutCulprit = culpritFire.AboutCulprit?.ToString();
             AdminResponsibilityRecoveryOfDamages = culpritFire.AdminResponsibilityRecoveryOfDamages;
             AdminResponsibilityPaymentOfDamages = culpritFire.AdminResponsibilityPaymentOfDamages;
-            AdminResponsibilityAboutCulprit = culpritFire.AdminResponsibilityAboutCulprit;
-            ProtocolAdminResponsibilityNumber = culpritFire.ProtocolAdminResponsibilityNumber;
+            AdminResponsibilityAboutCulprit = culpritFire.AdminResponsibilityAboutCulprit?.ToString();
+            ProtocolAdminResponsibilityNumber = culpritFire.ProtocolAdminResponsibilityNumber?.ToString();
             ProtocolAdminResponsibilityDate = culpritFire.ProtocolAdminResponsibilityDate;
-            IsCriminalProceedings = culpritFire.IsCriminalProceedings;
+            IsCriminalProceedings = culpritFire.IsCriminalProceedings == true;
             // Leshoz, Prinad, NumberLes and DetectTime are read from the linked fire, not from the
             // culprit record. When Fires is null they keep their defaults: null strings, a
             // NumberLes of 0 and a null DetectTime.
@@ -901,9 +901,9 @@ namespace Priravo.Client.ViewModel
             // The dates, acts and flags are copied once. These auto-properties raise no
             // PropertyChanged, so later changes to them or to the entity are not seen by bindings.
             BeginDate = emergencyInfo.BeginDate;
-            BeginAct = emergencyInfo.BeginAct;
+            BeginAct = emergencyInfo.BeginAct?.ToString();
             EndDate = emergencyInfo.EndDate;
-            EndAct = emergencyInfo.EndAct;
+            EndAct = emergencyInfo.EndAct?.ToString();
             IsAllTerritory = emergencyInfo.IsAllTerritory;
             DateModify = emergencyInfo.DateModify;
             Description = emergencyInfo.Description;

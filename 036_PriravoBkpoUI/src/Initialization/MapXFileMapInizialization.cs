@@ -27,10 +27,10 @@ namespace Priravo.Bkpo.UI.Initialization
         {
             var res = new ScreenInitStruct { Result = true, ErrorMessage = null };
             MapXFileMap mapXFileMap = MapXFileMap.Initialize();
-            // Only NotFound offers the user a repair; the result of TryRepair is returned as is,
-            // so a null from it reaches the caller unchanged.
+            // Only NotFound offers the user a repair; a declined repair (null from TryRepair) is a
+            // refusal, since StartClientForm merges a null result as no result at all.
             if (mapXFileMap.Status == MapXFileMapStatus.NotFound)
-                return res = TryRepair(form);
+                return res = TryRepair(form) ?? new ScreenInitStruct { Result = false, ErrorMessage = mapXFileMap.ErrorMessage };
             if (mapXFileMap.Status != MapXFileMapStatus.Ok)
             {
                 res.Result = false;
@@ -117,8 +117,7 @@ namespace Priravo.Bkpo.UI.Initialization
         public ScreenInitStruct TryRepair(IAuthenticationForm form)
         {
             ScreenInitStruct ret = new ScreenInitStruct() { Result = false, ErrorMessage = null };
-            // Answering No returns null rather than a failed result, so the caller sees no result
-            // at all.
+            // Answering No returns null rather than a failed result; Execute turns it into a refusal.
             if (MessageBoxResultWrapper.Show("Внимание!", "Защитный файл не найден! Предоставьте пользователю разрешения на запись текущего каталога, перезапустите программу и повторите попытку! Иначе работа приложения невозможна! Если считаете, что файл есть - укажите путь к нему.",
                 MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) == MessageBoxResult.No)
                 return null;
@@ -137,7 +136,7 @@ namespace Priravo.Bkpo.UI.Initialization
                     MessageBoxResultWrapper.Show("Ошибка!", mfile.ErrorMessage, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return ret;
                 }
-                new ClientContext(form.Server, form.User).Execute(new LogWriteMapFile(chooseMapx, mfile.MapFile.Key, mfile.MapFile.Hash, false));
+                new ClientContext(null, form.Server, form.User, null).Execute(new LogWriteMapFile(chooseMapx, mfile.MapFile.Key, mfile.MapFile.Hash, false));
             }
             catch (Exception ex)
             {

@@ -292,7 +292,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
             dateTmp = dateTmp.AddDays(1);
             dateEnd = dateTmp.AddMinutes(-1);
 
-            selectedInterval = SelectedIntervalEnum.IntervalCurrentDay;
+            selectedInterval = SelectedIntervalEnum.Today;
 
             priravoAssoc = RC.Get<IPriravoAssociation>();
 
@@ -509,6 +509,32 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
             try
             {
                 RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, selectedItem.IncomingMessageLogId, CardEditMode.Update );
+            }
+            catch ( UIException ex )
+            {
+                RC.Get<ILog>().Error( ex, true );
+                ErrorMessage = ex.UIMessage;
+            }
+            catch ( Exception ex )
+            {
+                RC.Get<ILog>().Error( ex, true );
+                ErrorMessage = "Нераспознанная ошибка. Подробности для программиста в логе.";
+            }
+        }
+
+        /// <summary>
+        /// Удаление выбранной записи журнала; список убирает её по уведомлению Deleted
+        /// </summary>
+        private void RemoveCommandExecute( object obj )
+        {
+            if ( selectedItem == null ) return;
+
+            try
+            {
+                IncomingMessageLog removed = selectedItem;
+                removed.MarkAsDeleted();
+                context.SaveObject( removed );
+                RC.Get<IEntityMonitor>().Notify( EntityMonitorEvent.Deleted, removed );
             }
             catch ( UIException ex )
             {

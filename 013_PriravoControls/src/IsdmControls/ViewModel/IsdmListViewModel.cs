@@ -46,7 +46,6 @@ using Priravo.Common.Model;
 using Data.Galretia.Client;
 using Data.Gis.Services;
 using Data.Gis.Model.MapController;
-using Data.Linking.Client;
 using Data.Linking.Model;
 using System.Data.Objects.DataClasses;
 using ReferenceCollector = Torsalin.ReferenceCollector;

@@ -65,13 +65,16 @@ namespace Torsalin.Server.Services.Queue
         #region private method
 
         /// <summary>
-        /// Lookups always use a leading slash, so "a" and "/a" find the same entry. An empty name
-        /// throws IndexOutOfRangeException at brName[0].
+        /// Lookups always use a leading and a trailing slash, as createBranch stores the names, so
+        /// "a", "/a" and "/a/" find the same entry. An empty name throws IndexOutOfRangeException at
+        /// brName[0].
         /// </summary>
         private QueueContainer getQueue(string brName)
         {
             if (brName[0] != BranchNameMap.Slash)
                 brName = BranchNameMap.Slash + brName;
+            if (brName[brName.Length - 1] != BranchNameMap.Slash)
+                brName += BranchNameMap.Slash;
 
             QueueContainer qc;
             dictBranches.TryGetValue(brName, out qc);
@@ -79,11 +82,13 @@ namespace Torsalin.Server.Services.Queue
         }
 
         /// <summary>
-        /// Keys get a trailing slash, so "/a" is stored as "/a/". A name that already exists
-        /// returns its branch.
+        /// Keys get a leading and a trailing slash, so "/a" is stored as "/a/". A name that already
+        /// exists returns its branch.
         /// </summary>
         private QueueContainer createBranch(string Name, System.Collections.Queue q = null)
         {
+            if (Name[0] != BranchNameMap.Slash)
+                Name = BranchNameMap.Slash + Name;
             if (Name[Name.Length - 1] != BranchNameMap.Slash)
                 Name += BranchNameMap.Slash;
 
@@ -126,14 +131,14 @@ namespace Torsalin.Server.Services.Queue
 
 
         /// <summary>
-        /// Throws at Error severity if the branch is unknown. The new limit and strategy are set
-        /// together under the lock.
+        /// Creates the branch if it is unknown (modules configure their branches before the first
+        /// Put). The new limit and strategy are set together under the lock.
         /// </summary>
         public void ConfigureBranch(string brName, int maxLength, QueueOverflowStrategy strategy)
         {
             QueueContainer q = getQueue(brName);
             if (q == null)
-                throw new MsgQueueException(SeverityLevel.Error, "barnch {0} not found", brName);
+                q = createBranch(brName);
 
             lock (allLocker)
             {

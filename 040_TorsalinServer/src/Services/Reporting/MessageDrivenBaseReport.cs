@@ -10,6 +10,7 @@ using Torsalin.Environment;
 using Torsalin.Common.Management;
 using Torsalin.Interfaces.Statistic;
 using Torsalin.Server.Services.Processing.MessageDriven;
+using Torsalin.ReferenceCollector;
 
 
 namespace Torsalin.Server.Services.Reporting
@@ -45,8 +46,23 @@ namespace Torsalin.Server.Services.Reporting
 
                 using (BaseUnitOfWork baseUnitOfWork = new BaseUnitOfWork())
                 {
+                    // The managers and the parameters live for this request only (see finally).
+                    this.PathManager = RC.GetUnsafe<IPathManager>();
+                    this.ExcelManager = RC.GetUnsafe<IExcelManager>() ?? new ExcelManager();
+                    this.WordManager = RC.GetUnsafe<IWordManager>();
+                    this.Statistic = RC.GetUnsafe<IStatistic>();
+                    this.Values = reportDescription.Parameters ?? new Dictionary<String, Object>();
+                    this.Report = new ReportWrapper() { FileName = reportDescription.Name };
+
+                    this.writeAudit("Начало формирования отчета");
+                    DateTime start = DateTime.Now;
+
+                    // The task fills Report (file name, extension, body) from Values.
+                    this.GenerateReport();
+
+                    this.writeAudit("Отчет сформирован", DateTime.Now - start);
                 }
-                return request;
+                return this.Report;
             }
             catch (Exception ex)
             {

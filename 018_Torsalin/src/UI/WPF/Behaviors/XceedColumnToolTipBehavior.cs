@@ -9,7 +9,6 @@ using Torsalin.Common;
 using Torsalin.Server.Management;
 using Torsalin.MetaData.Configuration.DOD;
 
-using Objman = Data.Gis.Model.Impl.ObjectManagementApi;
 
 namespace Torsalin.UI.WPF.Behaviors
 {

@@ -77,6 +77,15 @@ namespace Torsalin.UI.WPF.Controls
             set => this.Dispatcher.Invoke(() => this.text.Text = value);
         }
 
+        /// <summary>
+        /// Shows (true) or hides (false) the overlay, as StartWait and StopWait do.
+        /// </summary>
+        public bool IsWaitEnabled
+        {
+            get => this.Visibility == Visibility.Visible;
+            set { if (value) this.StartWait(); else this.StopWait(); }
+        }
+
         public void StartWait() => this.Dispatcher.Invoke(() => this.Visibility = Visibility.Visible);
 
         public void StopWait() => this.Dispatcher.Invoke(() => this.Visibility = Visibility.Collapsed);

@@ -18,6 +18,15 @@ namespace Torsalin.MetaData.Configuration.Editor
         /// Таблица
         /// </summary>
         [EnumMember]
-        List = 1
+        List = 1,
+
+        /// <summary>
+        /// Other names the parts open the card under; they are the card itself and are not data
+        /// contract members, so the wire and the metadata keep Card.
+        /// </summary>
+        Default = Card,
+        Edit = Card,
+        Editor = Card,
+        EDITOR = Card
     }
 }

@@ -7,6 +7,7 @@ using System.Windows;
 using Priravo.Client.ViewModel;
 
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card;
+using Priravo.Controls.PolpControls.AvailabilityResources.Card;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;

@@ -10,6 +10,7 @@ using System.Windows;
 using Priravo.Client.ViewModel;
 
 using Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card;
+using Priravo.Controls.PolpControls.AvailabilityResources.Card;
 
 using Torsalin.Common.Notification;
 

@@ -88,7 +88,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
             {
                 //заполнение ранее установленных значений
                 linkAdjustmentInfo = new LinkAdjustmentModel();
-                adjustments.Fill(linkAdjustmentInfo, sectionName: null);
+                adjustments.Fill(linkAdjustmentInfo, null);
             }
            
         }
@@ -199,7 +199,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
             try
             {
                 //открытие формы редактирования
-                RC.GetUnsafe<IEditorManager>().OpenEditor("editor.AvailabilityResourcesCard");
+                RC.GetUnsafe<IEditorManager>().OpenEditor("editor.AvailabilityResourcesCard", null);
             }
             catch (Torsalin.Exceptions.UIException ex)
             {
@@ -268,7 +268,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
                 foreach (AvailabilityResourcesModel availabilityResources in SelectedItems)
                 {
                     // The open card is looked up by record id alone, with no key name.
-                    var pageView = RC.Get<IUIPageManager>().Find(keyName: null, keyValue: availabilityResources.AvailabilityResources.AvailabilityResourcesId);
+                    var pageView = RC.Get<IUIPageManager>().Find(key: null, data: availabilityResources.AvailabilityResources.AvailabilityResourcesId);
 
                     if (pageView != null)
                     {
@@ -459,7 +459,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
                         // give six MakeQueueRecords calls.
                         foreach (var abonent in abonents.Item2.Cast<C_Abonent>())
                         {
-                            queueIdList.AddRange(queueMaker.MakeQueueRecords(availabilityResources, vip: abonent.cVip));
+                            queueIdList.AddRange(queueMaker.MakeQueueRecords(availabilityResources, dest: abonent.cVip));
                         }
 
                     }

@@ -82,6 +82,25 @@ namespace Data.Galretia.Model.Old
         }
         private IncomingMessageType _dictionaries;
 
+        /// <summary>
+        /// Unit the message belongs to (TerId).
+        /// </summary>
+        [DataMember]
+        public Ter Ter
+        {
+            get { return _ter; }
+            set
+            {
+                if (!ReferenceEquals(_ter, value))
+                {
+                    _ter = value;
+                    if (value != null && !IsDeserializing) TerId = value.TerId;
+                    OnNavigationPropertyChanged("Ter");
+                }
+            }
+        }
+        private Ter _ter;
+
         #endregion
 
         #region ChangeTracking
@@ -132,6 +151,7 @@ namespace Data.Galretia.Model.Old
         protected virtual void ClearNavigationProperties()
         {
             Dictionaries = null;
+            Ter = null;
         }
 
         #endregion

@@ -69,6 +69,18 @@ namespace Data.Galretia.Model.Old
 
         #endregion
 
+        #region Navigation Properties
+
+        [DataMember]
+        public Meteostation Meteostation
+        {
+            get { return _meteostation; }
+            set { if (!ReferenceEquals(_meteostation, value)) { var previousValue = _meteostation; _meteostation = value; FixupMeteostation(previousValue); OnNavigationPropertyChanged("Meteostation"); } }
+        }
+        private Meteostation _meteostation;
+
+        #endregion
+
         #region ChangeTracking
 
         protected virtual void OnPropertyChanged(String propertyName)
@@ -116,6 +128,21 @@ namespace Data.Galretia.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            Meteostation = null;
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupMeteostation(Meteostation previousValue)
+        {
+            if (IsDeserializing) return;
+            if (Meteostation != null)
+            {
+                MeteostationId = Meteostation.MeteostationId;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Meteostation", previousValue, Meteostation);
         }
 
         #endregion

@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Torsalin.Common.Logging;
+using Torsalin.Common.Net.Translation;
 
 namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 {

@@ -1,0 +1,20 @@
+using System.Globalization;
+
+namespace Priravo.Common.Logic
+{
+    /// <summary>
+    /// The members of FireHelper this model version calls (FireHelper.cs, of another model version,
+    /// stays out of the build).
+    /// </summary>
+    public static class FireHelper
+    {
+        /// <summary>
+        /// The month's name (nominative) by its number; any number other than 1 to 11 gives December.
+        /// </summary>
+        public static string GetMonthInWordByNymber(int number)
+        {
+            var names = CultureInfo.GetCultureInfo("ru-RU").DateTimeFormat.MonthNames;
+            return names[number >= 1 && number <= 11 ? number - 1 : 11];
+        }
+    }
+}
