@@ -51,11 +51,10 @@ namespace Priravo.Controls
             if (!(value is SendStatus))
                 return null;
 
-            // Send and Process both mean work still under way, so they share the progress icon.
+            // InProgress means work still under way: the progress icon.
             switch ((SendStatus)value)
             {
-                case SendStatus.Send:
-                case SendStatus.Process:
+                case SendStatus.InProgress:
                     return progressImage.Value;
                 case SendStatus.Recieved:
                     return recievedImage.Value;

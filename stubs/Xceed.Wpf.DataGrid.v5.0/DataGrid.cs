@@ -62,7 +62,7 @@ namespace Xceed.Wpf.DataGrid
     }
 
     /// <summary>A column of the grid, shown through the WPF column it wraps.</summary>
-    public class ColumnBase : DependencyObject
+    public partial class ColumnBase : DependencyObject
     {
         public static readonly DependencyProperty AutoFilterControlStyleProperty = DependencyProperty.Register("AutoFilterControlStyle", typeof(Style), typeof(ColumnBase));
 

@@ -73,6 +73,8 @@ namespace Priravo.Server.Linking.Tests
             public XDocument GetEvents(string s, string id) => null;
             public XDocument GetEvent(string s, string id, string e) => null;
             public List<string> GetRegisterSource() => new List<string>();
+            public string ProcessingCenterName => null;
+            public void SendStatistic(Torsalin.Interfaces.Statistic.StatisticEvent statisticEvent) { }
         }
 
         readonly Routing routing = new Routing();

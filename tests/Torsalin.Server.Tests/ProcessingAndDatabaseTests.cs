@@ -107,16 +107,19 @@ namespace Torsalin.Server.Tests
                 var listener = new Listener();
                 var subscription = new ClientSubscription(listener);
                 subscription.SetQuery<Item>(items => items.Where(i => i.Value > 1));
+                var factory = new ChannelFactory<IProcessingCenterManagement>(new NetTcpBinding(SecurityMode.None));
+                // under Mono the host's second endpoint listens on the next port
+                string via = "net.tcp://127.0.0.1:" + (Type.GetType("Mono.Runtime") != null ? 17014 : 17013) + "/ProcessingCenter/Control";
+                var control = factory.CreateChannel(new EndpointAddress("net.tcp://127.0.0.1:17013/ProcessingCenter/Control"), new Uri(via));
+                // the modules the server starts subscribe too
+                int before = control.GetSubscriptionCount();
                 center.Subscribe(null, subscription, null, true);
 
                 center.Update(new EntityStateEntry(new Item { Value = 2 }, EntityState.Added));
                 center.Update(new EntityStateEntry(new Item { Value = 0 }, EntityState.Added));
 
                 Assert.Equal(2, ((Item)listener.Entries.Single().Entity).Value);
-                var factory = new ChannelFactory<IProcessingCenterManagement>(new NetTcpBinding(SecurityMode.None));
-                // under Mono the host's second endpoint listens on the next port
-                string via = "net.tcp://127.0.0.1:" + (Type.GetType("Mono.Runtime") != null ? 17014 : 17013) + "/ProcessingCenter/Control";
-                Assert.Equal(1, factory.CreateChannel(new EndpointAddress("net.tcp://127.0.0.1:17013/ProcessingCenter/Control"), new Uri(via)).GetSubscriptionCount());
+                Assert.Equal(before + 1, control.GetSubscriptionCount());
                 factory.Close();
 
                 center.UnsubscribeAll(null, null, true);

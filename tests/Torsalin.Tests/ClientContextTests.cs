@@ -102,6 +102,11 @@ namespace Torsalin.Tests
                 var typed = context.GetList<string>(new List<Torsalin.Common.Querying.Filters.FilterDescriptor>(), "Abonent.Group");
                 Assert.Equal(new[] { "fire-1", "fire-2" }, typed);
                 Assert.Equal(new[] { "Abonent.Group" }, ((QueryArgs)FakeDataClient.LastRequest.query).Includes);
+
+                context.GetList<string>(x => x.Length > 2);
+                var query = (System.Linq.Expressions.LambdaExpression)FakeDataClient.LastRequest.query;
+                Assert.Equal(typeof(System.Data.Objects.ObjectQuery<string>), query.Parameters[0].Type);
+                Assert.Contains("Where", query.Body.ToString());
             }
             finally
             {

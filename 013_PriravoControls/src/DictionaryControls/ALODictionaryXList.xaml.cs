@@ -13,6 +13,7 @@ using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
 using Torsalin.ReferenceCollector;
 using Torsalin.UI.MVVM;
+using Xceed.Wpf.DataGrid;
 using Xceed.Wpf.DataGrid.Settings;
 
 #endregion

@@ -369,7 +369,7 @@ namespace Priravo.Controls.DictionaryControls
                     // sees the add title; IsEdited keeps the value set above.
                     Title = "Добавление записи";
                     FireFightingFormationToPeopleType = context.New<FireFightingFormationToPeopleType>();
-                    FireFightingFormationToPeopleType.Year = currentYear; 
+                    FireFightingFormationToPeopleType.Year = (short)currentYear; 
 
                     FireFightingFormationToPeopleType.MarkAsAdded();
                 }

@@ -20,7 +20,7 @@ namespace Priravo.Controls.IvaControls
             get { return (IvaPdoListViewModel)FindResource("viewModel"); }
         }
 
-        private void ctrGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void ctrGrid_SelectionChanged(object sender, Xceed.Wpf.DataGrid.DataGridSelectionChangedEventArgs e)
         {
             ViewModel.DataGridSelectionChangedCommand.Execute(ctrGrid.SelectedItems);
         }

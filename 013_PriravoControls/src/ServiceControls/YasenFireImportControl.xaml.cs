@@ -81,7 +81,7 @@ namespace Priravo.Controls.ServiceControls
         private void txtIp_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             // Space arrives as a key press rather than text input, so it has to be blocked here.
-            if (e.Key == Key.Space)
+            if (e.Key == System.Windows.Input.Key.Space)
                 e.Handled = true;
         }
 

@@ -369,13 +369,13 @@ namespace Priravo.Controls.BrasarioFireHazardControls.ViewModel
             // Media lookup runs only for new imported records whose PdoSource is FirePost; every
             // other path hides the wait panel below instead, so the panel always closes on one of
             // the two paths.
-            if (cardState == CardEditMode.Insert && fireHazard != null && fireHazard.IsImported && PdoSource == PdoSource.FirePost)
+            if (cardState == CardEditMode.Insert && fireHazard != null && fireHazard.IsImported == true && PdoSource == PdoSource.FirePost)
             {
                 var dataContext = RC.Get<BrasarioClientListner>();
                 if (dataContext != null)
                 {
                     dataContext.GotSinglePdo += dataContext_GotSinglePdo;
-                    dataContext.GetSinglePdos(fireHazard.CreationDate);
+                    dataContext.GetSinglePdos(fireHazard.CreationDate.Value);
                 }
             }
             else

@@ -130,13 +130,13 @@ namespace Priravo.Controls.BrasarioFireHazardControls.ViewModel
             this.TerId = this.FireHazard.TerId;
             this.Id = this.FireHazard.Id;
             this.ExternalId = this.FireHazard.ExternalId;
-            this.Latitude = this.FireHazard.Latitude;
-            this.Longitude = this.FireHazard.Longitude;
+            this.Latitude = Convert.ToDecimal(this.FireHazard.Latitude);
+            this.Longitude = Convert.ToDecimal(this.FireHazard.Longitude);
             this.CreationDate = this.FireHazard.CreationDate;
             this.OkatokId = this.FireHazard.OkatokId;
             this.Description = this.FireHazard.Description;
-            this.IsImported = this.FireHazard.IsImported;
-            this.IsItkOsGotMessage = this.FireHazard.IsItkOsGotMessage;
+            this.IsImported = this.FireHazard.IsImported == true;
+            this.IsItkOsGotMessage = this.FireHazard.IsItkOsGotMessage == true;
             // Ter is set only when a TerId exists and the related territory is already loaded on
             // the hazard. Otherwise it stays null and TerName shows an empty string.
             if (this.TerId.HasValue)

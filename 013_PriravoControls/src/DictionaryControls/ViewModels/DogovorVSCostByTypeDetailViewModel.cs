@@ -42,7 +42,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     if (context == null)
                         return list;
                     // Includes Marka and Vrem so the grid can show them without lazy loads.
-                    list = context.GetList<VSCostByType>(q => q.Include(nameof(Data.Yasen.Model.Old.VSCostByType.Marka)).Include(nameof(Data.Yasen.Model.Old.VSCostByType.Vrem)).Where(x => x.DogovorId == currentDogovor.id)).ToList();
+                    list = context.GetList<VSCostByType>(q => q.Include(nameof(global::Data.Galretia.Model.Old.VSCostByType.Marka)).Include(nameof(global::Data.Galretia.Model.Old.VSCostByType.Vrem)).Where(x => x.DogovorId == currentDogovor.id)).ToList();
                     list.ForEach(x => currentDogovor.VSCostByType.Add(x));
                 }
                 else

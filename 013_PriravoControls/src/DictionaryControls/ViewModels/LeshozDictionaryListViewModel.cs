@@ -485,7 +485,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             var user = RC.Get<IUser>();
 
             // Deleting is allowed only for users with the Creator role; a missing user denies it.
-            return user != null && user.UserRole == UserRole.Creator;
+            return user != null && user.UserRole == Torsalin.Enums.UserRole.Creator;
         }
 
         public void Notify(EntityMonitorEvent monitorEvent, ICollection<Leshoz> entities)

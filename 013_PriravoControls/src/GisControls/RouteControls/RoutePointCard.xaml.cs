@@ -125,7 +125,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                     RoutePoint routePoint1 = null;
                     // Points already stored are reloaded from the context by id; a just-added
                     // point has no row yet and is edited as passed.
-                    if (d1.ChangeTracker.State != Data.Galretia.Model.Old.ObjectState.Added)
+                    if (d1.ChangeTracker.State != global::Data.Galretia.Model.Old.ObjectState.Added)
                     {
                         var coc1 = RC.GetContext<YasenOldEntities>();
                         if (coc1 == null)
@@ -276,8 +276,8 @@ namespace Priravo.Controls.GisControls.RouteControls
                             var endPoint = new Data.Gis.Model.BaseObject.GPSPoint((double)segment.RoutePoint1.Latitude, (double)segment.RoutePoint1.Longitude);
                             // Distance is rounded to 2 decimals and bearing (next line) to 1, half
                             // away from zero, so 12.345 becomes 12.35 and 87.25 becomes 87.3.
-                            segment.Distance = Convert.ToDecimal(Math.Round(Data.Gis.Model.GeoMath.Distance3(beginPoint, endPoint), 2, MidpointRounding.AwayFromZero));
-                            segment.MagneticAngle = Convert.ToDecimal(Math.Round(Data.Gis.Model.GeoMath.GetAzim(beginPoint, endPoint), 1, MidpointRounding.AwayFromZero));
+                            segment.Distance = Convert.ToDecimal(Math.Round(global::Data.Gis.Model.GeoMath.Distance3(beginPoint, endPoint), 2, MidpointRounding.AwayFromZero));
+                            segment.MagneticAngle = Convert.ToDecimal(Math.Round(global::Data.Gis.Model.GeoMath.GetAzim(beginPoint, endPoint), 1, MidpointRounding.AwayFromZero));
                             coc.SaveObject(segment);
                         }
                     }

@@ -74,7 +74,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                     RouteSegment routeSegment;                    
 
                     // Редактирование существующего отрезка маршрута
-                    if (tpl.Item1.ChangeTracker.State != ObjectState.Added)
+                    if (tpl.Item1.ChangeTracker.State != global::Data.Galretia.Model.Old.ObjectState.Added)
                     {
                         routeSegment = context.GetList<RouteSegment>(q => q.Where(s => s.Id == tpl.Item1.Id)).FirstOrDefault();
                     }

@@ -494,7 +494,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
                         context.GetList<IncomingMessageLog>(
                                 x => x.Where(q => q.Date.Year == currentYear))
                             .Max(o => o.Number);
-                    IncomingMessageLog.Number = maxNumber + 1;
+                    IncomingMessageLog.Number = (short?)(maxNumber + 1);
                     // Moves today's date into the configured year while keeping the month, day and
                     // time. If the configured year is two below the clock year, difference is -2
                     // and the date moves back two years.

@@ -483,7 +483,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
         {
             try
             {
-                RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, null, CardEditMode.Insert );
+                RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, null, CardEditMode.Insert, new System.Collections.Generic.Dictionary<string, object>() );
             }
             catch ( UIException ex )
             {
@@ -508,7 +508,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
 
             try
             {
-                RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, selectedItem.IncomingMessageLogId, CardEditMode.Update );
+                RC.GetUnsafe<IEditorManager>().OpenEditor( "IncomingMessage", EditorKind.Default, selectedItem.IncomingMessageLogId, CardEditMode.Update, new System.Collections.Generic.Dictionary<string, object>() );
             }
             catch ( UIException ex )
             {

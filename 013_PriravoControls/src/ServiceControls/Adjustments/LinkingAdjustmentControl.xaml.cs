@@ -136,7 +136,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
 
         private void txtIp_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == System.Windows.Input.Key.Return)
                 btnCheckIp_Click(null, null);
         }
 
@@ -144,7 +144,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
         {
             // Spaces are swallowed here because PreviewTextInput does not reliably see the space
             // key.
-            if (e.Key == Key.Space)
+            if (e.Key == System.Windows.Input.Key.Space)
                 e.Handled = true;
         }
 

@@ -157,7 +157,7 @@ namespace Priravo.Controls.ServiceControls.ViewModel
                 return;
             try
             {
-                RC.Get<Torsalin.GenUI.Interfaces.IEditorManager>().OpenEditor("C_RecievedDataCopy", Torsalin.MetaData.Configuration.Editor.EditorKind.Card, SelectedItem.id, Torsalin.GenUI.Enums.CardEditMode.Update);
+                RC.Get<Torsalin.GenUI.Interfaces.IEditorManager>().OpenEditor("C_RecievedDataCopy", Torsalin.MetaData.Configuration.Editor.EditorKind.Card, SelectedItem.id, Torsalin.GenUI.Enums.CardEditMode.Update, new System.Collections.Generic.Dictionary<string, object>());
             }
             catch (Torsalin.Exceptions.UIException e)
             {

@@ -625,6 +625,16 @@ namespace Torsalin.Common.Querying
         }
 
         /// <summary>
+        /// Gets the list of the entities the condition selects, as the query q => q.Where(where).
+        /// </summary>
+        public IList<T> GetList<T>(Expression<Func<T, bool>> where) where T : class
+        {
+            var q = Expression.Parameter(typeof(ObjectQuery<T>), "q");
+            var body = Expression.Call(typeof(Queryable), "Where", new[] { typeof(T) }, q, Expression.Quote(where));
+            return this.GetList<T>(Expression.Lambda<Func<ObjectQuery<T>, IQueryable<T>>>(body, q));
+        }
+
+        /// <summary>
         /// Gets the list begin without a callback; GetListEnd waits for the result.
         /// </summary>
         public IAsyncResult GetListBegin<T>(Expression<Func<ObjectQuery<T>, IQueryable<T>>> query) where T : class

@@ -35,6 +35,11 @@ namespace Torsalin.Common.Querying
         IList<T> GetList<T>(Expression<Func<ObjectQuery<T>, IQueryable<T>>> query) where T : class;
 
         /// <summary>
+        /// Применяется для условия отбора: GetList&lt;T&gt;(x => ...) равносильно GetList&lt;T&gt;(q => q.Where(x => ...)).
+        /// </summary>
+        IList<T> GetList<T>(Expression<Func<T, bool>> where) where T : class;
+
+        /// <summary>
         /// Применяется для констунтр. выражений. Асинхронный вызов.
         /// </summary>
         /// <param name="query"></param>

@@ -185,6 +185,38 @@ namespace Torsalin.Common.Reporting
         }
 
         /// <summary>
+        /// Removes the report files in the report folder older than ReportKeepTimeOut; a file
+        /// still open stays for the next time.
+        /// </summary>
+        public void Terminate()
+        {
+            string directory = this.pathManager != null ? this.pathManager.ReportTempPath : null;
+            if (string.IsNullOrEmpty(directory) || !Directory.Exists(directory))
+            {
+                return;
+            }
+
+            foreach (string file in Directory.GetFiles(directory))
+            {
+                if (DateTime.Now - File.GetLastWriteTime(file) <= this.reportKeepTimeOut)
+                {
+                    continue;
+                }
+
+                try
+                {
+                    File.Delete(file);
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
+            }
+        }
+
+        /// <summary>
         /// Generates the name of the report file name.
         /// </summary>
         /// <param name="templateFileName">Name of the template file name.</param>

@@ -32,5 +32,10 @@ namespace Torsalin.Common.Reporting
         void Show(string fileName);
         void Print(IExcelWriter writer, string fileName = null, OverwriteMode overwriteMode = OverwriteMode.Overwrite);
         void Print(string fileName);
+        /// <summary>
+        /// Ends the work after a report request: removes the report files older than the keep
+        /// time.
+        /// </summary>
+        void Terminate();
     }
 }

@@ -43,5 +43,10 @@ namespace Torsalin.Common.Reporting
         /// Prints a file already on disk.
         /// </summary>
         void Print(string fileName);
+        /// <summary>
+        /// Ends the work after a report request: removes the report files older than the keep
+        /// time.
+        /// </summary>
+        void Terminate();
     }
 }

@@ -88,5 +88,13 @@ namespace Torsalin.Interfaces.Statistic
         /// </summary>
         /// <returns>список зарегистрированных компоненты-источники событий</returns>
         List<string> GetRegisterSource();
+        /// <summary>
+        /// Имя центра обработки, в который отправляется статистика (пусто - не отправляется)
+        /// </summary>
+        string ProcessingCenterName { get; }
+        /// <summary>
+        /// Отправка события статистики (аудита) в центр обработки
+        /// </summary>
+        void SendStatistic(StatisticEvent statisticEvent);
     }
 }

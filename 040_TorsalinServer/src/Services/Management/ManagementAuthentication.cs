@@ -1,3 +1,5 @@
+// Authenticate and AuthenticateByHash are a plain sign-in stand-in here: the users' store needs SQL
+// Server, which these machines lack (see the README).
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;

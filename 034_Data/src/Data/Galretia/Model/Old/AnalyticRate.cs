@@ -24,48 +24,71 @@ namespace Data.Galretia.Model.Old
         private DateTime _date;
 
         [DataMember]
-        public Nullable<bool> ActiveFire { get { return _activeFire; } set { if (_activeFire != value) { _activeFire = value; OnPropertyChanged("ActiveFire"); } } }
-        private Nullable<bool> _activeFire;
+        public Nullable<int> ActiveFire { get { return _activeFire; } set { if (_activeFire != value) { _activeFire = value; OnPropertyChanged("ActiveFire"); } } }
+        private Nullable<int> _activeFire;
 
         [DataMember]
-        public Nullable<decimal> FoundThisDayFire { get { return _foundThisDayFire; } set { if (_foundThisDayFire != value) { _foundThisDayFire = value; OnPropertyChanged("FoundThisDayFire"); } } }
-        private Nullable<decimal> _foundThisDayFire;
+        public Nullable<int> FoundThisDayFire { get { return _foundThisDayFire; } set { if (_foundThisDayFire != value) { _foundThisDayFire = value; OnPropertyChanged("FoundThisDayFire"); } } }
+        private Nullable<int> _foundThisDayFire;
 
         [DataMember]
-        public Nullable<decimal> LokFire { get { return _lokFire; } set { if (_lokFire != value) { _lokFire = value; OnPropertyChanged("LokFire"); } } }
-        private Nullable<decimal> _lokFire;
+        public Nullable<int> LokFire { get { return _lokFire; } set { if (_lokFire != value) { _lokFire = value; OnPropertyChanged("LokFire"); } } }
+        private Nullable<int> _lokFire;
 
         [DataMember]
-        public Nullable<decimal> LikvFire { get { return _likvFire; } set { if (_likvFire != value) { _likvFire = value; OnPropertyChanged("LikvFire"); } } }
-        private Nullable<decimal> _likvFire;
+        public Nullable<int> LikvFire { get { return _likvFire; } set { if (_likvFire != value) { _likvFire = value; OnPropertyChanged("LikvFire"); } } }
+        private Nullable<int> _likvFire;
 
         [DataMember]
-        public Nullable<DateTime> LikvPrevDateFire { get { return _likvPrevDateFire; } set { if (_likvPrevDateFire != value) { _likvPrevDateFire = value; OnPropertyChanged("LikvPrevDateFire"); } } }
-        private Nullable<DateTime> _likvPrevDateFire;
+        public Nullable<int> LikvPrevDateFire { get { return _likvPrevDateFire; } set { if (_likvPrevDateFire != value) { _likvPrevDateFire = value; OnPropertyChanged("LikvPrevDateFire"); } } }
+        private Nullable<int> _likvPrevDateFire;
 
         [DataMember]
-        public Nullable<decimal> BigFire { get { return _bigFire; } set { if (_bigFire != value) { _bigFire = value; OnPropertyChanged("BigFire"); } } }
-        private Nullable<decimal> _bigFire;
+        public Nullable<int> BigFire { get { return _bigFire; } set { if (_bigFire != value) { _bigFire = value; OnPropertyChanged("BigFire"); } } }
+        private Nullable<int> _bigFire;
 
         [DataMember]
-        public Nullable<double> FoundSquare { get { return _foundSquare; } set { if (_foundSquare != value) { _foundSquare = value; OnPropertyChanged("FoundSquare"); } } }
-        private Nullable<double> _foundSquare;
+        public Nullable<decimal> FoundSquare { get { return _foundSquare; } set { if (_foundSquare != value) { _foundSquare = value; OnPropertyChanged("FoundSquare"); } } }
+        private Nullable<decimal> _foundSquare;
 
         [DataMember]
-        public Nullable<double> PokSquare { get { return _pokSquare; } set { if (_pokSquare != value) { _pokSquare = value; OnPropertyChanged("PokSquare"); } } }
-        private Nullable<double> _pokSquare;
+        public Nullable<decimal> PokSquare { get { return _pokSquare; } set { if (_pokSquare != value) { _pokSquare = value; OnPropertyChanged("PokSquare"); } } }
+        private Nullable<decimal> _pokSquare;
 
         [DataMember]
-        public Nullable<double> NepokSquare { get { return _nepokSquare; } set { if (_nepokSquare != value) { _nepokSquare = value; OnPropertyChanged("NepokSquare"); } } }
-        private Nullable<double> _nepokSquare;
+        public Nullable<decimal> NepokSquare { get { return _nepokSquare; } set { if (_nepokSquare != value) { _nepokSquare = value; OnPropertyChanged("NepokSquare"); } } }
+        private Nullable<decimal> _nepokSquare;
 
         [DataMember]
-        public Nullable<double> VerhSquare { get { return _verhSquare; } set { if (_verhSquare != value) { _verhSquare = value; OnPropertyChanged("VerhSquare"); } } }
-        private Nullable<double> _verhSquare;
+        public Nullable<decimal> VerhSquare { get { return _verhSquare; } set { if (_verhSquare != value) { _verhSquare = value; OnPropertyChanged("VerhSquare"); } } }
+        private Nullable<decimal> _verhSquare;
 
         [DataMember]
-        public Nullable<double> NelesSquare { get { return _nelesSquare; } set { if (_nelesSquare != value) { _nelesSquare = value; OnPropertyChanged("NelesSquare"); } } }
-        private Nullable<double> _nelesSquare;
+        public Nullable<decimal> NelesSquare { get { return _nelesSquare; } set { if (_nelesSquare != value) { _nelesSquare = value; OnPropertyChanged("NelesSquare"); } } }
+        private Nullable<decimal> _nelesSquare;
+
+        #endregion
+
+        #region Navigation Properties
+
+        /// <summary>
+        /// Region the rates belong to (TerId).
+        /// </summary>
+        [DataMember]
+        public Ter Ter
+        {
+            get { return _ter; }
+            set
+            {
+                if (!ReferenceEquals(_ter, value))
+                {
+                    _ter = value;
+                    if (value != null && !IsDeserializing) TerId = value.TerId;
+                    OnNavigationPropertyChanged("Ter");
+                }
+            }
+        }
+        private Ter _ter;
 
         #endregion
 
@@ -116,6 +139,7 @@ namespace Data.Galretia.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            Ter = null;
         }
 
         #endregion

@@ -33,6 +33,48 @@ namespace Data.Galretia.Model.Old
 
         #endregion
 
+        #region Navigation Properties
+
+        /// <summary>
+        /// Type of people the formation takes (PeopleTypeId).
+        /// </summary>
+        [DataMember]
+        public PeopleType PeopleType
+        {
+            get { return _peopleType; }
+            set
+            {
+                if (!ReferenceEquals(_peopleType, value))
+                {
+                    _peopleType = value;
+                    if (value != null && !IsDeserializing) PeopleTypeId = value.PeopleTypeId;
+                    OnNavigationPropertyChanged("PeopleType");
+                }
+            }
+        }
+        private PeopleType _peopleType;
+
+        /// <summary>
+        /// Formation the people type belongs to (FireFightingFormationId).
+        /// </summary>
+        [DataMember]
+        public FireFightingFormation FireFightingFormation
+        {
+            get { return _fireFightingFormation; }
+            set
+            {
+                if (!ReferenceEquals(_fireFightingFormation, value))
+                {
+                    _fireFightingFormation = value;
+                    if (value != null && !IsDeserializing) FireFightingFormationId = value.FireFightingFormationId;
+                    OnNavigationPropertyChanged("FireFightingFormation");
+                }
+            }
+        }
+        private FireFightingFormation _fireFightingFormation;
+
+        #endregion
+
         #region ChangeTracking
 
         protected virtual void OnPropertyChanged(String propertyName)
@@ -80,6 +122,8 @@ namespace Data.Galretia.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            PeopleType = null;
+            FireFightingFormation = null;
         }
 
         #endregion

@@ -336,7 +336,7 @@ namespace Data.Galretia.Model.Old
         #region INotifyPropertyChanged Members
     
         private event PropertyChangedEventHandler _propertyChanged;
-        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        public event PropertyChangedEventHandler PropertyChanged
         {
             add
             {

@@ -257,7 +257,7 @@ namespace Data.Galretia.Model.Old
             }
         }
         
-        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        public event PropertyChangedEventHandler PropertyChanged
         {
             add
             {

@@ -628,10 +628,6 @@ namespace Data.Galretia.Model.Old
         #region INotifyPropertyChanged Members
     
         private event PropertyChangedEventHandler _propertyChanged;
-        /// <summary>
-        /// This is implemented explicitly, so subscribers must cast to INotifyPropertyChanged to
-        /// listen.
-        /// </summary>
         public event PropertyChangedEventHandler PropertyChanged
         {
             add

@@ -497,7 +497,7 @@ namespace Data.Galretia.Model.Old
             }
         }
     
-        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        public event PropertyChangedEventHandler PropertyChanged
         {
             add { _propertyChanged += value; }
             remove { _propertyChanged -= value; }

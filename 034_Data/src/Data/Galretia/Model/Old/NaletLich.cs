@@ -86,7 +86,7 @@ namespace Data.Galretia.Model.Old
             if (_propertyChanged != null) _propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
 
-        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged { add { _propertyChanged += value; } remove { _propertyChanged -= value; } }
         private event System.ComponentModel.PropertyChangedEventHandler _propertyChanged;
         private ObjectChangeTracker _changeTracker;
 

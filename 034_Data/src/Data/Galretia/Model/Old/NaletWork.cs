@@ -368,7 +368,7 @@ protected virtual void OnPropertyChanged(String propertyName)
             }
         }
 
-        event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged
         {
             add { _propertyChanged += value; }
             remove { _propertyChanged -= value; }

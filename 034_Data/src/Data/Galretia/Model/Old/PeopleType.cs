@@ -53,8 +53,8 @@ namespace Data.Galretia.Model.Old
         private DateTime _dateModify;
 
         [DataMember]
-        public Guid TerGuid { get { return _terGuid; } set { if (_terGuid != value) { _terGuid = value; OnPropertyChanged("TerGuid"); } } }
-        private Guid _terGuid;
+        public Nullable<Guid> TerGuid { get { return _terGuid; } set { if (_terGuid != value) { _terGuid = value; OnPropertyChanged("TerGuid"); } } }
+        private Nullable<Guid> _terGuid;
 
         #endregion
 
