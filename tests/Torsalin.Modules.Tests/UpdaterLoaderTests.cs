@@ -17,6 +17,8 @@ namespace Torsalin.Modules.Tests
             {
                 using (var zip = new ZipFile())
                 {
+                    // stored, so the entry's bytes stand in the file as they are
+                    zip.CompressionLevel = Ionic.Zlib.CompressionLevel.None;
                     zip.AddEntry("Program.exe.config", "<configuration />");
                     zip.AddEntry("data.bin", new byte[4096]);
                     zip.Save(archive);
@@ -31,7 +33,7 @@ namespace Torsalin.Modules.Tests
 
                     // One changed byte of stored data breaks the entry's CRC.
                     var bytes = File.ReadAllBytes(archive);
-                    bytes[Array.IndexOf(bytes, (byte)'<')] = (byte)'>';
+                    bytes[System.Text.Encoding.GetEncoding(28591).GetString(bytes).IndexOf("<configuration />", StringComparison.Ordinal)] = (byte)'>';
                     File.WriteAllBytes(archive, bytes);
 
                     Assert.False((bool)check.Invoke(loader, new object[] { archive, null }));
