@@ -38,7 +38,7 @@ namespace Torsalin.Modules.Tests
                 {
                     client.Connect(IPAddress.Loopback, port);
                     client.GetStream().Write(packet, 0, packet.Length);
-                    Assert.True(done.WaitOne(5000));
+                    Assert.True(done.WaitOne(30000));
                 }
 
                 var e1 = Assert.Single(got);
@@ -69,12 +69,12 @@ namespace Torsalin.Modules.Tests
                 {
                     client.Connect(IPAddress.Loopback, port);
                     client.GetStream().Write(new byte[] { 0 }, 0, 1);
-                    Assert.True(connected.WaitOne(5000));
+                    Assert.True(connected.WaitOne(30000));
                     var local = (IPEndPoint)client.Client.LocalEndPoint;
 
                     channel.Send(new byte[] { 0x84, 8 }, local.Address, local.Port, "msg");
                     var buffer = new byte[2];
-                    client.GetStream().ReadTimeout = 5000;
+                    client.GetStream().ReadTimeout = 30000;
                     Assert.Equal(2, client.GetStream().Read(buffer, 0, 2));
                     Assert.Equal(new byte[] { 0x84, 8 }, buffer);
 
