@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torsalin.Server.Services.Permission;
-using Torsalin.Interfaces.Permission;
 using Torsalin.Interfaces.Environment;
 using Torsalin.Enums;
 using Data.Dongle.Services;
@@ -13,7 +12,6 @@ using Data.Dongle.Helpers;
 using Data.Permission.Model;
 using Data.Permission.Services;
 using Data.Permission.Services.Context;
-using Torsalin.Common.Cryptography;
 
 namespace Torsalin.Permission
 {
@@ -41,7 +39,7 @@ namespace Torsalin.Permission
 
         public BaseAuthentication(string dataSource)
         {
-            this.log = Logger.Create("BaseAuthentication");
+            this.log = new Logger("BaseAuthentication");
             this.dataSource = dataSource;
         }
 

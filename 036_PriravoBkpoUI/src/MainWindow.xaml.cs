@@ -3,21 +3,17 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Priravo.Bkpo.UI.Commands;
 using Priravo.Bkpo.UI.Controls;
 using Priravo.Bkpo.UI.Logic;
 using Priravo.Bkpo.UI.Properties;
-using Torsalin.Client;
-using Torsalin.Common.Logic.Containers;
-using Torsalin.Common.Logic.Containers.Serialization;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
 using Torsalin.UI.Notification;
-using Torsalin.UI.WPF.Commands;
+using Data.Gis.Model.MapController;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Threading;
-using Torsalin.MetaData.Containers;
-using Torsalin.MetaData.Containers.Descriptors;
 namespace Priravo.Bkpo.UI
 {
 	/// <summary>
@@ -104,7 +100,7 @@ namespace Priravo.Bkpo.UI
 			messNotifMan = new MessageNotifierManager(notifTrayIcon);
 
 			// The tray icon is hidden whenever the exception pop-up is shown.
-			uex.OnPopUpCalled += () => notifTrayIcon.IsVisible = false;
+			uex.OnPopUpCalled += () => notifTrayIcon.Visibility = Visibility.Hidden;
 
             //Уведомления о прохождении мп
             notifTrayIcon.IconTouched += nti_IconTouched;
@@ -117,6 +113,9 @@ namespace Priravo.Bkpo.UI
 
 	    void MainWindow_Closed(object sender, EventArgs e)
 	    {
+	        // The tray icon leaves the tray with the window.
+	        messNotifMan.Dispose();
+	        notifTrayIcon.Dispose();
 	    }
 
 	    #endregion
@@ -127,6 +126,8 @@ namespace Priravo.Bkpo.UI
         /// </summary>
 		private void MainWindowLoaded(object sender, RoutedEventArgs e)
 		{
+			BuildRibbon();
+
 			//Инициализация TrayManager'а
 			TrayManager.Initialize();
 
@@ -209,7 +210,7 @@ namespace Priravo.Bkpo.UI
 			var trackGroup = new RibbonGroup();
 			trackTabGroup.Items.Add(trackGroup);
 
-            var btnTK = new MapButtonCommand { SizeDefinition = RibbonControlSizeDefinition.ImageSmallWithLabel, DisplaceY = BoxGeo.ToPoint().Y, IsToggle = true,IsChecked = !state.Settings.IsTimeCompute, Label = state.Settings.IsTimeCompute ? "In" : "WP" };
+            var btnTK = new MapButtonCommand { SizeDefinition = new RibbonControlSizeDefinition { ImageSize = RibbonImageSize.Small, IsLabelVisible = true }, DisplaceY = BoxGeo.ToPoint().Y, IsToggle = true,IsChecked = !state.Settings.IsTimeCompute, Label = state.Settings.IsTimeCompute ? "In" : "WP" };
 		    btnTK.Executed += args =>
 		    {
 		        // When not in navigation mode, the first press only switches to navigation mode
@@ -230,7 +231,7 @@ namespace Priravo.Bkpo.UI
 		    };
 		    trackGroup.Items.Add(btnTK.CreateButton());
 
-			Ribbon.KeyTip = "O";
+			KeyTipService.SetKeyTip(Ribbon, "O");
 			LayoutRoot.Children.Add(Ribbon);
 			// Row 0 is set to Auto so the added ribbon sizes the top row.
 			LayoutRoot.RowDefinitions[0].Height = new GridLength(0, GridUnitType.Auto);
@@ -248,6 +249,9 @@ namespace Priravo.Bkpo.UI
 		/// </summary>
 		private void nti_IconTouched(object sender, EventArgs e)
 		{
+			// The messages are seen: the counter on the icon is cleared and the window comes up.
+			messNotifMan.Reset();
+			Activate();
 		}
 		#endregion
 
@@ -271,7 +275,7 @@ namespace Priravo.Bkpo.UI
 			var mainPanel = new StackPanel();
 
 			var btn = new Button {Width = 70, VerticalAlignment = VerticalAlignment.Top};
-            var mbc = new MapButtonCommand { Height = 25, Label = "Помощь", SizeDefinition = RibbonControlSizeDefinition.Large, IsToggle = true,Image = MakeImageBrush("help.png")};
+            var mbc = new MapButtonCommand { Height = 25, Label = "Помощь", SizeDefinition = new RibbonControlSizeDefinition { ImageSize = RibbonImageSize.Large, IsLabelVisible = true }, IsToggle = true,Image = MakeImageBrush("help.png")};
 			mbc.Executed += args =>
 			{
 			    bkpoUiManager.HelpPaneManager.ManageVisibility(args.Sender.As<RibbonToggleButton>().IsChecked);

@@ -293,6 +293,11 @@ namespace Torsalin.Server
             protected set { this.state = value; }
         }
 
+        /// <summary>
+        /// Возвращает или задает уровень журналирования сервиса (элемент LogLevel его конфигурации).
+        /// </summary>
+        public LoggingLevel LogLevel { get; set; }
+
         // Выполнить нужные действия по завершению инициализации сервера
         protected virtual void ServerStarted()
         {

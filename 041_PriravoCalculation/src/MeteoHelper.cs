@@ -29,13 +29,13 @@ namespace Priravo.Calculation
                     var dcYasen = new YasenOldEntities();
                     #region Получение id метеостанций подразделения
                     //ищем автостанции через id подразделения
-                    var thisTerMeteostationIds = (from met in dcYasen.MeteostationTer.Include(x => x.Meteostation).AsNoTracking()
+                    var thisTerMeteostationIds = (from met in dcYasen.MeteostationTer.Include("Meteostation")
                                                   where met.TerId == ter
                                                   select met.MeteostationId).ToList();
                     #endregion
                     #region Поиск ближайшей автомобильной метеостанции подразделения
                     //выбираем станции из id станций Подразделения
-                    var thisTerMeteostations = dcYasen.Meteostation.Where(s => thisTerMeteostationIds.Contains(s.ID)).AsEnumerable().Select(s => new { dl = ((shirota - (Convert.ToDouble(s.Shirota.Substring(0, 2)) + Convert.ToDouble(s.Shirota.Substring(s.Shirota.Length - 2)) / 60)) * 111.321), shl = ((dolgota - (Convert.ToDouble(s.Dolgota.Substring(0, 3)) + Convert.ToDouble(s.Dolgota.Substring(s.Dolgota.Length - 2)) / 60d)) * 111.45), M = s }).ToList();
+                    var thisTerMeteostations = dcYasen.Meteostation.Where(s => thisTerMeteostationIds.Contains(s.MeteostationId)).AsEnumerable().Select(s => new { dl = ((shirota - (s.Latitude ?? 0)) * 111.321), shl = ((dolgota - (s.Longitude ?? 0)) * 111.45), M = s }).ToList();
                     if (thisTerMeteostations.Count == 0)
                     {
                         return null;
@@ -51,22 +51,22 @@ namespace Priravo.Calculation
                         #region Поиск максимальной и минимальной дат метеостанции
                         //получаем минимальную дату 
                         var minThisAutoMeteostationDate = dcYasen.Meteo
-                            .Where(x => x.MeteostationId == avtoMeteostation.ID && x.ProcessDesc == "Таблица")
+                            .Where(x => x.MeteostationId == avtoMeteostation.MeteostationId && x.IsForecast != true)
                             .GroupBy(x => x.MeteostationId)
-                            .Select(x => (DateTime?)x.Min(s => s.MeteoDate)).SingleOrDefault() ?? minDateTerMeteostations;
+                            .Select(x => (DateTime?)x.Min(s => s.Date)).SingleOrDefault() ?? minDateTerMeteostations;
                         //получаем максимальную дату 
                         var maxThisAutoMeteostationDate = dcYasen.Meteo
-                            .Where(x => x.MeteostationId == avtoMeteostation.ID && x.ProcessDesc == "Таблица")
+                            .Where(x => x.MeteostationId == avtoMeteostation.MeteostationId && x.IsForecast != true)
                             .GroupBy(x => x.MeteostationId)
-                            .Select(x => (DateTime?)x.Max(s => s.MeteoDate)).SingleOrDefault() ?? minDateTerMeteostations;
+                            .Select(x => (DateTime?)x.Max(s => s.Date)).SingleOrDefault() ?? minDateTerMeteostations;
                         #endregion
                         #region Если дата в диапазоне ищем метеоданные
                         if (minThisAutoMeteostationDate <= dDate && dDate <= maxThisAutoMeteostationDate)
                         {
                             // The date match is exact, including the time of day. SingleOrDefault
-                            // throws if the station has more than one "Таблица" record for that
-                            // moment.
-                            var cMeteostation = dcYasen.Meteo.Where(s => s.MeteoDate == dDate && s.MeteostationId == avtoMeteostation.ID && s.ProcessDesc == "Таблица").SingleOrDefault();
+                            // throws if the station has more than one actual (not forecast) record
+                            // for that moment.
+                            var cMeteostation = dcYasen.Meteo.Where(s => s.Date == dDate && s.MeteostationId == avtoMeteostation.MeteostationId && s.IsForecast != true).SingleOrDefault();
                             return cMeteostation;
                         }
                         return null;
@@ -91,8 +91,8 @@ namespace Priravo.Calculation
         {
             try
             {
-                double lat = point.lat;
-                double lon = point.lon;
+                double lat = point.Latitude;
+                double lon = point.Longitude;
                 return GetNearestMeteostationToPoint(lat, lon, terId);
             }
             catch (Exception)
@@ -128,14 +128,14 @@ namespace Priravo.Calculation
                     // If the unit has no linked stations, up to 100 stations are drawn in random
                     // order from the whole table. The nearest station can then differ between
                     // calls for the same point.
-                    mst = dcYasen.Meteostation.Select(x => x.ID).OrderBy(x => Guid.NewGuid()).Take(100).ToList();
+                    mst = dcYasen.Meteostation.Select(x => x.MeteostationId).OrderBy(x => Guid.NewGuid()).Take(100).ToList();
                     if (mst.Count == 0)
                     {
                         return null;
                     }
                 }
                 //строим запрос
-                var meteostation = dcYasen.Meteostation.Where(s => mst.Contains(s.ID)).AsEnumerable().Select(s => new { dl = Math.Round(((lat - (Convert.ToDouble(s.Shirota.Substring(0, 2)) + Convert.ToDouble(s.Shirota.Substring(s.Shirota.Length - 2)) / 60)) * 111.321), 0, MidpointRounding.AwayFromZero), shl = Math.Round(((lon - (Convert.ToDouble(s.Dolgota.Substring(0, 3)) + Convert.ToDouble(s.Dolgota.Substring(s.Dolgota.Length - 2)) / 60)) * 111.45), 0, MidpointRounding.AwayFromZero), s = s }).ToList();
+                var meteostation = dcYasen.Meteostation.Where(s => mst.Contains(s.MeteostationId)).AsEnumerable().Select(s => new { dl = Math.Round(((lat - (s.Latitude ?? 0)) * 111.321), 0, MidpointRounding.AwayFromZero), shl = Math.Round(((lon - (s.Longitude ?? 0)) * 111.45), 0, MidpointRounding.AwayFromZero), s = s }).ToList();
                 //вычисляем минимальное расстояние
                 double ugol = meteostation.Select(p => Math.Sqrt(Math.Pow(p.dl, 2) + Math.Pow(p.shl, 2))).Min();
                 //возвращаем метеостанцию с минимальным расстоянием
@@ -157,10 +157,10 @@ namespace Priravo.Calculation
         /// <param name="kppPrev">КППо на предыдущие сутки.</param>
         /// <returns>Возвращает КППо.</returns>
         public static int KppoNesterov(
-            double? precipitation,
+            decimal? precipitation,
             double? temperature,
             double? dewPoint,
-            int? kppPrev
+            decimal? kppPrev
             )
         {
             // The day is dry when the temperature exceeds the dew point by more than 2 and
@@ -201,7 +201,7 @@ namespace Priravo.Calculation
         /// <param name="dewPointPrev">Точка росы на предыдущие сутки.</param>
         /// <param name="kppPrev">КППо на предыдущие сутки.</param>
         /// <returns></returns>
-        public static int KppoPv1(double? precipitation, double? temperaturePrev, double? dewPointPrev, int? kppPrev)
+        public static int KppoPv1(decimal? precipitation, double? temperaturePrev, double? dewPointPrev, decimal? kppPrev)
         {
             // The spread uses the previous day's temperature and dew point, but the current day's
             // precipitation. Otherwise the rule matches KppoNesterov.
@@ -234,7 +234,7 @@ namespace Priravo.Calculation
         /// <param name="meteoscale">Справочник весов метеостанций.</param>
         /// <param name="kppo">КПП.</param>
         /// <returns>КПО метеостанции</returns>
-        public static int? Kpo(Meteoscale meteoscale, int? kppo)
+        public static int? Kpo(Meteoscale meteoscale, decimal? kppo)
         {
             // Classes 0 to 3 map to Kpo1 to Kpo4. Any other class, a null class or a null scale
             // gives null.
@@ -243,10 +243,10 @@ namespace Priravo.Calculation
                 if (meteoscale != null)
                     switch (kppo)
                     {
-                        case 0: return meteoscale.Kpo1;
-                        case 1: return meteoscale.Kpo2;
-                        case 2: return meteoscale.Kpo3;
-                        case 3: return meteoscale.Kpo4;
+                        case 0: return meteoscale.KPO1;
+                        case 1: return meteoscale.KPO2;
+                        case 2: return meteoscale.KPO3;
+                        case 3: return meteoscale.KPO4;
                     }
             }
             return null;
@@ -322,14 +322,14 @@ namespace Priravo.Calculation
                         // Averages cover only records whose MeteoDate equals the date exactly.
                         // When none match, Average returns null, and the Kppo methods then read it
                         // as 0.
-                        var avgprecipitation = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoPribor1);
+                        var avgprecipitation = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.Precipitation);
 
-                        var avgtemperaturePrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.MeteoT);
-                        var avgdewPointPrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.MeteoTpoint);
+                        var avgtemperaturePrev = meteoMeteostationData.Where(w => w.Date == (reportDate.AddDays(-1))).Average(e => e.Temperature);
+                        var avgdewPointPrev = meteoMeteostationData.Where(w => w.Date == (reportDate.AddDays(-1))).Average(e => e.DewPoint);
                         // The cast truncates the averaged class. For example, 2.7 becomes 2 and
                         // 1.9 becomes 1. This matters because the rule in KppoPv1 tests for a
                         // value of at least 2.
-                        var avgkppoPrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.Kppo);
+                        var avgkppoPrev = meteoMeteostationData.Where(w => w.Date == (reportDate.AddDays(-1))).Average(e => e.KPPOPV1);
 
                         kppo = MeteoHelper.KppoPv1(avgprecipitation, avgtemperaturePrev, avgdewPointPrev, (int?)avgkppoPrev);
                     }
@@ -338,11 +338,11 @@ namespace Priravo.Calculation
                 case 3:
                     if (meteoMeteostationData.Count > 0)
                     {
-                        var avgprecipitation = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoPribor1);
+                        var avgprecipitation = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.Precipitation);
 
-                        var avgtemperature = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoT);
-                        var avgdewPoint = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoTpoint);
-                        var avgkppoPrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.Kppo);
+                        var avgtemperature = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.Temperature);
+                        var avgdewPoint = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.DewPoint);
+                        var avgkppoPrev = meteoMeteostationData.Where(w => w.Date == (reportDate.AddDays(-1))).Average(e => e.KPPONesterov);
 
                         kppo = MeteoHelper.KppoNesterov(avgprecipitation, avgtemperature, avgdewPoint, (int?)avgkppoPrev);
                     }
@@ -351,8 +351,8 @@ namespace Priravo.Calculation
                 case 2:
                     if (meteoMeteostationData.Count > 0)
                     {
-                        var avgtemperature = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoT);
-                        var avgdewPoint = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoTpoint);
+                        var avgtemperature = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.Temperature);
+                        var avgdewPoint = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.DewPoint);
 
                         kppo = MeteoHelper.KppoNesterovByDay(avgtemperature, avgdewPoint);
                     }
@@ -361,12 +361,12 @@ namespace Priravo.Calculation
                 case 1:
                     if (meteoMeteostationData.Count > 0)
                     {
-                        var avgprecipitation = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoPribor1);
+                        var avgprecipitation = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.Precipitation);
 
-                        var avgtemperaturePrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.MeteoT);
-                        var avgdewPointPrev = meteoMeteostationData.Where(w => w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.MeteoTpoint);
+                        var avgtemperaturePrev = meteoMeteostationData.Where(w => w.Date == (reportDate.AddDays(-1))).Average(e => e.Temperature);
+                        var avgdewPointPrev = meteoMeteostationData.Where(w => w.Date == (reportDate.AddDays(-1))).Average(e => e.DewPoint);
                         var avgkppoPrev = meteoMeteostationData.Where(w =>
-                            w.MeteoDate == (reportDate.AddDays(-1))).Average(e => e.Kppo);
+                            w.Date == (reportDate.AddDays(-1))).Average(e => e.KPPOPV1);
 
                         kppo = MeteoHelper.KppoPv1(avgprecipitation, avgtemperaturePrev, avgdewPointPrev, (int?)avgkppoPrev);
 
@@ -376,8 +376,8 @@ namespace Priravo.Calculation
                 case 0:
                     if (meteoMeteostationData.Count > 0)
                     {
-                        var avgtemperature = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoT);
-                        var avgdewPoint = meteoMeteostationData.Where(w => w.MeteoDate == reportDate).Average(e => e.MeteoTpoint);
+                        var avgtemperature = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.Temperature);
+                        var avgdewPoint = meteoMeteostationData.Where(w => w.Date == reportDate).Average(e => e.DewPoint);
 
                         kppo = MeteoHelper.KppoPv1ByDay(avgtemperature, avgdewPoint);
 
@@ -393,10 +393,17 @@ namespace Priravo.Calculation
                 // Convert.ToInt32 rounds half to even, so an average of 2.5 gives 2 and 3.5 gives
                 // 4. If no record matches the report date, Average returns null and the conversion
                 // yields 0.
-                mscale.Kpo1 = Convert.ToInt32(meteoMeteostationData.Where(w => w.MeteoDate == (reportDate)).Average(e => e.Kpo1));
-                mscale.Kpo2 = Convert.ToInt32(meteoMeteostationData.Where(w => w.MeteoDate == (reportDate)).Average(e => e.Kpo2));
-                mscale.Kpo3 = Convert.ToInt32(meteoMeteostationData.Where(w => w.MeteoDate == (reportDate)).Average(e => e.Kpo3));
-                mscale.Kpo4 = Convert.ToInt32(meteoMeteostationData.Where(w => w.MeteoDate == (reportDate)).Average(e => e.Kpo4));
+                // The scale of each record's station is the one whose day-of-year window holds the
+                // report date (MeteostationMeteoscale links stations to scales).
+                var reportStations = meteoMeteostationData.Where(w => w.Date == (reportDate)).Select(w => w.MeteostationId).ToList();
+                var scales = dcYasen.MeteostationMeteoscale.Include("Meteoscale").Where(x => reportStations.Contains(x.MeteostationId)).AsEnumerable()
+                    .Where(x => reportDate.DayOfYear >= x.Meteoscale.DateBegin.DayOfYear && reportDate.DayOfYear <= x.Meteoscale.DateEnd.DayOfYear)
+                    .GroupBy(x => x.MeteostationId).ToDictionary(x => x.Key, x => x.First().Meteoscale);
+                var reportScales = reportStations.Where(scales.ContainsKey).Select(id => scales[id]).ToList();
+                mscale.Kpo1 = Convert.ToInt32(reportScales.Average(e => e.KPO1));
+                mscale.Kpo2 = Convert.ToInt32(reportScales.Average(e => e.KPO2));
+                mscale.Kpo3 = Convert.ToInt32(reportScales.Average(e => e.KPO3));
+                mscale.Kpo4 = Convert.ToInt32(reportScales.Average(e => e.KPO4));
 
                 var mskpo = MeteoHelper.GetKpoByKppoWhithMetescale(mscale, kppo);
                 // A null scale value for the chosen class falls back to 2.
@@ -408,6 +415,7 @@ namespace Priravo.Calculation
             return kpo;
 
         }
+#if METEOSCALE_YEAR // another model version: Meteostation.MeteoscaleYear and its WForestFires are declared nowhere in this model (034); nothing calls GetWeight
         /// <summary>
         /// Расчет весового коэффициента для метеостанции в разрезе года.
         /// </summary>
@@ -425,6 +433,7 @@ namespace Priravo.Calculation
             var meteoscale = dbMeteostation?.MeteoscaleYear.FirstOrDefault(x => x.Year == year) ?? dbMeteostation?.MeteoscaleYear.FirstOrDefault(x => x.Year == (DateTime.Now.Year - 1));
             return meteoscale?.WForestFires;
         }
+#endif
         #endregion
     }
 }

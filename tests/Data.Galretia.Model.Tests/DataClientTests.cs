@@ -52,6 +52,25 @@ namespace Data.Galretia.Model.Tests
 
             Assert.Same(newer, new[] { older, newer }.SelectFiresForYear(2024).Single());
             Assert.Same(last, newer.LastDinamic());
+            Assert.Equal(new DateTime(2023, 12, 30), older.FirstDinamic().tDateTime);
+            Assert.Equal(5.5m, new Dinamika { nPles = 5, nPneles = 0.5m }.SquareTotal());
+            Assert.Equal(5m, new Dinamika { nPles = 5 }.SquareTotal());
+        }
+
+        [Fact]
+        public void FireSelectionsByStateYearAndPeriod()
+        {
+            var at = new DateTime(2024, 6, 1, 12, 0, 0);
+            var liquidated = new Fires { id = "F1" };
+            liquidated.Dinamika.Add(new Dinamika { tDateTime = at, kod = 7 });
+            var localised = new Fires { id = "F2" };
+            localised.Dinamika.Add(new Dinamika { tDateTime = at, kod = 5 });
+            var thisYear = new Fires { id = "F3" };
+            thisYear.Dinamika.Add(new Dinamika { tDateTime = DateTime.Today, kod = 1 });
+
+            Assert.Same(liquidated, new[] { liquidated, localised }.SelectFiresActiveForDateIncludeLiquid(at).Single());
+            Assert.Same(thisYear, new[] { liquidated, thisYear }.SelectFiresForCurrentYear().Single());
+            Assert.Same(liquidated, new[] { liquidated, thisYear }.SelectFiresForPeriod(at.Date.AddDays(-1), at.Date).Single());
         }
     }
 }

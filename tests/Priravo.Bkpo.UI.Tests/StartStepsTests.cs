@@ -13,6 +13,17 @@ namespace Priravo.Bkpo.UI.Tests
 
             Assert.IsType<MapXFileMapInizialization>(steps[0]);
             Assert.True(steps[0].IsPostAuthentication);
+            Assert.IsType<MainWindowInitialization>(steps[1]);
+        }
+
+        [Fact]
+        public void TheMainWindowStepRefusesWithoutAProtectionFile()
+        {
+            var result = new MainWindowInitialization().Execute(null);
+
+            Assert.False(result.Result);
+            Assert.False(result.WindowShowed);
+            Assert.Contains(UtilityXML.mxxPath, result.ErrorMessage);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Data.Galretia.Model.Old;
 using Priravo.Client.ViewModel;
@@ -25,6 +26,18 @@ namespace Priravo.Client.Tests
             Assert.Equal("13 Петров П.П.", group.WorkerFio);
             Assert.Equal("Петров П.П.", group.WorkerFioWithoutNumber);
             Assert.Null(new NaletGruppaModel(nalet.NaletGruppa.Single(x => x.id == "g2")).WorkerFio);
+        }
+
+        [Fact]
+        public void PaymentGroupTimesAreMinutesAndTheReportFlagIsTheColumn()
+        {
+            var gruppa = new NaletGruppa { id = "g1", n1 = 90, n3 = 15, ConsiderInReport = 0 };
+            var model = new NaletGruppaModel(gruppa) { ConsiderInReport = true };
+
+            Assert.Equal(TimeSpan.FromMinutes(90), model.FlightTimeGrp1);
+            Assert.Equal(TimeSpan.FromMinutes(15), model.FlightTimeGrp3);
+            Assert.Equal(TimeSpan.Zero, model.FlightTimeGrp2);
+            Assert.Equal(1m, gruppa.ConsiderInReport);
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Priravo.Regional.Server.Tests
             }
         }
 
-        static object Run(string taskType, Dictionary<string, object> parameters)
+        internal static object Run(string taskType, Dictionary<string, object> parameters)
         {
             var task = (MessageDrivenTask)Activator.CreateInstance(Type.GetType(taskType + ", Priravo.Regional.Server", true), true);
             var center = new CenterProxy();

@@ -166,28 +166,32 @@ namespace Priravo.Controls.DictionaryControls
         }
 
         /// <summary>
-        /// Maps the nine coordinate formats onto three degree groups. Metric and grid formats fall
-        /// to None, and any value not listed also stays None.
+        /// Maps the nine coordinate formats onto degrees, minutes or seconds precision. Metric and
+        /// grid formats fall to degrees, and any value not listed also stays in degrees.
         /// </summary>
         private FormatsDegree GetFormatsDegreeFromCoordinatesFormat(CoordinatesFormatEnum coordinatesFormat)
         {
-            FormatsDegree result = FormatsDegree.None;
+            // Formats map onto this version's FormatsDegree by precision; metric, grid and
+            // unlisted formats stay in degrees.
+            FormatsDegree result = FormatsDegree.D;
             switch (coordinatesFormat)
             {
                 case CoordinatesFormatEnum.DD_DDDDDD:
-                case CoordinatesFormatEnum.DD_MM_MMmmm:
-                case CoordinatesFormatEnum.DD_MM_SS:
-                    result = FormatsDegree.DD;
-                    break;
                 case CoordinatesFormatEnum.DE_DDDDDD:
+                    result = FormatsDegree.D;
+                    break;
+                case CoordinatesFormatEnum.DD_MM_MMmmm:
                 case CoordinatesFormatEnum.DE_MM_MMmmm:
+                    result = FormatsDegree.DM;
+                    break;
+                case CoordinatesFormatEnum.DD_MM_SS:
                 case CoordinatesFormatEnum.DE_MM_SS:
-                    result = FormatsDegree.DE;
+                    result = FormatsDegree.DMS;
                     break;
                 case CoordinatesFormatEnum.METER:
                 case CoordinatesFormatEnum.SK42:
                 case CoordinatesFormatEnum.WGS84:
-                    result = FormatsDegree.None;
+                    result = FormatsDegree.D;
                     break;
                 default:
                     break;

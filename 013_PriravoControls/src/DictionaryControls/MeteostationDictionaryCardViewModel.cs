@@ -525,27 +525,27 @@ namespace Priravo.Controls.DictionaryControls
         #region Методы
 
         /// <summary>
-        /// Six specific coordinate formats are folded into two display formats, and every other
-        /// value, including an undefined one, falls back to dddd. For example, DD_MM_MMMM maps to
-        /// dd_mm_ss and DDDD_DDDDDD maps to ddd_mm_ss.
+        /// Four specific coordinate formats are folded into minutes (DM) and seconds (DMS), and every
+        /// other value, including an undefined one, falls back to degrees (D). For example,
+        /// DD_MM_MMMM maps to DM and DDDD_MM_SS_SS maps to DMS.
         /// </summary>
         private FormatsDegree GetFormatsDegreeFromCoordinatesFormat(CoordinatesFormatEnum coordinatesFormat)
         {
-            FormatsDegree result = FormatsDegree.dddd;
+            // Formats map onto this version's FormatsDegree by precision; any other value stays
+            // in degrees.
+            FormatsDegree result = FormatsDegree.D;
             switch (coordinatesFormat)
             {
-                case CoordinatesFormatEnum.DD_DDDDDD:
                 case CoordinatesFormatEnum.DD_MM_MMMM:
-                case CoordinatesFormatEnum.DD_MM_SS_SS:
-                    result = FormatsDegree.dd_mm_ss;
-                    break;
-                case CoordinatesFormatEnum.DDDD_DDDDDD:
                 case CoordinatesFormatEnum.DDDD_MM_MMMM:
+                    result = FormatsDegree.DM;
+                    break;
+                case CoordinatesFormatEnum.DD_MM_SS_SS:
                 case CoordinatesFormatEnum.DDDD_MM_SS_SS:
-                    result = FormatsDegree.ddd_mm_ss;
+                    result = FormatsDegree.DMS;
                     break;
                 default:
-                    result = FormatsDegree.dddd;
+                    result = FormatsDegree.D;
                     break;
             }
             return result;

@@ -37,6 +37,7 @@ using System.Windows.Media;
 using System.Windows.Navigation;
 using System.Windows.Threading;
 using Torsalin.ReferenceCollector;
+using Torsalin.UI.MVVM;
 using DateTimePicker = Microsoft.Windows.Controls.DateTimePicker;
 
 /// <summary>
@@ -339,7 +340,7 @@ namespace Priravo.Controls.FireControls
                 {
                     //Action <object> Action - делегат на метод 
                     //Predicate <object> CanExecuteDelegate - метод определяет как-то гаснет кнопка или не гаснет
-                    deletePeopleCommand = new RelayCommand(DeletePeople, DeletePeoplePredicate);
+                    deletePeopleCommand = new RelayCommand<object>(DeletePeople, DeletePeoplePredicate);
 
                 }
                 return deletePeopleCommand;
@@ -355,7 +356,7 @@ namespace Priravo.Controls.FireControls
             {
                 if (addPeopleCommand == null)
                 {
-                    addPeopleCommand = new RelayCommand(AddPeople, CanSavePredicate);
+                    addPeopleCommand = new RelayCommand<object>(AddPeople, CanSavePredicate);
                 }
                 return addPeopleCommand;
             }
@@ -370,7 +371,7 @@ namespace Priravo.Controls.FireControls
             {
                 if (deleteTechnicCommand == null)
                 {
-                    deleteTechnicCommand = new RelayCommand(DeleteTechnic, DeleteTechnicPredicate);
+                    deleteTechnicCommand = new RelayCommand<object>(DeleteTechnic, DeleteTechnicPredicate);
                 }
                 return deleteTechnicCommand;
             }
@@ -385,7 +386,7 @@ namespace Priravo.Controls.FireControls
             {
                 if (addTechnicCommand == null)
                 {
-                    addTechnicCommand = new RelayCommand(AddTechnic, CanSavePredicate);
+                    addTechnicCommand = new RelayCommand<object>(AddTechnic, CanSavePredicate);
                 }
                 return addTechnicCommand;
             }
@@ -400,7 +401,7 @@ namespace Priravo.Controls.FireControls
             {
                 if (addKvartalCommand == null)
                 {
-                    addKvartalCommand = new RelayCommand(AddKvartal, CanSavePredicate);
+                    addKvartalCommand = new RelayCommand<object>(AddKvartal, CanSavePredicate);
                 }
                 return addKvartalCommand;
             }
@@ -415,7 +416,7 @@ namespace Priravo.Controls.FireControls
             {
                 if (deleteKvartalCommand == null)
                 {
-                    deleteKvartalCommand = new RelayCommand(DeleteKvartal, DeleteKvartalPredicate);
+                    deleteKvartalCommand = new RelayCommand<object>(DeleteKvartal, DeleteKvartalPredicate);
                 }
                 return deleteKvartalCommand;
             }
@@ -463,7 +464,7 @@ namespace Priravo.Controls.FireControls
             InitializeComponent();
             // Binding validation errors are stored under the fixed key "Temp" for this report. Any
             // removal clears that key, even if other validation errors are still present.
-            Validation.AddErrorHandler(this, (s, e) =>
+            System.Windows.Controls.Validation.AddErrorHandler(this, (s, e) =>
             {
                 Dinamika dyn = this.DataContext as Dinamika;
                 if (dyn == null) return;
@@ -535,7 +536,7 @@ namespace Priravo.Controls.FireControls
                 var dyn = oldNotify as Dinamika;
                 if (dyn != null)
                 {
-                    if (dyn.PeopleWork != null) dyn.PeopleWork.PropertyChanged -= Data_PropertyChanged;
+                    if (dyn.PeopleWork != null) ((INotifyPropertyChanged)dyn.PeopleWork).PropertyChanged -= Data_PropertyChanged;
                     // The foreach runs even when the collection is null, so a report with null
                     // PeopleWork, TechnicWork or DinamikaKvartal throws here despite the null
                     // check just above.
@@ -544,13 +545,13 @@ namespace Priravo.Controls.FireControls
                         item.PropertyChanged -= Data_PropertyChanged;
                     }
 
-                    if (dyn.TechnicWork != null) dyn.TechnicWork.PropertyChanged -= Data_PropertyChanged;
+                    if (dyn.TechnicWork != null) ((INotifyPropertyChanged)dyn.TechnicWork).PropertyChanged -= Data_PropertyChanged;
                     foreach (var item in dyn.TechnicWork.Cast<INotifyPropertyChanged>())
                     {
                         item.PropertyChanged -= Data_PropertyChanged;
                     }
 
-                    if (dyn.DinamikaKvartal != null) dyn.DinamikaKvartal.PropertyChanged -= Data_PropertyChanged;
+                    if (dyn.DinamikaKvartal != null) ((INotifyPropertyChanged)dyn.DinamikaKvartal).PropertyChanged -= Data_PropertyChanged;
                     foreach (var item in dyn.DinamikaKvartal.Cast<INotifyPropertyChanged>())
                     {
                         item.PropertyChanged -= Data_PropertyChanged;
@@ -566,19 +567,19 @@ namespace Priravo.Controls.FireControls
                 var dyn = newNotify as Dinamika;
                 if (dyn != null)
                 {
-                    if (dyn.PeopleWork != null) dyn.PeopleWork.PropertyChanged += Data_PropertyChanged;
+                    if (dyn.PeopleWork != null) ((INotifyPropertyChanged)dyn.PeopleWork).PropertyChanged += Data_PropertyChanged;
                     foreach (var item in dyn.PeopleWork.Cast<INotifyPropertyChanged>())
                     {
                         item.PropertyChanged += Data_PropertyChanged;
                     }
 
-                    if (dyn.TechnicWork != null) dyn.TechnicWork.PropertyChanged += Data_PropertyChanged;
+                    if (dyn.TechnicWork != null) ((INotifyPropertyChanged)dyn.TechnicWork).PropertyChanged += Data_PropertyChanged;
                     foreach (var item in dyn.TechnicWork.Cast<INotifyPropertyChanged>())
                     {
                         item.PropertyChanged += Data_PropertyChanged;
                     }
 
-                    if (dyn.DinamikaKvartal != null) dyn.DinamikaKvartal.PropertyChanged += Data_PropertyChanged;
+                    if (dyn.DinamikaKvartal != null) ((INotifyPropertyChanged)dyn.DinamikaKvartal).PropertyChanged += Data_PropertyChanged;
                     foreach (var item in dyn.DinamikaKvartal.Cast<INotifyPropertyChanged>())
                     {
                         item.PropertyChanged += Data_PropertyChanged;

@@ -1,5 +1,4 @@
 using Priravo.Controls.FireForecastControls.ViewModel;
-using Priravo.Controls.FireControls.ViewModels;
 using Torsalin.GenUI.Controls;
 
 

@@ -356,7 +356,7 @@ namespace Priravo.Controls.GisControls
                 MessageBox.Show("Необходимо сначала сохранить проект.", "Уведомление", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
-            if (string.IsNullOrEmpty(currentProject.City))
+            if (string.IsNullOrEmpty(Convert.ToString(currentProject.City)))
             {
                 MessageBox.Show("Укажите название города в проекте.", "Уведомление", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;

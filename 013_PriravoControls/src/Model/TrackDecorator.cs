@@ -6,6 +6,7 @@ namespace Priravo.Controls.Model
     using System.Linq;
 
     using Priravo.Client.Logic;
+    using Priravo.Client.Model;
 
     using Data.Gis.Model.GeoObject.Geometries;
 

@@ -180,7 +180,7 @@ namespace Priravo.Controls.TempFireControls
                 var zona = fire.Zona;
                 if (zona == null)
                     return;
-                var krupSquare = zona.nKrupSquare;
+                var krupSquare = (decimal?)zona.nKrupSquare;
                 // The earliest dynamics entry whose combined area is strictly above the zone's
                 // nKrupSquare marks the fire as large. Missing parts count as 0. For example,
                 // nPles 3 and nPneles null against nKrupSquare 2 gives 3 > 2, so the entry
@@ -219,7 +219,7 @@ namespace Priravo.Controls.TempFireControls
                     // A null nNumberKrup is written as 0 in both number columns.
                     existsInLog.nNumber = fire.nNumberKrup == null ? 0 : (decimal)fire.nNumberKrup;
                     // The log stores pri_kpri offset by 100, so 5 becomes 105.
-                    existsInLog.pri_kpri = 100 + fire.pri_kpri;
+                    existsInLog.pri_kpri = (100 + fire.pri_kpri).ToString();
                     existsInLog.nNumberKrup = fire.nNumberKrup == null ? 0 : (decimal)fire.nNumberKrup;
                     existsInLog.lCreate5 = false;
                     if(fire.FirstDinamic() != null) 
@@ -366,7 +366,7 @@ namespace Priravo.Controls.TempFireControls
             // The filter column is the first FromProperty of the association's first referential
             // constraint. Without an association, the source property name is used. Only the first
             // matching row is assigned.
-            var objects = yasen.GetList(objProp.PropertyType, (FilterGroup)new List<FilterDescriptor> { new FilterDescriptor(associationType != null ? ((ReferentialConstraint)associationType.ReferentialConstraints[0]).FromProperties[0].Name : sourceProperty, FilterCondition.Equals, source_value) });
+            var objects = yasen.GetList(objProp.PropertyType, (FilterGroup)new List<FilterDescriptor> { new FilterDescriptor(associationType != null ? ((ReferentialConstraint)associationType.ReferentialConstraints[0]).FromProperties[0].Name : sourceProperty, FilterCondition.Equal, source_value) });
             if (objects.Count > 0)
                 objProp.SetValue(o, objects[0], null);
         }

@@ -1,4 +1,5 @@
 using System.Globalization;
+using Data.Galretia.Model.Old;
 
 namespace Priravo.Common.Logic
 {
@@ -15,6 +16,15 @@ namespace Priravo.Common.Logic
         {
             var names = CultureInfo.GetCultureInfo("ru-RU").DateTimeFormat.MonthNames;
             return names[number >= 1 && number <= 11 ? number - 1 : 11];
+        }
+
+        /// <summary>
+        /// The fire's number as shown on the map (this model has no version suffix); a null fire or
+        /// number gives "".
+        /// </summary>
+        public static string GetFireNumber(Fires fire)
+        {
+            return fire?.nNumber?.ToString() ?? "";
         }
     }
 }

@@ -1,5 +1,11 @@
 namespace Priravo.Regional.Server.Report
 {
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+
+    using Torsalin.Common.Reporting;
     using Torsalin.Server.Services.Reporting;
 
     using Stimulsoft.Report;
@@ -19,14 +25,107 @@ namespace Priravo.Regional.Server.Report
         {
         }
 
-        /// <inheritdoc />
+        /// <summary>
+        /// Форма 3-ЛО за год Year в Excel: строка на марку ВС с числом ВС и налетом (часы и минуты из минут работ
+        /// налетов) отдельно по классам ВС 1 (к-1) и 2 (к-2) и средневзвешенной по налету ценой часа ВС.
+        /// Налеты берутся из параметра "Nalets", иначе из базы.
+        /// </summary>
         public override void GenerateReport()
         {
+            int year = GetValueCheck<int>("Year");
+
+            IEnumerable<Nalet> nalets = Values.ContainsKey("Nalets")
+                ? GetValueCheckType<IEnumerable<Nalet>>("Nalets")
+                : LoadNalets(year);
+
+            var rows = nalets
+                .Where(n => n.dPolet.HasValue && n.dPolet.Value.Year == year && n.VS != null && n.VS.Marka != null)
+                .GroupBy(n => n.VS.Marka)
+                .Select(g =>
+                {
+                    var k1 = g.Where(n => n.VS.Marka.Class == 1).ToList();
+                    var k2 = g.Where(n => n.VS.Marka.Class == 2).ToList();
+                    int k1Minutes = k1.Sum(n => n.NaletWork.Sum(w => w.nTime));
+                    int k2Minutes = k2.Sum(n => n.NaletWork.Sum(w => w.nTime));
+                    var priced = g.Where(n => n.VS.Price.HasValue).Select(n => new { n.VS.Price, Minutes = n.NaletWork.Sum(w => w.nTime) }).ToList();
+                    int pricedMinutes = priced.Sum(x => x.Minutes);
+                    return new DataForm3LoReport
+                    {
+                        ReportYear = year,
+                        MarkaCodeTemplete = Code000(g.Key.MarkaCode.ToString("0")),
+                        Marka = g.Key.Marka1,
+                        MarkaId = g.Key.id_marka,
+                        K1VsCount = k1.Select(n => n.Id_VS).Distinct().Count(),
+                        K1Hours = k1Minutes / 60,
+                        K1Minutes = k1Minutes % 60,
+                        K2VsCount = k2.Select(n => n.Id_VS).Distinct().Count(),
+                        K2Hours = k2Minutes / 60,
+                        K2Minutes = k2Minutes % 60,
+                        AvgPrice = pricedMinutes == 0
+                            ? (priced.Any() ? priced.Average(x => x.Price.Value) : 0)
+                            : priced.Sum(x => x.Price.Value * x.Minutes) / pricedMinutes,
+                    };
+                })
+                .OrderBy(x => x.MarkaCodeTemplete)
+                .ToList();
+
+            string directory = PathManager != null ? PathManager.ReportTempPath : Path.GetTempPath();
+            Directory.CreateDirectory(directory);
+            string fileName = Path.Combine(directory, "Форма 3-ЛО " + year + ".xlsx");
+
+            using (IExcelWriter ew = ExcelManager.CreateNew(fileName, OverwriteMode.Suffix))
+            {
+                ew.SetCellValue("A", 1, "Форма 3-ЛО за " + year + " год");
+                string[] captions = { "Код марки", "Марка ВС", "ВС к-1", "Часы к-1", "Минуты к-1", "ВС к-2", "Часы к-2", "Минуты к-2", "Стоимость часа" };
+                for (int i = 0; i < captions.Length; i++)
+                    ew.SetCellValue(ew.ColumnIndexToName(i), 3, captions[i]);
+
+                int row = 4;
+                foreach (var item in rows)
+                {
+                    ew.SetCellValue("A", row, item.MarkaCodeTemplete);
+                    ew.SetCellValue("B", row, item.Marka ?? String.Empty);
+                    ew.SetCellValue("C", row, item.K1VsCount);
+                    ew.SetCellValue("D", row, item.K1Hours);
+                    ew.SetCellValue("E", row, item.K1Minutes);
+                    ew.SetCellValue("F", row, item.K2VsCount);
+                    ew.SetCellValue("G", row, item.K2Hours);
+                    ew.SetCellValue("H", row, item.K2Minutes);
+                    ew.SetCellValue("I", row, item.AvgPrice);
+                    row++;
+                }
+
+                ew.Save();
+                fileName = ew.FileName;
+            }
+
+            Report.FileName = Path.GetFileNameWithoutExtension(fileName);
+            Report.FileExtension = Path.GetExtension(fileName);
+            Report.Body = File.ReadAllBytes(fileName);
         }
 
+        /// <summary>
+        /// Код марки из трех цифр с ведущими нулями: "7" дает "007".
+        /// </summary>
         private string Code000(string code)
         {
-            return null;
+            return code == null ? null : code.PadLeft(3, '0');
+        }
+
+        /// <summary>
+        /// Налеты года из базы с воздушными судами, марками и работами
+        /// </summary>
+        private static List<Nalet> LoadNalets(int year)
+        {
+            DateTime begin = new DateTime(year, 1, 1);
+            DateTime end = begin.AddYears(1);
+            using (var context = new YasenOldEntities())
+            {
+                return context.Nalet
+                    .Include("VS.Marka").Include("NaletWork")
+                    .Where(n => n.dPolet >= begin && n.dPolet < end)
+                    .ToList();
+            }
         }
 
         /// <summary>

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Data.Entity;
+using System.IO;
+using System.Linq;
 using Priravo.Common.Model.Adjustments;
 using Priravo.Server;
 using Data.Gis.Model;
@@ -15,15 +19,103 @@ namespace Priravo.Regional.Server.Report
     class SheetOfForestFiresRentenexTask : MessageDrivenBaseReport
     {
         /// <summary>
-        /// The base class receives this report's key, "Yasen.SheetOfForestFiresRentenex".
+        /// This report's key, "Yasen.SheetOfForestFiresRentenex", names the report file; the base class takes no key.
         /// </summary>
-        public SheetOfForestFiresRentenexTask() : base("Yasen.SheetOfForestFiresRentenex")
+        public SheetOfForestFiresRentenexTask() : base()
         {
         }
 
+        /// <summary>
+        /// Ведомость лесных пожаров за период [DateBegin, DateEnd] (по дате обнаружения tSoob): строка на пожар
+        /// с номерами, лесничеством, кварталом, зоной, датами обнаружения и ликвидации, причиной, площадями и людьми
+        /// на последнюю запись динамики. Пожары берутся из параметра "Fires", иначе из базы; отчет выводится в PDF.
+        /// </summary>
         public override void GenerateReport()
         {
-            
+            DateTime dateBegin = GetValueCheck<DateTime>("DateBegin");
+            DateTime dateEnd = GetValueCheck<DateTime>("DateEnd");
+
+            IEnumerable<Fires> fires = Values.ContainsKey("Fires")
+                ? GetValueCheckType<IEnumerable<Fires>>("Fires")
+                : LoadFires(dateBegin, dateEnd);
+
+            var rows = fires
+                .Where(f => f.tSoob >= dateBegin && f.tSoob <= dateEnd)
+                .OrderBy(f => f.tSoob)
+                .Select(GetReportData)
+                .ToList();
+
+            var report = new StiReport { ReportName = "Ведомость лесных пожаров" };
+            report.Dictionary.Variables["DateBegin"].ValueObject = dateBegin.ToString("dd.MM.yyyy");
+            report.Dictionary.Variables["DateEnd"].ValueObject = dateEnd.ToString("dd.MM.yyyy");
+            report.Dictionary.Variables["FireCount"].ValueObject = rows.Count;
+            report.Dictionary.Variables["ForestArea"].ValueObject = rows.Sum(x => x.ForestArea);
+            report.RegBusinessObject("Fires", rows.Select(x => new
+            {
+                x.Number, x.NumberLes, x.FireNumberStr, x.Leshoz, x.Lesvo, x.Kvartal, x.Zona, x.DetectionDate, x.DetectionArea,
+                x.EliminationDate, x.Prich, x.Spob, x.PeopleAll, x.ForestArea, x.Pneles
+            }).ToList());
+            report.Compile();
+            report.Render(false);
+
+            string directory = PathManager != null ? PathManager.ReportTempPath : Path.GetTempPath();
+            Directory.CreateDirectory(directory);
+            string fileName = Path.Combine(directory, "Yasen.SheetOfForestFiresRentenex " + dateBegin.ToString("yyyyMMdd") + "-" + dateEnd.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".pdf");
+            report.ExportDocument(StiExportFormat.Pdf, fileName);
+
+            Report.FileName = Path.GetFileNameWithoutExtension(fileName);
+            Report.FileExtension = ".pdf";
+            Report.Body = File.ReadAllBytes(fileName);
+        }
+
+        /// <summary>
+        /// Строка отчета по пожару: площади и люди берутся из последней записи динамики, дата ликвидации из записи
+        /// с кодом состояния 7 (ликвидирован).
+        /// </summary>
+        private static SheetOfForestFiresRentenexReportData GetReportData(Fires fire)
+        {
+            var dinamika = fire.Dinamika.OrderBy(x => x.tDateTime).ToList();
+            Dinamika first = dinamika.FirstOrDefault();
+            Dinamika last = dinamika.LastOrDefault();
+            Dinamika liquidated = dinamika.FirstOrDefault(x => x.kod == 7m);
+
+            return new SheetOfForestFiresRentenexReportData
+            {
+                Number = fire.nNumber ?? 0,
+                NumberLes = fire.nNumberLes,
+                NumberKrup = fire.nNumberKrup ?? 0,
+                FireNumberStr = fire.nNumberLes.ToString("0"),
+                Leshoz = fire.Leshoz != null ? fire.Leshoz.name_lesh : "",
+                Lesvo = fire.Lesvo != null ? fire.Lesvo.name_lesh : "",
+                Kvartal = last != null ? last.cKvartal : "",
+                Zona = fire.Zona != null ? fire.Zona.zon_name : "",
+                ZonKod = fire.zon_kod,
+                DetectionDate = fire.tSoob.HasValue ? fire.tSoob.Value.ToString("dd.MM.yyyy HH:mm") : "",
+                DetectionArea = first != null ? (first.nPles ?? 0) + (first.nPneles ?? 0) : 0,
+                EliminationDate = liquidated != null ? liquidated.tDateTime.ToString("dd.MM.yyyy HH:mm") : "",
+                Prich = fire.Prich != null ? fire.Prich.pr_name : "",
+                Spob = fire.Spob != null ? fire.Spob.spo_name : "",
+                SpoKod = fire.spo_kod ?? 0,
+                PeopleAll = last != null ? last.PeopleWork.Sum(x => (decimal?)x.Working ?? 0) : 0,
+                ForestArea = last != null ? last.nPles ?? 0 : 0,
+                Pneles = last != null ? last.nPneles ?? 0 : 0,
+                LastDinDate = last,
+            };
+        }
+
+        /// <summary>
+        /// Пожары периода из базы с динамикой и людьми
+        /// </summary>
+        private static List<Fires> LoadFires(DateTime dateBegin, DateTime dateEnd)
+        {
+            using (var context = new YasenOldEntities())
+            {
+                return context.Fires
+                    .Include("Dinamika.PeopleWork")
+                    .Include("Leshoz").Include("Lesvo").Include("Zona").Include("Prich").Include("Spob")
+                    .Where(f => f.tSoob >= dateBegin && f.tSoob <= dateEnd)
+                    .ToList();
+            }
         }
 
         // Вспомогательный класс для формирования строк отчета

@@ -23,6 +23,9 @@ namespace Priravo.Report.Initialization
             try
             {
                 _progress = 10;
+                // The manager is registered by the first step that needs it.
+                if (!RC.IsRegistered<IReportGeneratorManager>())
+                    RC.Register<IReportGeneratorManager>(new ReportGeneratorManager());
                 var manager = RC.Get<IReportGeneratorManager>();
                 manager.Register(nameof(Form67OIPReport), new[] { "Common" }, new Form67OIPReport());
                 manager.Register(nameof(Form8AviaReport), new[] { "Regional" }, new Form8AviaReport());

@@ -1,6 +1,7 @@
 using Priravo.Client.Interfaces;
 using Priravo.Client.Linking;
 using Priravo.Client.Logic;
+using Priravo.Client.Model;
 using Priravo.Common.Interfaces;
 using Data.Galretia.Model;
 using Data.Galretia.Model.Old;
@@ -17,7 +18,8 @@ namespace Priravo.Client.Initialization
 {
     /// <summary>
     /// Start-up stage that connects to the messaging service when linking is enabled and finds out
-    /// whether the abonent prefix has mobile abonents.
+    /// whether the abonent prefix has mobile abonents; registers the map drawer (IMapDrawer) for
+    /// those abonents.
     /// </summary>
     public class LinkingInitialization : IScreenInitialization
     {
@@ -77,6 +79,14 @@ namespace Priravo.Client.Initialization
                 // Only abonents whose group exists and is marked as moving count, matched on the
                 // two-character prefix.
                 assoc.HaveMobileAbonents = RC.GetContext<YasenOldEntities>().GetListExt<C_Abonent, string>(q => q.Where(x => x.cVip.StartsWith(partAbVip) && x.C_AbonentGroup != null && x.C_AbonentGroup.bMoving == true).Select(y => y.id)).Count > 0;
+                // The map drawer the screens take from RC: the abonents of the same prefix, the
+                // branch's own abonent (by its number) as the local one.
+                var abonents = RC.GetContext<YasenOldEntities>().GetList<C_Abonent>(q => q.Include("C_AbonentGroup").Where(x => x.cVip.StartsWith(partAbVip)));
+                var local = abonents.FirstOrDefault(x => x.cVip == assoc.AbonentNumber);
+                RC.Register<IMapDrawer>(new MapDrawer(disp, abonents.Where(x => x != local).Select(x => new DrawAbonent(x)).ToList(), local == null ? null : new DrawAbonent(local)));
+                // A branch receiving its mobile abonents' tracking draws their fixes on the navigation map.
+                if (!assoc.IsMobile && assoc.HaveMobileAbonents && !RC.IsRegistered<NavigationController>())
+                    RC.Register(new NavigationController());
                 progress = 100;
             }
             catch (UIException e)

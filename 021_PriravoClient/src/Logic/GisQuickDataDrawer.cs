@@ -11,12 +11,12 @@ using Torsalin.GisLogic;
 
 using Priravo.Client.Model;
 using Torsalin.Common.Notification;
-using Torsalin.UI.Core;
+//using Torsalin.UI.Core; // declared nowhere, nothing here uses it
 using Torsalin.UI.Notification;
 using Data.Gis.Model.BaseObject;
 using Torsalin.Enums;
 using System.Collections;
-using Torsalin.Events.Manager;
+//using Torsalin.Events.Manager; // declared nowhere, nothing here uses it
 using Data.Gis.Model.MapController;
 using Data.Gis.Model.Utility;
 using Data.Common.Model;
@@ -24,13 +24,13 @@ using Priravo.Client.Interfaces;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
 using Data.Gis.Model.GeoObject.Geometries;
-using Torsalin.Common.Extention;
+//using Torsalin.Common.Extention; // declared nowhere, nothing here uses it
 using Priravo.Common.Model.Adjustments;
 
 using Data.Gis.Model.Style;
 using Priravo.Common.ViewModel;
 using Torsalin.Exceptions;
-using Torsalin.Common.Model;
+//using Torsalin.Common.Model; // declared nowhere, nothing here uses it
 using Torsalin.Interfaces.Environment;
 
 
@@ -93,7 +93,7 @@ namespace Priravo.Client.Logic
                     // The server returns the GPS points of the flight and a string. The cast
                     // assumes the reply has exactly this tuple type; any other reply throws and
                     // lands in the general catch.
-                    var retVal = (Tuple<IList<gpsPoint>, String>)RC.Get<ClientTrackingMessageProcess>().SendMessageToServer("gettrackingunit", "", new object[] { "", Helpers.GetByteId(bflight.id), true });
+                    var retVal = (Tuple<IList<gpsPoint>, String>)RC.Get<ClientTrackingMessageProcess>().SendMessageToServer("gettrackingunit", "", new object[] { "", Data.Gis.Model.Utility.Helpers.GetByteId(bflight.id), true });
                     TrackingUnit tUnit;
                     DrawAbonent dAb = null;
                     // First() is called only after Any(), so a flight with no points gets no
@@ -176,7 +176,7 @@ namespace Priravo.Client.Logic
                 {
                     Date = DateTime.Now,
                     IsMass = false,
-                    Level = (short)Torsalin.UI.Notification.NotificationLevel.Info,
+                    Level = (short)Torsalin.Common.Notification.NotificationLevel.Info,
                     Message = String.Format("Отображено треков - {0}", listTrackingUnit.Count),
                     NotificationGroupId = Guid.NewGuid(),
                     NotificationId = Guid.NewGuid(),
@@ -465,7 +465,7 @@ namespace Priravo.Client.Logic
 
                 IClientContext data = RC.GetContext<YasenOldEntities>();
                 IList<Leshoz> lesh;
-                IList<ISDMFire> isdmFire;
+                IList<Data.Galretia.Model.Old.ISDMFire> isdmFire;
                 if (RC.Get<IPriravoAssociation>().BranchType != PriravoBranchType.NC)
                 {
                     string subjCod = RC.Get<IPriravoAssociation>().SubjectCode;
@@ -474,7 +474,7 @@ namespace Priravo.Client.Logic
                     // A fire is included when it overlaps the period: first fixed before the end,
                     // and either not liquidated or liquidated on or after the start. It must also
                     // have been first fixed within the years the period spans.
-                    isdmFire = data.GetList<ISDMFire>(m => m
+                    isdmFire = data.GetList<Data.Galretia.Model.Old.ISDMFire>(m => m
                            .Include("ISDMFireState")
                            .Include("ISDMFireZona")
                            .Include("ISDMFireExclusionReason")
@@ -493,7 +493,7 @@ namespace Priravo.Client.Logic
                     lesh = data.GetList<Leshoz>(m => m.OrderBy(o => o.name_lesh)
                            .Where(x => x.cod_lesvo == "00" && x.Ter.Okrug.cod.Trim() == okrugCode
                                     && x.Year >= begin.Year && x.Year <= end.Year));
-                    isdmFire = data.GetList<ISDMFire>(m => m
+                    isdmFire = data.GetList<Data.Galretia.Model.Old.ISDMFire>(m => m
                            .Include("ISDMFireState")
                            .Include("ISDMFireZona")
                            .Include("ISDMFireExclusionReason")
@@ -528,7 +528,7 @@ namespace Priravo.Client.Logic
                 {
                     Date = DateTime.Now,
                     IsMass = false,
-                    Level = (short)Torsalin.UI.Notification.NotificationLevel.Info,
+                    Level = (short)Torsalin.Common.Notification.NotificationLevel.Info,
                     Message = String.Format("Отображено пожаров ИСДМ - {0}", isdmFire.Count),
                     NotificationGroupId = Guid.NewGuid(),
                     NotificationId = Guid.NewGuid(),
@@ -627,7 +627,7 @@ namespace Priravo.Client.Logic
                 {
                     Date = DateTime.Now,
                     IsMass = false,
-                    Level = (short)Torsalin.UI.Notification.NotificationLevel.Info,
+                    Level = (short)Torsalin.Common.Notification.NotificationLevel.Info,
                     Message = String.Format("Отображено пожаров субъекта - {0}", listOfFires.Count - noCootNum - noDinamicsCount),
                     NotificationGroupId = Guid.NewGuid(),
                     NotificationId = Guid.NewGuid(),

@@ -22,7 +22,7 @@ using System.Windows.Threading;
 using Torsalin.Common.Querying;
 using Priravo.Common.Model;
 using Torsalin.Interfaces.Environment;
-using Priravo.Common.Extension;
+//using Priravo.Common.Extension;
 
 namespace Priravo.Client.Logic
 {

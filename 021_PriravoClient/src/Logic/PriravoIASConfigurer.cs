@@ -236,9 +236,9 @@ namespace Priravo.Client.Logic
                     var updateServer = rootUpdate.Elements("parameter").FirstOrDefault(x => x.Attribute("name").Value == "UpdateServer");
                     // The server value is compared with a fixed target and rewritten only when it
                     // differs, so repeated runs cause no restart.
-                    if(updateServer != null && updateServer.Attribute("value").Value != "203.0.113.10")
+                    if(updateServer != null && updateServer.Attribute("value").Value != "127.0.0.1")
                     {
-                        updateServer.Attribute("value").Value = "203.0.113.10";
+                        updateServer.Attribute("value").Value = "127.0.0.1";
                         updateConfigProp = new Property("ConfigurationString", (rootUpdate.ToString()));
                         mServer.SetProperty("UpdateTaskService2", updateConfigProp);
                         isModified = true;

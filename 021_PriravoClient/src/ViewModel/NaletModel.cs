@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -27,6 +28,35 @@ namespace Priravo.Client.ViewModel
 			NaletLich = new ObservableCollection<NaletLichModel>((nalet.NaletLich ?? Enumerable.Empty<NaletLich>()).Select(x => new NaletLichModel(x)));
 			NaletGruppa = new ObservableCollection<NaletGruppaModel>((nalet.NaletGruppa ?? Enumerable.Empty<NaletGruppa>()).Select(x => new NaletGruppaModel(x)));
 			NaletOsmotr = new ObservableCollection<NaletOsmotrModel>((nalet.NaletOsmotr ?? Enumerable.Empty<NaletOsmotr>()).Select(x => new NaletOsmotrModel(x)));
+			if (nalet.VS != null)
+			{
+				vsIdent = string.Format("{0}, {1}", nalet.VS.Marka != null && nalet.VS.Marka.Marka1 != null ? nalet.VS.Marka.Marka1.Trim() : null, nalet.VS.cNum != null ? nalet.VS.cNum.Trim() : null);
+				if (nalet.VS.Dogovor != null)
+					vsIdent += ", " + string.Format("дог-р № {0} от {1}", nalet.VS.Dogovor.cNum, nalet.VS.Dogovor.dDate.ToShortDateString());
+			}
+		}
+
+		private string vsIdent;
+
+		/// <summary>
+		/// Воздушное судно налёта: марка, номер и договор
+		/// </summary>
+		public string VsIdent
+		{
+			get { return vsIdent; }
+			set
+			{
+				vsIdent = value;
+				OnPropertyChanged("VsIdent");
+			}
+		}
+
+		/// <summary>
+		/// Судно и дата полёта
+		/// </summary>
+		public string DisplayName
+		{
+			get { return Nalet.DisplayName; }
 		}
 
 		#region INotifyPropertyChanged Members
@@ -110,6 +140,32 @@ namespace Priravo.Client.ViewModel
 		{
 			get { var ls = Worker; return ls == null ? null : ls.cName; }
 		}
+
+		/// <summary>
+		/// Учитывать группу в отчёте (столбец ConsiderInReport, 1 - да)
+		/// </summary>
+		public bool ConsiderInReport
+		{
+			get { return NaletGruppa.ConsiderInReport.GetValueOrDefault() != 0; }
+			set
+			{
+				NaletGruppa.ConsiderInReport = value ? 1 : 0;
+				OnPropertyChanged("ConsiderInReport");
+			}
+		}
+
+		// n1..n6 - время налёта по группам оплаты, в минутах (как NaletWork.nTime).
+		public TimeSpan FlightTimeGrp1 { get { return TimeSpan.FromMinutes((double)NaletGruppa.n1.GetValueOrDefault()); } }
+
+		public TimeSpan FlightTimeGrp2 { get { return TimeSpan.FromMinutes((double)NaletGruppa.n2.GetValueOrDefault()); } }
+
+		public TimeSpan FlightTimeGrp3 { get { return TimeSpan.FromMinutes((double)NaletGruppa.n3.GetValueOrDefault()); } }
+
+		public TimeSpan FlightTimeGrp4 { get { return TimeSpan.FromMinutes((double)NaletGruppa.n4.GetValueOrDefault()); } }
+
+		public TimeSpan FlightTimeGrp5 { get { return TimeSpan.FromMinutes((double)NaletGruppa.n5.GetValueOrDefault()); } }
+
+		public TimeSpan FlightTimeGrp6 { get { return TimeSpan.FromMinutes((double)NaletGruppa.n6.GetValueOrDefault()); } }
 
 		public NaletGruppaModel(NaletGruppa naletGruppa)
 		{

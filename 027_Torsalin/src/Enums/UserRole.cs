@@ -42,7 +42,31 @@ namespace Torsalin.Enums
         /// Гость
         /// </summary>
         [Description("Гость")]
-        Guest = 4
-        
+        Guest = 4,
+
+        /// <summary>
+        /// Создатель
+        /// </summary>
+        [Description("Создатель")]
+        Creator = 5,
+
+        /// <summary>
+        /// Только чтение
+        /// </summary>
+        [Description("Только чтение")]
+        ReadOnly = 6,
+
+        /// <summary>
+        /// Исполнитель
+        /// </summary>
+        [Description("Исполнитель")]
+        Executor = 7,
+
+        /// <summary>
+        /// Гость-администратор
+        /// </summary>
+        [Description("Гость-администратор")]
+        GuestAdministrator = 8
+
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Torsalin.Interfaces.Statistic;
 
 namespace Torsalin.Statistic
 {
@@ -10,10 +11,10 @@ namespace Torsalin.Statistic
         /// <summary>
         /// Statistics for one event source.
         /// </summary>
-        ICollection<StatisticInfo> GetStatistics(string eventSourceName);
+        ICollection<StatisticEvent> GetStatistics(string eventSourceName);
         /// <summary>
         /// Events of one source instance, keyed by a string in the returned dictionary.
         /// </summary>
-        Dictionary<string, StatisticEventInfo> GetEvents(string eventSourceName, string sourceID);
+        Dictionary<string, StatEventInfo> GetEvents(string eventSourceName, string sourceID);
     }
 }

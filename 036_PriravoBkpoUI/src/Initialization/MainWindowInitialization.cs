@@ -4,39 +4,36 @@ using Torsalin.UI.StartClient;
 using Torsalin.UI.Authentication;
 using Priravo.Client;
 using Utils.Log;
-using Torsalin.UI.Windows;
-using Torsalin.UI.Primitives.Events;
 
 namespace Priravo.Bkpo.UI.Initialization
 {
     /// <summary>
-    /// Post-authentication step that readies the client gateway and then shows the main window.
+    /// Post-authentication step that shows the main window.
     /// </summary>
     public class MainWindowInitialization : IScreenInitialization
     {
         public string Name => "InitializationMainWindow";
 
         /// <summary>
-        /// The gateway manager is requested for its effect only; its result is discarded.
+        /// StartClientForm runs every post-stage even after one has failed, so the main window is
+        /// shown only over a protection file that passes the check (MapXFileMapInizialization).
         /// </summary>
         public ScreenInitStruct Execute(IAuthenticationForm form)
         {
-            ((IClient)Data.Description.DataDescription.Client).Client.GetGateManager();
+            var mapXFileMap = MapXFileMap.Initialize();
+            if (mapXFileMap.Status != MapXFileMapStatus.Ok)
+                return new ScreenInitStruct { Result = false, ErrorMessage = mapXFileMap.ErrorMessage };
 
-            ShowMainWindow();
-            return new ScreenInitStruct { Result = true };
+            ShowMainWindow(form);
+            return new ScreenInitStruct { Result = true, WindowShowed = true };
         }
 
         /// <summary>
-        /// Recovery path: builds a fresh client instead of reusing the existing one, then continues
-        /// as Execute does.
+        /// Recovery path: continues as Execute does.
         /// </summary>
         public ScreenInitStruct TryRepair(IAuthenticationForm form)
         {
-            Data.Description.DataDescription.Client.CreateClient(null);
-
-            ShowMainWindow();
-            return new ScreenInitStruct { Result = true };
+            return Execute(form);
         }
 
         public int Progress => progress;
@@ -45,16 +42,12 @@ namespace Priravo.Bkpo.UI.Initialization
 
         public void SettingsLinkClick(IAuthenticationForm form)
         {
+            // The connection settings window (TabWindow) of the other version is declared nowhere:
+            // the start settings stay in App.config.
             progress = 7;
-            TabWindow tabWindow = new TabWindow(form) { Owner = null };
-            // The window is shown through the WPF dispatcher because it must be created and shown
-            // on the UI thread.
-            System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Send, (System.Windows.Forms.MethodInvoker)delegate { tabWindow.Show(); });
-
-            //Работа с документом не работает в потоке отличном от потока создавшего объект
         }
 
-        private void ShowMainWindow()
+        private void ShowMainWindow(IAuthenticationForm form)
         {
             trace.log("Начало");
             // The main window takes over from the start form: closing it now ends the program.
@@ -64,6 +57,8 @@ namespace Priravo.Bkpo.UI.Initialization
                 System.Windows.Application.Current.MainWindow = window;
                 System.Windows.Application.Current.ShutdownMode = System.Windows.ShutdownMode.OnMainWindowClose;
                 window.Show();
+                // The start form is closed once the stages it runs have returned.
+                System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() => (form as System.Windows.Window)?.Close()));
             }));
         }
     }

@@ -9,15 +9,15 @@ namespace Priravo.Bkpo.UI.Initialization
     public static class StartSteps
     {
         /// <summary>
-        /// The protection file step comes first: without it the main window is never shown.
-        /// The main window step (MainWindowInitialization) follows it once it builds and once
-        /// StartClientForm stops its post-stages at the first failed one (request in 018).
+        /// The protection file step comes first: without it the main window is never shown
+        /// (MainWindowInitialization checks the file again, as StartClientForm runs every post-stage).
         /// </summary>
         public static List<IScreenInitialization> Create()
         {
             return new List<IScreenInitialization>
             {
-                new MapXFileMapInizialization()
+                new MapXFileMapInizialization(),
+                new MainWindowInitialization()
             };
         }
     }

@@ -22,5 +22,9 @@ namespace Priravo.Bkpo.UI.Properties
 		/// <summary>Поправка карты по долготе</summary>
 		[global::System.Configuration.UserScopedSetting, global::System.Configuration.DefaultSettingValue("0")]
 		public double MapLonPower { get { return (double)this["MapLonPower"]; } set { this["MapLonPower"] = value; } }
+
+		/// <summary>Расчёт времени до точки (иначе - по путевым точкам)</summary>
+		[global::System.Configuration.UserScopedSetting, global::System.Configuration.DefaultSettingValue("True")]
+		public bool IsTimeCompute { get { return (bool)this["IsTimeCompute"]; } set { this["IsTimeCompute"] = value; } }
 	}
 }

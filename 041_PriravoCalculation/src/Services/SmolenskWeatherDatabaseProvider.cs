@@ -32,7 +32,7 @@ namespace Priravo.Calculation.Services
         /// The territory and station are fixed in the constructor and the database connection is
         /// opened at once. A failed connection makes construction throw.
         /// </summary>
-        public SmolenskWeatherDatabaseProvider(string datasource = @"203.0.113.27\SQLEXPRESS,49153")
+        public SmolenskWeatherDatabaseProvider(string datasource = @"127.0.0.1\SQLEXPRESS,49153")
         {
             //территорию и метеостанцию возьмем по умолчанию. Этой команды нет в Access- базе 
             this.territoryId = "405h0dGI5";

@@ -124,7 +124,15 @@ namespace Torsalin.Updater.Loader.Controls
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-
+            // The check of the program's updates starts when the control is shown; its result comes to UpdatesChecked.
+            try
+            {
+                RC.Get<ILoader>().CheckNeedUpdate(RC.Get<UpdateProgramInfo>(), UpdatesChecked);
+            }
+            catch (Exception exception)
+            {
+                RC.Get<ILog>().Error(exception, true);
+            }
         }
     }
 }

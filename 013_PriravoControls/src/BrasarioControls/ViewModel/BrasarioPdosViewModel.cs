@@ -183,8 +183,8 @@ namespace Priravo.Controls.BrasarioControls.ViewModel
                 {
                     ExternalId = pdo.Name,
                     CreationDate = pdo.CreationDate,
-                    Latitude = (decimal)pdo.Latitude,
-                    Longitude = (decimal)pdo.Longitude,
+                    Latitude = pdo.Latitude,
+                    Longitude = pdo.Longitude,
                     SmallImageUrl = media?.ThumbnailUrl,
                     ImageUrl = media?.PreviewImageUrl,
                     VideoUrl = media?.Url,
@@ -271,7 +271,7 @@ namespace Priravo.Controls.BrasarioControls.ViewModel
                     // stay null while the method still returns true, because the Okatok is already
                     // set.
                     var ter = context.GetList<Ter>(q => q.Where(x => x.ter1 == okatok.TerCode &&
-                        x.Year == fireHazard.CreationDate.Year)).FirstOrDefault();
+                        x.Year == fireHazard.CreationDate.Value.Year)).FirstOrDefault();
                     fireHazard.Okatok = okatok;
                     fireHazard.Ter = ter;
                     return true;
@@ -309,7 +309,7 @@ namespace Priravo.Controls.BrasarioControls.ViewModel
             if (okatok != null)
             {
                 var ter = clContext.GetList<Ter>(q => q.Where(x => x.ter1 == okatok.TerCode &&
-                    x.Year == fireHazard.CreationDate.Year)).FirstOrDefault();
+                    x.Year == fireHazard.CreationDate.Value.Year)).FirstOrDefault();
                 fireHazard.Okatok = okatok;
                 fireHazard.Ter = ter;
                 return true;

@@ -36,6 +36,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
         ICommand dictionaryChangedCommand;
         List<UIElement> shownElementList = new List<UIElement>();
         IPriravoAssociation priravoAssoc;
+        Action<bool> changeIsDirty;
         public bool IsDirty { get { return false; } }
 
         /// <summary>
@@ -244,7 +245,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     // its parameterless constructor.
                     if (treeViewItem.Type.Equals(EDITOR))
                     {
-                        var definition = (EditorDefinition)RC.GetUnsafe<IGenUIConfigurationManager>().GetConfiguration(Torsalin.MetaData.Configuration.ConfigurationConsumerType.GenUI, string.Empty, treeViewItem.Data);
+                        var definition = (EditorDefinition)RC.GetUnsafe<IGenUIConfigurationManager>().GetConfiguration(Torsalin.MetaData.Configuration.ConfigurationConsumerType.Editor, string.Empty, treeViewItem.Data);
                         view = RC.GetUnsafe<IEditorBuilder>().Build(definition);
                         view.Initialize(null, CardEditMode.Preview, null);
                     }

@@ -124,7 +124,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             get
             {
                 var gisMenuCreator = RC.Get<GisMenuCreator>();
-                return gisMenuCreator.CreateGisMenu(showWindowVisitZoneItem: true);
+                return gisMenuCreator.CreateGisMenu();
             }
         }
 
@@ -367,9 +367,9 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 
                 var card = new RoutePointCard();
                 if (ppmVm != null)
-                    card.Initialize(new Tuple<RoutePoint, Action, GisControls.RouteControls.CardEditMode, Tuple<Action<bool>>>(routePoint, ppmVm.UpdateData, GisControls.RouteControls.CardEditMode.Insert, new Tuple<Action<bool>>(changeIsDirty)));
+                    card.Initialize(new Tuple<RoutePoint, Action, CardEditMode, Tuple<Action<bool>>>(routePoint, ppmVm.UpdateData, CardEditMode.Insert, new Tuple<Action<bool>>(changeIsDirty)));
                 else
-                    card.Initialize(new Tuple<RoutePoint, Action, GisControls.RouteControls.CardEditMode, Tuple<Action<bool>>>(routePoint, null, GisControls.RouteControls.CardEditMode.Insert, new Tuple<Action<bool>>(changeIsDirty)));
+                    card.Initialize(new Tuple<RoutePoint, Action, CardEditMode, Tuple<Action<bool>>>(routePoint, null, CardEditMode.Insert, new Tuple<Action<bool>>(changeIsDirty)));
 
                 PPMCardContent = card;
                 PPMCardContainerVisibility = Visibility.Visible;

@@ -5,7 +5,6 @@ using System.Windows.Data;
 
 using Data.Galretia.Model.Old;
 using Data.Gis.Model.BaseObject;
-using Priravo.Controls.FireControls.ViewModels;
 using Priravo.Controls.FireControls.Model;
 using Data.Gis.Model;
 

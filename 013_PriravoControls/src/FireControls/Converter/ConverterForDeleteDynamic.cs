@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Collections.Generic;
 
 using Data.Galretia.Model.Old;
-using Priravo.Controls.FireControls.ViewModels;
 
 namespace Priravo.Controls.FireControls.Converter
 {

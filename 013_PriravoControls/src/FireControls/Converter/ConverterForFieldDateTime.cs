@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 
 using Data.Galretia.Model.Old;
-using Priravo.Controls.FireControls.ViewModels;
 namespace Priravo.Controls.FireControls.Converter
 {
     /// <summary>

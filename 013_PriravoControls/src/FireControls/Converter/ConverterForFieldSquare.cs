@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Collections.Generic;
 
 using Data.Galretia.Model.Old;
-using Priravo.Controls.FireControls.ViewModels;
 using Priravo.Controls.FireControls.Model;
 
 namespace Priravo.Controls.FireControls.Converter

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Globalization;
 
 using Data.Galretia.Model.Old;
-using Priravo.Controls.FireControls.ViewModels;
 using Priravo.Controls.FireControls.Model;
 
 namespace Priravo.Controls.FireControls.Converter

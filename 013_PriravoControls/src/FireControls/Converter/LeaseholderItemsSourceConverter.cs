@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Data.Galretia.Model.Old;
-using Priravo.Controls.FireControls.ViewModels;
 using Priravo.Controls.FireControls.Model;
 
 namespace Priravo.Controls.FireControls.Converter

@@ -5,6 +5,7 @@ using System.Windows.Data;
 
 using Data.Galretia.Model.Old;
 using Priravo.Calculation;
+using Priravo.Calculation.Model;
 using Torsalin.ReferenceCollector;
 using Torsalin.Interfaces.Environment;
 using Priravo.Common.Model;

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Text;
 
 using Data.Galretia.Model.Old;
-using Priravo.Controls.FireControls.ViewModels;
 using Priravo.Controls.FireControls.Model;
 using Torsalin.ReferenceCollector;
 

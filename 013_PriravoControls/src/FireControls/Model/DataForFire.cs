@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using Priravo.Calculation;
 using Priravo.Common.Interfaces;
 using Priravo.Common.Model;
-using Priravo.Controls.FireControls.ViewModels;
 using Priravo.Controls.SitControls.ViewModels;
 using Data.Galretia.Model.Old;
 using Torsalin.Common.Querying;
@@ -142,7 +141,7 @@ namespace Priravo.Controls.FireControls.Model
                 (ObjectQuery<NaletWork> x) => x.Include("Nalet.VS.Marka").Where(q => q.id_fires == DataFires.id));
 
             srcIntensity = context.GetList(
-                (ObjectQuery<Intensity> x) => x.OrderBy(q => q.Code));
+                (ObjectQuery<Intensity> x) => x.OrderBy(q => q.IntensityId));
 
             srcPrinad = context.GetList(
                 (ObjectQuery<Prinad> x) => x.Where(q => q.act == 1).OrderBy(q => q.pri_kpri));

@@ -1226,7 +1226,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                 if (!Directory.Exists(pathManager.ReportTempPath))
                     Directory.CreateDirectory(pathManager.ReportTempPath);
 
-                using (IExcelWriter excel = excelManager.CreateNew(Path.Combine(reportTempPatch, reportName), OverwriteMode.Replace))
+                using (IExcelWriter excel = excelManager.CreateNew(Path.Combine(reportTempPatch, reportName), OverwriteMode.Overwrite))
                 {
                     // The writer may settle on a different file name than the one requested, so
                     // the name it reports is the one opened afterwards.

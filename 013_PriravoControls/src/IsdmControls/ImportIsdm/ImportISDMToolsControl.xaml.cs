@@ -652,9 +652,9 @@ namespace Priravo.Controls.IsdmControls.ImportIsdm
         {
             // The order is stop, then persist the config, then start. The true flag is passed to
             // Stop and Start only.
-            mServer.InvokeOperation("ServiceManager", "Stop", isdmManager, true);
-            mServer.InvokeOperation("ServiceManager", "SaveServiceConfig", isdmManager);
-            mServer.InvokeOperation("ServiceManager", "Start", isdmManager, true);
+            mServer.InvokeOperation("ServiceManager", "Stop", new object[] { isdmManager, true });
+            mServer.InvokeOperation("ServiceManager", "SaveServiceConfig", new object[] { isdmManager });
+            mServer.InvokeOperation("ServiceManager", "Start", new object[] { isdmManager, true });
         }
 
         /// <summary>
@@ -664,13 +664,13 @@ namespace Priravo.Controls.IsdmControls.ImportIsdm
         private void SetMeteoProperties (ManagementContext mServer)
         {
             Property isdmAutoLoadMeteoProp = mServer.GetProperty(isdmService, isdmAutoLoadMeteo);
-            Property isdmAutoLoadMeteoForecast = mServer.GetProperty(isdmService, isdmAutoLoadMeteoForecast);
+            Property isdmAutoLoadMeteoForecastProp = mServer.GetProperty(isdmService, isdmAutoLoadMeteoForecast);
 
             isdmAutoLoadMeteoProp = new Property(isdmAutoLoadMeteoProp.Name, ctrData.DownloadMeteo);
-            isdmAutoLoadMeteoForecast = new Property(isdmAutoLoadMeteoForecast.Name, ctrData.DownloadMeteoForecast);
+            isdmAutoLoadMeteoForecastProp = new Property(isdmAutoLoadMeteoForecastProp.Name, ctrData.DownloadMeteoForecast);
 
             mServer.SetProperty(isdmService, isdmAutoLoadMeteoProp);
-            mServer.SetProperty(isdmService, isdmAutoLoadMeteoForecast);
+            mServer.SetProperty(isdmService, isdmAutoLoadMeteoForecastProp);
         }
 
         /// <summary>
@@ -740,10 +740,10 @@ namespace Priravo.Controls.IsdmControls.ImportIsdm
         {
             if (entities != null &&
                 entities.Count > 0 &&
-                entities.First().Adjustments.ContainsKey(nameof(Constants.CONSTMeteoAdjustmentNotification)))
+                entities.First().Adjustments.ContainsKey(nameof(MeteoAdjustmentModel.CONSTMeteoAdjustmentNotification)))
             {
                 //обновляем способ метеоинформации
-                meteoAdjustmentModel = entities.First().Adjustments[nameof(Constants.CONSTMeteoAdjustmentNotification)] as MeteoAdjustmentModel;
+                meteoAdjustmentModel = entities.First().Adjustments[nameof(MeteoAdjustmentModel.CONSTMeteoAdjustmentNotification)] as MeteoAdjustmentModel;
 
                 //проверяем и при необходимости отключаем чекбоксы метеоинформации / метеопрогноза
                 RecheckAndReenableMeteoCheckboxes();

@@ -27,6 +27,7 @@ using Data.Gis.Model.GeoObject.Geometries;
 using Torsalin.Common.Notification;
 using Torsalin.Common.Querying;
 using Torsalin.UI.Adjustment;
+using Torsalin.UI.Adjustment.Controls;
 using Torsalin.UI.WPF;
 using MessageBox = Torsalin.UI.WPF.ModalMessageBox.MessageBox;
 using MenuItem = System.Windows.Controls.MenuItem;
@@ -627,7 +628,7 @@ namespace Priravo.Controls.IsdmControls.ViewModel
 					Latitude = (decimal)isdmFireDecorator.Fire.fShirota
 				};
 				var uiPage = RC.Get<IUIPageManager>()
-								.Find("ППМ");
+								.Find("ППМ").FirstOrDefault();
 				RoutePointListViewModel routePointListViewModel = null;
 				// When the route point list page is open, its reload is passed to the card so the
 				// list updates after the point is saved. Otherwise the card gets no callback.

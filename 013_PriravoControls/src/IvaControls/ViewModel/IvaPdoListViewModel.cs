@@ -129,8 +129,8 @@ namespace Priravo.Controls.IvaControls.ViewModel
                 {
                     ExternalId = ivaPdo.PdoId.ToString(),
                     CreationDate = ivaPdo.Discovered,
-                    Latitude = ivaPdo.Latitude ?? 0,
-                    Longitude = ivaPdo.Longitude ?? 0,
+                    Latitude = (double)(ivaPdo.Latitude ?? 0),
+                    Longitude = (double)(ivaPdo.Longitude ?? 0),
                     SmallImageUrl = ivaPdo.PreviewUrl,
                     ImageUrl = ivaPdo.ImageUrl, 
                     VideoUrl = ivaPdo.VideoUrl,
@@ -161,7 +161,7 @@ namespace Priravo.Controls.IvaControls.ViewModel
                         {
                             fireHazard.OkatokId = okatok.OkatokId;
 
-                            Ter ter = clContext.GetList<Ter>(q => q.Where(s => s.Year == fireHazard.CreationDate.Year && s.ter1 == okatok.TerCode)
+                            Ter ter = clContext.GetList<Ter>(q => q.Where(s => s.Year == fireHazard.CreationDate.Value.Year && s.ter1 == okatok.TerCode)
                                 .Take(1)).FirstOrDefault();
                             if (ter != null)
                             {
@@ -191,10 +191,10 @@ namespace Priravo.Controls.IvaControls.ViewModel
                 
                 // An already open card for this fire hazard is reused and brought forward instead
                 // of opening a second one. PdoSource is set to System on both paths.
-                IUIPageContent card = RC.Get<IUIPageManager>().Find(typeof(FireHazardCard).FullName, fireHazard);
+                IUIPage card = RC.Get<IUIPageManager>().Find(typeof(FireHazardCard).FullName, fireHazard);
                 if (card != null)
                 {
-                    FireHazardCard fireHpCard = card as FireHazardCard;
+                    FireHazardCard fireHpCard = card.PageContent as FireHazardCard;
                     if (fireHpCard != null)
                     {
                         fireHpCard.PdoSource = PdoSource.System;
@@ -286,7 +286,7 @@ namespace Priravo.Controls.IvaControls.ViewModel
                 return false;
             }
 
-            Ter ter = clContext.GetList<Ter>(q => q.Where(x => x.ter1 == okatok.TerCode && x.Year == fireHazard.CreationDate.Year))
+            Ter ter = clContext.GetList<Ter>(q => q.Where(x => x.ter1 == okatok.TerCode && x.Year == fireHazard.CreationDate.Value.Year))
                 .FirstOrDefault();
 
             fireHazard.Okatok = okatok;
@@ -353,7 +353,7 @@ namespace Priravo.Controls.IvaControls.ViewModel
             // Ter is matched by the settlement's TerCode and the year of CreationDate.
             // CreationDate is local time, so a record near midnight on New Year can pick the other
             // year's Ter.
-            Ter ter = context.GetList<Ter>(q => q.Where(x => x.ter1 == okatok.TerCode && x.Year == fireHazard.CreationDate.Year))
+            Ter ter = context.GetList<Ter>(q => q.Where(x => x.ter1 == okatok.TerCode && x.Year == fireHazard.CreationDate.Value.Year))
                 .FirstOrDefault();
 
             fireHazard.Okatok = okatok;

@@ -448,11 +448,11 @@ namespace Priravo.Controls.MeteoControls.ViewModels
                     // Active stations of the current territory and year that have no record for
                     // this date get empty rows, so every station appears on the card.
                     var meteostationsForInsert =
-                        context.PreQuery<MeteostationTer>().
+                        context.PreQuery<MeteostationTer>().GetListExt<MeteostationTer>(q => q.
                             Include("Meteostation").Include("Ter").
                             Where(t => t.Ter.ter1.Trim() == territoryCode && t.Ter.Year == currentYear &&
                                        t.Meteostation != null && t.Meteostation.IsActive &&
-                                       !updateMeteostationGuids.Contains(t.MeteostationId)).ToListExt().Select(
+                                       !updateMeteostationGuids.Contains(t.MeteostationId))).Select(
                                            m => m.Meteostation).ToList();
                     foreach (Meteostation meteostation in meteostationsForInsert)
                     {
@@ -503,11 +503,11 @@ namespace Priravo.Controls.MeteoControls.ViewModels
                         meteostationsForUpdate.Select(s => s.MeteostationId).Distinct().ToList();
 
                     var meteostationsForInsert =
-                        context.PreQuery<MeteostationTer>().
+                        context.PreQuery<MeteostationTer>().GetListExt<MeteostationTer>(q => q.
                             Include("Meteostation").Include("Ter").
                             Where(t => t.Ter.ter1.Trim() == territoryCode && t.Ter.Year == currentYear &&
                                        t.Meteostation != null && t.Meteostation.IsActive &&
-                                       !updateMeteostationGuids.Contains(t.MeteostationId)).ToListExt().Select(
+                                       !updateMeteostationGuids.Contains(t.MeteostationId))).Select(
                                            m => m.Meteostation).ToList();
                                            
 

@@ -227,10 +227,10 @@ namespace Priravo.Controls.ServiceControls.AttachDatabase
                             // such a failure is caught by the generic handler, logged only, with
                             // AttachOk unchanged.
                             if (bool.Parse(CsBuilder.IntegratedSecurity))
-                                result = context.InvokeOperation("DataBaseManager", "AttachDatabase", dataSource, null, null, DatabaseName, MdfPath, LdfPath) as string;
+                                result = context.InvokeOperation("DataBaseManager", "AttachDatabase", new object[] { dataSource, null, null, DatabaseName, MdfPath, LdfPath }) as string;
 
                             else
-                                result = context.InvokeOperation("DataBaseManager", "AttachDatabase", dataSource, CsBuilder.UserID, CsBuilder.Password, DatabaseName, MdfPath, LdfPath) as string;
+                                result = context.InvokeOperation("DataBaseManager", "AttachDatabase", new object[] { dataSource, CsBuilder.UserID, CsBuilder.Password, DatabaseName, MdfPath, LdfPath }) as string;
 
                             // The service reports failure by returning a non-empty message; null
                             // or empty means success.

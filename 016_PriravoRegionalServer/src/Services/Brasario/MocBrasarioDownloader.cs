@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using Region = Priravo.Common.Brasario.Model.Region;
 using Camera = Priravo.Common.Brasario.Model.Camera;
-using Group = Priravo.Common.Brasario.Model.Group;
 
 namespace Priravo.Regional.Server.Services.Brasario
 {

@@ -29,4 +29,10 @@ public interface IEditorManager
     /// </summary>
     void OpenEditor(string dodName, EditorKind editorKind, object data, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null);
     void OpenEditor(string dodName, EditorKind editorKind, object data, CardEditMode editMode, Dictionary<string, object> args, IObjectProvider customProvider = null, bool nextToActive = true, string partName = null);
+
+    /// <summary>
+    /// Links the entity to the editors' data context of the given type; false when the entity is
+    /// already held there (linked by another editor).
+    /// </summary>
+    bool LinkEntity(System.Type contextType, object entity);
 }

@@ -42,6 +42,11 @@ namespace Torsalin.GenUI.Services
 
         private readonly List<EditorHolder> editors;
 
+        /// <summary>
+        /// Entities linked to each data context type (by reference).
+        /// </summary>
+        private readonly Dictionary<System.Type, List<object>> linkedEntities = new Dictionary<System.Type, List<object>>();
+
         #endregion
 
         #region Constructor
@@ -141,6 +146,17 @@ namespace Torsalin.GenUI.Services
                 Data = new System.Collections.ArrayList { data, editMode, args, customProvider }
             };
             RC.Get<IUIPageManager>().Open(pageInfo, nextToActive);
+        }
+
+        public bool LinkEntity(System.Type contextType, object entity)
+        {
+            List<object> entities;
+            if (!linkedEntities.TryGetValue(contextType, out entities))
+                linkedEntities[contextType] = entities = new List<object>();
+            if (entities.Any(x => ReferenceEquals(x, entity)))
+                return false;
+            entities.Add(entity);
+            return true;
         }
 
         public void Execute(IActionUnit action)

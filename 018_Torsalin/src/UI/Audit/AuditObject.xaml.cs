@@ -100,20 +100,19 @@ namespace Torsalin.UI.Audit
             this.context = context;
             this.currentAudit = currentAudit;
             this.ctrUserCombo.ItemsSource = Users;
-            // First throws InvalidOperationException when no user has IDUser equal to idWhom,
+            // First throws InvalidOperationException when no user has UserId equal to the entry's UserId,
             // including when Users is still the empty default list, so Users must be filled before
             // Initialize is called.
-            ctrUserCombo.SelectedItem = Users.First(l => l.IDUser == currentAudit.idWhom);
+            ctrUserCombo.SelectedItem = Users.First(l => l.UserId == currentAudit.UserId);
             // The range is one whole day: an action at 14:30 on the 5th gives BeginDate 00:00 on
             // the 5th and EndDate 00:00 on the 6th.
-            BeginDate = currentAudit.dateTimeAction.Date;
-            EndDate = currentAudit.dateTimeAction.Date.AddDays(1);
+            BeginDate = currentAudit.Date.Date;
+            EndDate = currentAudit.Date.Date.AddDays(1);
 
-            // Only an entry that refers to an object by one of the three reference kinds gets its
+            // Only an entry that refers to an object (by Guid or by its string/number id) gets its
             // protocol shown; the filter is applied in every case.
-            if (currentAudit.reference != null
-                || currentAudit.referenceLong != null
-                || currentAudit.referenceString != null)
+            if (currentAudit.ObjectGuid != null
+                || currentAudit.ObjectId != null)
             {
                 this.ShowProtocol();
             }

@@ -49,7 +49,8 @@ namespace Torsalin.UI.Log {
         }        
 
         public override void PageContentLoaded() {
-
+            // The log file list is read when the page is shown; the refresh button reads it again.
+            refreshFileList();
         }
         public override string GetPageTitle() {
             return "Система контроля доступа";

@@ -56,6 +56,9 @@ namespace Torsalin.UI.Notification
         /// </summary>
         public NotificationTrayIcon()
         {
+            _notifyIcon = new System.Windows.Forms.NotifyIcon { Icon = Icon.ExtractAssociatedIcon(System.Windows.Forms.Application.ExecutablePath) };
+            balon = new NotificationBalloon();
+            postInitialize();
         }
 
         /// <summary>
@@ -326,6 +329,16 @@ namespace Torsalin.UI.Notification
                 g.Dispose();
             }
         }
+        /// <summary>
+        /// The tray icon follows the element's Visibility (hidden or collapsed hides it).
+        /// </summary>
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == VisibilityProperty && _notifyIcon != null)
+                _notifyIcon.Visible = Visibility == Visibility.Visible;
+        }
+
         public void Dispose()
         {
             // Call the protected Dispose method.

@@ -7,26 +7,26 @@ using System.Collections.Generic;
 
 
 using Priravo.Common.Interfaces;
-using Torsalin.ClientCommand.DataBinding;
-using Torsalin.Common.GeoData;
-using Torsalin.Common.Parameters;
+//using Torsalin.ClientCommand.DataBinding; // declared nowhere, nothing here uses it
+//using Torsalin.Common.GeoData; // declared nowhere, nothing here uses it
+//using Torsalin.Common.Parameters; // declared nowhere, nothing here uses it
 using Torsalin.Common.Reporting;
 using Torsalin.Common.Security;
-using Torsalin.Common.Metadata;
+//using Torsalin.Common.Metadata; // declared nowhere, nothing here uses it
 using Torsalin.Common;
-using Torsalin.Common.Dialog;
-using Torsalin.Common.Localization;
-using Torsalin.Common.Forms;
-using Torsalin.Common.DataExcel;
-using Torsalin.Common.Tasks;
+//using Torsalin.Common.Dialog; // declared nowhere, nothing here uses it
+//using Torsalin.Common.Localization; // declared nowhere, nothing here uses it
+//using Torsalin.Common.Forms; // declared nowhere, nothing here uses it
+//using Torsalin.Common.DataExcel; // declared nowhere, nothing here uses it
+//using Torsalin.Common.Tasks; // declared nowhere, nothing here uses it
 using Torsalin.MetaData.Interfaces;
 
-using Priravo.Client;
+//using Priravo.Client; // declared nowhere, nothing here uses it
 using Priravo.Common;
-using Priravo.Common.Dictionaries;
-using Priravo.Common.Reporting;
-using Priravo.Common.Dialog;
-using Priravo.Common.Services;
+//using Priravo.Common.Dictionaries; // declared nowhere, nothing here uses it
+//using Priravo.Common.Reporting; // declared nowhere, nothing here uses it
+//using Priravo.Common.Dialog; // declared nowhere, nothing here uses it
+//using Priravo.Common.Services; // declared nowhere, nothing here uses it
 
 using Torsalin.UI.WPF.Common;
 

@@ -5,8 +5,16 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 namespace Torsalin.Common.Collections
 {
-    public partial class NotifyPropertyChangedObservableCollection<T> : ObservableCollection<T>
+    public partial class NotifyPropertyChangedObservableCollection<T> : ObservableCollection<T>, IDisposable
     {
+        /// <summary>
+        /// Clears the collection; ClearItems detaches the item PropertyChanged handlers.
+        /// </summary>
+        public void Dispose()
+        {
+            Clear();
+        }
+
         /// <summary>
         /// Raised when a property of an item held in the collection changes, carrying that item and
         /// the property name.

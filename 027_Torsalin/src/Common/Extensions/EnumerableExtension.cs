@@ -27,6 +27,20 @@ namespace Torsalin.Common.Extensions
             return System.Linq.Enumerable.Union(first, second, new LambdaComparer<T>(equality, hash));
         }
 
+        /// <summary>
+        /// Removes every item the predicate matches; returns how many were removed.
+        /// </summary>
+        public static int RemoveWhere<T>(this ICollection<T> source, Func<T, bool> predicate)
+        {
+            var matched = new List<T>();
+            foreach (var item in source)
+                if (predicate(item))
+                    matched.Add(item);
+            foreach (var item in matched)
+                source.Remove(item);
+            return matched.Count;
+        }
+
         private sealed class LambdaComparer<T> : IEqualityComparer<T>
         {
             private readonly Func<T, T, bool> equality;

@@ -5,6 +5,7 @@ namespace Torsalin.Common.Reporting
     using System.Diagnostics;
     using System.Linq;
     using System.Reflection;
+    using System.Threading;
     using System.Threading.Tasks;
 
     using Torsalin.Common.Extensions;
@@ -14,7 +15,7 @@ namespace Torsalin.Common.Reporting
     {
         private Executor executor;
 
-        private ThreadPool threadPool;
+        private Torsalin.Common.Threading.ThreadPool threadPool;
 
         private bool disposed;
 
@@ -29,16 +30,14 @@ namespace Torsalin.Common.Reporting
         /// </summary>
         public ReportGeneratorManager()
         {
-            // Pool starts with 1 thread and is allowed to grow and shrink within the configured
-            // bounds as report runs queue up.
-            this.threadPool = ThreadPool.Create(1, 50, 100);
-            this.threadPool.AutoGrowth = true;
-            this.threadPool.AutoShrink = true;
+            // The pool starts a worker for each queued report run, up to 50, and ends idle workers;
+            // at most 100 runs wait in its queue.
+            this.threadPool = new Torsalin.Common.Threading.ThreadPool(50, 100);
 
-            // The second argument is a predicate that here answers false for every task.
+            // The second argument (checkUniqueness) is false: the same task may be queued again.
             this.executor = new Executor(
                 this.threadPool,
-                large => false);
+                false);
 
             // Started in the constructor, so asynchronous Execute can queue work immediately after
             // construction.
@@ -72,12 +71,12 @@ namespace Torsalin.Common.Reporting
                 if (this.executor != null)
                 {
                     // Stopping is asynchronous, so Dispose returns before the executor and pool
-                    // are released; if the stop faults or reports anything but Success, both are
-                    // left undisposed.
-                    this.executor.StopAsync().ContinueWith(
+                    // are released; if the stop faults, both are left undisposed.
+                    var executorToStop = this.executor;
+                    Task.Factory.StartNew(() => executorToStop.Stop(Timeout.Infinite)).ContinueWith(
                                                            t =>
                                                            {
-                                                               if (t.IsFaulted || t.Result != ActionResult.Success)
+                                                               if (t.IsFaulted)
                                                                {
                                                                    return;
                                                                }
@@ -243,7 +242,7 @@ namespace Torsalin.Common.Reporting
                 executor.PendingTasks.Where(t => t is ReportGeneratorManagerTask && ((ReportGeneratorManagerTask)t).Name == name))
             {
                 // Each cancellation waits at most 200 ms.
-                executor.CancelAsync(runnable, waitTimeout: 200);
+                executor.Cancel(runnable, waitTimeout: 200);
             }
         }
 
@@ -292,7 +291,8 @@ namespace Torsalin.Common.Reporting
                 this.callback = callback;
                 this.state = state;
                 this.openAfterExecute = openAfterExecute;
-                this.State = TaskState.Pending;
+                // Not yet given to the pool; the pool marks it Pooled.
+                this.State = TaskState.Unknown;
             }
 
             /// <summary>
@@ -303,12 +303,22 @@ namespace Torsalin.Common.Reporting
             #region Implementation of IRunnable
 
             /// <summary>
-            /// The generator receives the completion delegate and this.state; Run itself does not
-            /// wait, so the callback may fire on whatever thread the generator chooses.
+            /// Runs the generator on the pool thread; the callback gets its result path or its
+            /// error on that thread.
             /// </summary>
             public void Run()
             {
-                ((ReportGeneratorHolder)this.holder).Generator.Execute(this.args,
+                string result = null;
+                Exception error = null;
+                try
+                {
+                    result = ((ReportGeneratorHolder)this.holder).Generator.Execute(this.args);
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                ((Action<string, Exception>)(
                                                                        (g, e) =>
                                                                        {
                                                                            if (this.callback != null)
@@ -326,8 +336,7 @@ namespace Torsalin.Common.Reporting
                                                                                // thread or the generator's completion path.
                                                                                Task.Factory.StartNew(InternalShow, g);
                                                                            }
-                                                                       },
-                                                                       this.state);
+                                                                       }))(result, error);
             }
 
             public TaskState State { get; set; }

@@ -223,6 +223,18 @@ namespace Torsalin.Common.Threading
 		/// <summary>
 		/// Number of tasks the pool is running at the moment.
 		/// </summary>
+		/// <summary>
+		/// Tasks handed to the pool that have not started yet.
+		/// </summary>
+		public IList<IRunnable> PendingTasks {
+			get {
+				lock (tasks)
+				{
+					return tasks.FindAll(t => t.State == TaskState.Pooled).ToArray();
+				}
+			}
+		}
+
 		public uint ActiveThreadsCount {
 			get {
 				lock (tasks)

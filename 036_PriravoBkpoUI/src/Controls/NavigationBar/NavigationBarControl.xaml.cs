@@ -18,6 +18,14 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar
         }
 
         /// <summary>
+        /// Компас остаётся кругом: высота его поля равна ширине
+        /// </summary>
+        public void UpdateSize()
+        {
+            KompasControl.Height = KompasControl.Width;
+        }
+
+        /// <summary>
         /// Toggles the satellite count. While it is hidden, the coordinate stack spans both grid
         /// columns.
         /// </summary>

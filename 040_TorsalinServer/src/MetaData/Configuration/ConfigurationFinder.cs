@@ -5,7 +5,6 @@ namespace Torsalin.Server.MetaData.Configuration
   using Torsalin.MetaData.Configuration;
   using Torsalin.MetaData.Configuration.Editor;
   using Torsalin.Server.MetaData.Interfaces;
-  using Torsalin.MetaData.Configuration.Exceptions;
 
   public class ConfigurationFinder : IConfigurationFinder 
   {

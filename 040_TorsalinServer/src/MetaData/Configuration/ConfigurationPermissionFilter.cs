@@ -6,9 +6,6 @@ namespace Torsalin.Server.MetaData.Configuration
   using Torsalin.MetaData.Configuration;
   using Torsalin.MetaData.Configuration.Arrangement;
   using Torsalin.MetaData.Configuration.Editor;
-  using Torsalin.MetaData.Configuration.Editor.ASList;
-  using Torsalin.MetaData.Configuration.Editor.Models;
-  using Torsalin.MetaData.Configuration.Exceptions;
   using Torsalin.MetaData.Interfaces;
   using Torsalin.Server.MetaData.Interfaces;
   using System;

@@ -1,4 +1,3 @@
-using Torsalin.Server.Reader.Cutter;
 using Torsalin.Interfaces.Environment;
 
 namespace Torsalin.Server.MetaData.Interfaces

@@ -1,13 +1,9 @@
 using System.Xml.Linq;
 using Torsalin.MetaData.Interfaces;
 using Torsalin.Interfaces.Environment;
-using Torsalin.Server.Reader;
-using Torsalin.MetaData.Configuration.SystemConfiguration;
 using Torsalin.MetaData.Configuration.Report;
-using Torsalin.MetaData.Configuration.UI.Editor;
 using Torsalin.MetaData.Configuration.UI;
 using Torsalin.MetaData.Configuration.DOD;
-using Torsalin.MetaData.Configuration.UI.Part;
 
 namespace Torsalin.Server.MetaData.Interfaces
 {

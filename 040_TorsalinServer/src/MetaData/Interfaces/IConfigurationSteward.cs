@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using Torsalin.MetaData.Configuration.UI;
 using Torsalin.MetaData.Configuration.Report;
-using Torsalin.MetaData.Configuration.Helpers;
 using Torsalin.Common.Data;
 using Torsalin.Interfaces.Environment;
 using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.Server.MetaData.Interfaces;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Interfaces;
-using Torsalin.Server.MetaData.Implemenatation.Caching;
 
 namespace Torsalin.Server.MetaData.Interfaces
 {

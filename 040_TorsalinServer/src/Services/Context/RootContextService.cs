@@ -4,7 +4,6 @@ using System.Xml;
 using System.Xml.Linq;
 using Torsalin.Common.Data;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Station.Services.Context;
 namespace Torsalin.Server.Services.Context
 {
     /// <summary>
@@ -70,7 +69,7 @@ namespace Torsalin.Server.Services.Context
                             setting.InitialCatalog = item.Value;
                             break;
                         case "UserId":
-                            setting.UserId = item.Value;
+                            setting.UserID = item.Value;
                             break;
                         case "Password":
                             setting.Password = item.Value;
@@ -80,7 +79,7 @@ namespace Torsalin.Server.Services.Context
                             // An IntegratedSecurity value that does not parse as a boolean, such
                             // as "yes", leaves the setting's default in place instead of throwing.
                             if (bool.TryParse(item.Value, out integratedSecurity))
-                                setting.IntegratedSecurity = integratedSecurity;
+                                setting.IntegratedSecurity = integratedSecurity.ToString();
                             break;
                         case "Provider":
                             setting.Provider = item.Value;
@@ -120,9 +119,9 @@ namespace Torsalin.Server.Services.Context
             var setting = new DataSourceSetting();
             setting.DataSource = dataSource;
             setting.InitialCatalog = initialCatalog;
-            setting.UserId = userId;
+            setting.UserID = userId;
             setting.Password = password;
-            setting.IntegratedSecurity = integratedSecurity;
+            setting.IntegratedSecurity = integratedSecurity.ToString();
             setting.Provider = provider;
             SetDataSourceSetting(name, setting);
         }
@@ -144,7 +143,7 @@ namespace Torsalin.Server.Services.Context
                         new XAttribute("Name", x.Key),
                         new XAttribute("DataSource", x.Value.DataSource),
                         new XAttribute("InitialCatalog", x.Value.InitialCatalog),
-                        new XAttribute("UserId", x.Value.UserId),
+                        new XAttribute("UserId", x.Value.UserID),
                         new XAttribute("Password", x.Value.Password),
                         new XAttribute("IntegratedSecurity", x.Value.IntegratedSecurity),
                         new XAttribute("Provider", x.Value.Provider)))

@@ -43,7 +43,7 @@ namespace Torsalin.Server.Services.Core
 
         public PreRequirementsManager()
         {
-            log = Log.Logger;
+            log = Logger.GetLogger(GetType());
         }
 
         #endregion

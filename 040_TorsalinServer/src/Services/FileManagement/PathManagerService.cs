@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Utils;
-using Torsalin.Configuration;
 using Torsalin.Server.Management;
-using ServerConfiguration = Torsalin.Server.Configuration.ServerConfiguration;
 
 namespace Torsalin.Server.Services.FileManagement
 {
@@ -122,7 +120,7 @@ namespace Torsalin.Server.Services.FileManagement
 			{
 				if (!tryCreate)
 				{
-					Log.Fatal("Directory not found ");
+					Logger.GetLogger(GetType()).Fatal("Directory not found ");
 					return "";
 				}
 				// Creates any missing parent folders too, and throws if the path is invalid or

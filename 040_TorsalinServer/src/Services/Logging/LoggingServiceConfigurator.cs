@@ -1,6 +1,5 @@
 using System.Xml;
 using Torsalin.Common.Logging;
-using Torsalin.Configuration;
 using Torsalin.Server.Configuration;
 using Torsalin.Server.Services.FileManagement;
 

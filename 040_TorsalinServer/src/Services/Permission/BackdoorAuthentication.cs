@@ -6,15 +6,11 @@ using Torsalin.Enums;
 using Torsalin.Interfaces.Environment;
 using System.Collections.Generic;
 using Torsalin.Common.Logging;
-using Torsalin.Server.Environment;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
-using Torsalin.Server.Management.Extensions;
 using Torsalin.Common.Querying;
-using Torsalin.Common.FileSystem;
 using Torsalin.Common.Data;
 using Torsalin.Server.Management;
-using Torsalin.Server.Data;
 
 
 
@@ -26,7 +22,7 @@ namespace Torsalin.Server.Services.Permission
 	public class BackdoorAuthentication : MarshalByRefObject, IAuthentication, IDisposable
 	{
 		private string donglesPath = "";
-		private Logger log = LogManager.GetLogger(typeof(TorsalinHost));
+		private Logger log = LogManager.GetLogger(typeof(BackdoorAuthentication));
 		private bool disposed;
 
 		Dictionary<string, BDUser> usersHash;

@@ -2,6 +2,7 @@ using Torsalin.Common;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Reporting;
 using Torsalin.Server.Management;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.Server.Services.Reporting
 {
@@ -11,26 +12,25 @@ namespace Torsalin.Server.Services.Reporting
     public class ExcelManagerService : ServiceBasis
     {
         /// <summary>
-        /// Service for report templates; every lifecycle step only defers to the base service.
+        /// Service for report templates: registers the Excel manager (IExcelManager) that the
+        /// server's reports take from RC while the service is initialized.
         /// </summary>
         protected override void InitializeService()
         {
-            base.InitializeService();
+            RC.Register<IExcelManager>(new ExcelManager());
         }
 
         protected override void StartService()
         {
-            base.StartService();
         }
 
         protected override void StopService()
         {
-            base.StopService();
         }
 
         protected override void UnInitializeService()
         {
-            base.UnInitializeService();
+            RC.Unregister<IExcelManager>();
         }
     }
 }

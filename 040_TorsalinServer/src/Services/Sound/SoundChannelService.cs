@@ -1,10 +1,8 @@
 using System.ServiceModel;
 using Torsalin.Common.Logging.Exceptions;
 using Torsalin.Common.Logging;
-using Torsalin.Common.Sound;
 using Torsalin.Common.Querying;
 using Torsalin.Server.Management;
-using Torsalin.Common.Logging.EventArgs;
 
 namespace Torsalin.Server.Services.Sound
 {

@@ -370,7 +370,7 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
 			else if (yearId == 3) currentYear = -1;
 			// Only active aircraft on active contracts whose contract year matches are offered. A
 			// year of -1 drops the year condition.
-			VsDogovorList = new ObservableCollection<VsDogovorModel> (RC.GetContext<YasenOldEntities>().GetList<VS>(q => q.Include("Marka").Include("Dogovor.Podr").Where(x => x.lAct && x.Dogovor.lAct && (x.Dogovor.dDate.Year == currentYear || currentYear == -1)).OrderBy(x => x.Marka.Marka1)).ToList().Select(x => new VsDogovorModel (x)));
+			VsDogovorList = new ObservableCollection<VsDogovorModel> (RC.GetContext<YasenOldEntities>().GetList<VS>(q => q.Include("Marka").Include("Dogovor.Podr").Where(x => x.lAct == true && x.Dogovor.lAct == true && (x.Dogovor.dDate.Year == currentYear || currentYear == -1)).OrderBy(x => x.Marka.Marka1)).ToList().Select(x => new VsDogovorModel (x)));
 			RaisePropertyChanged("VsDogovorList");
 			NaletAdjustment = new NaletAdjustmentModel();
 			RC.Get<IAdjustmentSaver>().Fill(NaletAdjustment);

@@ -90,7 +90,7 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
         {
             try
             {
-                RC.GetUnsafe<IEditorManager>().OpenEditor("DataOwnerQueryAbonent");
+                RC.GetUnsafe<IEditorManager>().OpenEditor("DataOwnerQueryAbonent", null);
             }
             catch (UIException ex)
             {
@@ -110,7 +110,7 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
             {
                 // Throws a NullReferenceException, caught below, when nothing is selected. The
                 // card always opens read-only from this command.
-                RC.GetUnsafe<IEditorManager>().OpenEditor("DataOwnerQueryAbonent", objectKey: SelectedItem.DataOwnerQueryAbonentId, editMode: CardEditMode.Preview);
+                RC.GetUnsafe<IEditorManager>().OpenEditor("DataOwnerQueryAbonent", SelectedItem.DataOwnerQueryAbonentId, CardEditMode.Preview, null);
             }
             catch (UIException ex)
             {

@@ -81,6 +81,15 @@ namespace Torsalin.UI.Permission.Model
         private PropertyChangedEventHandler _propertyChanged;
 
         /// <summary>
+        /// Both lists start empty and are filled in place, so bindings keep the same collections.
+        /// </summary>
+        public AccessListByObjectViewModel()
+        {
+            dodsWithAccessByObject = new NotifyPropertyChangedObservableCollection<ObjectDefinition>();
+            userGroups = new NotifyPropertyChangedObservableCollection<UserGroup>();
+        }
+
+        /// <summary>
         /// Flag is the selected ObjectDefinition can be "Read" with the help of "Access List". 
         /// </summary>
         public bool CurrentDodReadAccessByObject

@@ -9,9 +9,9 @@ namespace Torsalin.UI.WPF.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Returns 1 for a list with items and 0 for a null or empty one; a non-null value must
+            // True for a null or empty list, false for one with items; a non-null value must
             // implement IList.
-            return (value == null || ((IList)value).Count == 0) ? 0 : 1;
+            return value == null || ((IList)value).Count == 0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -14,6 +14,26 @@ namespace Torsalin.Common.Collections.Tree
             public T ParentNode { get; private set; }
             public ITreeNodeType Type { get; private set; }
 
+            private TreeNodeLayer<T> child;
+
+            /// <summary>
+            /// The layer of child nodes; Children until a layer builds and sets another one.
+            /// </summary>
+            public TreeNodeLayer<T> Child
+            {
+                get { return child ?? Children; }
+                set { child = value; }
+            }
+
+            /// <summary>
+            /// Parent node (ParentNode), set by the layer the node is added to.
+            /// </summary>
+            public T Parent
+            {
+                get { return ParentNode; }
+                set { ParentNode = value; }
+            }
+
             public TreeNode(Guid id, Guid? parentId, ITreeNodeType type)
             {
                 Id = id;
@@ -53,7 +73,7 @@ namespace Torsalin.Common.Collections.Tree
 
             public T this[Guid id]
             {
-                get { return null; }
+                get { return Child[id]; }
             }
 
             /// <summary>
@@ -62,29 +82,31 @@ namespace Torsalin.Common.Collections.Tree
             /// <param name="nodes">Список узлов</param>
             public virtual void Build(IList<T> nodes, T parent = null)
             { 
-
+                var layer = new TreeNodeLayer<T>((T)this);
+                layer.Build(nodes);
+                Child = layer;
             }
 
-            public virtual bool FilterAndSortDeep(Comparison<T> nodesComparison, Func<T, bool> nodesFilter) { return true; }
+            public virtual bool FilterAndSortDeep(Comparison<T> nodesComparison, Func<T, bool> nodesFilter) { Child.FilterAndSortDeep(nodesComparison, nodesFilter); return true; }
 
             /// <summary>
             /// Поиск в глубину по дереву, от корня
             /// </summary>
             /// <param name="match">Назначение</param>
             /// <returns>Найденный элемент или null</returns>
-            public virtual T FindDeep(Predicate<T> match) { return null; }
+            public virtual T FindDeep(Predicate<T> match) { return Child.FindDeep(match); }
 
             /// <summary>
             /// Плоский список узлов в глубину от root
             /// </summary>
-            public virtual IEnumerable<T> Flatten(bool fromCache = true, bool cache = true) { return null; }
+            public virtual IEnumerable<T> Flatten(bool fromCache = true, bool cache = true) { return Child.Flatten(fromCache, cache); }
 
             /// <summary>
             /// Выполняет действие "action" для нод в дереве при помощи обхода в глубь дерева. Действие выполняется для дерева полностью, 
             /// независимо от результатов действия
             /// </summary>
             /// <param name="action">Действие</param>
-            public void BypassDeep(Action<T> action) { }
+            public void BypassDeep(Action<T> action) { Child.BypassDeep(action); }
 
             /// <summary>
             /// Выполняет действие "action" для нод в дереве при помощи обхода в глубь дерева. Действие выполняется пока лямбда, переданная
@@ -92,7 +114,7 @@ namespace Torsalin.Common.Collections.Tree
             /// </summary>
             /// <param name="doAndStop">Действие</param>
             /// <param name="match">Назначение</param>
-            public bool BypassBack(Func<T, bool> doAndStop, Predicate<T> match = null) { return true; }
+            public bool BypassBack(Func<T, bool> doAndStop, Predicate<T> match = null) { return Child.BypassBack(doAndStop, match ?? (n => true)); }
 
             /// <summary>
             /// Выполняет действие "action" для нод в дереве при помощи обхода в глубь дерева. Действие выполняется пока лямбда, переданная
@@ -100,6 +122,6 @@ namespace Torsalin.Common.Collections.Tree
             /// </summary>
             /// <param name="action">Действие</param>
             /// <param name="match">Назначение</param>
-            public bool BypassBack(Action<T> action, Predicate<T> match = null) { return true; }
+            public bool BypassBack(Action<T> action, Predicate<T> match = null) { return Child.BypassBack(action, match ?? (n => true)); }
     }
 }

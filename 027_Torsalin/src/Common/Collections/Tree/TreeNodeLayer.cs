@@ -62,6 +62,16 @@ namespace Torsalin.Common.Collections.Tree {
       }
 
       // -------------------------------------------------- ---------------- --
+      /// <summary>
+      /// The node this layer hangs under (its ParentNode).
+      /// </summary>
+      public T Owner
+      {
+         get { return ParentNode; }
+         set { ParentNode = value; }
+      }
+
+      // -------------------------------------------------- ---------------- --
       public Guid? ParentId
       {
          [MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,6 +8,11 @@ namespace Data.Dongle.Model
     [DataContract(IsReference = true)]
     public class DongleData
     {
+        /// <summary>
+        /// Журнал работы с ключами (SqlHelper ключей).
+        /// </summary>
+        public static DongleLog _log = new DongleLog();
+
         [DataMember]
         public string DongleDataId { get; set; }
 

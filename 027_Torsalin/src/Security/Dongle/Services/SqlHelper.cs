@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Torsalin.Security.Dongle.Interfaces;
+using Data.Dongle.Model;
 
 namespace Torsalin.Security.Dongle.Services
 {

@@ -1,6 +1,8 @@
 using System;
 using System.Text;
 using Torsalin.Security.Dongle.Client;
+using Torsalin.Security.Dongle.Core;
+using Torsalin.Common.GuardLicense;
 using System.Security.Cryptography;
 using System.IO;
 
@@ -12,7 +14,7 @@ namespace Torsalin.Security.Dongle.Wrappers
     /// </summary>
     public class FileWrapper : IDongleWrapper
     {
-        private string hardwareId;
+        private string hardwareId = "";
 
         public Uri FilePath { get; private set; }
         

@@ -46,6 +46,9 @@ namespace Torsalin.Server.Services.DataBase.Job
                 service.DataSource = configurations["DataSource"];
                 if (configurations.ContainsKey("LogLevel"))
                     service.LogLevel = Torsalin.Server.Configuration.ConfigurationHelpers.ToLogLevel(configurations["LogLevel"]);
+                // The jobs element (one child per job) becomes the service's Configuration.
+                if (data["Configuration"] != null)
+                    service.Configuration = System.Xml.Linq.XElement.Parse(data["Configuration"].OuterXml);
             }
         }
 

@@ -196,10 +196,10 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Card
                 return (emergencyInfo != null)
                     ? string.Format(
                         "Режим ЧС {0} от {1}",
-                        !String.IsNullOrEmpty(emergencyInfo.BeginAct)
-                             ? emergencyInfo.BeginAct.Length > 15
-                                 ? emergencyInfo.BeginAct.Substring(0, 15) + "..."
-                                 : emergencyInfo.BeginAct
+                        !String.IsNullOrEmpty(Convert.ToString(emergencyInfo.BeginAct))
+                             ? Convert.ToString(emergencyInfo.BeginAct).Length > 15
+                                 ? Convert.ToString(emergencyInfo.BeginAct).Substring(0, 15) + "..."
+                                 : Convert.ToString(emergencyInfo.BeginAct)
                              : "",
                         emergencyInfo.BeginDate.HasValue
                              ? emergencyInfo.BeginDate.Value.Date.ToString().Substring(0, 10)
@@ -328,7 +328,7 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Card
                     // Disabling the withdrawal-act field clears EndAct, so the act number never
                     // outlives the end date that enables it.
                     if (!value)
-                        EmergencyInfo.EndAct = "";
+                        EmergencyInfo.EndAct = null;
                     NotifyPropertyChanged("TextBoxNumberOfDeedOfWithdrawalEnable");
                 }
             }

@@ -38,6 +38,62 @@ namespace Torsalin.MetaData.Configuration.UI.Enums
         /// </summary>
         [EnumMember]
         [EnumDisplayName("Позавчера")]
-        DayBeforeYesterday = 3
+        DayBeforeYesterday = 3,
+
+        /// <summary>
+        /// Начало года
+        /// </summary>
+        [EnumMember]
+        [EnumDisplayName("С начала года")]
+        Year = 4,
+
+        /// <summary>
+        /// Начало месяца
+        /// </summary>
+        [EnumMember]
+        [EnumDisplayName("С начала месяца")]
+        Month = 5,
+
+        /// <summary>
+        /// Начало дня
+        /// </summary>
+        [EnumMember]
+        [EnumDisplayName("С начала дня")]
+        Day = 6,
+
+        /// <summary>
+        /// Текущий момент
+        /// </summary>
+        [EnumMember]
+        [EnumDisplayName("Текущий момент")]
+        Hour = 7,
+
+        /// <summary>
+        /// Не задано
+        /// </summary>
+        [EnumMember]
+        [EnumDisplayName("Не задано")]
+        NotDefined = 8,
+
+        /// <summary>
+        /// Последние сутки
+        /// </summary>
+        [EnumMember]
+        [EnumDisplayName("Последние сутки")]
+        PastDay = 9,
+
+        /// <summary>
+        /// Последняя неделя
+        /// </summary>
+        [EnumMember]
+        [EnumDisplayName("Последняя неделя")]
+        PastWeek = 10,
+
+        /// <summary>
+        /// Последний месяц
+        /// </summary>
+        [EnumMember]
+        [EnumDisplayName("Последний месяц")]
+        PastMonth = 11
     }
 }

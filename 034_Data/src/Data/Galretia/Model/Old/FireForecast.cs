@@ -67,6 +67,21 @@ namespace Data.Galretia.Model.Old
         }
         private Fires _fires;
 
+        [DataMember]
+        public TrackableCollection<FireForecastIteration> FireForecastIteration
+        {
+            get
+            {
+                if (_fireForecastIteration == null)
+                {
+                    _fireForecastIteration = new TrackableCollection<FireForecastIteration>();
+                    _fireForecastIteration.CollectionChanged += FixupFireForecastIteration;
+                }
+                return _fireForecastIteration;
+            }
+        }
+        private TrackableCollection<FireForecastIteration> _fireForecastIteration;
+
         #endregion
 
         #region ChangeTracking
@@ -117,6 +132,7 @@ namespace Data.Galretia.Model.Old
         protected virtual void ClearNavigationProperties()
         {
             Fires = null;
+            FireForecastIteration.Clear();
         }
 
         #endregion
@@ -139,6 +155,43 @@ namespace Data.Galretia.Model.Old
                 FiresId = Fires.id;
             }
             ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "Fires", previousValue, Fires);
+        }
+
+        private void FixupFireForecastIteration(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing || e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Move)
+            {
+                return;
+            }
+            if (e.NewItems != null)
+            {
+                foreach (FireForecastIteration item in e.NewItems)
+                {
+                    item.FireForecast = this;
+                    if (ChangeTracker.ChangeTrackingEnabled)
+                    {
+                        if (!item.ChangeTracker.ChangeTrackingEnabled)
+                        {
+                            item.StartTracking();
+                        }
+                        ChangeTracker.RecordAdditionToCollectionProperties("FireForecastIteration", item);
+                    }
+                }
+            }
+            if (e.OldItems != null)
+            {
+                foreach (FireForecastIteration item in e.OldItems)
+                {
+                    if (ReferenceEquals(item.FireForecast, this))
+                    {
+                        item.FireForecast = null;
+                    }
+                    if (ChangeTracker.ChangeTrackingEnabled)
+                    {
+                        ChangeTracker.RecordRemovalFromCollectionProperties("FireForecastIteration", item);
+                    }
+                }
+            }
         }
 
         #endregion

@@ -20,8 +20,8 @@ namespace Data.Galretia.Model.Old
         private DateTime _date;
 
         [DataMember]
-        public Nullable<decimal> WktPolygon { get { return _wktPolygon; } set { if (_wktPolygon != value) { _wktPolygon = value; OnPropertyChanged("WktPolygon"); } } }
-        private Nullable<decimal> _wktPolygon;
+        public string WktPolygon { get { return _wktPolygon; } set { if (_wktPolygon != value) { _wktPolygon = value; OnPropertyChanged("WktPolygon"); } } }
+        private string _wktPolygon;
 
         [DataMember]
         public Guid FireForecastId { get { return _fireForecastId; } set { if (_fireForecastId != value) { _fireForecastId = value; OnPropertyChanged("FireForecastId"); } } }
@@ -30,6 +30,18 @@ namespace Data.Galretia.Model.Old
         [DataMember]
         public Nullable<double> Area { get { return _area; } set { if (_area != value) { _area = value; OnPropertyChanged("Area"); } } }
         private Nullable<double> _area;
+
+        #endregion
+
+        #region Navigation Properties
+
+        [DataMember]
+        public FireForecast FireForecast
+        {
+            get { return _fireForecast; }
+            set { if (!ReferenceEquals(_fireForecast, value)) { var previousValue = _fireForecast; _fireForecast = value; FixupFireForecast(previousValue); OnNavigationPropertyChanged("FireForecast"); } }
+        }
+        private FireForecast _fireForecast;
 
         #endregion
 
@@ -80,6 +92,29 @@ namespace Data.Galretia.Model.Old
 
         protected virtual void ClearNavigationProperties()
         {
+            FireForecast = null;
+        }
+
+        #endregion
+
+        #region Association Fixup
+
+        private void FixupFireForecast(FireForecast previousValue)
+        {
+            if (IsDeserializing) return;
+            if (previousValue != null && previousValue.FireForecastIteration.Contains(this))
+            {
+                previousValue.FireForecastIteration.Remove(this);
+            }
+            if (FireForecast != null)
+            {
+                if (!FireForecast.FireForecastIteration.Contains(this))
+                {
+                    FireForecast.FireForecastIteration.Add(this);
+                }
+                FireForecastId = FireForecast.Id;
+            }
+            ObjectWithChangeTrackerExtensions.RecordReferenceChange(this, "FireForecast", previousValue, FireForecast);
         }
 
         #endregion

@@ -115,8 +115,7 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
                 bytes[3] = (byte)PayloadLength;
                 bytes[4] = TotalPacketsCount;
                 bytes[5] = packetType;
-                // Checksum bytes are zeroed first because the second checksum loop reads bytes 6
-                // and 7.
+                // Checksum bytes 6 and 7 are zeroed first, before the checksums are computed.
                 bytes[6] = 0;
                 bytes[7] = 0;
 
@@ -132,11 +131,11 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
                     for (int i = 0; i < PayloadLength; i++)
                         bytes[6] = (byte)(bytes[6] ^ Payload[i]);
 
-                // Second checksum is marker XOR first checksum XOR header bytes 2-7, with byte 7
-                // still 0 at that point.
+                // Second checksum is marker XOR first checksum XOR header bytes 2-6; byte 7, the
+                // checksum itself, is left out of the loop.
                 bytes[7] = (byte)(bytes[0] ^ bytes[6]);
 
-                for (int i = 2; i < HeaderLength; i++)
+                for (int i = 2; i < HeaderLength - 1; i++)
                     bytes[7] = (byte)(bytes[7] ^ bytes[i]);
 
                 return bytes;
@@ -178,9 +177,8 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
                 crc1 = (byte)(crc1 ^ data[i]);
 
             byte crc2 = (byte)(packetHash ^ crc1);
-            // Loop includes bytes 6 and 7 as received, so the check mirrors the sender, which
-            // XORed byte 6 and a zero byte 7.
-            for (int i = 2; i < HeaderLength; i++)
+            // Loop includes byte 6 and stops before byte 7, so the check mirrors the sender.
+            for (int i = 2; i < HeaderLength - 1; i++)
                 crc2 = (byte)(crc2 ^ bytes[i]);
 
             // Cehck packet CRCs.
@@ -227,7 +225,7 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
             p.Payload = chainIds;
             p.PacketNumber = 0;
             p.TotalPacketsCount = 0;
-            p.Command = TranslatorCommand.Sync;
+            p.Command = TranslatorCommand.SyncRequest;
 
             chainIds[0] = oldChainId;
 
@@ -243,7 +241,7 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
             p.Payload = chainIds;
             p.PacketNumber = 0;
             p.TotalPacketsCount = 0;
-            p.Command = TranslatorCommand.Sync;
+            p.Command = TranslatorCommand.SyncResponse;
 
             return p;
         }
@@ -261,8 +259,7 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
         }
 
         /// <summary>
-        /// Request and response packets are identical: the chain id goes in both the header and the
-        /// one-byte payload.
+        /// The chain id goes in both the header and the one-byte payload.
         /// </summary>
         public static Packet CreateRemoveChainRequestPacket(byte chainId)
         {
@@ -272,7 +269,7 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
             packet.Payload = payload;
             packet.PacketNumber = 0;
             packet.TotalPacketsCount = 0;
-            packet.Command = TranslatorCommand.RemoveChain;
+            packet.Command = TranslatorCommand.RemoveChainRequest;
             return packet;
         }
 
@@ -284,7 +281,7 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
             packet.Payload = payload;
             packet.PacketNumber = 0;
             packet.TotalPacketsCount = 0;
-            packet.Command = TranslatorCommand.RemoveChain;
+            packet.Command = TranslatorCommand.RemoveChainResponse;
             return packet;
         }
     }

@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using System.Xml.Linq;
+using Torsalin.Common.Reporting;
+using Torsalin.ReferenceCollector;
+using Torsalin.Common.Logging;
+using Torsalin.Server.Services.Context;
+using Torsalin.Server.Services.DataBase.Job;
+using Torsalin.Server.Services.Reporting;
+using Torsalin.Server.Services.Net.Translation;
+using Torsalin.Server.Services.Net.Translation.ChainLinks;
+using Torsalin.Server.Services.Permission;
+using Xunit;
+
+namespace Torsalin.Server.Tests
+{
+    [Collection("Server")]
+    public class RelayAndPermissionTests
+    {
+        // S9: the relay's wire frame survives Bytes -> FromBytes with its header and payload
+        [Fact]
+        public void S9_Packet_RoundTripsThroughItsWireFrame()
+        {
+            var sent = new Packet { ChainId = 7, PacketNumber = 2, TotalPacketsCount = 3, Command = TranslatorCommand.Data, Payload = new byte[] { 1, 2, 250 } };
+
+            byte[] bytes = sent.Bytes;
+            Packet got = Packet.FromBytes(bytes);
+
+            Assert.Equal(Packet.HeaderLength + 3, bytes.Length);
+            Assert.Equal(7, got.ChainId);
+            Assert.Equal(2, got.PacketNumber);
+            Assert.Equal(3, got.TotalPacketsCount);
+            Assert.Equal(TranslatorCommand.Data, got.Command);
+            Assert.Equal(new byte[] { 1, 2, 250 }, got.Payload);
+        }
+
+        [Fact]
+        public void Packet_WithACorruptedPayloadByteOrShortBuffer_IsRejected()
+        {
+            byte[] bytes = new Packet { ChainId = 1, Payload = new byte[] { 10, 20 } }.Bytes;
+            bytes[Packet.HeaderLength] ^= 0xFF;
+
+            Assert.Null(Packet.FromBytes(bytes));
+            Assert.Null(Packet.FromBytes(new byte[Packet.HeaderLength - 1]));
+        }
+
+        [Fact]
+        public void Packet_RequestsAndResponsesCarryTheirOwnCommands()
+        {
+            Packet removeRequest = Packet.FromBytes(Packet.CreateRemoveChainRequestPacket(5).Bytes);
+            Packet removeResponse = Packet.FromBytes(Packet.CreateRemoveChainResponsePacket(5).Bytes);
+
+            Assert.Equal(TranslatorCommand.RemoveChainRequest, removeRequest.Command);
+            Assert.Equal(TranslatorCommand.RemoveChainResponse, removeResponse.Command);
+            Assert.Equal(new byte[] { 5 }, removeResponse.Payload);
+            Assert.Equal(TranslatorCommand.SyncRequest, Packet.CreateSyncRequestPacket(new byte[] { 9, 4, 6 }).Command);
+            Assert.Equal(TranslatorCommand.SyncResponse, Packet.CreateSyncResponsePacket(new byte[] { 0, 4 }).Command);
+        }
+
+        // S20: one authorisation per data source, names compared without case
+        [Fact]
+        public void S20_AuthorisationManager_RefusesASecondEntryForTheSameDataSource()
+        {
+            var manager = new AuthorisationManager();
+            manager.AddIAuthorisation("Main", new AuthorisationManager());
+
+            var error = Assert.Throws<Exception>(() => manager.AddIAuthorisation("MAIN", new AuthorisationManager()));
+            Assert.Contains("MAIN", error.Message);
+
+            manager.RemoveIAuthorisation("main");
+            Assert.Empty(manager.Authorisations);
+            Assert.Throws<Exception>(() => manager.RemoveIAuthorisation("main"));
+        }
+            // S19 (database jobs find their connections here): the settings read from the service's XML
+        [Fact]
+        public void S19_RootContextService_ReadsItsDataSourceSettingsAndWritesThemBack()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<Configuration><DataSourceSetting Name='Main' DataSource='127.0.0.1' InitialCatalog='Galretia' UserId='sa' Password='p' IntegratedSecurity='false' Provider='System.Data.SqlClient' /><!-- skipped --></Configuration>");
+            var service = new RootContextService { Configuration = doc.DocumentElement };
+
+            typeof(RootContextService).GetMethod("InitializeService", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
+
+            var setting = service.GetDataSourceSetting("Main");
+            Assert.Equal("sa", setting.UserID);
+            Assert.Equal("Galretia", setting.InitialCatalog);
+            Assert.Null(service.GetDataSourceSetting("main"));
+            var state = (XElement)service.GetState().Single();
+            Assert.Equal("sa", (string)state.Attribute("UserId"));
+        }
+            // the Excel manager service hands the reports their IExcelManager through RC while it is initialized
+        [Fact]
+        public void ExcelManagerService_RegistersTheExcelManagerForTheReports()
+        {
+            var service = new ExcelManagerService();
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+
+            typeof(ExcelManagerService).GetMethod("InitializeService", flags).Invoke(service, null);
+            try
+            {
+                Assert.IsType<ExcelManager>(RC.GetUnsafe<IExcelManager>());
+            }
+            finally
+            {
+                typeof(ExcelManagerService).GetMethod("UnInitializeService", flags).Invoke(service, null);
+            }
+            Assert.Null(RC.GetUnsafe<IExcelManager>());
+        }
+            // S19: the database job scheduler takes its settings from the <extra> element of its service config
+        [Fact]
+        public void S19_DatabaseJobSchedulerConfigurator_AppliesAndSavesTheExtraSettings()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<extra><SchedulerServiceName>Executor</SchedulerServiceName><DataSource>Data Source=127.0.0.1</DataSource><LogLevel>warning</LogLevel>"
+                + "<Configuration><job name=\"Shrink\" schedule=\"{Weekly; Days='1'; StartTime='03:00:00'}\">DBCC SHRINKDATABASE(0)</job></Configuration></extra>");
+            var service = new DatabaseJobSchedulerService();
+            var configurator = new DatabaseJobSchedulerConfigurator();
+
+            configurator.ConfigureExtraConfig(service, doc.DocumentElement);
+
+            Assert.Equal("Executor", service.SchedulerServiceName);
+            Assert.Equal("Data Source=127.0.0.1", service.DataSource);
+            Assert.Equal(LoggingLevel.Warning, service.LogLevel);
+            service.ParseJobsConfiguration(service.Configuration);
+            Assert.Contains("Database Job : {Total:'1'}", service.GetState());
+
+            var saved = new XmlDocument();
+            saved.LoadXml("<extra />");
+            service.LogLevel = LoggingLevel.Error;
+            configurator.SaveExtraConfig(service, saved.DocumentElement);
+            Assert.Equal("<extra><LogLevel>Error</LogLevel></extra>", saved.DocumentElement.OuterXml);
+        }
+    }
+}
