@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
@@ -57,6 +60,40 @@ namespace Torsalin.Server.Tests
             Assert.Equal(new byte[] { 5 }, removeResponse.Payload);
             Assert.Equal(TranslatorCommand.SyncRequest, Packet.CreateSyncRequestPacket(new byte[] { 9, 4, 6 }).Command);
             Assert.Equal(TranslatorCommand.SyncResponse, Packet.CreateSyncResponsePacket(new byte[] { 0, 4 }).Command);
+        }
+
+        // S9: a bridge link connects itself to its peer on 127.0.0.1, hands what the peer sends to DataGot under its chain id, and stops
+        [Fact]
+        public void S9_BridgeConnectedChainLink_ConnectsAndPassesThePeersBytesToDataGot()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 17100);
+            listener.Start();
+            var link = new BridgeConnectedChainLink(7, 64, new Logger("S9Test"), IPAddress.Loopback, 17100);
+            byte gotChainId = 0;
+            byte[] got = null;
+            var gotEvent = new ManualResetEvent(false);
+            link.DataGot = (chainId, data) => { gotChainId = chainId; got = data; gotEvent.Set(); };
+            try
+            {
+                link.Start();
+                using (TcpClient peer = listener.AcceptTcpClient())
+                {
+                    peer.GetStream().Write(new byte[] { 1, 2, 3, 250 }, 0, 4);
+
+                    Assert.True(gotEvent.WaitOne(5000));
+                    Assert.Equal(7, gotChainId);
+                    Assert.Equal(new byte[] { 1, 2, 3, 250 }, got);
+                    Assert.True(link.IsStarted);
+
+                    link.Stop();
+                    Assert.False(link.IsStarted);
+                    Assert.Null(link.TcpClient);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
 
         // S20: one authorisation per data source, names compared without case

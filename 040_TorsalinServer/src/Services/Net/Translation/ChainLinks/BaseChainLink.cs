@@ -132,6 +132,29 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 
         public byte[] IncompleteBuffer { get; set; }
 
+        /// <summary>
+        /// The link's socket, as the derived links set and clear it.
+        /// </summary>
+        public TcpClient TcpClient
+        {
+            get { return innerClient; }
+            set
+            {
+                lock (innerClientLock)
+                {
+                    innerClient = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// True from Start until Stop: the write thread runs and stopEvent is not set.
+        /// </summary>
+        public bool IsStarted
+        {
+            get { return writeThread.IsAlive && !stopEvent.WaitOne(0); }
+        }
+
         #endregion
 
         #region Handlers
@@ -247,6 +270,27 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
         protected virtual void DoAfterClientClose()
         {
 
+        }
+
+        /// <summary>
+        /// Gives an accepted socket to the link and starts reading it.
+        /// </summary>
+        public void ChangeInnerClient(TcpClient client)
+        {
+            DoClientConnected(client);
+        }
+
+        /// <summary>
+        /// Takes the socket a derived link has connected or accepted and starts the read loop on
+        /// it.
+        /// </summary>
+        protected virtual void DoClientConnected(TcpClient client)
+        {
+            TcpClient = client;
+
+            log.Info(GetLogMessage("Client connected: " + client.Client.RemoteEndPoint));
+
+            BeginRead();
         }
 
         #endregion
@@ -661,7 +705,7 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
                                 {
                                     // Writes are asynchronous and not awaited, so several
                                     // BeginWrite calls can be outstanding at once.
-                                    innerClient.GetStream().BeginWrite(data, 0, data.Length, WriteCallback, null);
+                                    innerClient.GetStream().BeginWrite(data, 0, data.Length, WriteCallback, data.Length);
                                 }
 
 
@@ -715,7 +759,8 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
                     int writeByteCount;
                     lock (innerClientLock)
                     {
-                        writeByteCount = innerClient.GetStream().EndRead(ar);
+                        innerClient.GetStream().EndWrite(ar);
+                        writeByteCount = (int)ar.AsyncState;
                     }
 
                     if (ar.IsCompleted)

@@ -5,6 +5,15 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 {
     public partial class BridgeAcceptedChainLink : BaseChainLink
     {
+        #region Constructors
+
+        public BridgeAcceptedChainLink(byte chainId, int bufferLength, Logger log)
+            : base(chainId, bufferLength, log)
+        {
+        }
+
+        #endregion
+
         #region Overrided methods
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using System.Threading;
 
 using Torsalin.Common.Logging;
-using Torsalin.Common.Reflection;
 
 namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 {
@@ -21,9 +20,20 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
         private Thread connectionThread;
         #endregion
 
+        #region Constructors
+        public BridgeConnectedChainLink(byte chainId, int bufferLength, Logger log, IPAddress ipAddress, int port)
+            : base(chainId, bufferLength, log)
+        {
+            this.ipAddress = ipAddress;
+            this.port = port;
+        }
+        #endregion
+
         #region Implementation
         public override void Start()
         {
+            // The write and packet threads run the link; IsStarted holds while they do.
+            base.Start();
             // A background thread keeps a hung connect from blocking process shutdown.
             connectionThread = new Thread(DoConnect);
             connectionThread.IsBackground = true;
@@ -74,10 +84,13 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
         }
         protected override void DoAfterClientClose()
         {
-            // Restart drops the old thread and client, so a new connect loop starts with TcpClient
-            // null.
-            Stop();
-            Start();
+            // The base calls this from Stop, after its stop event is set, so IsStarted is false there
+            // and a stopped link (which the base cannot restart) is not stopped and started again.
+            if (IsStarted)
+            {
+                Stop();
+                Start();
+            }
         }
         #endregion
 

@@ -1,5 +1,6 @@
 using System.IO.Ports;
 using System.Net.Sockets;
+using Torsalin.Common.Logging;
 
 namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 {
@@ -8,6 +9,13 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
     /// </summary>
     public class ClientAcceptedChainLink : BaseChainLink
     {
+        #region Constructors
+        public ClientAcceptedChainLink(byte chainId, int bufferLength, Logger log)
+            : base(chainId, bufferLength, log)
+        {
+        }
+        #endregion
+
         #region Implementation
         protected override void DoAfterClientClose()
         {

@@ -1,6 +1,7 @@
 using System.IO.Ports;
 using System.Net;
 using System.Net.Sockets;
+using Torsalin.Common.Logging;
 
 namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 {
@@ -12,6 +13,15 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
         #region Fields
         private readonly IPAddress ipAddress;
         private readonly int port;
+        #endregion
+
+        #region Constructors
+        public ClientConnectedChainLink(byte chainId, int bufferLength, Logger log, IPAddress ipAddress, int port)
+            : base(chainId, bufferLength, log)
+        {
+            this.ipAddress = ipAddress;
+            this.port = port;
+        }
         #endregion
 
         #region Implementation
