@@ -16,8 +16,8 @@ namespace Data.Galretia.Model.Old
         private Guid _dataOwnerQueryId;
 
         [DataMember]
-        public Nullable<decimal> EntityType { get { return _entityType; } set { if (_entityType != value) { _entityType = value; OnPropertyChanged("EntityType"); } } }
-        private Nullable<decimal> _entityType;
+        public string EntityType { get { return _entityType; } set { if (_entityType != value) { _entityType = value; OnPropertyChanged("EntityType"); } } }
+        private string _entityType;
 
         [DataMember]
         public string Property1Name { get { return _property1Name; } set { if (_property1Name != value) { _property1Name = value; OnPropertyChanged("Property1Name"); } } }

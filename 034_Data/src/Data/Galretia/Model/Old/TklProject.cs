@@ -29,8 +29,8 @@ namespace Data.Galretia.Model.Old
         private Nullable<decimal> _transport;
 
         [DataMember]
-        public Nullable<decimal> City { get { return _city; } set { if (_city != value) { _city = value; OnPropertyChanged("City"); } } }
-        private Nullable<decimal> _city;
+        public string City { get { return _city; } set { if (_city != value) { _city = value; OnPropertyChanged("City"); } } }
+        private string _city;
 
         [DataMember]
         public string Comment { get { return _comment; } set { if (_comment != value) { _comment = value; OnPropertyChanged("Comment"); } } }
