@@ -1,6 +1,7 @@
 // Stands in for WPFToolkit.Extended (Extended WPF Toolkit, namespace Microsoft.Windows.Controls): the
 // date-time picker hands on to WPF's DatePicker, the up-down box to a TextBox, the drop-down button
-// to a ToggleButton with a Popup.
+// to a ToggleButton with a Popup; the property grid (Microsoft.Windows.Controls.PropertyGrid) lists an
+// object's properties in a WPF DataGrid.
 using System;
 using System.Globalization;
 using System.Windows;
@@ -32,6 +33,9 @@ namespace Microsoft.Windows.Controls
         public DateTime? SelectableDateStart { get => this.DisplayDateStart; set => this.DisplayDateStart = value; }
 
         public DateTime? SelectableDateEnd { get => this.DisplayDateEnd; set => this.DisplayDateEnd = value; }
+
+        /// <summary>Whether the calendar drop-down is open.</summary>
+        public bool IsOpened { get => this.IsDropDownOpen; set => this.IsDropDownOpen = value; }
 
         public event RoutedPropertyChangedEventHandler<object> ValueChanged { add => this.AddHandler(ValueChangedEvent, value); remove => this.RemoveHandler(ValueChangedEvent, value); }
 
@@ -91,6 +95,22 @@ namespace Microsoft.Windows.Controls
         public object DropDownContent { get => this.popup.Child; set => this.popup.Child = value as UIElement; }
 
         public bool IsOpen { get => this.IsChecked == true; set => this.IsChecked = value; }
+
+        public bool IsDropDownOpen { get => this.IsOpen; set => this.IsOpen = value; }
+
+        /// <summary>The button's caption (its Content as text).</summary>
+        public string Text { get => this.Content as string; set => this.Content = value; }
+
+        /// <summary>Items shown in the drop-down as a menu; made the drop-down's content at first use.</summary>
+        public ItemCollection Items
+        {
+            get
+            {
+                if (!(this.DropDownContent is ItemsControl list))
+                    this.DropDownContent = list = new ListBox();
+                return list.Items;
+            }
+        }
     }
 }
 
@@ -119,5 +139,68 @@ namespace Microsoft.Windows.Controls
         public static MessageBoxResult Show(string messageText, string caption, MessageBoxButton button) => System.Windows.MessageBox.Show(messageText, caption, button);
 
         public static MessageBoxResult Show(string messageText, string caption, MessageBoxButton button, MessageBoxImage icon) => System.Windows.MessageBox.Show(messageText, caption, button, icon);
+    }
+}
+
+
+namespace Microsoft.Windows.Controls.PropertyGrid
+{
+    /// <summary>One property of the shown object.</summary>
+    public class PropertyItem
+    {
+        public PropertyItem(object instance, System.ComponentModel.PropertyDescriptor descriptor) { this.Instance = instance; this.PropertyDescriptor = descriptor; }
+
+        public object Instance { get; }
+
+        public System.ComponentModel.PropertyDescriptor PropertyDescriptor { get; }
+
+        public string Name => this.PropertyDescriptor.Name;
+
+        public string DisplayName => this.PropertyDescriptor.DisplayName;
+
+        public string Category => this.PropertyDescriptor.Category;
+
+        public object Value
+        {
+            get => this.PropertyDescriptor.GetValue(this.Instance);
+            set { if (!this.PropertyDescriptor.IsReadOnly) this.PropertyDescriptor.SetValue(this.Instance, value); }
+        }
+    }
+
+    /// <summary>Lists the browsable properties of SelectedObject (name and value) in WPF's DataGrid.</summary>
+    public class PropertyGrid : DataGrid
+    {
+        public static readonly DependencyProperty SelectedObjectProperty = DependencyProperty.Register("SelectedObject", typeof(object), typeof(PropertyGrid),
+            new PropertyMetadata(null, (d, e) => ((PropertyGrid)d).ShowProperties(e.NewValue)));
+
+        public PropertyGrid()
+        {
+            this.AutoGenerateColumns = false;
+            this.CanUserAddRows = false;
+            this.Columns.Add(new DataGridTextColumn { Header = "Name", Binding = new System.Windows.Data.Binding("DisplayName"), IsReadOnly = true });
+            this.Columns.Add(new DataGridTextColumn { Header = "Value", Binding = new System.Windows.Data.Binding("Value") });
+        }
+
+        public object SelectedObject { get => this.GetValue(SelectedObjectProperty); set => this.SetValue(SelectedObjectProperty, value); }
+
+        private void ShowProperties(object selected)
+        {
+            var items = new System.Collections.Generic.List<PropertyItem>();
+            if (selected != null)
+                foreach (System.ComponentModel.PropertyDescriptor pd in System.ComponentModel.TypeDescriptor.GetProperties(selected))
+                    if (pd.IsBrowsable) items.Add(new PropertyItem(selected, pd));
+            this.ItemsSource = items;
+        }
+    }
+}
+
+namespace Microsoft.Windows.Controls.PropertyGrid.Editors
+{
+    /// <summary>An editor the property grid asks for a property's value.</summary>
+    public interface ITypeEditor
+    {
+        void Attach(PropertyItem propertyItem);
+
+        FrameworkElement ResolveEditor();
     }
 }

@@ -11,7 +11,7 @@ using System.Windows.Media;
 namespace Xceed.Wpf.DataGrid
 {
     /// <summary>The items of one grid (the master grid or a grid shown in its details) with their selection.</summary>
-    public class DataGridContext
+    public partial class DataGridContext
     {
         public DataGridContext(DataGridControl dataGridControl) { this.DataGridControl = dataGridControl; }
 

@@ -125,9 +125,15 @@ namespace Xceed.Wpf.DataGrid
         }
     }
 
-    public class DataRow : System.Windows.Controls.DataGridRow { }
+    public partial class DataRow : System.Windows.Controls.DataGridRow { }
 
-    public class DataCell : System.Windows.Controls.DataGridCell { }
+    /// <summary>A cell of the grid (WPF's DataGridCell).</summary>
+    public class Cell : System.Windows.Controls.DataGridCell
+    {
+        public bool ReadOnly => this.IsReadOnly;
+    }
+
+    public class DataCell : Cell { }
 
     public class DataGridItemEventArgs : RoutedEventArgs
     {

@@ -173,6 +173,31 @@ namespace Priravo.Regional.Server.Tests
         }
 
         [Fact]
+        public void Forms72Oip_SumsDayAndYearConsequences()
+        {
+            var today = new Fires { id = "F1", tSoob = new DateTime(2026, 7, 2, 9, 0, 0), LossOfWoodM3 = 10, LossOfWoodRub = 500, CostTotal = 100m };
+            today.Dinamika.Add(new Dinamika { id = "D1", tDateTime = new DateTime(2026, 7, 2, 9, 0, 0), nPles = 2m });
+            today.Dinamika.Add(new Dinamika { id = "D2", tDateTime = new DateTime(2026, 7, 3, 9, 0, 0), nPles = 9m });
+            var earlier = new Fires { id = "F2", tSoob = new DateTime(2026, 6, 1), LossOfWoodM3 = 5, CostTotal = 50m };
+            earlier.Dinamika.Add(new Dinamika { id = "D3", tDateTime = new DateTime(2026, 6, 1), nPles = 3m });
+
+            var result = ReportTasksTests.Run("Priravo.Regional.Server.Report.Forms72OipTask", new Dictionary<string, object>
+            {
+                { "ReportDate", new DateTime(2026, 7, 2) },
+                { "Fires", new List<Fires> { today, earlier } },
+            });
+
+            var cells = Cells(Assert.IsType<ReportWrapper>(result).Body);
+            Assert.Equal("1", cells["B4"]);
+            Assert.Equal("2", cells["C4"]);
+            Assert.Equal("500", cells["E4"]);
+            Assert.Equal("2", cells["B5"]);
+            Assert.Equal("5", cells["C5"]);
+            Assert.Equal("15", cells["D5"]);
+            Assert.Equal("150", cells["K5"]);
+        }
+
+        [Fact]
         public void FrequencyOfPatrolling_TablesByMonthWithTotals()
         {
             Guid station1 = Guid.NewGuid(), station2 = Guid.NewGuid();

@@ -1,9 +1,14 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.ServiceModel;
 using Data.Dongle.Helpers;
 using Data.Dongle.Model;
 using Data.Dongle.Services;
 using Torsalin.Permission;
+using Torsalin.Server;
+using Torsalin.Server.Services.Management;
+using Torsalin.Server.Services.Permission;
 using Xunit;
 
 namespace Torsalin.Modules.Tests
@@ -19,6 +24,33 @@ namespace Torsalin.Modules.Tests
             Assert.Null(authentication.Authenticate("admin", "admin"));
             Assert.Null(authentication.AuthenticateByHash("admin", "21232f297a57a5a743894a0e4a801fc3"));
             Assert.Empty(authentication.GetUsers());
+        }
+
+        [Fact]
+        public void SignInServiceOverBaseAuthenticationRefusesALoginWithoutPermissionDatabase()
+        {
+            // as the shipped PermissionAuthentication.Service.config has it, on a test port
+            var hosts = new ServiceHostManager { Name = "PermissionAuthenticationHostTest", ServiceUrl = "net.tcp://127.0.0.1:17100/" };
+            hosts.Start();
+            var service = new WCFManagementAuthenticationService { Name = "PermissionAuthentication", ServiceHostName = "PermissionAuthenticationHostTest", BindingName = "netTcpBinding", BehaviorName = "", AddressName = "WcfAuthentication", DataSource = "" };
+            Call(service, "InitializeService");
+            Call(service, "StartService");
+            var factory = new ChannelFactory<IWcfAuthentication>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://127.0.0.1:17100/WcfAuthentication"));
+            try
+            {
+                Assert.Contains("'admin'", Assert.ThrowsAny<FaultException>(() => factory.CreateChannel().Login("admin", "admin")).Message);
+            }
+            finally
+            {
+                factory.Abort();
+                Call(service, "StopService");
+                hosts.Stop();
+            }
+        }
+
+        private static void Call(object target, string method)
+        {
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
         }
 
         [Fact]

@@ -5,6 +5,8 @@ using Torsalin.Common.WCF;
 using Torsalin.Common;
 using Torsalin.Common.Logging;
 using System.ServiceModel.Description;
+using Torsalin.ReferenceCollector;
+using Torsalin.Server.Services.Permission;
 
 namespace Torsalin.Server.Services.Management
 {
@@ -82,8 +84,10 @@ namespace Torsalin.Server.Services.Management
 
         public static IEnumerable<Type> GetKnownTypes()
         {
-            return typeof(Common.Management.OperationInfo).Assembly.GetTypes();
+            return typeof(WCFManagementAuthentication).Assembly.GetTypes();
         }
+
+        const string AuthenticationTypeName = "Torsalin.Permission.BaseAuthentication, Torsalin.Permission";
 
         Logger log;
         ServiceHostManager hostManager;
@@ -98,17 +102,18 @@ namespace Torsalin.Server.Services.Management
         {
             try
             {
-                hostManager = new ServiceHostManager();
-                hostManager.HostProvider += (sender, e) =>
+                // The sign-in is published through the WCF host service named ServiceHostName, over
+                // 028's BaseAuthentication on DataSource (028 builds above this assembly, so it is
+                // loaded by name); the sessions are kept in the IUserSession of RC.
+                hostManager = (ServiceHostManager)RC.Get<IServiceHostManager>(serviceHostName);
+                IAuthentication authentication = (IAuthentication)Activator.CreateInstance(Type.GetType(AuthenticationTypeName, true), dataSource ?? string.Empty);
+
+                if (RC.Get<IUserSession>() == null)
                 {
-                    e.Host = new ServiceHost(typeof(WCFManagementAuthentication));
-                    e.Host.AddServiceEndpoint(typeof(ISessionManagement), new NetTcpBinding(bindingName), addressName);
+                    RC.Register<IUserSession>(new UserSession());
+                }
 
-                    ((ServiceBehaviorAttribute)e.Host.Description.Behaviors[typeof(ServiceBehaviorAttribute)]).InstanceContextMode = InstanceContextMode.Single;
-
-                    e.Host.Description.Behaviors[typeof(ServiceBehaviorAttribute)].GetType().InvokeMember("SetDataSource",
-                                                                                                          System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, e.Host.Description.Behaviors[typeof(ServiceBehaviorAttribute)], new object[] {dataSource});
-                };
+                wcfAuthentication = new WCFManagementAuthentication(authentication, RC.Get<IUserSession>());
             }
             catch (Exception ex)
             {
@@ -123,7 +128,7 @@ namespace Torsalin.Server.Services.Management
         {
             try
             {
-                hostManager.Start();
+                hostManager.PublishEndpoint(typeof(IWcfAuthentication), wcfAuthentication, bindingName, behaviorName, addressName);
             }
             catch (Exception ex)
             {
@@ -137,7 +142,7 @@ namespace Torsalin.Server.Services.Management
         {
             try
             {
-                hostManager.Stop();
+                hostManager.CloseEndpoint(addressName);
             }
             catch (Exception ex)
             {

@@ -36,6 +36,15 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange
             set { SetValue((DependencyProperty)IsBiggerCompareProperty, (bool)value); }
         }
 
+        /// <summary>
+        /// In range mode (fromBigger) the picker compares its date as the start with ToCompareDate.
+        /// </summary>
+        public PickerMode PickerMode
+        {
+            get { return IsBiggerCompare ? PickerMode.fromBigger : PickerMode.Single; }
+            set { IsBiggerCompare = value == PickerMode.fromBigger; }
+        }
+
         public ComboDateRangeDateTimePicker()
         {
         }

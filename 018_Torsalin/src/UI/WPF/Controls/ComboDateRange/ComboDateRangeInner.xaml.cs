@@ -289,8 +289,8 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange {
             InitializeComponent();
             // These handlers are the only source of manual-edit checks. Binding-driven changes go
             // through fromChanged and toChanged instead.
-            ctrFromDate.OnValueChanged += CtrFromDate_OnValueChanged;
-            ctrToDate.OnValueChanged += CtrToDate_OnValueChanged;
+            ctrFromDate.ValueChanged += CtrFromDate_OnValueChanged;
+            ctrToDate.ValueChanged += CtrToDate_OnValueChanged;
 
         }
 
@@ -378,8 +378,8 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange {
                     ctrToDate.Value = ctrFromDate.Value.Value.AddDays((int) MaximumDaysRange - 1).Date;
                     // The clamp writes ctrToDate.Value, which can raise OnValueChanged again while
                     // focus is inside the editor. ErrorState is set after that write, so the final
-                    // state is DateLimitExceeded.
-                    ErrorState = ComboDateRangeErrorState.DateLimitExceeded;
+                    // state is MaximumDaysOveres.
+                    ErrorState = ComboDateRangeErrorState.MaximumDaysOveres;
                     val = false;
                 }
                 else {
