@@ -1,4 +1,3 @@
-using System;
 using Torsalin.Common.Logging;
 
 namespace Torsalin.Server.Configuration
@@ -9,12 +8,11 @@ namespace Torsalin.Server.Configuration
     public static class ConfigurationHelpers
     {
         /// <summary>
-        /// Уровень журналирования по его имени без учета регистра, например "Info"; неизвестное
-        /// имя дает ArgumentException.
+        /// Уровень журналирования по его имени, как в XML журналирования (LoggerStringConverter).
         /// </summary>
         public static LoggingLevel ToLogLevel(string value)
         {
-            return (LoggingLevel)Enum.Parse(typeof(LoggingLevel), value.Trim(), true);
+            return LoggerStringConverter.ToLog(value);
         }
     }
 }

@@ -273,14 +273,6 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
         }
 
         /// <summary>
-        /// Gives an accepted socket to the link and starts reading it.
-        /// </summary>
-        public void ChangeInnerClient(TcpClient client)
-        {
-            DoClientConnected(client);
-        }
-
-        /// <summary>
         /// Takes the socket a derived link has connected or accepted and starts the read loop on
         /// it.
         /// </summary>
