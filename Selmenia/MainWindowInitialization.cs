@@ -32,6 +32,18 @@ namespace Selmenia
             var commonContext = RC.GetUnsafe<IClientContext>("Common");
             if (commonContext != null && !RC.IsRegistered<Torsalin.Interfaces.Environment.IAdjustmentSaver>())
                 RC.Register<Torsalin.Interfaces.Environment.IAdjustmentSaver>(new Torsalin.UI.Adjustment.AdjustmentSaver(commonContext));
+            // The map screens, lists and quick drawers find their map controllers through one resolver.
+            if (!RC.IsRegistered<Torsalin.GisLogic.IMapResolver>())
+            {
+                var mapResolver = new Torsalin.GisLogic.MapResolver();
+                RC.Register(mapResolver);
+                RC.Register<Torsalin.GisLogic.IMapResolver>(mapResolver);
+            }
+            // The lists' map and "send to abonent" menus are built by these two.
+            if (!RC.IsRegistered<Priravo.Controls.GisControls.GisMenuCreator>())
+                RC.Register(new Priravo.Controls.GisControls.GisMenuCreator());
+            if (!RC.IsRegistered<Priravo.Controls.AbonentControls.AbonentMenuCreator>())
+                RC.Register(new Priravo.Controls.AbonentControls.AbonentMenuCreator());
             // Queued, not waited for: the start form's thread is busy running the stages.
             Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
             {

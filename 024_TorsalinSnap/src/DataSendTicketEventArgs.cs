@@ -30,6 +30,10 @@ namespace Torsalin.Snap
         /// ключ пакета
         /// </summary>
         public int PacketKey;
+        /// <summary>
+        /// Номера сообщений, к которым относится квитанция / запрос повторной отправки (пакет маршрутизируемой SNAP-сети)
+        /// </summary>
+        public System.Collections.Generic.IList<int> Ids;
 
         /// <summary>
         /// Создает новый экземпляр класса с заданными параметрами

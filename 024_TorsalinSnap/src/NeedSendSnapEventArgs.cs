@@ -21,6 +21,10 @@ namespace Torsalin.Snap
         /// Тип отправки трафика. Обычный либо по буферу
         /// </summary>
         public byte SendType;
+        /// <summary>
+        /// Номера сообщений, к которым относится квитанция / запрос повторной отправки (пакет маршрутизируемой SNAP-сети)
+        /// </summary>
+        public System.Collections.Generic.IList<int> Ids;
 
         /// <summary>
         /// Создает новый экземпляр класса, указывая исходные данные

@@ -82,5 +82,15 @@ namespace Torsalin.Snap
             this.SpecificFlags = SpecificFlags;
             this.RequestKey = RequestKey;
         }
+
+        /// <summary>
+        /// Поля пакета маршрутизируемой SNAP-сети (заполняет SnapPacketParser): буфер пакета, его длина и длина данных,
+        /// тип, TTL, адреса и индексы приемника и источника, режимы без признаков чтения/записи, маршрут
+        /// </summary>
+        public byte[] SourceBuffer;
+        public int Length;
+        public short LengthWithoutService;
+        public byte PackType, ttl, SourceOffset, SourceWithoutWriteMod, DestinationWithoutReadMod;
+        public ushort DestinationAddress, DestinationIndex, SourceAddress, SourceIndex, RouteSource, RouteDestination;
     }
 }

@@ -78,6 +78,8 @@ namespace Torsalin.Snap
 		{
 			this.tcpChannel = tcpChannel;
 			this.tcpChannel.SendDataCallback += SnapTCPChannelSendDataCallback;
+			this.tcpChannel.DataReceived += SnapTCPChannelDataReceived;
+			this.log = new Logger(this.GetType().Name);
 			this.branchToWriteData = branchToWriteData;
 			this.branchToReadData = branchToReadData;
 			this.checkTickets = checkTickets;
@@ -581,9 +583,10 @@ namespace Torsalin.Snap
 
 		private bool Is72HPacket(byte[] bData, out string info, short nEndByte)
 		{
-			info = string.Empty;
+			// A 72H packet carries type 0x72 in byte 3; info describes it for the queue messages.
+			info = "72H, data length " + nEndByte;
 
-			return true;
+			return bData.Length > 3 && bData[3] == (byte)SnapPackTypes.SNAP_DATA_72H;
 		}
 	}
 }

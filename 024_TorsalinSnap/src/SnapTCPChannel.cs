@@ -125,6 +125,14 @@ namespace Torsalin.Snap
 				callback(state, error);
 		}
 
+		/// <summary>
+		/// Отправляет пакет маршрутизируемой SNAP-сети клиенту, подключенному с указанного адреса и порта
+		/// </summary>
+		public void Send(Torsalin.Common.SnapProtocol.SnapPacket packet, IPAddress address, int port, object state = null)
+		{
+			this.Send(packet.ToArray(), address, port, state);
+		}
+
 		private void AcceptCallback(IAsyncResult ar)
 		{
 			TcpListener l = (TcpListener)ar.AsyncState;

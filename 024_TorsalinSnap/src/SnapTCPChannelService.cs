@@ -137,7 +137,9 @@ namespace Torsalin.Snap
 		/// </summary>
 		protected override void StopService()
 		{
-			// Stops only the channel; the manager's worker thread is not stopped here.
+			// Stops the manager's worker thread and the channel.
+			if (this.packetManager != null)
+				this.packetManager.Dispose();
 			if (this.tcpChannel != null)
 				this.tcpChannel.Stop();
 		}

@@ -231,6 +231,17 @@ namespace Priravo.Bkpo.UI
 		    };
 		    trackGroup.Items.Add(btnTK.CreateButton());
 
+			// The tracking, mode and send buttons of the group, joined to their click handlers.
+			BtnStartTrack = new RibbonToggleButton { Label = "Трекинг" };
+			BtnStartTrack.Click += BtnStartTrackClick;
+			trackGroup.Items.Add(BtnStartTrack);
+			BtnMode = new RibbonToggleButton { Label = "Режим" };
+			BtnMode.Click += BtnModeClick;
+			trackGroup.Items.Add(BtnMode);
+			BtnSendMessage = new RibbonButton { Label = "Отправить" };
+			BtnSendMessage.Click += BtnSendMessage_Click;
+			trackGroup.Items.Add(BtnSendMessage);
+
 			KeyTipService.SetKeyTip(Ribbon, "O");
 			LayoutRoot.Children.Add(Ribbon);
 			// Row 0 is set to Auto so the added ribbon sizes the top row.
@@ -242,6 +253,27 @@ namespace Priravo.Bkpo.UI
 		/// </summary>
 		private void UpdateDisplay()
 		{
+			// Raised on the entity monitor's thread: the last fix of the track is shown on the
+			// window's thread, on the navigation bar and in the status bar.
+			Dispatcher.BeginInvoke(new Action(() =>
+			{
+				var track = bkpo.TrackProcessManager.Track;
+				if (track.Count == 0) return;
+				var last = track[track.Count - 1];
+				var pos = last.GgaData.Position;
+				navBar.Latitude.Text = pos.Latitude.ToString("F6");
+				navBar.Longitude.Text = pos.Longitude.ToString("F6");
+				navBar.SatelliteCounter.SatelliteCount = last.GgaData.NoOfSats;
+				navBar.HeightCounter.DistanceValue = (int)last.GgaData.Altitude;
+				if (last.RmcData != null)
+				{
+					// RMC gives the speed in knots; the bar shows km/h.
+					navBar.SpeedCounter.Speed = (int)Math.Round(last.RmcData.Speed * 1.852);
+					navBar.Courses.Course = (int)last.RmcData.Course;
+					navBar.Dial.Angle = (int)last.RmcData.Course;
+				}
+				txtCoords.Text = navBar.Latitude.Text + " " + navBar.Longitude.Text;
+			}));
 		}
 
 		/// <summary>

@@ -298,6 +298,22 @@ namespace Torsalin.Server
         /// </summary>
         public LoggingLevel LogLevel { get; set; }
 
+        /// <summary>
+        /// The service's own configuration section, set by its extra config of class
+        /// ConfigurationContext; null when the service has none.
+        /// </summary>
+        protected internal Torsalin.Server.Configuration.ConfigurationContext ConfigurationContext { get; set; }
+
+        /// <summary>
+        /// Status of the work the service runs in the background.
+        /// </summary>
+        public ServiceStatus Status { get; protected set; }
+
+        protected void SetStatus(ServiceStatus status)
+        {
+            this.Status = status;
+        }
+
         // Выполнить нужные действия по завершению инициализации сервера
         protected virtual void ServerStarted()
         {

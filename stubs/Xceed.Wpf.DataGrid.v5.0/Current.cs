@@ -67,6 +67,28 @@ namespace Xceed.Wpf.DataGrid
     {
         /// <summary>The item the row shows.</summary>
         public object Value => this.Item;
+
+        /// <summary>The row's cells, found by their column's field name.</summary>
+        public CellCollection Cells => new CellCollection(this);
+    }
+
+    /// <summary>The cells of a row by field name (WPF's DataGridCell, with its Background and Foreground).</summary>
+    public class CellCollection
+    {
+        private readonly DataRow row;
+
+        public CellCollection(DataRow row) { this.row = row; }
+
+        /// <summary>The cell of the column with this field name; null when the row has no such (realised) cell.</summary>
+        public System.Windows.Controls.DataGridCell this[string fieldName]
+        {
+            get
+            {
+                var grid = System.Windows.Controls.ItemsControl.ItemsControlFromItemContainer(this.row) as DataGridControl;
+                var column = grid?.Columns[fieldName];
+                return column == null ? null : column.Inner.GetCellContent(this.row)?.Parent as System.Windows.Controls.DataGridCell;
+            }
+        }
     }
 
     public partial class DataGridContext
@@ -103,6 +125,19 @@ namespace Xceed.Wpf.DataGrid
 
     public partial class DataGridControl
     {
+        /// <summary>The items selected in this grid and in the detail grids under it.</summary>
+        public System.Collections.IList GlobalSelectedItems
+        {
+            get
+            {
+                var items = new System.Collections.ArrayList(this.SelectedItems);
+                foreach (var grid in GroupConfiguration.FindAll<DataGridControl>(this))
+                    foreach (var item in grid.SelectedItems)
+                        if (!items.Contains(item)) items.Add(item);
+                return items;
+            }
+        }
+
         /// <summary>Raised when the current item changes.</summary>
         public event EventHandler<DataGridCurrentChangedEventArgs> CurrentChanged;
 

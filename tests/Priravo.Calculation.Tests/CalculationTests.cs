@@ -90,6 +90,13 @@ namespace Priravo.Calculation.Tests
         }
 
         [Fact]
+        public void ForecastCardTaxationFillsDefaultsOnlyWhenAsked()
+        {
+            Assert.Equal(DefaultTaxationDescription.GetDefaultCompleteness(), new DefaultTaxationDescription(true).Completeness);
+            Assert.Null(new DefaultTaxationDescription().Completeness);
+        }
+
+        [Fact]
         public void FuelTakesItsClassFromTheNumber()
         {
             var pine = new Firewood("Сосна", null, 2);

@@ -53,6 +53,18 @@ namespace Priravo.Controls.Tests
         }
 
         [Fact]
+        public void FireCardStaticTabRequiresForestryAndCoordinatesInRange()
+        {
+            var fire = new Fires { LeshozId = Guid.NewGuid(), nShirota = 55.3, nDolgota = 37.6 };
+            Assert.Empty(FireStaticInfoControl2.CheckStaticFields(fire));
+
+            fire.LeshozId = Guid.Empty;
+            fire.nShirota = 91;
+            fire.nDolgota = null;
+            Assert.Equal(new[] { "LeshozId", "nShirota", "nDolgota" }, FireStaticInfoControl2.CheckStaticFields(fire).Select(x => x.Item1));
+        }
+
+        [Fact]
         public void ResourcesCopyWithoutDatesFailsWithAMessage()
         {
             var model = new AvailabilityResourcesCopyViewModel { BeginDate = null, EndDate = new DateTime(2020, 3, 11) };

@@ -254,17 +254,90 @@ namespace Torsalin.Server.Tests
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "ScheduledTest.Service.config"),
                 "<configuration><services><service name='ScheduledTest' assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskService'>" +
-                "<parameter name='SchedulerServiceName' value='Executor' /><parameter name='Schedule' value=\"{Weekly; Days='0,1,2,3,4,5,6'; StartTime='" + DateTime.Now.AddSeconds(2).ToString("HH:mm:ss") + "'}\" />" +
+                "<parameter name='SchedulerServiceName' value='Executor' /><parameter name='Schedule' value=\"{Weekly; Days='0,1,2,3,4,5,6'; StartTime='" + DateTime.Now.AddSeconds(10).ToString("HH:mm:ss") + "'}\" />" +
                 "<parameter name='TaskAssemblyName' value='Torsalin.Server.Tests' /><parameter name='TaskClassName' value='" + typeof(SignalTask).FullName + "' />" +
                 "<depend-on name='Executor' /></service></services></configuration>");
             SignalTask.Ran.Reset();
             try
             {
-                WithServer(server => Assert.True(SignalTask.Ran.WaitOne(10000)));
+                WithServer(server => Assert.True(SignalTask.Ran.WaitOne(30000)));
             }
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void S11_LogMailingTask_MailsTheServersLogFromItsScheduleItem()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "LogMailTest");
+            string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "LogMailTest.log");
+            Directory.CreateDirectory(dir);
+            Directory.CreateDirectory(Path.GetDirectoryName(logFile));
+            File.WriteAllText(logFile, "2026-01-02 10:00:00.000|Info|Other|Main|0|skipped\n" +
+                "2026-01-02 10:00:01.000|Error|MailedReader|Main|0|Disk failed\nSystem.IO.IOException: boom\n");
+            var listener = new TcpListener(System.Net.IPAddress.Loopback, 17101);
+            listener.Start();
+            File.WriteAllText(Path.Combine(dir, "LogMailTest.Service.config"),
+                "<configuration><services><service name='LogMailTest' assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskService'>" +
+                "<parameter name='SchedulerServiceName' value='Executor' /><depend-on name='Executor' />" +
+                "<schedule type='internal' action='service' value='Torsalin.Server.Services.Logging.LogMailingTask' schedule=\"{Weekly; Days='0,1,2,3,4,5,6'; StartTime='" + DateTime.Now.AddSeconds(10).ToString("HH:mm:ss") + "'}\">" +
+                "<extra assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskServiceConfigurator'><configs name='incoming'>" +
+                "<parameter name='AddressToSend' value='duty@127.0.0.1' /><parameter name='MessageFrom' value='server@127.0.0.1' /><parameter name='Server' value='127.0.0.1' />" +
+                "<parameter name='Port' value='17101' /><parameter name='LogLevelToSend' value='ERROR' />" +
+                "<parameter name='LogReaderName' value='MailedReader' /></configs></extra></schedule></service></services></configuration>");
+            try
+            {
+                var received = System.Threading.Tasks.Task.Run(() => ReceiveOneMail(listener));
+                WithServer(server => Assert.True(received.Wait(30000)));
+                Assert.Contains("To: duty@127.0.0.1", received.Result);
+                string body = received.Result.Substring(received.Result.IndexOf("\n\n", StringComparison.Ordinal)).Trim();
+                if (received.Result.Contains("base64"))
+                    body = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(body.Replace("\n", "")));
+                Assert.Contains("Disk failed", body);
+                Assert.Contains("System.IO.IOException: boom", body);
+                Assert.DoesNotContain("skipped", body);
+            }
+            finally
+            {
+                listener.Stop();
+                Directory.Delete(dir, true);
+                File.Delete(logFile);
+            }
+        }
+
+        [Fact]
+        public void S15_WebServer_ServesItsSiteFromTheServersStart()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "WebTest");
+            string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebTestSite");
+            Directory.CreateDirectory(dir);
+            Directory.CreateDirectory(site);
+            File.WriteAllText(Path.Combine(site, "hello.htm"), "<p>hello</p>");
+            File.WriteAllText(Path.Combine(site, "echo.aspx"), "<%@ Page Language=\"C#\" %><%= Request.HttpMethod + \" \" + Request[\"name\"] %>");
+            File.WriteAllText(Path.Combine(dir, "WebTest.Service.config"),
+                "<configuration><services><service name='WebTest' assembly='Torsalin.Server' class='Torsalin.Server.Services.WebServer.WebServerService'>" +
+                "<extra name='web' assembly='Torsalin.Server' class='Torsalin.Server.Configuration.ConfigurationContext'><Port>17100</Port><VirtualPath>/site</VirtualPath>" +
+                "<PhysicalPath>WebTestSite</PhysicalPath><AuthenticationServiceDataSource>ManagementAuthentication</AuthenticationServiceDataSource></extra>" +
+                "</service></services></configuration>");
+            try
+            {
+                WithServer(server =>
+                {
+                    using (var web = new System.Net.WebClient())
+                    {
+                        Assert.Equal("<p>hello</p>", Retry(() => web.DownloadString("http://127.0.0.1:17100/site/hello.htm")));
+                        Assert.Equal("GET Ivan", web.DownloadString("http://127.0.0.1:17100/site/echo.aspx?name=Ivan"));
+                        web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+                        Assert.Equal("POST Petr", web.UploadString("http://127.0.0.1:17100/site/echo.aspx", "name=Petr"));
+                    }
+                });
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                Directory.Delete(site, true);
             }
         }
 

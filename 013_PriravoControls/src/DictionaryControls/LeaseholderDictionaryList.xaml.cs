@@ -19,6 +19,14 @@ namespace Priravo.Controls.DictionaryControls
 
 		#endregion
 
+		/// <summary>
+		/// The grid's selection goes to the view model, whose edit and delete act on it.
+		/// </summary>
+		private void ctrDataGrid_SelectionChanged(object sender, RoutedEventArgs e)
+		{
+			(this.FindResource("viewModel") as LeaseholderDictionaryListViewModel).DataGridSelectionChangedCommand.Execute(ctrDataGrid.SelectedItems);
+		}
+
 		#region Event Handling
         
 		private void Cell_MouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -27,8 +35,8 @@ namespace Priravo.Controls.DictionaryControls
 			// declared by the page.
 			LeaseholderDictionaryListViewModel model = (this.FindResource("viewModel") as LeaseholderDictionaryListViewModel);
 			var command = model.DataGridDoubleClickCommand;
-			// The command runs with a null parameter, so it acts on the grid's bound SelectedItem
-			// or Current row rather than on the clicked row.
+			// The command runs with a null parameter, so it acts on the selection the grid passed
+			// to the view model rather than on the clicked row.
 			if (command.CanExecute(null)) command.Execute(null);
 		}
 

@@ -77,6 +77,14 @@ namespace Priravo.Controls.DictionaryControls
 
 		#region Event Handling
 
+		/// <summary>
+		/// The grid's selection goes to the view model, whose edit and delete act on it.
+		/// </summary>
+		private void ctrDataGrid_SelectionChanged(object sender, RoutedEventArgs e)
+		{
+			(this.FindResource("viewModel") as LeshozPartDictionaryListViewModel).DataGridSelectionChangedCommand.Execute(ctrDataGrid.SelectedItems);
+		}
+
 		private void Cell_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
 			LeshozPartDictionaryListViewModel model = (this.FindResource("viewModel") as LeshozPartDictionaryListViewModel);

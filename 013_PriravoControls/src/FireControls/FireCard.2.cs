@@ -48,7 +48,7 @@ namespace Priravo.Controls.FireControls
           // Editing only happens when the card is not from temp fires and the aviation unit is
           // set; otherwise nFireSource stays null.
           Guid alo = (Guid) fireData.DataFires.AloId;
-          Guid fId = fireData.DataFires.id; // событие редактируется
+          string fId = fireData.DataFires.id; // событие редактируется
           // Highest number used in this aviation unit for the current year; records with nYear 0
           // are counted too, so undated fires also take part in numbering.
           var maxNumberFire = model.GetList<Fires>(x => x

@@ -99,6 +99,8 @@ namespace Priravo.Controls.FireControls
             var currentToolsParam = GetTools();
 
             InitializeComponent();
+            // Culprit edits reach IsDirtyCulpritFire from the culprit tab.
+            SetBinding(IsDirtyCulpritFireProperty, new System.Windows.Data.Binding("HasChanges") { Source = culpritFireControl });
 
             this.ObjectProvider = (IObjectProvider)RC.Get<IObjectProvider<Fires>>();
 
@@ -235,12 +237,12 @@ namespace Priravo.Controls.FireControls
 
             // SquareTreeView is only flipped when it differs from the saved view type, so a
             // matching value does not fire a needless change.
-            if (currentToolsParam.SquareViewType == SquareView.ViewArea && SquareTreeView || currentToolsParam.SquareViewType == SquareView.ViewTree && !SquareTreeView)
+            if (currentToolsParam.SquareViewType == SquareView.Simple && SquareTreeView || currentToolsParam.SquareViewType == SquareView.Tree && !SquareTreeView)
                 SquareTreeView = !SquareTreeView;
 
-            // Values are worked out from NP for every calculation type except automatic area
-            // calculation.
-            fireCard.CalculateDataFromNP = (currentToolsParam.TypeCalculationFireByNp != TypeCalculation.CalculateTypeCalculationAreaAutomatically);
+            // Values are worked out from NP: this version's TypeCalculation (To, From) has no
+            // automatic area calculation, and both of its directions measure from the NP.
+            fireCard.CalculateDataFromNP = true;
         }
 
         FireAdjustmentModel GetTools()
@@ -466,6 +468,26 @@ namespace Priravo.Controls.FireControls
                 return;
 
             CheckDynamicFields(fieldName, currentDynamic);
+        }
+
+        /// <summary>
+        /// Re-runs the field checks on every dynamic of the fire, so wrongDynamics holds the
+        /// current results when the save reads it.
+        /// </summary>
+        void GetSaveAsAnalyticSpreadListForDinamik()
+        {
+            wrongDynamics.Clear();
+            foreach (var dinamika in FiresData.DataFires.Dinamika.ToList())
+                foreach (var itemCheck in listCheckedFields)
+                    CheckDynamicFields(itemCheck.Item1, dinamika);
+        }
+
+        /// <summary>
+        /// Selects the dynamic in the list; the selection opens the dynamics tab.
+        /// </summary>
+        void SetFocusDynamics(Dinamika dinamika)
+        {
+            ListDynamics.SelectedItem = dinamika;
         }
         #endregion
 

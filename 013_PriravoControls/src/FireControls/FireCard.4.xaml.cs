@@ -114,10 +114,7 @@ namespace Priravo.Controls.FireControls
                                 if (ctrListCommon.SelectedIndex != 4)
                                 { ctrListCommon.SelectedIndex = 4; }
 
-                                if (FiresData.DataFires.StaticCollectionFirst != null)
-                                {
-                                    FiresData.DataFires.StaticCollectionFirst.dCurrent = bad;
-                                }
+                                ListDynamics.SelectedItem = bad;
                             });
                         }
                     }
@@ -144,7 +141,7 @@ namespace Priravo.Controls.FireControls
                 {
                     // A fire number must be unique per district, year and land ownership
                     // (pri_kpri).
-                    IList<Fires> fireEntries = objectProvider.GetList(x => x.nNumberLes == this.srcFire.nNumberLes && x.nYear == nYear && x.LeshozId == this.srcFire.LeshozId && x.pri_kpri == this.srcFire.pri_kpri);
+                    IList<Fires> fireEntries = objectProvider.GetList(q => q.Where(x => x.nNumberLes == this.srcFire.nNumberLes && x.nYear == nYear && x.LeshozId == this.srcFire.LeshozId && x.pri_kpri == this.srcFire.pri_kpri));
 
                     if (fireEntries != null && fireEntries.Count > 0)
                     {
@@ -191,7 +188,7 @@ namespace Priravo.Controls.FireControls
                                 var objectProviderKrup = ObjectProvider as IObjectProvider<Fires>;
                                 // Big-fire numbers are unique per territory (ter1), current year
                                 // and land ownership, not per district.
-                                fireEntries = objectProviderKrup.GetList(x => x.nNumberKrup == this.srcFire.nNumberKrup.Value && x.nYear == this.currentYear && x.Leshoz.Ter.ter1 == this.codTer && x.pri_kpri == this.srcFire.pri_kpri);
+                                fireEntries = objectProviderKrup.GetList(q => q.Where(x => x.nNumberKrup == this.srcFire.nNumberKrup.Value && x.nYear == this.currentYear && x.Leshoz.Ter.ter1 == this.codTer && x.pri_kpri == this.srcFire.pri_kpri));
 
                                 if (fireEntries != null && fireEntries.Count > 0)
                                 {
@@ -205,7 +202,7 @@ namespace Priravo.Controls.FireControls
                         {
                             // The second check excludes this record by id, so it catches
                             // duplicates even when the number did not change.
-                            fireEntries = objectProvider1.GetList(x => x.nNumberKrup == this.srcFire.nNumberKrup && x.nYear == this.currentYear && x.Leshoz.Ter.ter1 == this.codTer && x.pri_kpri == this.srcFire.pri_kpri && x.id != this.srcFire.id);
+                            fireEntries = objectProvider1.GetList(q => q.Where(x => x.nNumberKrup == this.srcFire.nNumberKrup && x.nYear == this.currentYear && x.Leshoz.Ter.ter1 == this.codTer && x.pri_kpri == this.srcFire.pri_kpri && x.id != this.srcFire.id));
 
                             if (fireEntries != null && fireEntries.Count > 0)
                             {
@@ -232,7 +229,7 @@ namespace Priravo.Controls.FireControls
                                 var objectProvider1 = ObjectProvider as IObjectProvider<Fires>;
                                 // The number is unique within the territory, year, aerial unit
                                 // (AloId) and land ownership.
-                                fireEntries = objectProvider1.GetList(x => x.nNumber == numd.Value && x.nYear == this.currentYear && x.Leshoz.Ter.ter1 == this.codTer && x.AloId == this.srcFire.AloId && x.pri_kpri == this.srcFire.pri_kpri);
+                                fireEntries = objectProvider1.GetList(q => q.Where(x => x.nNumber == numd.Value && x.nYear == this.currentYear && x.Leshoz.Ter.ter1 == this.codTer && x.AloId == this.srcFire.AloId && x.pri_kpri == this.srcFire.pri_kpri));
                                 if (fireEntries != null && fireEntries.Count > 0)
                                 { ErrorMessage = "№ по а/о не уникален."; return false; }
                             }

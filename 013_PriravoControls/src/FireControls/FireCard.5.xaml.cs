@@ -348,12 +348,12 @@ namespace Priravo.Controls.FireControls
 
             decimal zonKod = dataFire.zon_kod;
             var zona = lTools.DataZona.FirstOrDefault(x => x.zon_kod == zonKod);
-            // With no zone for the fire's zon_kod there is no threshold, so the fire is never
+            // With no zone for the fire's zon_kod, or no threshold in it, the fire is never
             // treated as large by area.
-            if (zona == null)
+            if (zona == null || zona.nKrupSquare == null)
                 return null;
 
-            decimal krupSquare = zona.nKrupSquare;
+            decimal krupSquare = (decimal)zona.nKrupSquare.Value;
             // The fire becomes "large" at the first dynamics entry, in time order, whose forest
             // area plus non-forest area exceeds the zone's nKrupSquare. A missing area counts as
             // 0. For example, with a threshold of 25, areas 10+5 do not qualify but 20+6 does. The

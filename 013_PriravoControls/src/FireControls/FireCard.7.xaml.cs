@@ -511,13 +511,13 @@ namespace Priravo.Controls.FireControls
       {
         srcFire = ObjectProvider.GetList(new List<FilterDescriptor>
         {
-          new FilterDescriptor("id", FilterCondition.Equals, fireId)
-        }, "Dinamika.Pstate", "Dinamika.PeopleWork.PeopleType", "Dinamika.TechnicWork.TechnicType",
+          new FilterDescriptor("id", FilterCondition.Equal, fireId)
+        }, new[] { "Dinamika.Pstate", "Dinamika.PeopleWork.PeopleType", "Dinamika.TechnicWork.TechnicType",
         "Dinamika.TechnicWork.PeopleType",
         "Dinamika.DinamikaKvartal", "Leshoz", "Leshoz.Ter",
         "Dinamika.PeopleWork.FireFightingFormation",
         "Dinamika.TechnicWork.FireFightingFormation",
-        "Okatok", "Okatok.RNK").Cast<Fires>().FirstOrDefault();
+        "Okatok", "Okatok.RNK" }).Cast<Fires>().FirstOrDefault();
       }
 
       catch (UIException)

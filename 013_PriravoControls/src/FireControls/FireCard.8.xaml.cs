@@ -445,7 +445,7 @@ namespace Priravo.Controls.FireControls
                                     $"Принят пожар {this.FiresData.DataFires.Leshoz.name_lesh} №{this.FiresData.DataFires.nNumberLes}" +
                                     $@"{(this.FiresData.DataFires.nNumber.HasValue ? $"({this.FiresData.DataFires.nNumber})" : string.Empty)}. Карточка " +
                                     " данного пожара " +
-                                    " будет обновлена.", "Уведомление", MessageBoxButton.OK) ==
+                                    " будет обновлена.", "Уведомление", MessageBoxButton.OK, MessageBoxImage.Information) ==
                                 MessageBoxResult.OK)
                             {
                                 this.WaitContainerVisibility = Visibility.Visible;

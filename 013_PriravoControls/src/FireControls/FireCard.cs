@@ -199,7 +199,7 @@ namespace Priravo.Controls.FireControls
                     flog.ter = codTer;
                     flog.nNumber = nk;
                     // The log stores pri_kpri offset by 100, so a pri_kpri of 3 is logged as 103.
-                    flog.pri_kpri = 100 + fire.pri_kpri;
+                    flog.pri_kpri = (100 + fire.pri_kpri).ToString();
                     flog.nNumberKrup = nk;
 
                     flog.lCreate5 = false;

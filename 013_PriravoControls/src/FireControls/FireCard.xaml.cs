@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq.Expressions;
+using Torsalin.UI.MVVM;
 
 namespace Priravo.Controls.FireControls
 {
@@ -342,7 +343,7 @@ namespace Priravo.Controls.FireControls
             get
             {
                 if (deleteDynamicCommand == null)
-                    deleteDynamicCommand = new RelayCommand(DeleteDynamic, x => CanSavePredicate(x));
+                    deleteDynamicCommand = new RelayCommand<object>(DeleteDynamic, x => CanSavePredicate(x));
                 return deleteDynamicCommand;
             }
         }
@@ -354,7 +355,7 @@ namespace Priravo.Controls.FireControls
         {
             get
             {
-                return addDynamicCommand ?? (addDynamicCommand = new RelayCommand(AddDynamic, x => CanSavePredicate(x)));
+                return addDynamicCommand ?? (addDynamicCommand = new RelayCommand<object>(AddDynamic, x => CanSavePredicate(x)));
             }
         }
 
@@ -366,7 +367,7 @@ namespace Priravo.Controls.FireControls
             get
             {
                 if (saveAllCommand == null)
-                    saveAllCommand = new RelayCommand(SaveAll, x => CanSavePredicate(x));
+                    saveAllCommand = new RelayCommand<object>(SaveAll, x => CanSavePredicate(x));
                 return saveAllCommand;
             }
         }
@@ -378,7 +379,7 @@ namespace Priravo.Controls.FireControls
         {
             get
             {
-                return changeFontSizeCommand ?? (changeFontSizeCommand = new RelayCommand(ChangeFontSize));
+                return changeFontSizeCommand ?? (changeFontSizeCommand = new RelayCommand<object>(ChangeFontSize));
             }
         }
 
@@ -390,7 +391,7 @@ namespace Priravo.Controls.FireControls
             get
             {
                 if (addNaletVSCommand == null)
-                    addNaletVSCommand = new RelayCommand(AddNaletVS);
+                    addNaletVSCommand = new RelayCommand<object>(AddNaletVS);
                 return addNaletVSCommand;
             }
         }
@@ -403,7 +404,7 @@ namespace Priravo.Controls.FireControls
             get
             {
                 if (editNaletVSCommand == null)
-                    editNaletVSCommand = new RelayCommand(EditNaletVS,
+                    editNaletVSCommand = new RelayCommand<object>(EditNaletVS,
                         x => EditNaletVSCanExecuted(x));
                 return editNaletVSCommand;
             }
@@ -417,7 +418,7 @@ namespace Priravo.Controls.FireControls
             get
             {
                 if (deleteNaletVSCommand == null)
-                    deleteNaletVSCommand = new RelayCommand(DeleteNaletVS,
+                    deleteNaletVSCommand = new RelayCommand<object>(DeleteNaletVS,
                         x => EditNaletVSCanExecuted(x));
                 return deleteNaletVSCommand;
             }
@@ -431,7 +432,7 @@ namespace Priravo.Controls.FireControls
             get
             {
                 if (cancelEditCulpritFireCommand == null)
-                    cancelEditCulpritFireCommand = new RelayCommand(CancelEditCulpritFire);
+                    cancelEditCulpritFireCommand = new RelayCommand<object>(CancelEditCulpritFire);
                 return cancelEditCulpritFireCommand;
             }
         }
@@ -1023,7 +1024,7 @@ namespace Priravo.Controls.FireControls
                 var uiAccessManager = RC.Get(typeof(UIAccessManager)) as UIAccessManager;
                 return uiAccessManager != null &&
                        (uiAccessManager.IsHasRight(entityTypeName, AccessActionType.Create) ||
-                        uiAccessManager.IsHasRight(entityTypeName, AccessActionType.Edit));
+                        uiAccessManager.IsHasRight(entityTypeName, AccessActionType.Update));
             }
         }
 

@@ -86,32 +86,28 @@ namespace Priravo.Controls.FireControls
 
         private void ButtonRefresh_Click(object sender, RoutedEventArgs e)
         {
-            // Auto filters are saved before each refresh or filter change so the user's column
-            // filters survive the reload.
-            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
+            // Column filters are not saved before the reload here: the settings behavior that
+            // saved them (XceedSettingsAdjustmentBehavior) is of a later grid and is not attached
+            // to this list.
             viewModel.RefreshCommand.Execute(null);
         }
         private void FilterCheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
             viewModel.UpdateCheckBoxFilters();
         }
 
         private void FilterCheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
             viewModel.UpdateCheckBoxFilters();
         }
 
         private void StateFilterCheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
             viewModel.UpdateCheckBoxStateFilters();
         }
 
         private void StateFilterCheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            XceedSettingsAdjustmentBehavior.GetXceedSettingsAdjustmentBehavior(ctrGrid).SaveAutoFilters();
             viewModel.UpdateCheckBoxStateFilters();
         }
     }

@@ -54,6 +54,14 @@ namespace Priravo.Controls.FireControls
             DependencyProperty.Register("IsDirtyVS", typeof(bool), typeof(NaletVSControl), new UIPropertyMetadata(false));
 
         /// <summary>
+        /// Налеты изменены и не сохранены (то же, что IsDirtyVS).
+        /// </summary>
+        public bool HasChanges
+        {
+            get { return IsDirtyVS; }
+        }
+
+        /// <summary>
         /// Свойство, характеризующее необходимость сохранения изменений
         /// </summary>
         public bool IsDirtyVS

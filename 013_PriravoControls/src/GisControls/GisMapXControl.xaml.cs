@@ -887,7 +887,7 @@ namespace Priravo.Controls.GisControls
 
 			// The primary map is not disposed through the resolver; this page disposes its own
 			// controller directly on the next line.
-			RC.Get<MapResolver>().RemoveMapController(MapController, disposePrimaryMap: false);
+			RC.Get<MapResolver>().RemoveMapController(MapController, false);
 
 			MapController.Dispose();
 		}

@@ -24,7 +24,9 @@ namespace Torsalin.GisLogic
         /// </summary>
         private static string _tileMapConfig;
         int maxMapCount;
-        Data.Gis.Model.MapController.IMapControllersStorageManager mapStorMan;
+        // The MapX controller is 022's; the web (tile) controller is 004's, which builds on this part, so it is found by name.
+        static readonly Type WebMapControllerType = Type.GetType("Torsalin.Gis.Tile.MapController, Torsalin.Gis.Tile");
+        MapControllersStorageManager mapStorMan;
 
         public static string TileMapConfig
         {
@@ -88,7 +90,7 @@ namespace Torsalin.GisLogic
         {
             get
             {
-                var storage = mapStorMan[typeof(Data.Gis.Model.MapController.Providers.MapXMapController)];
+                var storage = mapStorMan[typeof(Torsalin.Gis.MapX.MapController)];
                 // This is true only when more than one MapX controller is held, so a single open
                 // map gives false.
                 return storage != null && storage.AssociatedMapControllers.Count > 1;
@@ -98,7 +100,7 @@ namespace Torsalin.GisLogic
         {
             get
             {
-                var storage = mapStorMan[typeof(Data.Gis.Model.MapController.Providers.WebMapController)];
+                var storage = mapStorMan[WebMapControllerType];
                 return storage != null && storage.AssociatedMapControllers.Count > 1;
             }
         }
@@ -108,9 +110,9 @@ namespace Torsalin.GisLogic
         /// </summary>
         private void InitializeMapControllersStorageManager()
         {
-            mapStorMan = new Data.Gis.Model.MapController.MapControllersStorageManager();
-            mapStorMan.RegisterMapController(typeof(Data.Gis.Model.MapController.Providers.WebMapController), "web");
-            mapStorMan.RegisterMapController(typeof(Data.Gis.Model.MapController.Providers.MapXMapController), "mapx");
+            mapStorMan = new MapControllersStorageManager();
+            mapStorMan.RegisterMapController(WebMapControllerType, "web");
+            mapStorMan.RegisterMapController(typeof(Torsalin.Gis.MapX.MapController), "mapx");
         }
         /// <summary>
         /// Returns null for a null or unregistered type. For an empty WebMap or MapX storage it
@@ -128,9 +130,9 @@ namespace Torsalin.GisLogic
             // current one is returned even if it differs from the configured file.
             if (storage.AssociatedMapControllers.Count == 0)
             {
-                if (controllerType == typeof(Data.Gis.Model.MapController.Providers.WebMapController))
+                if (controllerType == WebMapControllerType)
                     CreateWebMap();
-                if (controllerType == typeof(Data.Gis.Model.MapController.Providers.MapXMapController))
+                if (controllerType == typeof(Torsalin.Gis.MapX.MapController))
                     CreateMapX();
             }
             return storage.CurrentMapController;
@@ -150,7 +152,7 @@ namespace Torsalin.GisLogic
         /// stops after the first storage that held it, and a controller not found anywhere is
         /// ignored.
         /// </summary>
-        public void RemoveMapController(Data.Gis.Model.MapController.IMapController mapController, bool disposeController)
+        public void RemoveMapController(Data.Gis.Model.MapController.IMapController mapController, bool disposeController = false)
         {
             foreach (var stor in mapStorMan)
             {
@@ -198,7 +200,7 @@ namespace Torsalin.GisLogic
 
         /// <summary>
         /// Throws InvalidOperationException when the configured settings file does not exist. A new
-        /// controller is added only if no existing one has a MapXServerSetting with the same path,
+        /// controller is added only if no existing one was created from the same settings path,
         /// so repeated calls for one file add nothing, whatever the title.
         /// </summary>
         public virtual void CreateMapX(string title)
@@ -217,20 +219,15 @@ namespace Torsalin.GisLogic
             // Guid. The controller provider receives them positionally.
             object[] activationParams = { title, path, this.MaxMapCount, Guid.NewGuid() };
 
-            var mapContrStor = mapStorMan[typeof(Data.Gis.Model.MapController.Providers.MapXMapController)];
-            var mapController = (Data.Gis.Model.MapController.Providers.MapXMapController)
+            var mapContrStor = mapStorMan[typeof(Torsalin.Gis.MapX.MapController)];
+            var mapController = (IMapController)
             mapContrStor.
             AssociatedMapControllers.
             Where(x =>
             {
-                if (x.MapServerComponent == null)
-                    return false;
-                // A controller whose server component is not a MapXServerSetting never matches, so
-                // it cannot stop a new controller from being added.
-                var set = x.MapServerComponent as MapXLib.MapXServerSetting;
-                if (set == null)
-                    return false;
-                return set.SettingPath == path;
+                // The settings path is the one the controller was created from; one created
+                // otherwise has none, so it cannot stop a new controller from being added.
+                return mapContrStor.GetSettingPath(x) == path;
             }).
             FirstOrDefault();
             if (mapController == null)
@@ -239,7 +236,7 @@ namespace Torsalin.GisLogic
 
         /// <summary>
         /// Same as CreateMapX(title), but for the WebMap storage and the GIS/WEBMapPath setting.
-        /// Duplicates are detected only through a MapXServerSetting path.
+        /// Duplicates are detected through the settings path a controller was created from.
         /// </summary>
         public virtual void CreateWebMap(string title)
         {
@@ -255,18 +252,13 @@ namespace Torsalin.GisLogic
 
             object[] activationParams = { title, path, this.MaxMapCount, Guid.NewGuid() };
 
-            var mapContrStor = mapStorMan[typeof(Data.Gis.Model.MapController.Providers.WebMapController)];
-            var mapController = (Data.Gis.Model.MapController.Providers.WebMapController)
+            var mapContrStor = mapStorMan[WebMapControllerType];
+            var mapController = (IMapController)
             mapContrStor.
             AssociatedMapControllers.
             Where(x =>
             {
-                if (x.MapServerComponent == null)
-                    return false;
-                var set = x.MapServerComponent as MapXLib.MapXServerSetting;
-                if (set == null)
-                    return false;
-                return set.SettingPath == path;
+                return mapContrStor.GetSettingPath(x) == path;
             }).
             FirstOrDefault();
             if (mapController == null)
@@ -291,18 +283,13 @@ namespace Torsalin.GisLogic
 
             object[] activationParams = { "", path, this.MaxMapCount, Guid.NewGuid() };
 
-            var mapContrStor = mapStorMan[typeof(Data.Gis.Model.MapController.Providers.WebMapController)];
-            var mapController = (Data.Gis.Model.MapController.Providers.WebMapController)
+            var mapContrStor = mapStorMan[WebMapControllerType];
+            var mapController = (IMapController)
             mapContrStor.
             AssociatedMapControllers.
             Where(x =>
             {
-                if (x.MapServerComponent == null)
-                    return false;
-                var set = x.MapServerComponent as MapXLib.MapXServerSetting;
-                if (set == null)
-                    return false;
-                return set.SettingPath == path;
+                return mapContrStor.GetSettingPath(x) == path;
             }).
             FirstOrDefault();
             if (mapController == null)
@@ -327,18 +314,13 @@ namespace Torsalin.GisLogic
            
             object[] activationParams = { "", path, this.MaxMapCount, Guid.NewGuid() };
 
-            var mapContrStor = mapStorMan[typeof(Data.Gis.Model.MapController.Providers.MapXMapController)];
-            var mapController = (Data.Gis.Model.MapController.Providers.MapXMapController)
+            var mapContrStor = mapStorMan[typeof(Torsalin.Gis.MapX.MapController)];
+            var mapController = (IMapController)
             mapContrStor.
             AssociatedMapControllers.
             Where(x =>
             {
-                if (x.MapServerComponent == null)
-                    return false;
-                var set = x.MapServerComponent as MapXLib.MapXServerSetting;
-                if (set == null)
-                    return false;
-                return set.SettingPath == path;
+                return mapContrStor.GetSettingPath(x) == path;
             }).
             FirstOrDefault();
             if (mapController == null)
@@ -352,7 +334,7 @@ namespace Torsalin.GisLogic
         /// </summary>
         public virtual IMapController GetMapControllerByTitle(string title)
         {
-            var mapController = mapStorMan.Where(x=>x.AssociatedMapControllers.Where(y => y.Title == title)
+            var mapController = mapStorMan.Where(x=>x.AssociatedMapControllers.Where(y => x.GetTitle(y) == title)
                                 .FirstOrDefault() != null).FirstOrDefault();
             if (mapController == null)
                 return null;

@@ -13,6 +13,11 @@ namespace Torsalin.Exceptions
         {
         }
 
+        /// <summary>
+        /// Start time of the operation that failed.
+        /// </summary>
+        public DateTime BeginTimeOfOperation { get; set; }
+
         public TorsalinException(string message)
             : base(message)
         {

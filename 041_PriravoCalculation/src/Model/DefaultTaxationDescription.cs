@@ -4,7 +4,7 @@ namespace Priravo.Calculation.Model
 {
     /// <summary>
     /// Serializable defaults for a stand description; nullable members stay null when there is no
-    /// data, because the constructor assigns nothing whatever its argument.
+    /// data, unless the constructor is asked to fill them with the GetDefault* values.
     /// </summary>
     [DataContract]
     public class DefaultTaxationDescription
@@ -56,7 +56,17 @@ namespace Priravo.Calculation.Model
         /// </param>
         public DefaultTaxationDescription(bool fillDefaultValues = false)
         {
+            if (!fillDefaultValues)
+                return;
 
+            Completeness = GetDefaultCompleteness();
+            KfComposition = GetDefaultKfComposition();
+            MrCompositionString = GetDefaultMrCompositionString();
+            Tiplesa = GetDefaultTiplesa();
+            Age = GetDefaultAge();
+            AverageHeight = GetDefaultAverageHeight();
+            WeatherTerritoryId = GetDefaultWeatherTerritoryId();
+            WeatherMeteostationId = GetDefaultWeatherMeteostationId();
         }
 
         /// <summary>

@@ -98,5 +98,38 @@ namespace Data.Galretia.Model.Old
         {
             return f.Dinamika.OrderByDescending(x => x.tDateTime).FirstOrDefault();
         }
+
+        /// <summary>
+        /// The in-memory twin of LastDinamicToDateExpression (QueryExpressions.cs). It returns null when every record is
+        /// later than toDate.
+        /// </summary>
+        public static Dinamika LastDinamicToDate(this Fires f, DateTime toDate)
+        {
+            return f.Dinamika.OrderByDescending(x => x.tDateTime).FirstOrDefault(x => x.tDateTime <= toDate);
+        }
+
+        /// <summary>
+        /// The forest area of the record; a missing one counts as zero.
+        /// </summary>
+        public static decimal SquareLes(this Dinamika f)
+        {
+            return f.nPles ?? 0;
+        }
+
+        /// <summary>
+        /// The smaller include set for grid display: the dictionaries a fire's row shows and the
+        /// states of its dynamics.
+        /// </summary>
+        public static ObjectQuery<Fires> IncludeAllForGrid(this ObjectQuery<Fires> q)
+        {
+            return q
+                .Include("Les")
+                .Include("ALO")
+                .Include("RNK")
+                .Include("Okatok")
+                .Include("Leshoz")
+                .Include("Lesvo")
+                .Include("Dinamika.Pstate");
+        }
     }
 }

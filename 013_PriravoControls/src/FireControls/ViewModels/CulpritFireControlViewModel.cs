@@ -181,6 +181,9 @@ namespace Priravo.Controls.FireControls.ViewModels
 
 				var context = RC.GetContext<YasenOldEntities>();
 				var terCod = RC.Get<IPriravoAssociation>().SubjectCode;
+				// Numbers are shown in the format chosen in the fire settings.
+				var fireTools = new FireAdjustmentModel();
+				RC.Get<Torsalin.Interfaces.Environment.IAdjustmentSaver>().Fill(fireTools);
 				FireList = context
 					.GetList<Fires>(q => q
 						.Include("ALO")
@@ -191,7 +194,7 @@ namespace Priravo.Controls.FireControls.ViewModels
 						.SelectFiresForCurrentYear()
 						.Where(x => x.Leshoz.Ter.ter1 == terCod &&
 							x.Dinamika.Any(d => d.tDateTime >= begin && d.tDateTime <= end)))
-						.Select(x => new FireViewModel(x, CoordinatesFormatEnum.SpacedOutDegrees, FireNumberOutput.NumberMonthYear))
+						.Select(x => new FireViewModel(x, CoordinatesFormatEnum.SpacedOutDegrees, fireTools.FireNumberOutputType))
 						.ToList();
 					
 			}

@@ -833,7 +833,7 @@ namespace Priravo.Controls.FireControls.ViewModels
             {
                 // The Select right alone is enough, so a double click also opens the card for
                 // viewing.
-                return ReferenceCollector.RC.Get(typeof(UIAccessManager)) is UIAccessManager is_UIAccessManager && (is_UIAccessManager.IsHasRight(entityTypeName, AccessActionType.Update) || is_UIAccessManager.IsHasRight(entityTypeName, AccessActionType.Select));
+                return ReferenceCollector.RC.Get(typeof(UIAccessManager)) is UIAccessManager is_UIAccessManager && (is_UIAccessManager.IsHasRight(entityTypeName, AccessActionType.Update) || is_UIAccessManager.IsHasRight(entityTypeName, AccessActionType.Read));
             }
             set
             {
@@ -1049,7 +1049,7 @@ namespace Priravo.Controls.FireControls.ViewModels
         {
             // SetTools stores the titles in the fields directly, without raising a change
             // notification. The column headers only change where they are read again.
-            if (currentTools.TypeCalculationFireByNp == TypeCalculation.ForNp)
+            if (currentTools.TypeCalculationFireByNp == TypeCalculation.From)
             {
                 CalculateDataToNP = true;
                 azimuthNPTitle = "Аз. до н/п";
@@ -1117,14 +1117,14 @@ namespace Priravo.Controls.FireControls.ViewModels
 
                     //Стиль для заголовка столбцов
                     uint headerColumnStyle = excelWriter.CreateStyle(headerColumnFont,
-                        internalTemplateCellFillId: headerColumnNamesFill, internalTemplateThinStyleId: allRectBorders,
-                        rowNumberForDefaultValue: null, horizontalAlignment: Torsalin.Common.Reporting.HorizontalAlignment.Left,
+                        fillStyleIndex: headerColumnNamesFill, borderStyleIndex: allRectBorders,
+                        horizontalAlignment: Torsalin.Common.Reporting.HorizontalAlignment.Left,
                         verticalAlignment: Torsalin.Common.Reporting.VerticalAlignment.Center, wrapText: true);
 
                     //Стиль для заполнения ячейки
                     uint objectStringStyle = excelWriter.CreateStyle(headerColumnNamesFont,
-                        internalTemplateThinStyleId: allRectBorders,
-                        rowNumberForDefaultValue: null, horizontalAlignment: Torsalin.Common.Reporting.HorizontalAlignment.Left,
+                        borderStyleIndex: allRectBorders,
+                        horizontalAlignment: Torsalin.Common.Reporting.HorizontalAlignment.Left,
                         verticalAlignment: Torsalin.Common.Reporting.VerticalAlignment.Center, wrapText: true);
 
                     // Row 1 holds the report title, row 2 the column headers, and data starts at
@@ -1153,7 +1153,7 @@ namespace Priravo.Controls.FireControls.ViewModels
 
                             // Grid column widths are divided by 9 to get the sheet width, so a
                             // 90-unit column becomes width 10.
-                            excelWriter.SetColumnWidth(currentColumnName, (double)column.Width / 9d);
+                            excelWriter.SetColumnWidth(currentColumnName, column.Width.Value / 9d);
                             excelWriter.SetCellValue(currentColumnName, rowPointer, column.Title.ToString());
 
                             excelWriter.SetCellStyle(currentColumnName, rowPointer, headerColumnStyle);
@@ -1670,7 +1670,7 @@ namespace Priravo.Controls.FireControls.ViewModels
                 if (dinamikaFirst.tDateTime <= endDate && (dinamikaDeleted == null || dinamikaDeleted.tDateTime >= beginDate))
                 {
 
-                    FireViewModel fireVM = new FireViewModel(fire, FireNumberOutput.AviaNsoKpo, CalculateDataToNP);
+                    FireViewModel fireVM = new FireViewModel(fire, coordinateFormat, currentTools.FireNumberOutputType, CalculateDataToNP);
                     //замещаем запись с текущим индексом, если он больше/равен 0 и меньше кол-ва записей в FiresList
                     if (itemIndex != -1 && itemIndex < FiresList.Count)
                     {
@@ -2166,7 +2166,7 @@ namespace Priravo.Controls.FireControls.ViewModels
                             foreach (Data.Galretia.Model.Old.Fires fires in firesListEnm)
                             {
                                 this.FiresList.Add(new FireViewModel(fires,
-                                    coordinateFormat, FireNumberOutput.AviaNsoKpo, CalculateDataToNP));
+                                    coordinateFormat, currentTools.FireNumberOutputType, CalculateDataToNP));
                                 this.firesIdList.Add(fires.id);
                             }
 
@@ -2233,24 +2233,24 @@ namespace Priravo.Controls.FireControls.ViewModels
                     // is marked as not sent.
                     if (helper.Queue.bIncoming == true)
                     {
-                        vm.SendStatus = SendStatus.Input;
+                        vm.SendStatus = SendStatus.Recieved;
                     }
                     else if (helper.States.Any(x => x.nStatus == 1))
                     {
-                        vm.SendStatus = SendStatus.OutStanding;
+                        vm.SendStatus = SendStatus.InProgress;
                     }
                     else if (helper.States.Any(x => x.nStatus == 2))
                     {
-                        vm.SendStatus = SendStatus.Sended;
+                        vm.SendStatus = SendStatus.Sent;
                     }
                     else
                     {
-                        vm.SendStatus = SendStatus.OutFalled;
+                        vm.SendStatus = SendStatus.Fail;
                     }
                 }
                 else
                 {
-                    vm.SendStatus = SendStatus.NotSend;
+                    vm.SendStatus = SendStatus.None;
                 }
             }
         }
@@ -2569,7 +2569,7 @@ namespace Priravo.Controls.FireControls.ViewModels
                         {
                             // The row is marked as failed before queueing. The linking callbacks
                             // then change it to outstanding on success.
-                            fireModel.SendStatus = SendStatus.OutFalled;
+                            fireModel.SendStatus = SendStatus.Fail;
                         }
 
                         IWrappedObject wrappedObject = item as IWrappedObject;
@@ -2708,7 +2708,7 @@ namespace Priravo.Controls.FireControls.ViewModels
                 FireViewModel vm = FiresList.FirstOrDefault(x => x.Fire.id == queue.cKeyID);
                 if (vm != null)
                 {
-                    vm.SendStatus = SendStatus.AnswerInputIsNotCames;
+                    vm.SendStatus = SendStatus.Fail;
                 }
             }
             finally
@@ -2732,7 +2732,7 @@ namespace Priravo.Controls.FireControls.ViewModels
                 FireViewModel vm = FiresList.FirstOrDefault(x => x.Fire.id == queue.cKeyID);
                 if (vm != null)
                 {
-                    vm.SendStatus = SendStatus.OutStanding;
+                    vm.SendStatus = SendStatus.InProgress;
                 }
             }
             else
@@ -2910,6 +2910,22 @@ namespace Priravo.Controls.FireControls.ViewModels
                 isClearAll = false;
                 ReferenceCollector.RC.Get<ILog>().Error(ex, true);
             }
+        }
+            /// <summary>
+        /// Takes the web map named by a string parameter, or the current web map; a map that is
+        /// not open yet is created first (as the grid view models do).
+        /// </summary>
+        private IMapController GetWebMapAsDefaultController(object parameter)
+        {
+            var title = parameter as string ?? "CurrentWebMap";
+            var resolver = ReferenceCollector.RC.Get<Torsalin.GisLogic.IMapResolver>();
+            var controller = resolver.GetMapControllerByTitle(title);
+            if (controller == null)
+            {
+                resolver.CreateWebMap(title);
+                controller = resolver.GetMapControllerByTitle(title);
+            }
+            return controller;
         }
     }
 }

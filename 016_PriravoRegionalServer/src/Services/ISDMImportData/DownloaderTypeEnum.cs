@@ -6,9 +6,13 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
     /// </summary>
     public enum DownloaderTypeEnum
     {
-        Meteo = 0,
-        Fires = 1,
-        Form28 = 2,
-        Form27 = 3,
+        MeteoDownload = 0,
+        FiresDownload = 1,
+        Form28Download = 2,
+        Form27Download = 3,
+        /// <summary>
+        /// A fire web receiver has brought records from the ISDM web server.
+        /// </summary>
+        WebFireConnection = 4,
     }
 }

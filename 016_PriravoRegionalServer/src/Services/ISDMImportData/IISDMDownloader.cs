@@ -16,6 +16,20 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         string TaskName { get; set; }
 
         void AbortDownload();
+
+        /// <summary>
+        /// Name shown in progress messages, type of the data it downloads, whether it has
+        /// ended (finished or stopped) and its progress in percent.
+        /// </summary>
+        string Name { get; }
+        DownloaderTypeEnum TaskType { get; }
+        bool IsStopped { get; }
+        int PersentDownload { get; }
+
+        /// <summary>
+        /// Stops the download; byUser tells a user's stop from one made by the system.
+        /// </summary>
+        void StopDownload(bool byUser, string message);
     }
 
     /// <summary>

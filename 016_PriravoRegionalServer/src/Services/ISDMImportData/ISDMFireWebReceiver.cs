@@ -106,7 +106,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             log = Logger.GetLogger("ISDMFire Downloader");
             percent = 0;
             processingCenter = isdmFireWebReceiverParameters.ProcessingCenter;
-            updateData = isdmFireWebReceiverParameters.UpdateDataAction;
+            updateData = isdmFireWebReceiverParameters.UpdateData;
         }
 
         #region Приватные методы
@@ -175,8 +175,8 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
                 // run ends without refreshing the host data.
                 if (validAddresses == null)
                 {
-                    if (log.IsErrorEnabled)
-                        log.Error("Не удалось подключиться к серверу " + DownloadFiresHostNames);
+                    // Logger (027) writes errors at every level, so no IsErrorEnabled check is needed.
+                    log.Error("Не удалось подключиться к серверу " + DownloadFiresHostNames);
                     return;
                 }
                 var result = GetFiresFromServer(validAddresses.Item1, validAddresses.Item2);

@@ -10,7 +10,7 @@ using Torsalin.Server.Services.Processing.MessageDriven;
 using Priravo.Common.Model;
 using Torsalin.Common.Scheduling;
 using Priravo.Regional.Server.Services.FguData;
-using PriravoDataContext = Priravo.Server.PriravoDataContext;
+//using PriravoDataContext = Priravo.Server.PriravoDataContext;
 using Torsalin.Common;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Threading;
@@ -22,7 +22,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
     /// LO-1/R1) and reports their progress to users as task messages. Scheduled tasks and user
     /// tasks are kept in separate lists so that stopping one kind does not touch the other.
     /// </summary>
-    public class ISDMManagerImport : MessageDrivenTask, IISDMManagerImport, IDisposable, IContextListener
+    public partial class ISDMManagerImport : MessageDrivenTask, IISDMManagerImport, IDisposable, IContextListener
     {
         #region VARIABLES
         private bool disposed;
@@ -224,8 +224,9 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         /// Конструктор класса.
         /// </summary>
         public ISDMManagerImport(string messageDrivenServiceName, string processingCenterServiceName, string schedulerServiceName)
-            : base(messageDrivenServiceName)
         {
+            // MessageDrivenTask (040) takes no service name: the manager keeps it itself.
+            MessageDrivenServiceName = messageDrivenServiceName;
             ProcessingCenterName = processingCenterServiceName;
             this.schedulerServiceName = schedulerServiceName;
         }
@@ -236,6 +237,14 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         /// </summary>
         public void StartImportData(IsdmDownloadRequest isdmDownloadRequest)
         {
+            // A client's request (ImportISDMDataControl through ISDMImportStartTask) names the data
+            // to load and starts the user downloads; without a request the scheduled ones start.
+            if (isdmDownloadRequest != null)
+            {
+                StartImportUser(isdmDownloadRequest);
+                return;
+            }
+
             // Database access and the subscription are checked before TaskStart. On either failure
             // taskStarted stays false, so a later call can try again.
             lock (anchor)
@@ -357,6 +366,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             IsdmSettings.DateFromSchedulerForm28 = DateTime.Today;
             IsdmSettings.DateFromScheduler = DateTime.Today;
             SendMessageUser("Начинаем загрузку данных по ИСДМ-Рослесхоз");
+            ScheduleDownloads();
         }
 
         /// <summary>
@@ -417,6 +427,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             // tasks would lose their last reference here without being stopped.
             schedulerForm28downloaderTask.ForEach(x => x.StopDownload(false, "Остановка загрузки формы 28"));
             schedulerForm28downloaderTask.Clear();
+            UnscheduleDownloads();
 
         }
 
@@ -881,7 +892,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         /// </summary>
         private void ManagerImportDataISDM_OnChangeMeteoProgress(object sender, UserMessageEventArgs e)
         {
-            SendMessageUser(e.Message);
+            SendMessageUser(Convert.ToString(e.Message));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -16,18 +17,18 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         public string Name { get; }
         public TaskState State { get; set; }
         public DateTime PooledTime { get; set; }
-        private object taskName;
-        private object proxy;
-        private object processingCenter;
-        private object log;
+        private string taskName;
+        private WebProxy proxy;
+        private IProcessingCenter processingCenter;
+        private Torsalin.Common.Logging.Logger log;
         private int percent;
         private Action<IISDMDownloader, DownloaderTypeEnum> updateData;
         private bool isAborted;
 
         public int Percent
         {
-            get { return 0; }
-            set { }
+            get { return percent; }
+            set { percent = value; }
         }
 
         public string Message
@@ -38,12 +39,34 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
 
         public string TaskName
         {
-            get;
-            set;
+            get { return taskName; }
+            set { taskName = value; }
         }
 
         public void AbortDownload()
         {
+            isAborted = true;
+        }
+
+        public DownloaderTypeEnum TaskType
+        {
+            get { return DownloaderTypeEnum.MeteoDownload; }
+        }
+
+        public bool IsStopped
+        {
+            get { return isAborted; }
+        }
+
+        public int PersentDownload
+        {
+            get { return percent; }
+        }
+
+        public void StopDownload(bool byUser, string message)
+        {
+            Message = message;
+            AbortDownload();
         }
 
         public string DownloadMeteoHostNames { get; set; }
@@ -53,28 +76,80 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         public string Subject { get; set; }
         public bool IsMeteoData { get; set; } = true;
         public bool IsUpdateMeteostationsData { get; set; } = true;
-        public WebProxy Proxy { get { return null; } }
+        public WebProxy Proxy { get { return proxy; } }
 
+        /// <summary>
+        /// Files downloaded by the run (temporary files; the caller owns them).
+        /// </summary>
+        public List<string> Files { get; } = new List<string>();
+
+        /// <summary>
+        /// Downloads the subject's meteo for the period from every host (";" between hosts) and
+        /// every path (";" between paths). A path may hold {0} subject, {1} begin and {2} end date,
+        /// e.g. "/meteo?ter={0}&amp;from={1:yyyy-MM-dd}&amp;to={2:yyyy-MM-dd}".
+        /// </summary>
         public void Run()
         {
+            var hosts = (DownloadMeteoHostNames ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            var paths = (DownloadMeteoPath ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            int done = 0, total = hosts.Length * Math.Max(paths.Length, 1);
+            foreach (var host in hosts)
+            {
+                foreach (var path in paths.Length == 0 ? new[] { "" } : paths)
+                {
+                    if (UserAbortDownload())
+                        return;
+                    done++;
+                    if (!CheckAvailability(host.Trim()))
+                        continue;
+                    var address = host.Trim().TrimEnd('/') + "/" + string.Format(path.Trim().TrimStart('/'), Subject, BeginDate, EndDate);
+                    var file = GetMeteoFromServer(address);
+                    if (file == null)
+                    {
+                        log.Warning("Метео не загружено: " + address);
+                        continue;
+                    }
+                    Files.Add(file);
+                    UpdateDataFromServer(done * 100 / total, file);
+                }
+            }
+            percent = 100;
         }
 
         private bool CheckAvailability(string host)
         {
-            return true;
+            Uri uri;
+            return Uri.TryCreate(host, UriKind.Absolute, out uri);
         }
 
         public ISDMMeteoWebReceiver(string terKod, DateTime beginDate, DateTime endDate, WebProxy proxy, string taskName, IProcessingCenter processingCenter, string downloadMeteoHostNames, string downloadMeteoPath, Action<IISDMDownloader, DownloaderTypeEnum> updateData, bool isUpdateMeteostationsData = false, bool isMeteoData = false)
         {
+            Subject = terKod;
+            Name = terKod;
+            BeginDate = beginDate;
+            EndDate = endDate;
+            this.proxy = proxy;
+            this.taskName = taskName;
+            this.processingCenter = processingCenter;
+            DownloadMeteoHostNames = downloadMeteoHostNames;
+            DownloadMeteoPath = downloadMeteoPath;
+            this.updateData = updateData;
+            IsUpdateMeteostationsData = isUpdateMeteostationsData;
+            IsMeteoData = isMeteoData;
+            log = Torsalin.Common.Logging.Logger.GetLogger("ISDMMeteo Downloader");
         }
 
         private bool UserAbortDownload()
         {
-            return true;
+            return isAborted;
         }
 
         private void UpdateDataFromServer(int percent, string message)
         {
+            this.percent = percent;
+            Message = message;
+            if (updateData != null)
+                updateData(this, DownloaderTypeEnum.MeteoDownload);
         }
 
         /// <summary>
@@ -137,6 +212,8 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
                 if (PingSite(address))
                 {
                     WebClient wc = new WebClient();
+                    if (proxy != null)
+                        wc.Proxy = proxy;
                     var path2 = Path.GetTempFileName();
                     wc.DownloadFile(address, path2);
 

@@ -28,6 +28,22 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         /// </summary>
         public Action<IISDMDownloader, DownloaderTypeEnum> UpdateData { get; private set; }
         /// <summary>
+        /// The receiver names its download by the subject (territory code) it asks for.
+        /// </summary>
+        public string Subject { get { return TerKod; } }
+        /// <summary>
+        /// Protocol of the login request; the fire queries themselves are http on port 8080.
+        /// </summary>
+        public string Protocol { get; set; } = "http";
+        /// <summary>
+        /// Writes each GET query to the log before it is sent.
+        /// </summary>
+        public bool ShowGetQueryLog { get; set; }
+        /// <summary>
+        /// Time to wait for a server answer, in milliseconds.
+        /// </summary>
+        public int TimeToWaitResponce { get; set; } = 60000;
+        /// <summary>
         /// All values are stored as given: nulls are accepted and BeginDate is not checked against
         /// EndDate.
         /// </summary>

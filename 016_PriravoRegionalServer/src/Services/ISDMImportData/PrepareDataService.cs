@@ -38,6 +38,11 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         
         public UserMessageEventArgs(object message, string subject, string taskName, int state, int percent)
         {
+            Message = message;
+            Subject = subject;
+            TaskName = taskName;
+            State = state;
+            Percent = percent;
         }
     }
 }

@@ -15,7 +15,18 @@ namespace Torsalin.Common.Querying
     public class Message
     {
         [DataMember]
+        public int Id { get; set; }
+
+        [DataMember]
         public string Branch { get; set; }
+
+        /// <summary>
+        /// Receivers of the message (e.g. the devices a SNAP packet goes to); not serialized.
+        /// </summary>
+        public object Destination { get; set; }
+
+        [DataMember]
+        public string DestinationQueueAbsoluteName { get; set; }
 
         [DataMember]
         public object Data { get; set; }
@@ -52,6 +63,7 @@ namespace Torsalin.Common.Querying
 
         public Message(object data)
         {
+            Data = data;
         }
     }
 }

@@ -1,6 +1,4 @@
-using Priravo.Bkpo.UI.i18n;
 using Priravo.Client;
-using Data.Common.Service;
 using Data.Galretia.Client;
 using Data.Galretia.Model.Old;
 using System.Data.Entity;

@@ -12,6 +12,7 @@ namespace Priravo.Bkpo.UI.Controls.Tkl
         /// </summary>
         public TklPanelControl()
         {
+            InitializeComponent();
         }
 
         /// <summary>

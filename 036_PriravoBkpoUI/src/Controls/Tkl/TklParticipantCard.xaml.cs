@@ -11,6 +11,7 @@ namespace Priravo.Bkpo.UI.Controls.Tkl
         /// </summary>
         public TklParticipantCard()
         {
+            InitializeComponent();
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ namespace Priravo.Bkpo.UI.Controls.Tkl
         /// </summary>
         public TklProjectList()
         {
+            InitializeComponent();
         }
 
         /// <summary>

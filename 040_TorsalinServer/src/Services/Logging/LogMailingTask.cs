@@ -30,7 +30,7 @@ namespace Torsalin.Server.Services.Logging
         private string logLevelToSend;
         private object eventsCaption;
         private uint maxLogsToSend;
-        protected dynamic log;
+        protected dynamic log = Logger.GetLogger(typeof(LogMailingTask));
         private readonly string name;
 
         public LogMailingTask(string name)
@@ -58,8 +58,8 @@ namespace Torsalin.Server.Services.Logging
         /// </summary>
         public void Run()
         {
-            // A pass is skipped entirely once the task state carries an execution exception.
-            if (!State.ExecuteException.IsAssigned())
+            // A pass is skipped entirely once the task has failed.
+            if (State != TaskState.Failed)
             {
                 this.GetEvents();
                 if (events.IsAssigned() && (events.Count > 0))

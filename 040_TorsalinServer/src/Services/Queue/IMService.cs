@@ -15,6 +15,11 @@ namespace Torsalin.Server.Services.Queue {
         /// This sets the length limit for a branch and what happens when a Put would exceed it.
         /// </summary>
         void ConfigureBranch(string brName, int maxLength, QueueOverflowStrategy strategy);
+        /// <summary>
+        /// Puts the message into the branch; the key tags what the message is about (a task,
+        /// a device).
+        /// </summary>
+        void ProduceMessage(string branch, Message message, string key);
     }
 
     public enum QueueOverflowStrategy {

@@ -186,6 +186,15 @@ namespace Torsalin.Server.Services.Queue
             enqueue(qc, msg);
         }
 
+        public void ProduceMessage(string brName, Message msg, string key)
+        {
+            TorsalinMutableMessage mutable = msg as TorsalinMutableMessage;
+            if (mutable != null)
+                mutable.Key = key;
+            msg.Branch = brName;
+            Put(brName, msg);
+        }
+
         public Message Get(string brName)
         {
             QueueContainer qc = getQueue(brName);

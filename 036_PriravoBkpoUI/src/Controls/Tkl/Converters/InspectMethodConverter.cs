@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Data;
-using Data.Gis.Model.Tkl.Article12;
 
 namespace Priravo.Bkpo.UI.Controls.Tkl.Converters
 {

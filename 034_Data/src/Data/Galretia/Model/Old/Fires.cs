@@ -2404,6 +2404,16 @@ namespace Data.Galretia.Model.Old
         [NotVisibleForAudit(true)]
         public Dinamika LastDinamika { get; set; }
 
+        /// <summary>
+        /// Set by the check of the fire's people and technic types: whether repeated people or
+        /// technic records count in the plot.
+        /// </summary>
+        [NotVisibleForAudit(true)]
+        public Nullable<bool> IsIncludedPlotPeopleRepitation { get; set; }
+
+        [NotVisibleForAudit(true)]
+        public Nullable<bool> IsIncludedPlotTechicRepitation { get; set; }
+
         [NotVisibleForAudit(true)]
         public string DisplayKvartalVydel { get; set; }
 

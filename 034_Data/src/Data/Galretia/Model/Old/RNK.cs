@@ -81,6 +81,24 @@ namespace Data.Galretia.Model.Old
         private Nullable<decimal> _act;
     
         /// <summary>
+        /// Whether the district is in use (1), read with act by the Okatok list.
+        /// </summary>
+        [DataMember]
+        public Nullable<decimal> isUsed
+        {
+            get { return _isUsed; }
+            set
+            {
+                if (_isUsed != value)
+                {
+                    _isUsed = value;
+                    OnPropertyChanged("isUsed");
+                }
+            }
+        }
+        private Nullable<decimal> _isUsed;
+    
+        /// <summary>
         /// DateModify is an ordinary tracked field; nothing here sets it automatically when other
         /// fields change.
         /// </summary>

@@ -215,6 +215,42 @@ using Torsalin.Common.Attributes;
             }
         }
         private Nullable<System.Guid> _fireFightingFormationId;
+    
+        /// <summary>
+        /// Kind of fire-fighting equipment; with TechnicType and TechnicOwnerTypeId it tells one technic record from another.
+        /// </summary>
+        [DataMember]
+        public Nullable<System.Guid> FireFightingEquipmentTypeId
+        {
+            get { return _fireFightingEquipmentTypeId; }
+            set
+            {
+                if (_fireFightingEquipmentTypeId != value)
+                {
+                    _fireFightingEquipmentTypeId = value;
+                    OnPropertyChanged("FireFightingEquipmentTypeId");
+                }
+            }
+        }
+        private Nullable<System.Guid> _fireFightingEquipmentTypeId;
+    
+        /// <summary>
+        /// Kind of owner of the technic.
+        /// </summary>
+        [DataMember]
+        public Nullable<System.Guid> TechnicOwnerTypeId
+        {
+            get { return _technicOwnerTypeId; }
+            set
+            {
+                if (_technicOwnerTypeId != value)
+                {
+                    _technicOwnerTypeId = value;
+                    OnPropertyChanged("TechnicOwnerTypeId");
+                }
+            }
+        }
+        private Nullable<System.Guid> _technicOwnerTypeId;
 
         #endregion
 
