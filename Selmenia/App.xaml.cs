@@ -40,7 +40,9 @@ namespace Selmenia
             RC.Register<Torsalin.GenUI.Interfaces.IEventDispatcher>(new Torsalin.GenUI.Services.EventDispatcher());
             RC.Register<Torsalin.GenUI.Interfaces.IUIImageResolver>(new Torsalin.GenUI.Helper.WPFImageResolver());
             RC.Register<Torsalin.GenUI.Interfaces.IActionManager>(new Torsalin.GenUI.Services.ActionManager());
-            RC.Register<Torsalin.GenUI.Interfaces.IEditorManager>(new Torsalin.GenUI.Services.EditorManager());
+            var editorManager = new Torsalin.GenUI.Services.EditorManager();
+            RC.Register<Torsalin.GenUI.Interfaces.IEditorManager>(editorManager);
+            RC.Register<Torsalin.GenUI.Interfaces.IEditorBuilder>(editorManager);
             // the updater (008's UpdaterManager takes both from RC)
             RC.Register<Torsalin.Updater.Loader.ILoader>(new Torsalin.Updater.Loader.Loader(new System.Uri(ConfigurationManager.AppSettings["UpdateServer"]), null));
             RC.Register(new Torsalin.Updater.Loader.UpdateSystem.UpdateProgramInfo { ProgramName = "Selmenia", Version = ResourceAssembly.GetName().Version.ToString() });
@@ -57,7 +59,8 @@ namespace Selmenia
 
         public string ShowDbSettings(Window owner)
         {
-            return ConnectionStringWindow.Ask(owner, ConfigurationManager.AppSettings["DefaultConnectionString"]);
+            var form = new Priravo.Controls.ServiceControls.ConnectionString.ConnectionStringForm(ConfigurationManager.AppSettings["DefaultConnectionString"]) { Owner = owner };
+            return form.ShowDialog() == true ? form.ConnectionString : null;
         }
 
         public System.Uri ShowIasIpSettings(Window owner, System.Uri current)

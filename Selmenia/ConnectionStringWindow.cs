@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace Selmenia
 {
     /// <summary>
-    /// Окно ввода строки подключения к базе данных.
+    /// Окно ввода одной строки (адрес сервера приложений).
     /// </summary>
     internal static class ConnectionStringWindow
     {

@@ -187,6 +187,7 @@ namespace Priravo.Bkpo.UI
 			var appMenuBtnGroup = new RibbonGroup();
 			appMenu.Items.Add(appMenuBtnGroup);
             BtnSets = new RibbonApplicationMenuItem { Header = "Параметры" };
+            BtnSets.Click += BtnSets_Click;
             appMenuBtnGroup.Items.Add(BtnSets);
 
 			BtnRelogin = new RibbonApplicationMenuItem { Header = "Выход из системы" };
@@ -324,6 +325,18 @@ namespace Priravo.Bkpo.UI
 		}
 		
 		#endregion
+
+		/// <summary>
+		/// Параметры: настройка навигационных приёмников открывается вкладкой рабочей области
+		/// </summary>
+		private void BtnSets_Click(object sender, RoutedEventArgs e)
+		{
+			var page = new Controls.NavReceiver.NavReceiverControl();
+			ListDocumentPane.Items.Add(new TabItem { Header = page.Header, Content = page });
+			ListDocumentPane.SelectedIndex = ListDocumentPane.Items.Count - 1;
+			page.PageContentLoaded();
+			page.Activated();
+		}
 
 		private void BtnSendMessage_Click(object sender, RoutedEventArgs e)
 		{

@@ -21,22 +21,71 @@ namespace Priravo.Controls.Tests
             return dir.FullName;
         }
 
-        // Full names of the classes compiled into Priravo.Controls.dll, read from its metadata
-        // (WPF types can't be loaded here).
-        private static HashSet<string> CompiledTypes()
+        // Full names of the classes compiled into Priravo.Controls.dll (and the assemblies given),
+        // read from metadata (WPF types can't be loaded here); the value tells whether the class
+        // has a public constructor without parameters.
+        private static Dictionary<string, bool> CompiledTypes(params string[] more)
         {
-            var names = new HashSet<string>();
-            using (var stream = File.OpenRead(typeof(MonthDaySortComparer).Assembly.Location))
+            var names = new Dictionary<string, bool>();
+            foreach (string path in new[] { typeof(MonthDaySortComparer).Assembly.Location }.Concat(more))
+            using (var stream = File.OpenRead(path))
             using (var pe = new PEReader(stream))
             {
                 var md = pe.GetMetadataReader();
                 foreach (var handle in md.TypeDefinitions)
                 {
                     var type = md.GetTypeDefinition(handle);
-                    names.Add(md.GetString(type.Namespace) + "." + md.GetString(type.Name));
+                    bool defaultCtor = type.GetMethods().Select(md.GetMethodDefinition).Any(m =>
+                    {
+                        if (md.GetString(m.Name) != ".ctor" || (m.Attributes & System.Reflection.MethodAttributes.Public) == 0)
+                            return false;
+                        var blob = md.GetBlobReader(m.Signature);
+                        blob.ReadSignatureHeader();
+                        return blob.ReadCompressedInteger() == 0;
+                    });
+                    names[md.GetString(type.Namespace) + "." + md.GetString(type.Name)] = defaultCtor;
                 }
             }
             return names;
+        }
+
+        private static List<string> TypeNameStrings(string root)
+        {
+            var sources = new[] { "013_PriravoControls", "021_PriravoClient" }
+                .SelectMany(d => Directory.GetFiles(Path.Combine(root, d, "src"), "*.cs", SearchOption.AllDirectories));
+            return sources
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), "\"([A-Za-z0-9_.]+), *Priravo\\.Controls\"").Cast<Match>())
+                .Select(m => m.Groups[1].Value).Distinct().ToList();
+        }
+
+        [Fact]
+        public void EveryScreenNamedByTypeStringIsCreatableAndItsViewModelIsBuilt()
+        {
+            string root = Root();
+            string src = Path.Combine(root, "013_PriravoControls", "src");
+            var compiled = CompiledTypes(typeof(Priravo.Common.ViewModel.FireViewModel).Assembly.Location);
+            var files = Directory.GetFiles(src, "*.xaml*", SearchOption.AllDirectories);
+            var wrong = new List<string>();
+            int resources = 0;
+            foreach (string name in TypeNameStrings(root))
+            {
+                // The page manager creates the screen from its type name: it needs a public constructor without parameters.
+                if (!compiled.ContainsKey(name) || !compiled[name])
+                    wrong.Add(name + ": not creatable");
+                // The view models its XAML declares (x:Key="viewModel") or its code-behind creates.
+                string cls = name.Substring(name.LastIndexOf('.') + 1);
+                string text = string.Concat(files.Where(f => Path.GetFileName(f).StartsWith(cls + ".xaml")).Select(File.ReadAllText));
+                foreach (string vm in Regex.Matches(text, @"\b[A-Z]\w*ViewModel\b").Cast<Match>().Select(m => m.Value).Distinct())
+                {
+                    var built = compiled.Where(c => c.Key.EndsWith("." + vm)).ToList();
+                    bool resource = Regex.IsMatch(text, ":" + vm + @"\s+x:Key=""viewModel""");
+                    if (resource) resources++;
+                    if (!built.Any() || (resource && !built.Any(b => b.Value)))
+                        wrong.Add(name + ": view model " + vm + (built.Any() ? " has no public constructor without parameters" : " is not built"));
+                }
+            }
+            Assert.True(resources > 30, "view models declared as resources: " + resources);
+            Assert.Empty(wrong);
         }
 
         [Fact]
@@ -44,11 +93,7 @@ namespace Priravo.Controls.Tests
         {
             string root = Root();
             string controls = Path.Combine(root, "013_PriravoControls");
-            var sources = new[] { controls, Path.Combine(root, "021_PriravoClient") }
-                .SelectMany(d => Directory.GetFiles(Path.Combine(d, "src"), "*.cs", SearchOption.AllDirectories));
-            var names = sources
-                .SelectMany(f => Regex.Matches(File.ReadAllText(f), "\"([A-Za-z0-9_.]+), *Priravo\\.Controls\"").Cast<Match>())
-                .Select(m => m.Groups[1].Value).Distinct().ToList();
+            var names = TypeNameStrings(root);
             Assert.True(names.Count > 40, "type-name strings found: " + names.Count);
 
             var compiled = CompiledTypes();
@@ -57,7 +102,7 @@ namespace Priravo.Controls.Tests
             var missing = new List<string>();
             foreach (string name in names)
             {
-                if (compiled.Contains(name)) continue;
+                if (compiled.ContainsKey(name)) continue;
                 int dot = name.LastIndexOf('.');
                 string ns = name.Substring(0, dot), cls = name.Substring(dot + 1);
                 // A class still out of the build must be declared in 013 and listed out in its project.

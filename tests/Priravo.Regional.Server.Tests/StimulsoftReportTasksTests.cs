@@ -376,6 +376,35 @@ namespace Priravo.Regional.Server.Tests
         }
 
         /// <summary> Values of the first sheet's cells by reference </summary>
+        [Fact]
+        public void FireRegistry_WritesExcelRowPerFireFoundInPeriodWithForces()
+        {
+            var fire = new Fires { id = "F1", nNumberLes = 5, tSoob = new DateTime(2026, 7, 2, 9, 0, 0) };
+            var state = new Dinamika { id = "D1", tDateTime = new DateTime(2026, 7, 2, 10, 0, 0), kod = 1m, nPles = 3m };
+            state.PeopleWork.Add(new PeopleWork { Working = 7, PeopleType = new PeopleType { Name = "Лесопожарные" } });
+            state.TechnicWork.Add(new TechnicWork { Amount = 2, TechnicType = new TechnicType { Name = "Трактор" } });
+            fire.Dinamika.Add(state);
+            var before = new Fires { id = "F2", nNumberLes = 4, tSoob = new DateTime(2026, 6, 1) };
+
+            var result = ReportTasksTests.Run("Priravo.Regional.Server.Report.FireRegistryTask", new Dictionary<string, object>
+            {
+                { "DateBegin", new DateTime(2026, 7, 1) },
+                { "DateEnd", new DateTime(2026, 7, 31) },
+                { "Fires", new List<Fires> { fire, before } },
+            });
+
+            Assert.True(result is ReportWrapper, (result as Torsalin.Server.Services.Reporting.WarningInfo)?.Message);
+            var report = Assert.IsType<ReportWrapper>(result);
+            Assert.Equal(".xlsx", report.FileExtension);
+            var cells = Cells(report.Body);
+            Assert.Equal("Реестр пожаров с 01.07.2026 по 31.07.2026", cells["A1"]);
+            Assert.Equal("1", cells["A4"]);
+            Assert.Equal("3", cells["E4"]);
+            Assert.Equal("7", cells["G4"]);
+            Assert.Equal("2", cells["H4"]);
+            Assert.Equal("Всего:", cells["A5"]);
+        }
+
         static Dictionary<string, string> Cells(byte[] body)
         {
             using (var document = SpreadsheetDocument.Open(new MemoryStream(body), false))

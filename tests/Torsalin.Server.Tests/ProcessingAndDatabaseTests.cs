@@ -247,5 +247,46 @@ namespace Torsalin.Server.Tests
             Assert.Equal(0, center.GetSubscriptionCount());
             Assert.Throws<InvalidOperationException>(() => center.GetObjects<Item>(null, null, null, true));
         }
+
+        private class Collector : Torsalin.Common.Observer.IObserver
+        {
+            public readonly System.Collections.Concurrent.BlockingCollection<object> Got = new System.Collections.Concurrent.BlockingCollection<object>();
+
+            public void Update(object obj) { Got.Add(((Torsalin.Common.Observer.DisposableUpdateObject)obj).SourceData); }
+            public void StartObserve() { }
+            public void StopObserve() { }
+        }
+
+        // S18: the selector service finds its centre by name (none: it fails), and a centre's selector hands its changes to its observers
+        [Fact]
+        public void S18_DataSelector_FindsItsCentreByNameAndPassesTheCentresChangesToObservers()
+        {
+            var center = new ProcessingCenter(new ProcessingCenterService { Name = "PcSelector", DataSource = "NoSuchSource" });
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            var missing = new Torsalin.Server.Services.Processing.Selector.DataSelectorService { ProcessingCenterName = "NoSuchCentre" };
+            var error = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(Torsalin.Server.Services.Processing.Selector.DataSelectorService).GetMethod("InitializeService", flags).Invoke(missing, null));
+            Assert.Contains("NoSuchCentre", error.InnerException.Message);
+            RC.Register<IProcessingCenter>(center, "PcSelector");
+            var selector = ProcessingServiceAlpha.GetProcessingCenterByName("PcSelector").CreateSelector();
+            try
+            {
+                var collector = new Collector();
+                selector.AddObserver(collector);
+                selector.Start();
+                var entry = new EntityStateEntry(new Item { Value = 1 }, EntityState.Added);
+                center.Update(entry);
+
+                object got;
+                Assert.True(collector.Got.TryTake(out got, 5000));
+                Assert.Same(entry, got);
+                selector.Stop();
+                Assert.Equal(0, center.GetSubscriptionCount());
+            }
+            finally
+            {
+                selector.Dispose();
+                RC.Unregister<IProcessingCenter>("PcSelector");
+            }
+        }
 }
 }

@@ -96,6 +96,54 @@ namespace Torsalin.Server.Tests
             }
         }
 
+        // S9: the relay service built from its config's extra element takes the source's SBC frame, clears its
+        // client-answer flag and passes it to the bridge in 10-byte pieces after the sync requests
+        [Fact]
+        public void S9_TranslationService_PassesTheSourcesFrameToTheBridge()
+        {
+            byte[] frame = new byte[60];
+            frame[2] = 1;
+            System.Text.Encoding.ASCII.GetBytes("SBC-01").CopyTo(frame, 3);
+            frame[43] = 1;
+            frame[44] = 13;
+            frame[46] = 5; frame[47] = 7; frame[48] = 1; frame[49] = 42;
+            frame[59] = 3;
+            var doc = new XmlDocument();
+            doc.LoadXml("<extra><worker clientIp='127.0.0.1' clientPort='17102' bridgeIp='127.0.0.1' bridgePort='17103' bufferLength='64' /></extra>");
+            var service = new Torsalin.Server.Services.Net.TranslationService { Name = "Translation" };
+            new Torsalin.Server.Configuration.ConfigurationContext().ConfigureExtraConfig(service, doc.DocumentElement);
+            var source = new TcpListener(IPAddress.Loopback, 17102);
+            var bridge = new TcpListener(IPAddress.Loopback, 17103);
+            source.Start();
+            bridge.Start();
+            Action<string> call = name => service.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
+            try
+            {
+                call("InitializeService");
+                call("StartService");
+                using (TcpClient device = source.AcceptTcpClient())
+                    device.GetStream().Write(frame, 0, frame.Length);
+                using (TcpClient peer = bridge.AcceptTcpClient())
+                {
+                    peer.ReceiveTimeout = 30000;
+                    var got = new byte[80];
+                    for (int read = 0; read < got.Length; )
+                        read += peer.GetStream().Read(got, read, got.Length - read);
+
+                    Assert.Equal(new Torsalin.Server.Util.SyncRequest().GetAllSyncRequests().SelectMany(x => x).ToArray(), got.Take(20).ToArray());
+                    frame[43] = 0;
+                    Assert.Equal(frame, got.Skip(20).ToArray());
+                }
+                call("StopService");
+                call("UnInitializeService");
+            }
+            finally
+            {
+                source.Stop();
+                bridge.Stop();
+            }
+        }
+
         // S20: one authorisation per data source, names compared without case
         [Fact]
         public void S20_AuthorisationManager_RefusesASecondEntryForTheSameDataSource()

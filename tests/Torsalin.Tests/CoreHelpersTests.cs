@@ -13,6 +13,29 @@ namespace Torsalin.Tests
     {
         class Row { public Row Next; public string Name; }
 
+        class Fire : Torsalin.Common.WCF.IEntity { }
+        class Meteo : Torsalin.Common.WCF.ServiceEntity { }
+        class FireContext { public Fire Fire { get; set; } Meteo Meteo { get; set; } public static Fire Last { get; set; } public Row Row { get; set; } }
+
+        [System.ComponentModel.TypeConverter(typeof(Torsalin.Common.Collections.EnumTypeConverter))]
+        enum Scale { [Torsalin.Common.Collections.EnumDisplayName("ПВ-1")] Pv1, Pv2 }
+
+        [Fact]
+        public void EnumTypeConverterShowsDisplayNames()
+        {
+            var converter = System.ComponentModel.TypeDescriptor.GetConverter(typeof(Scale));
+            Assert.Equal("ПВ-1", converter.ConvertToString(Scale.Pv1));
+            Assert.Equal("Pv2", converter.ConvertToString(Scale.Pv2));
+        }
+
+        [Fact]
+        public void ContextKnownTypesTakesEntitiesOfTheContextAndTheAssembly()
+        {
+            Assert.Equal(new[] { typeof(Fire), typeof(Meteo) }, Torsalin.Common.WCF.ContextKnownTypes.GetKnownTypesFromContext(typeof(FireContext)));
+            Assert.Contains(typeof(Meteo), Torsalin.Common.WCF.ContextKnownTypes.GetKnownTypesFromAssembly(typeof(Fire).Assembly));
+            Assert.DoesNotContain(typeof(Row), Torsalin.Common.WCF.ContextKnownTypes.GetKnownTypesFromAssembly(typeof(Fire).Assembly));
+        }
+
         [Fact]
         public void NullifyStopsAtTheFirstNullStep()
         {

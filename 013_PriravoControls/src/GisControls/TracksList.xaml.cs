@@ -1346,7 +1346,7 @@ inner join
                             // utf-16 is replaced because the serialized string declares utf-16
                             // while the saved file is written as utf-8. A serialization failure
                             // only skips the .fly file.
-                            xml = Data.Gis.Model.Utility.XmlUtility.Obj2XmlStr(needFly).Replace("utf-16", "utf-8");
+                            xml = global::Data.Gis.Model.Utility.XmlUtility.Obj2XmlStr(needFly).Replace("utf-16", "utf-8");
                         }
                         catch (Exception ex)
                         {
@@ -1366,8 +1366,9 @@ inner join
                         else
                         {
                             
-                            var gpxToWrite = GpxToGPSTrack.TrackToGpx(td.DrawTrack.Track, td.DrawTrack.Events, new Uri(Path.ChangeExtension(sv.FileName, "fly")));
-                            GpxLoader.SaveGpx(sv.FileName, gpxToWrite);
+                            // GPX holds the track's points (002's GPX writer); the flight with its
+                            // events goes to the .fly file written below.
+                            global::Data.Gis.Services.Converters.GPX.TracksToGpx(td.DrawTrack.Track, sv.FileName, System.Drawing.Color.DarkBlue);
                             
                         }
 
@@ -1598,8 +1599,8 @@ inner join
             {
                 // The menu items are added once, on first opening, so the Click handlers are not
                 // attached twice.
-                btnNewEvent.AddItem(Data.Gis.Model.BaseObject.GPSLogicalEventTypeEnum.GPSLogicalEventTypeDict["AreaStart"], "pack://application:,,,/Priravo.Controls;component/Images/pinBlue.ico").Click += BtnNewEventClicked1;
-                btnNewEvent.AddItem(Data.Gis.Model.BaseObject.GPSLogicalEventTypeEnum.GPSLogicalEventTypeDict["AreaStop"], "pack://application:,,,/Priravo.Controls;component/Images/pinBlue.ico").Click += BtnNewEventClicked1;
+                btnNewEvent.AddItem(global::Data.Gis.Model.BaseObject.GPSLogicalEventTypeEnum.GPSLogicalEventTypeDict["AreaStart"], "pack://application:,,,/Priravo.Controls;component/Images/pinBlue.ico").Click += BtnNewEventClicked1;
+                btnNewEvent.AddItem(global::Data.Gis.Model.BaseObject.GPSLogicalEventTypeEnum.GPSLogicalEventTypeDict["AreaStop"], "pack://application:,,,/Priravo.Controls;component/Images/pinBlue.ico").Click += BtnNewEventClicked1;
             }
         }
 
@@ -1673,7 +1674,10 @@ inner join
                         {
                             foreach (EventDecorator evt in gridSelected.SelectedItems.Cast<EventDecorator>())
                             {
-                                mapC.DrawSimpleGPSTrackSegment(new KeyValuePair<DateTime, GPSPoint>[] { new KeyValuePair<DateTime, GPSPoint>(evt.GpsEvent.GPSLocation.Date, evt.GpsEvent.GPSLocation) }, true);
+                                GPSTrack evTr = new GPSTrack(cGuid.Guid());
+                                evTr.TrackPoints.Add(evt.GpsEvent.GPSLocation.DateTime, evt.GpsEvent.GPSLocation);
+                                evTr.Style = RC.Get<IGisStyleManager>().GetStyle("TrackStyle", vip, mapC.GetType());
+                                mapC.DrawGPSTrack(evTr, false, true, true);
                                 vis = vis.Join(evt.GpsEvent.GPSLocation.GetBoundingBox());
                             }
                         }

@@ -106,16 +106,17 @@ namespace Priravo.Common.ViewModel
 
         /// <summary>
         /// The icons are shared by all instances. Lazy in its default mode creates each icon only
-        /// once, even under concurrent first access.
+        /// once, even under concurrent first access. They are held as object so the type loads without
+        /// WPF (the server's reports use it under Mono); FireImage casts them back.
         /// </summary>
-        private static readonly Lazy<BitmapImage> ActiveFireImage;
-        private static readonly Lazy<BitmapImage> LocalizedFireImage;
-        private static readonly Lazy<BitmapImage> LicvidatedFireImage;
-        private static readonly Lazy<BitmapImage> KchsFireImage;
-        private static readonly Lazy<BitmapImage> KchsNaletFireImage;
-        private static readonly Lazy<BitmapImage> fireWithNaletImage1;
-        private static readonly Lazy<BitmapImage> fireWithNaletImage2;
-        private static readonly Lazy<BitmapImage> fireWithNaletImage3;
+        private static readonly Lazy<object> ActiveFireImage;
+        private static readonly Lazy<object> LocalizedFireImage;
+        private static readonly Lazy<object> LicvidatedFireImage;
+        private static readonly Lazy<object> KchsFireImage;
+        private static readonly Lazy<object> KchsNaletFireImage;
+        private static readonly Lazy<object> fireWithNaletImage1;
+        private static readonly Lazy<object> fireWithNaletImage2;
+        private static readonly Lazy<object> fireWithNaletImage3;
 
         private List<DinamikaViewModel> dinamikaList;
         #endregion
@@ -207,10 +208,10 @@ namespace Priravo.Common.ViewModel
                 {
                     if (LocTime.HasValue)
                     {
-                        return LocalizedFireImage.Value;
+                        return (ImageSource)LocalizedFireImage.Value;
                     }
 
-                    return ActiveFireImage.Value;
+                    return (ImageSource)ActiveFireImage.Value;
                 }
 
                 // Equal timestamps on the first and last record mean there is only one dynamics
@@ -225,10 +226,10 @@ namespace Priravo.Common.ViewModel
                     // departure from 12:00 on day 1 onwards.
                     if (FirstDinamika.KchsLeaveDayTicks > 0 && FirstDinamika.KchsLeaveDayTicks >= FirstDinamika.DDateTime.Value.AddDays(-1).Ticks)
                     {
-                        return KchsNaletFireImage.Value;
+                        return (ImageSource)KchsNaletFireImage.Value;
                     }
 
-                    return KchsFireImage.Value;
+                    return (ImageSource)KchsFireImage.Value;
                 }
 
                 // A zero NFire on the last entry is checked before the departure test, so
@@ -237,7 +238,7 @@ namespace Priravo.Common.ViewModel
 
                 if (isLocalize)
                 {
-                    return fireWithNaletImage3.Value;
+                    return (ImageSource)fireWithNaletImage3.Value;
                 }
 
                 // Uses the same one-day departure rule as the single-entry case, applied to either
@@ -246,10 +247,10 @@ namespace Priravo.Common.ViewModel
                 if ((FirstDinamika != null && FirstDinamika.KchsLeaveDayTicks > 0 && FirstDinamika.KchsLeaveDayTicks >= FirstDinamika.DDateTime.Value.AddDays(-1).Ticks)
                     || (LastDinamika != null && LastDinamika.KchsLeaveDayTicks > 0 && LastDinamika.KchsLeaveDayTicks >= LastDinamika.DDateTime.Value.AddDays(-1).Ticks))
                 {
-                    return fireWithNaletImage1.Value;
+                    return (ImageSource)fireWithNaletImage1.Value;
                 }
 
-                return fireWithNaletImage2.Value;
+                return (ImageSource)fireWithNaletImage2.Value;
             }
         }
 
@@ -984,14 +985,14 @@ namespace Priravo.Common.ViewModel
             // The pack URI points into the Selmenia assembly's Resources folder. Every icon file
             // name below must exist there, or loading fails when that icon is first requested.
             const string path = "pack://application:,,,/Selmenia;component/Resources/";
-            ActiveFireImage = new Lazy<BitmapImage>(() => new BitmapImage(new Uri(path + "FireGreen_22.png")));
-            LocalizedFireImage = new Lazy<BitmapImage>(() => new BitmapImage(new Uri(path + "FireLocalized1_22.png")));
-            LicvidatedFireImage = new Lazy<BitmapImage>(() => new BitmapImage(new Uri(path + "FireAttention_22.png")));
-            KchsFireImage = new Lazy<BitmapImage>(() => new BitmapImage(new Uri(path + "KchsFire_22.png")));
-            KchsNaletFireImage = new Lazy<BitmapImage>(() => new BitmapImage(new Uri(path + "kchsFireWithNalet_22.png")));
-            fireWithNaletImage1 = new Lazy<BitmapImage>(() => new BitmapImage(new Uri(path + "FireAlert1_22.png")));
-            fireWithNaletImage2 = new Lazy<BitmapImage>(() => new BitmapImage(new Uri(path + "FireAlert2_22.png")));
-            fireWithNaletImage3 = new Lazy<BitmapImage>(() => new BitmapImage(new Uri(path + "FireAlert3_22.png")));
+            ActiveFireImage = new Lazy<object>(() => new BitmapImage(new Uri(path + "FireGreen_22.png")));
+            LocalizedFireImage = new Lazy<object>(() => new BitmapImage(new Uri(path + "FireLocalized1_22.png")));
+            LicvidatedFireImage = new Lazy<object>(() => new BitmapImage(new Uri(path + "FireAttention_22.png")));
+            KchsFireImage = new Lazy<object>(() => new BitmapImage(new Uri(path + "KchsFire_22.png")));
+            KchsNaletFireImage = new Lazy<object>(() => new BitmapImage(new Uri(path + "kchsFireWithNalet_22.png")));
+            fireWithNaletImage1 = new Lazy<object>(() => new BitmapImage(new Uri(path + "FireAlert1_22.png")));
+            fireWithNaletImage2 = new Lazy<object>(() => new BitmapImage(new Uri(path + "FireAlert2_22.png")));
+            fireWithNaletImage3 = new Lazy<object>(() => new BitmapImage(new Uri(path + "FireAlert3_22.png")));
         }
 
         /// <summary>

@@ -2274,7 +2274,14 @@ namespace Data.Galretia.Model.Old
         private static Expression<Func<Fires, DateTime, Dinamika>> LastDinamicToDateExpression =
             (f, toDate) => f.Dinamika.OrderByDescending(dol => dol.tDateTime).FirstOrDefault(dol => dol.tDateTime <= toDate);
 
-        // LastDinamicToDate, the in-memory twin of this expression, stands in QueryExpressions.Fires.cs.
+        /// <summary>
+        /// The in-memory twin of LastDinamicToDateExpression. It returns null when every record is
+        /// later than toDate.
+        /// </summary>
+        public static Dinamika LastDinamicToDate(this Fires f, DateTime toDate)
+        {
+            return f.Dinamika.OrderByDescending(x => x.tDateTime).FirstOrDefault(x => x.tDateTime <= toDate);
+        }
 
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Windows;
 using System.Windows.Controls;
 using Priravo.Common.Model;
+using Priravo.Controls.ServiceControls.ConnectionString;
 
 using Torsalin.Common.Data;
 using Torsalin.Exceptions;

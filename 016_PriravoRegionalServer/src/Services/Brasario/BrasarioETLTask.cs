@@ -14,6 +14,8 @@ namespace Priravo.Regional.Server.Services.Brasario
     {
         private IBrasarioDownloader brasarioDownloader;
 
+        private readonly Logger lessonLogger = Logger.GetLogger("BrasarioETLTask");
+
         public string BrasarioAddress
         {
             get; set;

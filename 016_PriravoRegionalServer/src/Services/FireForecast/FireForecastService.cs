@@ -7,6 +7,7 @@ using Torsalin.Common.Logging;
 using Torsalin.Server;
 using Torsalin.Server.Management;
 using Priravo.Server;
+using Torsalin.Server.ItkOs.Bridge.System;
 
 namespace Priravo.Regional.Server.Services.FireForecast
 {
@@ -157,7 +158,7 @@ namespace Priravo.Regional.Server.Services.FireForecast
             if (templayerId == -1)
             {
                 Exception ex = new Exception("Не удалось создать временный векторный слой для построения моделей");
-                log.Fatal(ex);
+                log.Fatal(ex.Message);
                 throw ex;
             }
             //Заполняем временный слой
@@ -266,7 +267,7 @@ namespace Priravo.Regional.Server.Services.FireForecast
         ///<summary>
         /// Сбросить сервис
         ///</summary>
-        protected override void UnInitializeService() { base.UnInitializeService(); }
+        protected override void UnInitializeService() { }
 
         #endregion
     }

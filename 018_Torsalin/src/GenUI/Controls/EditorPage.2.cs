@@ -1,30 +1,26 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Windows.Media;
-using System.Windows.Media.Imaging;
-using Torsalin.GenUI.Configuration;
+using Torsalin.GenUI.Builders;
 using Torsalin.GenUI.Enums;
 using Torsalin.GenUI.Interfaces;
-using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.Editor;
 using Torsalin.MetaData.Configuration.Part;
-using Torsalin.MetaData.Configuration.UI;
+using Torsalin.ReferenceCollector;
 using Torsalin.UI.WPF.Controls;
 
 namespace Torsalin.GenUI.Controls
 {
     /// <summary>
     /// Editor page that builds one primary part and any number of secondary parts from an
-    /// EditorDefinition, adds action-bar buttons, then loads or creates the record. Secondary tabs
+    /// EditorDefinition (its Items), then loads or creates the record. Secondary tabs
     /// stay blocked until the primary record has been saved.
     /// </summary>
     public sealed class EditorPage : PersistablePageContent, IMultipageEditor, IEditorPageExternal
@@ -32,19 +28,18 @@ namespace Torsalin.GenUI.Controls
 
         private readonly EditorDefinition editorDefinition;
         private readonly ObjectDefinition objectDefinition;
-        private readonly ViewDefinition viewDefinition;
         private object data;
-        private object dataObject;
         private CardEditMode mode;
         private IPrimaryPart primaryPart;
         private Dictionary<string, object> args;
         private PartHolder currentPartHolder;
         private List<PartHolder> parts;
-        private readonly List<Button> actions;
         private ErrorBox errorBox;
         private Grid gridParts;
+        private StackPanel navigationPanel;
         private bool isEditorPageLoaded;
-        private EditorPageSpecialManager editorPageSpecialManager;
+        private bool isPrimarySaved;
+        private IEditorPageSpecialManager editorPageSpecialManager;
         private bool useEditorPageSpecialManager;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,44 +48,55 @@ namespace Torsalin.GenUI.Controls
             this.editorDefinition = editorDefinition;
             this.currentPartHolder = null;
             this.parts = new List<PartHolder>();
-            this.actions = new List<Button>();
-            this.objectDefinition = GenConfig.ApplicationConfiguration.DODConfiguration.Find(this.editorDefinition.DataObject.Ref);
-            this.viewDefinition = GenConfig.ApplicationConfiguration.ViewConfiguration.Find(this.editorDefinition.Presentation.Ref);
-
-            this.editorPageSpecialManager = new EditorPageSpecialManager(this);
+            this.objectDefinition = this.editorDefinition.Dod;
+            // A page shown outside the tabs (a dictionary pane) is built when it appears.
+            this.Loaded += (s, e) => { if (!this.isEditorPageLoaded) this.OnPageContentLoading(); };
         }
 
         public EditorDefinition EditorDefinition { [MethodImpl(MethodImplOptions.NoInlining)] get => this.editorDefinition; }
+
+        /// <summary>
+        /// The page is found under the editor's name, as IEditorManager opens it.
+        /// </summary>
+        public override string Key { get { return this.editorDefinition.Name; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Initialize(object data, CardEditMode editMode, Dictionary<string, object> args)
         {
             this.data = data;
             this.mode = editMode;
-            this.args = args;
+            this.args = args ?? new Dictionary<string, object>();
+            // The tabs compare the first element with the data of an open page.
+            this.Data = new ArrayList { data, editMode, this.args, this.ObjectProvider };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Refresh()
         {
             this.CreateUIContent();
+            this.LoadObjectData();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool IsSameData(string key, object data)
         {
-            return this.editorPageSpecialManager.EditorPageSpecialIsSameData(key, data);
+            // A saved record is matched by the key its primary part reports, so a card created
+            // by a save is found under its new id.
+            if (key != this.Key)
+                return false;
+            object primaryData = this.primaryPart != null && this.isPrimarySaved ? this.primaryPart.GetPrimaryData() : this.data;
+            return Equals(primaryData, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string GetPageTitle()
         {
-            // For a loaded record the identifier is appended, e.g. title "Order" and identifier 42
-            // give "Order 42".
-            DataObject d = this.data as DataObject;
-            return d != null
-                ? string.Format("{0} {1}", this.editorDefinition.PageTitle, d.Identifier)
-                : this.editorDefinition.PageTitle;
+            // For a loaded record the primary part's title is appended, e.g. caption "Order" and
+            // title "42" give "Order 42".
+            string title = this.primaryPart != null ? this.primaryPart.GetPrimaryTitle() : null;
+            return !string.IsNullOrEmpty(title)
+                ? string.Format("{0} {1}", this.editorDefinition.Caption, title)
+                : this.editorDefinition.Caption;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -99,21 +105,48 @@ namespace Torsalin.GenUI.Controls
             return this.mode;
         }
 
+        /// <summary>
+        /// The page has unsaved changes while any built part has them.
+        /// </summary>
+        public override bool IsDirty
+        {
+            get { return this.parts.Any(h => h.IsInitialized && h.Part is IPersistable p && p.IsDirty); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Save()
         {
-            // Runs the same handler as the save button. Sender and event arguments are null
-            // because no button is involved.
-            this.saveButton_Click(null, null);
+            return this.SaveButtonInvoked();
+        }
 
-            return true;
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Cancel()
+        {
+            foreach (PartHolder holder in this.parts.Where(h => h.IsInitialized))
+            {
+                (holder.Part as IPersistable)?.Cancel();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Activated()
+        {
+            this.currentPartHolder?.Part.Activated();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Deactivated()
+        {
+            this.currentPartHolder?.Part.Deactivated();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected internal override void OnPageContentLoading()
         {
+            base.OnPageContentLoading();
             this.CreateUIContent();
             this.LoadObjectData();
+            this.isEditorPageLoaded = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -121,40 +154,28 @@ namespace Torsalin.GenUI.Controls
         {
             base.OnPageContentUnloading();
 
-            // Bindings registered for this page are cleared before the parts are torn down.
-            foreach (DataBindingExpression expression in FormUtils.GetDataBindingExpressionsInUI(this))
-            {
-                expression.ExecClearAndDispose();
-            }
-
             foreach (PartHolder holder in this.parts)
             {
-                IPart view = holder.Part;
-                // Clears data contexts and registered bindings through the whole visual tree of
-                // the part before its root is dropped.
-                this.clearBindingsRecursivly(view.ViewRoot);
-                // The presenter is detached from the view before being disposed, then dropped so
-                // the part no longer references it.
-                if (view.Presenter != null)
+                if (holder.IsInitialized)
                 {
-                    view.Presenter.DetachFromView(view);
-                    view.Presenter.Dispose();
-                    view.Presenter = null;
+                    holder.Part.PartUnloaded();
                 }
 
-                view.ViewRoot = null;
-                view.HolderPart = null;
-                view.Dispose();
+                // Unhooking the click handlers lets the toggles be released together with the list.
+                if (holder.NavigationItem != null)
+                {
+                    holder.NavigationItem.Click -= this.PartNavigationItem_Click;
+                }
+            }
+
+            if (this.primaryPart != null)
+            {
+                this.primaryPart.PrimaryDataSaved -= this.primaryPart_PrimaryDataSaved;
             }
 
             this.parts.Clear();
-            // Unhooking the click handlers lets the buttons be released together with the list.
-            foreach (Button actionButton in this.actions)
-            {
-                actionButton.Click -= this.ActionButton_Click;
-            }
-
-            this.actions.Clear();
+            this.currentPartHolder = null;
+            this.isEditorPageLoaded = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -164,357 +185,208 @@ namespace Torsalin.GenUI.Controls
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void AddAction(Button button)
-        {
-            this.actions.Add(button);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void clearBindingsRecursivly(DependencyObject obj)
-        {
-            // Only Control instances have their DataContext reset, but every visual node is still
-            // checked for registered bindings.
-            Control control = obj as Control;
-            if (control != null)
-            {
-                control.DataContext = null;
-            }
-
-            List<DataBindingExpression> ll = WPFUIController.GetUIDataBindings().RemoveUIDataBindingByObject(control);
-
-            foreach (DataBindingExpression dataBindingExpression in ll)
-            {
-
-                dataBindingExpression.ExecClearAndDispose();
-            }
-
-            // Depth-first walk over the visual children. A leaf has zero children, which ends the
-            // recursion.
-            int children = VisualTreeHelper.GetChildrenCount(obj);
-            for (int i = 0; i < children; i++)
-            {
-                this.clearBindingsRecursivly(VisualTreeHelper.GetChild(obj, i));
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateUIContent()
         {
             // Clearing first means a repeated Refresh rebuilds the holder list instead of
             // appending to it. The primary holder always ends up at index 0.
             this.parts.Clear();
+            this.currentPartHolder = null;
+            this.primaryPart = null;
             this.Content = null;
-            PartDefinition primaryPartDefinition = this.editorDefinition.Parts.FirstOrPrimary;
-            Type primaryPartType = TorsalinTypeResolver.Current.ResolveType(primaryPartDefinition.Type);
-            if (primaryPartType != null)
-            {
-                if (typeof(IPrimaryPart).IsAssignableFrom(primaryPartType))
-                {
-                    this.primaryPart = (IPrimaryPart)Activator.CreateInstance(primaryPartType);
-                }
-            }
-
-            // Fallback when the configured type cannot be resolved or does not implement
-            // IPrimaryPart.
-            if (this.primaryPart == null)
-            {
-                this.primaryPart = new GenericPart();
-            }
-
-            PartHolder primaryHolder = new PartHolder(primaryPartDefinition) { Part = this.primaryPart };
-            this.parts.Add(primaryHolder);
-
-            // Secondary parts are added in definition order. The primary one is skipped here
-            // because it was already added above.
-            foreach (PartDefinition part in this.editorDefinition.Parts)
-            {
-                if (!part.IsPrimary)
-                {
-                    this.parts.Add(new PartHolder(part));
-                }
-            }
-
-            if (this.editorDefinition.ActionBar != null)
-            {
-                foreach (ActionDefinition actionDefinition in this.editorDefinition.ActionBar.Actions)
-                {
-                    Button button = new Button();
-                    button.Cursor = Cursors.Hand;
-                    button.Style = (Style)this.TryFindResource("MetroButton");
-                    button.Tag = actionDefinition;
-                    if (!string.IsNullOrEmpty(actionDefinition.Icon))
-                    {
-                        StackPanel stackPanel = new StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal };
-                        stackPanel.Children.Add(new Image { Source = new BitmapImage(new Uri(actionDefinition.Icon)), Width = 20, Height = 20, MaxWidth = 20, MaxHeight = 20 });
-                        stackPanel.Children.Add(new TextBlock { Text = string.IsNullOrEmpty(actionDefinition.Icon) ? actionDefinition.Name : Torsalin.MetaData.Configuration.ConfigurationUtils.ResolveValue(actionDefinition, x => x.Caption), VerticalAlignment = VerticalAlignment.Center });
-                        button.Content = stackPanel;
-                    }
-                    else
-                    {
-                        button.Content = Torsalin.MetaData.Configuration.ConfigurationUtils.ResolveValue(actionDefinition, x => x.Caption);
-                    }
-
-                    // Gives the action definition a reference back to the button it is shown on.
-                    actionDefinition.HostControl = button;
-                    button.Click += this.ActionButton_Click;
-
-                    this.actions.Add(button);
-                }
-            }
-
-
             this.errorBox = new ErrorBox();
             this.gridParts = new Grid { Margin = new Thickness(0) };
-            if (this.viewDefinition != null)
+            this.navigationPanel = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
+
+            List<PartDefinition> definitions = this.editorDefinition.Items == null
+                ? new List<PartDefinition>()
+                : this.editorDefinition.Items.OfType<PartDefinition>().ToList();
+            PartDefinition primaryPartDefinition = definitions.FirstOrDefault(p => p.IsPrimary) ?? definitions.FirstOrDefault();
+            if (primaryPartDefinition != null)
             {
-                // The presenter updates the model only when the primary part is an IComplexPart.
-                this.viewDefinition.Presenter.IsUpdateModel = this.primaryPart is IComplexPart;
-                ViewDefinitionProperty mode = this.viewDefinition.Properties.FirstOrDefault((ViewDefinitionProperty x) => string.Equals(x.Name, "Mode", StringComparison.Ordinal));
-                if (mode != null)
+                PartHolder primaryHolder = new PartHolder(primaryPartDefinition);
+                this.parts.Add(primaryHolder);
+
+                // Secondary parts are added in definition order. The primary one is skipped here
+                // because it was already added above.
+                foreach (PartDefinition part in definitions)
                 {
-                    // Only an exact, case-sensitive "Edit" turns edit mode on; any other value
-                    // turns it off. If there is no "Mode" property, the presenter's flag is left
-                    // as it was.
-                    this.viewDefinition.Presenter.IsEditMode = string.Equals(mode.Value, "Edit", StringComparison.Ordinal);
+                    if (part != primaryPartDefinition)
+                    {
+                        this.parts.Add(new PartHolder(part));
+                    }
                 }
             }
+
+            // Every part is created at once, so the holders always name their parts; a secondary
+            // part gets its data on its first activation.
+            foreach (PartHolder holder in this.parts)
+            {
+                this.CreatePartUI(holder);
+                this.CreatePartNavigationItem(holder);
+            }
+
+            if (this.parts.Count > 0)
+            {
+                this.primaryPart = this.parts[0].Part as IPrimaryPart;
+            }
+
+            // The special manager decides which parts stay visible.
+            this.useEditorPageSpecialManager = this.editorDefinition.UseEditorPageSpecialManager;
+            if (this.useEditorPageSpecialManager)
+            {
+                this.editorPageSpecialManager = RC.GetUnsafe<IEditorPageSpecialManager>();
+            }
+
+            DockPanel root = new DockPanel();
+            DockPanel.SetDock(this.errorBox, Dock.Top);
+            root.Children.Add(this.errorBox);
+            // A single part needs no navigation.
+            if (this.parts.Count > 1)
+            {
+                DockPanel.SetDock(this.navigationPanel, Dock.Top);
+                root.Children.Add(this.navigationPanel);
+            }
+
+            root.Children.Add(this.gridParts);
+            this.Content = root;
         }
 
+        /// <summary>
+        /// Creates the part of the holder from its configured type (a constructor taking the part
+        /// definition, else a parameterless one); a type that cannot be resolved gives the plain Part.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreatePartUI(PartHolder holder)
         {
-            IPart part = holder.Part;
-
-            part.InitilizeUIController();
-            // The first part whose UI is built supplies the error box's manager. Parts built later
-            // do not replace it.
-            if (this.errorBox.PartManager == null)
+            Type partType = string.IsNullOrEmpty(holder.PartDefinition.Type) ? null : Factory.GetInstance().GetType(holder.PartDefinition.Type);
+            if (partType != null && typeof(IPart).IsAssignableFrom(partType))
             {
-                this.errorBox.PartManager = part.UIController;
+                holder.Part = partType.GetConstructor(new[] { typeof(PartDefinition) }) != null
+                    ? (IPart)Activator.CreateInstance(partType, holder.PartDefinition)
+                    : (IPart)Activator.CreateInstance(partType);
             }
 
-            part.ViewRoot = (UserControl)part.InternalCreateUI(this.viewDefinition);
-            // Controls bind through BindingContext to the data object and controller. The view's
-            // DataContext is the part itself.
-            part.ViewRoot.BindingContext = new BindingContext { DataContext = part.DataObject, Controller = part.UIController };
-            part.ViewRoot.DataContext = part;
-            part.UIController.UserControlRoot = part.FindInnerMostPanel();
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void InternalRefresh()
-        {
-            PartDefinition primaryPartDefinition = this.editorDefinition.Parts.FirstOrPrimary;
-            Type primaryPartType = TorsalinTypeResolver.Current.ResolveType(primaryPartDefinition.Type);
-            if (primaryPartType != null)
+            // Fallback when the configured type cannot be resolved or does not implement IPart.
+            if (holder.Part == null)
             {
-                if (typeof(IPrimaryPart).IsAssignableFrom(primaryPartType))
-                {
-                    this.primaryPart = (IPrimaryPart)Activator.CreateInstance(primaryPartType);
-                }
-            }
-
-            if (this.primaryPart == null)
-            {
-                this.primaryPart = new GenericPart();
-            }
-
-            PartHolder primaryHolder = new PartHolder(primaryPartDefinition) { Part = this.primaryPart };
-            this.parts.Add(primaryHolder);
-
-            foreach (PartDefinition part in this.editorDefinition.Parts)
-            {
-                if (!part.IsPrimary)
-                {
-                    this.parts.Add(new PartHolder(part));
-                }
+                this.errorBox.Text = string.Format("Не найден тип части \"{0}\" ({1}).", holder.PartDefinition.Name, holder.PartDefinition.Type);
+                holder.Part = new Part(holder.PartDefinition);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void LoadObjectData()
         {
-            // No data means a new record: a fresh DataObject is created and the mode is forced to
-            // New.
+            // No data means a new record: the mode is forced to Insert.
             if (this.data == null)
             {
-                this.data = new DataObject(this.objectDefinition);
-                this.dataObject = this.data;
-                this.mode = CardEditMode.New;
-            }
-            else if (!(this.data is DataObject))
-            {
-                // Any data that is not a DataObject is unboxed as a Guid and the record is loaded
-                // by id. Any other type throws InvalidCastException.
-                this.dataObject = ObjectManager.ObjectManager.Load(this.objectDefinition.Type, (Guid)this.data);
-            }
-            else
-            {
-                this.dataObject = (DataObject)this.data;
+                this.mode = CardEditMode.Insert;
             }
 
-            // Parts are initialised from the current holder list, so CreateUIContent must have run
-            // first, as OnPageContentLoading does.
-            this.InitilizeObject(this.dataObject, this.args);
-            this.LogOpenEditor();
+            this.isPrimarySaved = this.mode != CardEditMode.Insert;
+            this.InitilizeObject(this.data, this.args);
+            if (this.parts.Count > 0)
+            {
+                this.ActivatePart(this.parts[0]);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitilizeObject(object dataObject, Dictionary<string, object> args)
         {
-            foreach (PartHolder holder in this.parts)
-            {
-                IPart part = holder.Part;
-                part.Initilize(holder.PartDefinition, dataObject, args);
-                if (this.objectDefinition.IsHierarchical)
-                {
-                    // Removing before adding keeps one subscription when the object is initialised
-                    // again, for example by the Refresh action.
-                    part.PropertyChanged -= new PropertyChangedEventHandler(this.persistable_PropertyChanged);
-                    part.PropertyChanged += new PropertyChangedEventHandler(this.persistable_PropertyChanged);
-                }
-            }
+            if (this.parts.Count == 0)
+                return;
 
-            if (this.primaryPart is IComplexPart)
+            IPart part = this.parts[0].Part;
+            this.parts[0].IsInitialized = true;
+            part.Initialize(dataObject, this.mode, args);
+
+            if (this.primaryPart != null)
             {
-                // Same remove-then-add pattern, so one save raises the handler only once.
+                // Removing before adding keeps one subscription when the object is initialised
+                // again, for example by Refresh.
                 this.primaryPart.PrimaryDataSaved -= this.primaryPart_PrimaryDataSaved;
                 this.primaryPart.PrimaryDataSaved += this.primaryPart_PrimaryDataSaved;
             }
 
-            this.useEditorPageSpecialManager = this.editorPageSpecialManager.EditorPageSpecialUseCustomManager();
-
-            if (this.useEditorPageSpecialManager)
-            {
-                this.editorPageSpecialManager.EditorPageSpecialInitilize(dataObject, args);
-            }
-
-            // Runs after every part has been initialised, so the slave parts see the loaded data
-            // object.
+            // Runs after the primary part has been initialised, so the slave parts see the loaded
+            // data object.
             this.EnableSlaveParts();
         }
 
+        /// <summary>
+        /// Saves the primary part first, then every other part built so far; stops at the first
+        /// part that fails.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ActionButton_Click(object sender, RoutedEventArgs e)
+        private bool SaveButtonInvoked()
         {
-            this.ExecuteAction((ActionDefinition)((Button)sender).Tag);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ExecuteAction(ActionDefinition definition)
-        {
-            // Any type other than the three known ones throws NotSupportedException.
-            switch (definition.Type)
+            foreach (PartHolder holder in this.parts.Where(h => h.IsInitialized))
             {
-                case ActionDefinition.INTERNAL:
-                    this.ExecuteInternalAction(definition);
-                    break;
-                case ActionDefinition.EMBEDDED:
-                    this.ExecuteEmbeddedAction(definition);
-                    break;
-                case ActionDefinition.EXTERNAL:
-                    this.ExecuteExternalAction(definition);
-                    break;
-                default:
-                    throw new NotSupportedException("Неподдерживаемый тип действия");
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool ExecuteEmbeddedAction(ActionDefinition definition)
-        {
-            switch (definition.Name)
-            {
-                case "List":
-                    ViewManager.OpenEd<Settings>(ViewDefinition.Empty);
-                    break;
-
-                case "Add":
-                    ViewManager.OpenEd<object>(ViewDefinition.Empty);
-                    break;
-
-                case "Refresh":
-                    this.ExecuteRefresh();
-                    break;
-
-                case "Cancel":
-                    this.ExecuteCancel(definition);
-                    break;
-
-                case "Save":
-                    this.SaveButtonInvoked(definition);
-                    break;
-
-                // Unknown embedded action names are reported to the user instead of throwing.
-                default:
-                    MessageBox.Show("Unknown embedded action " + definition.Caption);
-                    break;
+                IPersistable persistable = holder.Part as IPersistable;
+                if (persistable != null && persistable.IsDirty && !persistable.Save())
+                {
+                    return false;
+                }
             }
 
+            this.NotifyPropertyChanged("IsDirty");
             return true;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool ExecuteRefresh()
-        {
-            // Refresh reloads the data into the existing parts; it does not rebuild the UI.
-            this.LoadObjectData();
-            return true;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool ExecuteCancel(ActionDefinition definition)
-        {
-            return this.cancelButtonInvoked(definition);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool ExecuteSave(ActionDefinition definition)
-        {
-            return this.SaveButtonInvoked(definition);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void persistable_PropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            switch (e.PropertyName)
-            {
-                case "HasChanges":
-                    // Mirrors the sender's change flag onto the page.
-                    this.haschanges = ((Persistable)sender).HasChanges;
-                    break;
-                case "IsValid":
-                    // Page validity follows the sender's object state, not a boolean.
-                    this.isEditorPageValid.Set(((Persistable)sender).ObjectState);
-                    break;
-            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void primaryPart_PrimaryDataSaved(object sender, EventArgs e)
         {
-            // Saving notification, then slave parts are enabled and refreshed, then the saved
-            // notification. Listeners of OnDataSaved therefore see the slave tabs already enabled.
-            this.OnDataSaving();
-            this.EnableSlaveParts();
-            this.OnDataSaved();
-
-            if (this.useEditorPageSpecialManager)
+            // After the first save the record exists, so the slave tabs are enabled and refreshed.
+            this.isPrimarySaved = true;
+            if (this.mode == CardEditMode.Insert)
             {
-                this.editorPageSpecialManager.EditorPageSpecialPrimaryDataSaved();
+                this.mode = CardEditMode.Update;
             }
+
+            this.EnableSlaveParts();
+            this.NotifyPropertyChanged("IsDirty");
         }
 
+        /// <summary>
+        /// Enables the secondary tabs once the primary record is saved and passes the primary data
+        /// again to the secondary parts already built.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void EnableSlaveParts()
         {
-            FormUtils.ProcessSlaveParts(this, this.primaryPart, or => or.ForceUpdateModel(), ve => (ve as FrameworkElement).IsEnabled = true);
+            object primaryData = this.GetPrimaryData();
+            foreach (PartHolder holder in this.parts.Skip(1))
+            {
+                if (holder.NavigationItem != null)
+                {
+                    holder.NavigationItem.IsEnabled = this.isPrimarySaved;
+                }
+
+                if (holder.IsInitialized && this.isPrimarySaved)
+                {
+                    holder.Part.Initialize(primaryData, this.mode, this.args);
+                }
+            }
+
+            if (this.useEditorPageSpecialManager && this.editorPageSpecialManager != null)
+            {
+                this.editorPageSpecialManager.SetPartVisibility(this.GetParts(), this.editorDefinition);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EnableSlavePartsWithSpecialManager()
         {
             this.EnableSlaveParts();
+        }
+
+        /// <summary>
+        /// The data the secondary parts open with: what the primary part reports, else the page's data.
+        /// </summary>
+        private object GetPrimaryData()
+        {
+            return this.primaryPart != null ? this.primaryPart.GetPrimaryData() : this.data;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -524,18 +396,12 @@ namespace Torsalin.GenUI.Controls
             button.Cursor = Cursors.Hand;
             button.Tag = partHolder;
             button.HorizontalAlignment = HorizontalAlignment.Right;
-            // The primary tab shows the editor icon. Secondary tabs show their resolved caption,
-            // cast to object so both branches share one type.
-            button.Content = partHolder.PartDefinition.IsPrimary
-                ? new Image { Source = new BitmapImage(new Uri(ImageResource.Editor)) }
-                : (object)Torsalin.MetaData.Configuration.ConfigurationUtils.ResolveValue(partHolder.PartDefinition, x => x.Caption);
-            // Part visibility is decided relative to the primary part.
-            FormUtils.SetPartVisibility(partHolder, this.primaryPart);
+            button.Content = partHolder.PartDefinition.Caption ?? partHolder.PartDefinition.Name;
             button.Click += this.PartNavigationItem_Click;
-            this.processContextMenu(button);
 
             // Stored so ActivatePart can uncheck this toggle when another tab is shown.
             partHolder.NavigationItem = button;
+            this.navigationPanel.Children.Add(button);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -549,59 +415,43 @@ namespace Torsalin.GenUI.Controls
         {
             // Secondary tabs can only be opened after the primary data object has been saved.
             // Until then the user gets a message and the tab does not change.
-            if (!holder.Part.PartDefinition.IsPrimary && !this.primaryPart.DataObject.IsSaved)
+            if (holder != this.parts[0] && !this.isPrimarySaved)
             {
-                MessageBox.Show("Save primary data first.", "Information");
+                if (holder.NavigationItem != null)
+                    holder.NavigationItem.IsChecked = false;
+                Torsalin.UI.WPF.ModalMessageBox.MessageBox.Show("Сначала сохраните основные данные.", "Информация", MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
 
-            // A part's UI is built lazily on its first activation and only once. The flag is set
-            // before building.
+            // A part gets its data on its first activation and only once.
             if (!holder.IsInitialized)
             {
                 holder.IsInitialized = true;
-                this.CreatePartUI(holder);
+                holder.Part.Initialize(this.GetPrimaryData(), this.mode, this.args);
             }
-
-            // The special manager is notified of tab changes only once the page has been marked as
-            // loaded.
-            if (this.isEditorPageLoaded)
-            {
-                this.editorPageSpecialManager.EditorPageSpecialOnShowTab(holder.Part.Id, holder.Part.PartDefinition.Name);
-            }
-
-            holder.Part.ExecuteOnShowTab();
-            FormUtils.ProcessSlaveParts(this, this.primaryPart, delegate(IPart or)
-            {
-                or.ForceUpdateModel();
-            }, delegate(UIElement ve)
-            {
-                (ve as FrameworkElement).IsEnabled = true;
-            });
 
             // The previous view is removed before the new one is added, so gridParts holds exactly
             // one part view at a time. Its toggle is also unchecked.
-            if (this.currentPartHolder != null)
+            if (this.currentPartHolder != null && this.currentPartHolder != holder)
             {
-                ((IDetail)this.currentPartHolder.Part).DetailParentId = holder.Part.Id;
-                this.gridParts.Children.Remove(this.currentPartHolder.Part.ViewRoot);
+                this.currentPartHolder.Part.Deactivated();
+                this.gridParts.Children.Remove(this.currentPartHolder.Part as UIElement);
                 this.currentPartHolder.NavigationItem.IsChecked = false;
             }
 
-            if (holder.Part.Presenter != null)
+            UIElement view = holder.Part as UIElement;
+            if (view != null && !this.gridParts.Children.Contains(view))
             {
-                // The presenter pulls current data into the model before the view becomes visible.
-                holder.Part.Presenter.UpdateModel();
+                this.gridParts.Children.Add(view);
+                holder.Part.PartLoaded();
             }
 
-            this.gridParts.Children.Add((UIElement)holder.Part.ViewRoot);
-
-            holder.Part.UIController.RefreshPartUi();
+            holder.Part.Activated();
+            if (holder.NavigationItem != null)
+                holder.NavigationItem.IsChecked = true;
             // Recorded only after the view is in the grid, so the next activation removes the
             // right view.
             this.currentPartHolder = holder;
-
-            this.OnDataSaving();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -610,7 +460,7 @@ namespace Torsalin.GenUI.Controls
             // The first part with a matching name is activated. An unknown name does nothing.
             foreach (PartHolder part in this.parts)
             {
-                if (part.Part.PartDefinition.Name == partName)
+                if (part.PartDefinition.Name == partName)
                 {
                     this.ActivatePart(part);
                     return;
@@ -628,7 +478,7 @@ namespace Torsalin.GenUI.Controls
         public string GetPrimaryDodName()
         {
             // Returns null before the primary part has been created.
-            return this.primaryPart != null ? this.primaryPart.DataObjectDefinition.Id : null;
+            return this.parts.Count > 0 ? this.parts[0].PartDefinition.DodName ?? (this.objectDefinition != null ? this.objectDefinition.Name : this.editorDefinition.DodName) : null;
         }
 
         /// <summary>

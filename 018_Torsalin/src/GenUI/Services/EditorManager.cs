@@ -11,7 +11,7 @@ using Torsalin.GenUI.Data;
 
 namespace Torsalin.GenUI.Services
 {
-    public class EditorManager : IEditorManager, IActionExecutor
+    public class EditorManager : IEditorManager, IActionExecutor, IEditorBuilder
     {
         /// <summary>
         /// Holds either a type name or an editor definition, depending on which constructor built
@@ -135,6 +135,23 @@ namespace Torsalin.GenUI.Services
         {
             if (editorDefinition == null)
                 return;
+            // An editor made of parts opens as an EditorPage built from its definition; an open
+            // page showing the same data is brought forward instead.
+            if (editorDefinition.Items != null && editorDefinition.Items.OfType<Torsalin.MetaData.Configuration.Part.PartDefinition>().Any())
+            {
+                var pageManager = RC.Get<IUIPageManager>();
+                var openPage = data == null ? null : pageManager.Find(editorDefinition.Name, data);
+                if (openPage != null)
+                {
+                    openPage.Activate();
+                    return;
+                }
+                var page = Build(editorDefinition);
+                page.ObjectProvider = customProvider;
+                page.Initialize(data, editMode, args);
+                pageManager.Open(page, nextToActive);
+                return;
+            }
             var pageInfo = new PageInfo
             {
                 ID = editorDefinition.Name,
@@ -157,6 +174,14 @@ namespace Torsalin.GenUI.Services
                 return false;
             entities.Add(entity);
             return true;
+        }
+
+        /// <summary>
+        /// The page of an editor made of parts.
+        /// </summary>
+        public IUIPageContent Build(EditorDefinition editorDefinition)
+        {
+            return new Torsalin.GenUI.Controls.EditorPage(editorDefinition);
         }
 
         public void Execute(IActionUnit action)

@@ -84,7 +84,9 @@ namespace Torsalin.GenUI.Services
             {
                 // Two separate PageInfo objects are built from the same key, type and data: one
                 // for the page, one for creating its content.
-                this.AddPage(new UIPage(PageInfoHelper.Create(pageContent.Key, pageContent.PageType, pageContent.Data), pageContent) { Content = this.CreateFrameworkElement(PageInfoHelper.Create(pageContent.Key, pageContent.PageType, pageContent.Data)) }, nextToActive);
+                // The content given is the page's element; a second one is made from its type only
+                // when the content is no element.
+                this.AddPage(new UIPage(PageInfoHelper.Create(pageContent.Key, pageContent.PageType, pageContent.Data), pageContent) { Content = pageContent as FrameworkElement ?? this.CreateFrameworkElement(PageInfoHelper.Create(pageContent.Key, pageContent.PageType, pageContent.Data)) }, nextToActive);
                 return;
             }
 

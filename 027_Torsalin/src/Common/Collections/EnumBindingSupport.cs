@@ -1,16 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Torsalin.Common.Collections
 {
     public static class EnumBindingSupport
     {
         /// <summary>
-        /// Meant to return one mapper per value of the given enumeration type for binding.
+        /// Returns one mapper per value of the given enumeration type for binding.
         /// </summary>
         public static IList<EnumMapper> GetEnumDescriptions(Type enumType)
         {
-            return null;
+            return Enum.GetValues(enumType).Cast<object>().Select(value => new EnumMapper(value, enumType.GetDisplayName(value))).ToList();
         }
 
         /// <summary>
@@ -18,7 +19,10 @@ namespace Torsalin.Common.Collections
         /// </summary>
         public static string GetDisplayName(this Type enumType, object enumValue)
         {
-            return null;
+            // The text of the member's EnumDisplayName; a member without one shows its name.
+            var field = enumType.GetField(Enum.GetName(enumType, enumValue) ?? string.Empty);
+            var attribute = field == null ? null : (EnumDisplayNameAttribute)Attribute.GetCustomAttribute(field, typeof(EnumDisplayNameAttribute));
+            return attribute != null ? attribute.DisplayName : enumValue.ToString();
         }
     }
 }

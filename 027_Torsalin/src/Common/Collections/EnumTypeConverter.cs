@@ -29,7 +29,7 @@ namespace Torsalin.Common.Collections
 
         private string GetDisplayName(object enumValue)
         {
-            return null;
+            return EnumType.GetDisplayName(enumValue);
         }
 
     }

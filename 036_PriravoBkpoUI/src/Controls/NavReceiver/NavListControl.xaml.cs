@@ -38,7 +38,8 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
         }
 
         /// <summary>
-        /// Only the reconnect button is wired in markup. Add and Delete have no Click handlers.
+        /// Only the reconnect button is wired in markup. Add and Delete are joined by the receiver
+        /// wizard (NavReceiverControl) that holds this list.
         /// Reconnecting stops and starts reading the selected receiver.
         /// </summary>
         private void btnReconnect_Click(object sender, RoutedEventArgs e)

@@ -58,15 +58,15 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
 
             public DeviceListItem(GpsDeviceConfigure device)
             {
-                Type = device.GpsSourceType;
+                Type = device.Type;
                 // For serial devices the display name is the COM port; for the rest it is address
                 // and pin joined by a dash, such as "AA-1234".
-                DeviceName = device.GpsSourceType == GpsSourceType.Serial ? device.GpsComPort : string.Format("{0}-{1}", device.BluetoothAddress, device.BluetoothPin);
+                DeviceName = device.Type == GpsSourceType.ComPort ? device.Port : string.Format("{0}-{1}", device.BluetoothAddress, device.BluetoothPin);
                 BluetoothAddress = device.BluetoothAddress;
                 BluetoothPin = device.BluetoothPin;
                 ReconnectionTime = device.ReconnectionTime;
-                Port = device.GpsComPort;
-                Speed = device.GpsBaudRate;
+                Port = device.Port;
+                Speed = device.Speed;
                 IpAddress = device.IpAddress;
             }
 
@@ -78,11 +78,11 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             {
                 return new GpsDeviceConfigure
                 {
-                    GpsSourceType = item.Type,
-                    BluetoothPin = item.Type == GpsSourceType.BlueTooth ? item.BluetoothPin : string.Empty,
-                    BluetoothAddress = item.Type == GpsSourceType.BlueTooth ? item.BluetoothAddress : string.Empty,
-                    GpsComPort = item.Type == GpsSourceType.Serial ? item.Port : string.Empty,
-                    GpsBaudRate = item.Speed,
+                    Type = item.Type,
+                    BluetoothPin = item.Type == GpsSourceType.Bluetooth ? item.BluetoothPin : string.Empty,
+                    BluetoothAddress = item.Type == GpsSourceType.Bluetooth ? item.BluetoothAddress : string.Empty,
+                    Port = item.Type == GpsSourceType.ComPort ? item.Port : string.Empty,
+                    Speed = item.Speed,
                     ReconnectionTime = item.ReconnectionTime,
                     IpAddress = item.IpAddress
                 };
@@ -96,9 +96,10 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
         BackgroundWorker getBluetoothBackground = new BackgroundWorker(), getComPortBackground = new BackgroundWorker();
         BackgroundWorker testUSBGarmin = new BackgroundWorker(), hasGpsDataBackgroundWorker = new BackgroundWorker();
         bool bluetooth = false;
-        GpsDeviceConfigure currentDevice;
+        NavDeviceConfigure currentDevice;
         int[] comSpeed = new int[] { 9600, 14400, 19200, 38400, 57600 };
         Dispatcher dispatcher;
+        TorsalinPlatform platformID = TorsalinPlatform.ENGINE_COMPUTER;
 
         public static readonly DependencyProperty NavListOpacityProperty = DependencyProperty.Register(nameof(NavListOpacity), typeof(double), typeof(NavReceiverControl), new PropertyMetadata((PropertyChangedCallback)null));
 
@@ -128,6 +129,20 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
         {
             InitializeComponent();
             dispatcher = Dispatcher;
+
+            // the wizard steps are separate controls: their buttons are joined to the handlers here
+            ctrFirstWiz.ctrRefreshBtn.Click += ctrRefreshBtn_Click;
+            ctrFirstWiz.ctrNextBtn.Click += ctrNextBtn_Click;
+            ctrFirstWiz.ctrBackBtn.Click += ctrBackBtn_Click;
+            ctrFirstWiz.txtIpVirtual.PreviewKeyDown += txtIp_PreviewKeyDown;
+            ctrFirstWiz.txtIpVirtual.PreviewTextInput += txtIp_PreviewTextInput;
+            ctrSecondWiz.ctrRefreshBtn.Click += ctrRefreshBtn2_Click;
+            ctrSecondWiz.ctrNextBtn.Click += ctrNextBtn2_Click;
+            ctrSecondWiz.ctrBackBtn.Click += ctrBackBtn2_Click;
+            ctrSecondWiz.ctrDeviceLst.SelectionChanged += ctrDeviceLst_SelectionChanged;
+            ctrNavList.ctrAddReceiverBtn.Click += ctrAddReceiverBtn_Click;
+            ctrNavList.ctrDeleteReceiverBtn.Click += ctrDeleteReceiverBtn_Click;
+            Initialization = InitializeAsync();
         }
 
         public Task Initialization { get; private set; }
@@ -147,33 +162,33 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                 }
 
                 ctrFirstWiz.Visibility = System.Windows.Visibility.Visible;
-                ctrFirstWiz.btnRefresh.Visibility = System.Windows.Visibility.Visible;
-                ctrSecondWiz.btnRefresh2.Visibility = System.Windows.Visibility.Visible;
-                ctrFirstWiz.btnNext.Visibility = System.Windows.Visibility.Visible;
-                ctrSecondWiz.btnNext2.Visibility = System.Windows.Visibility.Visible;
-                ctrFirstWiz.btnBack.Visibility = System.Windows.Visibility.Visible;
-                ctrSecondWiz.btnBack2.Visibility = System.Windows.Visibility.Visible;
+                ctrFirstWiz.ctrRefreshBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrSecondWiz.ctrRefreshBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrFirstWiz.ctrNextBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrSecondWiz.ctrNextBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrFirstWiz.ctrBackBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrSecondWiz.ctrBackBtn.Visibility = System.Windows.Visibility.Visible;
 
                 // At the device limit, adding and deleting are both disabled.
                 if (deviceList.Count == TorsalinConsts.GpsDeviceMaxCount)
                 {
-                    ctrSecondWiz.btnAddReceiver.IsEnabled = false;
-                    ctrSecondWiz.btnDeleteReceiver.IsEnabled = false;
+                    ctrNavList.ctrAddReceiverBtn.IsEnabled = false;
+                    ctrNavList.ctrDeleteReceiverBtn.IsEnabled = false;
                 }
             }
             else
             {
                 // With no configured devices a reset setting is saved first, and then only the
                 // second step is shown, without its navigation or refresh buttons.
-                Data.Common.Model.NavReceiverSetting setting = new Data.Common.Model.NavReceiverSetting { ResetSetting = true };
-                await Data.Common.Client.DataHelper.Instance.SaveToDb(setting);
+                NavReceiverSetting setting = new NavReceiverSetting { ResetSetting = true };
+                await DataHelper.Instance.SaveToDb(setting);
                 ctrSecondWiz.Visibility = System.Windows.Visibility.Visible;
-                ctrFirstWiz.btnNext.Visibility = System.Windows.Visibility.Collapsed;
-                ctrSecondWiz.btnNext2.Visibility = System.Windows.Visibility.Collapsed;
-                ctrFirstWiz.btnRefresh.Visibility = System.Windows.Visibility.Collapsed;
-                ctrSecondWiz.btnRefresh2.Visibility = System.Windows.Visibility.Collapsed;
-                ctrFirstWiz.btnBack.Visibility = System.Windows.Visibility.Collapsed;
-                ctrSecondWiz.btnBack2.Visibility = System.Windows.Visibility.Collapsed;
+                ctrFirstWiz.ctrNextBtn.Visibility = System.Windows.Visibility.Collapsed;
+                ctrSecondWiz.ctrNextBtn.Visibility = System.Windows.Visibility.Collapsed;
+                ctrFirstWiz.ctrRefreshBtn.Visibility = System.Windows.Visibility.Collapsed;
+                ctrSecondWiz.ctrRefreshBtn.Visibility = System.Windows.Visibility.Collapsed;
+                ctrFirstWiz.ctrBackBtn.Visibility = System.Windows.Visibility.Collapsed;
+                ctrSecondWiz.ctrBackBtn.Visibility = System.Windows.Visibility.Collapsed;
                 GetBlueToothList();
             }
         }
@@ -226,7 +241,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                 // serial test reports back.
                 if (!deviceList.First().DeviceName.Contains("Bluetooth"))
                 {
-                    ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Red;
+                    ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Red;
                     ctrSecondWiz.ctrDeviceLbl.Content = "Cihaz Aranıyor....";
                     ctrSecondWiz.ctrDeviceLbl.ClearValue(ForegroundProperty);
                     ctrSecondWiz.ctrBaudRateLbl.Content = "";
@@ -263,9 +278,9 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
         {
             // This value is built before the list is replaced, so it reflects the earlier first
             // entry and is used only for the ReconnectionTime assignment below.
-            GpsDeviceConfigure device = deviceList.Count > 0 && deviceList[0].Type != GpsSourceType.ReconnectionLog
+            GpsDeviceConfigure device = deviceList.Count > 0 && deviceList[0].Type != GpsSourceType.Undefined
                                         ? DeviceListItem.FromDeviceItem(deviceList[0])
-                                        : new GpsDeviceConfigure { GpsSourceType = GpsSourceType.ReconnectionLog };
+                                        : new GpsDeviceConfigure { Type = GpsSourceType.Undefined };
 
             if (GoToSecondStep())
             {
@@ -295,7 +310,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
 
                 if (!deviceList.First().DeviceName.Contains("Bluetooth"))
                 {
-                    ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Red;
+                    ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Red;
                     ctrSecondWiz.ctrDeviceLbl.Content = "Cihaz Aranıyor....";
                     ctrSecondWiz.ctrDeviceLbl.ClearValue(ForegroundProperty);
                     ctrSecondWiz.ctrBaudRateLbl.Content = "";
@@ -335,9 +350,9 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             {
                 GpsDeviceConfigure device = DeviceListItem.FromDeviceItem((DeviceListItem)ctrSecondWiz.ctrDeviceLst.SelectedItem);
 
-                switch (device.GpsSourceType)
+                switch (device.Type)
                 {
-                    case GpsSourceType.BlueTooth:
+                    case GpsSourceType.Bluetooth:
                         object obj = bluetoothDeviceList.Where(x => x.DeviceAddress.ToString() == device.BluetoothAddress).FirstOrDefault();
                         if (getBluetoothBackground != null && !getBluetoothBackground.IsBusy)
                         {
@@ -347,15 +362,15 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                             }
                             else
                             {
-                                ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Yellow;
+                                ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Yellow;
                                 ctrSecondWiz.ctrDeviceLbl.Content = string.Format("{0} bulunamadı.", device.BluetoothAddress);
                             }
                         }
                         break;
-                    case GpsSourceType.Serial:
+                    case GpsSourceType.ComPort:
                         if (getComPortBackground != null && !getComPortBackground.IsBusy)
                         {
-                            if (comPortList.Where(x => x.Name == device.GpsComPort).FirstOrDefault() != null)
+                            if (comPortList.Where(x => x.Name == device.Port).FirstOrDefault() != null)
                             {
                                 if (hasGpsReceiver)
                                 {
@@ -364,8 +379,8 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                             }
                             else
                             {
-                                ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Yellow;
-                                ctrSecondWiz.ctrDeviceLbl.Content = string.Format("{0} bulunamadı.", device.GpsComPort);
+                                ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Yellow;
+                                ctrSecondWiz.ctrDeviceLbl.Content = string.Format("{0} bulunamadı.", device.Port);
                             }
                         }
                         break;
@@ -393,7 +408,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                     if (getBluetoothBackground != null && getComPortBackground != null && testUSBGarmin != null && hasGpsDataBackgroundWorker != null)
                     {
                         if (!getBluetoothBackground.IsBusy && !getComPortBackground.IsBusy && !testUSBGarmin.IsBusy && !hasGpsDataBackgroundWorker.IsBusy)
-                            Torsalin.Common.Log.Debug.WriteInfo("called nordic at RSSIValue");
+                            Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Info("called nordic at RSSIValue");
                     }
                 });
             }
@@ -454,7 +469,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                                         }
                                         catch (Exception ex)
                                         {
-                                            Torsalin.Common.Log.Debug.WriteWarn(string.Format("{0} cihazına bağlanamadı {1}", bluetoothDeviceList[i].DeviceName, ex));
+                                            Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Warn(string.Format("{0} cihazına bağlanamadı {1}", bluetoothDeviceList[i].DeviceName, ex));
                                             bluetoothDeviceList.RemoveAt(i);
                                             i--;
                                         }
@@ -474,7 +489,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                                         }
                                         catch (Exception ex)
                                         {
-                                            Torsalin.Common.Log.Debug.WriteWarn(string.Format("{0} cihazına bağlanamadı {1}", bluetoothDeviceList[i].DeviceName, ex));
+                                            Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Warn(string.Format("{0} cihazına bağlanamadı {1}", bluetoothDeviceList[i].DeviceName, ex));
                                             bluetoothDeviceList.RemoveAt(i);
                                             i--;
                                             continue;
@@ -515,17 +530,17 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                 {
                     dispatcher.Invoke((Action)delegate
                     {
-                        GpsDeviceConfigure device = new GpsDeviceConfigure() { GpsSourceType = GpsSourceType.Serial, DeviceName = item.DeviceName, GpsComPort = item.Name };
+                        NavDeviceConfigure device = new NavDeviceConfigure() { Type = GpsSourceType.ComPort, DeviceName = item.DeviceName, Port = item.Name };
                         TestUSBGarmin(device);
                     });
                 }
             }
         }
 
-        private void TestUSBGarmin(GpsDeviceConfigure device)
+        private void TestUSBGarmin(NavDeviceConfigure device)
         {
             // A baud rate of 0 falls back to 9600, which makes the following check always true.
-            int speed = device.GpsBaudRate == 0 ? 9600 : device.GpsBaudRate;
+            int speed = device.Speed == 0 ? 9600 : device.Speed;
 
             if (speed != 0)
             {
@@ -533,7 +548,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                 {
                     try
                     {
-                        SerialPortReceiver receiverSerialPort = new SerialPortReceiver(device.GpsComPort, speed);
+                        SerialPortReceiver receiverSerialPort = new SerialPortReceiver(device.Port, speed);
                         receiverSerialPort.ReceivData += DataHelper.Instance.NavReceiverManager.NavReceiverManager_ReceivData;
                         bool opened = receiverSerialPort.TryOpen();
                         if (opened)
@@ -551,7 +566,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                     }
                     catch (Exception ex)
                     {
-                        Torsalin.Common.Log.Debug.WriteWarn(string.Format("{0} Cihazı açılamadı, Mesaj : {1}", device.DeviceName, ex.Message));
+                        Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Warn(string.Format("{0} Cihazı açılamadı, Mesaj : {1}", device.DeviceName, ex.Message));
                     }
                 }
             }
@@ -571,7 +586,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                     {
                         dispatcher.Invoke(DispatcherPriority.Background, (Action)delegate
                         {
-                            GpsDeviceConfigure device = new GpsDeviceConfigure() { GpsSourceType = GpsSourceType.Serial, DeviceName = item.DeviceName, GpsComPort = item.Name };
+                            NavDeviceConfigure device = new NavDeviceConfigure() { Type = GpsSourceType.ComPort, DeviceName = item.DeviceName, Port = item.Name };
                             TestUSBGarmin(device);
                         });
                     }
@@ -579,13 +594,13 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             }
         }
 
-        private void HasGpsData(GpsDeviceConfigure device)
+        private void HasGpsData(NavDeviceConfigure device)
         {
             if (DataHelper.Instance.NavReceiverManager != null)
             {
                 // Only serial sources are looked up; any other type falls through to the "not
                 // found" message.
-                NavReceiver serialPortReceiver = device.GpsSourceType == GpsSourceType.Serial
+                NavReceiver serialPortReceiver = device.Type == GpsSourceType.ComPort
                                                  ? DataHelper.Instance.NavReceiverManager.GetReceiver(device.DeviceName, this.platformID)
                                                  : null;
 
@@ -593,7 +608,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                 {
                     if (serialPortReceiver.HasGpsData)
                     {
-                        ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Green;
+                        ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Green;
                         // The satellite and location figures in this text are fixed literals, not
                         // measured values.
                         ctrSecondWiz.ctrDeviceLbl.Content = string.Format("834-215db {0}-{1}db {2}-{3}db", "Uydu Sayısı", 0, "Lokasyon Bilgisi", 64);
@@ -601,7 +616,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                     }
                     else
                     {
-                        ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Red;
+                        ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Red;
                         ctrSecondWiz.ctrDeviceLbl.Content = Localization.UserInterface.GPSEmptyAntennaSignal;
                         ctrSecondWiz.ctrBaudRateLbl.Content = "834-0db *-*db *-*db";
                         ctrSecondWiz.ctrBaudRateLbl.ClearValue(ForegroundProperty);
@@ -609,7 +624,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                 }
                 else
                 {
-                    ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Red;
+                    ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Red;
                     ctrSecondWiz.ctrDeviceLbl.ClearValue(ForegroundProperty);
                     ctrSecondWiz.ctrDeviceLbl.Content = Localization.UserInterface.GPSNotFound;
                     ctrSecondWiz.ctrBaudRateLbl.Content = "834-0db *-*db *-*db";
@@ -689,35 +704,35 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
 
         private void GetDeviceList()
         {
-            Data.Gis.Model.Gps.NavReceiverSetting navs = Torsalin.UI.Adjustment.TorsalinCommandHandler.Setting as Data.Gis.Model.Gps.NavReceiverSetting;
+            NavReceiverSetting navs = Torsalin.UI.Adjustment.TorsalinCommandHandler.Setting as NavReceiverSetting;
             // Devices load only when the stored setting exists and is not flagged for reset;
             // otherwise deviceList stays empty and InitializeAsync takes the reset path.
             if (navs != null && navs.ResetSetting == false)
             {
                 List<GpsDeviceConfigure> devices = new List<GpsDeviceConfigure>();
 
-                hasGpsReceiver = Data.Gis.Model.Gps.NavReceiverSetting.HasNavReceiver;
+                hasGpsReceiver = NavReceiverSetting.HasNavReceiver;
 
                 // Both entries are built as Bluetooth sources even though they also carry a COM
                 // port and baud rate.
                 devices.Add(new GpsDeviceConfigure()
                 {
-                    BluetoothAddress = Data.Gis.Model.Gps.NavReceiverSetting.BluetoothAdress,
-                    BluetoothPin = Data.Gis.Model.Gps.NavReceiverSetting.BluetoothPin,
-                    GpsBaudRate = Data.Gis.Model.Gps.NavReceiverSetting.BluetoothBaudRate,
-                    GpsComPort = Data.Gis.Model.Gps.NavReceiverSetting.BluetoothCOMPort,
-                    GpsSourceType = GpsSourceType.BlueTooth,
-                    ReconnectionTime = Data.Gis.Model.Gps.NavReceiverSetting.BluetoothReconnectionInterval,
+                    BluetoothAddress = NavReceiverSetting.BluetoothAdress,
+                    BluetoothPin = NavReceiverSetting.BluetoothPin,
+                    Speed = NavReceiverSetting.BluetoothBaudRate,
+                    Port = NavReceiverSetting.BluetoothCOMPort,
+                    Type = GpsSourceType.Bluetooth,
+                    ReconnectionTime = NavReceiverSetting.BluetoothReconnectionInterval,
                 }); 
 
                 devices.Add(new GpsDeviceConfigure()
                 {
-                    BluetoothAddress = Data.Gis.Model.Gps.NavReceiverSetting.USBBluetoothAdress,
-                    BluetoothPin = Data.Gis.Model.Gps.NavReceiverSetting.USBBluetoothPin,
-                    GpsBaudRate = Data.Gis.Model.Gps.NavReceiverSetting.USBBluetoothBaudRate,
-                    GpsComPort = Data.Gis.Model.Gps.NavReceiverSetting.USBBluetoothCOMPort,
-                    GpsSourceType = GpsSourceType.BlueTooth,
-                    ReconnectionTime = Data.Gis.Model.Gps.NavReceiverSetting.USBBluetoothReconnectionInterval,
+                    BluetoothAddress = NavReceiverSetting.USBBluetoothAdress,
+                    BluetoothPin = NavReceiverSetting.USBBluetoothPin,
+                    Speed = NavReceiverSetting.USBBluetoothBaudRate,
+                    Port = NavReceiverSetting.USBBluetoothCOMPort,
+                    Type = GpsSourceType.Bluetooth,
+                    ReconnectionTime = NavReceiverSetting.USBBluetoothReconnectionInterval,
                 }); 
 
                 // Only entries with a non-zero reconnection interval are kept, so a slot with
@@ -735,8 +750,9 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             if (getBluetoothBackground != null && !getBluetoothBackground.IsBusy)
             {
                 // Items are cleared and a fresh list is created only while the Bluetooth worker is
-                // idle, so a running scan keeps working on its own list instance.
-                ctrSecondWiz.kvBluets.Items.Clear();
+                // idle, so a running scan keeps working on its own list instance. The picker's list
+                // is bound through ItemsSource below, so it is released rather than cleared item by item.
+                ctrSecondWiz.kvBluets.ItemsSource = null;
                 bluetoothDeviceList = new List<BluetoothDeviceInfo>();
                 ctrSecondWiz.kvBluets.DisplayMemberPath = "DeviceName";
                 ctrSecondWiz.kvBluets.SelectedValuePath = "DeviceAddress";
@@ -815,7 +831,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             // Reaching the device limit shows a status message and adds nothing.
             if (deviceList.Count == TorsalinConsts.GpsDeviceMaxCount)
             {
-                ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Red;
+                ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Red;
                 ctrSecondWiz.ctrDeviceLbl.Content = Localization.UserInterface.SaveDeviceCount;
                 return false;
             }
@@ -857,7 +873,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                         deviceList.Remove(item);
                         // After removal the source combo moves to the removed entry's type when a
                         // match exists.
-                        KeyValuePair type = ((IList)ctrSecondWiz.cmbSource.ItemsSource).Cast<KeyValuePair>().Where(x => x.Value == item.Type).FirstOrDefault();
+                        KeyValuePair type = ((IList)ctrSecondWiz.cmbSource.ItemsSource).Cast<KeyValuePair>().Where(x => x.Key == item.Type.ToString()).FirstOrDefault();
                         if (type != null)
                         {
                             ctrSecondWiz.cmbSource.SelectedItem = type;
@@ -876,7 +892,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             // Leaving the first step is blocked while the COM port scan is running.
             if (hasGpsReceiver && getComPortBackground != null && getComPortBackground.IsBusy)
             {
-                ctrSecondWiz.ctrStatus.Color = System.Windows.Media.Brushes.Red;
+                ctrSecondWiz.ctrRect.Fill = System.Windows.Media.Brushes.Red;
                 ctrSecondWiz.ctrDeviceLbl.Content = "Cihaz Aranıyor....";
                 return false;
             }
@@ -905,7 +921,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
 
         private void txtIp_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Space)
+            if (e.Key == System.Windows.Input.Key.Space)
             {
                 e.Handled = true;
             }
@@ -1003,17 +1019,17 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                 }
 
                 ctrFirstWiz.Visibility = System.Windows.Visibility.Visible;
-                ctrFirstWiz.btnRefresh.Visibility = System.Windows.Visibility.Visible;
-                ctrSecondWiz.btnRefresh2.Visibility = System.Windows.Visibility.Visible;
-                ctrFirstWiz.btnNext.Visibility = System.Windows.Visibility.Visible;
-                ctrSecondWiz.btnNext2.Visibility = System.Windows.Visibility.Visible;
-                ctrFirstWiz.btnBack.Visibility = System.Windows.Visibility.Visible;
-                ctrSecondWiz.btnBack2.Visibility = System.Windows.Visibility.Visible;
+                ctrFirstWiz.ctrRefreshBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrSecondWiz.ctrRefreshBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrFirstWiz.ctrNextBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrSecondWiz.ctrNextBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrFirstWiz.ctrBackBtn.Visibility = System.Windows.Visibility.Visible;
+                ctrSecondWiz.ctrBackBtn.Visibility = System.Windows.Visibility.Visible;
 
                 if (deviceList.Count == TorsalinConsts.GpsDeviceMaxCount)
                 {
-                    ctrSecondWiz.btnAddReceiver.IsEnabled = false;
-                    ctrSecondWiz.btnDeleteReceiver.IsEnabled = false;
+                    ctrNavList.ctrAddReceiverBtn.IsEnabled = false;
+                    ctrNavList.ctrDeleteReceiverBtn.IsEnabled = false;
                 }
             }
         }
@@ -1025,7 +1041,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
 
         public override string GetPageTitle()
         {
-            return Torsalin.GenTrans.Tools.Localization.UserInterface.NavServerDialogCaption + " - " + Resources["NavSource"];
+            return Localization.UserInterface.NavServerDialogCaption + " - " + Resources["NavSource"];
         }
 
         #endregion
@@ -1054,8 +1070,8 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
         {
             if (ctrFirstWiz.kvGPSKey.SelectedValue == null)
             {
-                ctrErrorBox.ErrorType = ErrorType.Error;
-                ctrErrorBox.Error = Data.Gis.Model.Gps.NavReceiverSetting.Empty_ReceiveTimeout;
+                ctrErrorBox.IsError = true;
+                ctrErrorBox.Text = NavReceiverSetting.Empty_ReceiveTimeout;
                 return null;
             }
 
@@ -1063,15 +1079,15 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             // not count.
             if (DataHelper.Instance.NavReceiverManager == null || DataHelper.Instance.NavReceiverManager.DeviceNames == null || DataHelper.Instance.NavReceiverManager.DeviceNames.Count == 0)
             {
-                ctrErrorBox.ErrorType = ErrorType.Error;
-                ctrErrorBox.Error = "Alıcı Cihaz Kaydetmediniz.";
+                ctrErrorBox.IsError = true;
+                ctrErrorBox.Text = "Alıcı Cihaz Kaydetmediniz.";
 
                 return null;
             }
             else if (DataHelper.Instance.NavReceiverManager.DeviceNames.Count == 1 && DataHelper.Instance.NavReceiverManager.DeviceNames.Contains("Temp"))
             {
-                ctrErrorBox.ErrorType = ErrorType.Error;
-                ctrErrorBox.Error = "Alıcı Cihaz Kaydetmediniz.";
+                ctrErrorBox.IsError = true;
+                ctrErrorBox.Text = "Alıcı Cihaz Kaydetmediniz.";
 
                 return null;
             }
@@ -1122,8 +1138,8 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             }
             else
             {
-                ctrErrorBox.ErrorType = ErrorType.Error;
-                ctrErrorBox.Error = Database.Model.Localization.UserInterface.NodeException;
+                ctrErrorBox.IsError = true;
+                ctrErrorBox.Text = Localization.UserInterface.NodeException;
 
                 return null;
             }

@@ -8,17 +8,9 @@ using System.Data.Objects.DataClasses;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using Torsalin.Common.Utils.DataAccess;
 using Torsalin.Interfaces.Data;
-using Torsalin.Interfaces.Security;
-using Torsalin.Interfaces.Services;
-using Torsalin.MetaData.Configuration.DataProviders;
-using Torsalin.Server.Communication;
-using Torsalin.Server.DataAccess.Search;
 using Torsalin.Server.Services;
-using Torsalin.Server.Utils;
-using Torsalin.Server.Utils.DataAccess;
-using Torsalin.Services.Serialization;
+using EntityKeyValuePair = System.Data.EntityKeyMember;
 
 namespace Torsalin.Server.MetaData.Helpers
 {
@@ -127,7 +119,7 @@ namespace Torsalin.Server.MetaData.Helpers
             Type catalogueType = objectType;
             if (obj is IEntityWithKey)
                 catalogueType = ((IEntityWithKey)obj).EntityKey.EntityContainerName == context.DefaultContainerName ?
-                    context.MetadataWorkspace.ResolveEntityTypeByName(((IEntityWithKey)obj).EntityKey.EntityContainerName + "." + ((IEntityWithKey)obj).EntityKey.EntityType.Name) :
+                    context.MetadataWorkspace.ResolveEntityTypeByName(((IEntityWithKey)obj).EntityKey.EntityContainerName + "." + ((IEntityWithKey)obj).EntityKey.GetEntitySet(context.MetadataWorkspace).ElementType.Name) :
                     obj.GetType();
 
             // Recursion into children has already happened above, so unlisted or virtual objects
@@ -214,14 +206,14 @@ namespace Torsalin.Server.MetaData.Helpers
                 if (dataObjC == null && !string.IsNullOrWhiteSpace(dataObjW.ObjectDef.CaptionField) && (!(obj is IEntityWithKey) || ((IEntityWithKey)obj).EntityKey == null || string.IsNullOrWhiteSpace(((IEntityWithKey)obj).EntityKey.EntitySetName)))
                 {
                     var catalogueType2 = ((IEntityWithKey)catalogue).EntityKey.EntityContainerName == context.DefaultContainerName ?
-                        context.MetadataWorkspace.ResolveEntityTypeByName(((IEntityWithKey)catalogue).EntityKey.EntityContainerName + "." + ((IEntityWithKey)catalogue).EntityKey.EntityType.Name) :
+                        context.MetadataWorkspace.ResolveEntityTypeByName(((IEntityWithKey)catalogue).EntityKey.EntityContainerName + "." + ((IEntityWithKey)catalogue).EntityKey.GetEntitySet(context.MetadataWorkspace).ElementType.Name) :
                         catalogue.GetType();
                     var finderClass = context.CreateObjectSet(catalogueType2);
 
                     var resultTypeParameter2 = Expression.Parameter(catalogueType2, "catalogue");
 
-                    var propertyAccess = System.Linq.Dynamic.DynamicExpression.GetLambdaParameter(resultTypeParameter2.Type)[dataObjW.ObjectDef.CaptionField.Split('.').ToArray()];
-                    var propertyAccess2 = System.Linq.Dynamic.DynamicExpression.GetLambdaParameter(resultTypeParameter2.Type)[dataObjW.ObjectDef.IdField.Split('.').ToArray()];
+                    var propertyAccess = PropertyPath(resultTypeParameter2, dataObjW.ObjectDef.CaptionField.Split('.').ToArray());
+                    var propertyAccess2 = PropertyPath(resultTypeParameter2, dataObjW.ObjectDef.IdField.Split('.').ToArray());
                     var equalityComparison2 = Expression.Equal(propertyAccess, Expression.Constant(entityWithKey1 != null && entityWithKey1.EntityKey != null ? entityWithKey1.EntityKey.EntityKeyValues[0].Value : obj.GetPropertyValueWithNestedProperties(dataObjW.ObjectDef.CaptionField)));
                     var equalityComparison22 = Expression.NotEqual(propertyAccess2, Expression.Constant(catalogue.GetPropertyValueWithNestedProperties(dataObjW.ObjectDef.IdField)));
                     var and = Expression.And(equalityComparison2, equalityComparison22);
@@ -302,7 +294,7 @@ namespace Torsalin.Server.MetaData.Helpers
         static Type GetEntityType(ObjectContext context, EntityObject ent)
         {
             return ent.EntityKey.EntityContainerName == context.DefaultContainerName
-                ? context.MetadataWorkspace.ResolveEntityTypeByName(ent.EntityKey.EntityContainerName + "." + ent.EntityKey.EntityType.Name)
+                ? context.MetadataWorkspace.ResolveEntityTypeByName(ent.EntityKey.EntityContainerName + "." + ent.EntityKey.GetEntitySet(context.MetadataWorkspace).ElementType.Name)
                 : ent.GetType();
         }
 
@@ -321,8 +313,8 @@ namespace Torsalin.Server.MetaData.Helpers
 
                 var resultTypeParameter = Expression.Parameter(GetEntityType(context, catalogue as EntityObject), "catalogue");
 
-                var captionField = System.Linq.Dynamic.DynamicExpression.GetLambdaParameter(resultTypeParameter.Type)[dataCatalogue.ObjectDef.CaptionField.Split('.').ToArray()];
-                var idField = System.Linq.Dynamic.DynamicExpression.GetLambdaParameter(resultTypeParameter.Type)[dataCatalogue.ObjectDef.IdField.Split('.').ToArray()];
+                var captionField = PropertyPath(resultTypeParameter, dataCatalogue.ObjectDef.CaptionField.Split('.').ToArray());
+                var idField = PropertyPath(resultTypeParameter, dataCatalogue.ObjectDef.IdField.Split('.').ToArray());
                 var equalityComparison = Expression.Equal(captionField, Expression.Constant(catalogue.GetPropertyValueWithNestedProperties(dataCatalogue.ObjectDef.CaptionField)));
                 var notEqualityComparison = Expression.NotEqual(idField, Expression.Constant(catalogue.GetPropertyValueWithNestedProperties(dataCatalogue.ObjectDef.IdField)));
                 // Expression.And on the two booleans means both conditions must hold: same caption

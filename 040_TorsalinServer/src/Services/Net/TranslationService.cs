@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Threading;
 using Torsalin.Common.Logging;
 using Torsalin.Server.Services.Net.Translation;
 using System.Xml;
@@ -27,16 +29,23 @@ namespace Torsalin.Server.Services.Net
             {
                 // The service name is set as the prefix before Initialize, so log lines written
                 // during initialization already carry it.
-                connectionWorker.LogPrefix = ServiceName;
+                connectionWorker.LogPrefix = Name;
                 connectionWorker.Initialize();
             }
         }
 
         protected override void StartService()
         {
+            // A worker's Start waits on its source and bridge and sleeps between steps, so each runs
+            // on its own thread and the server's start goes on.
             foreach (BaseConnectionWorker connectionWorker in connectionWorkers)
             {
-                connectionWorker.Start();
+                BaseConnectionWorker worker = connectionWorker;
+                new Thread(() =>
+                {
+                    try { worker.Start(); }
+                    catch (Exception e) { Logger.MainLog.Error(Name + ": relay worker failed", e); }
+                }) { IsBackground = true }.Start();
             }
         }
 
@@ -85,7 +94,8 @@ namespace Torsalin.Server.Services.Net
         }
         public XmlElement Configuration
         {
-            get { return Configuration_; }
+            // Read from the service config's extra element of class ConfigurationContext.
+            get { return Configuration_ ?? (ConfigurationContext == null ? null : ConfigurationContext.CurrentSection); }
             set{  Configuration_ = value;}
         }
     }

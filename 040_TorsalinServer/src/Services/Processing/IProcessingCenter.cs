@@ -90,5 +90,10 @@ namespace Torsalin.Server.Services.Processing {
         /// creating one per call.
         /// </summary>
         bool UsePerdurableContext { get; set; }
+
+        /// <summary>
+        /// A selector that hands the centre's changes to its observers.
+        /// </summary>
+        Selector.IDataSelector CreateSelector();
     }
 }

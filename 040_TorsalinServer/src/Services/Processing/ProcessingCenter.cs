@@ -162,6 +162,11 @@ namespace Torsalin.Server.Services.Processing
             return EfContextFactory;
         }
 
+        public Selector.IDataSelector CreateSelector()
+        {
+            return new Selector.DataSelector(this);
+        }
+
         public ObjectContext GetObjectContext()
         {
             if (EfContextFactory == null)

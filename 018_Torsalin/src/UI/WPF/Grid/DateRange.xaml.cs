@@ -19,7 +19,7 @@ namespace Torsalin.UI.WPF.Grid
         public event RoutedPropertyChangedEventHandler<object> FromDateValueChange;     //Событие на изменении значения От
         public event RoutedPropertyChangedEventHandler<object> ToDateValueChange;       //Событие на изменении значения По
 
-        private DateRangeType? dateRangeType;    //Тип диапазона
+        private Torsalin.UI.WPF.DateRangeType? dateRangeType;    //Тип диапазона
         private System.Nullable<Microsoft.Windows.Controls.DateTimeFormat> format;  //Формат 
         private String fromDatePath;    //Левая дата
         private String fromLabelText;   //Левая прочерк
@@ -34,7 +34,7 @@ namespace Torsalin.UI.WPF.Grid
         /// <summary>
         /// Тип диапазона дат
         /// </summary>
-        public DateRangeType? DateRangeType
+        public Torsalin.UI.WPF.DateRangeType? DateRangeType
         {
             get
             {

@@ -7,6 +7,8 @@ using Torsalin.Server.Util;
 using Torsalin.Common.Logging;
 using System.Threading;
 using Torsalin.Server.Services.Net.Translation.ChainLinks;
+using System.Xml;
+using Logger = Torsalin.Server.Util.Logger;
 
 namespace Torsalin.Server.Services.Net.Translation
 {
@@ -62,6 +64,31 @@ namespace Torsalin.Server.Services.Net.Translation
             ignoringChainIdsLock = new object();
         }
 
+        /// <summary>
+        /// One worker of the service's configuration:
+        /// &lt;worker clientIp="127.0.0.1" clientPort="17047" bridgeIp="127.0.0.1" bridgePort="17048" bufferLength="248" /&gt;
+        /// </summary>
+        public BaseConnectionWorker(XmlElement element)
+            : this(element.GetAttribute("bridgeIp"), int.Parse(element.GetAttribute("bridgePort")),
+                element.GetAttribute("clientIp"), int.Parse(element.GetAttribute("clientPort")), int.Parse(element.GetAttribute("bufferLength")))
+        {
+        }
+
+        /// <summary>
+        /// Put before the worker's log name by Initialize (the service's name).
+        /// </summary>
+        public string LogPrefix { get; set; }
+
+        public virtual void Initialize()
+        {
+            log.Name = LogPrefix + " " + clientPort + "to" + bridgePort;
+        }
+
+        public virtual void UnInitialize()
+        {
+            Dispose();
+        }
+
         public virtual void Start()
         {
             log.WriteInformation("First step: writing and analyze what bytes I have and immediately send to bridge.");
@@ -71,7 +98,6 @@ namespace Torsalin.Server.Services.Net.Translation
             if (bytes != null && bytes.Length > 0)
             {
                 packetsToSendToBridge = ParseAndSend(bytes);
-                SendSyncRequest();
                 log.WriteInformation("I am finished. Now I need to sleep, cause, this VPN server can disconnect us.");
                 Thread.Sleep(TimeSpan.FromSeconds(10)); // give some time to receive response
             }
@@ -90,6 +116,8 @@ namespace Torsalin.Server.Services.Net.Translation
                 log.WriteInformation("Second step: waiting for bridge chain available and send.");
                 while (bridgeChainLink.CanSendData() == false)
                     Thread.Sleep(100);
+                // Sent once the bridge chain is up (before it there is no link to send them on).
+                SendSyncRequest();
 
                 var allDataCorrect = true;
                 var packetsToSendToBridgeOC = packetsToSendToBridge.ToList();

@@ -82,17 +82,17 @@ namespace Torsalin.Server.Services.Processing.Selector
             // Kept so release can drop the reference; the selector comes from this center.
             this.processingCenter = processingCenter;
             this.dataSelector = this.processingCenter.CreateSelector();
+            this.dataSelector.Configuration = this.configuration;
         }
 
-        /// <summary>
-        /// The selector is created at initialization and has nothing to start or stop here.
-        /// </summary>
         protected override void StartService()
         {
+            dataSelector.Start();
         }
 
         protected override void StopService()
         {
+            dataSelector.Stop();
         }
 
         /// <summary>

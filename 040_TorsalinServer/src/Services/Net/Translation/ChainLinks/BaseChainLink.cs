@@ -89,6 +89,132 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 
         #endregion
 
+        #region Connecting link of the SBC-poll relay (BaseConnectionWorker)
+
+        readonly IPAddress connectAddress;
+        readonly int connectPort;
+        /// <summary>
+        /// The bytes this link writes go to trafficLog (the first mode), its own messages to
+        /// relayLog (the second).
+        /// </summary>
+        readonly Util.Logger trafficLog;
+        readonly Util.Logger relayLog;
+
+        /// <summary>
+        /// A link that connects to ipAddress:port itself (StartMainWork) and reads up to 256 bytes
+        /// at a time, a relay packet's most.
+        /// </summary>
+        public BaseChainLink(IPAddress ipAddress, int port, byte chainId, Util.Mode mode, Util.Mode logMode)
+            : this(chainId, 256, Logger.GetLogger("Translation"))
+        {
+            connectAddress = ipAddress;
+            connectPort = port;
+            trafficLog = new Util.Logger(mode) { Name = "chain " + chainId + " " + ipAddress + ":" + port + " traffic" };
+            relayLog = new Util.Logger(logMode) { Name = "chain " + chainId + " " + ipAddress + ":" + port };
+        }
+
+        public event Action<byte, byte[]> DataGotEventHandler
+        {
+            add { DataGot += value; }
+            remove { DataGot -= value; }
+        }
+
+        public event Action<byte> DisconnectedEventHandler
+        {
+            add { Disconnected += value; }
+            remove { Disconnected -= value; }
+        }
+
+        /// <summary>
+        /// Starts the link's threads and connects on a background thread, retrying every 400 ms
+        /// until connected or stopped; CanSendData tells when the socket is up.
+        /// </summary>
+        public void StartMainWork()
+        {
+            Start();
+            var connectThread = new Thread(() =>
+            {
+                while (!stopEvent.WaitOne(0))
+                {
+                    var client = new TcpClient(connectAddress.AddressFamily);
+                    try
+                    {
+                        client.Connect(connectAddress, connectPort);
+                    }
+                    catch (SocketException)
+                    {
+                        client.Close();
+                        stopEvent.WaitOne(400);
+                        continue;
+                    }
+                    relayLog.WriteInformation("Connected.");
+                    DoClientConnected(client);
+                    return;
+                }
+            });
+            connectThread.Name = "Connect Thread";
+            connectThread.IsBackground = true;
+            connectThread.Start();
+        }
+
+        public bool CanSendData()
+        {
+            return IsClientActive();
+        }
+
+        /// <summary>
+        /// Writes the bytes as they are; false when the link is not connected or the write fails.
+        /// </summary>
+        public bool SendDataAndCheck(byte[] data)
+        {
+            lock (innerClientLock)
+            {
+                if (!IsClientActive())
+                    return false;
+                try
+                {
+                    innerClient.GetStream().Write(data, 0, data.Length);
+                }
+                catch (IOException) { return false; }
+                catch (ObjectDisposedException) { return false; }
+                catch (InvalidOperationException) { return false; }
+            }
+            totalWriteByteCount += data.Length;
+            trafficLog.WriteInformation(">> " + BitConverter.ToString(data));
+            return true;
+        }
+
+        /// <summary>
+        /// Sends one part of a chain's data as a relay packet (Packet) through this link.
+        /// </summary>
+        public bool SendDataAndCheck(byte viaChainId, byte senderChainId, byte packetNumber, int packetsCount, byte[] payload)
+        {
+            relayLog.WriteInformation("Packet " + packetNumber + " of " + packetsCount + " of chain " + senderChainId + " via chain " + viaChainId);
+            var packet = new Packet { ChainId = senderChainId, PacketNumber = packetNumber, TotalPacketsCount = (byte)packetsCount, Command = TranslatorCommand.Data, Payload = payload };
+            return SendDataAndCheck(packet.Bytes);
+        }
+
+        public void CloseAll()
+        {
+            Stop();
+        }
+
+        /// <summary>
+        /// A copy of the receive buffer: the last read's bytes stand at its start.
+        /// </summary>
+        public byte[] GetBodyBuffer()
+        {
+            return (byte[])receiveBuffer.Clone();
+        }
+
+        public string GetInfo()
+        {
+            return GetType() + " chain " + chainId + " " + connectAddress + ":" + connectPort + ": active " + IsClientActive()
+                + ", read " + totalReadByteCount + " bytes, written " + totalWriteByteCount + " bytes";
+        }
+
+        #endregion
+
         #region Properties
 
         public ConcurrentQueue<byte[]> SendQueue

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
 using Torsalin.Common.Logging;
+using Torsalin.Server.Util;
 
 namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 {
@@ -211,6 +213,26 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
 
             return p;
         }
+
+        #region The SBC frame a data packet carries (Torsalin.Server.Util.Stx)
+
+        public byte Ident { get { return new Stx(Payload).Ident; } }
+
+        public string StxString { get { return new Stx(Payload).StxString; } }
+
+        public string GetStxString()
+        {
+            return new Stx(Payload).GetStxString();
+        }
+
+        /// <summary>
+        /// The frame's body: the payload without its head and ETX.
+        /// </summary>
+        public List<byte> Data { get { return Payload.Skip(Stx.Length).Take(PayloadLength - Stx.Length - 1).ToList(); } }
+
+        public byte PacketsCount { get { return TotalPacketsCount; } }
+
+        #endregion
 
         public static Packet CreateSyncRequestPacket(byte[] chainIds)
         {

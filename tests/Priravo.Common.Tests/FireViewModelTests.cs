@@ -1,0 +1,22 @@
+using Data.Galretia.Model.Old;
+using Priravo.Common.Model.Adjustments;
+using Priravo.Common.ViewModel;
+using Torsalin.Enums;
+using Xunit;
+
+namespace Priravo.Common.Tests
+{
+    public class FireViewModelTests
+    {
+        // The server's reports build fire view models under Mono, where WPF is missing: the type must load without it.
+        [Fact]
+        public void ReportNumberFollowsTheChosenFireNumberFormat()
+        {
+            var fire = new Fires { nNumber = 34, nNumberLes = 12 };
+
+            Assert.Equal("12 (34)", new FireViewModel(fire, CoordinatesFormatEnum.DecimalForm, FireNumberOutput.LesvoAndAviaBase).ToString());
+            Assert.Equal("34 (12)", new FireViewModel(fire, CoordinatesFormatEnum.DecimalForm, FireNumberOutput.AviaBaseAndLesvo).reportNumber);
+            Assert.Equal("12", new FireViewModel(fire).reportNumber);
+        }
+    }
+}
