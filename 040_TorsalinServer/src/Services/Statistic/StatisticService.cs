@@ -3,7 +3,7 @@ using System;
 using Torsalin.Common;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Management;
-
+using Torsalin.Configuration;
 using Torsalin.Environment;
 using Torsalin.Server.Management;
 using Torsalin.Server.Services.Statistic;
