@@ -2,25 +2,13 @@
 
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations.Schema;
-using System.Data.Entity;
-using System.Data.Entity.Infrastructure.Interception;
-using System.Data.Entity.Infrastructure.Pluralization;
-using System.Data.Entity.ModelConfiguration;
-using System.Data.Entity.ModelConfiguration.Configuration;
-using System.Data.Entity.ModelConfiguration.Conventions;
+using System.Data.Objects;
 using System.Data.SqlClient;
 using System.Linq;
 using Torsalin.Common;
-using Torsalin.Common.Helpers;
 using Torsalin.Common.Logging;
-using Torsalin.Common.SystemObjects.Services;
-using Torsalin.Server.Services.Context.SqlLogger;
-using ExpressionBuilder.Common;
-using NLog;
+using Torsalin.ReferenceCollector;
 using SameSchema;
-using ELNOVIK.Migrator.Framework.Loggers;
-using ELNOVIK.Migrator.Framework;
 
 #endregion
 
@@ -29,7 +17,7 @@ namespace Torsalin.Server.Services.Context
     public class ContextDataService : ServiceBasis, IContextDataService
     {
         public static List<Type> AllLoadedContextTypes = new List<Type>();
-        private Torsalin.Common.Logging.Logger _log = new Torsalin.Common.Logging.Logger(typeof (ContextDataService));
+        private Torsalin.Common.Logging.Logger _log = Torsalin.Common.Logging.Logger.GetLogger(typeof (ContextDataService));
         private IEfContextFactory _efContextFactory;
         private ISqlHelper _sqlHelper;
 
@@ -147,22 +135,27 @@ namespace Torsalin.Server.Services.Context
                 throw new ArgumentException(string.Format("{0} is not context type", ContextType));
             }
 
-            // Only a direct DbContext subclass passes. A context that derives from another
-            // DbContext subclass is rejected even though it is a DbContext.
-            if (contextType.BaseType != typeof(DbContext))
+            // Only a direct ObjectContext subclass passes (the models are EF4 ObjectContexts). A
+            // context that derives from another ObjectContext subclass is rejected.
+            if (contextType.BaseType != typeof(ObjectContext))
             {
                 throw new ArgumentException(String.Format("{0} is not context type", ContextType),"Wrong context type");;
             }
 
-            if (contextType.GetCustomAttributes(typeof(SchemeAttribute), false).Length == 0)
+            // A ContextScheme given in the config stands; else the type must carry the scheme attribute.
+            if (string.IsNullOrEmpty(ContextScheme))
             {
-                throw new ArgumentException(String.Format("{0} must be marked with scheme attribute",contextType.FullName),"Wrong context type");
+                if (contextType.GetCustomAttributes(typeof(SchemeAttribute), false).Length == 0)
+                {
+                    throw new ArgumentException(String.Format("{0} must be marked with scheme attribute",contextType.FullName),"Wrong context type");
 
+                }
+                // Safe to take First here because the check above guarantees at least one
+                // non-inherited SchemeAttribute.
+                SchemeAttribute schemeAttribute = (SchemeAttribute)contextType.GetCustomAttributes(typeof(SchemeAttribute), false).First();
+                ContextScheme = schemeAttribute.Scheme;
             }
-            // Safe to take First here because the check above guarantees at least one
-            // non-inherited SchemeAttribute.
-            SchemeAttribute schemeAttribute = (SchemeAttribute)contextType.GetCustomAttributes(typeof(SchemeAttribute), false).First();
-            ContextScheme = schemeAttribute.Scheme;
+
             // Static and shared by every instance, so initializing twice adds the same type twice,
             // and there is no lock around the Add.
             AllLoadedContextTypes.Add(contextType);
@@ -174,10 +167,18 @@ namespace Torsalin.Server.Services.Context
             {
 
                 _sqlHelper = new SqlHelper(Provider, DataSource, InitialCatalog, IntegratedSecurity, UserID, Password);
-                // Receives the configured type name string rather than the resolved Type.
-                _efContextFactory = new EfContextFactory(ContextType, _sqlHelper, null,
-                                               FlushInterval, MaxBufferSize, Provider);
+                // Connections open lazily, when a context or command first needs one.
+                bool integratedSecurity;
+                bool.TryParse(IntegratedSecurity, out integratedSecurity);
+                _efContextFactory = new EfContextFactory(Name, DataSource, InitialCatalog, integratedSecurity, contextType,
+                                               ContextScheme, UserID, Password, Provider, MaxBufferSize, FlushInterval);
             }
+
+            // Callers find the service by its name (RC.Get<IContextDataService>(name)), a processing
+            // centre its factory by the name of its data source.
+            RC.Register<IContextDataService>(this, Name);
+            if (_efContextFactory != null)
+                RC.Register<IEfContextFactory>(_efContextFactory, Name);
         }
 
         protected override void StartService()
@@ -190,6 +191,12 @@ namespace Torsalin.Server.Services.Context
 
         protected override void UnInitializeService()
         {
+            RC.Unregister<IContextDataService>(Name);
+            if (_efContextFactory != null)
+            {
+                RC.Unregister<IEfContextFactory>(Name);
+                _efContextFactory.Dispose();
+            }
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Torsalin.Server.Services.Context
         private string password;
         private string userID;
         private string provider;
-        private ObservableContext observableContext;
+        private IObservableContext observableContext;
         private Dictionary<Type, PropertyInfo> objectsPK;
         private object findPkInModelLocker;
         #endregion Fields
@@ -165,8 +165,8 @@ namespace Torsalin.Server.Services.Context
             if (disposed) return;
             if (disposing)
             {
-                if (observableContext != null)
-                    observableContext.Dispose();
+                if (observableContext is IDisposable)
+                    ((IDisposable)observableContext).Dispose();
             }
             disposed = true;
         }
@@ -207,10 +207,9 @@ namespace Torsalin.Server.Services.Context
         /// <exception cref="Exception">assembly for entity: + ContextType.FullName + not loaded</exception>
         public ObjectContext GetContext()
         {
-            // The single-or-default check looks at every loaded assembly; more than one assembly
-            // containing ContextType makes this throw, and an assembly whose types cannot all be
-            // loaded throws from GetTypes before the null check.
-            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().SingleOrDefault(x => x.GetTypes().Contains(ContextType));
+            // The assembly defining ContextType among the loaded ones, found without GetTypes of
+            // every assembly (which throws for a module whose WPF references are not there).
+            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().SingleOrDefault(x => x == ContextType.Assembly);
             if(assembly == null)
                 throw new Exception("assembly for entity: " + ContextType.FullName + " not loaded");
             // SQL Server Compact gets a plain SqlCeConnection with no entity metadata, so the
@@ -233,7 +232,7 @@ namespace Torsalin.Server.Services.Context
         public T GetContext<T>() where T: ObjectContext, new()
         {
             Type contextType = typeof(T);
-            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().SingleOrDefault(x => x.GetTypes().Contains(contextType));
+            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().SingleOrDefault(x => x == contextType.Assembly);
             if (assembly == null)
                 throw new Exception("assembly for entity: " + contextType.FullName + " not loaded");
             DbConnection connection = Provider == "System.Data.SqlServerCe" ? (DbConnection)GetSqlCeConnection() : GetEntityConnection(assembly, ContextScheme);
@@ -248,7 +247,7 @@ namespace Torsalin.Server.Services.Context
         /// <exception cref="Exception">assembly for entity: + ContextType.FullName + not loaded</exception>
         public DbConnection GetConnection()
         {
-            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().SingleOrDefault(x => x.GetTypes().Contains(ContextType));
+            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().SingleOrDefault(x => x == ContextType.Assembly);
             if (assembly == null)
                 throw new Exception("assembly for entity: " + ContextType.FullName + " not loaded");
             // This returns a new, unopened connection each call; disposing it is up to the caller.

@@ -9,7 +9,6 @@ using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.UI;
 using Torsalin.MetaData.Interfaces;
 using Torsalin.Statistic;
-using EntityState=Torsalin.Common.Querying.EntityState;
 
 namespace Torsalin.Server.Services.Context {
     /// <summary>

@@ -2,11 +2,8 @@ using System;
 using System.Globalization;
 using System.Data.SqlClient;
 using System.Data;
-using Torsalin.Server.Management.Services.Storages;
-using Torsalin.Common.Station._2D;
-using Torsalin.Common.Model.Sql;
 using Torsalin.Common.Data;
-using Torsalin.Common.Model.Sql.Common;
+using Torsalin.ReferenceCollector;
 namespace Torsalin.Server.Services.Context
 {
     public class SqlHelper : ISqlHelper
@@ -24,9 +21,17 @@ namespace Torsalin.Server.Services.Context
                 dateFormat = value;
             }
         }
+        private DataSourceSetting dataSourceSetting;
         public SqlHelper(string efContextName)
         {
             this.efContextName = efContextName;
+        }
+        /// <summary>
+        /// A helper over the data source given by a context data service's own settings.
+        /// </summary>
+        public SqlHelper(string provider, string dataSource, string initialCatalog, string integratedSecurity, string userId, string password)
+        {
+            dataSourceSetting = new DataSourceSetting { Provider = provider, DataSource = dataSource, InitialCatalog = initialCatalog, IntegratedSecurity = integratedSecurity, UserID = userId, Password = password };
         }
         /// <summary>
         /// Takes the connection from the root context setting named by efContextName and opens it
@@ -34,7 +39,7 @@ namespace Torsalin.Server.Services.Context
         /// </summary>
         private SqlConnection getConnection()
         {
-            var connection = (SqlConnection)context.ContextApplication.RootContext.GetDataSourceSetting(efContextName).getConnection();
+            var connection = new SqlConnection((dataSourceSetting ?? RC.Get<IRootContextService>().GetDataSourceSetting(efContextName)).ToString());
             if (connection.State == ConnectionState.Closed)
                 connection.Open();
             return connection;

@@ -1,20 +1,17 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data.Objects.DataClasses;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using Torsalin.Common.Configuration;
 using Torsalin.Common.Environment;
-using Torsalin.Common.LocatorService;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Querying;
-using Torsalin.Common.SystemInfo;
 using Torsalin.MetaData.Configuration;
 using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.UI;
-using Torsalin.MetaData.Services;
 using Torsalin.Server.Services.Processing;
-using Torsalin.Server.Utils;
 using Torsalin.Statistic;
 
 namespace Torsalin.Server.Services.Context
@@ -29,7 +26,7 @@ namespace Torsalin.Server.Services.Context
 			get { return knownTypes; }
 			set { knownTypes = value; }
 		}
-		private Logger log = LoggerHolder.Instance;
+		private Logger log = Logger.GetLogger(typeof(WcfContextDataService));
 		private readonly IProcessingCenter processingCenter;
 		#endregion
 
@@ -109,8 +106,7 @@ namespace Torsalin.Server.Services.Context
 		{
 			Torsalin.MetaData.Configuration.DOD.ObjectDefinition res = null;
 			clientOperation.Execute(userInfo, uiService, () => ExecQueryHelper.GetDOD(userInfo, name), out res, s => string.Format("Get Definition {0}", name));
-			if (res != null)
-				res.Owner = string.Empty;
+			// (this version's ObjectDefinition has no Owner to clear before sending)
 			return res;
 		}
 
@@ -118,8 +114,6 @@ namespace Torsalin.Server.Services.Context
 		{
 			ViewDefinition res = null;
 			clientOperation.Execute(userInfo, uiService, () => ExecQueryHelper.GetDODView(userInfo, name), out res, (s) => string.Format("Get View {0}", name));
-			if (res != null)
-				res.Owner = string.Empty;
 			return res;
 		}
 
@@ -127,8 +121,6 @@ namespace Torsalin.Server.Services.Context
 		{
 			Torsalin.MetaData.Interfaces.IConfiguration res = null;
 			clientOperation.Execute(userInfo, uiService, () => ExecQueryHelper.GetConfiguration(userInfo, consumer, dodName, configurationName), out res, s => string.Format("Get Configuration {0}", dodName, configurationName));
-			if (res != null)
-				res.Owner = null;
 			return res;
 		}
 		public List<string> GetDODs(UserInfo userInfo)
@@ -155,7 +147,8 @@ namespace Torsalin.Server.Services.Context
 		/// <returns></returns>
 		private bool CheckStatisticObjects(string objectTypeString)
 		{
-			if (objectTypeString == typeof(AuditHistory).FullName || objectTypeString == typeof(l_EmployeeWorkInfo).FullName)
+			// (the audit and employee-work models are not in this program: their types are matched by name)
+			if (objectTypeString != null && (objectTypeString.EndsWith(".AuditHistory") || objectTypeString.EndsWith(".l_EmployeeWorkInfo")))
 				return false;
 			return true;
 		}

@@ -14,6 +14,10 @@ namespace Torsalin.Server.Services.Context
         /// </summary>
         public static IEnumerable<Type> RegisterKnownTypes(ICustomAttributeProvider provider)
         {
+            // Mono's WCF asks with no provider: then the additional and the entity types stand.
+            if (provider == null)
+                return additionalTypes.Concat(ContextEntityTypes()).Distinct();
+
             Type[] serviceOperationAttributeTypes = {
                 typeof(WebGetAttribute)
             };
@@ -46,7 +50,7 @@ namespace Torsalin.Server.Services.Context
             // one query or from additionalTypes.
             return (from e in serviceOperations.Union(querySingles).Union(queryLists)
                     where e != null
-                    select e).Concat(additionalTypes).Distinct();
+                    select e).Concat(additionalTypes).Concat(ContextEntityTypes()).Distinct();
         }
         /// <summary>
         /// Narrows the full set to the types assignable to nowLoadingContextType.
@@ -57,9 +61,33 @@ namespace Torsalin.Server.Services.Context
             return from t in r where nowLoadingContextType.IsAssignableFrom(t) select t;
         }
         private static readonly Type[] additionalTypes = {
-            typeof (List<Object>),
-            typeof (ServiceLog)
+            typeof (List<Object>)
         };
+
+        /// <summary>
+        /// The data contracts of the loaded contexts' models, each also as List&lt;&gt;, so that the
+        /// objects GetObjects returns (typed as IList) can be sent.
+        /// </summary>
+        private static IEnumerable<Type> ContextEntityTypes()
+        {
+            foreach (Assembly assembly in ContextDataService.AllLoadedContextTypes.ToList().Select(t => t.Assembly).Distinct())
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    types = ex.Types.Where(t => t != null).ToArray();
+                }
+                foreach (Type type in types.Where(t => !t.IsGenericTypeDefinition && t.IsDefined(typeof(System.Runtime.Serialization.DataContractAttribute), false)))
+                {
+                    yield return type;
+                    yield return typeof(List<>).MakeGenericType(type);
+                }
+            }
+        }
 
         private static Type MakeGenericType(Type baseType, params Type[] arguments)
         {

@@ -5,8 +5,8 @@ namespace Torsalin.Server.Services.Context
     using Torsalin.Common;
     using Torsalin.Common.Logging;
     using Torsalin.Common.Querying;
-    using Torsalin.Common.ServiceContracts;
     using Torsalin.Common.WCF;
+    using Torsalin.ReferenceCollector;
     using Torsalin.Server.Services.Processing;
 
     /// <summary>
@@ -87,16 +87,12 @@ namespace Torsalin.Server.Services.Context
         {
             // Configuration is read before the binding is looked up, since GetBinding relies on
             // the configuration that was read.
+            // The WCF host service named ServiceHostName publishes the service; the processing
+            // center is resolved by the configured name and answers its calls.
             log = Logger.GetLogger(GetType().Name);
-            hostManager = new ServiceHostManager(this);
-            hostManager.ReadConfiguration();
-            wcfContextDataService = new WcfContextDataService();
-
-            // The processing center is resolved by the configured name, and the Start, Stop and
-            // UnInitialize calls rely on it.
-            processingCenter = ServiceActivator.GetService<IProcessingCenter>(processingCenterName);
-            var wc = hostManager.GetBinding(bindingName);
-            hostManager.Add<IContextDataService>(wc, wcfContextDataService);
+            hostManager = (ServiceHostManager)RC.Get<IServiceHostManager>(serviceHostName);
+            processingCenter = RC.Get<IProcessingCenter>(processingCenterName);
+            wcfContextDataService = new WcfContextDataService(processingCenter);
         }
 
         /// <summary>
@@ -104,8 +100,7 @@ namespace Torsalin.Server.Services.Context
         /// </summary>
         protected override void StartService()
         {
-            // Host start runs as queued work, so this method returns before the hosts are open.
-            processingCenter.EnqueueWork(hostManager.StartHosts);
+            hostManager.PublishEndpoint(typeof(IWcfContextDataService), wcfContextDataService, bindingName, behaviorName, addressName);
         }
 
         /// <summary>
@@ -113,9 +108,7 @@ namespace Torsalin.Server.Services.Context
         /// </summary>
         protected override void StopService()
         {
-            // Stopping is queued as well, so the hosts may still be running after this call
-            // returns.
-            processingCenter.EnqueueWork(hostManager.StopHosts);
+            hostManager.CloseEndpoint(addressName);
         }
 
         /// <summary>
@@ -123,9 +116,8 @@ namespace Torsalin.Server.Services.Context
         /// </summary>
         protected override void UnInitializeService()
         {
-            // Clearing is queued after any start or stop already queued, if the center processes
-            // work in order.
-            processingCenter.EnqueueWork(state => hostManager.Clear());
+            hostManager = null;
+            wcfContextDataService = null;
         }
     }
 }

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using Torsalin.Common.Communication.Notification;
-using Torsalin.Common.Communication.ServerEventsDataTransfer;
 using Torsalin.Common.Logging;
-using Torsalin.Configuration;
+using Torsalin.Interfaces.Logging;
+using Torsalin.ReferenceCollector;
 using Torsalin.Server.Configuration;
 using Torsalin.Server.Services.FileManagement;
+using Torsalin.Server.Services.Statistic;
 using Torsalin.Statistic;
 
 namespace Torsalin.Server.Services.Logging
@@ -17,7 +17,16 @@ namespace Torsalin.Server.Services.Logging
 		private bool disposed;
 
 
-		private StatisticCollector statistic;
+		private IStatisticCollector statistic;
+
+		private readonly Logger Log = Logger.GetLogger(typeof(LoggingService));
+
+		private RCLogger rcLogger;
+
+		/// <summary>
+		/// The level every receiver reports (set by SetReceiverloggingLevel).
+		/// </summary>
+		public LoggingLevel GloballoggingLevel { get; set; }
 
 		public XmlElement Configuration
 		{
@@ -88,6 +97,12 @@ namespace Torsalin.Server.Services.Logging
 		protected override void InitializeService()
 		{
 			Log.Info("Initializing ");
+			// The modules write through the ILog of RC: the server's log, unless one is there.
+			if (!RC.IsRegistered<ILog>())
+			{
+				rcLogger = new RCLogger(Log);
+				RC.Register<ILog>(rcLogger);
+			}
 		}
 
 		protected override void StartService()
@@ -106,7 +121,9 @@ namespace Torsalin.Server.Services.Logging
 			{
 				for (int i = LogWriters.Count - 1; i >= 0; i--)
 				{
-					LogWriters[i].Close();
+					var closable = LogWriters[i] as IDisposable;
+					if (closable != null)
+						closable.Dispose();
 				}
 				LogWriters.Clear();
 			}
@@ -114,6 +131,9 @@ namespace Torsalin.Server.Services.Logging
 
 		protected override void UnInitializeService()
 		{
+			if (rcLogger != null && RC.Get<ILog>() == rcLogger)
+				RC.Unregister<ILog>();
+			rcLogger = null;
 		}
 
 		public void Dispose()
@@ -138,5 +158,13 @@ namespace Torsalin.Server.Services.Logging
 			get;
 			set;
 		}
+	}
+
+	/// <summary>
+	/// Names of the values the logging service writes to the log's global diagnostics context.
+	/// </summary>
+	public static class GlobalDiagnosticsContextNames
+	{
+		public const string LoggingLevel = "LoggingLevel: ";
 	}
 }

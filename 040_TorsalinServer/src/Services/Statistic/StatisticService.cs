@@ -3,7 +3,6 @@ using System;
 using Torsalin.Common;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Management;
-using Torsalin.Configuration;
 using Torsalin.Environment;
 using Torsalin.Server.Management;
 using Torsalin.Server.Services.Statistic;
@@ -41,7 +40,7 @@ namespace Torsalin.Server.Services.Statistic
 
         Logger log;
 
-        private StatisticCollector statisticCollector;
+        private IStatisticCollector statisticCollector;
 
         private String connectionTypeName;
 
@@ -58,15 +57,11 @@ namespace Torsalin.Server.Services.Statistic
 
         protected override void InitializeService()
         {
-            base.InitializeService();
-
-            this.log = GetLog(this.GetType());
+            this.log = Logger.GetLogger(this.GetType());
         }
 
         protected override void StartService()
         {
-            base.StartService();
-
             // Both units of work are opened and closed at start; the statistic one wraps the base
             // one, so it is disposed first.
             using (BaseUnitOfWork baseUnitOfWork = new BaseUnitOfWork())
@@ -81,17 +76,13 @@ namespace Torsalin.Server.Services.Statistic
             // the field lets a later Dispose do nothing.
             if (this.statisticCollector != null)
             {
-                this.statisticCollector.Dispose();
+                ((IDisposable)this.statisticCollector).Dispose();
                 this.statisticCollector = null;
             }
-
-            // The collector is released before the base service stops.
-            base.StopService();
         }
 
         protected override void UnInitializeService()
         {
-            base.UnInitializeService();
         }
 
         #endregion
@@ -116,7 +107,7 @@ namespace Torsalin.Server.Services.Statistic
                 {
                     if (this.statisticCollector != null)
                     {
-                        this.statisticCollector.Dispose();
+                        ((IDisposable)this.statisticCollector).Dispose();
                         this.statisticCollector = null;
                     }
                 }
