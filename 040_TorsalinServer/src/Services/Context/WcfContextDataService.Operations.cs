@@ -13,6 +13,7 @@ using Torsalin.MetaData.Configuration.DOD;
 using Torsalin.MetaData.Configuration.UI;
 using Torsalin.MetaData.Interfaces;
 using Torsalin.ReferenceCollector;
+using Torsalin.Server.Services.Management;
 using Torsalin.Server.Services.Permission;
 using Torsalin.Server.Services.Processing;
 using Torsalin.Server.Services.Statistic;
@@ -40,9 +41,11 @@ namespace Torsalin.Server.Services.Context
 			get { return RC.IsRegistered<IStatisticCollector>() ? RC.Get<IStatisticCollector>() : null; }
 		}
 
+		private ExecQueryHelper execQueryHelper;
+
 		private ExecQueryHelper ExecQueryHelper
 		{
-			get { return new ExecQueryHelper(processingCenter); }
+			get { return execQueryHelper ?? (execQueryHelper = new ExecQueryHelper(processingCenter)); }
 		}
 	}
 
@@ -68,10 +71,8 @@ namespace Torsalin.Server.Services.Context
 
 		internal static IUser CurrentUser()
 		{
-			OperationContext context = OperationContext.Current;
-			if (context == null || context.IncomingMessageHeaders.FindHeader("Guid", "ns") < 0 || !RC.IsRegistered<IUserSession>())
-				return null;
-			return RC.Get<IUserSession>().TryGetUser(context);
+			// The session the client puts in the "Guid" message header (none gives no user).
+			return RC.IsRegistered<IUserSession>() ? RC.Get<IUserSession>().TryGetUser(ManageableObject.Session(null)) : null;
 		}
 
 		public IList GetObjects(UserInfo userInfo, string objectTypeString, object query)
