@@ -43,6 +43,8 @@ namespace Selmenia
             var editorManager = new Torsalin.GenUI.Services.EditorManager();
             RC.Register<Torsalin.GenUI.Interfaces.IEditorManager>(editorManager);
             RC.Register<Torsalin.GenUI.Interfaces.IEditorBuilder>(editorManager);
+            // the rights the lists and cards check (read from the server on the first check of a type)
+            RC.Register(new Priravo.Common.Logic.UIAccessManager());
             // the updater (008's UpdaterManager takes both from RC)
             RC.Register<Torsalin.Updater.Loader.ILoader>(new Torsalin.Updater.Loader.Loader(new System.Uri(ConfigurationManager.AppSettings["UpdateServer"]), null));
             RC.Register(new Torsalin.Updater.Loader.UpdateSystem.UpdateProgramInfo { ProgramName = "Selmenia", Version = ResourceAssembly.GetName().Version.ToString() });

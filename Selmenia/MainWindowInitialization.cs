@@ -21,7 +21,22 @@ namespace Selmenia
 
         public bool IsPostAuthentication { get { return true; } }
 
+        /// <summary>
+        /// The main window opens only over a signed-in user (DbConnect) and a passed licence check
+        /// (DbDisconnect registers the association only then), as 036's opens only over a
+        /// protection file that passes its check.
+        /// </summary>
         public ScreenInitStruct Execute(IAuthenticationForm form)
+        {
+            if (form.User == null || !RC.IsRegistered<Priravo.Common.Interfaces.IPriravoAssociation>())
+                return new ScreenInitStruct { Result = false, ErrorMessage = "Вход пользователя или проверка лицензии не пройдены." };
+
+            ShowMainWindow(form);
+            progress = 100;
+            return new ScreenInitStruct { Result = true, WindowShowed = true };
+        }
+
+        private void ShowMainWindow(IAuthenticationForm form)
         {
             // The main window builds its ribbon from the server's menu layout read through the
             // configuration manager of the main data context.
@@ -53,8 +68,6 @@ namespace Selmenia
                 window.Show();
                 (form as Window)?.Close();
             }));
-            progress = 100;
-            return new ScreenInitStruct { Result = true, WindowShowed = true };
         }
 
         public ScreenInitStruct TryRepair(IAuthenticationForm form)

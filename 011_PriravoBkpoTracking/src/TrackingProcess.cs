@@ -81,6 +81,10 @@ namespace Priravo.Bkpo.Tracking
         {
             LocalAbonentNumber = -1;
             log = new IL.Logger(GetType().Name);
+            // Seeds the baseline so the first power event only fires thresholds crossed after
+            // startup. Read before any subscription: if it throws, TrackingService tries again
+            // with a new process, and a failed one must not stay subscribed.
+            lastBatteryPercents = SystemInformation.PowerStatus.BatteryLifePercent;
             SystemEvents.PowerModeChanged += new PowerModeChangedEventHandler(SystemEventsPowerModeChanged);
             this.processingCenter = processingCenter;
             this.trackingManager = trackingManager;
@@ -92,9 +96,6 @@ namespace Priravo.Bkpo.Tracking
                 this.gpsSourceManager.Start();
                 this.gpsSourceManager.OnNewNavigationData += new Action<NavigationData>(gpsSourceManager_OnNewNavigationData);
             }
-            // Seeds the baseline so the first power event only fires thresholds crossed after
-            // startup.
-            lastBatteryPercents = SystemInformation.PowerStatus.BatteryLifePercent;
         }
 
         private void RestoreBadTracking()

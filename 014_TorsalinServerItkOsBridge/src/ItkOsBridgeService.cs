@@ -1,10 +1,15 @@
 using System;
+using System.Data;
 using System.Data.EntityClient;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 
 using Torsalin.Common.Logging;
+using Torsalin.Common.Observer;
+using Torsalin.Common.Querying;
 using Torsalin.ReferenceCollector;
+using Torsalin.Server.Services.Processing;
 using Torsalin.Server.ItkOs;
 
 namespace Torsalin.Server.ItkOs.Bridge
@@ -12,7 +17,7 @@ namespace Torsalin.Server.ItkOs.Bridge
     /// <summary>
     /// Сервис взаимодействия c системой ИТК ОС.
     /// </summary>
-    public class ItkOsBridgeService : AsynchronousServiceBasis
+    public class ItkOsBridgeService : AsynchronousServiceBasis, IObserver
     {
         #region Поля
 
@@ -102,6 +107,7 @@ namespace Torsalin.Server.ItkOs.Bridge
                     BridgeAbonentType, this.BridgeAbonent, this.ProcessingCenterName);
 
                 this.itkOsTcpChannel.Start();
+                this.StartObserve();
 
                 // The channel is registered under this service's Name only after Start returns, so
                 // other components never get a channel that failed to start. An existing
@@ -129,6 +135,7 @@ namespace Torsalin.Server.ItkOs.Bridge
                     RC.Unregister<IItkOsTcpChannel>(Name);
                 if (this.itkOsTcpChannel != null)
                 {
+                    this.StopObserve();
                     this.itkOsTcpChannel.Dispose();
                     // The field is cleared so that a repeated stop, or a stop after a failed
                     // start, does not dispose the channel twice.
@@ -144,6 +151,41 @@ namespace Torsalin.Server.ItkOs.Bridge
                         
         #endregion
 
+        #region IObserver
+
+        /// <summary>
+        /// Команда абоненту от ИТК ОС (ItkOsTcpChannel.SendToObservers: команда, абонент, пакет)
+        /// передается в центр обработки ProcessingCenterName.
+        /// </summary>
+        public void Update(object obj)
+        {
+            try
+            {
+                var notification = (Tuple<string, int, SnapDataGotEventArgs>)((DisposableUpdateObject)obj).SourceData;
+                IProcessingCenter center = RC.Get<IProcessingCenter>(ProcessingCenterName);
+                if (center != null)
+                {
+                    var messageHeader = new DataMessageHeader { MessageFrom = Name, MessageTo = notification.Item2.ToString(CultureInfo.InvariantCulture), MessageSubject = "ItkOsMessage" };
+                    center.Update(new EntityStateEntry(new DataMessage { MessageHeader = messageHeader, MessageBody = notification.Item1 }, EntityState.Added));
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Error(ex);
+            }
+        }
+
+        public void StartObserve()
+        {
+            this.itkOsTcpChannel.AddObserver(this);
+        }
+
+        public void StopObserve()
+        {
+            this.itkOsTcpChannel.RemoveObserver(this);
+        }
+
+        #endregion
 
         #endregion
     }

@@ -91,6 +91,8 @@ namespace Torsalin.Server.ItkOs.Bridge
             acceptClientsWorker = new AsynchronousSealedWorker(DoAcceptClientsWork, 0);
             checkConnectionsWorker = new AsynchronousSealedWorker(DoCheckConnectionsWork, 0);
             sendToServerWorker = new AsynchronousSealedWorker(DoSendToServerWork, 0);
+            // hands the commands of SendToObservers to the observers
+            observableSubjectWorker = new AsynchronousSealedWorker(null);
         }
 
         ~ItkOsTcpChannel()
@@ -147,6 +149,7 @@ namespace Torsalin.Server.ItkOs.Bridge
             acceptClientsWorker.Start(ThreadPriority.Normal);
             checkConnectionsWorker.Start(ThreadPriority.Normal);
             sendToServerWorker.Start(ThreadPriority.Normal);
+            StartNotify();
         }
 
         public void Stop()
@@ -154,6 +157,7 @@ namespace Torsalin.Server.ItkOs.Bridge
             acceptClientsWorker.Stop(2000);
             checkConnectionsWorker.Stop(2000);
             sendToServerWorker.Stop(2000);
+            StopNotify();
 
             StopListener();
 

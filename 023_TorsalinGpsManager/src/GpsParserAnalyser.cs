@@ -41,7 +41,9 @@ namespace Torsalin.Gps.Manager
 
     public static GpsParserAnalyser GetInstatce()
     {
-      if (_instance == null)
+      // a manager that is disposed disposes the analyser too; the next manager (the service started
+      // again) gets a new one
+      if (_instance == null || _instance._disposed)
       {
         _instance = new GpsParserAnalyser();
       }

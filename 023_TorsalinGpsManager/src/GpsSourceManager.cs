@@ -367,8 +367,10 @@ namespace Torsalin.Gps.Manager
             if (OnNewNavigationData != null && e.TypeOfEvent == GPSEventType.RMC)
             {
                 // Runs even if the RMC path stopped earlier in the throttle only when it did not
-                // return; NavData is passed by reference, not as a snapshot.
-                OnNewNavigationData.BeginInvoke(NavData, null, null);
+                // return; NavData is passed by reference, not as a snapshot. BeginInvoke takes a
+                // delegate of one target, so each subscriber is started on its own.
+                foreach (Action<NavigationData> handler in OnNewNavigationData.GetInvocationList())
+                    handler.BeginInvoke(NavData, null, null);
             }
             }
         }

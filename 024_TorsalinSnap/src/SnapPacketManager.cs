@@ -297,6 +297,22 @@ namespace Torsalin.Snap
 
 		void ParserSnapGotPing(object sender, PingInfoEventArgs e)
 		{
+			// A device announces itself by its ping: from then on it is known at the address and
+			// port it pinged from, which is where ParserSnapDataGot looks its packets up.
+			if (!(sender is SnapPacketParser parser))
+				return;
+
+			// As for data packets, a zero SourceOffset means the sender is in the destination fields.
+			SnapPacket ping = SnapPacket.Parse(e.OriginalMessage, 0);
+			Device device = new Device
+			{
+				Id = ping.SourceOffset == 0 ? ping.DestinationAddress : ping.SourceAddress,
+				Index = ping.SourceOffset == 0 ? ping.DestinationIndex : ping.SourceIndex,
+				Ip = Converter.ToIPAddress(parser.PackageAddress).ToString(),
+				Port = parser.PackagePort
+			};
+			DeviceCache.GetInstance().AddOrUpdate(device);
+			this.log.Info("Device " + device.Id + " index " + device.Index + " pinged from " + device.Ip + ":" + device.Port);
 		}
 
 		void ParserSnapGotTicket(object sender, DataSendTicketEventArgs e)

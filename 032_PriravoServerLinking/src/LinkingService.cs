@@ -184,6 +184,11 @@ namespace Priravo.Server.Linking
 
         public void Ping()
         {
+            // Клиент проверяет доступность службы; отмечаем, с какого адреса пришёл сигнал
+            object endpoint = null;
+            if (OperationContext.Current != null)
+                OperationContext.Current.IncomingMessageProperties.TryGetValue(System.ServiceModel.Channels.RemoteEndpointMessageProperty.Name, out endpoint);
+            log.Info(String.Format("Получен сигнал (ping) от клиента c ip: {0}", endpoint != null ? ((System.ServiceModel.Channels.RemoteEndpointMessageProperty)endpoint).Address : null));
         }
 
 
@@ -779,6 +784,9 @@ order by A.cName", abonVip, abonVip));
 
         public void ConfigureGSMChannel(int lineId)
         {
+            // GSM каналам TAPI задаётся линия lineId; запущенный канал переоткрывает линию сам
+            foreach (var channel in RC.Get<IChannelManager>().Channels.OfType<Channels.GsmChannel.SnapGSMTapiChannel>())
+                channel.LineId = lineId;
         }
 
         #endregion

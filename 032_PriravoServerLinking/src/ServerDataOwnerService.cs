@@ -23,10 +23,21 @@ namespace Priravo.Server.Linking
 	public class ServerDataOwnerService 
 	{
 
+		/// <summary>
+		/// Имя контекста данных магистрали, в котором заданы правила владения.
+		/// </summary>
+		public string LinkingContextName { get; set; }
+
+		/// <summary>
+		/// Абоненты-владельцы записи key по правилам её таблицы (имя набора сущностей ключа).
+		/// </summary>
 		public IList<Abonent> GetDataOwner(EntityKey key)
 		{
-			return null;
-			
+			using (var context = RC.Get<IContextDataService>(LinkingContextName).EfContextFactory.GetContext<LinkingEntities>())
+			{
+				var vips = GetDataOwner(context, key.EntitySetName, Convert.ToString(key.EntityKeyValues[0].Value)).ToList();
+				return context.Abonent.Where(x => vips.Contains(x.cVip)).ToList();
+			}
 		}
 
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,15 +13,20 @@ using Priravo.Bkpo.UI.Properties;
 using Torsalin.Common.Querying;
 using Torsalin.Exceptions;
 using Torsalin.UI.Notification;
+using Data.Gis.Model.Gps;
 using Data.Gis.Model.MapController;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Threading;
+using Torsalin.Common.Notification;
+using Torsalin.GenUI.Controls;
+using Torsalin.ReferenceCollector;
+using Torsalin.VlcPlayer;
 namespace Priravo.Bkpo.UI
 {
 	/// <summary>
 	/// Главное окно БКПО
 	/// </summary>
-	public partial class MainWindow
+	public partial class MainWindow : IEntityMonitorSubscriber<NavigationData>
 	{
 		#region Properties
 		/// <summary>
@@ -132,8 +139,21 @@ namespace Priravo.Bkpo.UI
 			TrayManager.Initialize();
 
 			bkpo.TrackProcessManager.UpdateDisplayActions += UpdateDisplay;
+			// The navigation bar shows every fix of the GPS source.
+			DataProvider.Subscribe(this);
 
 			CompassControl.UpdateSize();
+
+			// The video pane plays through the player manager over the VideoLib folder beside the program.
+			try
+			{
+				RC.Register(new VlcVideoManager(VlcControlType.WinForm));
+				ctrVlcVideo.PageContentLoaded();
+			}
+			catch (UIException ex)
+			{
+				uex.PopUp(ex.UIMessage);
+			}
         }
 
         /// <summary>
@@ -153,6 +173,7 @@ namespace Priravo.Bkpo.UI
             // after both have stopped.
             TrackProcessManager.StopTracking();
 			DataProvider.StopDataProviderLoop();
+			ctrVlcVideo.PageContentUnloaded();
             SaveAllSettings();
 		}
 		/// <summary>
@@ -191,6 +212,7 @@ namespace Priravo.Bkpo.UI
             appMenuBtnGroup.Items.Add(BtnSets);
 
 			BtnRelogin = new RibbonApplicationMenuItem { Header = "Выход из системы" };
+			BtnRelogin.Click += BtnRelogin_Click;
 			appMenuBtnGroup.Items.Add(BtnRelogin);
 
             ApplicationCommands.Close.AddExecuted(this.Close, false);
@@ -254,13 +276,25 @@ namespace Priravo.Bkpo.UI
 		/// </summary>
 		private void UpdateDisplay()
 		{
-			// Raised on the entity monitor's thread: the last fix of the track is shown on the
+			var track = bkpo.TrackProcessManager.Track;
+			if (track.Count > 0) ShowNavigationData(track[track.Count - 1]);
+		}
+
+		/// <summary>
+		/// Новая точка GPS-источника (DataProvider): последняя с координатами - на навигационную панель
+		/// </summary>
+		public void Notify(EntityMonitorEvent monitorEvent, ICollection<NavigationData> entities)
+		{
+			var last = entities.LastOrDefault(d => d != null && d.GgaData != null && d.GgaData.Position != null);
+			if (last != null) ShowNavigationData(last);
+		}
+
+		private void ShowNavigationData(NavigationData last)
+		{
+			// Raised on the entity monitor's thread: the fix is shown on the
 			// window's thread, on the navigation bar and in the status bar.
 			Dispatcher.BeginInvoke(new Action(() =>
 			{
-				var track = bkpo.TrackProcessManager.Track;
-				if (track.Count == 0) return;
-				var last = track[track.Count - 1];
 				var pos = last.GgaData.Position;
 				navBar.Latitude.Text = pos.Latitude.ToString("F6");
 				navBar.Longitude.Text = pos.Longitude.ToString("F6");
@@ -332,10 +366,37 @@ namespace Priravo.Bkpo.UI
 		private void BtnSets_Click(object sender, RoutedEventArgs e)
 		{
 			var page = new Controls.NavReceiver.NavReceiverControl();
-			ListDocumentPane.Items.Add(new TabItem { Header = page.Header, Content = page });
+			OpenPage(page, page.Header);
+		}
+
+		/// <summary>
+		/// Зоны и метки открываются вкладками рабочей области, как параметры
+		/// </summary>
+		private void BtnArea_Click(object sender, RoutedEventArgs e)
+		{
+			OpenPage(new Controls.Area.AreaList(), "Зоны");
+		}
+
+		private void BtnMark_Click(object sender, RoutedEventArgs e)
+		{
+			OpenPage(new Controls.Mark.MarkList(), "Метки");
+		}
+
+		private void OpenPage(UIPageContent page, string header)
+		{
+			ListDocumentPane.Items.Add(new TabItem { Header = header, Content = page });
 			ListDocumentPane.SelectedIndex = ListDocumentPane.Items.Count - 1;
 			page.PageContentLoaded();
 			page.Activated();
+		}
+
+		/// <summary>
+		/// Выход из системы: программа запускается заново, со своих шагов запуска и входа
+		/// </summary>
+		private void BtnRelogin_Click(object sender, RoutedEventArgs e)
+		{
+			System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
+			Application.Current.Shutdown();
 		}
 
 		private void BtnSendMessage_Click(object sender, RoutedEventArgs e)

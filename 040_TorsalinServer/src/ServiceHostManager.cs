@@ -4,6 +4,7 @@ namespace Torsalin.Server
     using System.Collections.Generic;
     using System.ServiceModel;
     using System.ServiceModel.Channels;
+    using System.ServiceModel.Description;
     using Torsalin.Common.WCF;
     using Torsalin.ReferenceCollector;
 
@@ -66,7 +67,11 @@ namespace Torsalin.Server
                 return new NetTcpBinding(SecurityMode.None) { TransferMode = TransferMode.Streamed, MaxReceivedMessageSize = long.MaxValue };
             }
 
-            return new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue };
+            // the reader quotas as large as the messages, as the clients bind (the file manager's uploads come in one message)
+            NetTcpBinding tcp = new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue };
+            tcp.ReaderQuotas.MaxArrayLength = int.MaxValue;
+            tcp.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+            return tcp;
         }
 
         public List<object> ResolveEndpointBehavior(string name)
@@ -140,7 +145,13 @@ namespace Torsalin.Server
 
             foreach (string bindingName in (bindingNames ?? string.Empty).Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                host.AddServiceEndpoint(contractType, ResolveBinding(bindingName.Trim()), address.Uri);
+                ServiceEndpoint endpoint = host.AddServiceEndpoint(contractType, ResolveBinding(bindingName.Trim()), address.Uri);
+                // the contract's behavior attributes (CyclicReferencesAware), which Mono leaves out of the description
+                foreach (IContractBehavior behavior in contractType.GetCustomAttributes(typeof(IContractBehavior), true))
+                {
+                    if (!endpoint.Contract.Behaviors.Contains(behavior.GetType()))
+                        endpoint.Contract.Behaviors.Add(behavior);
+                }
             }
 
             Open(host, addressName);

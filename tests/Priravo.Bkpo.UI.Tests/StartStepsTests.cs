@@ -11,9 +11,9 @@ namespace Priravo.Bkpo.UI.Tests
         {
             var steps = StartSteps.Create();
 
-            Assert.IsType<MapXFileMapInizialization>(steps[0]);
-            Assert.True(steps[0].IsPostAuthentication);
-            Assert.IsType<MainWindowInitialization>(steps[1]);
+            Assert.IsType<MapXFileMapInizialization>(steps[2]);
+            Assert.True(steps[2].IsPostAuthentication);
+            Assert.IsType<MainWindowInitialization>(steps[3]);
         }
 
         [Fact]

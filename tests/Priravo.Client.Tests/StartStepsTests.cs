@@ -142,7 +142,7 @@ namespace Priravo.Client.Tests
             }
 
             Assert.Equal("UriInitialization", done[0]);
-            Assert.Equal("net.tcp://127.0.0.1:17010/Yasen", ((PathManager)RC.Get<IPathManager>()).GetPath("uriDataYasen"));
+            Assert.Equal("net.tcp://127.0.0.1:17054/Yasen", ((PathManager)RC.Get<IPathManager>()).GetPath("uriDataYasen"));
             Assert.False(result.Result);
             var stop = steps[done.Count];
             if (stop is ManagementContextInitialization)

@@ -16,6 +16,8 @@ namespace Priravo.Regional.Server.Tests
     /// M8: импорт ИСДМ - запрос пользователя (как его передает ISDMImportStartTask) запускает
     /// загрузку метео с сервера ИСДМ; сервер - заглушка на 127.0.0.1.
     /// </summary>
+    // both start the ISDM import service, which registers its manager in RC
+    [Collection("Isdm")]
     public class IsdmImportTests
     {
         [Fact]

@@ -14,6 +14,7 @@ using Xunit;
 
 namespace Torsalin.Modules.Tests
 {
+    [Collection("GpsSourceManager")]
     public class GpsSourceManagerServiceTests
     {
         /// <summary>Stand-in management server: accepts the manager's registration.</summary>

@@ -13,6 +13,7 @@ using Xunit;
 
 namespace Torsalin.Modules.Tests
 {
+    [Collection("SnapQueue")]
     public class SnapTCPChannelServiceTests
     {
         [Fact]

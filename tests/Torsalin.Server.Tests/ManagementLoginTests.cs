@@ -28,44 +28,19 @@ namespace Torsalin.Server.Tests
             public void ServerStop() { }
         }
 
-        // the service config the server starter should ship for the login (see the 040 report);
-        // Mono's net.tcp gives each host its own port, so here they listen beside 17010
-        private const string LoginConfig = @"<?xml version=""1.0"" encoding=""utf-8""?>
-<configuration>
-  <services>
-    <service name=""ManagementAuthentication"" assembly=""Torsalin.Server"" class=""Torsalin.Server.Services.Management.ManagementAuthenticationService"">
-      <parameter name=""ServiceHostName"" value=""ServiceHost"" />
-      <parameter name=""BindingName"" value=""netTcpBinding"" />
-      <parameter name=""BehaviorName"" value="""" />
-      <parameter name=""AddressName"" value=""net.tcp://127.0.0.1:17015/WcfAuthenticationManagement"" />
-      <depend-on name=""ServiceHost"" />
-    </service>
-    <service name=""ManagementServerClient"" assembly=""Torsalin.Server"" class=""Torsalin.Server.Services.Management.ManagementServerService"">
-      <parameter name=""ServiceHostName"" value=""ServiceHost"" />
-      <parameter name=""BindingName"" value=""netTcpBinding"" />
-      <parameter name=""BehaviorName"" value="""" />
-      <parameter name=""AddressName"" value=""net.tcp://127.0.0.1:17016/Management"" />
-      <depend-on name=""ServiceHost"" />
-    </service>
-  </services>
-</configuration>";
-
         [Fact]
         public void ManagementLogin_GivesASessionTheManagementServerAcceptsUnderManagement()
         {
-            string folder = Path.Combine(ApplicationServer.servicesFolder, "ManagementAuthentication");
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "ManagementAuthentication.Service.config"), LoginConfig);
-
+            // the login and the client's management address as the server starter ships them (ManagementAuthentication)
             ApplicationServer server = new ApplicationServer(new Listener());
             try
             {
                 server.Start();
                 Assert.Same(server.ManagementServer, RC.Get<IManagementServer>());
 
-                // the login service, started from its config, keeps the sessions in RC; Mono's WCF
-                // sends no IUser reply (it ignores the contract's known types), so the login runs
-                // in process here and the management server is reached over net.tcp
+                // the login service, started from its config, keeps the sessions in RC; the login runs
+                // in process here (Issue19ServerTests signs in over net.tcp) and the management server
+                // is reached over net.tcp
                 var login = new WCFManagementAuthentication(new ManagementAuthentication(), RC.Get<IUserSession>());
                 IUser user = login.Login("admin", "secret");
                 Assert.ThrowsAny<FaultException>(() => login.Login("", "secret"));
@@ -83,7 +58,6 @@ namespace Torsalin.Server.Tests
             {
                 server.Stop();
                 RC.Unregister<IUserSession>();
-                Directory.Delete(folder, true);
             }
 
             Assert.Null(RC.Get<IManagementServer>());

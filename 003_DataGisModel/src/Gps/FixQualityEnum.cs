@@ -11,14 +11,17 @@ namespace Data.Gis.Model.Gps
         /// <summary>
         /// Недействительность данных о местоположении
         /// </summary>
+        [EnumMember]
         NoFix = 0,
         /// <summary>
         /// Данные о местоположении действительны
         /// </summary>
+        [EnumMember]
         GPSFix = 1,
         /// <summary>
         /// Данные о местоположении действительны(в дифференциальном режиме)
         /// </summary>
+        [EnumMember]
         DGPSFix = 2
     }
 }

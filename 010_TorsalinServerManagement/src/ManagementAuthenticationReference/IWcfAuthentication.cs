@@ -5,6 +5,7 @@ namespace Torsalin.Server.Management.ManagementAuthenticationReference {
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.ServiceContractAttribute(ConfigurationName="ManagementAuthenticationReference.IWcfAuthentication")]
+    [Torsalin.Common.WCF.CyclicReferencesAware(true)]
     public interface IWcfAuthentication {
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWcfAuthentication/Login", ReplyAction="http://tempuri.org/IWcfAuthentication/LoginResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(Torsalin.Common.Querying.AuthenticationFault), Action="http://tempuri.org/IWcfAuthentication/LoginAuthenticationFaultFault", Name="AuthenticationFault", Namespace="http://schemas.datacontract.org/2004/07/Torsalin.Common.Querying")]

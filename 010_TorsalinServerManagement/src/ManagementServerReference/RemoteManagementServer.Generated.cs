@@ -8,6 +8,7 @@ namespace Torsalin.Server.Management.ManagementServerReference {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [ServiceContract(ConfigurationName="ManagementServerReference.IRemoteManagementServer")]
     [ServiceKnownType(typeof(System.Collections.Generic.List<object>))]
+    [ServiceKnownType(typeof(Data.Gis.Model.Gps.NavigationData))]
     public interface IRemoteManagementServer {
         
         [OperationContract(Action="http://tempuri.org/IRemoteManagementServer/RegisterManageableObject", ReplyAction="http://tempuri.org/IRemoteManagementServer/RegisterManageableObjectResponse")]

@@ -30,6 +30,8 @@ namespace Priravo.Controls.FireControls
             // code share one object.
             viewModel = (FireXListViewModel)FindResource("viewModel");
             viewModel.Columns = ctrGrid.Columns;
+            // The rows the grid shows, after its own filters: export to Excel takes them.
+            viewModel.ShowedFiresList = ctrGrid.Items;
         }
 
         /// <summary>

@@ -13,13 +13,12 @@ namespace Priravo.Common.Logic
 	    /// <summary>
 	    /// Keys are entity type names in lower case, so lookups must lower the name first to match.
 	    /// </summary>
-	    private Dictionary<string, List<AccessList>> accessListDictionary;
+	    private Dictionary<string, List<AccessList>> accessListDictionary = new Dictionary<string, List<AccessList>>();
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public bool IsHasRight(string entityTypeName, AccessActionType accessActionType)
 	    {
-	        // A missing key or a null list both end as an empty list, so the check returns false,
-	        // never throws.
+	        // A null list ends as an empty list, so the check returns false.
 	        List<AccessList> list = null;
 	        string key = "";
 	        // A null type name is looked up under the empty key rather than failing in ToLower.
@@ -27,8 +26,10 @@ namespace Priravo.Common.Logic
 	            key = string.Empty;
 	        else
 	            key = entityTypeName.ToLower();
-	        if (accessListDictionary.ContainsKey(key))
-	            list = accessListDictionary[key];
+	        // The entries of a type are read from the server on its first check and kept.
+	        if (!accessListDictionary.ContainsKey(key))
+	            accessListDictionary[key] = Priravo.Common.Helpers.UIAccessHelper.GetAccessListTypes(entityTypeName);
+	        list = accessListDictionary[key];
 
 	        list = list ?? new List<AccessList>();
 	        // The right is granted if any entry for the type allows the action.

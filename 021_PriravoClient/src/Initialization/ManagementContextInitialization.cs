@@ -85,7 +85,7 @@ namespace Priravo.Client.Initialization
             {
                 try
                 {
-                    using (var managementClient = new ManagementAuthentication(pathManager.GetPath("uriWcfRoot")))
+                    using (var managementClient = new ManagementAuthentication(pathManager.GetPath("uriManagementAuthentication"), string.Empty))
                     {
                         managementClient.Open();
                         user = managementClient.Authenticate(DevLogin, DevPass);

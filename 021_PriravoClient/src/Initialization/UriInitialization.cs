@@ -53,6 +53,9 @@ namespace Priravo.Client.Initialization
                 string authAddress = ConfigurationManager.AppSettings["AuthAddress"];
                 if (string.IsNullOrWhiteSpace(authAddress))
                     return new ScreenInitStruct { Result = false, ErrorMessage = "Пустая строка подключения (AuthAddress)." };
+                string managementAuthAddress = ConfigurationManager.AppSettings["ManagementAuthAddress"];
+                if (string.IsNullOrWhiteSpace(managementAuthAddress))
+                    return new ScreenInitStruct { Result = false, ErrorMessage = "Пустая строка подключения (ManagementAuthAddress)." };
                 string contextAddress = ConfigurationManager.AppSettings["ContextAddress"];
                 if (string.IsNullOrWhiteSpace(contextAddress))
                     return new ScreenInitStruct { Result = false, ErrorMessage = "Пустая строка подключения (ContextAddress)." };
@@ -71,6 +74,7 @@ namespace Priravo.Client.Initialization
 
                 pathManager.SetPath("uriWcfRoot", wcfAddress);
                 pathManager.SetPath("uriAuthentication", CCHelper.CombineUri(wcfAddress, authAddress));
+                pathManager.SetPath("uriManagementAuthentication", CCHelper.CombineUri(wcfAddress, managementAuthAddress));
                 pathManager.SetPath("uriDataYasen", CCHelper.CombineUri(wcfAddress, contextAddress));
                 pathManager.SetPath("uriLinking", CCHelper.CombineUri(wcfAddress, linkingAddress));
                 pathManager.SetPath("uriDataLinking", CCHelper.CombineUri(wcfAddress, dataLinkingAddress));

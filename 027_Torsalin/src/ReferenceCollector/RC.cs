@@ -353,7 +353,10 @@ namespace Torsalin.ReferenceCollector
 				object value;
 				if (!Registrations.TryGetValue(interfaceType, out named) || !named.TryGetValue(name ?? string.Empty, out value))
 				{
-					return null;
+					// A closed generic interface registered only as an open one (RegisterGeneric) is made on first use.
+					return name == null && interfaceType.IsGenericType && Generics.ContainsKey(interfaceType.GetGenericTypeDefinition())
+						? GetGeneric(interfaceType.GetGenericTypeDefinition(), interfaceType.GetGenericArguments())
+						: null;
 				}
 
 				// A class registration is created once and then kept as the instance.

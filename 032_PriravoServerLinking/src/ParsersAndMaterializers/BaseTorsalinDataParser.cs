@@ -163,11 +163,12 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                         case 0xEA:   //Navigation data (@контур)
                             {
                                 RC.Get<ILog>().Info("Это навигационные данные (контур)", true);
-                                Array.Copy(bytedata, 4, bytedata, 0, bytedata.Length - 4);
-                                Array.Resize(ref bytedata, bytedata.Length - 4);
+                                // Контур (VIPPackager.PackFlyArea) разбирается целиком, с заголовком: его тип 0xEA указывает начало точек;
+                                // шаги сетки без точки приходят пустыми
                                 var points = Data.Gis.Services.Packager.VIPPackager.UnPackVIPRoute(bytedata);
                                 if (points != null)
                                 {
+                                    points.RemoveAll(x => x == null);
                                     var iPoint = points.Select(x => new Data.Gis.Model.BaseObject.GPSPoint { ID = cGuid.Guid(), Latitude = x.Latitude, Longitude = x.Longitude, DateTime = x.DateTime }).ToList();
 
                                     var logicalEvents = new List<Data.Gis.Model.BaseObject.GPSEventBase>()

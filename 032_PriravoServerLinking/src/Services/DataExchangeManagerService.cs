@@ -144,7 +144,7 @@ namespace Priravo.Server.Linking.Services
             rerouteService = new DataRerouteService(this,this.LinkingContextName);
             RC.Register<DataRerouteService>(rerouteService);
 
-            RC.Register<ServerDataOwnerService>(new ServerDataOwnerService());
+            RC.Register<ServerDataOwnerService>(new ServerDataOwnerService { LinkingContextName = this.LinkingContextName });
             RC.Register<Interfaces.IDataExchangeManager>(this);
 
             RC.Register<ServerAbonentStateManager>(new ServerAbonentStateManager());

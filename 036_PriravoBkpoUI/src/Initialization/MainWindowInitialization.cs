@@ -15,8 +15,8 @@ namespace Priravo.Bkpo.UI.Initialization
         public string Name => "InitializationMainWindow";
 
         /// <summary>
-        /// StartClientForm runs every post-stage even after one has failed, so the main window is
-        /// shown only over a protection file that passes the check (MapXFileMapInizialization).
+        /// StartClientForm stops at the first failed post-stage; the main window checks the protection
+        /// file again itself, so it is shown only over a file that passes (MapXFileMapInizialization).
         /// </summary>
         public ScreenInitStruct Execute(IAuthenticationForm form)
         {

@@ -68,8 +68,11 @@ namespace Priravo.Bkpo.UI.Initialization
             return Path.Combine(directory, tempMap);
         }
 
+        /// <summary>Удаляет файлы частей карты; папки, которой ещё нет, чистить не нужно</summary>
         public static void deleteAllFilseMaps(string directory)
         {
+            if (!Directory.Exists(directory))
+                return;
             foreach (var file in new DirectoryInfo(directory).GetFiles())
                 file.Delete();
         }

@@ -65,8 +65,7 @@ namespace Priravo.Bkpo.UI.Initialization
 
                     // Clears the previous temp folder when one is passed, otherwise the new one,
                     // so stale map parts are not mixed with the fresh ones.
-                    foreach ( var file in new DirectoryInfo ( oldTempPath ?? tempPath ).GetFiles ( ) )
-                        file.Delete ( );
+                    UtilityXML.deleteAllFilseMaps ( oldTempPath ?? tempPath );
 
                     // The copy in the application folder is removed before new parts are written,
                     // so a failed choice leaves no old file to be picked up.
@@ -123,7 +122,18 @@ namespace Priravo.Bkpo.UI.Initialization
                 return null;
             Window parentWindow = form as Window;
             var oldTempPath = System.IO.Path.GetDirectoryName(UtilityXML.mxxPath);
-            var chooseMapx = ShowOpenFileDialog(parentWindow, Path.Combine(oldTempPath, UtilityXML.tempMap));
+            string chooseMapx;
+            try
+            {
+                // The stage runs on the start form's worker thread: the dialogs are made on the form's own thread,
+                // and their failure is the stage's result.
+                chooseMapx = parentWindow.Dispatcher.Invoke(() => ShowOpenFileDialog(parentWindow, Path.Combine(oldTempPath, UtilityXML.tempMap)));
+            }
+            catch (Exception ex)
+            {
+                ret.ErrorMessage = ex.Message;
+                return ret;
+            }
             if (chooseMapx == null)
                 return ret;
             try

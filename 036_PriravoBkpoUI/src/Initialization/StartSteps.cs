@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Priravo.Client.Initialization;
 using Torsalin.UI.StartClient;
 
 namespace Priravo.Bkpo.UI.Initialization
@@ -9,13 +10,17 @@ namespace Priravo.Bkpo.UI.Initialization
     public static class StartSteps
     {
         /// <summary>
-        /// The protection file step comes first: without it the main window is never shown
-        /// (MainWindowInitialization checks the file again, as StartClientForm runs every post-stage).
+        /// The services the windows take from RC and the management login (for the server's GPS source
+        /// manager) come before login; the protection file step comes first after it: without the file
+        /// the main window is never shown (StartClientForm stops at the first failed stage, and
+        /// MainWindowInitialization checks the file again).
         /// </summary>
         public static List<IScreenInitialization> Create()
         {
             return new List<IScreenInitialization>
             {
+                new BkpoServicesInitialization(),
+                new ManagementContextInitialization(),
                 new MapXFileMapInizialization(),
                 new MainWindowInitialization()
             };

@@ -84,10 +84,12 @@ namespace Priravo.Bkpo.UI.Logic
 
 	/// <summary>
 	/// Поставщик навигационных данных окна: подписывает получателей на навигационные данные монитора сущностей
+	/// и, пока они есть, передаёт монитору каждую новую точку менеджера GPS-источников
 	/// </summary>
 	public static class DataProvider
 	{
 		private static readonly List<IEntityMonitorSubscriber<NavigationData>> subscribers = new List<IEntityMonitorSubscriber<NavigationData>>();
+		private static IGpsSourceManager gpsSource;
 
 		public static void Subscribe(IEntityMonitorSubscriber<NavigationData> subscriber)
 		{
@@ -95,8 +97,15 @@ namespace Priravo.Bkpo.UI.Logic
 			{
 				if (subscribers.Contains(subscriber)) return;
 				subscribers.Add(subscriber);
+				if (gpsSource == null && (gpsSource = RC.GetUnsafe<IGpsSourceManager>()) != null)
+					gpsSource.OnNewNavigationData += Publish;
 			}
 			RC.GetUnsafe<IEntityMonitor>()?.Subscribe(subscriber);
+		}
+
+		private static void Publish(NavigationData data)
+		{
+			RC.GetUnsafe<IEntityMonitor>()?.Notify(EntityMonitorEvent.Updated, data);
 		}
 
 		/// <summary>
@@ -109,6 +118,8 @@ namespace Priravo.Bkpo.UI.Logic
 			{
 				all = subscribers.ToArray();
 				subscribers.Clear();
+				if (gpsSource != null) gpsSource.OnNewNavigationData -= Publish;
+				gpsSource = null;
 			}
 			var monitor = RC.GetUnsafe<IEntityMonitor>();
 			if (monitor == null) return;

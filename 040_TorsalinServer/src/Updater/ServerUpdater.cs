@@ -287,7 +287,8 @@ namespace Torsalin.Server.Updater
                     File.Copy(fromFilePath, toFilePath, true);
                     affectedFiles.Add(fileName);
 
-                    foreach (var configPath in Directory.GetFiles(rootPath, fileName + ".config", SearchOption.AllDirectories))
+                    // the backups themselves (Backup beside this one) are no configs to back up
+                    foreach (var configPath in Directory.GetFiles(rootPath, fileName + ".config", SearchOption.AllDirectories).Where(x => !x.StartsWith(Path.GetDirectoryName(backupPath))))
                     {
                         toFilePath = Path.Combine(backupPath, new FileInfo(configPath).Name);
 

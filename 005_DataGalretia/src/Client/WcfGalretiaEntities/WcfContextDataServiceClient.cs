@@ -762,6 +762,18 @@ namespace Data.Galretia.Client.WcfYasenEntities {
                         request}, this.onEndGetDODsDelegate, this.onGetDODsCompletedDelegate, userState);
         }
         
+        public SendMessageResponse SendMessage(SendMessageRequest request) {
+            return base.Channel.SendMessage(request);
+        }
+        
+        public System.IAsyncResult BeginSendMessage(SendMessageRequest request, System.AsyncCallback callback, object asyncState) {
+            return base.Channel.BeginSendMessage(request, callback, asyncState);
+        }
+        
+        public SendMessageResponse EndSendMessage(System.IAsyncResult result) {
+            return base.Channel.EndSendMessage(result);
+        }
+        
         public NotifyResponse Notify(NotifyRequest request) {
             return base.Channel.Notify(request);
         }

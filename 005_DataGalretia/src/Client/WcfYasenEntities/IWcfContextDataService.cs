@@ -109,6 +109,12 @@ namespace Data.Galretia.Client.WcfYasenEntities {
         System.IAsyncResult BeginNotify(NotifyRequest request, System.AsyncCallback callback, object asyncState);
         NotifyResponse EndNotify(System.IAsyncResult result);
         
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWcfContextDataService/SendMessage", ReplyAction="http://tempuri.org/IWcfContextDataService/SendMessageResponse")]
+        SendMessageResponse SendMessage(SendMessageRequest request);
+        [System.ServiceModel.OperationContractAttribute(AsyncPattern=true, Action="http://tempuri.org/IWcfContextDataService/SendMessage", ReplyAction="http://tempuri.org/IWcfContextDataService/SendMessageResponse")]
+        System.IAsyncResult BeginSendMessage(SendMessageRequest request, System.AsyncCallback callback, object asyncState);
+        SendMessageResponse EndSendMessage(System.IAsyncResult result);
+        
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWcfContextDataService/GetStatisticSources", ReplyAction="http://tempuri.org/IWcfContextDataService/GetStatisticSourcesResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(Torsalin.Common.Querying.AuthorisationFault), Action="http://tempuri.org/IWcfContextDataService/GetStatisticSourcesAuthorisationFaultFault", Name="AuthorisationFault", Namespace="http://schemas.datacontract.org/2004/07/Torsalin.Common.Querying")]
         [System.ServiceModel.FaultContractAttribute(typeof(Torsalin.Common.Querying.ServerContextFault), Action="http://tempuri.org/IWcfContextDataService/GetStatisticSourcesServerContextFaultFault", Name="ServerContextFault", Namespace="http://schemas.datacontract.org/2004/07/Torsalin.Common.Querying")]

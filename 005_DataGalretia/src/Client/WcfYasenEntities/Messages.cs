@@ -219,6 +219,24 @@ namespace Data.Galretia.Client.WcfYasenEntities {
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="SendMessage", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
+    public class SendMessageRequest {
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=0)] public string to;
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=1)] public string from;
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=2)] public string subject;
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=3)] public Torsalin.Common.Querying.TypedObject obj;
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=4)] public string clientId;
+        public SendMessageRequest() { }
+        public SendMessageRequest(string to, string from, string subject, Torsalin.Common.Querying.TypedObject obj, string clientId) { this.to = to; this.from = from; this.subject = subject; this.obj = obj; this.clientId = clientId; }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="SendMessageResponse", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
+    public class SendMessageResponse {
+        public SendMessageResponse() { }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.MessageContractAttribute(WrapperName="GetStatisticSources", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
     public class GetStatisticSourcesRequest {
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=0)] public Torsalin.Common.Environment.UserInfo user;

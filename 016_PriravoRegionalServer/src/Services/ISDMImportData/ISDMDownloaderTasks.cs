@@ -176,10 +176,17 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         }
 
         /// <summary>
+        /// Получает приемник, загрузивший пожары (WebFireConnection), для разбора и сохранения.
+        /// </summary>
+        public Action<IISDMDownloader> DataReceived { get; set; }
+
+        /// <summary>
         /// Сообщение приемника о загруженных данных.
         /// </summary>
         protected void ReceiverUpdated(IISDMDownloader receiver, DownloaderTypeEnum type)
         {
+            if (type == DownloaderTypeEnum.WebFireConnection && DataReceived != null)
+                DataReceived(receiver);
             SendMessage(receiver.Message);
         }
 

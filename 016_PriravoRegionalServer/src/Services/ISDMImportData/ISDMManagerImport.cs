@@ -14,6 +14,8 @@ using Priravo.Regional.Server.Services.FguData;
 using Torsalin.Common;
 using Torsalin.Common.Querying;
 using Torsalin.Common.Threading;
+using Data.Galretia.Model.Old;
+using Newtonsoft.Json.Linq;
 
 namespace Priravo.Regional.Server.Services.ISDMImportData
 {
@@ -134,9 +136,96 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
 
         }
 
+        /// <summary>
+        /// Разбирает ответы приемника пожаров ИСДМ (ISDMFireWebReceiver.Fires: JSON-массивы пожаров с полями id,
+        /// number, lat, lon, date_acq, lastmodified, date_extinguished, area, forest_area, state, forestry, zone,
+        /// exclusion_reason) в пожары ISDMFire и сохраняет их в базе ЯСЕНЬ по территории субъекта. Пожар, пришедший
+        /// в нескольких ответах, берется один раз. Возвращает сводку по разобранным пожарам.
+        /// </summary>
         protected override object ProcessRequest(object request)
         {
-            return null;
+            var receiver = request as ISDMFireWebReceiver;
+            if (receiver == null || receiver.Fires == null)
+                return null;
+
+            var fires = new Dictionary<string, ISDMFire>();
+            var result = new ParseFireData();
+            foreach (var answer in receiver.Fires)
+            {
+                foreach (JObject item in JArray.Parse(answer))
+                {
+                    var fire = new ISDMFire
+                    {
+                        id = (string)item["id"],
+                        uniqISDM = (string)item["id"],
+                        cNumber = (string)item["number"],
+                        fShirota = (double?)item["lat"] ?? 0,
+                        fDolgota = (double?)item["lon"] ?? 0,
+                        FirstFixDate = (DateTime)item["date_acq"],
+                        LastFixDate = (DateTime?)item["lastmodified"],
+                        LiqDate = (DateTime?)item["date_extinguished"],
+                        FixArea = (decimal?)item["area"] ?? 0,
+                        AreaAll = (decimal?)item["area"] ?? 0,
+                        areaLesTotal = (decimal?)item["forest_area"],
+                        cCodState = (int?)item["state"] ?? 0,
+                        LeshozPartName = (string)item["forestry"],
+                        ISDMFireExclusionReasonId = (byte?)item["exclusion_reason"]
+                    };
+                    if (fires.ContainsKey(fire.id))
+                        continue;
+                    fires.Add(fire.id, fire);
+
+                    var fireData = new ParseFireData
+                    {
+                        TotalFireCount = 1,
+                        TotalFireArea = (int)Math.Round(fire.AreaAll),
+                        TotalLesnArea = (int)Math.Round(fire.areaLesTotal ?? 0),
+                        Leshoz = new System.Collections.Specialized.StringCollection(),
+                        Zona = (string)item["zone"],
+                        FireReasonsList = new List<ISDMFireExclusionReason>()
+                    };
+                    if (!string.IsNullOrEmpty(fire.LeshozPartName))
+                        fireData.Leshoz.Add(fire.LeshozPartName);
+                    if (fire.ISDMFireExclusionReasonId.HasValue)
+                        fireData.FireReasonsList.Add(new ISDMFireExclusionReason { Id = fire.ISDMFireExclusionReasonId.Value });
+                    result.AddFireData(fireData);
+                }
+            }
+
+            try
+            {
+                using (var context = new YasenOldEntities())
+                {
+                    foreach (var fire in fires.Values)
+                    {
+                        var ter = context.Ter.FirstOrDefault(x => x.ter1 == receiver.Subject && x.Year == fire.FirstFixDate.Year);
+                        if (ter == null)
+                            continue;
+                        fire.TerId = ter.TerId;
+                        if (context.ISDMFire.FirstOrDefault(x => x.id == fire.id) == null)
+                            context.ISDMFire.AddObject(fire);
+                        else
+                            context.ISDMFire.ApplyCurrentValues(fire);
+                    }
+                    context.SaveChanges();
+                }
+            }
+            catch (Exception ex)
+            {
+                managerLog.Error("Сохранение пожаров ИСДМ: " + ex.Message, ex);
+                ChangeTaskResult(this, "Сохранение пожаров ИСДМ по субъекту " + receiver.Subject);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Разбирает и сохраняет пожары, загруженные приемником; пользователю - сводка.
+        /// </summary>
+        private void ParseFires(IISDMDownloader receiver)
+        {
+            var fires = (ParseFireData)ProcessRequest(receiver);
+            if (fires != null)
+                SendMessageUser(String.Format("Пожары ИСДМ по субъекту {0}: {1}, площадь {2} га, лесная {3} га", receiver.Name, fires.TotalFireCount, fires.TotalFireArea, fires.TotalLesnArea));
         }
 
         public string ProcessingCenterName { get; set; }
@@ -404,7 +493,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         {
             if (AutoLoadFires)
             {
-                var downloader = new FiresDownloaderTask("Скачивание данных о пожарах", ISDMProvider.Monitor);
+                var downloader = new FiresDownloaderTask("Скачивание данных о пожарах", ISDMProvider.Monitor) { DataReceived = ParseFires };
                 downloader.OnChangeMeteoProgress += ManagerImportDataISDM_OnChangeMeteoProgress;
                 schedulerTasks.Add(downloader);
             }
@@ -536,7 +625,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
                     return;
             }
 
-            var downloader = new FiresDownloaderTask("Загрузка данных о пожарах пользователем", ISDMProvider.Monitor);
+            var downloader = new FiresDownloaderTask("Загрузка данных о пожарах пользователем", ISDMProvider.Monitor) { DataReceived = ParseFires };
             downloader.OnChangeMeteoProgress += ManagerImportDataISDM_OnChangeMeteoProgress;
 
             //создание запроса

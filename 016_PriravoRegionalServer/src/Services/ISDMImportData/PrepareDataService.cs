@@ -16,8 +16,29 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         public string Zona;
         public List<ISDMFireExclusionReason> FireReasonsList;
 
+        /// <summary>
+        /// Adds another summary: counts and areas are summed, forestries and exclusion reasons are
+        /// added once each, and the zone is kept from the first summary that names one.
+        /// </summary>
         public void AddFireData(ParseFireData fireData)
         {
+            TotalFireCount += fireData.TotalFireCount;
+            TotalFireArea += fireData.TotalFireArea;
+            TotalLesnArea += fireData.TotalLesnArea;
+            if (Leshoz == null)
+                Leshoz = new System.Collections.Specialized.StringCollection();
+            if (fireData.Leshoz != null)
+                foreach (var leshoz in fireData.Leshoz)
+                    if (!Leshoz.Contains(leshoz))
+                        Leshoz.Add(leshoz);
+            if (string.IsNullOrEmpty(Zona))
+                Zona = fireData.Zona;
+            if (FireReasonsList == null)
+                FireReasonsList = new List<ISDMFireExclusionReason>();
+            if (fireData.FireReasonsList != null)
+                foreach (var reason in fireData.FireReasonsList)
+                    if (!FireReasonsList.Exists(x => x.Id == reason.Id))
+                        FireReasonsList.Add(reason);
         }
     }
 

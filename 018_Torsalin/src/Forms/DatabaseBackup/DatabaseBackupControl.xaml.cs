@@ -48,26 +48,44 @@ namespace Torsalin.Forms.DatabaseBackup
         private CardEditMode _editMode;
         private Dictionary<string, object> _args;
 
+        /// <summary>
+        /// The page shows the data it was opened with; a change in it makes the page dirty.
+        /// </summary>
         private void InternalInitialize(object data, CardEditMode editMode, Dictionary<string, object> args)
         {
-
+            if (DataContext is INotifyPropertyChanged old)
+                old.PropertyChanged -= dc_PropertyChanged;
+            DataContext = data;
+            if (data is INotifyPropertyChanged dc)
+                dc.PropertyChanged += dc_PropertyChanged;
+            _isLoaded = true;
         }
 
         private void dc_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-
+            IsDirty = true;
+            NotifyPropertyChanged(nameof(IsDirty));
         }
 
         /// <summary>
-        /// Returns null, so callers of Save get no persisted values from this page.
+        /// Saves the page's data (the backup settings persist themselves) and hands back no values
+        /// of its own to the settings page.
         /// </summary>
         public Dictionary<string, object> Save()
         {
-            return null;
+            if (_isLoaded && _data is IPersistable persistable)
+                persistable.Save();
+            IsDirty = false;
+            NotifyPropertyChanged(nameof(IsDirty));
+            return new Dictionary<string, object>();
         }
 
         public override void Initialize(object data, CardEditMode editMode, Dictionary<string, object> args)
         {
+            _data = data;
+            _editMode = editMode;
+            _args = args;
+            InternalInitialize(data, editMode, args);
         }
 
         private void dc_OnMigrationsCompleted(string obj)
@@ -123,10 +141,11 @@ namespace Torsalin.Forms.DatabaseBackup
         }
 
         /// <summary>
-        /// Save and refresh are wired from the XAML but do nothing yet.
+        /// Save and refresh are wired from the XAML; refresh does nothing yet.
         /// </summary>
         private void BtnSave_OnClick(object sender, RoutedEventArgs e)
         {
+            Save();
         }
 
         private void BtnRefresh_OnClick(object sender, RoutedEventArgs e)

@@ -79,8 +79,9 @@ namespace Torsalin.GenUI.Data
         /// <param name="name">Дружественное имя, пишется в зеленом окне ActionPad</param>
         /// <param name="data">данные, которые происходят действия</param>
         public ActionUnit(String name, String data = null)
-            : this(name.Replace(" ", "").Replace(",", "").Replace(".", "").Replace(":", "").Replace("(", "").Replace(")", ""), data, null)
-        {            
+            : this(name.Replace(" ", "").Replace(",", "").Replace(".", "").Replace(":", "").Replace("(", "").Replace(")", ""), data, new Dictionary<string, object>())
+        {
+            // The callers add their extra data to it, so it starts empty.
         }
 
         /// <summary>

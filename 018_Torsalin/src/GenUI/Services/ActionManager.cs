@@ -18,6 +18,15 @@ namespace Torsalin.GenUI.Services
         private Dictionary<string, IActionExecutor> executors = new Dictionary<string, IActionExecutor>();
 
         /// <summary>
+        /// The server reports that the screens print ("generateServerReport") go through the
+        /// report manager.
+        /// </summary>
+        public ActionManager()
+        {
+            Register("generateServerReport", new ReportManager());
+        }
+
+        /// <summary>
         /// Registration of new execution action
         /// </summary>
         /// <param name="actionName">Action name</param>

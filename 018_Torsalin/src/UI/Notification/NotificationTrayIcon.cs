@@ -37,6 +37,12 @@ namespace Torsalin.UI.Notification
 
         private PopupTopMost popup;
 
+        /// <summary>
+        /// The notification shown last: a click on the icon opens its page (e.g. the chat form
+        /// of a message's "reply").
+        /// </summary>
+        private NotificationModel shownNotification;
+
 
         /// <summary>
         /// Register this event when you want to intercept balloon
@@ -59,6 +65,9 @@ namespace Torsalin.UI.Notification
             _notifyIcon = new System.Windows.Forms.NotifyIcon { Icon = Icon.ExtractAssociatedIcon(System.Windows.Forms.Application.ExecutablePath) };
             balon = new NotificationBalloon();
             postInitialize();
+            // The client's notifications (messages, fires, imports) reach the icon through the
+            // entity monitor.
+            Torsalin.ReferenceCollector.RC.GetUnsafe<IEntityMonitor>()?.Subscribe<NotificationModel>(this);
         }
 
         /// <summary>
@@ -75,6 +84,11 @@ namespace Torsalin.UI.Notification
                 if (IconTouched != null)
                 {
                     IconTouched(this, EventArgs.Empty);
+                }
+
+                if (shownNotification != null && shownNotification.MetaItem != null && Torsalin.ReferenceCollector.RC.IsRegistered<Torsalin.GenUI.Interfaces.IUIPageManager>())
+                {
+                    Torsalin.ReferenceCollector.RC.Get<Torsalin.GenUI.Interfaces.IUIPageManager>().Open(shownNotification.MetaItem);
                 }
             };
 
@@ -189,6 +203,8 @@ namespace Torsalin.UI.Notification
 
             // The balloon is raised whatever the notification holds; only a null notification is
             // skipped.
+            shownNotification = notif;
+            balon.DataContext = notif;
             RaiseBalloonShowingEvent(balon, this);
         }
 
@@ -355,6 +371,7 @@ namespace Torsalin.UI.Notification
         {
             if (disposed)
             {
+                Torsalin.ReferenceCollector.RC.GetUnsafe<IEntityMonitor>()?.Unsubscribe<NotificationModel>(this);
                 balon.Dispose();
                 _notifyIcon.Dispose();
 
@@ -362,8 +379,15 @@ namespace Torsalin.UI.Notification
         }
 
 
+        /// <summary>
+        /// Notifications arrive from any thread; the balloon is shown on the icon's own.
+        /// </summary>
         public void Notify(EntityMonitorEvent monitorEvent, ICollection<NotificationModel> entities)
         {
+            if (entities == null || entities.Count == 0)
+                return;
+            var shown = entities.ToList();
+            Dispatcher.BeginInvoke((Action)(() => ShowBaloon(shown)));
         }
     }
 }

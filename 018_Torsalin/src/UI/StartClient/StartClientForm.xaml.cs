@@ -375,8 +375,9 @@ namespace Torsalin.UI.StartClient
               this.curStageResult = this.curStageResult.MergeWith(this.tskResult);
               if (!this.curStageResult.Result)
               {
-                // A failure does not stop this loop. Later stages still run, and the last error
-                // seen is kept; the stage that failed first is the one repaired.
+                // A failure stops the start: no later stage runs (nothing after a refused login or
+                // licence check, no main window), and the failed stage's message is the one shown
+                // and the stage the one repaired.
                 this.tskException = new Exception(this.curStageResult.ErrorMessage);
 
                 if (oldStateSuccess != this.curStageResult.Result)
@@ -384,6 +385,8 @@ namespace Torsalin.UI.StartClient
                   this.failedStageIndex = this.curStageIndex;
                   Trace.TraceError(string.Format(System.Environment.NewLine + "Ошибка при запуске {0} из {1} stage-ей", this.curStageIndex, this.stages.Count) + System.Environment.NewLine + this.tskException);
                 }
+
+                break;
               }
             }
           });
@@ -412,6 +415,12 @@ namespace Torsalin.UI.StartClient
       if (this.cancelToken.IsCancellationRequested || !this.curStageResult.Result)
       {
         this.TryRepairStages();
+
+        // A repaired stage lets the start go on with the stages after it.
+        if (this.curStageResult.Result)
+        {
+          this.ExecutePostStages();
+        }
       }
     }
 

@@ -8,11 +8,12 @@ namespace Torsalin.Common.Querying
     public static class CCHelper
     {
         /// <summary>
-        /// Joins the service root and a service path with exactly one slash between them.
+        /// Joins the service root and a service path with exactly one slash between them; a path that is a
+        /// whole address (a service on a host of its own) stands as it is.
         /// </summary>
         public static string CombineUri(string root, string path)
         {
-            if (String.IsNullOrEmpty(root))
+            if (String.IsNullOrEmpty(root) || Uri.IsWellFormedUriString(path, UriKind.Absolute))
                 return path;
             if (String.IsNullOrEmpty(path))
                 return root;

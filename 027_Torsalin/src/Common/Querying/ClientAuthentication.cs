@@ -64,6 +64,15 @@ namespace Torsalin.Common.Querying
                 binding = tcp;
             }
             Client = Activator.CreateInstance(_authenticationServiceType, binding, new EndpointAddress(_endPointAdress));
+            // the contract's cycle-aware serializer (CyclicReferencesAware) on its operations before the first call:
+            // Mono leaves the attribute out of the description and builds the operations before the contract's behaviors
+            var endpoint = Client.GetType().GetProperty("Endpoint")?.GetValue(Client, null) as ServiceEndpoint;
+            if (endpoint == null)
+                return;
+            foreach (Torsalin.Common.WCF.CyclicReferencesAwareAttribute cyclic in endpoint.Contract.ContractType.GetCustomAttributes(typeof(Torsalin.Common.WCF.CyclicReferencesAwareAttribute), true))
+            {
+                cyclic.ApplyClientBehavior(endpoint.Contract, endpoint, null);
+            }
         }
 
         /// <summary>

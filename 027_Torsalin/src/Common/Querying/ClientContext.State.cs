@@ -52,7 +52,8 @@ namespace Torsalin.Common.Querying
 
         private static void StartThread(Thread thread)
         {
-            if (thread != null && thread.ThreadState == ThreadState.Unstarted)
+            // A background thread's state carries the Background flag beside Unstarted.
+            if (thread != null && (thread.ThreadState & ThreadState.Unstarted) != 0)
                 thread.Start();
         }
 

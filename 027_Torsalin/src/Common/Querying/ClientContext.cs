@@ -69,6 +69,10 @@ namespace Torsalin.Common.Querying
 
         private readonly List<ClientSubscription> clientSubscribtions = new List<ClientSubscription>();
 
+        // The context's subscription on the server: the notices of its callback go to all of
+        // clientSubscribtions.
+        private ClientSubscription channelSubscription;
+
         private int updateTimeoutInterval;
         // Pause between ping rounds, in milliseconds (no constructor sets another).
         private readonly int pingTimerPeriodInterval = 10000;
@@ -1564,10 +1568,26 @@ namespace Torsalin.Common.Querying
         
         public IAsyncResult SubscribeBegin(ClientSubscription clientSubscribtion, AsyncCallback callback, object asyncState)
         {
-            // Only subscriptions that pass the contract check are sent. Others are logged and
+            // Only subscriptions that pass the contract check are kept. Others are logged and
             // produce a null result, so callers must allow for null.
             if (this.CheckSubscribtionContract(clientSubscribtion))
-                return this.CallSubscribeBegin(this.user, clientSubscribtion, callback, asyncState);
+            {
+                // The first subscription starts the context: its notify thread hands the callback's
+                // notices to the subscriptions.
+                if (this.State == ClientContextState.Empty)
+                    this.Start();
+                // The subscription's query stays here and is applied to the notices of the
+                // context's one subscription on the server, made with the first of them.
+                lock (this.lockObject)
+                {
+                    if (!this.clientSubscribtions.Any(s => ReferenceEquals(s, clientSubscribtion)))
+                        this.clientSubscribtions.Add(clientSubscribtion);
+                    if (this.channelSubscription != null)
+                        return null;
+                    this.channelSubscription = new ClientSubscription(clientSubscribtion.Listener);
+                }
+                return this.CallSubscribeBegin(this.user, this.channelSubscription, callback, asyncState);
+            }
 
             // {0} becomes "DODName.ClassName" and {1} the callback interface name.
             var msg = "Provided notification listener does not implement {1} interface required to registrate for {0}. Subscription attempt will be ignored.";
@@ -1594,18 +1614,19 @@ namespace Torsalin.Common.Querying
         /// <param name="unsubscribeAll">if set to <c>true</c> [unsubscribe all].</param>
         private void ReSubscribe(bool unsubscribeAll = false)
         {
-            // Runs under lockObject. Each subscription that passes the contract check is
-            // unsubscribed and then subscribed again, both without waiting for completion.
+            // Runs under lockObject. The context's subscription on the server is unsubscribed
+            // and then subscribed again, both without waiting for completion.
             if ((this.clientSubscribtions != null))
                 lock (this.lockObject)
                 {
                     if (unsubscribeAll)
                         this.UnsubscribeAll();
-                    foreach (var subscribtion in this.clientSubscribtions)
+                    // The subscriptions' queries stay here: the context's one subscription on the
+                    // server is made again.
+                    if (this.channelSubscription != null)
                     {
-                        if (!this.CheckSubscribtionContract(subscribtion)) continue;
-                        this.CallUnsubscribeBegin(this.user, subscribtion, null, null);
-                        this.CallSubscribeBegin(this.user, subscribtion, null, null);
+                        this.CallUnsubscribeBegin(this.user, this.channelSubscription, null, null);
+                        this.CallSubscribeBegin(this.user, this.channelSubscription, null, null);
                     }
                 }
         }
@@ -1662,8 +1683,11 @@ namespace Torsalin.Common.Querying
         /// <returns></returns>
         public IAsyncResult UnsubscribeBegin(ClientSubscription clientSubscribtion, AsyncCallback callback, object asyncState)
         {
+            // The subscription leaves this context's list; the context's subscription on the
+            // server stays for the others.
             if (this.CheckSubscribtionContract(clientSubscribtion))
-                return this.CallUnsubscribeBegin(this.user, clientSubscribtion, callback, asyncState);
+                lock (this.lockObject)
+                    this.clientSubscribtions.RemoveAll(s => ReferenceEquals(s, clientSubscribtion));
             return null;
         }
 
@@ -1689,8 +1713,8 @@ namespace Torsalin.Common.Querying
         /// <param name="obj">The obj.</param>
         public void SendMessage(string to, string from, string subject, object obj)
         {
-            // A null clientId is passed as the fifth argument.
-            this.InvokeMethod("SendMessage", this.Client, new object[] { to, from, subject, obj, null });
+            // A null clientId is passed as the fifth argument; the body travels as a TypedObject.
+            this.InvokeMethod("SendMessage", this.Client, new object[] { to, from, subject, new TypedObject(obj), null });
         }
 
         /// <summary>
@@ -1703,7 +1727,7 @@ namespace Torsalin.Common.Querying
         /// <param name="clientId">The client id.</param>
         public void SendMessage(string to, string from, string subject, object obj, string clientId)
         {
-            this.InvokeMethod("SendMessage", this.Client, new object[] { to, from, subject, obj, clientId });
+            this.InvokeMethod("SendMessage", this.Client, new object[] { to, from, subject, new TypedObject(obj), clientId });
         }
 
         /// <summary>
@@ -2030,6 +2054,7 @@ namespace Torsalin.Common.Querying
             this.pingThread = new Thread(this.PingThreadProc);
             this.pingThread.IsBackground = true;
             this.clientSubscribtions.Clear();
+            this.channelSubscription = null;
             this.Open();
         }
 
@@ -2082,32 +2107,21 @@ namespace Torsalin.Common.Querying
                 try
                 {
                     //Notify Listeners
-                    while (((QueueClientContext)this.Client).QueueCount() > 0)
+                    foreach (EntityStateEntry entry in this.TakeChangeEvents())
                     {
-                        EntityStateEntry entry;
-                        try
-                        {
-                            // A failed dequeue abandons this drain pass. The loop tries again on
-                            // its next iteration.
-                            entry = ((QueueClientContext)this.Client).Dequeue();
-                        }
-                        catch (Exception)
-                        {
-                            break;
-                        }
                         // An entry that is the same reference as the last saved entry is dropped
                         // without notifying.
                         if (this.lastSavedEntry == entry) continue;
 
                         this.lastSavedEntry = null;
 
-                        // Without a ClientServiceMainContractCallback instance, entries are still
-                        // dequeued but discarded.
-                        if (!(this.callbackInstance is ClientServiceMainContractCallback)) continue;
-                        var callback = (ClientServiceMainContractCallback)this.callbackInstance;
-                        var listener = (IContextListener)callback.Listener;
-                        // The listener receives the entry through its Update contract.
-                        listener.Update(entry);
+                        // Each subscription of this context applies its own query to the entry and
+                        // hands what passes to its listener.
+                        ClientSubscription[] subscriptions;
+                        lock (this.lockObject)
+                            subscriptions = this.clientSubscribtions.ToArray();
+                        foreach (var subscription in subscriptions)
+                            subscription.Update(entry);
                         try
                         {
                             // A failure to accept changes is ignored, so the listener has already
@@ -2140,8 +2154,29 @@ namespace Torsalin.Common.Querying
                 {
                 }
 
-                // Sleep(0) gives up the rest of the time slice between polling passes.
-                Thread.Sleep(0);
+                // Waits for the callback's next notice (or 100 ms) between polling passes.
+                var updateEvent = this.GetPropertyVal("UpdateEvent", this.callbackInstance) as WaitHandle;
+                if (updateEvent != null)
+                    updateEvent.WaitOne(100);
+                else
+                    Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>
+        /// Takes the notices the model's callback (ClientContextCallback) has received so far.
+        /// </summary>
+        private List<EntityStateEntry> TakeChangeEvents()
+        {
+            var events = this.GetPropertyVal("ChangeEvents", this.callbackInstance) as List<EntityStateEntry>;
+            var syncObject = this.GetPropertyVal("ChangeEventsSyncObject", this.callbackInstance);
+            if (events == null || syncObject == null)
+                return new List<EntityStateEntry>();
+            lock (syncObject)
+            {
+                var taken = new List<EntityStateEntry>(events);
+                events.Clear();
+                return taken;
             }
         }
 

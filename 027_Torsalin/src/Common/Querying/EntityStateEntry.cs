@@ -8,6 +8,9 @@ namespace Torsalin.Common.Querying
     /// Change record handed to subscriptions. Only the entity, state and user id go over the wire;
     /// the audit template stays on the side that created it.
     /// </summary>
+    // The messages of the message-driven processing centres travel as entries too.
+    [KnownType(typeof(DataMessage))]
+    [KnownType(typeof(DataContractMessage))]
     [RegisterAsKnownType]
     [DataContract]
     public class EntityStateEntry

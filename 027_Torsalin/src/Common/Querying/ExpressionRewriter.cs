@@ -209,12 +209,15 @@ namespace Torsalin.Common.Querying
 				var t = GetObjectType();
 
 				// After deserialization only the byte array and type name are members, so a double
-				// is rebuilt from its eight bytes, while other types come from obj, which is not a
-				// data member.
+				// is rebuilt from its eight bytes and other types from their data-contract form.
 				if (t == typeof(double))
 					return BitConverter.ToDouble(objectAsByteArray, 0);
 
-				if (t == typeof(string) || t == typeof(bool) || t == typeof(char) || t == typeof(decimal) || t.IsSerializable)
+				if (obj == null && objectAsByteArray != null && objectAsByteArray.Length > 1)
+					using (var stream = new System.IO.MemoryStream(objectAsByteArray))
+						obj = new System.Runtime.Serialization.DataContractSerializer(t).ReadObject(stream);
+
+				if (IsWrappable(t))
 					return obj;
 
 				return null;
@@ -231,16 +234,29 @@ namespace Torsalin.Common.Querying
 
 				var t = value.GetType();
 
-				if (!(t == typeof(string) || t == typeof(bool) || t == typeof(char) || t == typeof(decimal) || t.IsSerializable))
+				if (!IsWrappable(t))
 					throw new ArgumentException($"Only serializable object types should be wrapped with a Typed class. The type '{t.FullName}' is not serializable");
 
 				obj = value;
 				assemblyQualifiedNameObjectType = value.GetType().AssemblyQualifiedName;
-				// Doubles are stored as their BitConverter bytes; other types get a one-byte
-				// placeholder array.
-				objectAsByteArray = value is double ? BitConverter.GetBytes((double)value) : new byte[1];
+				// Doubles are stored as their BitConverter bytes, other types as their data-contract
+				// form, so the value is read back on the other side of a WCF call.
+				if (value is double)
+					objectAsByteArray = BitConverter.GetBytes((double)value);
+				else
+					using (var stream = new System.IO.MemoryStream())
+					{
+						new System.Runtime.Serialization.DataContractSerializer(t).WriteObject(stream, value);
+						objectAsByteArray = stream.ToArray();
+					}
 			}
 		}
+
+		/// <summary>
+		/// Serializable and data-contract types (and XML elements) can be wrapped.
+		/// </summary>
+		private static bool IsWrappable(Type t) => t == typeof(string) || t == typeof(bool) || t == typeof(char) || t == typeof(decimal) || t.IsSerializable
+			|| t.IsDefined(typeof(System.Runtime.Serialization.DataContractAttribute), false) || typeof(System.Xml.Serialization.IXmlSerializable).IsAssignableFrom(t);
 
 		/// <summary>
 		/// Type.GetType with throwOnError true throws when the stored type name cannot be resolved;

@@ -46,8 +46,9 @@ namespace Torsalin.Common.Reporting
             {
                 if (overwriteMode == OverwriteMode.None)
                     throw new IOException("File already exists: " + fileName);
+                string stem = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(fileName)), Path.GetFileNameWithoutExtension(fileName)), extension = Path.GetExtension(fileName);
                 for (int i = 1; overwriteMode == OverwriteMode.Suffix && File.Exists(fileName); i++)
-                    fileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(fileName)), Path.GetFileNameWithoutExtension(fileName).TrimEnd("_0123456789".ToCharArray()) + "_" + i + Path.GetExtension(fileName));
+                    fileName = stem + "_" + i + extension;
             }
             this.fileName = fileName;
             if (templateFileName != null)

@@ -75,9 +75,11 @@ namespace Torsalin.Common.WCF
             if (!on)
                 return;
             DataContractSerializerOperationBehavior behavior = operation.Behaviors.Find<DataContractSerializerOperationBehavior>();
-            if (behavior == null || behavior is ApplyCyclicDataContractSerializerOperationBehavior)
+            if (behavior is ApplyCyclicDataContractSerializerOperationBehavior)
                 return;
-            operation.Behaviors.Remove(behavior);
+            // Mono's operations carry no serializer behavior of their own
+            if (behavior != null)
+                operation.Behaviors.Remove(behavior);
             operation.Behaviors.Add(new ApplyCyclicDataContractSerializerOperationBehavior(operation));
         }
     }

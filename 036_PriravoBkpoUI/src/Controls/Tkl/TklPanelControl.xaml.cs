@@ -20,6 +20,8 @@ namespace Priravo.Bkpo.UI.Controls.Tkl
         /// </summary>
         public override void Initialize(object data)
         {
+            Data = data;
+            DataContext = data;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Torsalin.GenUI.Controls;
+using Data.Galretia.Model.Old;
 
 namespace Priravo.Bkpo.UI.Controls.Tkl
 {
@@ -19,6 +20,7 @@ namespace Priravo.Bkpo.UI.Controls.Tkl
         /// </summary>
         void TklParticipantCardLoaded(object sender, RoutedEventArgs e)
         {
+            ctrFio.Text = (Data as TklParticipant)?.Fio;
         }
         
         /// <summary>
@@ -26,6 +28,7 @@ namespace Priravo.Bkpo.UI.Controls.Tkl
         /// </summary>
         public override void Initialize(object data)
         {
+            Data = data;
         }
     }
 }

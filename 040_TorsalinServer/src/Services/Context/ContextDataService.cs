@@ -175,10 +175,14 @@ namespace Torsalin.Server.Services.Context
             }
 
             // Callers find the service by its name (RC.Get<IContextDataService>(name)), a processing
-            // centre its factory by the name of its data source.
+            // centre its factory by the name of its data source, the modules by the context type
+            // (RC.Get<IEfContextFactory>(typeof(YasenOldEntities).FullName)).
             RC.Register<IContextDataService>(this, Name);
             if (_efContextFactory != null)
+            {
                 RC.Register<IEfContextFactory>(_efContextFactory, Name);
+                RC.Register<IEfContextFactory>(_efContextFactory, contextType.FullName);
+            }
         }
 
         protected override void StartService()
@@ -195,6 +199,7 @@ namespace Torsalin.Server.Services.Context
             if (_efContextFactory != null)
             {
                 RC.Unregister<IEfContextFactory>(Name);
+                RC.Unregister<IEfContextFactory>(_efContextFactory.ContextType.FullName);
                 _efContextFactory.Dispose();
             }
         }

@@ -97,6 +97,11 @@ namespace Torsalin.Server.Services.Context {
         [FaultContract(typeof(AuthorisationFault))]
         [FaultContract(typeof(ServerContextFault))]
         [OperationContract]
+        // The configurations the clients ask for (Mono's WCF leaves the contract's known types out of
+        // an answer typed as an interface).
+        [ServiceKnownType(typeof(Torsalin.MetaData.Configuration.Arrangement.ArrangementItem))]
+        [ServiceKnownType(typeof(Torsalin.MetaData.Configuration.Editor.EditorDefinition))]
+        [ServiceKnownType(typeof(Torsalin.MetaData.Configuration.Part.PartDefinition))]
         IConfiguration Get(UserInfo user, ConfigurationConsumerType consumer, string dodName, string configurationName);
 
         [FaultContract(typeof(AuthorisationFault))]
@@ -109,6 +114,13 @@ namespace Torsalin.Server.Services.Context {
         /// </summary>
         [OperationContract]
         void Notify(UserInfo userInfo, EntityStateEntry entry);
+
+        /// <summary>
+        /// A message to the server part named by "to" (such as "MessageDrivenProcessingCenter.Yasen"),
+        /// handled by the subject; the answer comes back to the client's subscriptions.
+        /// </summary>
+        [OperationContract]
+        void SendMessage(string to, string from, string subject, TypedObject obj, string clientId);
 
         [FaultContract(typeof(AuthorisationFault))]
         [FaultContract(typeof(ServerContextFault))]

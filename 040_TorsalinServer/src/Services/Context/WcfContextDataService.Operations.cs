@@ -190,6 +190,18 @@ namespace Torsalin.Server.Services.Context
 		{
 			center.Notify(userInfo, ExecQueryHelper.CurrentUser(), entry, false);
 		}
+
+		/// <summary>
+		/// The message goes to the centre's subscribers as a new entry: the server part its address
+		/// names (a message-driven processing centre) takes it by its subject.
+		/// </summary>
+		public void SendMessage(DataContractMessage message, string clientId)
+		{
+			message.MessageHeader.ClientId = clientId;
+			message.MessageHeader.SessionId = ManageableObject.Session(null);
+			message.MessageHeader.UniqueMessageId = Guid.NewGuid().ToString();
+			center.Update(new EntityStateEntry(message, System.Data.EntityState.Added));
+		}
 	}
 
 	/// <summary>

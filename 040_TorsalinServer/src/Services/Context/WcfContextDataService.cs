@@ -137,6 +137,11 @@ namespace Torsalin.Server.Services.Context
 		{
 			clientOperation.Notify(userInfo, entry);
 		}
+
+		public void SendMessage(string to, string from, string subject, TypedObject obj, string clientId)
+		{
+			clientOperation.SendMessage(new DataContractMessage { ToHandlerAddress = to, FromHandlerAddress = from, Subject = subject, ObjectBody = obj }, clientId);
+		}
 		#endregion ISubscribable Members
 
 		#region Statictics

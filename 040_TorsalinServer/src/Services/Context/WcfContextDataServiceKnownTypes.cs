@@ -60,9 +60,20 @@ namespace Torsalin.Server.Services.Context
             var r = RegisterKnownTypes(provider);
             return from t in r where nowLoadingContextType.IsAssignableFrom(t) select t;
         }
-        private static readonly Type[] additionalTypes = {
+        private static readonly Type[] additionalTypes = new[] {
             typeof (List<Object>)
-        };
+        }.Concat(MetaDataTypes()).ToArray();
+
+        /// <summary>
+        /// The definitions the metadata operations send (GetDOD, GetDODView, Get answer with them
+        /// and their parts).
+        /// </summary>
+        private static IEnumerable<Type> MetaDataTypes()
+        {
+            return typeof(Torsalin.MetaData.Interfaces.IConfiguration).Assembly.GetTypes()
+                .Where(t => t.Namespace != null && t.Namespace.StartsWith("Torsalin.MetaData.Configuration") && !t.IsGenericTypeDefinition
+                    && t.IsDefined(typeof(System.Runtime.Serialization.DataContractAttribute), false));
+        }
 
         /// <summary>
         /// The data contracts of the loaded contexts' models, each also as List&lt;&gt;, so that the

@@ -13,6 +13,7 @@ namespace Torsalin.Server.Services.Management
 	/// Удалённый сервер управления
 	/// </summary>
 	[ServiceContract]
+	[ServiceKnownType(typeof(Data.Gis.Model.Gps.NavigationData))]
 #if JOB_TASKS // the job-task known types (Torsalin.Common.Tasks) are missing, so WCFManagementServerKnownTypes stays out
 	[ServiceKnownType("RegisterKnownTypes", typeof(WCFManagementServerKnownTypes))]
 #endif

@@ -20,6 +20,7 @@ using Torsalin.MetaData.Configuration.UI;
 using Torsalin.MetaData.Interfaces;
 using Torsalin.ReferenceCollector;
 using Torsalin.Server.Services.Context;
+using Torsalin.Server.MetaData.Interfaces;
 
 namespace Torsalin.Server.Services.Processing
 {
@@ -52,6 +53,7 @@ namespace Torsalin.Server.Services.Processing
             DataSource = service.DataSource;
             UsePerdurableContext = service.UsePerdurableContext;
             Address = service.Address;
+            MetadataConfigurationServiceName = service.MetadataConfigurationServiceName;
         }
 
         /// <summary>
@@ -70,6 +72,11 @@ namespace Torsalin.Server.Services.Processing
         /// Базовый адрес WCF-точек центра (RemoteBridgeIn, Control)
         /// </summary>
         public string Address { get; private set; }
+
+        /// <summary>
+        /// Имя сервиса конфигурирования метаданных
+        /// </summary>
+        public string MetadataConfigurationServiceName { get; private set; }
 
         /// <summary>
         /// Фабрика контекстов источника данных (зарегистрированная в RC под именем источника)
@@ -376,26 +383,38 @@ namespace Torsalin.Server.Services.Processing
 
         #region Metadata
 
-        // The object definitions come from the metadata steward of the server's metadata service,
-        // which is not part of this server build (IConfigurationSteward stays out).
+        /// <summary>
+        /// Описания объектов и конфигурации клиента даёт сервис метаданных, названный в
+        /// MetadataConfigurationServiceName.
+        /// </summary>
+        private IConfigurationSteward Steward
+        {
+            get
+            {
+                if (String.IsNullOrEmpty(MetadataConfigurationServiceName) || !RC.IsRegistered<IConfigurationSteward>(MetadataConfigurationServiceName))
+                    throw new NotSupportedException("Metadata service is not available in processing center '" + Name + "'.");
+                return RC.Get<IConfigurationSteward>(MetadataConfigurationServiceName);
+            }
+        }
+
         public ObjectDefinition GetDOD(UserInfo userInfo, string name, IUser user, bool fastCall)
         {
-            throw new NotSupportedException("Metadata service is not available in processing center '" + Name + "'.");
+            return Steward.GetDOD(name, user);
         }
 
         public ViewDefinition GetDODView(UserInfo userInfo, string name, IUser user, bool fastCall)
         {
-            throw new NotSupportedException("Metadata service is not available in processing center '" + Name + "'.");
+            return Steward.GetDODView(name, user);
         }
 
         public IConfiguration Get(UserInfo userInfo, ConfigurationConsumerType consumer, string dodName, string configurationName, IUser user, bool fastCall)
         {
-            throw new NotSupportedException("Metadata service is not available in processing center '" + Name + "'.");
+            return Steward.GetConfiguration(consumer, dodName, configurationName, user);
         }
 
         public List<string> GetDODs(UserInfo userInfo, IUser user, bool fastCall)
         {
-            throw new NotSupportedException("Metadata service is not available in processing center '" + Name + "'.");
+            return Steward.GetDODs();
         }
 
         #endregion

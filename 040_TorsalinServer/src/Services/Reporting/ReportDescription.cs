@@ -8,7 +8,10 @@ namespace Torsalin.Server.Services.Reporting
     /// Описание заказанного отчета: его имя и значения параметров, с которыми он формируется
     /// (MessageDrivenBaseReport отдает их задаче как Values).
     /// </summary>
+    // The parameter lists the print actions pass (ids of the fires, dates of the weather).
     [DataContract]
+    [KnownType(typeof(List<String>))]
+    [KnownType(typeof(List<DateTime>))]
     public class ReportDescription
     {
         public ReportDescription()

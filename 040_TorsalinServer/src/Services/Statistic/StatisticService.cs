@@ -4,6 +4,8 @@ using Torsalin.Common;
 using Torsalin.Common.Logging;
 using Torsalin.Common.Management;
 using Torsalin.Environment;
+using Torsalin.Interfaces.Statistic;
+using Torsalin.ReferenceCollector;
 using Torsalin.Server.Management;
 using Torsalin.Server.Services.Statistic;
 
@@ -42,6 +44,8 @@ namespace Torsalin.Server.Services.Statistic
 
         private IStatisticCollector statisticCollector;
 
+        private StatisticManager statistic;
+
         private String connectionTypeName;
 
         private String connectionString;
@@ -68,10 +72,18 @@ namespace Torsalin.Server.Services.Statistic
             using (StatisticUnitOfWork statisticUnitOfWork = new StatisticUnitOfWork(baseUnitOfWork))
             {
             }
+
+            // The modules take the server's statistic from RC (IStatistic).
+            this.statistic = new StatisticManager(this.ProcessingCenterName);
+            RC.Register<IStatistic>(this.statistic);
         }
 
         protected override void StopService()
         {
+            if (this.statistic != null && RC.GetUnsafe<IStatistic>() == this.statistic)
+                RC.Unregister<IStatistic>();
+            this.statistic = null;
+
             // Stop may run before the collector exists, so a null collector is skipped; clearing
             // the field lets a later Dispose do nothing.
             if (this.statisticCollector != null)

@@ -22,7 +22,8 @@ namespace Torsalin.MetaData.Configuration.DOD
 		Type type;
 		public Type Type
 		{
-			get { return type; }
+			// After deserialization only typeName travels: the type is found from it.
+			get { return type ?? (typeName == null ? null : (type = System.Type.GetType(typeName))); }
 			// A null value throws before either field changes; typeName becomes "FullName,
 			// AssemblyName" with the short assembly name.
 			set { type = value; typeName = value.FullName + ", " + value.Assembly.GetName().Name; }

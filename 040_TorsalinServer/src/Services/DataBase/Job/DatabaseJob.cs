@@ -167,8 +167,16 @@ namespace Torsalin.Server.Services.DataBase.Job
 
             builder.InitialCatalog = this._dataSourceSetting.InitialCatalog;
 
-            builder.UserID = this._dataSourceSetting.UserID;
-            builder.Password = this._dataSourceSetting.Password;
+            // Integrated security takes priority over the user name and password, as in DataSourceSetting.ToString.
+            if (!string.IsNullOrWhiteSpace(this._dataSourceSetting.IntegratedSecurity))
+            {
+                builder["Integrated Security"] = this._dataSourceSetting.IntegratedSecurity;
+            }
+            else
+            {
+                builder.UserID = this._dataSourceSetting.UserID;
+                builder.Password = this._dataSourceSetting.Password;
+            }
 
                                     
 

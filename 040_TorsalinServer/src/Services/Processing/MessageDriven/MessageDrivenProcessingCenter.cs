@@ -3,24 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using Torsalin.Common.Environment;
 using Torsalin.Common.Querying;
-using Torsalin.Common.Querying.Progress.Command;
 using Torsalin.Common.Threading;
-using Torsalin.Server.Configuration;
-using Torsalin.Server.Services.Processing.Progress;
 using Torsalin.Common.Logging;
-using System.Xml;
 
 namespace Torsalin.Server.Services.Processing.MessageDriven
 {
 	/// <summary>
-	/// Hosts the tasks configured for one named process: client messages start or cancel tasks, and
-	/// connectivity changes update route configs.
+	/// Hosts the tasks configured for one named process: client messages addressed to its name
+	/// start the task configured for their subject.
 	/// </summary>
-	public class MessageDrivenProcessingCenter : IProgressTaskSender, IContextListener, IDisposable
+	public class MessageDrivenProcessingCenter : IContextListener, IDisposable
 	{
 		private bool disposed;
 
-		protected Logger log = GlobalLogger.GetLogger(typeof(MessageDrivenProcessingCenter));
+		protected Logger log = Logger.GetLogger(typeof(MessageDrivenProcessingCenter));
 		private readonly string name;
 		protected IProcessingCenter processingCenter;
 		protected IExecutor executor;
@@ -29,9 +25,7 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
 
 		protected ClientSubscription subscription;
 		protected object subscribtionsLock = new object();
-		protected Dictionary<string, AbstractConfig> taskConfigs; //key = id
-		protected Dictionary<string, List<AbstractConfig>> subjectTasks; //key = subject
-		protected object taskListLock = new object();
+		protected Dictionary<string, Type> subjectTasks; //key = subject
 
 		internal bool isConfigured = false;
 
@@ -61,6 +55,14 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
 			disposed = true;
 		}
 
+		public string Name
+		{
+			get
+			{
+				return name;
+			}
+		}
+
 		public IProcessingCenter ProcessingCenter
 		{
 			get
@@ -79,13 +81,13 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
 				}
 				catch (Exception exc)
 				{
-					log.ErrorException("Exception in subscribe", exc);
+					log.Error("Exception in subscribe", exc);
 				}
 
 			}
 			else
 			{
-				log.Error("Message-driven process {0} is not configured... exiting.", name);
+				log.Error(string.Format("Message-driven process {0} is not configured... exiting.", name));
 				// An unconfigured center disposes itself, which runs Stop and unsubscribes even
 				// though Start never subscribed.
 				Dispose();
@@ -94,29 +96,8 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
 
 		public void Stop()
 		{
-			// Task cancellation failures are logged and swallowed so that UnSubscribe below still
-			// runs.
-			try
-			{
-				// stop all tasks
-				List<ProgressTask> executorTasks = executor.Tasks;
-				foreach (ProgressTask task in executorTasks)
-				{
-					// Only tasks not yet in a final state (INTERRUPTED, SUCCESS, ERROR) are
-					// cancelled; finished tasks are left alone.
-					if (task.GetProgress().State != TaskState.INTERRUPTED &&
-												task.GetProgress().State != TaskState.SUCCESS &&
-												task.GetProgress().State != TaskState.ERROR)
-					{
-						CancelCommand command = new CancelCommand( task.GetProgress() );
-						executor.CancelTask(command.TaskId, command.Force);
-					}
-				}
-			}
-			catch (Exception exc)
-			{
-				log.ErrorException("Exception in stop", exc);
-			}
+			// The tasks run once on the executor and end by themselves; only the subscription is
+			// taken back.
 			UnSubscribe();
 		}
 
@@ -129,10 +110,9 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
 				// second one.
 				if (subscription == null)
 				{
-					subscription = processingCenter.Subscribe(new ClientSubscription());
+					subscription = new ClientSubscription(this);
+					processingCenter.Subscribe(UserInfo, subscription, null, true);
 				}
-
-				subscription.ContextListener = this;
 			}
 		}
 		private void UnSubscribe()
@@ -141,7 +121,7 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
 			{
 				if (subscription != null)
 				{
-					processingCenter.UnSubscribe(subscription.SubscriptionId);
+					processingCenter.Unsubscribe(UserInfo, subscription, null, true);
 				}
 
 				// Cleared even when it was already null, so a later Subscribe always creates a
@@ -150,60 +130,42 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
 			}
 		}
 
+		/// <summary>
+		/// Takes the messages of the processing center that are addressed to this process.
+		/// </summary>
 		public void Update(EntityStateEntry entry)
 		{
-			if (entry.CurrentValue as ConnectivityStatus != null)
-			{
-				ConnectivityStatus connectivityStatus = (ConnectivityStatus)entry.CurrentValue;
-				// Only statuses written by the FSM connectivity updater change a route's active
-				// flag; other updaters are ignored.
-				if (connectivityStatus.Updater == ConnectivityStatus.UPDATER_FSMCONNECTIVITY)
-				{
-					Object routeConfig = this.processingCenter.Query(ConfigurationQuery.Create(typeof(RouteConfig), typeof(StringKeyGenerator), connectivityStatus.RouteId));
-					// A query that finds no RouteConfig for the route id leaves the configuration
-					// untouched.
-					if (routeConfig as RouteConfig != null)
-					{
-						((RouteConfig)routeConfig).IsActive = connectivityStatus.Active;
-						List<DataMessage> messages = new List<DataMessage>();
-						messages.Add(ConfigurationPack.Create(ChangeMessageStatus.Update, (RouteConfig)routeConfig, DateTime.Now));
-						this.processingCenter.Update(messages);
-					}
-				}
-			}
+			DataMessage message = entry.Entity as DataMessage;
+			if (message != null && message.MessageHeader != null && message.MessageHeader.MessageTo == name)
+				ProcessMessage(message);
 		}
 
 		#region Properties
-		public XmlElement Configuration
+		/// <summary>
+		/// The tasks by subject: "Subject=Task type, Assembly" separated by ";".
+		/// </summary>
+		public string Configuration
 		{
 			get
 			{
-				// Reads the config whose id equals the process name; it throws if the setter has
-				// not run or no config has that id.
-				return taskConfigs[name].RawXml;
+				return subjectTasks == null ? null : string.Join(";", subjectTasks.Select(x => x.Key + "=" + x.Value.AssemblyQualifiedName));
 			}
 			set
 			{
 				// Setting the configuration is what lets Start subscribe instead of disposing.
 				isConfigured = true;
-				taskConfigs = AbstractConfig.FromXMLToMap(new XmlNode[] { value });
-				subjectTasks = new Dictionary<string, List<AbstractConfig>>();
+				subjectTasks = new Dictionary<string, Type>();
+				foreach (string item in (value ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					int index = item.IndexOf('=');
+					subjectTasks[item.Substring(0, index).Trim()] = Type.GetType(item.Substring(index + 1).Trim(), true);
+				}
 
 				// For subjects "A" and "B" this gives "A, B, " with the trailing separator; used
 				// only for the debug log.
-				string handledSubjects = taskConfigs.Values.Aggregate("", (current, config) => current + (config.Subject + ", "));
+				string handledSubjects = subjectTasks.Keys.Aggregate("", (current, subject) => current + (subject + ", "));
 
-				log.Debug("Handled subjects for process {0} are {1}", name, handledSubjects);
-
-				// Groups configs by subject, so several configs can share one subject list.
-				foreach (AbstractConfig config in taskConfigs.Values)
-				{
-					if (!subjectTasks.ContainsKey(config.Subject))
-					{
-						subjectTasks.Add(config.Subject, new List<AbstractConfig>());
-					}
-					subjectTasks[config.Subject].Add(config);
-				}
+				log.Debug(string.Format("Handled subjects for process {0} are {1}", name, handledSubjects));
 			}
 		}
 
@@ -211,105 +173,47 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
 		{
 			get
 			{
-				// Falls back to a fresh UserInfo each call when none was set.
-				return userInfo ?? new UserInfo();
+				// Falls back to one UserInfo of the process when none was set.
+				return userInfo ?? (userInfo = new UserInfo { UserName = name });
 			}
 		}
 		#endregion
 		protected void ProcessMessage(DataMessage messageFromClient)
 		{
-			if (messageFromClient.GeneratedBy == DataMessage.Generator.GenericClient)
+			MessageDrivenTask progressTask = FindMessageDrivenProgressTask(messageFromClient);
+			if (progressTask != null)
 			{
-				ProgressTask progressTask = FindMessageDrivenProgressTask(messageFromClient);
-				if (progressTask != null)
-				{
-					// Message-driven tasks ask the executor not to force a new instance.
-					progressTask.ForceNewInstance = false;
-					executor.AddTask(progressTask);
-				}
+				RunProgressTask(progressTask);
 			}
 		}
 
-		protected void RunCommand(DataMessage messageFromClient)
+		/// <summary>
+		/// Runs the task on the executor; without one it runs on the caller's thread.
+		/// </summary>
+		public void RunProgressTask(Progress.ProgressTask task)
 		{
-			if (messageFromClient.GeneratedBy == DataMessage.Generator.GenericClient)
-			{
-				// The cast throws if the client message is not a CancelCommand.
-				CancelCommand command = (CancelCommand)messageFromClient;
-		        List<ProgressTask> executorTasks = executor.Tasks;
-				foreach (ProgressTask task in executorTasks)
-				{
-					if (task.GetProgress().GetIdentifier().Equals(command.TaskId))
-					{
-						if (task.GetProgress().State != TaskState.INTERRUPTED &&
-												task.GetProgress().State != TaskState.SUCCESS &&
-												task.GetProgress().State != TaskState.ERROR)
-						{
-							executor.CancelTask(command.TaskId, command.Force);
-						}
-					}
-				}
-			}
+			if (executor != null)
+				executor.Execute(task);
+			else
+				task.Run();
 		}
 
-		public void RunProgressTask(ProgressTask task)
+		private MessageDrivenTask FindMessageDrivenProgressTask(DataMessage messageFromClient)
 		{
-			executor.AddTask(task);
-		}
-
-		private ProgressTask FindMessageDrivenProgressTask(DataMessage messageFromClient)
-		{
-			ProgressTask progressTask = null;
-
-			// A message that is itself a ProgressTask is run as is, without any config lookup.
-			if (messageFromClient as ProgressTask != null)
+			Type taskType;
+			string subject = messageFromClient.MessageHeader.MessageSubject ?? "";
+			if (!subjectTasks.TryGetValue(subject, out taskType))
 			{
-				progressTask = (ProgressTask)messageFromClient;
-			}
-			else if (messageFromClient.EntityKey != null)
-			{
-				List<string> taskIds = new List<string>();
-				lock (taskListLock)
-				{
-					List<ProgressTask> executorTasks = executor.Tasks;
-					// Only executor tasks whose identifier is a configured id are candidates, and
-					// only when the message's entity type is a handled subject.
-					for (int i = executorTasks.Count - 1; i >= 0; i--)
-					{
-						ProgressTask task = executorTasks[i];
-				if (task.TaskConfig != null &&
-                    taskConfigs.ContainsKey(task.GetProgress().GetIdentifier()) && subjectTasks.ContainsKey(messageFromClient.EntityKey.Type))
-						{
-							taskIds.Add(task.GetProgress().GetIdentifier());
-						}
-					}
-				}
-
-				// If several configs match, the task built last is the one returned; earlier ones
-				// are dropped.
-				foreach (string taskId in taskIds)
-				{
-					AbstractConfig config = taskConfigs[taskId];
-					string output = config.ConfigurationValue(ProgressTask.OUTPUT);
-
-					// Only configs whose output is the context output react to entity messages.
-					if (output != null && output.Equals(ProgressTask.OUTPUT_CONTEXT))
-					{
-						if (config.Matches(messageFromClient.EntityKey))
-						{
-							//last check, add into tasks
-							progressTask = ProgressTask.ProgressTaskFactory.CreateProgressTask(config, userInfo, executor);
-							progressTask.UserInfo = UserInfo;
-							progressTask.SetProcessingCenter(processingCenter);
-							progressTask.TaskConfig = config;
-							progressTask.SetSender(this);
-							// Ok. but then we need to send the configuration to the client...
-							processingCenter.Update(ConfigurationPack.Create(ChangeMessageStatus.Read, config, DateTime.Now));
-						}
-					}
-				}
+				log.Warning(string.Format("Message-driven process {0}: no task for the subject '{1}'", name, subject));
+				return null;
 			}
 
+			MessageDrivenTask progressTask = (MessageDrivenTask)Activator.CreateInstance(taskType, true);
+			progressTask.MessageFromClient = messageFromClient;
+			progressTask.SenderProcessingCenter = processingCenter;
+			progressTask.HeaderForClient = messageFromClient.MessageHeader;
+			progressTask.ClientId = messageFromClient.MessageHeader.ClientId;
+			progressTask.UserId = messageFromClient.MessageHeader.UserId;
 			return progressTask;
 		}
 	}

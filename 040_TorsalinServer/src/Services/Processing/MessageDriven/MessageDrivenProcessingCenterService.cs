@@ -1,29 +1,23 @@
-using Torsalin.Common;
-using Torsalin.Common.Collections;
-using Torsalin.Common.Configuration;
-using Torsalin.Common.Management;
-using Torsalin.Common.Querying;
 using Torsalin.Common.Threading;
-using Torsalin.Server.Management;
-using System.Collections.Generic;
-using System.Xml;
+using Torsalin.ReferenceCollector;
 
 namespace Torsalin.Server.Services.Processing.MessageDriven
 {
     /// <summary>
-    /// Hosts one processing center: creates and configures it on initialize, registers it with the
-    /// named executor service on start, and removes both links on uninitialize.
+    /// Hosts one message-driven processing center over the named processing center: creates and
+    /// configures it on initialize, starts it with the named executor service, and removes both
+    /// links on uninitialize. The center is found under the service's name.
     /// </summary>
     public class MessageDrivenProcessingCenterService : ServiceBasis
     {
         private string processingCenterName;
         private string executorServiceName;
 
-        private Torsalin.Common.Logging.Logger log = new Torsalin.Common.Logging.Logger(typeof(MessageDrivenProcessingCenterService));
+        private Torsalin.Common.Logging.Logger log = Torsalin.Common.Logging.Logger.GetLogger(typeof(MessageDrivenProcessingCenterService));
         private IProcessingCenter localProcessingCenter;
         private IExecutor localExecutor;
         private MessageDrivenProcessingCenter messageDrivenProcessingCenter;
-        public XmlElement configuration;
+        public string configuration;
 
         public string ProcessingCenterName
         {
@@ -49,7 +43,10 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
             }
         }
 
-        public XmlElement Configuration
+        /// <summary>
+        /// The tasks by subject: "Subject=Task type, Assembly" separated by ";".
+        /// </summary>
+        public string Configuration
         {
             get
             {
@@ -61,67 +58,45 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
             }
         }
 
+        public MessageDrivenProcessingCenter MessageDrivenProcessingCenter
+        {
+            get
+            {
+                return messageDrivenProcessingCenter;
+            }
+        }
+
         protected override void InitializeService()
         {
-            // A center already built by an earlier initialize is reused instead of recreated and
-            // reconfigured.
-            if (localProcessingCenter == null)
-            {
-                localProcessingCenter = (IProcessingCenter)ConfigurationTools.ConfigureClass(Manager, ProcessingCenterName);
-                localProcessingCenter.Configure(Configuration);
-            }
-
-            // Created on every initialize, so it always points at the current local center;
-            // LocalExecutor is set only later in StartService.
-            messageDrivenProcessingCenter = new MessageDrivenProcessingCenter { ProcessingCenterName = ProcessingCenterName, LocalProcessingCenter = localProcessingCenter };
-
-            if (Manager != null)
-            {
-                // Publishes the center under "ProcessingCenter." plus its name so other parts can
-                // find it; two services with the same name overwrite each other here.
-                Manager.Settings["ProcessingCenter." + ProcessingCenterName] = localProcessingCenter;
-            }
+            // Throws when the processing center is not registered: the service depends on it.
+            localProcessingCenter = RC.Get<IProcessingCenter>(ProcessingCenterName);
         }
 
         protected override void StartService()
         {
-            // Without an executor name the center still starts but is never registered and the
-            // message-driven center gets no executor.
-            if (ExecutorServiceName != null)
-            {
-                // Throws if the named service is not present in Manager.Services; a runner that is
-                // not an IExecutor yields null and skips registration.
-                localExecutor = ((IServiceManager)Manager.Services[ExecutorServiceName]).Service.Runner as IExecutor;
-                if (localExecutor != null)
-                {
-                    localExecutor.RegisterProcessingCenter(ProcessingCenterName, localProcessingCenter);
-                }
-                messageDrivenProcessingCenter.LocalExecutor = localExecutor;
-            }
-
-            // Started last, after it is registered with the executor.
-            localProcessingCenter.Start();
+            // Without an executor name the tasks run on the thread that delivers the message.
+            localExecutor = ExecutorServiceName != null && RC.IsRegistered<IExecutor>(ExecutorServiceName) ? RC.Get<IExecutor>(ExecutorServiceName) : null;
+            messageDrivenProcessingCenter = new MessageDrivenProcessingCenter(Name, localProcessingCenter, localExecutor) { Configuration = Configuration };
+            // Published under the service's name so other parts (the modules' MessageDrivenServiceName) find it.
+            RC.Register(messageDrivenProcessingCenter, Name);
+            // Started last, after it is given the executor.
+            messageDrivenProcessingCenter.Start();
         }
 
         protected override void StopService()
         {
+            messageDrivenProcessingCenter.Stop();
+            RC.Unregister<MessageDrivenProcessingCenter>(Name);
         }
 
         /// <summary>
-        /// Reverses StartService and InitializeService registration; the center itself is not
-        /// stopped here and StopService does nothing.
+        /// Drops the links InitializeService and StartService made.
         /// </summary>
         protected override void UnInitializeService()
         {
-            if (localExecutor != null)
-            {
-                localExecutor.UnregisterProcessingCenter(ProcessingCenterName, localProcessingCenter);
-                localExecutor = null;
-            }
-            if ((Manager != null) && (Manager.Settings.ContainsKey("ProcessingCenter." + processingCenterName)))
-            {
-                Manager.Settings.Remove("ProcessingCenter." + processingCenterName);
-            }
+            localExecutor = null;
+            localProcessingCenter = null;
+            messageDrivenProcessingCenter = null;
         }
     }
 }

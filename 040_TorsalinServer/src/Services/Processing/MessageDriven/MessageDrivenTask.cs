@@ -44,7 +44,8 @@ namespace Torsalin.Server.Services.Processing.MessageDriven
                     SendMessage(ExceptionInfo);
                 else
                 {
-                    DataMessage responseMessage = new DataMessage();
+                    // The answer's body travels as a TypedObject, whatever its type.
+                    DataMessage responseMessage = new DataContractMessage();
                     responseMessage.MessageBody = response;
                     SendMessage(responseMessage);
                 }

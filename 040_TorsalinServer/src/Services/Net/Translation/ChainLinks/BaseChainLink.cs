@@ -329,7 +329,8 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
         {
             lock (innerClientLock)
             {
-                if (innerClient == null)
+                // Stop's SafeCloseTcpClient leaves the client without its socket
+                if (innerClient == null || innerClient.Client == null)
                     return false;
 
                 if (innerClient.Connected == false)
