@@ -8,6 +8,8 @@ using Data.Gis.Model.BaseObject;
 using Data.Gis.Services.Packager;
 using Priravo.Common.Model;
 using Priravo.Server.Interfaces;
+using Priravo.Server.Linking.Channels.GsmChannel;
+using Priravo.Server.Linking.Interfaces;
 using Priravo.Server.Linking.Model;
 using Priravo.Server.Linking.ParsersAndMaterializers;
 using Torsalin.Interfaces.Logging;
@@ -19,7 +21,8 @@ namespace Priravo.Server.Linking.Tests
 {
     /// <summary>
     /// M7: парсер принятых данных разбирает навигационный пакет (точка фиксации пожара 0xEB),
-    /// упакованный так, как его упаковывает отправляющий абонент, и передаёт точку сохранителю GPS.
+    /// упакованный так, как его упаковывает отправляющий абонент, и передаёт точку сохранителю GPS; контур облёта (0xEA)
+    /// доходит до сохранителя GPS; настройка линии GSM канала.
     /// </summary>
     [Collection("RC")]
     public class NavigationParserTests : IDisposable
@@ -93,6 +96,51 @@ namespace Priravo.Server.Linking.Tests
             Assert.Equal("FireFix", evt.SensorGraphID);
             Assert.Equal(42, call.Args[2]);
             Assert.Equal(NavigationSourceType.Track, call.Args[5]);
+        }
+
+        [Fact]
+        public void FlyAreaContourWithAGapReachesGpsSaverBetweenAreaEvents()
+        {
+            // облёт с шагом 2 с; на шаге 10:00:06 точки нет
+            var start = new DateTime(DateTime.Today.Year, 6, 1, 10, 0, 0);
+            var points = new SortedDictionary<DateTime, GPSPoint>();
+            foreach (var i in new[] { 0, 1, 2, 4, 5 })
+                points.Add(start.AddSeconds(2 * i), new GPSPoint(55.5 + 0.001 * i, 37.25 + 0.002 * i, start.AddSeconds(2 * i)));
+            var packet = new VIPPackager().PackFlyArea(points, 2).ToArray();
+
+            new Parser().ParseRecievedData(packet, new TorsalinRawMessage { OriginalSource = 42, TotalDestintaion = 1 });
+
+            var call = saver.Calls.Single(c => c.MethodName == "AddPoint");
+            var saved = (IList<GPSPoint>)call.Args[0];
+            Assert.Equal(points.Keys, saved.Select(p => p.DateTime));
+            foreach (var p in saved)
+            {
+                Assert.Equal(points[p.DateTime].Latitude, p.Latitude, 4);
+                Assert.Equal(points[p.DateTime].Longitude, p.Longitude, 4);
+            }
+            var events = ((IList<GPSEventBase>)call.Args[1]).Cast<GPSLogicalEvent>().ToList();
+            Assert.Equal(new[] { "AreaStart", "AreaStop" }, events.Select(e => e.SensorGraphID));
+            Assert.Equal(new[] { points.Keys.First(), points.Keys.Last() }, events.Select(e => e.Date));
+            Assert.Equal(42, call.Args[2]);
+        }
+
+        [Fact]
+        public void ConfigureGsmChannelSetsTheLineOfTheTapiChannel()
+        {
+            var service = new LinkingService("Linking", "Yasen");
+            try
+            {
+                var channel = new SnapGSMTapiChannel();
+                RC.Get<IChannelManager>().Channels.Add(channel);
+
+                service.ConfigureGSMChannel(3);
+
+                Assert.Equal(3, channel.LineId);
+            }
+            finally
+            {
+                service.Dispose();
+            }
         }
     }
 }

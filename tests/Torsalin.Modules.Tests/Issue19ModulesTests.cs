@@ -213,7 +213,8 @@ namespace Torsalin.Modules.Tests
 
         /// <summary>
         /// A message to an abonent that is not known alive is dropped without closing the connection;
-        /// the next one, to the bridge's own abonent, reaches the processing centre.
+        /// the next ones, to an abonent with a fresh "Connected" = 1 event in the server's statistic
+        /// (StatisticService's IStatistic) and to the bridge's own abonent, reach the processing centre.
         /// </summary>
         [Fact]
         public void MessagesFromItkOsReachTheProcessingCenterAfterOneToAnUnknownAbonent()
@@ -226,6 +227,7 @@ namespace Torsalin.Modules.Tests
             // the server starts its statistic (IStatistic in RC) before the bridge
             var statisticService = new Torsalin.Server.Services.Statistic.StatisticService();
             statisticService.Start();
+            RC.Get<Torsalin.Interfaces.Statistic.IStatistic>().RegisterEvent("Abonent", "43", "Connected", "1");
             // ItkOsBridgeService.StartService builds and starts the channel this way, then observes it (its
             // scenario folder is resolved beside the entry exe, which the test host lacks).
             var channel = new ItkOsTcpChannel("127.0.0.1", port, Path.GetTempPath(), ItkOsBridgeSourceType.BridgeAbonents, 5, "ItkOsIssue19Center");
@@ -246,14 +248,17 @@ namespace Torsalin.Modules.Tests
                     var toUnknown = Message(parser, 42, "не доставить");
                     stream.Write(toUnknown, 0, toUnknown.Length);
                     Thread.Sleep(1000);
+                    var toConnected = Message(parser, 43, "пожар в квадрате 7");
+                    stream.Write(toConnected, 0, toConnected.Length);
                     var toBridge = Message(parser, 5, "пожар в квадрате 12");
                     stream.Write(toBridge, 0, toBridge.Length);
 
-                    for (int i = 0; i < 100 && center.Updates.Count == 0; i++)
+                    for (int i = 0; i < 100 && center.Updates.Count < 2; i++)
                         Thread.Sleep(100);
                 }
-                var entry = Assert.Single(center.Updates);
-                var message = Assert.IsType<DataMessage>(entry.Entity);
+                Assert.Equal(2, center.Updates.Count);
+                Assert.Equal("43", Assert.IsType<DataMessage>(center.Updates[0].Entity).MessageHeader.MessageTo);
+                var message = Assert.IsType<DataMessage>(center.Updates[1].Entity);
                 Assert.Equal("ItkOsMessage", message.MessageHeader.MessageSubject);
                 Assert.Equal("5", message.MessageHeader.MessageTo);
                 Assert.StartsWith("#80", (string)message.MessageBody);
