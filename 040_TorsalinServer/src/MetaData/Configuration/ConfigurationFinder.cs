@@ -23,12 +23,20 @@ namespace Torsalin.Server.MetaData.Configuration
     /// </summary>
     private readonly System.Collections.Generic.Dictionary<string, XElement> elements = new System.Collections.Generic.Dictionary<string, XElement>(StringComparer.OrdinalIgnoreCase);
 
+    /// <summary>
+    /// The files of the folder (and its subfolders) by name, each read once.
+    /// </summary>
+    private readonly System.Collections.Generic.List<Tuple<string, XDocument>> files;
+
     public ConfigurationFinder(string rootFolder)
     {
       nameToFileName = new System.Collections.Generic.Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+      files = Directory.Exists(rootFolder)
+        ? Directory.GetFiles(rootFolder, "*.xml", SearchOption.AllDirectories).OrderBy(f => f).Select(f => Tuple.Create(f, XDocument.Load(f))).ToList()
+        : new System.Collections.Generic.List<Tuple<string, XDocument>>();
       foreach (ConfigurationConsumerType consumer in Enum.GetValues(typeof(ConfigurationConsumerType)))
-        ScanFolders(consumer, rootFolder);
-      ScanSpecialFolders(ConfigurationConsumerType.None, rootFolder);
+        ScanFolders(consumer);
+      ScanSpecialFolders(ConfigurationConsumerType.None);
     }
 
     /// <summary>
@@ -101,28 +109,26 @@ namespace Torsalin.Server.MetaData.Configuration
     }
 
     /// <summary>
-    /// Reads the definitions of the consumer from the files of the folder (and its subfolders).
+    /// Reads the definitions of the consumer from the files.
     /// </summary>
-    private void ScanFolders(ConfigurationConsumerType consumer, string RootFolder)
+    private void ScanFolders(ConfigurationConsumerType consumer)
     {
       string elementName = ElementName(consumer);
-      if (elementName == null || !Directory.Exists(RootFolder))
+      if (elementName == null)
         return;
-      foreach (string filename in Directory.GetFiles(RootFolder, "*.xml", SearchOption.AllDirectories).OrderBy(f => f))
-        foreach (XElement x in XDocument.Load(filename).Root.Elements(elementName))
-          AddConfigKey(consumer, x, filename);
+      foreach (var file in files)
+        foreach (XElement x in file.Item2.Root.Elements(elementName))
+          AddConfigKey(consumer, x, file.Item1);
     }
 
     /// <summary>
     /// Reads the object definitions and their views, which are found by name alone.
     /// </summary>
-    private void ScanSpecialFolders(ConfigurationConsumerType consumer, string rootFolder)
+    private void ScanSpecialFolders(ConfigurationConsumerType consumer)
     {
-      if (!Directory.Exists(rootFolder))
-        return;
-      foreach (string filename in Directory.GetFiles(rootFolder, "*.xml", SearchOption.AllDirectories).OrderBy(f => f))
-        foreach (XElement x in XDocument.Load(filename).Root.Elements().Where(e => e.Name.LocalName == "ObjectDefinition" || e.Name.LocalName == "ViewDefinition"))
-          AddSpecialConfigKey(consumer, x, filename);
+      foreach (var file in files)
+        foreach (XElement x in file.Item2.Root.Elements().Where(e => e.Name.LocalName == "ObjectDefinition" || e.Name.LocalName == "ViewDefinition"))
+          AddSpecialConfigKey(consumer, x, file.Item1);
     }
 
     private static string ElementName(ConfigurationConsumerType consumer)
