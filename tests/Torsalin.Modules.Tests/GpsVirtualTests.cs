@@ -31,6 +31,9 @@ namespace Torsalin.Modules.Tests
         }
     }
 
+    // Mono's WCF opens HTTP hosts through one table that is not safe for hosts opened at once: the virtual GPS
+    // hosts of the GPS source manager's tests open one after another
+    [Collection("GpsSourceManager")]
     public class GpsVirtualTests
     {
         [Fact]
