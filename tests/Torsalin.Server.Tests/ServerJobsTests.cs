@@ -117,8 +117,18 @@ namespace Torsalin.Server.Tests
                     Assert.Equal(4096, context.GetProperty("EchoTcpChannel", "BufferSize").Value);
                     Assert.Equal(string.Empty, context.InvokeOperation("EchoTcpChannel", "SaveState", new object[0]));
                     Assert.Throws<ManagementException>(() => context.GetProperty("no-such-object", "Name"));
+
+                    // a model value (the GPS source manager's NavData) comes back as its own type
+                    Torsalin.ReferenceCollector.RC.Get<IManagementServer>().RegisterManageableObject("navigation",
+                        new NavigationHolder { NavData = new Data.Gis.Model.Gps.NavigationData() });
+                    Assert.IsType<Data.Gis.Model.Gps.NavigationData>(context.GetProperty("navigation", "NavData").Value);
                 }
             });
+        }
+
+        public class NavigationHolder
+        {
+            public Data.Gis.Model.Gps.NavigationData NavData { get; set; }
         }
 
         [Fact]

@@ -706,7 +706,10 @@ namespace Torsalin.Server.Management.Client
                         dataContractBehavior.MaxItemsInObjectGraph = int.MaxValue;
                     }
                 }
-                managementServer.Endpoint.Contract.Behaviors.Add(new CyclicReferencesAwareAttribute(true));
+                var cyclic = new CyclicReferencesAwareAttribute(true);
+                managementServer.Endpoint.Contract.Behaviors.Add(cyclic);
+                // Mono builds the client operations without the contract's behaviors: the serializer goes on them before the open
+                cyclic.ApplyClientBehavior(managementServer.Endpoint.Contract, managementServer.Endpoint, null);
 
                 try
                 {                    
