@@ -706,10 +706,9 @@ namespace Torsalin.Server.Management.Client
                         dataContractBehavior.MaxItemsInObjectGraph = int.MaxValue;
                     }
                 }
-                var cyclic = new CyclicReferencesAwareAttribute(true);
-                managementServer.Endpoint.Contract.Behaviors.Add(cyclic);
-                // Mono builds the client operations without the contract's behaviors: the serializer goes on them before the open
-                cyclic.ApplyClientBehavior(managementServer.Endpoint.Contract, managementServer.Endpoint, null);
+                // The cycle-aware serializer goes on the operations before the open: Mono builds the client operations
+                // without the contract's behaviors
+                new CyclicReferencesAwareAttribute(true).ApplyClientBehavior(managementServer.Endpoint.Contract, managementServer.Endpoint, null);
 
                 try
                 {                    

@@ -2,6 +2,7 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
 {
   using System;
   using System.Collections;
+  using System.Collections.Generic;
   using System.Linq;
   using System.Reflection;
   using System.Xml.Linq;
@@ -22,13 +23,24 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
       return (IConfiguration)Read(elem);
     }
 
+    /// <summary>
+    /// The definition types by name (the first of a name), found once.
+    /// </summary>
+    private static readonly Dictionary<string, Type> definitionTypes = typeof(IConfiguration).Assembly.GetTypes()
+      .Where(t => t.Namespace != null && t.Namespace.StartsWith("Torsalin.MetaData.Configuration") && !t.IsAbstract)
+      .GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
+
     public static object Read(XElement elem)
     {
-      Type type = typeof(IConfiguration).Assembly.GetTypes().First(t => t.Name == elem.Name.LocalName && t.Namespace != null && t.Namespace.StartsWith("Torsalin.MetaData.Configuration") && !t.IsAbstract);
+      Type type = definitionTypes[elem.Name.LocalName];
       object result = Activator.CreateInstance(type, true);
-      // An attribute the type has no property for (the DodName that files an arrangement) only finds it.
-      foreach (XAttribute attribute in elem.Attributes().Where(a => type.GetProperty(a.Name.LocalName) != null))
-        Property(type, attribute.Name.LocalName).SetValue(result, ToType(Property(type, attribute.Name.LocalName).PropertyType, attribute.Value), null);
+      foreach (XAttribute attribute in elem.Attributes())
+      {
+        // An attribute the type has no property for (the DodName that files an arrangement) only finds it.
+        PropertyInfo property = type.GetProperty(attribute.Name.LocalName, BindingFlags.Public | BindingFlags.Instance);
+        if (property != null)
+          property.SetValue(result, ToType(property.PropertyType, attribute.Value), null);
+      }
       foreach (XElement child in elem.Elements())
       {
         PropertyInfo property = Property(type, child.Name.LocalName);
