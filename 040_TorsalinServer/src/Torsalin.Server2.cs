@@ -97,6 +97,9 @@ namespace Torsalin.Server {
 
                 managementServer.Start();
 
+                // Клиенты запускают и останавливают сервисы и сохраняют их конфигурацию через "ServiceManager"
+                managementServer.RegisterManageableObject("ServiceManager", serviceManager);
+
                 // Запускаем таймер перезапуска
                 serviceManager.StartTimeRestart(DateTime.Now);
 

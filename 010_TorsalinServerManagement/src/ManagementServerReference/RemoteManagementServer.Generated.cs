@@ -9,6 +9,12 @@ namespace Torsalin.Server.Management.ManagementServerReference {
     [ServiceContract(ConfigurationName="ManagementServerReference.IRemoteManagementServer")]
     [ServiceKnownType(typeof(System.Collections.Generic.List<object>))]
     [ServiceKnownType(typeof(Data.Gis.Model.Gps.NavigationData))]
+    [ServiceKnownType(typeof(Data.Gis.Model.Gps.GpsSourceType))]
+    [ServiceKnownType(typeof(Torsalin.Server.ServerState))]
+    [ServiceKnownType(typeof(Torsalin.Server.ServiceState))]
+    [ServiceKnownType(typeof(Torsalin.Common.Data.DataSourceSetting))]
+    [ServiceKnownType(typeof(Torsalin.Common.DataBase.DataBaseInfo))]
+    [ServiceKnownType(typeof(System.Collections.Generic.List<string>))]
     public interface IRemoteManagementServer {
         
         [OperationContract(Action="http://tempuri.org/IRemoteManagementServer/RegisterManageableObject", ReplyAction="http://tempuri.org/IRemoteManagementServer/RegisterManageableObjectResponse")]

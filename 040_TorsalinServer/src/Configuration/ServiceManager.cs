@@ -139,9 +139,10 @@ namespace Torsalin.Server.Configuration {
 			ServiceInfo info = (ServiceInfo)this.services[config.Name];
 
 			// Only never-instantiated or Stopped services are started. In any other state, the
-			// call only logs.
+			// call only logs. A service stopped by Stop(name, true) is left UnInitialized, and it
+			// starts again too.
 			if (info.Service != null) {
-				if (info.Service.State != ServiceState.Stopped) {
+				if (info.Service.State != ServiceState.Stopped && info.Service.State != ServiceState.UnInitialized) {
 					this.log.Debug("Service manager service '" + config.Name + "' state is not 'Stopped' if you need restart service, please use restart command.", config);
 
 					return;
@@ -220,6 +221,9 @@ namespace Torsalin.Server.Configuration {
 					ServiceBasis service = info.Service as ServiceBasis;
 					service.Failed();
 				}
+				// A disabled service is not managed, so the clients don't wait for it among the
+				// stopped ones (021 WaitForStartServices).
+				managementServer.UnregisterManageableObject(info.Service.Name);
 
 				this.log.Debug("Service manager service '" + info.Service.Name + "' do not enable.", config);
 			}
@@ -249,7 +253,7 @@ namespace Torsalin.Server.Configuration {
 				if (info.Service != null) {
 					ServiceState state = info.Service.State;
 
-					if (state == ServiceState.Stopped) {
+					if (state == ServiceState.Stopped || state == ServiceState.UnInitialized) {
 					}
 					else {
 						this.log.Debug("Service manager service '" + serviceName + "' state response is '" + state.ToString() + "' if you need restart service, please use restart command.", info);
@@ -397,9 +401,10 @@ namespace Torsalin.Server.Configuration {
 		#region Stopping mecanism, disable config could be applied. :)
 		/// <summary>
 		/// Stop service from list of services, based on found info in hashtable and config.
+		/// The clients stop a service through management with (name, true).
 		/// </summary>
 		/// <param name="serviceName">Found info in hashtable.</param>
-		[Torsalin.Common.Management.Manageable(false)]
+		[Torsalin.Common.Management.Manageable(true)]
 		public void Stop(string serviceName, bool sleepDownService = true) {
 			// Unknown names are ignored. Only a service in the Started state, or one without an
 			// instance, goes further.

@@ -5,8 +5,8 @@ using Torsalin.Server.Configuration;
 namespace Torsalin.Server.Services.Context
 {
     /// <summary>
-    /// Both hooks are empty, so extra configuration is neither applied nor saved for the root
-    /// context.
+    /// The extra XML (its "DataSourceSetting" elements) is the root context's configuration; it is
+    /// not saved.
     /// </summary>
     public class RootContextConfigurator : IExtraServiceConfigurator, IExtraConfigurator
     {
@@ -15,6 +15,7 @@ namespace Torsalin.Server.Services.Context
 
         public void ConfigureExtraConfig(object target, XmlElement data)
         {
+            ((RootContextService)target).Configuration = data;
         }
 
         public void SaveExtraConfig(object target, XmlElement data)

@@ -4,6 +4,7 @@ using System.Xml;
 using System.Xml.Linq;
 using Torsalin.Common.Data;
 using Torsalin.Common.Logging;
+using Torsalin.ReferenceCollector;
 namespace Torsalin.Server.Services.Context
 {
     /// <summary>
@@ -38,6 +39,8 @@ namespace Torsalin.Server.Services.Context
         {
             if (bufConfig != null)
                 ParseConfig(bufConfig);
+            // The server's services and helpers (SqlHelper) find the settings through RC.
+            RC.Register<IRootContextService>(this);
         }
         protected override void StartService()
         {
@@ -96,8 +99,19 @@ namespace Torsalin.Server.Services.Context
         protected override void StopService()
         {
         }
+        /// <summary>
+        /// The settings, with those set since the start, go back into Configuration, so the service
+        /// that the service manager starts again from the same configuration comes up with them.
+        /// </summary>
         protected override void UnInitializeService()
         {
+            RC.Unregister<IRootContextService>();
+            if (bufConfig == null)
+                return;
+            foreach (XmlNode node in bufConfig.SelectNodes("DataSourceSetting").Cast<XmlNode>().ToList())
+                bufConfig.RemoveChild(node);
+            foreach (XElement element in GetState())
+                bufConfig.AppendChild(bufConfig.OwnerDocument.ReadNode(element.CreateReader()));
         }
         /// <summary>
         /// Lookup is case-sensitive because the dictionary uses the default string comparer; a null

@@ -5,6 +5,7 @@ using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
 using Torsalin.Common.Management;
 using Torsalin.Common.Querying;
+using Torsalin.Common.WCF;
 using Torsalin.Server.Services.Context;
 
 namespace Torsalin.Server.Services.Management
@@ -13,7 +14,15 @@ namespace Torsalin.Server.Services.Management
 	/// Удалённый сервер управления
 	/// </summary>
 	[ServiceContract]
+	// the cycle-aware serializer takes the known types below from the operation: under Mono the default one of a synchronous operation gets none
+	[CyclicReferencesAware(true)]
 	[ServiceKnownType(typeof(Data.Gis.Model.Gps.NavigationData))]
+	[ServiceKnownType(typeof(Data.Gis.Model.Gps.GpsSourceType))]
+	[ServiceKnownType(typeof(ServerState))]
+	[ServiceKnownType(typeof(ServiceState))]
+	[ServiceKnownType(typeof(Torsalin.Common.Data.DataSourceSetting))]
+	[ServiceKnownType(typeof(Torsalin.Common.DataBase.DataBaseInfo))]
+	[ServiceKnownType(typeof(List<string>))]
 #if JOB_TASKS // the job-task known types (Torsalin.Common.Tasks) are missing, so WCFManagementServerKnownTypes stays out
 	[ServiceKnownType("RegisterKnownTypes", typeof(WCFManagementServerKnownTypes))]
 #endif

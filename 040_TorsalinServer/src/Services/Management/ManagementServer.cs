@@ -9,7 +9,7 @@ namespace Torsalin.Server.Management.Services
 {
     /// <summary>
     /// Keeps the server's manageable objects by name; the server itself is registered as "Server"
-    /// while the management server runs.
+    /// and "ApplicationServer" while the management server runs.
     /// </summary>
     public class ManagementServer : MarshalByRefObject, IManagementServer
     {
@@ -32,6 +32,8 @@ namespace Torsalin.Server.Management.Services
                 if (!IsRegistered(ServerObjectName))
                 {
                     RegisterManageableObject(ServerObjectName, server);
+                    // the clients read the server's state under this name
+                    RegisterManageableObject("ApplicationServer", server);
                 }
             }
 

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using Data.Gis.Model.Gps;
+using Torsalin.Common.Data;
+using Torsalin.Common.DataBase;
+using Torsalin.Common.Management;
+using Torsalin.ReferenceCollector;
+using Torsalin.Server.Exceptions;
+using ManagementContext = Torsalin.Server.Management.Client.ManagementContext;
+using Xunit;
+
+namespace Torsalin.Server.Tests
+{
+    /// <summary>
+    /// Issue 28: the values the client's management calls read (PriravoIASConfigurer, the regional
+    /// logic's subject codes, the GPS source manager's mode) cross the management contract as object.
+    /// </summary>
+    [Collection("Server")]
+    public class Issue28ContractTests
+    {
+        private class Listener : IApplicationServerListener
+        {
+            public void CriticalServerError(CriticalServerException exception) { }
+            public void ServerStart() { }
+            public void ServerStop() { }
+        }
+
+        public class ValuesHolder
+        {
+            public DataSourceSetting Setting { get; set; }
+            public DataBaseInfo Info { get; set; }
+            public GpsSourceType GpsMode { get; set; }
+            public List<string> SubjectCodes { get; set; }
+        }
+
+        [Fact]
+        public void ManagementContext_ReadsAndSetsTheClientsValueTypes()
+        {
+            ApplicationServer server = new ApplicationServer(new Listener());
+            server.Start();
+            try
+            {
+                RC.Get<IManagementServer>().RegisterManageableObject("values", new ValuesHolder
+                    {
+                        Setting = new DataSourceSetting { DataSource = "127.0.0.1", InitialCatalog = "Priravo" },
+                        Info = new DataBaseInfo { Name = "Priravo", Size = 7 }
+                    });
+                var user = new Torsalin.Common.Environment.User { Login = "admin", SessionId = Guid.NewGuid() };
+                using (var context = new ManagementContext("net.tcp://127.0.0.1:17010/ManagementServer", user))
+                {
+                    Assert.Equal(ServerState.Started, context.GetProperty("Server", "ServerState").Value);
+                    Assert.Equal(ServiceState.Started, context.GetProperty("EchoTcpChannel", "State").Value);
+                    Assert.Equal("Priravo", Assert.IsType<DataSourceSetting>(context.GetProperty("values", "Setting").Value).InitialCatalog);
+                    Assert.Equal(7, Assert.IsType<DataBaseInfo>(context.GetProperty("values", "Info").Value).Size);
+
+                    // the client sends them too (GpsSourceManagerClient.SetGpsDataReceiveMode, the subject codes)
+                    context.SetProperty("values", new Property("GpsMode", GpsSourceType.Nsu));
+                    context.SetProperty("values", new Property("SubjectCodes", new List<string> { "54" }));
+                    Assert.Equal(GpsSourceType.Nsu, context.GetProperty("values", "GpsMode").Value);
+                    Assert.Equal(new List<string> { "54" }, context.GetProperty("values", "SubjectCodes").Value);
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    }
+}
