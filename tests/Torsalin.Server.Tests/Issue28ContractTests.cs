@@ -18,13 +18,6 @@ namespace Torsalin.Server.Tests
     [Collection("Server")]
     public class Issue28ContractTests
     {
-        private class Listener : IApplicationServerListener
-        {
-            public void CriticalServerError(CriticalServerException exception) { }
-            public void ServerStart() { }
-            public void ServerStop() { }
-        }
-
         public class ValuesHolder
         {
             public DataSourceSetting Setting { get; set; }
@@ -36,9 +29,7 @@ namespace Torsalin.Server.Tests
         [Fact]
         public void ManagementContext_ReadsAndSetsTheClientsValueTypes()
         {
-            ApplicationServer server = new ApplicationServer(new Listener());
-            server.Start();
-            try
+            ServerJobsTests.WithServer(server =>
             {
                 RC.Get<IManagementServer>().RegisterManageableObject("values", new ValuesHolder
                     {
@@ -59,11 +50,7 @@ namespace Torsalin.Server.Tests
                     Assert.Equal(GpsSourceType.Nsu, context.GetProperty("values", "GpsMode").Value);
                     Assert.Equal(new List<string> { "54" }, context.GetProperty("values", "SubjectCodes").Value);
                 }
-            }
-            finally
-            {
-                server.Stop();
-            }
+            });
         }
     }
 }

@@ -15,27 +15,6 @@ namespace Torsalin.Server.Tests
     [Collection("Server")]
     public class Issue28ManagementTests
     {
-        private class Listener : IApplicationServerListener
-        {
-            public void CriticalServerError(CriticalServerException exception) { }
-            public void ServerStart() { }
-            public void ServerStop() { }
-        }
-
-        private static void WithServer(Action<ApplicationServer> client)
-        {
-            ApplicationServer server = new ApplicationServer(new Listener());
-            server.Start();
-            try
-            {
-                client(server);
-            }
-            finally
-            {
-                server.Stop();
-            }
-        }
-
         private static ServiceState StateOf(ApplicationServer server, string name)
         {
             return ((IService)server.ManagementServer.GetManageableObject(name)).State;
@@ -44,7 +23,7 @@ namespace Torsalin.Server.Tests
         [Fact]
         public void ServiceManager_StopsAndStartsAServiceForTheClient()
         {
-            WithServer(server =>
+            ServerJobsTests.WithServer(server =>
             {
                 // as PriravoIASConfigurer.CheckUpdateConfig restarts a service
                 server.ManagementServer.InvokeOperation("ServiceManager", "Stop", new object[] { "ExcelManager", true });
@@ -60,14 +39,14 @@ namespace Torsalin.Server.Tests
         [Fact]
         public void ApplicationServer_AnswersTheServerState()
         {
-            WithServer(server =>
+            ServerJobsTests.WithServer(server =>
                 Assert.Equal(ServerState.Started, server.ManagementServer.GetProperty("ApplicationServer", "ServerState").Value));
         }
 
         [Fact]
         public void RootContextService_GivesTheShippedSettingAndKeepsASetOneOverItsRestart()
         {
-            WithServer(server =>
+            ServerJobsTests.WithServer(server =>
             {
                 var yasen = (DataSourceSetting)server.ManagementServer.InvokeOperation("RootContextService", "GetDataSourceSetting", new object[] { "Yasen" });
                 Assert.Equal("127.0.0.1", yasen.DataSource);

@@ -31,7 +31,7 @@ namespace Torsalin.Server.Tests
         /// <summary>
         /// Starts the server with the shipped configuration, runs the client against it, stops it.
         /// </summary>
-        private static void WithServer(Action<ApplicationServer> client)
+        internal static void WithServer(Action<ApplicationServer> client)
         {
             ApplicationServer server = new ApplicationServer(new Listener());
             server.Start();

@@ -164,22 +164,23 @@ namespace Priravo.Regional.Server.Services.Tasks
             Func<IQueryable<T>, int, IQueryable<T>> query = config.GetQuery.Compile();
             int year = request.TestDictionariesForYearOnly ? request.DestYear : request.SourceYear;
             List<T> records = SenderProcessingCenter.GetObjects<T>(user, q => query(q, year), null, true).Where(x => Belongs(config, x)).ToList();
-            yearIds[type] = new HashSet<Guid>(records.Select(x => (Guid)Property(typeof(T), type + "Id").GetValue(x, null)));
+            PropertyInfo key = Property(typeof(T), type + "Id");
+            yearIds[type] = new HashSet<Guid>(records.Select(x => (Guid)key.GetValue(x, null)));
 
             if (!request.TestDictionariesForYearOnly)
             {
                 IList<T> existing = SenderProcessingCenter.GetObjects<T>(user, q => query(q, request.DestYear), null, true);
                 var map = destIds[type] = new Dictionary<Guid, Guid>();
                 var copies = new Dictionary<T, T>();
+                List<PropertyInfo> values = typeof(T).GetProperties().Where(x => x.CanWrite && x.IsDefined(typeof(DataMemberAttribute), false)
+                    && (x.PropertyType.IsValueType || x.PropertyType == typeof(string))).ToList();
+                PropertyInfo yearProperty = Property(typeof(T), "Year");
                 foreach (T record in records)
                 {
                     T copy = (T)Activator.CreateInstance(typeof(T));
-                    foreach (PropertyInfo p in typeof(T).GetProperties().Where(x => x.CanWrite && x.IsDefined(typeof(DataMemberAttribute), false)
-                        && (x.PropertyType.IsValueType || x.PropertyType == typeof(string))))
+                    foreach (PropertyInfo p in values)
                         p.SetValue(copy, p.GetValue(record, null), null);
-                    PropertyInfo key = Property(typeof(T), type + "Id");
                     key.SetValue(copy, Guid.NewGuid(), null);
-                    PropertyInfo yearProperty = Property(typeof(T), "Year");
                     if (yearProperty != null)
                         yearProperty.SetValue(copy, Convert.ChangeType(request.DestYear, Nullable.GetUnderlyingType(yearProperty.PropertyType) ?? yearProperty.PropertyType), null);
                     Link(config, record, copy, false);
