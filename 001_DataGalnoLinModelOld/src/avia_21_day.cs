@@ -648,6 +648,9 @@ namespace Data.GalnoLin.Model.Old {
                     pri_kpri = Prinad.id;
                 }
             }
+            else {
+                pri_kpri = null;
+            }
         
             if (ChangeTracker.ChangeTrackingEnabled) {
                 // Setting the reference back to the recorded original removes the entry, so the
@@ -689,6 +692,9 @@ namespace Data.GalnoLin.Model.Old {
                 if (ter != Ter1.id) {
                     ter = Ter1.id;
                 }
+            }
+            else {
+                ter = null;
             }
         
             if (ChangeTracker.ChangeTrackingEnabled) {

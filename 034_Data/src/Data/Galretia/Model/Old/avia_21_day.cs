@@ -781,6 +781,10 @@ namespace Data.Galretia.Model.Old
                 // up agreeing without a loop.
                 pri_kpri = Prinad.id;
             } 
+            else
+            {
+                pri_kpri = null;
+            }
             
             if (ChangeTracker.ChangeTrackingEnabled)
             {
@@ -832,6 +836,10 @@ namespace Data.Galretia.Model.Old
                 // follows the reference in one step.
                 terCode = Ter.id;
             } 
+            else
+            {
+                terCode = null;
+            }
             
             if (ChangeTracker.ChangeTrackingEnabled)
             {
