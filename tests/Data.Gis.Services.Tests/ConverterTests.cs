@@ -62,6 +62,23 @@ namespace Data.Gis.Services.Tests
         }
 
         [Fact]
+        public void GpxImportReadsDecimalPointsInAnEnglishCulture()
+        {
+            string path = Path.Combine(_dir, "track-en.gpx");
+            GPX.TracksToGpx(MakeTrack(), path, Color.Red);
+
+            CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            List<GPSTrack> tracks;
+            try { tracks = GPX.GpxToTracks(path); }
+            finally { Thread.CurrentThread.CurrentCulture = old; }
+
+            GPSPoint last = tracks.Single().TrackPoints.Values.Last();
+            Assert.Equal(55.02, last.Latitude, 6);
+            Assert.Equal(37.04, last.Longitude, 6);
+        }
+
+        [Fact]
         public void ShpTrackExportIsReadBackWithItsName()
         {
             string path = Path.Combine(_dir, "tracks.shp");

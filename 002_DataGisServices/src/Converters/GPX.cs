@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml;
+using System.Globalization;
 using Data.Gis.Model.BaseObject;
 using System.Data;
 using Data.Gis.Model;
@@ -18,7 +19,7 @@ namespace Data.Gis.Services.Converters
             gp.Load(GpxFileName);
             foreach (XmlElement el in gp["gpx"].GetElementsByTagName("trk"))
             {
-                DataTable Track = new DataTable(el.GetElementsByTagName("name")[0].FirstChild.Value);
+                DataTable Track = new DataTable(el.GetElementsByTagName("name").Count != 0 ? el.GetElementsByTagName("name")[0].InnerText : "");
                 Track.Columns.Add("lat", typeof(double));
                 Track.Columns.Add("lon", typeof(double));
                 Track.Columns.Add("ele", typeof(double));
@@ -28,11 +29,11 @@ namespace Data.Gis.Services.Converters
                     foreach (XmlElement TRKPT in Segment.GetElementsByTagName("trkpt"))
                     {
                         object[] row = new object[4];
-                        row[0] = Double.Parse(TRKPT.Attributes["lat"].Value.Replace('.', ','));
-                        row[1] = Double.Parse(TRKPT.Attributes["lon"].Value.Replace('.', ','));
+                        row[0] = Double.Parse(TRKPT.Attributes["lat"].Value, CultureInfo.InvariantCulture);
+                        row[1] = Double.Parse(TRKPT.Attributes["lon"].Value, CultureInfo.InvariantCulture);
                         if (TRKPT.GetElementsByTagName("ele").Count != 0)
                         {                            
-                            row[2] = Double.Parse(TRKPT.GetElementsByTagName("ele")[0].FirstChild.Value.Replace('.',','));
+                            row[2] = Double.Parse(TRKPT.GetElementsByTagName("ele")[0].FirstChild.Value, CultureInfo.InvariantCulture);
                         }
                         else { row[2] = DBNull.Value; }
                         if (TRKPT.GetElementsByTagName("time").Count != 0)
@@ -78,10 +79,10 @@ namespace Data.Gis.Services.Converters
 				                CurTime=cur.AddSeconds(1);
 				                cur=CurTime;
 		                    }
-		                    lat=Double.Parse(TRKPT.Attributes["lat"].Value.Replace('.', ','));
- 		                    lon=Double.Parse(TRKPT.Attributes["lon"].Value.Replace('.', ','));
+		                    lat=Double.Parse(TRKPT.Attributes["lat"].Value, CultureInfo.InvariantCulture);
+ 		                    lon=Double.Parse(TRKPT.Attributes["lon"].Value, CultureInfo.InvariantCulture);
 		                    if(TRKPT.GetElementsByTagName("ele").Count!=0)					
-							            ele=Double.Parse(TRKPT.GetElementsByTagName("ele")[0].FirstChild.Value.Replace('.',','));
+							            ele=Double.Parse(TRKPT.GetElementsByTagName("ele")[0].FirstChild.Value, CultureInfo.InvariantCulture);
                             else
 					            ele=0;
 
