@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Xml;
 
 namespace Data.Gis.Services.Converters.Gpx
@@ -467,8 +468,8 @@ namespace Data.Gis.Services.Converters.Gpx
             {
                 Double returnValue;
                 // Text that is missing or can't be parsed reads as 0, so it can't be told apart
-                // from a real height of zero. Parsing uses the current culture.
-                if(!Double.TryParse(this.eleField,out returnValue))
+                // from a real height of zero. Parsing uses the invariant culture.
+                if(!Double.TryParse(this.eleField, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out returnValue))
                 {
                     returnValue = 0;
                 }
