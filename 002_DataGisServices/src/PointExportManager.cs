@@ -69,7 +69,7 @@ namespace Data.Gis.Services
                         }
                         // Always drops points with zero latitude or longitude and points not
                         // marked reliable. The track is drawn in red.
-                        File.WriteAllText(fileName, this.ExportPointKML(points, Color.Red, true, true), Encoding.Default);
+                        File.WriteAllText(fileName, this.ExportPointKML(points, Color.Red, true, true), Encoding.UTF8);
                         break;
                     }
             }

@@ -79,6 +79,15 @@ namespace Data.Gis.Services.Tests
         }
 
         [Fact]
+        public void KmlLineKeepsTheGivenColour()
+        {
+            string kml = KmlToGpsTrack.PointsToXmlString(MakeTrack().TrackPoints.Values.ToList(), Color.Red);
+
+            Assert.Contains("ff0000ff", kml); // KML colours are aabbggrr
+            Assert.DoesNotContain("ffff0000", kml);
+        }
+
+        [Fact]
         public void ShpTrackExportIsReadBackWithItsName()
         {
             string path = Path.Combine(_dir, "tracks.shp");

@@ -29,10 +29,10 @@ namespace Data.Gis.Services.Converters.Kml
             using (var stream = new MemoryStream())
             {
                 TrackToKml(gpsTrack, events, areas, flightFileName, areaInList).Save(stream);
-                // The bytes are decoded with the system default code page and the XML declaration
+                // The bytes are decoded as UTF-8 and the XML declaration
                 // is rewritten from utf-16 to utf-8 so the string declares the encoding callers
-                // expect; the same pattern is used by the other XmlString methods.
-                xmlResult = Encoding.Default.GetString(stream.ToArray()).Replace("utf-16", "utf-8");
+                // expect.
+                xmlResult = Encoding.UTF8.GetString(stream.ToArray()).Replace("utf-16", "utf-8");
             }
 
             return xmlResult;
@@ -416,7 +416,7 @@ namespace Data.Gis.Services.Converters.Kml
                 Id = "normalLineColor",
                 Line = new LineStyle
                 {
-                    Color = new Color32(lineColor.ToArgb()),
+                    Color = new Color32(lineColor.A, lineColor.B, lineColor.G, lineColor.R),
                     Width = 4
                 }
             };
@@ -426,7 +426,7 @@ namespace Data.Gis.Services.Converters.Kml
                 Id = "highlightLineColor",
                 Line = new LineStyle
                 {
-                    Color = new Color32(lineColor.ToArgb()),
+                    Color = new Color32(lineColor.A, lineColor.B, lineColor.G, lineColor.R),
                     Width = 5
                 }
             };
@@ -489,7 +489,7 @@ namespace Data.Gis.Services.Converters.Kml
                 Id = "normalLineColor",
                 Line = new LineStyle
                 {
-                    Color = new Color32(lineColor.ToArgb()),
+                    Color = new Color32(lineColor.A, lineColor.B, lineColor.G, lineColor.R),
                     Width = 4
                 }
             };
@@ -499,7 +499,7 @@ namespace Data.Gis.Services.Converters.Kml
                 Id = "highlightLineColor",
                 Line = new LineStyle
                 {
-                    Color = new Color32(lineColor.ToArgb()),
+                    Color = new Color32(lineColor.A, lineColor.B, lineColor.G, lineColor.R),
                     Width = 5
                 }
             };
@@ -563,7 +563,7 @@ namespace Data.Gis.Services.Converters.Kml
             using (var stream = new MemoryStream())
             {
                 PointsToKml(pnts, lineColor).Save(stream);
-                xmlResult = Encoding.Default.GetString(stream.ToArray()).Replace("utf-16", "utf-8");
+                xmlResult = Encoding.UTF8.GetString(stream.ToArray()).Replace("utf-16", "utf-8");
             }
 
             return xmlResult;
@@ -576,7 +576,7 @@ namespace Data.Gis.Services.Converters.Kml
             using (var stream = new MemoryStream())
             {
                 PointsToKmlPolygon(pnts, lineColor).Save(stream);
-                xmlResult = Encoding.Default.GetString(stream.ToArray()).Replace("utf-16", "utf-8");
+                xmlResult = Encoding.UTF8.GetString(stream.ToArray()).Replace("utf-16", "utf-8");
             }
 
             return xmlResult;
@@ -613,13 +613,13 @@ namespace Data.Gis.Services.Converters.Kml
             // is found directly or inside a multi-geometry.
             var placemark = placemarks.FirstOrDefault(q => q.Geometry is LineString);
             var placemarkPoints = placemarks.Where(q => q.Geometry is Point).ToList();
-            var placemartMulti = placemarks.FirstOrDefault(q => q.Geometry is MultipleGeometry);
+            var placemartMulti = placemarks.FirstOrDefault(q => q.Geometry is MultipleGeometry && (q.Geometry as MultipleGeometry).Geometry.Any(f => f is LineString));
             if (placemartMulti != null && placemark == null)
             {
                 placemark = placemartMulti;
                 // The first LineString inside the multi-geometry replaces the placemark's geometry
-                // on the parsed document object itself; if none exists, Geometry becomes null and
-                // the cast below yields null.
+                // on the parsed document object itself; only a multi-geometry holding a
+                // LineString is chosen above.
                 placemark.Geometry = (placemartMulti.Geometry as MultipleGeometry).Geometry.FirstOrDefault(f => f is LineString);
             }
 
@@ -652,6 +652,7 @@ namespace Data.Gis.Services.Converters.Kml
                 var result = new GPSTrack();
                 // The track name joins the names of the first and last point placemarks.
                 result.Name = string.Format("{0} - {1}", placemarkPoints.FirstOrDefault().Name, placemarkPoints.LastOrDefault().Name);
+                var testDate = DateTime.Now.Subtract(new TimeSpan(0, placemarkPoints.Count, 0));
                 for (int i = 0; i < placemarkPoints.Count(); i++)
                 {
                     var pmark = placemarkPoints[i];
@@ -664,10 +665,9 @@ namespace Data.Gis.Services.Converters.Kml
                     var gpsPnt = new GPSPoint(i.ToString(CultureInfo.InvariantCulture),
                                               extData != null ? extData.Text : "",
                                               pnt.Coordinate.Latitude, pnt.Coordinate.Longitude);
-                    // Every point is keyed by DateTime.Now; if two iterations read the same clock
-                    // value, adding to TrackPoints with a duplicate key can fail, so point order
-                    // relies on distinct clock readings.
-                    result.TrackPoints.Add(DateTime.Now, gpsPnt);
+                    // Every point is keyed by a synthetic timestamp one minute apart, so keys
+                    // stay unique and follow the list order.
+                    result.TrackPoints.Add(testDate.AddMinutes(i), gpsPnt);
                 }
                 return result;
             }
