@@ -117,7 +117,7 @@ namespace Data.Gis.Services.Converters
             // as plain KML.
             if (filePath.EndsWith("kmz", System.StringComparison.InvariantCultureIgnoreCase))
             {
-                using (var stream = File.Open(filePath, FileMode.Open))
+                using (var stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     var kmz = KmzFile.Open(stream);
                     file = kmz.GetDefaultKmlFile();
@@ -125,7 +125,7 @@ namespace Data.Gis.Services.Converters
             }
             else
             {
-                using (var stream = File.Open(filePath, FileMode.Open))
+                using (var stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     file = KmlFile.Load(stream);
                 }
