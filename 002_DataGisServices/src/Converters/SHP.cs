@@ -49,9 +49,11 @@ namespace Data.Gis.Services.Converters
                     // without error.
                     if (flyArea.TrackFlyArea.TrackPoints.Count >= 3)
                     {
-                        var lnts = flyArea.TrackFlyArea.TrackPoints.Values.Select(pnt => new Coordinate(pnt.X, pnt.Y));
-                        // The points are passed as they are, without repeating the first one at
-                        // the end.
+                        var lnts = flyArea.TrackFlyArea.TrackPoints.Values.Select(pnt => new Coordinate(pnt.X, pnt.Y)).ToList();
+                        // The first point is repeated at the end when the track does not already
+                        // end with it, so the ring is closed.
+                        if ((lnts[0].X != lnts[lnts.Count - 1].X) || (lnts[0].Y != lnts[lnts.Count - 1].Y))
+                            lnts.Add(new Coordinate(lnts[0].X, lnts[0].Y));
                         ILinearRing ring = shp.FeatureGeometryFactory.CreateLinearRing(lnts.ToList());
 
                         IPolygon poly = shp.FeatureGeometryFactory.CreatePolygon(ring, null);
