@@ -221,7 +221,7 @@ namespace Data.Gis.Services.Packager
             // Only "Mark" events carry text. The text is written as a 4-byte length from
             // BitConverter followed by the text bytes in the system ANSI code page. Other events
             // are a single type code.
-            if (ev.SensorGraphID == "Mark")
+            if (ev.SensorGraphID.Trim() == "Mark")
             {
                 List<byte> Tmp = new List<byte>() { GPSLogicalEventTypeEnum.EnumTypeCodes[TypeIndex] };
                 Tmp.AddRange(BitConverter.GetBytes(ev.TextValue.Length));
