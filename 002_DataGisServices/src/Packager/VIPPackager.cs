@@ -271,16 +271,16 @@ namespace Data.Gis.Services.Packager
                     // Points between grid instants are skipped. Each grid instant passed without
                     // an exact match gets a 1-byte zero entry, and the delta is written only at an
                     // exact match.
-                    if (kvp.Key >= dtPointInterval)
+                    if (kvp.Value.DateTime >= dtPointInterval)
                     {
                         bool work = true;
                         while (work)
                         {
-                            if (kvp.Key < dtPointInterval)
+                            if (kvp.Value.DateTime < dtPointInterval)
                                 work = false;
                             else
                             {
-                                if (kvp.Key == dtPointInterval)
+                                if (kvp.Value.DateTime == dtPointInterval)
                                 {
                                     ret = VIPPackager.GetBytePoint(CurPoint, kvp.Value);
                                     work = false;
@@ -306,6 +306,7 @@ namespace Data.Gis.Services.Packager
                                         {
                                             CurPoint = LastRoutePoint = kvp.Value;
                                             NewBlockNeed = true;
+                                            work = false;
                                         }
                                     }
                                     else
@@ -591,7 +592,7 @@ namespace Data.Gis.Services.Packager
                 strVal = "0" + Convert.ToString(Math.Round(Val, 3));
             // Handles a comma decimal separator from the current culture by turning it into '.'.
             // Minutes padded with zeros to 6 chars, e.g. "30." becomes "30.000".
-            if (strVal.IndexOf(",", 0, strVal.Length) == -1) strVal = strVal + ".";
+            if (strVal.IndexOf(",", 0, strVal.Length) == -1) { if (strVal.IndexOf('.') == -1) strVal = strVal + "."; }
             else
             {
                 string[] arrVal = strVal.Split(new char[] { ',' });
@@ -629,6 +630,11 @@ namespace Data.Gis.Services.Packager
                     string sPart1 = "";
                     // The comma position tells 2-digit from 3-digit degrees: "5530,000" has the
                     // comma at index 4, "03730,000" at index 5.
+                    if (s[3] == ',')
+                    {
+                        sPart1 = s.Substring(1, s.Length - 1);
+                        sPart2 = s.Substring(0, 1);
+                    }
                     if (s[4] == ',')
                     {
                         sPart1 = s.Substring(2, s.Length - 2);
@@ -665,6 +671,11 @@ namespace Data.Gis.Services.Packager
                     {
                         string sPart2 = s;
                         string sPart1 = "";
+                        if (s[3] == ',')
+                        {
+                            sPart1 = s.Substring(1, s.Length - 1);
+                            sPart2 = s.Substring(0, 1);
+                        }
                         if (s[4] == ',')
                         {
                             sPart1 = s.Substring(2, s.Length - 2);
