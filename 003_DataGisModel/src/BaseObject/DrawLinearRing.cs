@@ -130,7 +130,7 @@ namespace Data.Gis.Model.BaseObject
             bool c = false;
             for (int i = 0; i < Points.Count; i++)
             {
-                for (int j = i + 1; j < Points.Count-1; j++)
+                for (int j = i + 1; j < Points.Count && j == i + 1; j++)
                 {
                     if ((Points[i].Y <= p.Y && p.Y < Points[j].Y) ||
                         (Points[j].Y <= p.Y && p.Y < Points[i].Y))
