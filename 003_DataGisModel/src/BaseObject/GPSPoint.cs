@@ -827,7 +827,7 @@ namespace Data.Gis.Model.BaseObject
             if (h.Length > 2 && h[2].Trim() != "") m = double.Parse(h[2]) / 60.0;
             if (h.Length > 1 && h[1].Trim() != "") s = (double.Parse(h[1]) + m) / 60.0;
             if (double.TryParse(h[0], out d))
-                return d + s;
+                return h[0].Trim().StartsWith("-") ? d - s : d + s;
             // Unparseable degrees give NaN, and passing NaN into the point constructor skips the
             // degree and minute refresh.
             return double.NaN;
@@ -842,11 +842,11 @@ namespace Data.Gis.Model.BaseObject
             double res = 0;
             if (double.TryParse(s, out res))
             {
-                s = res.ToString("00.00");
+                s = Math.Abs(res).ToString("00.00");
                 double d = double.Parse(s.Substring(0, 2));
                 double m = double.Parse(s.Substring(3, 2));
                 m = m / 60;
-                return d + m;
+                return res < 0 ? -(d + m) : d + m;
             }
             else return 0;
         }
@@ -859,11 +859,11 @@ namespace Data.Gis.Model.BaseObject
             {
                 // Like the latitude parser, but with three degree digits: "037.30" gives 37 +
                 // 30/60 = 37.5. Text that cannot be parsed returns 0.
-                s = res.ToString("000.00");
+                s = Math.Abs(res).ToString("000.00");
                 double d = double.Parse(s.Substring(0, 3));
                 double m = double.Parse(s.Substring(4, 2));
                 m = m / 60;
-                return d + m;
+                return res < 0 ? -(d + m) : d + m;
             }
             else return 0;
         }
