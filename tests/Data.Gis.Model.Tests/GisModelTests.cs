@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Data.Gis.Model;
@@ -95,6 +96,22 @@ namespace Data.Gis.Model.Tests
 
             Assert.Equal(new[] { 0, 1 }, layers.Layers.Select(l => l.Order));
             Assert.Equal(55, layers.GetLayer(1).Extent.Top);
+        }
+
+        [Fact]
+        public void IsdmFireReadsCoordinatesInAnEnglishCulture()
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<fire fire_reg_num='12' dt_last='2024-06-01' lx_id='' dt_reg='2024-05-30' dt_liq='' lat='55.75' lon='37.61' />");
+
+            CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            ISDMFire fire;
+            try { fire = new ISDMFire("f1", doc.DocumentElement.Attributes, "t", "T", false, ProductType.Priravo, null); }
+            finally { Thread.CurrentThread.CurrentCulture = old; }
+
+            Assert.Equal(55.75, fire.Point.Latitude, 6);
+            Assert.Equal(37.61, fire.Point.Longitude, 6);
         }
 
         [Fact]

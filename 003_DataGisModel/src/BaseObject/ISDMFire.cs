@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using Data.Gis.Model.GeoObject.Converters.WellKnownBinary;
@@ -268,9 +269,9 @@ namespace Data.Gis.Model.BaseObject
             var DoubleLongitude = 0.00;
             var DoubleLatitude = 0.00;
             if (FireAtrib["lat"] != null)
-                Double.TryParse(FireAtrib["lat"].Value.Replace(".",","),out DoubleLatitude);
+                Double.TryParse(FireAtrib["lat"].Value.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out DoubleLatitude);
             if (FireAtrib["lon"] != null)
-                Double.TryParse(FireAtrib["lon"].Value.Replace(".", ","), out DoubleLongitude);
+                Double.TryParse(FireAtrib["lon"].Value.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out DoubleLongitude);
 
             Point = new GPSPoint(DoubleLatitude,DoubleLongitude); // gps координаты
  
@@ -300,7 +301,7 @@ namespace Data.Gis.Model.BaseObject
             }
             if (FireAtrib["pp_dist"] != null)
             {
-                Double.TryParse(FireAtrib["pp_dist"].Value.Replace(".", ","), out _udalenie);
+                Double.TryParse(FireAtrib["pp_dist"].Value.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out _udalenie);
             }
             DateTime dt_reg_dti;
             // The indexer result is not null-checked, so a missing dt_reg, dt_last or dt_liq
@@ -364,9 +365,15 @@ namespace Data.Gis.Model.BaseObject
                 lock(GeometryFromWKT.SyncRoot)
                 {
                     GeometryFromWKT.CoordinateOrientation = GeometryFromWKT.CoordOrientation.Reverse;
-                    // The cast throws if the WKT is not a multipolygon.
-                    Polygon = (MultiPolygon)GeometryFromWKT.Parse(FireAtrib["poly_wkt"].Value);
-                    GeometryFromWKT.CoordinateOrientation = GeometryFromWKT.CoordOrientation.Standart;
+                    try
+                    {
+                        // The cast throws if the WKT is not a multipolygon.
+                        Polygon = (MultiPolygon)GeometryFromWKT.Parse(FireAtrib["poly_wkt"].Value);
+                    }
+                    finally
+                    {
+                        GeometryFromWKT.CoordinateOrientation = GeometryFromWKT.CoordOrientation.Standart;
+                    }
                 }
                 
                 Polygon.ID = ID;

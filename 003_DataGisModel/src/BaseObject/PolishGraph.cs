@@ -148,9 +148,17 @@ namespace Data.Gis.Model.BaseObject
                     pp.RoadID = Int32.MaxValue - _countPolylinesWithoutID;
                 }
                 // CoordinateOrientation is static shared state. It must be set before Parse and
-                // set back to Standart after the vertex loop.
+                // set back to Standart afterwards, also when Parse throws.
                 GeometryFromWKT.CoordinateOrientation = GeometryFromWKT.CoordOrientation.Reverse;
-                LineString ls = (LineString)GeometryFromWKT.Parse(wkt);
+                LineString ls;
+                try
+                {
+                    ls = (LineString)GeometryFromWKT.Parse(wkt);
+                }
+                finally
+                {
+                    GeometryFromWKT.CoordinateOrientation = GeometryFromWKT.CoordOrientation.Standart;
+                }
 
                 for (int i = 0; i < ls.Vertices.Count; i++)
                 {
@@ -174,7 +182,6 @@ namespace Data.Gis.Model.BaseObject
                     
                     pp.Nodes.Add(gpsPnt);
                 }
-                GeometryFromWKT.CoordinateOrientation = GeometryFromWKT.CoordOrientation.Standart;
 
                 // A repeated RoadID throws ArgumentException.
                 Polylines.Add(pp.RoadID, pp);
