@@ -230,16 +230,29 @@ namespace Data.Gis.Model.BaseObject
         }
 
         /// <summary>
-        /// This is an ordinal, case-sensitive substring match against the whole section text.
+        /// This is an ordinal, case-sensitive whole-word match against the whole section text.
         /// </summary>
         private bool ContainsOsmRoadType(List<string> allOsmRoads, string needLine)
         {
             foreach (string osmRoad in allOsmRoads)
             {
-                if (needLine.Contains(osmRoad))
-                    return true;
+                int idx = needLine.IndexOf(osmRoad, StringComparison.Ordinal);
+                while (idx >= 0)
+                {
+                    int end = idx + osmRoad.Length;
+                    bool startOk = idx == 0 || !IsRoadNameChar(needLine[idx - 1]);
+                    bool endOk = end >= needLine.Length || !IsRoadNameChar(needLine[end]);
+                    if (startOk && endOk)
+                        return true;
+                    idx = needLine.IndexOf(osmRoad, idx + 1, StringComparison.Ordinal);
+                }
             }
             return false;
+        }
+
+        private static bool IsRoadNameChar(char c)
+        {
+            return char.IsLetterOrDigit(c) || c == '_';
         }
 
     }
