@@ -150,11 +150,11 @@ namespace Data.Gis.Model.BaseObject
         private void TimerTick(object sender)
         {
             // The clock advances before the check. Past MaxTime the timer stops with no events
-            // raised, and CurrentState remains Play.
+            // raised, and the player returns to the Stop state at MinTime.
             CurrentDateTime = CurrentDateTime.AddMilliseconds(1000);
             if (CurrentDateTime > MaxTime)
             {
-                _tmrThread.Change(-1, -1);
+                Stop();
                 return;
             }
 
