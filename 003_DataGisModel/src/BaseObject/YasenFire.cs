@@ -123,7 +123,7 @@ namespace Data.Gis.Model.BaseObject
             }
             // cKod 3 marks a liquidated fire; its last fix time doubles as the liquidation date.
             // cKod must be present and numeric or this throws.
-            if(int.Parse(row["cKod"].ToString()) == 3)
+            if(int.Parse(row["cKod"].ToString()) == 3 && row["tDateTime"] != DBNull.Value)
             {
                 DateLiquidation = Convert.ToDateTime(row["tDateTime"]);
             }
