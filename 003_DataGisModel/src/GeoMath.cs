@@ -163,10 +163,10 @@ namespace Data.Gis.Model
             var dLonCos = Math.Cos(dLon);
 
             // Central angle in radians, from the spherical form of the Vincenty distance formula.
-            var angle = Math.Atan(
+            var angle = Math.Atan2(
                 Math.Sqrt(Math.Pow(cosLat3*dLonSin, 2) +
                           Math.Pow((cosLat2*sinLat3) - (sinLat2*cosLat3*dLonCos), 2))
-                /
+                ,
                 ((sinLat2*sinLat3) + (cosLat2*cosLat3*dLonCos)));
 
             return angle;
@@ -950,7 +950,7 @@ namespace Data.Gis.Model
             );
 
             if (isShereTriangle)
-                square = Math.Abs(square)*EarthRadiusAverage*EarthRadiusAverage;
+                square = Math.Abs(square)*EarthRadiusAverage*EarthRadiusAverage*100;
             else
                 square = square/10000; // переводим в квадратные метры
 
@@ -1084,7 +1084,7 @@ namespace Data.Gis.Model
                 square += GetTriangleSquare(t, isShereTriangle);
 
             if (isShereTriangle)
-                square = Math.Abs(square)*EarthRadiusAverage*EarthRadiusAverage;
+                square = Math.Abs(square)*EarthRadiusAverage*EarthRadiusAverage*100;
             else
                 square = square/10000; // переводим в квадратные метры
 
@@ -1228,7 +1228,7 @@ namespace Data.Gis.Model
         {
             var vertices = new List<GPSPoint>();
             foreach (var v in Vertices)
-                vertices.Add(new GPSPoint( v.X, v.Y));
+                vertices.Add(new GPSPoint( v.Y, v.X));
             return GetPolygonFullSquare(vertices);
         }
 
@@ -1752,6 +1752,8 @@ namespace Data.Gis.Model
                     for (int m = 0; m < listToCheck[k].Count; m++)
                     {
                         points[m] = new PointF((float) listToCheck[k][m].Longitude, (float) listToCheck[k][m].Latitude);
+                        if (rect.Contains(points[m]))
+                            return true;
                     }
 
                     // для каждого сегмента линии проверяем пересечение со сторонами прямоугольника
@@ -1803,7 +1805,10 @@ namespace Data.Gis.Model
                         gpsPolyPoints.Add(new PointF((float)allpPoints[k].X, (float)allpPoints[k].Y));
                 }
 
-                // Only the four rectangle corners are tested against the polygon.
+                // Polygon vertices are tested against the rectangle, then the four rectangle corners against the polygon.
+                if (gpsPolyPoints.Any(pt => rect.Contains(pt)))
+                    return true;
+
                 if (PointInPolygon(gpsPolyPoints, rect.Location, false))
                     return true;
 
@@ -2324,9 +2329,11 @@ namespace Data.Gis.Model
                 var R = 6371000.0;
 
                 // Переводим географические координаты в сферические
+                point1 = new GPSPoint(point1.Latitude, point1.Longitude);
+                point2 = new GPSPoint(point2.Latitude, point2.Longitude);
+                point3 = new GPSPoint(point3.Latitude, point3.Longitude);
                 point1.Latitude = ((Math.PI / 2) - (((point1.Latitude) * Math.PI) / 180));
-                // Converts in place to colatitude and longitude + π. The caller's GPSPoint objects
-                // are modified.
+                // Converts local copies to colatitude and longitude + π.
                 point1.Longitude = Math.PI + (((point1.Longitude) * Math.PI) / 180);
                 point2.Latitude = ((Math.PI / 2) - (((point2.Latitude) * Math.PI) / 180));
                 point2.Longitude = Math.PI + (((point2.Longitude) * Math.PI) / 180);
@@ -2348,9 +2355,9 @@ namespace Data.Gis.Model
 
 
                 // sinA, sinB, sinC - стороны треугольника
-                var sinA = Math.Acos(1 - (Math.Sqrt(x1 - x2) + Math.Sqrt(y1 - y2) + Math.Sqrt(z1 - z2)) / 2);
-                var sinB = Math.Acos(1 - (Math.Sqrt(x2 - x3) + Math.Sqrt(y2 - y3) + Math.Sqrt(z2 - z3)) / 2);
-                var sinC = Math.Acos(1 - (Math.Sqrt(x1 - x3) + Math.Sqrt(y1 - y3) + Math.Sqrt(z1 - z3)) / 2);
+                var sinA = Math.Acos(1 - (Math.Pow(x1 - x2, 2) + Math.Pow(y1 - y2, 2) + Math.Pow(z1 - z2, 2)) / 2);
+                var sinB = Math.Acos(1 - (Math.Pow(x2 - x3, 2) + Math.Pow(y2 - y3, 2) + Math.Pow(z2 - z3, 2)) / 2);
+                var sinC = Math.Acos(1 - (Math.Pow(x1 - x3, 2) + Math.Pow(y1 - y3, 2) + Math.Pow(z1 - z3, 2)) / 2);
 
                 // Формула Герона
                 var p = (sinA + sinB + sinC) / 2;
@@ -2361,7 +2368,7 @@ namespace Data.Gis.Model
                 // Площадь сферического треугольника S = R * 4 * arctg(sqrt(tg(p)* tg(p - a)* tg(p - b) * tg(p - c)))
                 var res = p >= 0 ? 4 * Math.Atan(Math.Sqrt(p)) : 0;
 
-                return Math.Sqrt(R) * res;
+                return R * R * res;
             }
 
             private double Orientation(List<GPSPoint> points)
