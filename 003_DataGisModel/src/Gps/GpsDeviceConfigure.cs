@@ -170,7 +170,7 @@ namespace Data.Gis.Model.Gps
             if (gpsdev == null)
                 return false;
             // Which fields count depends on Type. ComPort compares Port case-insensitively plus
-            // Speed, and Port must be non-null. Bluetooth compares only the address. VirtualWcf
+            // Speed, and a null Port matches only a null Port. Bluetooth compares only the address. VirtualWcf
             // compares IP and port exactly. Bpla and any other type are equal whenever Type
             // matches.
             if (Type == gpsdev.Type)
@@ -178,7 +178,7 @@ namespace Data.Gis.Model.Gps
                 switch (Type)
                 {
                     case GpsSourceType.ComPort:
-                        if (Port.ToUpper() == gpsdev.Port.ToUpper() &&
+                        if (string.Equals(Port, gpsdev.Port, StringComparison.CurrentCultureIgnoreCase) &&
                             Speed == gpsdev.Speed)
                             return true;
                         return false;
@@ -254,7 +254,7 @@ namespace Data.Gis.Model.Gps
                         result = new XElement("device",
                                               new XAttribute("Type", Type.ToString()),
                                               new XAttribute("BluetoothAddress", BluetoothAddress),
-                                              new XAttribute("BluetoothPin", BluetoothPin),
+                                              new XAttribute("BluetoothPin", BluetoothPin ?? string.Empty),
                                               new XAttribute("ReconnectionTime", ReconnectionTime.ToString())
                             );
                         break;
@@ -267,7 +267,7 @@ namespace Data.Gis.Model.Gps
                     case GpsSourceType.VirtualWcf:
                         result = new XElement("device",
                                               new XAttribute("Type", Type.ToString()),
-                                              new XAttribute("IpAddress", IpAddress),
+                                              new XAttribute("IpAddress", IpAddress ?? string.Empty),
                                               new XAttribute("Port", port ?? string.Empty),
                                               new XAttribute("ReconnectionTime", ReconnectionTime.ToString())
                             );
