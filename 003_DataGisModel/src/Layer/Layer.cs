@@ -319,9 +319,10 @@ namespace Data.Gis.Model.Layer {
         /// <param name="newOrder">Новый порядок отрисовки</param>
         public void ChangeOrder(Layer layer, int newOrder) {
             lock(this) {
-                // Only handles moving to a higher order: layers between old+1 and newOrder drop by
-                // one. Moving down leaves other orders unchanged and can produce duplicates.
+                // Moving up: layers between old+1 and newOrder drop by one. Moving down: layers
+                // between newOrder and old-1 rise by one.
                 this.Layers.Where(l => l.Order > layer.Order && l.Order <= newOrder).Select(l => l.Order--).Count();
+                this.Layers.Where(l => l.Order < layer.Order && l.Order >= newOrder).Select(l => l.Order++).Count();
             }
             layer.Order = newOrder;
         }
