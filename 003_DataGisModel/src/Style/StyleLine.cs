@@ -178,9 +178,14 @@ namespace Data.Gis.Model.Style{
         /// <returns>Копия объекта</returns>
         public object Clone()
         {
-            // MinVisible and MaxVisible from the base Style are not carried into the copy, unlike
+            // MinVisible, MaxVisible and Enabled from the base Style are carried into the copy, as
             // in StylePoint and StylePolygon.
-            return new StyleLine(Color, Width, Transparent, LineDashStyle, StartCap, EndCap);
+            return new StyleLine(Color, Width, Transparent, LineDashStyle, StartCap, EndCap)
+                {
+                    MinVisible = MinVisible,
+                    MaxVisible = MaxVisible,
+                    Enabled = Enabled
+                };
         }
     }
 }
