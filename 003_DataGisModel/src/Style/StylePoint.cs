@@ -209,11 +209,10 @@ namespace Data.Gis.Model.Style{
         }
 
         /// <summary>
-        /// Only PointType, Color and Transparent are used; the VectorType and VectorSize arguments
-        /// are ignored and Circle with size 3 is always used.
+        /// Конструктор векторной точки без символа
         /// </summary>
         public StylePoint(PointType PointType, Color Color, int Transparent, VectorType VectorType, float VectorSize)
-            : this(PointType, null, Size.Empty, Color, Transparent, Data.Gis.Model.Style.VectorType.Окружность, 3.0f) { }
+            : this(PointType, null, Size.Empty, Color, Transparent, VectorType, VectorSize) { }
 
         /// <summary>
         /// Colour is fixed to White in this overload.
