@@ -115,6 +115,16 @@ namespace Data.Gis.Model.Tests
         }
 
         [Fact]
+        public void StyleSetKeepsLineWidthSelectionChangeThroughXml()
+        {
+            var style = new StyleSet { LineWidthSelectionChange = 2 };
+
+            StyleSet read = style.Obj2XmlStr().XmlStr2Obj<StyleSet>();
+
+            Assert.Equal(2f, read.LineWidthSelectionChange);
+        }
+
+        [Fact]
         public void TrackPlayerReplaysUpToTheLastPoint()
         {
             var start = new DateTime(2024, 6, 1, 12, 0, 0);

@@ -60,7 +60,7 @@ namespace Data.Gis.Model.Style
         [Category("3.Линия")]
         [PropertyOrder(11)]
         [Description("Расширение линии при выделении")]
-        [XmlIgnore]
+        [XmlElement]
         public Single LineWidthSelectionChange
         {
             get;
@@ -213,7 +213,7 @@ namespace Data.Gis.Model.Style
 
 
         /// <summary>
-        /// This overload does not set AdditionalLabel, so it stays null and Clone then fails on it.
+        /// This overload does not set AdditionalLabel, so it stays null.
         /// </summary>
         public StyleSet(StyleLine LineStyle, Single widLineChange, Color clrLineChange, int traspLineChange,
             StylePolygon PolygonStyle, Color clrPolygonChange, int traspPolygonChange,
@@ -265,8 +265,8 @@ namespace Data.Gis.Model.Style
 
 
         /// <summary>
-        /// Deep copy: every nested style is cloned, so the copy needs all seven nested styles set,
-        /// none null.
+        /// Deep copy: every nested style is cloned, so the copy needs the six other nested styles set,
+        /// none null; AdditionalLabel may be null.
         /// </summary>
         public object Clone()
         {
@@ -275,7 +275,8 @@ namespace Data.Gis.Model.Style
                 (StylePolygon)PolygonStyle.Clone(), this.PolygonColorSelectionChange,
                 this.PolygonTransparentSelectionChange, (StylePoint)PointStyle.Clone(), this.PointWidthSelectionChange,
                 this.PointColorSelectionChange, this.PointTransparentSelectionChange,
-                (LabelStyle)this.Label.Clone(), (LabelStyle)this.Hint.Clone(),(LabelStyle)this.AdditionalLabel.Clone());
+                (LabelStyle)this.Label.Clone(), (LabelStyle)this.Hint.Clone(),
+                this.AdditionalLabel == null ? null : (LabelStyle)this.AdditionalLabel.Clone());
         }
 
 
