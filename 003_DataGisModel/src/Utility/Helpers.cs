@@ -108,6 +108,8 @@ namespace Data.Gis.Model.Utility
         {
             reader.Read();    // Skip past root node which is a list
 
+            reader.MoveToContent();
+            bool isEmptyDictionary = reader.IsEmptyElement;
             reader.ReadStartElement("dictionary");    // <dictionary>
             while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
             {
@@ -121,7 +123,9 @@ namespace Data.Gis.Model.Utility
 
                 Add(key, value);
             }
-            reader.ReadEndElement();    // </dictionary>
+            if (!isEmptyDictionary)
+                reader.ReadEndElement();    // </dictionary>
+            reader.ReadEndElement();    // end of root node
         }
 
         public void WriteXml(System.Xml.XmlWriter writer)
@@ -134,7 +138,7 @@ namespace Data.Gis.Model.Utility
                 writer.WriteStartElement("item");    // <item>
                 // Only the ToString text of each key and value is stored.
                 writer.WriteElementString("key", key.ToString());
-                writer.WriteElementString("value", value.ToString());
+                writer.WriteElementString("value", value == null ? null : value.ToString());
                 writer.WriteEndElement();
                 // </item>
             }
