@@ -158,7 +158,7 @@ namespace Torsalin.Gis.Tile.Controls.ViewModel
                     // looked up by name among the fields just read from the file.
                     this.SelectedDbaseField = string.IsNullOrEmpty(srcTileConfig.LabelColumn) ? 
                         this.DbaseFields[0] :
-                        this.DbaseFields.FirstOrDefault(x => x.ColumnName == srcTileConfig.LabelColumn);
+                        (this.DbaseFields.FirstOrDefault(x => x.ColumnName == srcTileConfig.LabelColumn) ?? this.DbaseFields[0]);
                     var vStyle = lItemUi.Layer.Style as VectorStyle;
                     var vLabelStyle = (lItemUi.Label != null ? lItemUi.Label.Style : null) as LabelStyle;
                     if (vStyle != null)
