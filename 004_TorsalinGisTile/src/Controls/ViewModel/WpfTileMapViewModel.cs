@@ -762,10 +762,14 @@ namespace Torsalin.Gis.Tile.Controls.ViewModel
         /// <param name="name">Имя слоя для удаления</param>
         public void RemoveLayer(string name)
         {
-            // Only the list entry is removed; the layer stays in Map.Layers until the next Reload.
+            // The list entry and the layer on the map are both removed.
             LayerItemUi match = userStaticLayers.FirstOrDefault(x => x.Layer.Name == name);
             if (match != null)
+            {
                 userStaticLayers.Remove(match);
+                MapControl.Map.Layers.Remove(match.Layer);
+                MapControl.MouseInfoUpLayers.Remove(match.Layer);
+            }
             Refresh();
         }
         #endregion Публичные методы
@@ -806,9 +810,11 @@ namespace Torsalin.Gis.Tile.Controls.ViewModel
         }
         private void CheckUserLayerAdjustment(string name, bool isCheck)
         {
-            // No empty-string guard or null fallback here, unlike the other readers; an unchanged
-            // name is not found and nothing is saved.
-            var list = JsonConvert.DeserializeObject<List<UserLayerAdjustmentModel>>(gisAdjustmentInfo.UserLayerFiles);
+            // An unknown name is not found and nothing is saved.
+            if (String.IsNullOrEmpty(gisAdjustmentInfo.UserLayerFiles))
+                gisAdjustmentInfo.UserLayerFiles = @"[]";
+            var list = JsonConvert.DeserializeObject<List<UserLayerAdjustmentModel>>(gisAdjustmentInfo.UserLayerFiles) ??
+                   new List<UserLayerAdjustmentModel>();
             var match = list.FirstOrDefault(z => z.Name == name);
             if (match != null)
             {
