@@ -121,6 +121,23 @@ namespace Torsalin.Gis.Tile.Tests
         }
 
         [Fact]
+        public void ShapeSldStyleReader_GivesNoStyleForABrokenSld()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "tile-sld-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "areas.sld"), "<StyledLayerDescriptor><NamedLayer>");
+
+                Assert.Null(new ShapeSldStyleReader().GetStyleForShape(Path.Combine(dir, "areas.shp")));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void LayerHelper_PlacesLabelsByTheirAlignment()
         {
             var label = new Data.Gis.Model.Style.LabelStyle

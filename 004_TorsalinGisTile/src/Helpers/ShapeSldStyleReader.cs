@@ -96,7 +96,15 @@ namespace Torsalin.Gis.Tile.Helpers
         return;
 
 
-      var styleContent = XDocument.Load(pathToUserStyle);
+      XDocument styleContent;
+      try
+      {
+        styleContent = XDocument.Load(pathToUserStyle);
+      }
+      catch (System.Xml.XmlException)
+      {
+        return;
+      }
       var man = styleContent.Root;
       var namedLayer = man?.ElementByLocalName("NamedLayer");
       if (namedLayer == null)
