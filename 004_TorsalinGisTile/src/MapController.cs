@@ -817,9 +817,8 @@ namespace Torsalin.Gis.Tile
                     if (draw.NamedProperties.Where(w => w.Key == "КПО").Any())
                     {
                         var kpo = draw.NamedProperties.Where(w => w.Key == "КПО").FirstOrDefault();
-                        // kpo.Value.ToString() throws if the "КПО" property exists but its value
-                        // is null.
-                        var content = kpo.Value.ToString();
+                        // A null "КПО" value gives empty text, as for the feature fields above.
+                        var content = kpo.Value != null ? kpo.Value.ToString() : "";
                         var point = feature.Geometry.GetBoundingBox().GetCentroid();
                         int kpoInt;
                         // Values 1 to 5 pick a background colour. Any other integer gets
