@@ -88,6 +88,17 @@ namespace Torsalin.Gis.Tile.Tests
         }
 
         [Fact]
+        public void VectorStyleTheme_GivesTheDefaultForAnEmptyColumnValue()
+        {
+            var def = new VectorStyle();
+            var theme = new VectorStyleTheme("kind", def, new Dictionary<string, IStyle> { { "forest", new VectorStyle() } });
+            var feature = new Feature();
+            feature["kind"] = null;
+
+            Assert.Same(def, theme.GetStyle(feature));
+        }
+
+        [Fact]
         public void ShapeSldStyleReader_BuildsAThemeFromTheSldBesideTheShape()
         {
             var dir = Path.Combine(Path.GetTempPath(), "tile-sld-" + Guid.NewGuid().ToString("N"));

@@ -61,8 +61,10 @@ namespace Torsalin.Gis.Tile.Model
                 return DefaultStyle;
 
             // Matching is on the value's ToString text, e.g. an int 5 matches key "5". A null
-            // value in the field would throw here.
-            string lblColVal = feature[columnName].ToString();
+            // value in the field falls back to the default style.
+            string lblColVal = feature[columnName]?.ToString();
+            if (lblColVal == null)
+                return DefaultStyle;
             // Unknown values fall back to the default. Keys use the dictionary's own comparer,
             // which is case-sensitive unless the caller set another.
             if (!passedStyles.ContainsKey(lblColVal))
