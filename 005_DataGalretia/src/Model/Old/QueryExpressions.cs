@@ -262,7 +262,7 @@ namespace Data.Galretia.Model.Old
         /// </summary>
         private static Expression<Func<Fires, DateTime, string, IQueryable<Dinamika>>> LastDinamicsToDateTimeOrPreviousOneExpression =
             (f, toDate, method) => f.DinamikaKvartal.Select(din => din.Dinamika).Where(x => x.Fires.ID == f.ID
-                                                                                            && x.tDateTime.Date <= toDate).AsQueryable();
+                                                                                            && x.tDateTime.Date <= toDate).OrderByDescending(x => x.tDateTime).AsQueryable();
 
 
         [ReplacingExpressionAttribute(typeof(QueryExpressions), "LastDinamicToDateTimeExpression")]
@@ -436,7 +436,7 @@ namespace Data.Galretia.Model.Old
                                         ReplacingExpressionAttribute(typeof(QueryExpressions), "FiresExpression")]
         public static IQueryable<Fires> Fires(this YasenOldEntities q)
         {
-            return (IQueryable<Fires>)exec(q);
+            return FiresExpression.Compile().Invoke(q);
         }
         /// <summary>
         /// Projects each VFires row onto a new Fires holding only the listed scalar and reference
@@ -492,7 +492,7 @@ namespace Data.Galretia.Model.Old
                                         ReplacingExpressionAttribute(typeof(QueryExpressions), "NaletExpression")]
         public static IQueryable<Nalet> Nalets(this YasenOldEntities q)
         {
-            return (IQueryable<Nalet>)exec(q);
+            return NaletExpression.Compile().Invoke(q);
         }
 
         /// <summary>
@@ -623,13 +623,12 @@ namespace Data.Galretia.Model.Old
             return (IQueryable<Fires>)exec(q, date, title);
         }
         /// <summary>
-        /// Dinamika.First with a day filter takes the first record in the collection's own order,
-        /// not the latest, so the state checked depends on how the records were loaded.
+        /// The latest record on or before the day decides the state checked.
         /// </summary>
         private static readonly Expression<Func<IEnumerable<Fires>, DateTime, string, IQueryable<Fires>>> SelectFiresActiveAndNotLokForDateExpression =
                 (q, date, method) => q.AsQueryable().Where(fire =>
                 fire.FirstDinamicToDate(date).tDateTime.Date <= date.Date
-                && fire.Dinamika.First(x => x.tDateTime.Date <= date.Date).pState != (decimal)5);
+                && fire.Dinamika.OrderByDescending(x => x.tDateTime).First(x => x.tDateTime.Date <= date.Date).pState != (decimal)5);
 
 
         [Description("Выбрать пожары, обнаруженные в определенный день"),
@@ -782,9 +781,9 @@ namespace Data.Galretia.Model.Old
         /// </summary>
         private static readonly Expression<Func<IEnumerable<Fires>, DateTime, string, IQueryable<Fires>>> SelectFiresActiveOrLikidForDateExpression =
             (q, date, method) => q.AsQueryable().Where(fire =>
-                    fire.FirstDinamic().tDateTime.Date <= dateFirst
-                    && fire.LastDinamicToDateTime(dateLast).pState != 5
-                    && fire.LastDinamicToDateTime(dateLast).pState != 7);
+                    fire.FirstDinamic().tDateTime.Date <= date.Date.AddDays(1).AddMinutes(-1)
+                    && fire.LastDinamicToDateTime(date.Date.AddMinutes(-1)).pState != 5
+                    && fire.LastDinamicToDateTime(date.Date.AddMinutes(-1)).pState != 7);
 
         [Description("Выбрать пожары, активные или ликвидированные в определенный день"),
                                         ReplacingExpressionAttribute(typeof(QueryExpressions), "SelectFiresActiveOrLikidForDateClientExpression")]
@@ -1379,11 +1378,11 @@ namespace Data.Galretia.Model.Old
         /// Рассчитать выражение для расчета плановых людей на пожарах
         /// </summary>
         private static Expression<Func<IEnumerable<Fires>, DateTime, string, int?>> TotalPeoplePlanOnFiresToDateExpression =
-            (f, date, method) => f.Sum(fire => fire.TotalPeopleWorkedCountByCodesForDate(PeopleWorkedCountTypes.LesPojStaff, date));
+            (f, date, method) => f.Sum(fire => fire.LastDinamicToDateTime(date).TotalPeopleDeliveredCountByCodes(PeopleWorkedCountTypes.LesPojStaff));
 
         /// <summary>
-        /// The stored expression sums Working over the LesPojStaff codes, the same as the working
-        /// total above.
+        /// The stored expression sums Planned over the LesPojStaff codes on each fire's latest
+        /// record up to date.
         /// </summary>
         [Description("Количество по плану (по последней динамике) людей"),
                                         ReplacingExpressionAttribute(typeof(QueryExpressions), "TotalPeoplePlanOnFiresToDateExpression")]
@@ -2505,6 +2504,8 @@ namespace Data.Galretia.Model.Old
         /// The typed overload routes through the name "SelectWith" like the others. Its own cache
         /// entry and attribute depend on which overload's frame is found first.
         /// </summary>
+        [Description("Выбрать показатели"),
+        ReplacingExpressionAttribute(typeof(QueryExpressions), "SelectWithExpression")]
         public static IQueryable<object> SelectWith(this IQueryable<Fires> fires,
             params Expression<Func<Fires, object>>[] exps)
         {
@@ -2564,7 +2565,7 @@ namespace Data.Galretia.Model.Old
                                 exps.Select(exp =>
                                             ((exp.Parameters.FirstOrDefault() != null && exp.Parameters.FirstOrDefault().Type.GetGenericArguments().Any() &&
                                              exp.Parameters.FirstOrDefault().Type.GetGenericArguments().First() == typeof(Fires))
-                                                ? Expression.Convert(Expression.Invoke(exp, Expression.Call(typeof(Enumerable), "SelectMany", exp.Parameters.FirstOrDefault().Type.GetGenericArguments(), firesByLvo.Expression)), typeof(object))
+                                                ? Expression.Convert(Expression.Invoke(exp, Expression.Call(typeof(Enumerable), "SelectMany", new[] { typeof(IGrouping<Leshoz, Fires>), typeof(Fires) }, firesByLvo.Expression, Expression.Constant((Func<IGrouping<Leshoz, Fires>, IEnumerable<Fires>>)(g => g)))), typeof(object))
                                                 : Expression.Convert(Expression.Invoke(exp, exp.Parameters), typeof(object)))
                             )
                         ),
@@ -2894,8 +2895,7 @@ namespace Data.Galretia.Model.Old
                      .Count(din => din.pState != 5 && din.pState != 7);
 
         /// <summary>
-        /// A fire counts only when its first record time equals fireDate exactly, not just the same
-        /// day.
+        /// A fire counts when its first record falls on the calendar day of fireDate.
         /// </summary>
         private static readonly
             Expression
@@ -2904,7 +2904,7 @@ namespace Data.Galretia.Model.Old
             fireByLvo.AsQueryable()
                      .Select(fire => new { Fire = fire, Din = fire.LastDinamicToDateTimeExact(dateTimeIsCorrect(DateTime.Now)) })
                      .Select(t => new { t.Fire, t.Din, d = t.Fire.FirstDinamic() })
-                     .Count(t => t.d.tDateTime == fireDate && t.Din.pState != 5 && t.Din.pState != 7);
+                     .Count(t => t.d.tDateTime.Date == fireDate.Date && t.Din.pState != 5 && t.Din.pState != 7);
 
         private static readonly
             Expression<Func<IGrouping<Leshoz, Fires>, string, int>> FiresLokCountByLvoExpression =
@@ -2917,7 +2917,7 @@ namespace Data.Galretia.Model.Old
             fireByLvo.AsQueryable()
                      .Select(fire => new { Fire = fire, Din = fire.LastDinamicToDateTimeExact(dateTimeIsCorrect(DateTime.Now)) })
                      .Select(t => new { t.Fire, t.Din, d = t.Fire.FirstDinamic() })
-                     .Count(t => t.d.tDateTime == fireDate && t.Din.pState == 5);
+                     .Count(t => t.d.tDateTime.Date == fireDate.Date && t.Din.pState == 5);
 
         private static readonly
             Expression<Func<IGrouping<Leshoz, Fires>, string, int>> FiresLikCountByLvoExpression =
@@ -2930,7 +2930,7 @@ namespace Data.Galretia.Model.Old
             fireByLvo.AsQueryable()
                      .Select(fire => new { Fire = fire, Din = fire.LastDinamicToDateTimeExact(dateTimeIsCorrect(DateTime.Now)) })
                      .Select(t => new { t.Fire, t.Din, d = t.Fire.FirstDinamic() })
-                     .Count(t => t.d.tDateTime == fireDate && t.Din.pState == 7);
+                     .Count(t => t.d.tDateTime.Date == fireDate.Date && t.Din.pState == 7);
 
         [Description("Группировать по принадлежности"),
                                         ReplacingExpressionAttribute(typeof(QueryExpressions), "GroupFiresByPrinadExpression")]
@@ -3043,7 +3043,7 @@ namespace Data.Galretia.Model.Old
         /// Рассчитать выражение для расчета количества ликвидированных пожаров по лесничествам за ВЕСЬ ГОД
         /// </summary>
         private static readonly Expression<Func<IGrouping<Tuple<Leshoz, RNK>, Fires>, ObjectQuery<Fires>, string, int>> TotalFiresLiqidByLvoAndRnkExpression =
-            (fireByLvo, fires, method) => fireByLvo.AsQueryable().Where(fire => fire.LastDinamicToDateTimeExact(new DateTime(fire.FirstDinamic().tDateTime.Year, 12, 31, 23, 59, 59)).pState == 7)
+            (fireByLvo, fires, method) => fireByLvo.AsQueryable().Where(fire => fire.LastDinamicToDateTime(new DateTime(fire.FirstDinamic().tDateTime.Year, 12, 31, 23, 59, 59)).pState == 7)
                                                               .Select(fire => fire.ID).Count();
 
         [Description("Всего ликвидировано пожаров с начала года")]
@@ -3058,7 +3058,7 @@ namespace Data.Galretia.Model.Old
         /// Рассчитать выражение для расчета площади ликвидированных пожаров по лесничествам за ВЕСЬ ГОД
         /// </summary>
         private static readonly Expression<Func<IGrouping<Tuple<Leshoz, RNK>, Fires>, ObjectQuery<Fires>, string, decimal?>> TotalSquareLiqidByLvoAndRnkExpression =
-            (fireByLvo, fires, method) => fireByLvo.AsQueryable().Where(fire => fire.LastDinamicToDateTimeExact(new DateTime(fire.FirstDinamic().tDateTime.Year, 12, 31, 23, 59, 59)).pState == 7)
+            (fireByLvo, fires, method) => fireByLvo.AsQueryable().Where(fire => fire.LastDinamicToDateTime(new DateTime(fire.FirstDinamic().tDateTime.Year, 12, 31, 23, 59, 59)).pState == 7)
                                                               .Sum(fire => fire.LastDinamic().SquareLes);
 
         [Description("Лесная площадь ликвидированных пожаров с начала года")]
@@ -3077,7 +3077,7 @@ namespace Data.Galretia.Model.Old
                 <Func<IGrouping<Tuple<Leshoz, RNK>, Fires>, string, int>> TotalFiresActiveByLvoAndRnkExpression =
             (fireByLvo, method) => fireByLvo.AsQueryable().Where(
                 fire => fire.LastDinamicToDateTimeExact(dateTimeIsCorrect(DateTime.Now))
-                             .pState != 5 && fire.LastDinamicToDateTimeExact(DateTime.Now).pState != 7)
+                             .pState != 5 && fire.LastDinamicToDateTimeExact(dateTimeIsCorrect(DateTime.Now)).pState != 7)
                                                                .Select(fire => fire.ID).Count();
 
         [Description("Количество действующих пожаров")]
@@ -3093,7 +3093,7 @@ namespace Data.Galretia.Model.Old
         /// </summary>
         private static readonly Expression<Func<IGrouping<Tuple<Leshoz, RNK>, Fires>, string, decimal?>> TotalSquareActiveByLvoAndRnkExpression =
             (fireByLvo, method) => fireByLvo.AsQueryable().Where(fire => fire.LastDinamicToDateTimeExact(dateTimeIsCorrect(DateTime.Now))
-                                                              .pState != 5 && fire.LastDinamicToDateTimeExact(DateTime.Now).pState != 7)
+                                                              .pState != 5 && fire.LastDinamicToDateTimeExact(dateTimeIsCorrect(DateTime.Now)).pState != 7)
                                                               .Sum(fire => fire.LastDinamic().SquareLes);
 
         [Description("Лесная площадь действующих пожаров")]
