@@ -42,7 +42,7 @@ namespace Torsalin.VlcPlayer.Controls
             {
                 try
                 {
-                    var url = new Uri(cmbUrls.Text.Trim().Replace("@", "127.0.0.1"));
+                    var url = new Uri(cmbUrls.Text.Trim().Replace("://@", "://127.0.0.1"));
                     vlcManager.VlcManagerSettings.LastLocation = cmbUrls.Text.Trim();
                     // Exact duplicates are not added again to the recent list.
                     if (!vlcManager.VlcManagerSettings.LastUrls.Contains(vlcManager.VlcManagerSettings.LastLocation))
