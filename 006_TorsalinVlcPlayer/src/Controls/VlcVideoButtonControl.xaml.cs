@@ -338,7 +338,7 @@ namespace Torsalin.VlcPlayer.Controls
 
         private void SliderVolumeValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            this.Parent.Dispatcher.Invoke(new Action(() =>
+            this.Dispatcher.Invoke(new Action(() =>
             {
                 // The slider can raise ValueChanged during InitializeComponent, before AttachVlc
                 // sets the player.
