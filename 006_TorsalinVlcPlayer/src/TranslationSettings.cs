@@ -167,7 +167,13 @@ namespace Torsalin.VlcPlayer
                 return "";
             }
 
-            return ",dst=std{access=udp,mux=ts,dst=" + GetTranslateUri("udp") + "}";
+            string uri = GetTranslateUri("udp");
+            if (uri == null)
+            {
+                return "";
+            }
+
+            return ",dst=std{access=udp,mux=ts,dst=" + uri + "}";
         }
 
         private string GetHTTPTransProp()
@@ -177,7 +183,13 @@ namespace Torsalin.VlcPlayer
                 return "";
             }
 
-            return ",dst=std{access=http,mux=ts,dst=" + GetTranslateUri("http") + "}";
+            string uri = GetTranslateUri("http");
+            if (uri == null)
+            {
+                return "";
+            }
+
+            return ",dst=std{access=http,mux=ts,dst=" + uri + "}";
         }
 
         private string GetFileSaveProp()

@@ -43,7 +43,7 @@ namespace Torsalin.VlcPlayer.Tests
         {
             var settings = new TranslationSettings { UdpPath = "camera:1234" };
 
-            Assert.EndsWith("dst=std{access=udp,mux=ts,dst=}}", settings.Mrl);
+            Assert.EndsWith("duplicate{dst=display}", settings.Mrl);
         }
 
         [Fact]
