@@ -190,6 +190,7 @@ namespace Torsalin.VlcPlayer
                 VlcManagerSettings.LastPath = null;
             }
 
+            IsVideoTranslating = false;
             // Non-short-circuit "|" is used here, but both operands are plain values, so the
             // result is the same as with "||".
             if (VlcManagerSettings.TranslationSettings.AutoTranslating | needTranslate)
