@@ -942,7 +942,10 @@ namespace Torsalin.Updater.Loader
                 if (!_disposed && _md5CryptoService != null)
                     _md5CryptoService.Dispose();
                 _md5CryptoService = null;
-                _updaterClient.Close();
+                if (_updaterClient.State == CommunicationState.Faulted)
+                    _updaterClient.Abort();
+                else
+                    _updaterClient.Close();
             }
         }
 
