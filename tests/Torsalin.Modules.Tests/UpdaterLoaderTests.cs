@@ -44,5 +44,14 @@ namespace Torsalin.Modules.Tests
                 File.Delete(archive);
             }
         }
+
+        [Fact]
+        public void ConfigEditorRewritesATaskConfigThatStartsWithADeclaration()
+        {
+            var editor = new UpdaterConfigEditor("<?xml version=\"1.0\" encoding=\"utf-8\"?><task><parameter name=\"UpdateServer\" value=\"old-host\" /></task>");
+
+            Assert.Contains("value=\"new-host\"", editor.Configure("new-host", null, null, null, null));
+        }
+
     }
 }

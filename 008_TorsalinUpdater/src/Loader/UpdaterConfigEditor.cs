@@ -31,9 +31,9 @@ namespace Torsalin.Updater.Loader
                 _xmlDocument.XmlResolver = null;
                 _xmlDocument.LoadXml(configString);
 
-                // Only the first child counts as the root; a leading XML declaration or comment
-                // makes this null, and then no values are read at all.
-                var root=_xmlDocument.FirstChild as XmlElement;
+                // The document element counts as the root; a leading XML declaration or comment
+                // is skipped, and without a root element no values are read at all.
+                var root=_xmlDocument.DocumentElement;
                 if (root != null)
                 {
                     // Only direct "parameter" children of the root are read; if a name appears
@@ -92,7 +92,7 @@ namespace Torsalin.Updater.Loader
                     authServiceName = _authServiceName;
 
                 // Only parameters already in the document are updated; a missing one is not added.
-                var root = _xmlDocument.FirstChild as XmlElement;
+                var root = _xmlDocument.DocumentElement;
                 if (root != null)
                 {
                     XmlNodeList nodes = root.SelectNodes("parameter");
