@@ -26,6 +26,7 @@ namespace Torsalin.Updater
         public Dictionary<string, ObjectTypes> FilesToDelete
         {
             get { return _filesToDelete; }
+            private set { _filesToDelete = value; }
         } 
 
         /// <summary>
@@ -53,6 +54,7 @@ namespace Torsalin.Updater
         public Dictionary<string, ObjectTypes> NotReplaceFiles
         {
             get { return _notReplaceFiles; }
+            private set { _notReplaceFiles = value; }
         } 
 
         #region IDisposable

@@ -53,5 +53,18 @@ namespace Torsalin.Modules.Tests
             Assert.Contains("value=\"new-host\"", editor.Configure("new-host", null, null, null, null));
         }
 
+        [Fact]
+        public void UpdateAnswerBringsTheFilesToDeleteAndToKeep()
+        {
+            var converter = System.ServiceModel.Description.TypedMessageConverter.Create(typeof(Torsalin.Updater.UpdaterAnswer), "urn:updates");
+            var answer = new Torsalin.Updater.UpdaterAnswer { Version = "2.0.0.0", FileByteStream = new MemoryStream(new byte[] { 1 }) };
+            answer.FilesToDelete.Add("old.dll", Torsalin.Updater.ObjectTypes.File);
+            answer.NotReplaceFiles.Add("user.config", Torsalin.Updater.ObjectTypes.File);
+
+            var received = (Torsalin.Updater.UpdaterAnswer)converter.FromMessage(converter.ToMessage(answer));
+
+            Assert.Equal(Torsalin.Updater.ObjectTypes.File, received.FilesToDelete["old.dll"]);
+            Assert.Equal(Torsalin.Updater.ObjectTypes.File, received.NotReplaceFiles["user.config"]);
+        }
     }
 }
