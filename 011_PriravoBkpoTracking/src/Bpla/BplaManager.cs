@@ -207,6 +207,7 @@ namespace Priravo.Bkpo.Tracking.Bpla
             catch (Exception ex)
             {
                 log.Error(ex);
+                throw;
             }
         }
 
