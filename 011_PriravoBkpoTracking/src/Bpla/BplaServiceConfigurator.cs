@@ -90,7 +90,7 @@ namespace Priravo.Bkpo.Tracking.Bpla
             var service = target as BplaService;
             // With no devices the saved config is left unchanged, so removing every device is
             // never persisted.
-            if (service != null && service.BplaManager.NsuDevices != null && service.BplaManager.NsuDevices.Count > 0)
+            if (service != null && service.BplaManager != null && service.BplaManager.NsuDevices != null && service.BplaManager.NsuDevices.Count > 0)
             {
                 // Existing device nodes are cleared first so that each device is written exactly
                 // once.
