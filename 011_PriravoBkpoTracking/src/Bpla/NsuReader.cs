@@ -208,10 +208,9 @@ namespace Priravo.Bkpo.Tracking.Bpla
 
 									if (bplaAbonent == null)
 									{
-										// This return leaves WorkerThreadProc, so the thread stops
-										// receiving and sends no acknowledgement when the device
-										// has no matching abonent.
-										return;
+										// This exception is logged below and the acknowledgement is
+										// still sent when the device has no matching abonent.
+										throw new TorsalinException(string.Format("В конфигурации отсутсвует абонент для БПЛА '{0}'", bplaDevice.BplaVip));
 									}
 									if (bplaDevice != null)
 									{
@@ -349,6 +348,10 @@ namespace Priravo.Bkpo.Tracking.Bpla
 			}
 			catch (ThreadAbortException)
 			{
+			}
+			catch (Exception e)
+			{
+				this.log.Error(e);
 			}
 		}
 
