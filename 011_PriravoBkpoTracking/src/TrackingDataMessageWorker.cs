@@ -598,9 +598,15 @@ namespace Priravo.Bkpo.Tracking
 							lock (exchangeManager.MegaLocker)
 							{
 								exchangeManager.PauseTimer();
-								RC.Get<ITrackingSendQueue>().SendFlight(abonent, track, fromBPLA, res);
-								RC.Get<ITrackingSendQueue>().SendPoints(abonent, points, fromBPLA, res);
-								exchangeManager.ResumeTimer();
+								try
+								{
+									RC.Get<ITrackingSendQueue>().SendFlight(abonent, track, fromBPLA, res);
+									RC.Get<ITrackingSendQueue>().SendPoints(abonent, points, fromBPLA, res);
+								}
+								finally
+								{
+									exchangeManager.ResumeTimer();
+								}
 							}
 						}
 						break;
