@@ -62,8 +62,8 @@ namespace Priravo.Bkpo.Tracking
 
             List<gpsPoint> result = new List<gpsPoint>();
             
-            // Points are processed in time order, but the final-point check below uses the input
-            // order, so an unsorted input may append a point that is not the latest.
+            // Points are processed in time order, and the final-point check below uses the same
+            // order, so the appended point is the latest one.
             foreach (gpsPoint pnt in points.OrderBy(x=>x.dDate))
             {
                 gpsPoint filteredPoint = FilterPoint(pnt);
@@ -74,10 +74,10 @@ namespace Priravo.Bkpo.Tracking
             }
 
             // добавляем последнюю точку
-            if (points.Any() && !result.Contains(points.Last()))
+            if (points.Any() && !result.Contains(points.OrderBy(x=>x.dDate).Last()))
             {
                 // Contains compares references here unless gpsPoint overrides Equals.
-                result.Add(points.Last());
+                result.Add(points.OrderBy(x=>x.dDate).Last());
             }
 
             return result;

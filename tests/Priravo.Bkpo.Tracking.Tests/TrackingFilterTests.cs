@@ -29,5 +29,20 @@ namespace Priravo.Bkpo.Tracking.Tests
 
             Assert.Equal(new[] { "start", "far", "last" }, kept.Select(p => p.id).ToArray());
         }
+
+        [Fact]
+        public void UnsortedInputStillEndsWithTheLatestPoint()
+        {
+            var points = new List<gpsPoint>
+            {
+                Point("last", 55.0459, 30),
+                Point("start", 55.0, 0),
+                Point("far", 55.045, 20)
+            };
+
+            List<gpsPoint> kept = new TrackingFilter().FilterPoints(points);
+
+            Assert.Equal(new[] { "start", "far", "last" }, kept.Select(p => p.id).ToArray());
+        }
     }
 }
