@@ -8,6 +8,7 @@ namespace Priravo.Bkpo.Tracking
     using Data.Galretia.Model.Old;
     using Torsalin.Common.Environment;
     using Torsalin.Common.Logging;
+    using Torsalin.Common.Logging.Exceptions;
     using Torsalin.Common.Querying;
     using Torsalin.Interfaces.Environment;
     using Torsalin.Server.Services.Processing;
@@ -38,6 +39,8 @@ namespace Priravo.Bkpo.Tracking
         private Thread workerThread;
 
         private bool disposed = false;
+
+        private Logger log = new Logger(typeof(TrackingMSaver).Name);
 
         public TrackingMSaver(IProcessingCenter processingCenter)
         {
@@ -192,8 +195,14 @@ namespace Priravo.Bkpo.Tracking
                     {
                         throw;
                     }
-                    catch
+                    catch (MsgQueueException)
                     {
+                        // the branch is empty until the next points come
+                        continue;
+                    }
+                    catch (Exception ex)
+                    {
+                        log.Error(ex);
                         continue;
                     }
                 }
