@@ -331,15 +331,17 @@ namespace Priravo.Bkpo.Tracking
                     throw RC.Get<TrackingHelper>().CreateAndLogIE($"Для абонента '{trackingHelper.GetAbonent(abonentId).cVip}' уже запущен полет.");
                 }
 
-                gpsEvent eve = CreateEvent(abonentId, (autostart) ? "AutoStart" : "RouteStart", "", "");
+                object startSync = new object();
+                gpsEvent eve = null;
 
                 // The flight is created only once the start event reaches the Unchanged state,
                 // that is, after the event has been saved. Until then Track stays null and points
                 // are not forwarded as in-flight.
-                eve.ChangeTracker.ObjectStateChanging += (sender, e) =>
+                EventHandler<ObjectStateChangingEventArgs> onStarted = (sender, e) =>
                 {
                     if (e.NewState == ObjectState.Unchanged)
                     {
+                        lock (startSync) { }
                         log.Info($"In func start new track. Datetime: {DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss.fff")}, ThreadId={Thread.CurrentThread.ManagedThreadId}");
 
                         //Саоздание полета.
@@ -399,6 +401,11 @@ namespace Priravo.Bkpo.Tracking
                         }
                     }
                 };
+
+                lock (startSync)
+                {
+                    eve = CreateEvent(abonentId, (autostart) ? "AutoStart" : "RouteStart", "", "", null, onStarted);
+                }
             }
             catch (TorsalinException)
             {
