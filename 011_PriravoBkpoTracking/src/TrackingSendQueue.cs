@@ -203,7 +203,7 @@ namespace Priravo.Bkpo.Tracking
                                 if (packet != null && packet.Length > 0)
                                 {
                                     // Если пакет - последний, то флаг отправки над последним абонентам значит, что все пакеты пришли.
-                                    bool valueIsLastPackage = tempPointsToSend.Count - i <= SendNavigationByCount;
+                                    bool valueIsLastPackage = tempPointsToSend.Count == i && ReferenceEquals(packet, packets.Last(p => p != null && p.Length > 0));
                                     foreach (var destAbonent in destAbonents)
                                     {
                                         RC.Get<IDataExchangeManager>().BeginSend(localAbonentNumber, destAbonent, packet, this.SendCallback, groupId, allowFuture: valueIsLastPackage);
