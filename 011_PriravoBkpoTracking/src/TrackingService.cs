@@ -185,6 +185,14 @@ namespace Priravo.Bkpo.Tracking
                 {
                     IR.RC.Unregister<TrackingHelper>();
                 }
+                if (IR.RC.IsRegistered<Priravo.Server.Interfaces.IGpsSaver>())
+                {
+                    IR.RC.Unregister<Priravo.Server.Interfaces.IGpsSaver>();
+                }
+                if (IR.RC.IsRegistered<ITrackingSendQueue>())
+                {
+                    IR.RC.Unregister<ITrackingSendQueue>();
+                }
             }
             catch (Exception ex)
             {
