@@ -119,8 +119,10 @@ namespace Priravo.Controls.AbonentControls
 					// the label and the text box.
 					if (avtest.BranchType == Common.Model.PriravoBranchType.RST)
 					{
-						AbonentChannel abntchannel =
-							context.GetList<AbonentChannel>().Where(w => (w.idAbonent == abonenetId)).FirstOrDefault();
+						ChannelSub subChnlA =
+							context.GetList<ChannelSub>().Where(w => w.idChannel == "A").FirstOrDefault();
+						AbonentChannel abntchannel = subChnlA == null ? null :
+							context.GetList<AbonentChannel>().Where(w => (w.idAbonent == abonenetId) && (w.nSubChannel == subChnlA.id)).FirstOrDefault();
 						if (abntchannel != null)
 							dialogForm.ValueAdress = abntchannel.cOptions;
 					}
@@ -332,7 +334,7 @@ namespace Priravo.Controls.AbonentControls
 			
 			// Every row gets one ChannelInfoViewModel per channel, matched later by IdChannel
 			// against the channel id as a string.
-			foreach (var channel in HaveChannel)
+			foreach (var channel in HaveChannel ?? new List<ChannelInfo>())
 			{
 				foreach (SLAWithStatusViewModel item in this.DataContext as IList<SLAWithStatusViewModel>)
 				{
