@@ -130,7 +130,7 @@ namespace Priravo.Controls.AbonentControls
                             var viewmodelForChat = tabItem.DataContext as ChatTabViewModel;
                             // Looks for the sent message among the rows already shown, so only its
                             // status changes instead of a second row being added.
-                            ChatMessageViewModel oldobj = viewmodelForChat.DataMessage.OfType<ChatMessageViewModel>().Where(x => x.AllMessage.id == id_message).FirstOrDefault();
+                            ChatMessageViewModel oldobj = viewmodelForChat.DataMessage.OfType<ChatMessageViewModel>().Where(x => x.AllMessage != null && x.AllMessage.id == id_message).FirstOrDefault();
                             if (oldobj != null)
                             {
                                 oldobj.MessageStatus = "deliver";
@@ -142,7 +142,7 @@ namespace Priravo.Controls.AbonentControls
                                 // tab (openIfNotOpened is false) and then searched for again to
                                 // mark it delivered.
                                 MessageForAbonent(abonent, id_message, false);
-                                oldobj = viewmodelForChat.DataMessage.OfType<ChatMessageViewModel>().Where(x => x.AllMessage.id == id_message).FirstOrDefault();
+                                oldobj = viewmodelForChat.DataMessage.OfType<ChatMessageViewModel>().Where(x => x.AllMessage != null && x.AllMessage.id == id_message).FirstOrDefault();
                                 if (oldobj != null)
                                 {
                                     oldobj.MessageStatus = "deliver";
@@ -395,7 +395,7 @@ namespace Priravo.Controls.AbonentControls
                                 ObservableCollection<INotifyPropertyChanged> DataMessages = viewmodelForChat.DataMessage;
                                 // The same message id is never added twice, so repeated delivery
                                 // events leave one row.
-                                if (DataMessages.OfType<ChatMessageViewModel>().Where(x => x.AllMessage.id == lastMessage.id).FirstOrDefault() == null)
+                                if (DataMessages.OfType<ChatMessageViewModel>().Where(x => x.AllMessage != null && x.AllMessage.id == lastMessage.id).FirstOrDefault() == null)
                                 {
                                     DataMessages.Add(new ChatMessageViewModel()
                                     {
@@ -905,9 +905,9 @@ namespace Priravo.Controls.AbonentControls
                         MessageList.Add(msg);
                         filecontents.ForEach(x => msg.FileContent.Add(x));
                     }
-                    // A save failure is only logged, and queuing still runs with these ids.
+                    // A save failure is logged and shown, and nothing is queued.
                     try { context.SaveObject(MessageList); }
-                    catch (Exception ex) { RC.Get<ILog>().Error(ex, true); }
+                    catch (Exception ex) { RC.Get<ILog>().Error(ex, true); MessageBox.Show("Ошибка сохранения сообщения. Подробности в логе.", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error); return; }
 
                     // Формиирование очереди на передачу
                     try
