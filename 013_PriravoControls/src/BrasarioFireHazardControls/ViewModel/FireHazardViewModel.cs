@@ -180,7 +180,7 @@ namespace Priravo.Controls.BrasarioFireHazardControls.ViewModel
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return FireHazard.Id.GetHashCode();
         }
     }
 }
