@@ -235,8 +235,14 @@ namespace Priravo.Controls.DictionaryControls
         private void LoadSettings()
         {
             SettingsRepository settings;
-            // FileMode.Open throws if the file is missing, and this command does not catch that.
-            using (var file = new FileStream(GetPath(), FileMode.Open))
+            string path = GetPath();
+            // FileMode.Open throws if the file is missing, so a missing file is skipped first.
+            if (!File.Exists(path))
+            {
+                return;
+            }
+
+            using (var file = new FileStream(path, FileMode.Open))
             {
                 var xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof (SettingsRepository));
 
