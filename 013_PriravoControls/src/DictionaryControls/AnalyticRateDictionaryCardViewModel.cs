@@ -28,7 +28,7 @@ namespace Priravo.Controls.DictionaryControls
     /// <summary>
     /// Card view model for one daily AnalyticRate record. The center office, Okrug and LesPoj
     /// branches may edit; others only view. New records must have a region and a date not already
-    /// used.
+    /// used for that region.
     /// </summary>
     public class AnalyticRateDictionaryCardViewModel : ViewModelBase, IPersistable
     {
@@ -289,9 +289,9 @@ namespace Priravo.Controls.DictionaryControls
             if (AnalyticRate.ChangeTracker.State == ObjectState.Added)
             {
                 // Dates are compared by day, month and year, so the time of day is ignored. For
-                // example, 10:00 and 18:30 on the same day count as duplicates. The query does not
-                // filter by region, so one record per date blocks that date for every region.
-                if (context.GetList<AnalyticRate>(q => q.Where(x => x.Date.Day == AnalyticRate.Date.Day && x.Date.Month == AnalyticRate.Date.Month && x.Date.Year == AnalyticRate.Date.Year)).FirstOrDefault() != null)
+                // example, 10:00 and 18:30 on the same day count as duplicates. The query also
+                // filters by region, so each region may hold one record per date.
+                if (context.GetList<AnalyticRate>(q => q.Where(x => x.TerId == AnalyticRate.TerId && x.Date.Day == AnalyticRate.Date.Day && x.Date.Month == AnalyticRate.Date.Month && x.Date.Year == AnalyticRate.Date.Year)).FirstOrDefault() != null)
                 {
                     ErrorText = "Показатель за такую дату уже существует.";
                     return false;
