@@ -129,7 +129,7 @@ namespace Priravo.Controls.DictionaryControls
 
 								// Trims the trailing ';' when anything was collected; with neither
 								// code set, an empty string is sent.
-								if (!String.IsNullOrEmpty(year))
+								if (!String.IsNullOrEmpty(year) && year.EndsWith(";"))
 								{
 									year = year.Substring(0, year.Length - 1);
 								}
