@@ -220,9 +220,9 @@ namespace Priravo.Controls.DictionaryControls
             try
             {
                 ErrorMessage = "";
-                // Trim is called on the number before the emptiness check, so the number must not
-                // be null here.
-                if (String.IsNullOrEmpty(Dogovor.cNum.Trim()))
+                // A null number is treated as an empty number; otherwise the number is trimmed
+                // before the emptiness check.
+                if (String.IsNullOrEmpty((Dogovor.cNum ?? "").Trim()))
                 {
                     ErrorMessage = "Не указан номер договора";
                     return false;
