@@ -312,11 +312,13 @@ namespace Priravo.Controls.DictionaryControls
 			catch (UIException uiex)
 			{
 				ErrorMessage = uiex.UIMessage;
+				return false;
 			}
 			catch (Exception ex)
 			{
 				RC.Get<ILog>().Error(ex, true);
 				ErrorMessage = "Ошибка при сохранении списка стоимости 1 часа по видам работ. Подробности для программиста в логе.";
+				return false;
 			}
 
 			IsDirty = false;
@@ -431,8 +433,8 @@ namespace Priravo.Controls.DictionaryControls
 
 				var cc = RC.GetContext<YasenOldEntities>();
 
-				// Existing rows are loaded only in View mode. Every other mode starts with an
-				// empty list.
+				// Existing rows of the contract are loaded in every mode; for a new contract the
+				// list comes back empty.
 				if (editMode == CardEditMode.Preview)
 				{
 					VSCostByTypeList = new System.Collections.ObjectModel.ObservableCollection<VSCostByType>(
@@ -446,7 +448,8 @@ namespace Priravo.Controls.DictionaryControls
 				}
 				else
 				{
-					VSCostByTypeList = new System.Collections.ObjectModel.ObservableCollection<VSCostByType>();
+					VSCostByTypeList = new System.Collections.ObjectModel.ObservableCollection<VSCostByType>(
+						cc.GetList<VSCostByType>(q => q.Where(x => x.DogovorId == dogovorId)).ToList());
 				}
 
 				// Types are sorted by display name. Kinds of work are sorted by Id_vrem through

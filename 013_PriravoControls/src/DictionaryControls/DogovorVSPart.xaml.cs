@@ -231,8 +231,8 @@ namespace Priravo.Controls.DictionaryControls
 
                 var context = RC.GetContext<YasenOldEntities>();
 
-                // Existing aircraft are loaded only in view mode; in every other mode the list
-                // starts empty.
+                // Existing aircraft of the contract are loaded in every mode; for a new contract
+                // the list comes back empty.
                 if (editMode == CardEditMode.Preview)
                 {
                     VSList =
@@ -248,7 +248,9 @@ namespace Priravo.Controls.DictionaryControls
                 }
                 else
                 {
-                    VSList = new ObservableCollection<VS>();
+                    VSList =
+                        new ObservableCollection
+                            <VS>(context.GetList<VS>(q => q.Where(x => x.id_Dogovor == dogovorId)).ToList());
                 }
 
                 //Получаем все марки В/С
@@ -528,11 +530,13 @@ namespace Priravo.Controls.DictionaryControls
             catch (UIException ex)
             {
                 ErrorMessage = ex.UIMessage;
+                return false;
             }
             catch (Exception ex)
             {
                 RC.Get<ILog>().Error(ex, true);
                 ErrorMessage = "Ошибка при сохранении списка воздушных судов. Подробности для программиста в логе.";
+                return false;
             }
 
             IsDirty = false;
