@@ -85,9 +85,9 @@ namespace Priravo.Controls.DictionaryControls
             }
             catch
             {
-                // If anything fails, the page is marked clean, so a failed notification never
-                // leaves a dirty flag behind.
-                this.IsDirty = false;
+                // If the notification fails, the page keeps the requested dirty state, so pending
+                // edits stay marked.
+                this.IsDirty = value;
             }
         }
         #endregion //Вспомогательные методы

@@ -76,7 +76,7 @@ namespace Priravo.Controls.DictionaryControls
 		}
 
 		/// <summary>
-		/// Any failure while raising the change notification resets IsDirty to false.
+		/// Any failure while raising the change notification keeps the requested IsDirty.
 		/// </summary>
 		private void ChangeIsDirty(bool value)
 		{
@@ -90,7 +90,7 @@ namespace Priravo.Controls.DictionaryControls
 			}
 			catch
 			{
-				this.IsDirty = false;
+				this.IsDirty = value;
 			}
 		}
 

@@ -73,9 +73,9 @@ namespace Priravo.Controls.DictionaryControls
             }
             catch
             {
-                // Any failure in the notification resets the page to not dirty, even when the
-                // requested value was true.
-                IsDirty = false;
+                // A failure in the notification keeps the requested value, so pending edits
+                // stay marked as dirty.
+                IsDirty = value;
             }
         }
     }

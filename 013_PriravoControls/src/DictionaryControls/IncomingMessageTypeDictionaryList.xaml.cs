@@ -57,7 +57,7 @@ namespace Priravo.Controls.DictionaryControls
             }
             catch
             {
-                IsDirty = false;
+                IsDirty = value;
             }
         }
         #endregion

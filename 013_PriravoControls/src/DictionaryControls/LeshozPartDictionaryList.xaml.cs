@@ -67,9 +67,8 @@ namespace Priravo.Controls.DictionaryControls
 			}
 			catch
 			{
-				// If setting the flag or notifying the monitor throws, the page is marked clean
-				// again.
-				this.IsDirty = false;
+				// If notifying the monitor throws, the page keeps the requested dirty state.
+				this.IsDirty = value;
 			}
 		}
 

@@ -38,7 +38,7 @@ namespace Priravo.Controls.DictionaryControls
 
         private void ChangeIsDirty(bool value)
         {
-            // Any exception while notifying resets the page to not dirty instead of propagating
+            // Any exception while notifying keeps the requested dirty state instead of propagating
             // into the view model.
             try
             {
@@ -49,7 +49,7 @@ namespace Priravo.Controls.DictionaryControls
             }
             catch
             {
-                IsDirty = false;
+                IsDirty = value;
             }
         }
 
