@@ -32,6 +32,7 @@ namespace Priravo.Controls.DictionaryControls
         private Visibility editorButtonsVisibility;
         private bool isReadOnly;
         private bool isEdited = true;
+        private readonly HashSet<string> createdDinLSIds = new HashSet<string>();
         #endregion
 
         #region Public Properties
@@ -270,8 +271,7 @@ namespace Priravo.Controls.DictionaryControls
             do
             {
                 newDinLS = context.New<Data.Galretia.Model.Old.DinLS>();
-                // The generated id keeps its length but its first two characters become "**". Save
-                // treats that prefix as the mark of a history record created in this session. A
+                // The generated id keeps its length but its first two characters become "**". A
                 // generated id that already exists is regenerated until none matches.
                 newDinLS.id = newDinLS.id.Remove(0, 2);
                 newDinLS.id = newDinLS.id.Insert(0, "**");
@@ -282,6 +282,7 @@ namespace Priravo.Controls.DictionaryControls
             // The creation time of the history record is the moment the card created it, not the
             // save time.
             newDinLS.dDate = DateTime.Now;
+            createdDinLSIds.Add(newDinLS.id);
             return newDinLS;
 
         }
@@ -309,10 +310,9 @@ namespace Priravo.Controls.DictionaryControls
                     // overwriting the current one, so the old entry stays as history.
                     if (oldLS.DinLS1.id_dolg != LS.DinLS1.id_dolg || oldLS.DinLS1.alo_bzo != LS.DinLS1.alo_bzo)
                     {
-                        // A current record whose id starts with "**" was created in this session
-                        // and is still unsaved, so it is edited in place rather than duplicated
-                        // again.
-                        if (!LS.DinLS1.id.StartsWith("**"))
+                        // A current record that this card created in this session is edited in
+                        // place rather than duplicated again.
+                        if (!createdDinLSIds.Contains(LS.DinLS1.id))
                         {
                             var newDinLS = CreateDinLS(context);
 
