@@ -44,7 +44,7 @@ namespace Priravo.Controls.DictionaryControls
                 // Listeners hear of the change with this page as the updated persistable.
                 if (monitor != null) monitor.Notify<IPersistable>(EntityMonitorEvent.Updated, this);
             }
-            catch { IsDirty = false; }
+            catch { IsDirty = value; }
         }
 
         private void Cell_MouseDoubleClick(object sender, MouseButtonEventArgs e)
