@@ -402,11 +402,13 @@ namespace Priravo.Controls.DictionaryControls
 			catch (UIException e)
 			{
 				this.ErrorMessage = e.UIMessage;
+				return false;
 			}
 			catch (Exception e)
 			{
 				this.ErrorMessage = "Ошибка при сохранении. Подробности для программиста в логе.";
 				RC.Get<ILog>().Error(e, true);
+				return false;
 			}
 
 			return true;
