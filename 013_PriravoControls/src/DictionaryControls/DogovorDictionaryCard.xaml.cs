@@ -826,6 +826,10 @@ namespace Priravo.Controls.DictionaryControls
                             Dogovor.VSCostByType.Add(x);
                         });
                     }
+                    // Emptied once the rows are back in the collections, so a retry after a
+                    // failed save does not add them a second time.
+                    deletedVSList.Clear();
+                    deletedVSCostList.Clear();
                 });
 
                 // A parent that is itself Unchanged is forced to Modified when any aircraft or
@@ -845,8 +849,7 @@ namespace Priravo.Controls.DictionaryControls
                 ar.AsyncWaitHandle.WaitOne();
                 context.SaveObjectEnd(ar);
 
-                // AfterSave runs only after a completed save, so the pending delete lists are
-                // cleared only once the deletes have been written.
+                // AfterSave runs only after a completed save and reloads the written state.
                 AfterSave(context);
                 return true;
             }

@@ -393,6 +393,9 @@ namespace Priravo.Controls.DictionaryControls
 							x.MarkAsDeleted();
 							this.LS.DinLS.Add(x);
 						});
+						// Emptied once the rows are back in LS.DinLS, so a retry after a failed
+						// save does not add them a second time.
+						this.deletedDinLSList.Clear();
 					}
 
 					context.SaveObject(this.LS);

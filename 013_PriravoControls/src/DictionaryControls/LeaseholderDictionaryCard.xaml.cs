@@ -950,7 +950,7 @@ namespace Priravo.Controls.DictionaryControls
         /// Returns false with ErrorMessage set on the first rule broken; the rules run in the order
         /// name, duplicate name and year for new records, forestry rows, lease types, duplicate
         /// types, duplicate forestry rows, then year matches. When an exception is caught the
-        /// message is set but true is still returned.
+        /// message is set and false is returned.
         /// </summary>
         private bool ValidateSave(IClientContext context)
         {
@@ -1061,11 +1061,13 @@ namespace Priravo.Controls.DictionaryControls
             catch (UIException uiex)
             {
                 this.ErrorMessage = uiex.UIMessage;
+                return false;
             }
             catch (Exception ex)
             {
                 this.ErrorMessage = "Ошибка при валидации объекта. Подробности для программиста в логе.";
                 RC.Get<ILog>().Error(ex, true);
+                return false;
             }
 
             return true;
@@ -1102,7 +1104,8 @@ namespace Priravo.Controls.DictionaryControls
                 // were only added in this session were never queued and just vanish.
                 if (deletedList.Count > 0)
                 {
-                    deletedList.ForEach((x) => { (x).MarkAsDeleted(); this.Leaseholder.LeaseholderLeaseType.Add(x); });
+                    this.Dispatcher.Invoke((Action)(() =>
+                        deletedList.ForEach((x) => { (x).MarkAsDeleted(); this.Leaseholder.LeaseholderLeaseType.Add(x); })));
                 }
                 
                 foreach (LeaseholderLeshoz leaseholderLeshoz in deletedLeshozList)
@@ -1117,6 +1120,9 @@ namespace Priravo.Controls.DictionaryControls
                     }));
                 }
 
+                deletedList.Clear();
+                deletedLeshozList.Clear();
+
                 // Navigation references are cleared and only the key values kept, so the save
                 // sends ids rather than the attached Leshoz objects; those objects have change
                 // tracking switched off and their names may carry a year suffix added for display.
@@ -1126,9 +1132,9 @@ namespace Priravo.Controls.DictionaryControls
                     leaseholderLeshoz.Leshoz = null;
                     leaseholderLeshoz.LeshozId = id;
 
-                    // The district id is taken only from Leshoz1; a row whose Leshoz1 is null ends
-                    // up with LesvoId null even if LesvoId was set before.
-                    Guid? id1 = (leaseholderLeshoz.Leshoz1 == null ? (Guid?)null : leaseholderLeshoz.Leshoz1.LeshozId);
+                    // The district id is taken from Leshoz1; a row whose Leshoz1 is null keeps its
+                    // current LesvoId.
+                    Guid? id1 = (leaseholderLeshoz.Leshoz1 == null ? leaseholderLeshoz.LesvoId : leaseholderLeshoz.Leshoz1.LeshozId);
                     leaseholderLeshoz.Leshoz1 = null;
                     leaseholderLeshoz.LesvoId = id1;
                 }
@@ -1162,9 +1168,8 @@ namespace Priravo.Controls.DictionaryControls
         {
             try
             {
-                // The delete queues are emptied only after a successful save; if the save throws
-                // they stay filled and the same rows are marked deleted and re-added again on the
-                // next attempt.
+                // The delete queues are emptied once their rows are back in the collections, and
+                // again here after a successful save.
                 deletedList.Clear();
                 deletedLeshozList.Clear();
 

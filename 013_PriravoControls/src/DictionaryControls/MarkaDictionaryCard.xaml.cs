@@ -559,6 +559,9 @@ namespace Priravo.Controls.DictionaryControls
                             x.MarkAsDeleted();
                             Marka.StavkaNalet.Add(x);
                         });
+                        // Emptied once the rows are back in StavkaNalet, so a retry after a
+                        // failed save does not add them a second time.
+                        deletedList.Clear();
                     }
 
                     context.SaveObject(Marka);
