@@ -650,11 +650,10 @@ namespace Priravo.Controls.DictionaryControls {
 
                 if (changedCodeList != null && changedCodeList.Count > 0)
                 {
-                    // The code reassignment is queued on the dispatcher and runs after SaveAll has
-                    // already returned true and AfterSave has run. An error inside this block is
-                    // therefore not caught by the handlers below and is not reported through
-                    // ErrorMessage.
-                    Dispatcher.BeginInvoke((Action)(() =>
+                    // The code reassignment runs on the dispatcher and finishes before AfterSave
+                    // runs. An error inside this block is caught by the handlers below and is
+                    // reported through ErrorMessage.
+                    Dispatcher.Invoke((Action)(() =>
                     {
                         // Each changed sub-district gets a fresh code from consecutive values
                         // starting at 27, so no new code can clash with a code another changed row
@@ -740,7 +739,7 @@ namespace Priravo.Controls.DictionaryControls {
                         {
                             lesh.ChangeTracker.ChangeTrackingEnabled = true;
                             lesh.ChangeTracker.State = ObjectState.Unchanged;
-                            lesh.ChangeTracker.ChangeTrackingEnabled = false;
+                            lesh.ChangeTracker.ChangeTrackingEnabled = true;
                         }
 
                         // The base codes are reloaded from the database after the second save, so
