@@ -614,7 +614,7 @@ namespace Priravo.Controls.DictionaryControls
                 // Оставляем только уч. лесничества из выбраного лесничества
                 LesvoList = allLeshozList.
                             Where(x => x.cod_leshoz == leshoz.cod_leshoz
-                            && x.cod_lesvo != "00" && x.ParentPrinad == leshoz.Prinad).
+                            && x.cod_lesvo != "00" && (!x.ParentPrinad.HasValue || x.ParentPrinad == leshoz.Prinad)).
                             OrderBy(x => x.name_lesh).
                             ToList();
                 RaisePropertyChanged("LesvoList");
