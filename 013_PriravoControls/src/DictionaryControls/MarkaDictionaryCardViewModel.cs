@@ -161,14 +161,16 @@ namespace Priravo.Controls.DictionaryControls
                     // save acts on the context's own copy.
                     Marka = context.GetList<Marka>(q => q.Include("StavkaNalet").Where(x => x.id_marka == marka.id_marka)).FirstOrDefault();
 
-                    // The class and group lists are filled only in edit mode. In add mode they
-                    // stay null, so those choices have no items to bind to.
+                    // The class and group lists are filled in both edit and add mode, so those
+                    // choices always have items to bind to.
                     FillClassList();
                     FillGruppaList();
                 }
                 else
                 {
                     Title = "Добавление записи";
+                    FillClassList();
+                    FillGruppaList();
                     // A new model is created through the context so that it is tracked for the
                     // later save.
                     Marka = context.New<Marka>();
