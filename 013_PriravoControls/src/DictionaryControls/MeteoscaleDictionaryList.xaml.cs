@@ -33,7 +33,7 @@ namespace Priravo.Controls.DictionaryControls
 
         /// <summary>
         /// Sets the dirty flag and notifies the entity monitor of a save event; if either step
-        /// throws, the page is reported clean.
+        /// throws, the page keeps the requested dirty state.
         /// </summary>
         private void ChangeIsDirty(bool value)
         {
@@ -46,7 +46,7 @@ namespace Priravo.Controls.DictionaryControls
             }
             catch
             {
-                IsDirty = false;
+                IsDirty = value;
             }
 
         }
