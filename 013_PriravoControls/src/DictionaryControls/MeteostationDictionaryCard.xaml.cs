@@ -85,9 +85,10 @@ namespace Priravo.Controls.DictionaryControls
                 if (entityMonitor != null)
                     entityMonitor.Notify<IPersistable>(EntityMonitorEvent.Save, this);
             }
-            catch
+            catch (Exception ex)
             {
-                IsDirty = false;
+                IsDirty = value;
+                System.Diagnostics.Trace.TraceError(ex.ToString());
             }
 
         }
