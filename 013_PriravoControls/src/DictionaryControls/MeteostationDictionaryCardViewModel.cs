@@ -180,20 +180,22 @@ namespace Priravo.Controls.DictionaryControls
                 }
 
                 // currentTer comes from LoadData and is null when no territory matched the year.
-                // In that case this line throws, the general catch below handles it, and the
-                // station has already been saved.
-                MeteostationTer metTer = new MeteostationTer()
+                // In that case no territory link is written.
+                if (currentTer != null)
                 {
-                    MeteostationTerId = Guid.NewGuid(),
-                    MeteostationId = Meteostation.MeteostationId,
-                    TerId = currentTer.TerId
-                };
+                    MeteostationTer metTer = new MeteostationTer()
+                    {
+                        MeteostationTerId = Guid.NewGuid(),
+                        MeteostationId = Meteostation.MeteostationId,
+                        TerId = currentTer.TerId
+                    };
 
-                // The territory link is added only if no link for this station and territory
-                // exists, so saving again does not duplicate it.
-                if(context.GetList<MeteostationTer>(t => t.Where(p => p.MeteostationId == metTer.MeteostationId && p.TerId == metTer.TerId)).FirstOrDefault() == null)
-                {
-                    context.SaveObject(metTer);
+                    // The territory link is added only if no link for this station and territory
+                    // exists, so saving again does not duplicate it.
+                    if(context.GetList<MeteostationTer>(t => t.Where(p => p.MeteostationId == metTer.MeteostationId && p.TerId == metTer.TerId)).FirstOrDefault() == null)
+                    {
+                        context.SaveObject(metTer);
+                    }
                 }
 
                 // All deletions run before all inserts. An old link and its new replacement for
