@@ -118,12 +118,14 @@ namespace Priravo.Controls.DictionaryControls
             CoordinateFormat = GetFormatsDegreeFromCoordinatesFormat(coordinateFormat);
 
             LoadData(okatok, territoryCode, okrugCode, RnkId, mode);
+            if (Okatok == null)
+                return;
 
             // Распространяем изменения в VM на поведение контрола IsDirty
             SignObservableChangeIsDirty(Okatok, changeIsDirty);
 
-            // The result is ignored here; the call only sets ErrorText. If loading failed and
-            // Okatok is still null, this line throws.
+            // The result is ignored here; the call only sets ErrorText. A load that left
+            // Okatok null has already returned above.
             ValidateSave();
         }
 
