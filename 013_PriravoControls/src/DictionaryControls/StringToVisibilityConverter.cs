@@ -18,7 +18,10 @@ namespace Priravo.Controls.DictionaryControls
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            var firstOrDefault = (values[1] as DictionaryItem).Items.SelectMany(items => items.Items, (items, it) => new { items, it }).Where(a => a.it.Data == values[0].ToString()).Select(a => a.it).ToList();
+            var dictionaryItem = values[1] as DictionaryItem;
+            if (dictionaryItem == null || values[0] == null)
+                return Visibility.Collapsed;
+            var firstOrDefault = dictionaryItem.Items.SelectMany(items => items.Items, (items, it) => new { items, it }).Where(a => a.it.Data == values[0].ToString()).Select(a => a.it).ToList();
             if (firstOrDefault == null || firstOrDefault.Count() == 0)
                 return Visibility.Collapsed;
 
