@@ -79,6 +79,7 @@ namespace Priravo.Controls.DictionaryControls
 					if (!String.IsNullOrEmpty(okrugCode))
 					{
 						FillSubjects();
+						RaisePropertyChanged("SubjectList");
 					}
 				}
 			}
@@ -287,6 +288,7 @@ namespace Priravo.Controls.DictionaryControls
 				{
 					Title = "Добавление записи";
 					Territory = context.New<Ter>();
+					Territory.Year = (short)currentYear;
 					// The year field is shown only for a new record, so the year of an existing
 					// record stays fixed.
 					yearFieldVisibility = Visibility.Visible;
