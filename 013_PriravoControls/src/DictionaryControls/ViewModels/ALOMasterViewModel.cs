@@ -338,8 +338,8 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             //Запускаем заполнение в отдельном потоке
             WaitContainerVisibility = Visibility.Visible;
             // LoadData runs off the UI thread. Its error message boxes and the callback therefore
-            // run off the dispatcher too. WaitContainerVisibility is hidden again only in
-            // FillAloDataCallback's finally block.
+            // run off the dispatcher too. WaitContainerVisibility is hidden again in
+            // FillAloDataCallback's finally block, or in LoadData when no query is started.
             Task.Factory.StartNew(LoadData);
         }   
         
@@ -354,7 +354,8 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 if (context == null)
                 {
                     // If there is no context, the method returns without a callback, so the wait
-                    // indicator set by UpdateData stays visible.
+                    // indicator set by UpdateData is hidden here.
+                    WaitContainerVisibility = Visibility.Hidden;
                     return;
                 }
                 //Загружаем данные
@@ -377,10 +378,12 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             }
             catch (UIException ex)
             {
+                WaitContainerVisibility = Visibility.Hidden;
                 MessageBox.Show(ex.UIMessage, "Ошибка получения списка авиабаз.", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             catch (Exception ex)
             {
+                WaitContainerVisibility = Visibility.Hidden;
                 MessageBox.Show("Ошибка при отображении списка авиабаз. Подробности в логе.", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
                 RC.Get<ILog>().Error(ex, true);
             }
