@@ -235,9 +235,10 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 // removed locally only after SaveObjectEnd returns without throwing.
                 begingResult.AsyncWaitHandle.WaitOne();
                 clientContext.SaveObjectEnd(begingResult);
-                // Items are removed from the same list the grid shows, then the list change is
+                // Items are removed from the list the grid shows, then a new list instance is
                 // raised so the grid refreshes.
                 incMessageTypeList.ForEach(x => { IncomingMessageTypeList.Remove(x); });
+                incomingMessageTypeList = new List<IncomingMessageType>(incomingMessageTypeList);
                 RaisePropertyChanged("IncomingMessageTypeList");
             }
             catch (UIException uiEx)
@@ -299,6 +300,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 }
                 // The replaced row moves to the end of the list instead of keeping its position.
                 IncomingMessageTypeList.Add(incMesType);
+                incomingMessageTypeList = new List<IncomingMessageType>(incomingMessageTypeList);
                 RaisePropertyChanged("IncomingMessageTypeList");
             }
             changeIsDirty?.Invoke(false);
@@ -327,9 +329,9 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 RaisePropertyChanged("IncomingMessageTypeList");
                 if (incomingMessageTypeList.Any())
                 {
-                    // Every loaded row becomes selected, which enables the commands that need a
+                    // The first loaded row becomes selected, which enables the commands that need a
                     // selection. On an empty result the earlier selection remains.
-                    SelectedItems = incomingMessageTypeList;
+                    SelectedItems = incomingMessageTypeList.Take(1).ToList();
                 }
                 RaisePropertyChanged("SelectedItems");
                 RaisePropertyChanged("SelectedItem");

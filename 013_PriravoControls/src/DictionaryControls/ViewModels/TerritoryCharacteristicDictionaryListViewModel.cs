@@ -398,8 +398,8 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 UpdateYearDictionary();
                 SetSelectedYear();
 
-                // Selects every visible row after a refresh.
-                SelectedItems = TerritoryFilteredList;
+                // Selects the first visible row after a refresh.
+                SelectedItems = TerritoryFilteredList.Take(1).ToList();
             }
             catch (UIException e)
             {
