@@ -310,12 +310,20 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     }));
                 }
                 var lList = lsList.Select(s => s.Leaseholder).ToList();
-                IAsyncResult saveResult = context.SaveObjectBegin(lList, null, null);
                 // Waiting on the handle makes the delete synchronous, so rows leave the lists only
                 // after SaveObjectEnd returns; an exception raised by the save skips the removal
-                // and leaves the rows in place.
-                saveResult.AsyncWaitHandle.WaitOne();
-                context.SaveObjectEnd(saveResult);
+                // and reloads the list, dropping the entities that were marked deleted.
+                try
+                {
+                    IAsyncResult saveResult = context.SaveObjectBegin(lList, null, null);
+                    saveResult.AsyncWaitHandle.WaitOne();
+                    context.SaveObjectEnd(saveResult);
+                }
+                catch
+                {
+                    RefreshInternal();
+                    throw;
+                }
 
                 lsList.ForEach(x => 
                 {
