@@ -77,13 +77,15 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 // to that list.
                 selectedMarkList.ForEach(x => { Dispatcher.Invoke(new Action(() =>
                     {x.MarkAsDeleted();
-                        MarkList.Remove(x);
+                        MarkList.RemoveAll(m => m.MarkId == x.MarkId);
                     })); });
                 // The save is begun asynchronously but waited on here, so the list notification
                 // below is raised only after the save has ended without throwing.
                 var result = context.SaveObjectBegin(selectedMarkList, null, null);
                 result.AsyncWaitHandle.WaitOne();
                 context.SaveObjectEnd(result);
+                // A new list instance is raised, so the bound grid sees a changed source.
+                markList = new List<MarkEventType>(markList);
                 RaisePropertyChanged("MarkList");
             }
             catch (UIException ex)
@@ -114,6 +116,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             if (winToRemove != null)
                 MarkList.Remove(winToRemove);
             MarkList.Add(mark);
+            markList = new List<MarkEventType>(markList);
             RaisePropertyChanged("MarkList");
         }
 
