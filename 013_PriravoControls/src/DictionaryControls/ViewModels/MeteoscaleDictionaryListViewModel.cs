@@ -122,7 +122,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 // Rows leave the list only after SaveObjectEnd returns; if the save throws they
                 // stay visible.
                 deletedList.ForEach(x => { MeteoscaleList.Remove(x); });
-                RaisePropertyChanged("MeteoscaleList");
+                MeteoscaleList = MeteoscaleList;
             }
             catch (UIException ex)
             {
@@ -181,7 +181,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 // Rows added here are appended, not inserted in start-date order; the order is
                 // restored only on the next load.
                 MeteoscaleList.Add(new MeteoscaleViewModel(meteoscale));
-                RaisePropertyChanged("MeteoscaleList");
+                MeteoscaleList = MeteoscaleList;
             }
             if (changeIsDirty != null)
             {
