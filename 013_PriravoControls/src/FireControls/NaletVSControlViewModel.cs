@@ -208,7 +208,8 @@ namespace Priravo.Controls.FireControls
                 });
 
                 // The list is a plain List, so the grid learns of removals only through this
-                // notification.
+                // notification, raised for a new list instance so the grid sees a changed source.
+                NaletWorkList = new List<NaletWorkModel>(NaletWorkList);
                 RaisePropertyChanged(() => NaletWorkList);
             }
             catch (UIException ex)
@@ -271,6 +272,7 @@ namespace Priravo.Controls.FireControls
                 }
 
                 NaletWorkList.Add(naletWorkModel);
+                NaletWorkList = new List<NaletWorkModel>(NaletWorkList);
                 RaisePropertyChanged(() => NaletWorkList);
             }
 

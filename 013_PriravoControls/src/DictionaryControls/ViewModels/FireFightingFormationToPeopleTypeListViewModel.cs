@@ -204,6 +204,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 iar.AsyncWaitHandle.WaitOne();//Ждём вводных.
                 context.SaveObjectEnd(iar);
                     
+                FireFightingFormationToPeopleTypesFiltered = new List<FireFightingFormationToPeopleType>(FireFightingFormationToPeopleTypesFiltered);
                 RaisePropertyChanged("FireFightingFormationToPeopleTypesFiltered");
             }
             catch (UIException ex)
@@ -254,6 +255,8 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     FireFightingFormationToPeopleTypes.Remove(type);
                 }
                 FireFightingFormationToPeopleTypes.Add(peopleTypeToFireFightingResource);
+                // A new list instance, so with "Все" the filter below raises a changed grid source.
+                FireFightingFormationToPeopleTypes = new List<FireFightingFormationToPeopleType>(FireFightingFormationToPeopleTypes);
                 // The year list is rebuilt because a saved record may carry a year not seen
                 // before.
                 UpdateYearDictionary();

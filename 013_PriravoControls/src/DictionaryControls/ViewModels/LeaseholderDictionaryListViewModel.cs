@@ -332,6 +332,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     LeaseholderList.Remove(x);
                     LeaseholderFilteredList.Remove(x);
                 });
+                leaseholderFilteredList = new List<LeaseholderDecorator>(leaseholderFilteredList);
                 RaisePropertyChanged("LeaseholderFilteredList");
             }
             catch (UIException ex)
@@ -415,6 +416,8 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             if(el != null)
                 LeaseholderList.Remove(el);
             LeaseholderList.Add(new LeaseholderDecorator(leaseholder));
+            // A new list instance, so with "Все" the filter below raises a changed grid source.
+            leaseholderList = new List<LeaseholderDecorator>(leaseholderList);
             // The year list is rebuilt because a saved leaseholder can carry a year that is not
             // yet offered.
             UpdateYearDictionary();

@@ -191,6 +191,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 				// entities; removal happens only after SaveObject succeeds, so a failed save
 				// leaves the list unchanged.
 				leshozPartList.ForEach(x => { var lpm = LeshozPartList.FirstOrDefault(t => t.LeshozPartId == x.LeshozPartId); LeshozPartList.Remove(lpm); LeshozPartFilteredList.Remove(lpm); });
+				leshozPartFilteredList = new List<LeshozPartModel>(leshozPartFilteredList);
 				RaisePropertyChanged("LeshozPartFilteredList");
 			}
 			catch (UIException ex)
@@ -274,6 +275,8 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 				}
 
 				LeshozPartList.Add(lpm);
+				// A new list instance, so with "Все" the filter below raises a changed grid source.
+				leshozPartList = new List<LeshozPartModel>(leshozPartList);
 
 				// The year list is rebuilt because a saved part may carry a year not yet listed.
 				UpdateYearDictionary();

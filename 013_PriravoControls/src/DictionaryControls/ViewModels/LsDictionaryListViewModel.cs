@@ -187,6 +187,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     lsList.Remove(old);
 
                 lsList.Add(ls);
+                lsList = new List<LS>(lsList);
                 RaisePropertyChanged("LsList");
             }
 

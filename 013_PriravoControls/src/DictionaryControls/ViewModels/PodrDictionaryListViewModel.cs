@@ -265,6 +265,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     PodrList.Remove(entity);
 
                 PodrList.Add(podr);
+                podrList = new List<Podr>(podrList);
 
                 // PodrList is a plain List that raises no change events of its own, so the view
                 // has to be told explicitly that it changed.

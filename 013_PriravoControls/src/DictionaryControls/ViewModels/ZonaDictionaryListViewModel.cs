@@ -201,7 +201,9 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 }
 
                 ZonaList.Add(zona);
-                // Raised by hand because List<Zona> does not notify the grid of Add or Remove.
+                zonaList = new List<Zona>(zonaList);
+                // Raised by hand because List<Zona> does not notify the grid of Add or Remove; a
+                // new list instance is raised, so the bound grid sees a changed source.
                 RaisePropertyChanged("ZonaList");
             }
 

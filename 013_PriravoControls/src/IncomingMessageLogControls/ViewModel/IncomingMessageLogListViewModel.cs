@@ -398,6 +398,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
                         break;
                 }
 
+                items = new List<IncomingMessageLog>( items );
                 NotifyPropertyChanged( "Items" );
             }
             catch ( Exception ex )
