@@ -249,9 +249,9 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                     if (item != null)
                         RNKList.Remove(item);
                     RNKList.Add(new RNKViewModel(_rn, terList.FirstOrDefault(q => q.ter1 == rn.TerCode) != null ? terList.FirstOrDefault(q => q.ter1 == rn.TerCode).name_ter : ""));
-                    // RNKList is changed in place, so its setter does not run, and the
-                    // notification has to be raised explicitly.
-                    this.RaisePropertyChanged("RNKList");
+                    // A new list instance is assigned through the setter, which raises the
+                    // notification, so the bound grid sees a changed source.
+                    RNKList = new List<RNKViewModel>(RNKList);
                 }
             }
 
