@@ -193,10 +193,10 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 dataToDel.ForEach(x => this.Dispatcher.Invoke(new Action(() =>
                 {
                     x.MarkAsDeleted();
-                    FireFightingFormationToPeopleTypes.Remove(x);
-                    // When the filter is "Все" both lists are one object, and this second Remove
+                    FireFightingFormationToPeopleTypes.RemoveAll(f => f.FireFightingFormationToPeopleTypeId == x.FireFightingFormationToPeopleTypeId);
+                    // When the filter is "Все" both lists are one object, and this second removal
                     // finds nothing.
-                    FireFightingFormationToPeopleTypesFiltered.Remove(x);
+                    FireFightingFormationToPeopleTypesFiltered.RemoveAll(f => f.FireFightingFormationToPeopleTypeId == x.FireFightingFormationToPeopleTypeId);
                 })));
                 var iar = context.SaveObjectBegin(dataToDel, null, null);
                 // Blocks until the server answers, so SaveObjectEnd only runs after the begin call

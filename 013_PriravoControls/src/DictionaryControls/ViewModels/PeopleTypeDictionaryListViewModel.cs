@@ -221,8 +221,8 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
 				items.ForEach(x => Dispatcher.Invoke(() =>
 				{
 					x.MarkAsDeleted();
-					PeopleTypeList.Remove(x);
-					PeopleTypeFilteredList.Remove(x);
+					PeopleTypeList.RemoveAll(p => p.PeopleTypeId == x.PeopleTypeId);
+					PeopleTypeFilteredList.RemoveAll(p => p.PeopleTypeId == x.PeopleTypeId);
 				}));
 
 				var asyncResult = cc.SaveObjectBegin(items, null, null);

@@ -287,8 +287,8 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                             {
                                 x.MarkAsDeleted();
 
-                                this.TechnicTypeList.Remove(x);
-                                this.TechnicTypeFilteredList.Remove(x);
+                                this.TechnicTypeList.RemoveAll(t => t.TechnicTypeId == x.TechnicTypeId);
+                                this.TechnicTypeFilteredList.RemoveAll(t => t.TechnicTypeId == x.TechnicTypeId);
                             }));
                 // The save is started asynchronously, but the method blocks until it finishes.
                 // Errors from SaveObjectEnd reach the catch blocks below.

@@ -296,10 +296,10 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 territoryList.ForEach(x =>
                 {
                     // When the filter is "Все", both lists are the same instance and the second
-                    // Remove finds nothing. Removal relies on Ter equality, because the items are
+                    // removal finds nothing. Rows are matched by TerId, because the items are
                     // reloaded instances.
-                    TerritoryList.Remove(x);
-                    TerritoryFilteredList.Remove(x);
+                    TerritoryList.RemoveAll(t => t.TerId == x.TerId);
+                    TerritoryFilteredList.RemoveAll(t => t.TerId == x.TerId);
                 });
                 RaisePropertyChanged("TerritoryFilteredList");
             }
