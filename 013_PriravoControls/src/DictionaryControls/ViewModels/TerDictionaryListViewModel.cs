@@ -177,7 +177,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
             YearDictionary = new List<string>();
             YearDictionary.Add("Все");
             // Years are listed newest first after "Все".
-            foreach (var item in terList.Select(x => x.Year).Distinct().OrderByDescending(x => x))
+            foreach (var item in (terList ?? new List<Ter>()).Select(x => x.Year).Distinct().OrderByDescending(x => x))
             {
                 YearDictionary.Add(item.ToString());
             }
