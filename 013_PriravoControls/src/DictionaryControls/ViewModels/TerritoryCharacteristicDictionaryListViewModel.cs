@@ -55,10 +55,10 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
         private TerritoryCharacteristicDictionaryCard cardContent;
 
         /// <summary>
-        /// Collapsed by default (zero value of Visibility); Subscribe makes it Visible only for the
+        /// Collapsed by default (set explicitly); Subscribe makes it Visible only for the
         /// center and for Kgs and Lhu branches.
         /// </summary>
-        private Visibility editorButtonsVisibility;
+        private Visibility editorButtonsVisibility = Visibility.Collapsed;
 
         /// <summary>
         /// The view-mode caption and tooltip stay unless Subscribe switches them to the edit
