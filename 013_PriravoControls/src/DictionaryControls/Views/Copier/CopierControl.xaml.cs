@@ -217,10 +217,14 @@ namespace Priravo.Controls.DictionaryControls.Views.Copier
             }
             catch (UIException exception)
             {
+                ctrProgress.IsWaitEnabled = false;
+                CopyInProgress = false;
                 System.Windows.MessageBox.Show(exception.UIMessage, "Копирование справочников", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             catch (TorsalinException)
             {
+                ctrProgress.IsWaitEnabled = false;
+                CopyInProgress = false;
                 System.Windows.MessageBox.Show("Неизвестная ошибка копирования справочников", "Копирование справочников", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
