@@ -35,9 +35,10 @@ namespace Priravo.Controls.FireControls.Converter
 
                     // While the field is editable, the stored azimuth is shown reversed by 180
                     // degrees; for example 30 shows as 210 and 270 shows as 90.
+                    bool isComputed = false;
                     if (isReadOnly == false)
                         return ((val + 180) % 360).ToString("00");
-                    else
+                    else if (values[2] == null || !bool.TryParse(values[2].ToString(), out isComputed) || !isComputed)
                         return val.ToString("00");
                 }
 
@@ -49,7 +50,7 @@ namespace Priravo.Controls.FireControls.Converter
                     double lonFires = values[3] != null ? System.Convert.ToDouble(RoundData.RoundToFive(values[3])) : 0,
                     latFires = values[4] != null ? System.Convert.ToDouble(RoundData.RoundToFive(values[4])) : 0;
                     double lonALO = 0, latALO = 0;
-                    if (!bool.TryParse(values[2].ToString(), out isReadOnly))
+                    if (values[2] == null || !bool.TryParse(values[2].ToString(), out isReadOnly))
                         isReadOnly = false;
 
                     if (values[2] != null && isReadOnly == true)
