@@ -20,17 +20,17 @@ namespace Priravo.Controls.FireControls.Converter
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             bool isEdit = false;
-            if (!bool.TryParse(values[0].ToString(), out isEdit))
+            if (!bool.TryParse(System.Convert.ToString(values[0]), out isEdit))
                 isEdit = false;
             bool isEdit_val = (values[0] != null ? (isEdit == true ? true : false) : false);
             string parameterString = System.Convert.ToString(parameter);
 
             isEdit = false;
-            if (!bool.TryParse(values[6].ToString(), out isEdit))
+            if (!bool.TryParse(System.Convert.ToString(values[6]), out isEdit))
                 isEdit = false;
 
             bool isDlWithSource = false;
-            if (!bool.TryParse(values[7].ToString(), out isDlWithSource))
+            if (!bool.TryParse(System.Convert.ToString(values[7]), out isDlWithSource))
                 isDlWithSource = false;
 
 
