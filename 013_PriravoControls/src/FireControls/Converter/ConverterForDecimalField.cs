@@ -26,7 +26,7 @@ namespace Priravo.Controls.FireControls.Converter
                     if (values[0] != null) return values[0].ToString();
                     else return "0";
                 }
-                else return values[1].ToString();
+                else return values[1] != null ? values[1].ToString() : "0";
             }
             if (valueParametr == "Out")
             {
