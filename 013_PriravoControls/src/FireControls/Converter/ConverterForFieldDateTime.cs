@@ -19,8 +19,8 @@ namespace Priravo.Controls.FireControls.Converter
             {
                 if ((Visibility)values[3] == Visibility.Collapsed) return null;
                 // Shown as dd.MM.yy HH:mm, for example 05.07.21 14:30.
-                if ((bool)values[2] == false) return System.Convert.ToDateTime(values[0]).ToString("dd.MM.yy HH:mm");
-                else return System.Convert.ToDateTime(values[1]).ToString("dd.MM.yy HH:mm");
+                if ((bool)values[2] == false) return FormatDate(values[0]);
+                else return FormatDate(values[1]);
             }
             if (valueParametr == "OutTime")
             {
@@ -35,7 +35,7 @@ namespace Priravo.Controls.FireControls.Converter
         {
             if (parameter.ToString() == "InTime")
             {
-                var dateTime = System.Convert.ToDateTime(value);
+                var dateTime = (value is string && string.IsNullOrWhiteSpace((string)value)) ? DateTime.MinValue : System.Convert.ToDateTime(value);
                 // DateTime.MinValue from the editor is written back as null, so an empty date
                 // stays empty in the source.
                 return new object[] { (dateTime == DateTime.MinValue) ? null : (object)dateTime, null };
@@ -43,6 +43,12 @@ namespace Priravo.Controls.FireControls.Converter
             if (parameter.ToString() == "OutTime")
                 return new object[] { value == null ? DateTime.MinValue : value, null };
             return null;
+        }
+
+        private static string FormatDate(object source)
+        {
+            var date = System.Convert.ToDateTime(source);
+            return date == DateTime.MinValue ? string.Empty : date.ToString("dd.MM.yy HH:mm");
         }
     }
 }
