@@ -27,14 +27,14 @@ namespace Priravo.Controls.FireControls.Converter
                 var dinamika = value as Dinamika;
 
                 // A latitude of zero is treated as no coordinates at all.
-                if (dinamika.Fires.nShirota.Value == 0)
+                if (!dinamika.Fires.nShirota.HasValue || dinamika.Fires.nShirota.Value == 0)
                 {
                     return string.Format("Не заданы координаты пожара", new object[] { });
                 }
 
                 // Weather lookup needs both coordinates and a leshoz for its TerId; without them
                 // control falls through to the same no-coordinates message.
-                if (dinamika.Fires.nDolgota.Value != 0 && dinamika.Fires.Leshoz != null)
+                if (dinamika.Fires.nDolgota.HasValue && dinamika.Fires.nDolgota.Value != 0 && dinamika.Fires.Leshoz != null)
                 {
                     FireResources fireResources = new FireResources();
 
