@@ -58,7 +58,7 @@ namespace Priravo.Controls.FireControls.Converter
                     // Entries with cod_lesvo "00" are the top-level leshoz records; the others are
                     // their subordinate lesnichestvo entries.
                     List<Leshoz> allLesvoSrc = allLesvo.Where(q => q.cod_lesvo == "00").ToList();
-                    List<Leshoz> allLesvoFilter = allLesvoSrc;
+                    List<Leshoz> allLesvoFilter = allLesvoSrc.ToList();
 
                     if (!string.IsNullOrWhiteSpace(leshozCode))
                     {
@@ -68,8 +68,8 @@ namespace Priravo.Controls.FireControls.Converter
                     }
 
                     var parentIds = allLesvoFilter.Select(x => x.LeshozId).ToList();
-                    // Children are appended to the filtered list itself, which aliases allLesvoSrc
-                    // when no code is set, so the top-level list also gains them.
+                    // Children are appended to the filtered list itself, which is a copy, so the
+                    // top-level list allLesvoSrc does not gain them.
                     allLesvoFilter.AddRange(allLesvo.Where(x => x.ParentId != null && parentIds.Contains(x.ParentId.Value)));
 
                     if (filterAloId != Guid.Empty && string.IsNullOrWhiteSpace(leshozCode))
