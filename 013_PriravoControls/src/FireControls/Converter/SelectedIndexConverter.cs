@@ -15,6 +15,9 @@ namespace Priravo.Controls.FireControls.Converter
 
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            if (values[1] == DependencyProperty.UnsetValue)
+                return DependencyProperty.UnsetValue;
+
             int index = System.Convert.ToInt32(values[1]);
 
             if (values[0] == null)
