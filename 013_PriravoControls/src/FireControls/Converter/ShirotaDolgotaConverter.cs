@@ -19,9 +19,8 @@ namespace Priravo.Controls.FireControls.Converter
         {
             #region Обработка входящих данных
 
-            // ToString on a null values[1] throws before the null check on the next line is
-            // reached, and no catch surrounds it.
-            var isAutoShowUnits = bool.TryParse(values[1].ToString(), out var isAutoShowWork);
+            // A null values[1] is read as false, and no catch surrounds the parsing.
+            var isAutoShowUnits = bool.TryParse(values[1]?.ToString(), out var isAutoShowWork);
             var isAutoShow = values[1] != null && isAutoShowWork;
 
             string type = (string)parameter;
@@ -30,7 +29,7 @@ namespace Priravo.Controls.FireControls.Converter
             // 90).
             int pos = type == "Dolgota" ? 3 : 2;
 
-            var isDegree = bool.TryParse(values[7].ToString(), out var isDegreeWork);
+            var isDegree = bool.TryParse(values[7]?.ToString(), out var isDegreeWork);
             var isDegreeRes = values[7] != null && isDegreeWork;
 
             #endregion
@@ -39,7 +38,7 @@ namespace Priravo.Controls.FireControls.Converter
 
             if (isAutoShow)
             {
-                var IsChangeCoord = bool.TryParse(values[2].ToString(), out var IsChangeCoordWork);
+                var IsChangeCoord = bool.TryParse(values[2]?.ToString(), out var IsChangeCoordWork);
                 var isChange = values[2] != null && IsChangeCoordWork;
 
                 if (!isChange)
