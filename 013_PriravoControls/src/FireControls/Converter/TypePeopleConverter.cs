@@ -12,8 +12,8 @@ namespace Priravo.Controls.FireControls.Converter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Throws when the value is null or not a string.
-            return (value as string).Replace(" ", null);
+            // Returns null when the value is null or not a string.
+            return (value as string)?.Replace(" ", null);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
