@@ -360,7 +360,7 @@ namespace Priravo.Controls.FireControls
         bool IsErrorExistInCollectionByName(string fieldName)
         {
             //есть ли в списке задача с заданным названием
-            var isErrorAvalible = wrongDynamics.Select(x => x.Item2.Select(y => y.Item2.ContainsValue(fieldName))).ToList();
+            var isErrorAvalible = wrongDynamics.Where(x => x.Item2.Any(y => y.Item1 == fieldName)).ToList();
 
             if (isErrorAvalible.Count() == 0)
             {
