@@ -380,8 +380,11 @@ namespace Priravo.Controls.FireControls
 				// active-burning limit is skipped, so a new entry with no areas yet is not
 				// flagged.
 				var totalArea = nPles + nPneles2008 + nPneles;
+				var activeBurningErrorFound = false;
 				if (totalArea > 0m && activeBurningArea > totalArea)
 				{
+					needDeleteWrongDynamicNotification = true;
+					activeBurningErrorFound = true;
 					AddErrorInCollection(
 						currentDynamic.id, "ActiveBurningArea",
 						"Площадь активного горения не должна быть больше общей площади.",
@@ -391,10 +394,16 @@ namespace Priravo.Controls.FireControls
 				// active burning area.
 				if (GetPropertyValue<decimal>(currentDynamic, "kod") == 7m && activeBurningArea != 0m)
 				{
+					needDeleteWrongDynamicNotification = true;
+					activeBurningErrorFound = true;
 					AddErrorInCollection(
 						currentDynamic.id, "ActiveBurningArea",
 						"Площадь активного горения должна равняться 0 у ликвидированного пожара.",
 						CardTypeErrorEnum.CurrentSquareWrong);
+				}
+				if (!activeBurningErrorFound)
+				{
+					DeleteErrorFromCollection(currentDynamic.id, "ActiveBurningArea", CardTypeErrorEnum.CurrentSquareWrong);
 				}
 				if (listSquareFields.Contains(fieldName))
 				{
