@@ -131,9 +131,14 @@ namespace Priravo.Controls.FireControls
 
                 if (nYear == 0)
                 {
-                    // FirstOrDefault followed by .tDateTime throws when there are no progress
-                    // entries, so this path assumes at least one exists.
-                    srcFire.nYear = nYear = srcFire.Dinamika.OrderBy(x => x.tDateTime).FirstOrDefault().tDateTime.Year;
+                    // Without progress entries the year cannot be taken, so an error is reported.
+                    var firstDinamik = srcFire.Dinamika.OrderBy(x => x.tDateTime).FirstOrDefault();
+                    if (firstDinamik == null)
+                    {
+                        ErrorMessage = "Не указан год пожара и отсутствуют записи динамики.";
+                        return false;
+                    }
+                    srcFire.nYear = nYear = firstDinamik.tDateTime.Year;
                 }
 
                 if (context == null) return false;
