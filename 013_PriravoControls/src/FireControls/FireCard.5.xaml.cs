@@ -217,10 +217,9 @@ namespace Priravo.Controls.FireControls
                     {
                         srcFire.Leshoz = tools.DataLeshoz.FirstOrDefault(x => x.LeshozId == srcFire.LeshozId);
                     }
-                    // This dereferences Leshoz without a null check, so it relies on the lookup
-                    // above having found the Leshoz. The territory is not in the cached lists and
-                    // is read from the database.
-                    if (srcFire.Leshoz.TerId != Guid.Empty && srcFire.Leshoz.Ter == null)
+                    // The territory is filled only when a Leshoz is present. The territory is
+                    // not in the cached lists and is read from the database.
+                    if (srcFire.Leshoz != null && srcFire.Leshoz.TerId != Guid.Empty && srcFire.Leshoz.Ter == null)
                     {
                         var lContext = RC.GetContext<YasenOldEntities>();
 
