@@ -91,6 +91,7 @@ namespace Priravo.Controls.FireControls
         // The copy keeps every scalar of the source except id and tDateTime, so the id is assigned
         // here and all counters from the source are cleared below.
         newDinamic.id = cGuid.Guid();
+        foreach (var dinamikaKvartal in newDinamic.DinamikaKvartal) dinamikaKvartal.DinamikaId = newDinamic.id;
         newDinamic.nPr = 0;
         newDinamic.nSp = 0;
         newDinamic.nDost = 0;
@@ -104,6 +105,7 @@ namespace Priravo.Controls.FireControls
         {
           // People still working on the new day are those working before minus those taken off the
           // fire; a null Exported counts as 0, while a null Working stays null.
+          peopleWork.DinamikaId = newDinamic.id;
           peopleWork.Working = (short?)(peopleWork.Working - (peopleWork.Exported ?? 0));
           peopleWork.Delivered = 0;
           peopleWork.DeliveredAir = 0;
@@ -113,6 +115,7 @@ namespace Priravo.Controls.FireControls
 
         foreach (var technicWork in newDinamic.TechnicWork)
         {
+          technicWork.DinamikaId = newDinamic.id;
           technicWork.Required = 0;
         }
 
@@ -288,8 +291,8 @@ namespace Priravo.Controls.FireControls
                 continue;
               case "DinamikaId":
                 // newDinamic.id is read here before AddDynamic assigns a new id, so it holds the
-                // value Dinamika's constructor gives it; AddDynamic does not update these rows
-                // after it changes the id.
+                // value Dinamika's constructor gives it; AddDynamic updates these rows after it
+                // changes the id.
                 property.SetValue(newPeopleWork, newDinamic.id);
                 continue;
             }
@@ -481,9 +484,9 @@ namespace Priravo.Controls.FireControls
         numberKrupOld = srcFire.nNumberKrup ?? 0;
         numberAloOld = srcFire.nNumber ?? 0;
 
-        // A throw here means WasNotViewed is null. The flag is cleared and saved at once, outside
+        // A null WasNotViewed counts as false. The flag is cleared and saved at once, outside
         // the card's unsaved edits, and only for fires that already exist.
-        if ((bool)srcFire.WasNotViewed && !IsNewFire)
+        if (srcFire.WasNotViewed == true && !IsNewFire)
         {
           srcFire.WasNotViewed = false;
           ObjectProvider.SaveObject(srcFire);
