@@ -184,13 +184,13 @@ namespace Priravo.Controls.FireControls
 
                     // An existing log keeps its original dDateBecomeBig. A new log takes the date
                     // of the first qualifying record, or the earliest record when the number came
-                    // only from manual entry.
+                    // only from manual entry; with no records at all it takes the current time.
                     if (flog == null)
                     {
                         flog = new FiresLog
                         {
                             id_fires = id,
-                            dDateBecomeBig = dk == null ? d1.tDateTime : dk.tDateTime
+                            dDateBecomeBig = dk != null ? dk.tDateTime : d1 != null ? d1.tDateTime : DateTime.Now
                         };
                     }
                     // Clearing dDateBecomeSmall marks the fire as large again, including one that
@@ -206,9 +206,10 @@ namespace Priravo.Controls.FireControls
                     if (d1 != null)
                         flog.dDate = d1.tDateTime;
 
-                    // When CheckNewDynamic returns false, the method returns before the log is
-                    // saved or marked for saving.
-                    if (!CheckNewDynamic(dk))
+                    // When CheckNewDynamic returns false for the qualifying record, the method
+                    // returns before the log is saved or marked for saving; with no such record
+                    // (number entered by hand) there is nothing to check.
+                    if (dk != null && !CheckNewDynamic(dk))
                         return null;
 
                     // A new fire is not stored yet, so the log is only flagged for a later save.
