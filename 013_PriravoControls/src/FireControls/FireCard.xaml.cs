@@ -478,11 +478,10 @@ namespace Priravo.Controls.FireControls
                 }
                 // Заменяем
                 srcFire.Dinamika.Remove(currentDinamic);
-                // The restored copy goes in one slot above the removed entry's old position,
-                // clamped to zero, and the old selected index is re-applied afterwards. For
-                // example, with entry 3 selected, removing it and inserting the copy at 2 leaves
-                // the copy at index 2, and index 3 then selects the entry that followed.
-                srcFire.Dinamika.Insert(selectedIndex - 1 >=0 ? selectedIndex - 1 : 0, dinamicCopy);
+                // The restored copy goes back into the removed entry's old position, clamped to
+                // zero, and the old selected index is re-applied afterwards, so the copy stays
+                // selected.
+                srcFire.Dinamika.Insert(selectedIndex >= 0 ? selectedIndex : 0, dinamicCopy);
                 // Удаляем редактированную запись и диагностику ошибок для нее
                 EditedDynamics.Remove(dinamicCopy.id);
                 // The card stays dirty if static data, aircraft sorties or any other entry still
