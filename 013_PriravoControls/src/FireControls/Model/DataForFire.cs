@@ -326,6 +326,13 @@ namespace Priravo.Controls.FireControls.Model
                 // the fire's own forestry unit rather than from TerKod.
                 var currentLeshoz = DataLeshoz.FirstOrDefault(x => x.LeshozId == DataFires.LeshozId);
                 
+                if (currentLeshoz == null)
+                {
+                    srcPeopleType = new List<PeopleType>();
+                    srcTechnicType = new List<TechnicType>();
+                }
+                else
+                {
                 srcPeopleType = context.GetList(
                     (ObjectQuery<PeopleType> x) =>
                         x.Where(q => ((q.IsActive==true) && (q.Year ==currentYear) && (q.TerGuid == currentLeshoz.TerId))).OrderBy(q => q.TipCode));
@@ -333,6 +340,7 @@ namespace Priravo.Controls.FireControls.Model
                 srcTechnicType = context.GetList(
                     (ObjectQuery<TechnicType> x) =>
                         x.Where(q => ((q.IsActive==true) && (q.Year ==currentYear) && (q.TerGuid == currentLeshoz.TerId))).OrderBy(q => q.SrCode));
+                }
             }
             
             srcFireFightingFormation = context.GetList(
