@@ -1374,7 +1374,7 @@ namespace Priravo.Controls.FireControls
 
                     // When a previous report exists, a row can be deleted only if that report has
                     // no people of the same type and formation still on site (working minus
-                    // exported > 0). In this path no confirmation dialog is shown.
+                    // exported > 0).
                     if (previousDynPeople != null)
                     {
                         //В предыдущей динамике есть люди с таким же типом ЛПФ
@@ -1395,6 +1395,10 @@ namespace Priravo.Controls.FireControls
                             return;
                         }
 
+                        if (MessageBox.Show("Вы действительно хотите удалить выделенную запись?",
+                            "Подтверждение...", MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
+                            return;
+
                         var pw = dinamika.PeopleWork.FirstOrDefault(d => d.PeopleWorkId == task.PeopleWorkId);
                         // Rows that were never saved (Added) are just removed. Saved rows are
                         // marked deleted so the deletion is persisted.
@@ -1411,9 +1415,6 @@ namespace Priravo.Controls.FireControls
                         dinamika.ChangeTracker.ChangeTrackingEnabled = false;
                         dinamika.PeopleWork.Remove(task);
                         dinamika.ChangeTracker.ChangeTrackingEnabled = true;
-                        // This early return skips resetting the selection and clearing the people
-                        // errors that follow.
-                        return;
                     }
                     else
                     {
@@ -1437,9 +1438,10 @@ namespace Priravo.Controls.FireControls
                 }
                 if (task != null)
                 {
-                    // Export errors are keyed per people type, as "Exported" + PeopleTypeId, so
-                    // the key has to be rebuilt from the row being removed.
-                    DeleteFromWrongCollection(dinamika.id, "Exported" + task.PeopleTypeId, CardTypeErrorEnum.CurrentWrong);
+                    // Export errors are keyed per people type and formation, as "Exported" +
+                    // PeopleTypeId + FireFightingFormationId, so the key has to be rebuilt from the
+                    // row being removed.
+                    DeleteFromWrongCollection(dinamika.id, "Exported" + task.PeopleTypeId + task.FireFightingFormationId, CardTypeErrorEnum.CurrentWrong);
                     DeleteFromWrongCollection(dinamika.id, "PeopleTypeId", CardTypeErrorEnum.CurrentNullWrong);
                     DeleteFromWrongCollection(dinamika.id, "FireFightingFormationId", CardTypeErrorEnum.CurrentNullWrong);
                 }
@@ -1555,11 +1557,11 @@ namespace Priravo.Controls.FireControls
                 if (((DateTime)e.NewValue).Year != this.CurrentYear)
                 {
                     // The value is reverted and the warning shown only when the picker's current
-                    // value differs from the old one by less than a second and by exactly zero
-                    // seconds, so in practice it must equal the old value.
-                    if (((DateTimePicker)sender).Value.HasValue && Math.Abs((((DateTimePicker)sender).Value.Value - ((DateTime)e.OldValue)).TotalMilliseconds) < 1000)
+                    // value differs from the new one by less than a second and by exactly zero
+                    // seconds, so in practice it must equal the new value.
+                    if (((DateTimePicker)sender).Value.HasValue && Math.Abs((((DateTimePicker)sender).Value.Value - ((DateTime)e.NewValue)).TotalMilliseconds) < 1000)
                     {
-                        if (Math.Abs((((DateTimePicker)sender).Value.Value - ((DateTime)e.OldValue)).TotalSeconds) == 0)
+                        if (Math.Abs((((DateTimePicker)sender).Value.Value - ((DateTime)e.NewValue)).TotalSeconds) == 0)
                         {
                             ((DateTimePicker)sender).Value = (DateTime)e.OldValue;
                             MessageBox.Show(
