@@ -35,13 +35,12 @@ namespace Priravo.Controls.FireControls
     {
         private void AddRemoveError(bool add, string err)
         {
-            // When DataContext is not a DataForFire, adding dereferences null; only the remove
-            // branch checks for it.
+            // When DataContext is not a DataForFire, both branches leave the error list untouched.
             var dataContext = this.DataContext as Model.DataForFire;
             if (add)
             {
                 //Добавить ошибку, если ее там нет
-                if (!dataContext.ErrorList.Contains(err))
+                if (dataContext != null && !dataContext.ErrorList.Contains(err))
                     dataContext.ErrorList.Add(err);
             }
             else
@@ -204,9 +203,9 @@ namespace Priravo.Controls.FireControls
                 CheckCurrentDynamicFields("Exported");
                 NotifyPropertyChanged("WrongDynamics");
 
-                // The result is true only when both the date check and the state check report an
-                // error; the edge-length and area checks do not affect it.
-                return hasErrorDate && hasErrorState;
+                // The result is true only when neither the date check nor the state check reports an
+                // error; the area check does not affect it.
+                return !hasErrorDate && !hasErrorState;
             }
             catch (Torsalin.Exceptions.UIException)
             {
