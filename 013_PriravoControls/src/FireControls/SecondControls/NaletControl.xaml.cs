@@ -210,8 +210,9 @@ namespace Priravo.Controls.FireControls.SecondControls
                     .ToList();
                 
                 // DataContext is set only after NaletList is filled, so the grid binding sees the
-                // new list; NaletList raises no change notice itself.
+                // new list; the change notice below refreshes it on later loads.
                 this.DataContext = this;
+                RaisePropertyChanged("NaletList");
             }
             catch (Torsalin.Exceptions.UIException ex)
             {
