@@ -22,7 +22,7 @@ namespace Priravo.Controls.FireControls.Validation
             if (PeopleWork != null)
                 Dinamika = PeopleWork.Dinamika;
 
-            var query = Dinamika.PeopleWork.Sum(x => x.DeliveredAir);
+            var query = Dinamika.PeopleWork.Where(x => CheckedField != "DeliveredAir" || !ReferenceEquals(x, PeopleWork)).Sum(x => x.DeliveredAir);
 
             if (CheckedField == "DeliveredAir")
                 query += Convert.ToInt32(value);
