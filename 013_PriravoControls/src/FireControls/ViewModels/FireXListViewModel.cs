@@ -2449,6 +2449,22 @@ namespace Priravo.Controls.FireControls.ViewModels
         {
             DetachLinkingHandlers();
 
+            IEventDispatcher eventDispatcher = ReferenceCollector.RC.Get<IEventDispatcher>();
+            if (eventDispatcher != null)
+            {
+                eventDispatcher.Unsubscribe("NeedGisMenuUpdate", this);
+            }
+
+            IEntityMonitor entityMonitor = ReferenceCollector.RC.Get<IEntityMonitor>();
+            if (entityMonitor != null)
+            {
+                entityMonitor.Unsubscribe<AdjustmentNotification>(this);
+                entityMonitor.Unsubscribe<Fires>(this);
+                entityMonitor.Unsubscribe<NaletListViewModel>(this);
+                entityMonitor.Unsubscribe<NaletWork>(this);
+                entityMonitor.Unsubscribe<Nalet>(this);
+            }
+
             // The subscription is removed from the context and cleared, so a second Dispose does
             // nothing.
             if (this.clientSubscribtion != null)
