@@ -312,7 +312,7 @@ namespace Priravo.Controls.FireForecastControls.ViewModel
                 ErrorText = "Таксационные данные не указаны.";
             }
             // The station lookup runs only for manual taxation and only when no earlier error is
-            // set, which also makes sure gpsPoint isn't null below.
+            // set; the nearest station is chosen only when gpsPoint is set.
             if (ForecastRequest.DefaultTaxation != null&&string.IsNullOrEmpty(ErrorText))
             {
                 ForecastRequest.DefaultTaxation.WeatherTerritoryId =
@@ -332,7 +332,7 @@ namespace Priravo.Controls.FireForecastControls.ViewModel
                         "Справочник метеостанций не заполнен. " +
                         "Выполните закачку метеоинфрмации из ИСДМ-Рослесхоз.";
                 }
-                else
+                else if (gpsPoint != null)
                 {
                     var dictDist = new Dictionary<string, double>();
                     //получаем список метеостанций с актуальными координатами
