@@ -834,10 +834,9 @@ namespace Priravo.Controls.GisControls
                 {                    
                     if (gpsFires.Any(x => x.NamedProperties.Count>0 && x.NamedProperties[0].Key.Contains("Путь")))
                     {
-                        // Sends the first property value of every selected point, including points
-                        // whose first key is not "Путь"; NamedProperties[0] throws on a point that
-                        // has none.
-                        var tracks = gpsFires.Select(x => x.NamedProperties[0].Value.ToString()).ToList();
+                        // Sends the first property value of every selected point whose first key
+                        // is "Путь".
+                        var tracks = gpsFires.Where(x => x.NamedProperties.Count > 0 && x.NamedProperties[0].Key.Contains("Путь")).Select(x => x.NamedProperties[0].Value.ToString()).ToList();
                         dispatcher.DispatchEvent("EntitiesSelectedInGrid", tracks);
                     }
                 }
