@@ -115,13 +115,13 @@ namespace Priravo.Controls.GisControls
             IEnumerable<GisMenuContainer> allNeedGis = null;
             if (gisDropDownBtn != null)
                 allNeedGis =
-                GisMenu.Where(x => x.GisDropDownBtn.Equals(gisDropDownBtn)).ToList();
+                GisMenu.Where(x => Equals(x.GisDropDownBtn, gisDropDownBtn)).ToList();
             else if (gisMenuItem != null)
                 allNeedGis =
-                GisMenu.Where(x => x.GisMenuItem.Equals(gisMenuItem)).ToList();
+                GisMenu.Where(x => Equals(x.GisMenuItem, gisMenuItem)).ToList();
             else if (gridContextMenu != null)
                 allNeedGis =
-                GisMenu.Where(x => x.GridContextMenu.Equals(gridContextMenu)).ToList();
+                GisMenu.Where(x => Equals(x.GridContextMenu, gridContextMenu)).ToList();
 
             if (allNeedGis != null)
                 foreach (var neededGis in allNeedGis)
@@ -166,8 +166,10 @@ namespace Priravo.Controls.GisControls
                 MenuItem mnItem = null;
                 // The grid context menu entry is matched by having the same header text as the
                 // drop-down button.
-                if (gisMn.GridContextMenu != null)
-                    mnItem = (from x in gisMn.GridContextMenu.Items.Cast<MenuItem>()
+                if (gisMn.GisMenuItem != null)
+                    mnItem = gisMn.GisMenuItem;
+                else if (gisMn.GridContextMenu != null)
+                    mnItem = (from x in gisMn.GridContextMenu.Items.OfType<MenuItem>()
                               where x.Header is TextBlock && (x.Header as TextBlock).Text == gisMn.GisDropDownBtn.Text
                               select x).FirstOrDefault();
 
@@ -175,7 +177,8 @@ namespace Priravo.Controls.GisControls
                 // open map.
                 if (pages != null && pages.Any())
                 {
-                    gisMn.GisDropDownBtn.AddItem("На новой карте").Click += GisDropDownBtnClicked;
+                    if (gisMn.GisDropDownBtn != null)
+                        gisMn.GisDropDownBtn.AddItem("На новой карте").Click += GisDropDownBtnClicked;
                     if (mnItem != null)
                     {
                         MenuItem mn = new MenuItem();
@@ -188,7 +191,8 @@ namespace Priravo.Controls.GisControls
                     {
                         var control = page.PageContent as GisMapXControl;
 
-                        gisMn.GisDropDownBtn.AddItem(control.GetPageTitle()).Click += BtnClick;
+                        if (gisMn.GisDropDownBtn != null)
+                            gisMn.GisDropDownBtn.AddItem(control.GetPageTitle()).Click += BtnClick;
                         if (mnItem == null) continue;
                         MenuItem mn = new MenuItem();
                         mn.Header = new TextBlock() { Text = control.GetPageTitle(), HorizontalAlignment = System.Windows.HorizontalAlignment.Left };
@@ -199,7 +203,8 @@ namespace Priravo.Controls.GisControls
                 }
                 else if (pagesTile == null || !pagesTile.Any())
                 {
-                    gisMn.GisDropDownBtn.Clicked += GisDropDownBtnClicked;
+                    if (gisMn.GisDropDownBtn != null)
+                        gisMn.GisDropDownBtn.Clicked += GisDropDownBtnClicked;
                     if (mnItem != null)
                         mnItem.Click += GisDropDownBtnClicked;
                 }
@@ -208,7 +213,8 @@ namespace Priravo.Controls.GisControls
                 if (pagesTile != null && pagesTile.Any() && gisMn.ShowWebGis)
                 {
                     var control = pagesTile.First().PageContent as GisTileMap;
-                    gisMn.GisDropDownBtn.AddItem(control.GetPageTitle()).Click += BtnClick;
+                    if (gisMn.GisDropDownBtn != null)
+                        gisMn.GisDropDownBtn.AddItem(control.GetPageTitle()).Click += BtnClick;
                     if (mnItem != null)
                     {
                         MenuItem mn = new MenuItem();
@@ -286,7 +292,7 @@ namespace Priravo.Controls.GisControls
             }
             if (gisMenu.GridContextMenu != null)
             {
-                var itemGis = gisMenu.GridContextMenu.Items.OfType<MenuItem>().FirstOrDefault(x => x.Header is TextBlock && (x.Header as TextBlock).Text == gisMenu.GisDropDownBtn.Text);
+                var itemGis = gisMenu.GridContextMenu.Items.OfType<MenuItem>().FirstOrDefault(x => gisMenu.GisDropDownBtn != null && x.Header is TextBlock && (x.Header as TextBlock).Text == gisMenu.GisDropDownBtn.Text);
                 if (itemGis != null)
                 {
                     foreach (MenuItem item in itemGis.Items)
@@ -339,16 +345,16 @@ namespace Priravo.Controls.GisControls
             {
                 // A sub-item is matched through its parent button; the button itself is matched
                 // directly when it was clicked in the no-maps case.
-                gisMenu = GisMenu.FirstOrDefault(x => x.GisDropDownBtn.Equals(drBtn.ParentDropDownButton)) ??
-                          GisMenu.FirstOrDefault(x => x.GisDropDownBtn.Equals(drBtn));
+                gisMenu = GisMenu.FirstOrDefault(x => x.GisDropDownBtn != null && x.GisDropDownBtn.Equals(drBtn.ParentDropDownButton)) ??
+                          GisMenu.FirstOrDefault(x => x.GisDropDownBtn != null && x.GisDropDownBtn.Equals(drBtn));
             }
             else
             {
                 var mn = sender as MenuItem;
                 if (mn != null)
                 {
-                    gisMenu = GisMenu.FirstOrDefault(x => x.GridContextMenu.Equals(mn.Parent.GetParentObject())) ??
-                        GisMenu.FirstOrDefault(x => x.GridContextMenu.Equals(mn.Parent));
+                    gisMenu = GisMenu.FirstOrDefault(x => x.GridContextMenu != null && x.GridContextMenu.Equals(mn.Parent.GetParentObject())) ??
+                        GisMenu.FirstOrDefault(x => x.GridContextMenu != null && x.GridContextMenu.Equals(mn.Parent));
                 }
                 else return;
             }
@@ -373,7 +379,7 @@ namespace Priravo.Controls.GisControls
                 name = drBtn.Text;
                 // A sub-item's caption is the map title it selects and is compared with the open
                 // page titles below.
-                gisMenu = GisMenu.FirstOrDefault(x => x.GisDropDownBtn.Equals(drBtn.ParentDropDownButton));
+                gisMenu = GisMenu.FirstOrDefault(x => x.GisDropDownBtn != null && x.GisDropDownBtn.Equals(drBtn.ParentDropDownButton));
             }
             else
             {
@@ -381,7 +387,7 @@ namespace Priravo.Controls.GisControls
                 if (mn != null)
                 {
                     name = (mn.Header as TextBlock).Text;
-                    gisMenu = GisMenu.FirstOrDefault(x => x.GridContextMenu.Equals(mn.Parent.GetParentObject()));
+                    gisMenu = GisMenu.FirstOrDefault(x => x.GridContextMenu != null && x.GridContextMenu.Equals(mn.Parent.GetParentObject()));
                 }
                 else
                 {
