@@ -465,6 +465,8 @@ namespace Priravo.Controls.GisControls.RouteControls
                     throw new UIException("Ошибка получения контекста.");
                 }
 
+                context.SaveObjectEnd(ar);
+
                 // This list can hold the same link more than once if several inserts or deletes
                 // renumbered it.
                 foreach (Route2Point route2Point in modifiedRoute2PointList)
@@ -506,6 +508,27 @@ namespace Priravo.Controls.GisControls.RouteControls
         /// </summary>
         private void AfterSave(IAsyncResult ar)
         {
+            try
+            {
+                IClientContext context = RC.GetContext<YasenOldEntities>();
+                if (context == null)
+                {
+                    throw new UIException("Ошибка получения контекста.");
+                }
+
+                context.SaveObjectEnd(ar);
+            }
+            catch (Exception ex)
+            {
+                RC.Get<ILog>().Error(ex, true);
+                Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        ctrWait.Visibility = Visibility.Hidden;
+                        ctrError.Content = "При сохранении произошла ошибка. Подробности для программиста в логе.";
+                    }));
+                return;
+            }
+
             // The save callbacks run off the UI thread, so the final refresh and the close are
             // marshalled back to it.
             Dispatcher.BeginInvoke(new Action(() =>
@@ -645,6 +668,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                 if (delItemInfo.currentItem.ChangeTracker.State != ObjectState.Added)
                 {
                     deletedRoute2PointList.Add(delItemInfo.currentItem); 
+                    modifiedRoute2PointList.RemoveAll(x => x == delItemInfo.currentItem);
                 }
                 else
                 {
@@ -797,7 +821,7 @@ namespace Priravo.Controls.GisControls.RouteControls
         private void LoadPPMList(Route route)
         {
             // A new collection is created on each (re)load. This drops unsaved additions from the
-            // grid, while the deleted and modified lists keep whatever LoadData last set them to.
+            // grid; callers reset the deleted and modified lists before reloading.
             route2PointList = new ObservableCollection<Route2Point>();
             ctrGridPPM.ItemsSource = route2PointList;
 
@@ -1147,6 +1171,8 @@ namespace Priravo.Controls.GisControls.RouteControls
 
             Route route = DataContext as Route;
 
+            deletedRoute2PointList.Clear();
+            modifiedRoute2PointList.Clear();
             LoadPPMList(route);
         }
 

@@ -602,6 +602,18 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 
 		private void SavedRoute(System.IAsyncResult ar)
 		{
+			try
+			{
+				ReferenceCollector.RC.GetContext<YasenOldEntities>().SaveObjectEnd(ar);
+			}
+			catch (Exception ex)
+			{
+				ReferenceCollector.RC.Get<ILog>().Error(ex, true);
+				this.ShowMessageBox("При удалении ППМ произошла ошибка. Подробности для программиста в логе.", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+				this.UpdateData();
+				return;
+			}
+
 			// Save callbacks can come on a non-UI thread, so UI work is marshalled to the
 			// dispatcher.
 			this.Dispatcher.BeginInvoke(new Action(() =>
@@ -622,6 +634,12 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 		{
 			try
 			{
+				// ar is null when an earlier step had nothing to save.
+				if (ar != null)
+				{
+					ReferenceCollector.RC.GetContext<YasenOldEntities>().SaveObjectEnd(ar);
+				}
+
 				// Exceptions thrown inside this delegate run later on the dispatcher. The catch
 				// blocks below do not see them.
 				this.Dispatcher.BeginInvoke(new Action(() =>
@@ -673,6 +691,8 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 		{
 			try
 			{
+				ReferenceCollector.RC.GetContext<YasenOldEntities>().SaveObjectEnd(ar);
+
 				// A missing or empty point list skips straight to recomputing route lengths.
 				List<RoutePoint> lstSavedPoints = ar.AsyncState as List<RoutePoint>;
 				if (lstSavedPoints == null || lstSavedPoints.Count == 0)
@@ -710,6 +730,8 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 		{
 			try
 			{
+				ReferenceCollector.RC.GetContext<YasenOldEntities>().SaveObjectEnd(ar);
+
 				Tuple<List<RoutePoint>, List<Route2Point>> asyncState = ar.AsyncState as Tuple<List<RoutePoint>, List<Route2Point>>;
 				if (asyncState == null)
 				{
@@ -765,6 +787,8 @@ namespace Priravo.Controls.GisControls.RouteControls.ViewModel
 		{
 			try
 			{
+				ReferenceCollector.RC.GetContext<YasenOldEntities>().SaveObjectEnd(ar);
+
 				Tuple<List<RoutePoint>, List<Route2Point>, List<Route2Point>> asyncState = ar.AsyncState as Tuple<List<RoutePoint>, List<Route2Point>, List<Route2Point>>;
 				if (asyncState == null)
 				{
