@@ -179,7 +179,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                 CoordinateBoxBehavior.SetFormatDegree(ctrLonTxt, formatDegree);
                 System.Windows.Input.FocusManager.SetFocusedElement(this, ctrNameTxt);
                 System.Windows.Input.Keyboard.Focus(ctrNameTxt);
-                ctrNameTxt.SelectedText = ctrNameTxt.Text;
+                ctrNameTxt.SelectAll();
             }
             catch (UIException ex)
             {
@@ -266,7 +266,7 @@ namespace Priravo.Controls.GisControls.RouteControls
                     // RoutePoint is the begin point and RoutePoint1 the end point; the point just
                     // saved sits on one side and supplies its new coordinates to the
                     // recalculation.
-                    var segments = coc.GetList<RouteSegment>(q => q.Include("RoutePoint").Where(x => x.RoutePointBegin == newPoint.Id || x.RoutePointEnd == newPoint.Id));
+                    var segments = coc.GetList<RouteSegment>(q => q.Include("RoutePoint").Include("RoutePoint1").Where(x => x.RoutePointBegin == newPoint.Id || x.RoutePointEnd == newPoint.Id));
 
                     if (segments.Count > 0)
                     {
