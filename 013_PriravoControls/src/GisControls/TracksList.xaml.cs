@@ -1360,7 +1360,7 @@ inner join
                                 // A companion .fly file with the same name is referenced from the
                                 // KML and GPX output and written below from the serialized flight.
                                 var kml = KmlToGpsTrack.TrackToXmlString(td.DrawTrack.Track, td.DrawTrack.Events, null, new Uri(Path.ChangeExtension(sv.FileName, "fly")), td.DrawTrack.Areas);
-                                File.WriteAllText(sv.FileName, kml, Encoding.Default);
+                                File.WriteAllText(sv.FileName, kml, Encoding.UTF8);
                             }
                         }
                         else
