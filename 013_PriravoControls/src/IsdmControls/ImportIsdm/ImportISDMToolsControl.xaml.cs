@@ -748,10 +748,9 @@ namespace Priravo.Controls.IsdmControls.ImportIsdm
                 //проверяем и при необходимости отключаем чекбоксы метеоинформации / метеопрогноза
                 RecheckAndReenableMeteoCheckboxes();
 
-                // A change to weather adjustment forces an immediate save and service restart. The
-                // update and recheck are queued on the dispatcher, though, so this Save may still
-                // read the previous checkbox values.
-                Save();
+                // A change to weather adjustment forces an immediate save and service restart. Save
+                // runs on the UI thread, queued after the recheck, so it reads the updated checkboxes.
+                Dispatcher.Invoke(new Action(() => Save()), DispatcherPriority.Normal);
             }
         }
     }
