@@ -627,15 +627,16 @@ namespace Priravo.Controls.MeteoControls.ViewModels
         private void SaveExecuted()
         {
             WaitContainerVisibility = Visibility.Visible;
-            // The save runs on a worker thread, and the continuation has no scheduler argument, so
-            // the wait panel is hidden and the card reloaded from the task's thread. If the save
-            // fails, Meteo can still be null in insert mode, and LoadData then reports the null
-            // object.
-            System.Threading.Tasks.Task.Factory.StartNew(Save2).ContinueWith(t =>
+            // The save and its continuation are queued to the UI thread's synchronization context.
+            // The card is reloaded only after a successful save, so unsaved edits stay on the card.
+            var uiScheduler = System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext();
+            System.Threading.Tasks.Task.Factory.StartNew(() => SaveWithParam(false), System.Threading.CancellationToken.None,
+                                                         System.Threading.Tasks.TaskCreationOptions.None, uiScheduler).ContinueWith(t =>
                                                                                 {
                                                                                     WaitContainerVisibility = Visibility.Collapsed;
-                                                                                    LoadData(Meteo, CardEditMode.Update);
-                                                                                });
+                                                                                    if (t.Result)
+                                                                                        LoadData(Meteo, CardEditMode.Update);
+                                                                                }, uiScheduler);
         }
 
         public bool Save()
