@@ -748,8 +748,9 @@ namespace Priravo.Controls.MeteoControls.ViewModels
                     // rows.
                     var allMeteostationGuidsForTer = metTerColl.Select(u => u.MeteostationId).Distinct().ToList();
 
+                    var hourlyEndDate = this.EndDate.Date.AddDays(1);
                     IList<MeteoHourly> meteoHourlyListLoaded = context.GetList<MeteoHourly>(q => q.Include("Meteostation")
-                           .Where(x => x.DateUTC >= this.BeginDate && x.DateUTC <= this.EndDate && allMeteostationGuidsForTer.Contains(x.MeteostationId))).ToList();
+                           .Where(x => x.DateUTC >= this.BeginDate && x.DateUTC < hourlyEndDate && allMeteostationGuidsForTer.Contains(x.MeteostationId))).ToList();
 
 
                     var allMeteostationGuidsToHourly = meteoHourlyListLoaded.Select(u => u.MeteostationId).Distinct().ToList();
@@ -757,7 +758,7 @@ namespace Priravo.Controls.MeteoControls.ViewModels
                     // This runs the same query as the one above with the same filter, and replaces
                     // the result list with it.
                     meteoHourlyListLoaded = context.GetList<MeteoHourly>(q => q.Include("Meteostation")
-                                                   .Where(x => x.DateUTC >= this.BeginDate && x.DateUTC <= this.EndDate && allMeteostationGuidsForTer.Contains(x.MeteostationId))).ToList();
+                                                   .Where(x => x.DateUTC >= this.BeginDate && x.DateUTC < hourlyEndDate && allMeteostationGuidsForTer.Contains(x.MeteostationId))).ToList();
 
                     // Only stations that actually have hourly rows in the range take part in the
                     // padding loop below.
@@ -880,11 +881,11 @@ namespace Priravo.Controls.MeteoControls.ViewModels
                 }
 
                 // When both kinds are selected, the hourly rows override the date and the
-                // stations. They use DateUTC here, although the check above groups them by
+                // stations. They use DateLocal here, as the check above groups them by
                 // DateLocal.
                 if (selectedMeteoHourly != null && selectedMeteoHourly.Any())
                 {
-                    selectedDate = selectedMeteoHourly.FirstOrDefault().DateUTC.Date;
+                    selectedDate = selectedMeteoHourly.FirstOrDefault().DateLocal.Date;
                     meteostations = selectedMeteoHourly.Select(o => o.MeteostationId).ToList();
                 }
 
@@ -976,12 +977,12 @@ namespace Priravo.Controls.MeteoControls.ViewModels
 
                 var ter = this.priravoAssoc.SubjectCode;
                 // If the subject has no Ter record for this year, terObj is null. The next query
-                // reads terObj.TerId, so it throws in that case.
+                // is then skipped and no ALO of the subject is listed.
                 var terObj = context.GetList<Ter>(q => q.Where(o => o.ter1 == ter && o.Year == currentYear)).FirstOrDefault();
 
                 /* А второй зпрос возвращает связь станции с АЛО для выделения такой информации конкретно для текущего субъекта */
                 /* И только АЛО для текущих метеостанций */
-                var selectedAloList = context.GetList<MeteostationALO>(q => q
+                var selectedAloList = terObj == null ? null : context.GetList<MeteostationALO>(q => q
                 .Include("ALO")
                 .Include("ALO.Ter")
                 .Where(p => 
