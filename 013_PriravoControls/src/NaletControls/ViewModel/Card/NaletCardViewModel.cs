@@ -842,9 +842,9 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
 			if (ViewModelHelper.AskDeleteRecords () == MessageBoxResult.Yes)
 			{
 				WaitContainerVisibility = Visibility.Visible;
-				// Deletion runs on a worker thread behind the wait overlay. Because of that, UI
-				// updates from it go through the dispatcher.
-				Task.Factory.StartNew (DeleteInternal, obj);
+				// Deletion is posted to the UI thread behind the wait overlay, so it works on the
+				// bound collections from the thread that owns them.
+				Application.Current.Dispatcher.BeginInvoke (new Action (() => DeleteInternal (obj)));
 			}
 		}
 		private void Add (GridTypeEnum obj)
@@ -1019,7 +1019,7 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
 			}
 		}
 		/// <summary>
-		/// Posted to the UI thread because it is also called from the deletion worker.
+		/// Posted to the UI thread, so callers on any thread may use it.
 		/// </summary>
 		public void SetDirty (bool dirty)
 		{
@@ -1106,7 +1106,6 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
 		/// </summary>
 		private void DeleteNaletLich (IEnumerable<NaletLichModel> selnl)
 		{
-			deletedNaletLich.Clear();
 			var context = RC.GetContext<YasenOldEntities>();
 			var emon = RC.Get<IEntityMonitor>();
 			var selectedNaletLichList = selnl.ToList();
@@ -1172,7 +1171,10 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
 				                           NaletVm.NaletOsmotr.Remove(x);
 				                           NaletVm.Nalet.NaletOsmotr.Remove(x.NaletOsmotr);
 				                           emon.Notify(EntityMonitorEvent.Deleted, x.NaletOsmotr);
+				                           var stored = x.NaletOsmotr.ChangeTracker.State != ObjectState.Added;
 				                           x.NaletOsmotr.MarkAsDeleted();
+				                           if (stored && !deletedNaletOsmotr.Contains(x.NaletOsmotr))
+					                           deletedNaletOsmotr.Add(x.NaletOsmotr);
 			                           });
 
 			var ids = selectedNaletOsmotrList.Select(x => x.NaletOsmotr.id).ToList();
