@@ -132,7 +132,7 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
                         var UpdateObject = naletCardViewModel.NaletVm.NaletGruppa.FirstOrDefault(x => x.NaletGruppa.id == NaletGruppaModel.NaletGruppa.id);
                         var index = naletCardViewModel.NaletVm.NaletGruppa.IndexOf(UpdateObject);
                         naletCardViewModel.NaletVm.NaletGruppa.Remove(UpdateObject);
-                        naletCardViewModel.NaletVm.NaletGruppa.Insert(index, NaletGruppaModel);
+                        naletCardViewModel.NaletVm.NaletGruppa.Insert(index < 0 ? naletCardViewModel.NaletVm.NaletGruppa.Count : index, NaletGruppaModel);
 
                         // The entity collection is matched by id as well, and the edited entity
                         // takes the old one's place.
