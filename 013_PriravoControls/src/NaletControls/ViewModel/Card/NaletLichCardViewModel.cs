@@ -227,12 +227,13 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
                         var viewModel = naletCardViewModel.NaletVm.NaletLich.FirstOrDefault(x => x.NaletLich.id == NaletLichModel.NaletLich.id);
                         var index = naletCardViewModel.NaletVm.NaletLich.IndexOf(viewModel);
                         naletCardViewModel.NaletVm.NaletLich.Remove(viewModel);
+                        if (index < 0) index = naletCardViewModel.NaletVm.NaletLich.Count;
                         naletCardViewModel.NaletVm.NaletLich.Insert(index, NaletLichModel);
 
-                        // This removes a NaletWork item whose id equals this entry's id. Remove
+                        // This removes a NaletLich item whose id equals this entry's id. Remove
                         // with null returns false when there is no match.
-                        var forRemove = naletCardViewModel.NaletVm.Nalet.NaletWork.FirstOrDefault(x => x.id == NaletLichModel.NaletLich.id);
-                        naletCardViewModel.NaletVm.Nalet.NaletWork.Remove(forRemove);
+                        var forRemove = naletCardViewModel.NaletVm.Nalet.NaletLich.FirstOrDefault(x => x.id == NaletLichModel.NaletLich.id);
+                        naletCardViewModel.NaletVm.Nalet.NaletLich.Remove(forRemove);
 
 
                         naletCardViewModel.NaletVm.Nalet.NaletLich.Add(NaletLichModel.NaletLich);
