@@ -244,7 +244,7 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
                         var carry = naletCardViewModel.NaletVm.NaletOsmotr.FirstOrDefault(x => x.NaletOsmotr.id == NaletOsmotrModel.NaletOsmotr.id);
                         var index = naletCardViewModel.NaletVm.NaletOsmotr.IndexOf(carry);
                         naletCardViewModel.NaletVm.NaletOsmotr.Remove(carry);                        
-                        naletCardViewModel.NaletVm.NaletOsmotr.Insert(index, NaletOsmotrModel);
+                        naletCardViewModel.NaletVm.NaletOsmotr.Insert(index < 0 ? naletCardViewModel.NaletVm.NaletOsmotr.Count : index, NaletOsmotrModel);
                     }
                 }
 
