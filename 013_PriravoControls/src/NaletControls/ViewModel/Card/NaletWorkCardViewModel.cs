@@ -433,7 +433,14 @@ namespace Priravo.Controls.NaletControls.ViewModel.Card
                         // the grid shows.
                         int editedIndex = this.naletCardViewModel.NaletVm.NaletWork.IndexOf(editedNaletWorkModel);
                         this.naletCardViewModel.NaletVm.NaletWork.Remove(editedNaletWorkModel);
-                        this.naletCardViewModel.NaletVm.NaletWork.Insert(editedIndex, this.NaletWorkModel);
+                        if (editedIndex >= 0)
+                        {
+                            this.naletCardViewModel.NaletVm.NaletWork.Insert(editedIndex, this.NaletWorkModel);
+                        }
+                        else
+                        {
+                            this.naletCardViewModel.NaletVm.NaletWork.Add(this.NaletWorkModel);
+                        }
 
                         NaletWork editedModel = this.naletCardViewModel.NaletVm.Nalet.NaletWork.FirstOrDefault(x => x.id == this.NaletWorkModel.NaletWork.id);
                         this.naletCardViewModel.NaletVm.Nalet.NaletWork.Remove(editedModel);
