@@ -84,6 +84,13 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources
         /// </summary>
         private void ButtonOK_Click(object sender, RoutedEventArgs e)
         {
+            //Если не указана одна из дат копируемого периода
+            if (!DateTimePickerFrom.Value.HasValue || !DateTimePickerTo.Value.HasValue)
+            {
+                //Выведем сообщение об ошибке
+                this.SetError("Необходимо указать обе даты копируемого периода.");
+                return;
+            }
             //Если у копируемого периода не одинаковые года
             if (DateTimePickerFrom.Value.Value.Year != DateTimePickerTo.Value.Value.Year)
             {
