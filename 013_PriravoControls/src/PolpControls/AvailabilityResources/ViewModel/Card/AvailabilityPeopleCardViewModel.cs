@@ -216,6 +216,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
          FirstStateAvailabilityPeople.AvailabilityResourcesId = AvailabilityPeople.AvailabilityResourcesId;
          FirstStateAvailabilityPeople.PeopleTypeId = AvailabilityPeople.PeopleTypeId;
          FirstStateAvailabilityPeople.Count = AvailabilityPeople.Count;
+         FirstStateAvailabilityPeople.FireFightingFormationId = AvailabilityPeople.FireFightingFormationId;
 
       }
 
@@ -231,6 +232,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
             availabilityPeopleModel.AvailabilityPeople.AvailabilityPeopleId = FirstStateAvailabilityPeople.AvailabilityPeopleId;
             availabilityPeopleModel.AvailabilityPeople.PeopleTypeId = FirstStateAvailabilityPeople.PeopleTypeId;
             availabilityPeopleModel.AvailabilityPeople.Count = FirstStateAvailabilityPeople.Count;
+            availabilityPeopleModel.AvailabilityPeople.FireFightingFormationId = FirstStateAvailabilityPeople.FireFightingFormationId;
          }
 
          if ( availabilityPeoplePartViewModel != null )
@@ -371,7 +373,9 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
 
             // Only active crew types for the report's territory and year are offered, sorted by
             // TipCode.
-            PeopleTypeList = context.GetList<PeopleType>( p => p.Where( q => ( q.TerGuid == territoryGuid && q.Year == availabilityResources.Date.Year && q.IsActive == true ) ) )
+            // Without a report row there is no year, so no crew type matches.
+            int? reportYear = availabilityResources != null ? availabilityResources.Date.Year : (int?)null;
+            PeopleTypeList = context.GetList<PeopleType>( p => p.Where( q => ( q.TerGuid == territoryGuid && q.Year == reportYear && q.IsActive == true ) ) )
                                 .OrderBy( q => q.TipCode ).ToList();
 
 
