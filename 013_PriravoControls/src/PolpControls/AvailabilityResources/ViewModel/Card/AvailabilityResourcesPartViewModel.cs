@@ -100,12 +100,12 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
             try
             {
                 var context = RC.GetContext<YasenOldEntities>();
-                // Only the first record returned with a different id is compared. The record being
+                // The first record returned with a different id is compared for the year. The record being
                 // saved is excluded, so editing a record without changing its date does not count
                 // as a duplicate.
                 var element = context.GetList<AvailabilityResources>().FirstOrDefault(w => w.AvailabilityResourcesId != AvailabilityResources.AvailabilityResourcesId);
-                //Проверка наличия записи за введенную дату
-                if (element != null && element.Date == AvailabilityResources.Date)
+                //Проверка наличия записи субъекта за введенную дату
+                if (context.GetList<AvailabilityResources>().Any(w => w.AvailabilityResourcesId != AvailabilityResources.AvailabilityResourcesId && w.TerId == AvailabilityResources.TerId && w.Date == AvailabilityResources.Date))
                 {
                     ErrorMessage = "Запись за указанную дату уже сохранена в базе данных.";
                     return false;
