@@ -76,14 +76,15 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
             }
 
             AvailabilityTechnic = availabilityTechnicModel.AvailabilityTechnic;
-            // The snapshot is a separate object holding the id, availability record, type and
-            // count as they were when the card opened. Cancel reads from it, so it must be taken
+            // The snapshot is a separate object holding the id, availability record, type,
+            // formation and count as they were when the card opened. Cancel reads from it, so it must be taken
             // before any binding can edit AvailabilityTechnic.
             FirstStateAvailabilityTechnic = new AvailabilityTechnic();
             FirstStateAvailabilityTechnic.AvailabilityTechnicId = AvailabilityTechnic.AvailabilityTechnicId;
             FirstStateAvailabilityTechnic.AvailabilityResourcesId = AvailabilityTechnic.AvailabilityResourcesId;
             FirstStateAvailabilityTechnic.TechnicTypeId = AvailabilityTechnic.TechnicTypeId;
             FirstStateAvailabilityTechnic.Count = AvailabilityTechnic.Count;
+            FirstStateAvailabilityTechnic.FireFightingFormationId = AvailabilityTechnic.FireFightingFormationId;
             // Both lists are loaded after AvailabilityTechnic is set, because they look up the
             // availability record by its id.
             FillTechnicTypeList();
@@ -190,6 +191,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
                 availabilityTechnicModel.AvailabilityTechnic.AvailabilityTechnicId = FirstStateAvailabilityTechnic.AvailabilityTechnicId;
                 availabilityTechnicModel.AvailabilityTechnic.TechnicTypeId = FirstStateAvailabilityTechnic.TechnicTypeId;
                 availabilityTechnicModel.AvailabilityTechnic.Count = FirstStateAvailabilityTechnic.Count;
+                availabilityTechnicModel.AvailabilityTechnic.FireFightingFormationId = FirstStateAvailabilityTechnic.FireFightingFormationId;
 
             }
             // The parent model is checked for null here, but the lookup above has already read its
@@ -323,9 +325,10 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
                     territoryGuid = availabilityResources.Ter.TerId;
 
                 }
+                int? year = availabilityResources?.Date.Year;
 
                 // Получаем типы технических средств по территории и году
-                TechnicTypeList = context.GetList<TechnicType>(q => q.Where(x => x.TerGuid == territoryGuid && x.Year == availabilityResources.Date.Year && x.IsActive == true))
+                TechnicTypeList = context.GetList<TechnicType>(q => q.Where(x => x.TerGuid == territoryGuid && x.Year == year && x.IsActive == true))
                                           .AsEnumerable()?.OrderBy(q => q.SrCode)?
                                           .ToList();
             }
