@@ -134,6 +134,9 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
 					context.ValidateObject(updatedObj);
 					context.SaveObject(updatedObj);
 				}
+				// Only copies were saved, so the grid rows are marked stored here.
+				foreach (var availabilityAircraft in AvailabilityAircraftList)
+					availabilityAircraft.AvailabilityAircraft.AcceptChanges();
 
 				// The dirty flag, the deletion list and the notification are reached only when
 				// every object was validated and saved; on any exception they stay as they were

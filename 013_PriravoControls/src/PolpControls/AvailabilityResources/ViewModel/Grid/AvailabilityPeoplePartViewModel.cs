@@ -124,7 +124,7 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
 
         /// <summary>
         /// Returns true only when every changed or deleted row is validated and saved. On failure
-        /// the list, dirty flag and pending deletions stay as they are, so Save can be run again.
+        /// the dirty flag stays set and rows not yet saved stay pending, so Save can be run again.
         /// </summary>
         public bool Save()
         {
@@ -161,8 +161,11 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
                 // it are already saved and the rest are skipped.
                 foreach (var availabilityPeople in availabilityPeopleList)
                 {
+                    AvailabilityPeople savedCopy = (AvailabilityPeople)availabilityPeople;
+                    bool wasDeleted = savedCopy.ChangeTracker.State == ObjectState.Deleted;
                     context.ValidateObject(availabilityPeople);
                     context.SaveObject(availabilityPeople);
+                    MarkSaved(savedCopy, wasDeleted);
                 }
 
                 IsDirty = false;
@@ -206,6 +209,21 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
 
             return peopleAvailabilityPeople;
         }  
+
+        /// <summary>
+        /// Clears the pending state of the local row or deletion that matches a saved copy.
+        /// </summary>
+        private void MarkSaved(AvailabilityPeople saved, bool wasDeleted)
+        {
+            if (wasDeleted)
+            {
+                deletedAffects.RemoveAll(x => x.AvailabilityPeopleId == saved.AvailabilityPeopleId);
+                return;
+            }
+            AvailabilityPeopleModel model = AvailabilityPeopleList.FirstOrDefault(x => x.AvailabilityPeople.AvailabilityPeopleId == saved.AvailabilityPeopleId);
+            // Tracking stays on, so later edits of a row added here mark it modified.
+            if (model != null) model.AvailabilityPeople.AcceptChanges();
+        }
 
         #endregion
 
@@ -495,8 +513,8 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
             switch (monitorEvent)
             {
                 case EntityMonitorEvent.Insert:
-                    // Insert always appends, with no duplicate check, so a row this editor saved
-                    // itself can appear twice.
+                    // Insert appends a row unless one with the same key is already in the list.
+                    if (AvailabilityPeopleList.Any(x => x.AvailabilityPeople.AvailabilityPeopleId == people.AvailabilityPeopleId)) break;
                     AvailabilityPeopleList.Add(new AvailabilityPeopleModel(people));
                     break;
 

@@ -141,6 +141,9 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
                     context.ValidateObject(item);
                     context.SaveObject(item);
                 }
+                // Only copies were saved, so the grid rows are marked stored here.
+                foreach (var availabilityTechnicModel in AvailabilityTechnicList)
+                    availabilityTechnicModel.AvailabilityTechnic.AcceptChanges();
 
                 // These resets run only after every object has been saved. Afterwards the monitor
                 // is told, so other subscribers can reload the records.

@@ -187,6 +187,9 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Grid
                     this.context.ValidateObject(obj);
                     this.context.SaveObject(obj);
                 }
+                // Only copies were saved, so the grid rows are marked stored here.
+                foreach (EmergencyDistrictModel district in EmergencyDistrictList)
+                    district.EmergencyDistrict.AcceptChanges();
 
                 // The dirty flag and the deletion list are reset only after every object has
                 // saved; if one save throws, the earlier ones stay written while the flag stays
