@@ -445,8 +445,10 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Grid
             switch (monitorEvent)
             {
                 case EntityMonitorEvent.Inserted:
-                    // An inserted record is appended as a new row. The list's CollectionChanged
-                    // handler then marks the grid dirty.
+                    // An inserted record not already in the grid is appended as a new row. The
+                    // list's CollectionChanged handler then marks the grid dirty.
+                    if (AvailabilityTechnicList.Any(x => x.AvailabilityTechnic.AvailabilityTechnicId == Kpo.AvailabilityTechnicId))
+                        return;
                     AvailabilityTechnicList.Add(new AvailabilityTechnicModel(Kpo));
                     break;
                 case EntityMonitorEvent.Updated:
