@@ -280,14 +280,19 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Grid
                     this.context.SaveObject(eai);
                 }
 
+                foreach (var emergencyAffect in this.EmergencyAffectList)
+                {
+                    emergencyAffect.EmergencyAffect.AcceptChanges();
+                }
+
                 // The dirty flag and pending deletions are reset only after every save call has
                 // succeeded. A failure partway keeps them, so the next Save sends the deletions
                 // again.
-                this.IsDirty = false;
                 this.deletedAffects.Clear();
                 // Broadcasts the change. This view also subscribes, so its own list receives
                 // Notify calls for the saved rows.
                 RC.Get<IEntityMonitor>().Notify<EmergencyAffect>();
+                this.IsDirty = false;
 
                 return true;
             }
@@ -531,8 +536,12 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Grid
             {
                 case EntityMonitorEvent.Added:
                     {
-                        // Added rows are appended without a duplicate check, so an entity already
-                        // in the list can appear twice.
+                        // Added rows are appended only when no row with the same id is in the list.
+                        if (EmergencyAffectList.Any(x => x.EmergencyAffect.EmergencyAffectId == Affect.EmergencyAffectId))
+                        {
+                            break;
+                        }
+
                         EmergencyAffectList.Add(new EmergencyAffectModel(Affect));
                         break;
                     }
