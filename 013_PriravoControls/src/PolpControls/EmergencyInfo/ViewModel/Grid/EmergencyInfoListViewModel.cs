@@ -156,10 +156,10 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Grid
             try
             {
                 // Because && binds tighter than ||, this keeps two kinds of records. Open-ended
-                // ones (no EndDate) that began in BeginDate's year and no later than EndDate. And
-                // closed ones whose span overlaps the range. For example, with the range 2 Mar to
-                // 3 Mar, a regime open since 5 Jan of the same year is kept, but one open since
-                // the previous December is not.
+                // ones (no EndDate) that began no later than EndDate. And closed ones whose span
+                // overlaps the range. For example, with the range 2 Mar to 3 Mar, a regime open
+                // since 5 Jan of the same year is kept, and so is one open since the previous
+                // December.
                 var allData = this.context.GetList<EmergencyInfo>(q => q
                         .Include("Ter")
                         .Include("EmergencyType")
@@ -167,7 +167,7 @@ namespace Priravo.Controls.PolpControls.EmergencyInfo.ViewModel.Grid
                         .Include("EmergencyAffect")
                         .OrderBy(x => x.BeginDate)
                         .ThenBy(x => x.EndDate)
-                        .Where(x => x.BeginDate <= this.EndDate && x.EndDate == null && x.BeginDate.Value.Year == this.BeginDate.Year || x.EndDate >= this.BeginDate && x.BeginDate <= this.EndDate));
+                        .Where(x => x.BeginDate <= this.EndDate && x.EndDate == null || x.EndDate >= this.BeginDate && x.BeginDate <= this.EndDate));
                 // The field is replaced rather than cleared, and the change is raised by hand
                 // below. Views bound to the old instance stop receiving updates.
                 this.emergencyInfoList = new ObservableCollection<EmergencyInfoModel>();
