@@ -189,6 +189,9 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Card
                     context.ValidateObject(ent);
                     context.SaveObject(ent);
                 }
+                // Tracking is switched on first: with it off, the state would not change.
+                FireLiability.ChangeTracker.ChangeTrackingEnabled = true;
+                FireLiability.ChangeTracker.State = ObjectState.Unchanged;
                 
                 // Other views get the bound record, not the copy.
                 RC.Get<IEntityMonitor>().Notify(EntityMonitorEvent.Modified, FireLiability);
