@@ -112,8 +112,9 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Card
                     throw new Torsalin.Exceptions.UIException("Запись со сведениями о выполнении противопожарных мероприятий и привлечении к ответственности не найдена в БД. Возможно, она была удалена.");
                 }
 
-                SelectedMonth = MonthList.FirstOrDefault(x => x.Number == FirePreventionLiability.Date.Month);
-                Year = FirePreventionLiability.Date.Year;
+                var recordDate = FirePreventionLiability.Date;
+                SelectedMonth = MonthList.FirstOrDefault(x => x.Number == recordDate.Month);
+                Year = recordDate.Year;
 
                 Lesvo = GetLesvo();
 
