@@ -266,6 +266,9 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Card
                     // The whole list is passed in one call. When nothing has changed, the list is
                     // empty.
                     context.SaveObject(entityList);
+                    // Once stored, the bound record is clean, and later edits mark it modified.
+                    FirePrevention.ChangeTracker.ChangeTrackingEnabled = true;
+                    FirePrevention.ChangeTracker.State = ObjectState.Unchanged;
                 }
                 // Other views get the bound record, not the copy.
                 RC.Get<IEntityMonitor>().Notify(EntityMonitorEvent.Modified, FirePrevention);
