@@ -659,10 +659,11 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Grid
             {
                 if (firePreventionLiability.Prinad.HasValue)
                 {
+                    var cacheKey = firePreventionLiability.TerId + "|" + firePreventionLiability.cod_leshoz + "|" + firePreventionLiability.Prinad.Value;
                     //Если в кеше уже есть - возвращаем из кеша
-                    if (casheLesvo.ContainsKey(firePreventionLiability.cod_leshoz))
+                    if (casheLesvo.ContainsKey(cacheKey))
                     {
-                        return casheLesvo[firePreventionLiability.cod_leshoz];
+                        return casheLesvo[cacheKey];
                     }
 
                     //Если в кеше нет - обращаемся в БД
@@ -677,7 +678,7 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Grid
                         var lesh = list.First();
                         // Entries are added only on a cache miss, so Add does not meet an existing
                         // key from this cache.
-                        casheLesvo.Add(lesh.cod_leshoz, lesh.name_lesh);
+                        casheLesvo.Add(cacheKey, lesh.name_lesh);
                         return lesh.name_lesh;
                     }
                 }
