@@ -185,8 +185,9 @@ namespace Priravo.Controls.ServiceControls.Adjustments
 
                         while (!result.IsCompleted)
                         {
-                            client.EndConnect(result);
+                            result.AsyncWaitHandle.WaitOne();
                         }
+                        client.EndConnect(result);
                     }
                     sucsess = true;
                 }
