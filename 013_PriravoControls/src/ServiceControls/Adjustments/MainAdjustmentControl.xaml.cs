@@ -299,14 +299,12 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                     }
 
                     var association = ReferenceCollector.RC.Get<IPriravoAssociation>();
-                    // The year comes from saved settings, not the edited model, so an unsaved year
-                    // change is not the one requested.
-                    var coordAdjustment = new CoordinateFormatAdjustmentModel();
-                    ReferenceCollector.RC.Get<IAdjustmentSaver>().Fill(coordAdjustment);
+                    // The year comes from the edited model, so the year just checked is the one
+                    // requested, even before it is saved.
                     // The request is only sent; nothing is refreshed until a later check answers.
                     ReferenceCollector.RC.GetContext<YasenOldEntities>().SendMessage(
                     "MessageDrivenProcessingCenter.Yasen", "AppManager", "SyncTablesRequest",
-                    new SyncTablesRequest { SubjectCode = association.SubjectCode, Year = coordAdjustment.SystemCurrentYear });
+                    new SyncTablesRequest { SubjectCode = association.SubjectCode, Year = ((CoordinateFormatAdjustmentModel)DataContext).SystemCurrentYear });
                 }
                 catch (Exception exception)
                 {
