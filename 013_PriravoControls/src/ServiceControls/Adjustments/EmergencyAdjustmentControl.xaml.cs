@@ -73,6 +73,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                 if (saver != null)
                 {
                     saver.Save(this.emergencyAdjustmentInfo);
+                    IsDirty = false;
                     // The key under which these settings are returned to the caller.
                     res.Add("CONSTEmergencyAdjustmentNotification", this.emergencyAdjustmentInfo);
                 }

@@ -87,6 +87,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                 // осуществление сохранения параметров настройки Пожаров
                 Torsalin.Interfaces.Environment.IAdjustmentSaver saver = Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Environment.IAdjustmentSaver>();
                 saver.Save(this.fireAdjustmentModel);
+                IsDirty = false;
                 // Registering the saved model makes later RC.Get<FireAdjustmentModel>() calls
                 // return these settings.
                 Torsalin.ReferenceCollector.RC.Register<FireAdjustmentModel>(this.fireAdjustmentModel);

@@ -394,6 +394,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
             if (providerSaver != null)
             {
                 providerSaver.Save(linkAdjustmentInfo, null, null);
+                this.IsDirty = false;
                 result.Add(LinkAdjustmentModel.CONSTLinkAdjustmentNotification, linkAdjustmentInfo);
             }
             if (oldIP != txtIp.Text)

@@ -124,6 +124,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                     dict.Add("XceedSettingsAdjustmentModel", ctrXceedSettings.Save());
                 }
 
+                IsDirty = false;
                 return dict;
             }
             catch (UIException)

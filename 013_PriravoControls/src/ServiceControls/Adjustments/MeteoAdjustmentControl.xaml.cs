@@ -63,6 +63,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                 if (providerSaver != null)
                 {
                     providerSaver.Save(meteoAdjustmentInfo, null, null);
+                    this.IsDirty = false;
                     // The saved model itself is handed back under this key so listeners can react
                     // to the new meteo settings.
                     result.Add("CONSTMeteoAdjustmentNotification", meteoAdjustmentInfo);

@@ -131,6 +131,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                 if (saver != null)
                 {
                     saver.Save(reportAdjustmentInfo);
+                    IsDirty = false;
                     // The key lets listeners pick up the new header settings; with no saver an
                     // empty dictionary is returned and nothing is announced.
                     dict.Add("CONSTReportAdjustmentNotification", reportAdjustmentInfo);
