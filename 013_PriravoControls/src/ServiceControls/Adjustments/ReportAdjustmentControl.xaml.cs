@@ -90,15 +90,16 @@ namespace Priravo.Controls.ServiceControls.Adjustments
 
                 // The default choice stores the template string, not the resolved path, so it
                 // keeps working if the Documents folder moves.
-                reportFolderAdjustmentInfo.FolderPath = (radioDefault.IsChecked != null && (bool)radioDefault.IsChecked) ? defaultPath : notDefaultPathTb.Text;
+                if (reportFolderAdjustmentInfo != null)
+                    reportFolderAdjustmentInfo.FolderPath = (radioDefault.IsChecked != null && (bool)radioDefault.IsChecked) ? defaultPath : notDefaultPathTb.Text;
                 if (saver != null) saver.Save(reportFolderAdjustmentInfo);
 
 
                 #region Тут же почистим менеджер путей
 
                 // pm is null when the registered path manager is not a PathManager; the path cache
-                // is then left as it is.
-                if (pm != null)
+                // is then left as it is, as it is when no folder model was loaded.
+                if (pm != null && reportFolderAdjustmentInfo != null)
                 {
                     //перепишем путь
                     string MyDocPath = PathManager.ResolveSpecialfolderPath(reportFolderAdjustmentInfo.FolderPath);
