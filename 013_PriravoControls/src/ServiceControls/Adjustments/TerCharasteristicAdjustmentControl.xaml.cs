@@ -117,7 +117,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
         {
             var territories = this.territory.ToList();
             // The "(All)" entry at index 0 has a null code. Choosing it makes UpdateData use an
-            // empty code, and FilterDataAsync then shows no rows at all.
+            // empty code, and FilterDataAsync then shows all loaded rows.
             territories.Insert(0, new Ter() { ter1 = null, name_ter = "(Все)" });
             this.terFilter.ItemsSource = territories;
             this.terFilter.SelectedValuePath = "ter1";
@@ -205,10 +205,12 @@ namespace Priravo.Controls.ServiceControls.Adjustments
             }
             catch (ClientContextException ex)
             {
+                this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(this.FilterDataCallback));
                 MessageBox.Show(ex.UIMessage, "Ошибка загрузки данных");
             }
             catch (Exception ex)
             {
+                this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(this.FilterDataCallback));
                 MessageBox.Show("Ошибка при загрузке данных из базы, обратитесь к программисту. Подробности в логе", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
                 RC.Get<ILog>().Error("При открытии формы произошла ошибка", ex, true);
             }
@@ -234,11 +236,13 @@ namespace Priravo.Controls.ServiceControls.Adjustments
             }
             catch (ClientContextException ex)
             {
+                this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(this.FilterDataCallback));
                 MessageBox.Show(ex.UIMessage, "Ошибка загрузки данных");
             }
             catch (Exception ex)
             {
                 MessageBox.Show("Ошибка при загрузке данных из базы, обратитесь к программисту. Подробности в логе", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(this.FilterDataCallback));
                 RC.Get<Torsalin.Interfaces.Logging.ILog>().Error("При открытии формы произошла ошибка", ex, true);
             }
         }
@@ -247,8 +251,8 @@ namespace Priravo.Controls.ServiceControls.Adjustments
         {
             try
             {
-                // An empty or null code gives an empty result rather than all rows.
-                var filteredData = (ter != null && ter.Length > 0) ? this.territoryCharacteristics.Where(x => x.ter1 == ter).ToList() : new List<Ter>();
+                // An empty or null code gives all rows.
+                var filteredData = (ter != null && ter.Length > 0) ? this.territoryCharacteristics.Where(x => x.ter1 == ter).ToList() : this.territoryCharacteristics.ToList();
                 foreach (Ter item in filteredData)
                 {
                     // Each row is posted separately at Loaded priority, so items are only modified
