@@ -154,7 +154,7 @@ namespace Priravo.Controls.ServiceControls
                 // Only notifications whose body text contains this marker are delivered; the
                 // filter is a string match on the serialized body.
                 Expression<Func<List<DataMessage>, IEnumerable<DataMessage>>> expression = (q => q.Where(
-                    s => s.MessageHeader.MessageSubject.Equals("Notification") && s.MessageBody.ToString().Contains("DifficultFireSituation")));
+                    s => s.MessageHeader.MessageSubject.Equals("Notification") && s.MessageBody.ToString().Contains("DifficultFireDangerSituation")));
                 clientSubscribtion.SetQuery(expression);
 
                 Torsalin.ReferenceCollector.RC.GetContext<YasenOldEntities>().Subscribe(clientSubscribtion);
