@@ -47,7 +47,7 @@ namespace Priravo.Controls.ServiceControls
             int port = 2666;
             // TryParse sets port to 0 on failure, but the early return means it is never used
             // then.
-            if (strAdp.Length > 1 && !Int32.TryParse(strAdp[1], out port))
+            if (strAdp.Length > 1 && (!Int32.TryParse(strAdp[1], out port) || port < 0 || port > 65535))
             {
                 txtError.Visibility = Visibility.Visible;
                 return;
