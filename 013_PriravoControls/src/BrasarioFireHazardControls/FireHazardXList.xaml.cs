@@ -17,9 +17,13 @@ namespace Priravo.Controls.BrasarioFireHazardControls
         {
             InitializeComponent();
 
-            // Clears the grid-wide BeginEdit gestures so a double-click on a cell opens the object
-            // instead of starting an inline edit; this affects every Xceed grid in the process.
-            Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures.Clear();
+            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
+            // start an edit here while other grids keep them.
+            ctrGrid.PreviewKeyDown += (s, e) =>
+            {
+                foreach (InputGesture gesture in Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures)
+                    if (gesture.Matches(ctrGrid, e)) { e.Handled = true; return; }
+            };
 
             // Uses the same instance declared in the XAML resources, which is also the grid's
             // DataContext.

@@ -44,10 +44,13 @@ namespace Priravo.Controls.DictionaryControls
 		{
 			this.InitializeComponent();
 
-			// Clearing the BeginEdit gestures stops keyboard shortcuts from putting grid cells
-			// into edit mode; this is a static command, so the change affects every Xceed grid in
-			// the process.
-			DataGridCommands.BeginEdit.InputGestures.Clear();
+			// Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
+			// start an edit here while other grids keep them.
+			ctrDataGrid.PreviewKeyDown += (s, e) =>
+			{
+				foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
+					if (gesture.Matches(ctrDataGrid, e)) { e.Handled = true; return; }
+			};
 
 			this.viewModel = this.FindResource("viewModel") as AnalyticRateDictionaryListViewModel;
 			this.viewModel.ChangeIsDirty = ChangeIsDirty;

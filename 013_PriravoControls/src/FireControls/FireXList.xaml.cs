@@ -22,9 +22,6 @@ namespace Priravo.Controls.FireControls
         public FireXList()
         {
             InitializeComponent();
-            // Clears the grid's begin-edit key gestures for every Xceed grid in the application,
-            // not just this one, because the gesture collection is static.
-            Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures.Clear();
 
             // The view model is the instance declared in XAML resources, so XAML bindings and this
             // code share one object.

@@ -2,8 +2,6 @@ using System.Windows;
 using Torsalin.GenUI.Controls;
 using Torsalin.GenUI.Services;
 
-using Xceed.Wpf.DataGrid;
-
 namespace Priravo.Controls.FireForecastControls
 {
     /// <summary>
@@ -18,9 +16,6 @@ namespace Priravo.Controls.FireForecastControls
         public FireForecastList()
         {
             InitializeComponent();
-            // Clearing the gestures of the shared BeginEdit command stops the grid's default keys
-            // from starting an edit, so cells can't be edited from the keyboard.
-            DataGridCommands.BeginEdit.InputGestures.Clear();
         }
         #endregion
     }

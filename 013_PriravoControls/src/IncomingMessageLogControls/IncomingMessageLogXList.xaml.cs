@@ -31,7 +31,11 @@ namespace Priravo.Controls.IncomingMessageLogControls
             DataContext = model;
 
             // Теперь редактирование запрещено!
-            DataGridCommands.BeginEdit.InputGestures.Clear();
+            ctrDataGrid.PreviewKeyDown += (s, e) =>
+            {
+                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
+                    if (gesture.Matches(ctrDataGrid, e)) { e.Handled = true; return; }
+            };
         }
 
         /// <summary>

@@ -20,9 +20,13 @@ namespace Priravo.Controls.MeteoControls
         public MeteoXList()
         {
             InitializeComponent();
-            // Clears the BeginEdit key gestures on the shared static Xceed command, so this
-            // affects every Xceed grid in the process, not only this one.
-            Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures.Clear();
+            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
+            // start an edit here while other grids keep them.
+            ctrDataGrid.PreviewKeyDown += (s, e) =>
+            {
+                foreach (InputGesture gesture in Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures)
+                    if (gesture.Matches(ctrDataGrid, e)) { e.Handled = true; return; }
+            };
         }
 
         private void Cell_MouseDoubleClick(object sender, MouseButtonEventArgs e)

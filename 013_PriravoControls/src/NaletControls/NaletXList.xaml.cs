@@ -27,9 +27,13 @@ namespace Priravo.Controls.NaletControls
             selected = new List<NaletModel>();
             _opened = new List<NaletModel>();
             this.InitializeComponent();
-            // Clearing the BeginEdit gestures stops keys such as F2 from starting cell edits in
-            // this list.
-            DataGridCommands.BeginEdit.InputGestures.Clear();
+            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
+            // start an edit here while other grids keep them.
+            dgwGrid.PreviewKeyDown += (s, e) =>
+            {
+                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
+                    if (gesture.Matches(dgwGrid, e)) { e.Handled = true; return; }
+            };
             var model = (NaletListViewModel)FindResource("naletVm");
             // Lets the view model ask the grid which rows have their details expanded.
             model.CheckIsDetailsExpanded=new NaletListViewModel.AreDetailsExpanded(dgwGrid.AreDetailsExpanded);

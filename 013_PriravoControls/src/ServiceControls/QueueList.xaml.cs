@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Input;
 using Priravo.Controls.ServiceControls.ViewModel;
 using Torsalin.GenUI.Controls;
 using Xceed.Wpf.DataGrid;
@@ -11,13 +12,17 @@ namespace Priravo.Controls.ServiceControls
     public partial class QueueList: UIPageContent
     {
         /// <summary>
-        /// Clearing the BeginEdit gestures, which are static and shared, stops the usual edit key
-        /// from opening editing in every Xceed grid in the process, not just this one.
+        /// Keys matching the BeginEdit gestures are swallowed on this grid only, so the usual edit key
+        /// does not open editing here while other Xceed grids keep it.
         /// </summary>
         public QueueList()
         {
             InitializeComponent();
-            DataGridCommands.BeginEdit.InputGestures.Clear();
+            dgwGrid.PreviewKeyDown += (s, e) =>
+            {
+                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
+                    if (gesture.Matches(dgwGrid, e)) { e.Handled = true; return; }
+            };
         }
 
         /// <summary>

@@ -16,9 +16,13 @@ namespace Priravo.Controls.TempFireControls
         {
             InitializeComponent();
             DataContext = Resources["viewModel"];
-            // Clearing the gestures stops keys from starting cell edit, so double-click is the way
-            // to act on a row.
-            DataGridCommands.BeginEdit.InputGestures.Clear();
+            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
+            // start an edit here while other grids keep them.
+            ctrGrid.PreviewKeyDown += (s, e) =>
+            {
+                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
+                    if (gesture.Matches(ctrGrid, e)) { e.Handled = true; return; }
+            };
         }
 
         private void Cell_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -29,9 +29,13 @@ namespace Priravo.Controls.FireControls.Views
 		public CulpritFireXList()
 		{
 			InitializeComponent();
-			// Clears the grid's begin-edit key gestures so keys do not start editing in this list;
-			// this clears the static command, so it affects every Xceed grid in the process.
-			Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures.Clear();
+			// Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
+			// start an edit here while other grids keep them.
+			dgwGrid.PreviewKeyDown += (s, e) =>
+			{
+				foreach (InputGesture gesture in Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures)
+					if (gesture.Matches(dgwGrid, e)) { e.Handled = true; return; }
+			};
 
 			model = (CulpritFireListViewModel)FindResource("CulpritFireListViewModel");
 			// Unsubscribe first so a second construction path cannot attach the handler twice.

@@ -22,9 +22,13 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery
             this.InitializeComponent();
             model = new DataOwnerQueryAbonentListViewModel();
             this.DataContext = model;
-            // BeginEdit is a static command, so clearing its gestures affects every Xceed grid in
-            // the process, not just this one. Keys will no longer start inline editing.
-            DataGridCommands.BeginEdit.InputGestures.Clear();
+            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
+            // start an edit here while other grids keep them.
+            ctrDataGrid.PreviewKeyDown += (s, e) =>
+            {
+                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
+                    if (gesture.Matches(ctrDataGrid, e)) { e.Handled = true; return; }
+            };
         }
 
         public override void Initialize(object data, CardEditMode editMode, Dictionary<string, object> args)
