@@ -143,22 +143,21 @@ namespace Priravo.Controls.ServiceControls
 
 
                     // Flattens to one row per (territory, settlement, fire) and groups by
-                    // territory and the ThreatInfo object. Each ThreatInfo was created fresh per
-                    // settlement, so a group holds exactly one row and each fire gets exactly one
-                    // settlement, carrying that settlement's distance.
+                    // territory and fire Id, so each fire appears once with all its threatened
+                    // settlements, each carrying that settlement's distance.
                     var threatTreeFire = districtThreatList.SelectMany(
                        t => t.ThreatInfoList,
                         (t, inf) => new { t.TerritoryName, t.DistrictName, Info = inf }).ToList()
-                        .GroupBy(g => new { g.TerritoryName, g.Info })
+                        .GroupBy(g => new { g.TerritoryName, g.Info.Id })
                         .Select(s => new
                         {
                             s.Key.TerritoryName,
-                            Fires = s.Select(n => new ThreatFireInfo
+                            Fires = s.Take(1).Select(n => new ThreatFireInfo
                             {
                                 Id = n.Info.Id,
                                 Number = n.Info.Number,
                                 FireInfo = n.Info.Info,
-                                Districts = s.Select(d => new DistrictThreatInfoByFire {DistrictName = d.DistrictName + " " + n.Info.Distance, TerritoryName = d.TerritoryName}).ToList()
+                                Districts = s.Select(d => new DistrictThreatInfoByFire {DistrictName = d.DistrictName + " " + d.Info.Distance, TerritoryName = d.TerritoryName}).ToList()
                             }).ToList()
                         }).GroupBy(g => g.TerritoryName)
                         .Select(s => new TerritoryThreatInfoByFire {TerritoryName = s.Key, Fires = s.SelectMany(a => a.Fires).ToList() }).Distinct().ToList();
