@@ -161,7 +161,7 @@ namespace Priravo.Controls.ServiceControls.ViewModel
                 // When the subscriber has server logins, the user's login is picked from them with
                 // a case-insensitive match; otherwise it is queried across all logins with an
                 // exact match on the lowered id.
-                if (lstServLog != null)
+                if (lstServLog != null && lstServLog.Any())
                 {
                     serverLogin = lstServLog.Where(q => q.cUserID != null && q.cUserID.ToLower() == userIdStr).OrderByDescending(o => o.dLastLogin).FirstOrDefault();
                 }
