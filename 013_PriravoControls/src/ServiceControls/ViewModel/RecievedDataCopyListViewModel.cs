@@ -35,6 +35,8 @@ namespace Priravo.Controls.ServiceControls.ViewModel
 
         private bool _isWait = false;
 
+        private readonly object _loadLock = new object();
+
         /// <summary>
         /// Список записей
         /// </summary>
@@ -272,6 +274,7 @@ namespace Priravo.Controls.ServiceControls.ViewModel
         /// </summary>
         private void ald()
         {
+            lock (_loadLock)
             try
             {
                 var list = _clientContext.GetList<C_RecievedDataCopy>(f => f.Include("C_MessageType").OrderBy(o => o.cName));
