@@ -51,7 +51,7 @@ namespace Torsalin.Server.ItkOs.Bridge
         public List<byte[]> messagesToSend = new List<byte[]>();
         public Object messagesToSendSyncObject = new Object();
 
-        public List<Tuple<int, string, bool>> messagesToSend2 = new List<Tuple<int, string, bool>>();
+        public List<Tuple<int, string, bool, string, byte?>> messagesToSend2 = new List<Tuple<int, string, bool, string, byte?>>();
         public Object messagesToSend2SyncObject = new Object();
 
         IStatistic statistic;
@@ -200,7 +200,7 @@ namespace Torsalin.Server.ItkOs.Bridge
                         if (bridgeAbonentFromItkOs == null)
                         {
                             lock (messagesToSend2SyncObject)
-                                messagesToSend2.Add(new Tuple<int, string, bool>(abonentFrom, message, isAlert));
+                                messagesToSend2.Add(new Tuple<int, string, bool, string, byte?>(abonentFrom, message, isAlert, fireHazardKey, messageCode));
 
                             throw new TorsalinException("Мост в режиме ItkOsBridgeSourceType.ItkOsAbonents перед использованием должен получить номер от ИткОс.");
                         }
@@ -912,8 +912,8 @@ namespace Torsalin.Server.ItkOs.Bridge
                 if (bridgeAbonentType == ItkOsBridgeSourceType.ItkOsAbonents && bridgeAbonentFromItkOs.HasValue)
                     lock (messagesToSend2SyncObject)
                     {
-                        foreach (Tuple<int, string, bool> item in messagesToSend2)
-                            SendMessageToServer(item.Item1, item.Item2, item.Item3);
+                        foreach (Tuple<int, string, bool, string, byte?> item in messagesToSend2)
+                            SendMessageToServer(item.Item1, item.Item2, item.Item3, item.Item4, item.Item5);
                         messagesToSend2.Clear();
                     }
 
