@@ -400,15 +400,15 @@ namespace Priravo.Common.Logic
 
             foreach (var word in words)
             {
-                if (word.Length > 4)
+                if (word.Length >= 4)
                 {
-                    if (word.Substring((word.Length - 4)) == " дер.") return terOrLhName + caseTer;
-                    if (word.Substring((word.Length - 4)) == " стр.") return terOrLhName + caseStrek;
-                    if (word.Substring((word.Length - 4)) == " свз.") return terOrLhName + caseSvyaz;
-                    if (word.Substring((word.Length - 4)) == " окр.") return terOrLhName + caseOkrug;
-                    if (word.Substring((word.Length - 4)) == " рай.") return terOrLhName + caseRajon;
-                    if (word.Substring((word.Length - 4)) == " лес.") return terOrLhName + caseLesnichestvo;
-                    if (word.Substring((word.Length - 4)) == " жлт.") return terOrLhName + caseLh;
+                    if (word.Substring((word.Length - 4)) == "дер.") return terOrLhName + caseTer;
+                    if (word.Substring((word.Length - 4)) == "стр.") return terOrLhName + caseStrek;
+                    if (word.Substring((word.Length - 4)) == "свз.") return terOrLhName + caseSvyaz;
+                    if (word.Substring((word.Length - 4)) == "окр.") return terOrLhName + caseOkrug;
+                    if (word.Substring((word.Length - 4)) == "рай.") return terOrLhName + caseRajon;
+                    if (word.Substring((word.Length - 4)) == "лес.") return terOrLhName + caseLesnichestvo;
+                    if (word.Substring((word.Length - 4)) == "жлт.") return terOrLhName + caseLh;
                 }
             }
             return null;
@@ -432,15 +432,15 @@ namespace Priravo.Common.Logic
 
             foreach (var word in words)
             {
-                if (word.Length > 4)
+                if (word.Length >= 4)
                 {
-                    if (word.Substring((word.Length - 4)) == " дер.") return terOrLhName + caseTer;
-                    if (word.Substring((word.Length - 4)) == " стр.") return terOrLhName + caseStrek;
-                    if (word.Substring((word.Length - 4)) == " свз.") return terOrLhName + caseSvyaz;
-                    if (word.Substring((word.Length - 4)) == " окр.") return terOrLhName + caseOkrug;
-                    if (word.Substring((word.Length - 4)) == " рай.") return terOrLhName + caseRajon;
-                    if (word.Substring((word.Length - 4)) == " лес.") return terOrLhName + caseLesnichestvo;
-                    if (word.Substring((word.Length - 4)) == " жлт.") return terOrLhName + caseLh;
+                    if (word.Substring((word.Length - 4)) == "дер.") return terOrLhName + caseTer;
+                    if (word.Substring((word.Length - 4)) == "стр.") return terOrLhName + caseStrek;
+                    if (word.Substring((word.Length - 4)) == "свз.") return terOrLhName + caseSvyaz;
+                    if (word.Substring((word.Length - 4)) == "окр.") return terOrLhName + caseOkrug;
+                    if (word.Substring((word.Length - 4)) == "рай.") return terOrLhName + caseRajon;
+                    if (word.Substring((word.Length - 4)) == "лес.") return terOrLhName + caseLesnichestvo;
+                    if (word.Substring((word.Length - 4)) == "жлт.") return terOrLhName + caseLh;
                 }
             }
             return null;
