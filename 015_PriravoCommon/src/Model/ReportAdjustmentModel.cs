@@ -197,7 +197,7 @@ namespace Priravo.Common.Model
                   (ReportPrintRunHeadPageCount
                        ? $" {(ReportPrintRunHeadDateCreate ? LeftRunningHead : string.Empty)} {{0}}/{{1}}"
                        : string.Empty) +
-                  (!string.IsNullOrWhiteSpace(Master) ? $", {Master} {MasterPosition}" : string.Empty);
+                  (ReportPrintRunHeadUser && !string.IsNullOrWhiteSpace(Master) ? $", {Master} {MasterPosition}" : string.Empty);
 
         #region INotifyPropertyChanged members ...
 
