@@ -106,9 +106,9 @@ internal partial class EmbeddedAssemblyResolver
                             {
                                 string folder = (string)EmbeddedAssemblyResolver.CombinePath(EmbeddedAssemblyResolver.GetTempFolder(), resourceName);
                                 string filePath = (string)EmbeddedAssemblyResolver.CombinePath(folder, EmbeddedAssemblyResolver.ConcatText(baseName, e8Q9fCe5Zu4VSjVMpx.e3XFFWhjQ(80724)));
-                                // An existing file is reused as it is and is not rewritten, so a
-                                // file left from an earlier run is what gets loaded.
-                                if (!EmbeddedAssemblyResolver.FileExists(filePath))
+                                // An existing file is reused only when its content equals the
+                                // resource bytes; otherwise it is rewritten.
+                                if (!EmbeddedAssemblyResolver.FileExists(filePath) || !File.ReadAllBytes(filePath).SequenceEqual(data))
                                 {
                                     EmbeddedAssemblyResolver.CreateDirectory(EmbeddedAssemblyResolver.GetDirectoryName(filePath));
                                     FileStream file = new FileStream(filePath, FileMode.Create, FileAccess.Write);

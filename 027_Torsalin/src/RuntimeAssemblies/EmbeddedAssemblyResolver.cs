@@ -132,10 +132,9 @@ namespace RuntimeAssemblies
                                     string tempDirectory = (string)CombinePath(GetTempPath(), resourceName);
                                     string tempFile = (string)CombinePath(tempDirectory, ConcatStrings(assemblyShortName, e9CfQtWSpHKQRefoYV.e8Q9fCe5Zu4VSjVMpx.e3XFFWhjQ(83638)));
 
-                                    // A file left by an earlier run is reused as is and not
-                                    // rewritten. Its contents are not checked against the
-                                    // resource.
-                                    if (!FileExists(tempFile))
+                                    // A file left by an earlier run is reused only when its
+                                    // content equals the resource; otherwise it is rewritten.
+                                    if (!FileExists(tempFile) || !System.Linq.Enumerable.SequenceEqual(File.ReadAllBytes(tempFile), rawAssembly))
                                     {
                                         CreateDirectory(GetDirectoryName(tempFile));
                                         FileStream output = new FileStream(tempFile, FileMode.Create, FileAccess.Write);
