@@ -24,5 +24,16 @@ namespace Priravo.Common.Tests
             Assert.Equal("Действует", vm.Sost);
             Assert.Equal("Д", vm.SostShort);
         }
+
+        [Fact]
+        public void EmptyKindAndCrewAndEquipmentCountsAreShown()
+        {
+            var vm = new DinamikaViewModel(new Dinamika { sYaPloPers_Mod = "Люди", cm_pd_Mod = 3, sYaPloMehan_Mod = "Техника", cm_pcht = 2 });
+
+            Assert.Equal(string.Empty, vm.Pvid);
+            Assert.Equal("Люди:3 ГПС:0 СПАСец.:0 Заводск. проф.охр.:0", vm.People);
+            Assert.Equal("Техника:2 Мех ПСЧ:0 Техника спасат.частей:0 Техника добровол.формирований::0", vm.Technic);
+            Assert.Equal(string.Empty, new DinamikaViewModel(new Dinamika()).People);
+        }
     }
 }

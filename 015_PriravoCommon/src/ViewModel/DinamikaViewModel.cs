@@ -122,7 +122,7 @@ namespace Priravo.Common.ViewModel
                     // fallback.
                     if (this.Dinamika.cm_pvid5 != null)
                         return this.Dinamika.cm_pvid5.ToString();
-                    return this.Dinamika.cm_pvid.ToString();
+                    return this.Dinamika.cm_pvid?.ToString() ?? string.Empty;
                 }
             }
             private set
@@ -167,7 +167,7 @@ namespace Priravo.Common.ViewModel
                     // it is present.
                     if (this.Dinamika.cm_nevisad5 != null)
                         return this.Dinamika.cm_nevisad5.ToString();
-                    return this.Dinamika.cm_nevisad.ToString();
+                    return this.Dinamika.cm_nevisad?.ToString() ?? string.Empty;
                 }
             }
             private set
@@ -196,7 +196,7 @@ namespace Priravo.Common.ViewModel
                     // present.
                     if (this.Dinamika.cm_plhar5 != null)
                         return this.Dinamika.cm_plhar5.ToString();
-                    return this.Dinamika.cm_plhar.ToString();
+                    return this.Dinamika.cm_plhar?.ToString() ?? string.Empty;
                 }
             }
             private set
@@ -549,11 +549,11 @@ namespace Priravo.Common.ViewModel
             get
             {
                 {
-                    if (this.Dinamika.nPles_Mod == 0
+                    if (!(this.Dinamika.nPles_Mod == 0
                         && this.Dinamika.cm_pd_Mod == 0
                         && this.Dinamika.cm_lpr_Mod == 0
                         && this.Dinamika.cm_spavp_Mod == 0
-                        && this.Dinamika.cm_ZOCh_Mod == 0)
+                        && this.Dinamika.cm_ZOCh_Mod == 0))
                         return this.Dinamika.sYaPloPers_Mod + ":" + this.Dinamika.cm_pd_Mod + " ГПС:" + this.Dinamika.cm_lpr_Mod + " СПАСец.:" + this.Dinamika.cm_spavp_Mod + " Заводск. проф.охр.:" + this.Dinamika.cm_ZOCh_Mod;
                     return string.Empty;
                 }
@@ -569,11 +569,11 @@ namespace Priravo.Common.ViewModel
             get
             {
                 {
-                    if (this.Dinamika.nPneles_Mod == 0
+                    if (!(this.Dinamika.nPneles_Mod == 0
                         && this.Dinamika.cm_pcht == 0
                         && this.Dinamika.cm_ptsvch == 0
                         && this.Dinamika.cm_pl == 0
-                        && this.Dinamika.cm_mplch == 0)
+                        && this.Dinamika.cm_mplch == 0))
                         return this.Dinamika.sYaPloMehan_Mod + ":" + this.Dinamika.cm_pcht + " Мех ПСЧ:" + this.Dinamika.cm_ptsvch + " Техника спасат.частей:" + this.Dinamika.cm_pl + " Техника добровол.формирований::" + this.Dinamika.cm_mplch;
                     return string.Empty;
                 }
