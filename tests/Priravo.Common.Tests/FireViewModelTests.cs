@@ -18,5 +18,13 @@ namespace Priravo.Common.Tests
             Assert.Equal("34 (12)", new FireViewModel(fire, CoordinatesFormatEnum.DecimalForm, FireNumberOutput.AviaBaseAndLesvo).reportNumber);
             Assert.Equal("12", new FireViewModel(fire).reportNumber);
         }
+
+        [Fact]
+        public void FilterWithNoMatchingFireGivesAnEmptyList()
+        {
+            var fires = new[] { new FireViewModel(new Fires { nNumber = 1 }) };
+
+            Assert.Empty(fires.SelectFiresActiveForDate(new System.DateTime(2020, 7, 1)));
+        }
     }
 }

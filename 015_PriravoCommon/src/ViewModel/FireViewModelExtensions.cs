@@ -83,9 +83,8 @@ namespace Priravo.Common.ViewModel
 				return ret;
 			}
 
-			// Returns null, not an empty sequence, when nothing matches, so callers must check for
-			// null.
-			return null;
+			// Returns an empty sequence when nothing matches.
+			return Enumerable.Empty<FireViewModel>();
 		}
 
 
