@@ -227,7 +227,7 @@ namespace Priravo.Regional.Server.Helpers
             var fires = context.Fires.Where(x => dates.Contains(x.Date) &&
                                          x.AloCode == ter.ALO.Code && x.LeshozCode == ter.Leshoz.Code &&
                                          x.Date >= beginDate
-                                         && (x.LegalForm.FireGroupsType != "К" &&
+                                         && ((x.LegalForm.FireGroupsType != "К" &&
                                              x.LegalForm.FireGroupsType != "К2" &&
                                              x.LegalForm.FireGroupsType != "К3" &&
                                              !((x.LegalForm.FireGroupsType == "В" ||
@@ -238,7 +238,7 @@ namespace Priravo.Regional.Server.Helpers
                                           (x.Travel == null || x.Travel.Value < 2)) ||
                                          x.LegalForm.FireGroupsType == "П" &&
                                          (x.Area == null || x.Area.Value < 40) &&
-                                         (x.Travel == null || x.Travel.Value < 2)
+                                         (x.Travel == null || x.Travel.Value < 2))
                                          )
                 .ToList();
 
@@ -401,16 +401,16 @@ namespace Priravo.Regional.Server.Helpers
                                                                                BodyCode.Elka) ||
                                                                        x.Departments.Any(d => d.DepartmentType == 4))).ToList();
 
-                    // From 2011 on, the fire count is capped at ZoneFireCount whenever it would
-                    // exceed it.
-                    var avgrate2 = ter != null && date.Year > 2010 && (decimal)termFires.Count / ter.ZoneFireCount > 1
+                    // From 2011 on, the fire count is capped at a nonzero ZoneFireCount whenever it
+                    // would exceed it.
+                    var avgrate2 = ter != null && date.Year > 2010 && ter.ZoneFireCount != 0 && (decimal)termFires.Count / ter.ZoneFireCount > 1
                         ? ter.ZoneFireCount
                         : (decimal)termFires.Count;
 
                     rate = new AnalyticRate();
                     // Forest codes are right-padded with '0' to 15 characters before they are
                     // compared with the forestry code.
-                    rate.Forest = context.Forests.FirstOrDefault(x => x.Code.PadRight(15, '0') == ter.Leshoz.Code);
+                    rate.Forest = context.Forests.AsEnumerable().FirstOrDefault(x => x.Code != null && x.Code.PadRight(15, '0') == ter.Leshoz.Code);
                     // The rate is the ceiling of one third of the summed zone, control and TEO
                     // fire counts, with missing counts treated as zero. For 10 + 4 + 3 = 17, 17 /
                     // 3 gives 5.67, which becomes 6.
@@ -470,7 +470,7 @@ namespace Priravo.Regional.Server.Helpers
             // В/Н/Р-without-number exclusion written in its expanded form.
             var fires = context.Fires.Where(x => x.LeshozCode == ter.Leshoz.Code && x.AloCode == ter.ALO.Code &&
                                                  dates.Contains(x.Date) &&
-                                                 x.Date >= beginDate && (x.LegalForm.FireGroupsType != "К" &&
+                                                 x.Date >= beginDate && ((x.LegalForm.FireGroupsType != "К" &&
                                                                   x.LegalForm.FireGroupsType != "К2" &&
                                                                   x.LegalForm.FireGroupsType != "К3" &&
                                                                   (x.LegalForm.FireGroupsType != "В" && x.LegalForm.FireGroupsType != "Н" &&
@@ -480,7 +480,7 @@ namespace Priravo.Regional.Server.Helpers
                                                                   (x.Travel == null || x.Travel.Value < 2)) ||
                                                                  x.LegalForm.FireGroupsType == "П" && (x.Area == null ||
                                                                                                        x.Area.Value < 40) &&
-                                                                 (x.Travel == null || x.Travel.Value < 2))
+                                                                 (x.Travel == null || x.Travel.Value < 2)))
                 .ToList();
 
             // Injury events here have no start-date limit, unlike the fires they are matched
@@ -520,7 +520,7 @@ namespace Priravo.Regional.Server.Helpers
                 if (firesByYear3.Any())
                 {
                     var avgrate33 = firesByYear3.Count /
-                                    firesByYear3.Count / 5m;
+                                    5m;
 
                     rates.Add(new Tuple<DateTime, decimal, decimal, decimal, decimal, decimal>(date,
                         avgrate33,
