@@ -8,8 +8,8 @@ namespace Priravo.Regional.Server.Helpers
         public List<DateTime> GetPeriodFromDatesByDay(DateTime beginDate, DateTime endDate)
         {
             var result = new List<DateTime>();
-            // Only ranges within one calendar year produce dates; any year difference, including
-            // endDate before beginDate, returns an empty list.
+            // Ranges within one calendar year are built month by month; ranges spanning years are
+            // built day by day, and endDate in an earlier year than beginDate returns an empty list.
             var years = endDate.Year - beginDate.Year;
             if (years == 0)
             {
@@ -61,6 +61,13 @@ namespace Priravo.Regional.Server.Helpers
                             }
                         }
                     }
+                }
+            }
+            else if (years > 0)
+            {
+                for (var date = beginDate.Date; date <= endDate.Date; date = date.AddDays(1))
+                {
+                    result.Add(date);
                 }
             }
             // Time of day is dropped; every entry is midnight.
