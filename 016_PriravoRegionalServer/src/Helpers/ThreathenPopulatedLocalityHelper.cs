@@ -138,7 +138,7 @@ namespace Priravo.Regional.Server.Helpers
             double distance = Convert.ToDouble(threatLocality.Element("Distance")?.Value ?? "0", System.Globalization.CultureInfo.InvariantCulture);
             // Unlike the other fields, a missing TimeToReach element throws here instead of
             // defaulting.
-            var timeToReach = TimeSpan.Parse(threatLocality.Elements("TimeToReach").First().Value);
+            var timeToReach = (TimeSpan)threatLocality.Elements("TimeToReach").First();
 
             var threatObject = new ThreathenPopulatedLocality
             {
