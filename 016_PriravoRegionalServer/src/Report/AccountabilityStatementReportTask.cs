@@ -33,6 +33,8 @@ namespace Priravo.Regional.Server.Report
                 {
                     // This runs one lookup per record after the query. Records whose forestry is
                     // missing or belongs to another territorial body are dropped.
+                    if (!w.LesnichestvoId.HasValue)
+                        return false;
                     var leshoz = DataClient.Get<Leshoz>(w.LesnichestvoId.Value);
                     return leshoz.IsNotNull() && leshoz.TerOrgId == terId;
                 })
