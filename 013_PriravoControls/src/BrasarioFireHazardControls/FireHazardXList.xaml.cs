@@ -17,13 +17,7 @@ namespace Priravo.Controls.BrasarioFireHazardControls
         {
             InitializeComponent();
 
-            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
-            // start an edit here while other grids keep them.
-            ctrGrid.PreviewKeyDown += (s, e) =>
-            {
-                foreach (InputGesture gesture in Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures)
-                    if (gesture.Matches(ctrGrid, e)) { e.Handled = true; return; }
-            };
+            ViewModelHelper.SwallowBeginEditKeys(ctrGrid);
 
             // Uses the same instance declared in the XAML resources, which is also the grid's
             // DataContext.

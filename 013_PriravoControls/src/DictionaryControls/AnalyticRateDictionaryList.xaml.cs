@@ -44,13 +44,7 @@ namespace Priravo.Controls.DictionaryControls
 		{
 			this.InitializeComponent();
 
-			// Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
-			// start an edit here while other grids keep them.
-			ctrDataGrid.PreviewKeyDown += (s, e) =>
-			{
-				foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
-					if (gesture.Matches(ctrDataGrid, e)) { e.Handled = true; return; }
-			};
+			ViewModelHelper.SwallowBeginEditKeys(ctrDataGrid);
 
 			this.viewModel = this.FindResource("viewModel") as AnalyticRateDictionaryListViewModel;
 			this.viewModel.ChangeIsDirty = ChangeIsDirty;

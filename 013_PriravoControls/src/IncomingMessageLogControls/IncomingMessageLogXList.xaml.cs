@@ -31,11 +31,7 @@ namespace Priravo.Controls.IncomingMessageLogControls
             DataContext = model;
 
             // Теперь редактирование запрещено!
-            ctrDataGrid.PreviewKeyDown += (s, e) =>
-            {
-                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
-                    if (gesture.Matches(ctrDataGrid, e)) { e.Handled = true; return; }
-            };
+            ViewModelHelper.SwallowBeginEditKeys(ctrDataGrid);
         }
 
         /// <summary>

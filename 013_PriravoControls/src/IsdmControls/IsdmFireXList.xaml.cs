@@ -33,13 +33,7 @@ namespace Priravo.Controls.IsdmControls
             // EndDate properties.
             InitializeComponent();
             
-            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
-            // start an edit here while other grids keep them.
-            dgwGrid.PreviewKeyDown += (s, e) =>
-            {
-                foreach (System.Windows.Input.InputGesture gesture in Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures)
-                    if (gesture.Matches(dgwGrid, e)) { e.Handled = true; return; }
-            };
+            ViewModelHelper.SwallowBeginEditKeys(dgwGrid);
 
             // For the Рослесхоз branch the import toolbar is hidden, so users of that branch can
             // only view records and never send an import request.

@@ -20,13 +20,7 @@ namespace Priravo.Controls.MeteoControls
         public MeteoXList()
         {
             InitializeComponent();
-            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
-            // start an edit here while other grids keep them.
-            ctrDataGrid.PreviewKeyDown += (s, e) =>
-            {
-                foreach (InputGesture gesture in Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures)
-                    if (gesture.Matches(ctrDataGrid, e)) { e.Handled = true; return; }
-            };
+            ViewModelHelper.SwallowBeginEditKeys(ctrDataGrid);
         }
 
         private void Cell_MouseDoubleClick(object sender, MouseButtonEventArgs e)

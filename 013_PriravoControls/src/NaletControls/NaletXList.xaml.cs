@@ -27,13 +27,7 @@ namespace Priravo.Controls.NaletControls
             selected = new List<NaletModel>();
             _opened = new List<NaletModel>();
             this.InitializeComponent();
-            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
-            // start an edit here while other grids keep them.
-            dgwGrid.PreviewKeyDown += (s, e) =>
-            {
-                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
-                    if (gesture.Matches(dgwGrid, e)) { e.Handled = true; return; }
-            };
+            ViewModelHelper.SwallowBeginEditKeys(dgwGrid);
             var model = (NaletListViewModel)FindResource("naletVm");
             // Lets the view model ask the grid which rows have their details expanded.
             model.CheckIsDetailsExpanded=new NaletListViewModel.AreDetailsExpanded(dgwGrid.AreDetailsExpanded);

@@ -1,5 +1,4 @@
 using System.Windows;
-using System.Windows.Input;
 using Priravo.Controls.ServiceControls.ViewModel;
 using Torsalin.GenUI.Controls;
 using Xceed.Wpf.DataGrid;
@@ -18,11 +17,7 @@ namespace Priravo.Controls.ServiceControls
         public QueueList()
         {
             InitializeComponent();
-            dgwGrid.PreviewKeyDown += (s, e) =>
-            {
-                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
-                    if (gesture.Matches(dgwGrid, e)) { e.Handled = true; return; }
-            };
+            ViewModelHelper.SwallowBeginEditKeys(dgwGrid);
         }
 
         /// <summary>

@@ -16,13 +16,7 @@ namespace Priravo.Controls.TempFireControls
         {
             InitializeComponent();
             DataContext = Resources["viewModel"];
-            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
-            // start an edit here while other grids keep them.
-            ctrGrid.PreviewKeyDown += (s, e) =>
-            {
-                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
-                    if (gesture.Matches(ctrGrid, e)) { e.Handled = true; return; }
-            };
+            ViewModelHelper.SwallowBeginEditKeys(ctrGrid);
         }
 
         private void Cell_MouseDoubleClick(object sender, MouseButtonEventArgs e)

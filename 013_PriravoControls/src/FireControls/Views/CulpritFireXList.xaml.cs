@@ -29,13 +29,7 @@ namespace Priravo.Controls.FireControls.Views
 		public CulpritFireXList()
 		{
 			InitializeComponent();
-			// Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
-			// start an edit here while other grids keep them.
-			dgwGrid.PreviewKeyDown += (s, e) =>
-			{
-				foreach (InputGesture gesture in Xceed.Wpf.DataGrid.DataGridCommands.BeginEdit.InputGestures)
-					if (gesture.Matches(dgwGrid, e)) { e.Handled = true; return; }
-			};
+			ViewModelHelper.SwallowBeginEditKeys(dgwGrid);
 
 			model = (CulpritFireListViewModel)FindResource("CulpritFireListViewModel");
 			// Unsubscribe first so a second construction path cannot attach the handler twice.

@@ -22,13 +22,7 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery
             this.InitializeComponent();
             model = new DataOwnerQueryAbonentListViewModel();
             this.DataContext = model;
-            // Keys matching the BeginEdit gestures are swallowed on this grid only, so they do not
-            // start an edit here while other grids keep them.
-            ctrDataGrid.PreviewKeyDown += (s, e) =>
-            {
-                foreach (InputGesture gesture in DataGridCommands.BeginEdit.InputGestures)
-                    if (gesture.Matches(ctrDataGrid, e)) { e.Handled = true; return; }
-            };
+            ViewModelHelper.SwallowBeginEditKeys(ctrDataGrid);
         }
 
         public override void Initialize(object data, CardEditMode editMode, Dictionary<string, object> args)

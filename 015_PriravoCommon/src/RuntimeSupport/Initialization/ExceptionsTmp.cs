@@ -208,7 +208,7 @@ namespace RuntimeSupport.Resolution {
                                 string filePath = ((string)(CombinePath(directory, ConcatStrings(assemblyShortName, e9CfQtWSpHKQRefoYV.e8Q9fCe5Zu4VSjVMpx.e3XFFWhjQ(7796)))));
                                 // An existing file is reused only when its content equals the
                                 // resource bytes; otherwise it is rewritten.
-                                if (!FileExists(filePath) || !FileMatches(filePath, rawAssembly)) {
+                                if (!FileExists(filePath) || !System.Linq.Enumerable.SequenceEqual(System.IO.File.ReadAllBytes(filePath), rawAssembly)) {
                                     CreateDirectory(GetDirectoryName(filePath));
                                     System.IO.FileStream output = new System.IO.FileStream(filePath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
                                     WriteBytes(output, rawAssembly, 0, rawAssembly.Length);
@@ -242,19 +242,6 @@ namespace RuntimeSupport.Resolution {
                     ExitLock(cache);
                 }
             }
-        }
-        
-        private static bool FileMatches(string path, byte[] expected) {
-            byte[] existing = System.IO.File.ReadAllBytes(path);
-            if (existing.Length != expected.Length) {
-                return false;
-            }
-            for (int i = 0; i < existing.Length; i++) {
-                if (existing[i] != expected[i]) {
-                    return false;
-                }
-            }
-            return true;
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
