@@ -87,6 +87,7 @@ namespace Priravo.Regional.Server.Report
 
             // Групирировка ресурсов по ALO, mark ВС, время отправления (в одну перегонную работу заходят разные бортоператоры, и рабочих таблицы на каждого)
             var gpAlo = naletWorks.ToList().GroupBy(w => (Guid?)w.AppointmentEw.AircraftEw.ALO?.Id);
+            var usedSheetNames = new HashSet<string>();
             {
                 // A null key collects works whose aircraft has no ALO. That group is drawn with
                 // black borders, and every other group with blue ones.
@@ -166,10 +167,15 @@ namespace Priravo.Regional.Server.Report
 
                             // The sheet name is day.month.year-mark with no zero padding, so day 5
                             // of month 3 gives "5.3.<year>-<mark>". The mark is trimmed, so
-                            // surrounding spaces do not end up in the name.
-                            var sheet = AddSheet(CreateSheet(ew, iDateNaldat.Key.Naldat == null
+                            // surrounding spaces do not end up in the name. A name already used
+                            // by another sheet gets a numbered suffix such as " (2)".
+                            var sheetName = iDateNaldat.Key.Naldat == null
                                         ? "Даты нет" + "-" + (iVsMark.Key == null ? "ВС не указан" : iVsMark.Key.Trim())
-                                        : iDateNaldat.Key.Naldat.Value.Day + "." + iDateNaldat.Key.Naldat.Value.Month + "." + iDateNaldat.Key.Naldat.Value.Year + "-" + (iVsMark.Key == null ? "ВС не указан" : iVsMark.Key.Trim())), 
+                                        : iDateNaldat.Key.Naldat.Value.Day + "." + iDateNaldat.Key.Naldat.Value.Month + "." + iDateNaldat.Key.Naldat.Value.Year + "-" + (iVsMark.Key == null ? "ВС не указан" : iVsMark.Key.Trim());
+                            var baseSheetName = sheetName;
+                            for (int n = 2; !usedSheetNames.Add(sheetName); n++)
+                                sheetName = baseSheetName + " (" + n + ")";
+                            var sheet = AddSheet(CreateSheet(ew, sheetName), 
                                         String.Empty, String.Empty);                            
 
                             // Подразделение, ВС и т.д
