@@ -68,9 +68,9 @@ namespace Priravo.Regional.Server.Report
             var data = new AnalysisOfFireWoodSituationData();
             data.PeriodBegin = reportDateBegin;
             data.PeriodEnd = reportDateEnd;
-            // The heading date comes from DocFormer.NowDate, not from the computed period, so it
-            // can name a different month from the one that was totalled.
-            data.PeriodEndStr = ((DateTime)DocFormer.NowDate).ToString("yyyy.MM");
+            // The heading date comes from the computed period, so it names the month that was
+            // totalled.
+            data.PeriodEndStr = reportDateEnd.ToString("yyyy.MM");
             var leshozIdParam = MyConvert.GetGuid(DocFormer.SelectedLHOrLPUFilter());
             var terIdParam = MyConvert.GetGuid(DocFormer.SelectedTreeFilter());
             // When no territory is selected, every total stays zero and the template is still
@@ -95,8 +95,8 @@ namespace Priravo.Regional.Server.Report
 
                     var dyns = YasenServiceClient.GetDinamikaByCover(cover.Id).ToList();
                     var fires = YasenServiceClient.GetFiresByCover(cover.Id).ToList();
-                    // Max throws when the cover has no survey records at all.
-                    var lastDate = dyns.Max(x => x.DateOfServey);
+                    // With no survey records at all, the default date is used.
+                    var lastDate = dyns.Select(x => x.DateOfServey).DefaultIfEmpty().Max();
                     var date = lastDate.Date;
                     var endDate = reportDateEnd.Date;
                     // Each fire is paired with the survey record that has its latest DateOfServey.
@@ -116,8 +116,8 @@ namespace Priravo.Regional.Server.Report
                     // For each fire with a latest survey record, people are grouped by
                     // organisation and only the largest recorded count per organisation is kept.
                     // For example, entries of 5, 8 and 8 from one organisation and 3 from another
-                    // give 8 + 3 = 11. Entries with no count are skipped inside a group, but if
-                    // every entry in a group lacks a count, First throws.
+                    // give 8 + 3 = 11. Entries with no count are skipped inside a group, and if
+                    // every entry in a group lacks a count, that group adds zero.
                     var countPeople = firesData.Where(x => x.DINAMIKA != null).Select(d => YasenServiceClient.GetPeopleWorkByDin(d.DINAMIKA.Id)
                             .Select(pw => new
                             {
@@ -130,7 +130,7 @@ namespace Priravo.Regional.Server.Report
                                 .GroupBy(p => p.pw.CountPeopleWork.Value)
                                 .OrderByDescending(p => p.Key)
                                 .Select(p => p.Key)
-                                .First())
+                                .FirstOrDefault())
                             .Sum(x => x))
                         .Sum(x => x);
                     // Technique is counted the same way as people, except that entries with an
@@ -148,7 +148,7 @@ namespace Priravo.Regional.Server.Report
                                 .GroupBy(p => p.tw.CountTechnic.Value)
                                 .OrderByDescending(p => p.Key)
                                 .Select(p => p.Key)
-                                .First())
+                                .FirstOrDefault())
                             .Sum(x => x))
                         .Sum(x => x);
                     // The area counts all fires in the cover, whether or not they have survey
