@@ -56,8 +56,7 @@ namespace Priravo.Regional.Server.Report
                     throw new Exception("За указанный период нет данных !");
 
                 // Records with no MainRentType are dropped. Internal repair takes the first Krp
-                // NaletWork. Any other type uses SingleOrDefault, which throws if SP72 has more
-                // than one NaletWork.
+                // NaletWork. Any other type takes the first NaletWork of SP72.
                 var dataReportGroup = vsCost
                     .Where(x => x.Works.OperType.MainRentType != null)
 
@@ -68,7 +67,7 @@ namespace Priravo.Regional.Server.Report
                                 ? x.SP72.NaletWorks.Where(q => q.RemontType == RemontType.Krp).FirstOrDefault()
                                 : x.SP72 == null
                                     ? null
-                                    : x.SP72.NaletWorks.SingleOrDefault(),
+                                    : x.SP72.NaletWorks.FirstOrDefault(),
                          q => new Tuple<NaletWork, string>(q, "EkspRem"),
                          q => new Tuple<Tuple<NaletWork, string>, string>(q, "AviacionMeeting1"),
                          q => new Tuple<Tuple<Tuple<NaletWork, string>, string>, int>(q, dcYasen.SP9.Where(s => s.ObjectID == q.Item1.Item1.AirplaneID && s.PARAM_ID == 203).FirstOrDefault()==null
@@ -118,7 +117,7 @@ namespace Priravo.Regional.Server.Report
                                 ? x.SP72.NaletWorks.Where(q => q.RemontType == RemontType.Krp).FirstOrDefault()
                                 : x.SP72 == null
                                     ? null
-                                    : x.SP72.NaletWorks.SingleOrDefault(),
+                                    : x.SP72.NaletWorks.FirstOrDefault(),
                          q => new Tuple<NaletWork, string>(q, "EkspRem"),
                          q => new Tuple<Tuple<NaletWork, string>, string>(q, "AviacionMeeting1"),
                          q => new Tuple<Tuple<Tuple<NaletWork, string>, string>, int>(q , dcYasen.SP9.Where(s => s.ObjectID == q.Item1.Item1.AirplaneID && s.PARAM_ID == 203).FirstOrDefault() == null
@@ -269,9 +268,9 @@ namespace Priravo.Regional.Server.Report
                     // With 4 detail rows and 3 total rows, this cell is in row 1 + 4 + 5 + 3 = 13,
                     // column 15.
                     var newCell = ew.GetCellValue(1 + numberOfRows + 5 + numberOfRowsTotal, 15);
-                    // The formula uses the Russian-locale function name СУММ and always starts at
-                    // U9. With 4 detail rows and 3 total rows the range is U9:U13.
-                    newCell.Formula = "=СУММ(U9:U" + (numberOfRows + 1 + numberOfRowsTotal + 5) + ")";
+                    // The formula uses the Russian-locale function name СУММ and starts at the
+                    // first detail row. With 4 detail rows and 3 total rows the range is U9:U13.
+                    newCell.Formula = "=СУММ(U" + (1 + numberOfRowsTotal + 5) + ":U" + (numberOfRows + 1 + numberOfRowsTotal + 5) + ")";
 
                     // The merge range runs from 1 + T + 5 to 6 + T + 5 + R - 1. For T = 3 total
                     // rows and R = 4 detail rows, that is rows 9 to 17. Each listed column is
