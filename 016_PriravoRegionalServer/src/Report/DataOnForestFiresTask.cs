@@ -38,7 +38,8 @@ namespace Priravo.Regional.Server.Report
 
                 var isCalcAvf = true;
 
-                var forestFires = new AviFormLoDbContext(context.TableSettings).Set<Fires>()
+                var formLoContext = new AviFormLoDbContext(context.TableSettings);
+                var forestFires = formLoContext.Set<Fires>()
                      .Where(f => (((f.TerCode == terCode) && (f.FaresDate <= reportDateEnd)) && (f.FaresDate > reportDateLastEnd)));
 
                 // Staffing rows are matched by the ids of the chosen territory's children, not by
@@ -46,12 +47,12 @@ namespace Priravo.Regional.Server.Report
                 var terIdSet = gtr.GetInfoAboutChildren(terIdParam).GetIdSet().ToList();
 
                 //ForestTerritory  по  АВПП, террконтроль и  заповедникам
-                var forestTerritory = new AviFormLoDbContext(context.TableSettings).Set<Dinamika>()
+                var forestTerritory = formLoContext.Set<Dinamika>()
                         .Where(f => ((f.Year == year) && (terIdSet.Contains(f.ParentId))));
 
                 // Only scale-500 RGIS records are used. AsEnumerable makes the join with this set
                 // run in memory after the fire query is read.
-                var dicRGIS = new AviFormLoDbContext(context.TableSettings).Set<RGIS>().Where(f => f.Scale == 500).AsNoTracking().AsEnumerable();
+                var dicRGIS = formLoContext.Set<RGIS>().Where(f => f.Scale == 500).AsNoTracking().AsEnumerable();
 
 
                 // Inner join on area, ownership, Warn and reserve id against the Dinamika rows, so
@@ -93,13 +94,13 @@ namespace Priravo.Regional.Server.Report
                     var xFires = rReport.Where(x => padej(x.Area)).ToList();
 
 
-                    var prinadDistinct = rReport.Select(x => new { Area = (decimal)x.Area, x.Prinadlezh })
+                    var prinadDistinct = rReport.Select(x => new { x.Prinadlezh })
                         .Distinct()
                         .ToList();
 
                     // Keeps only the integer part of the area before formatting. A comma decimal
                     // separator is turned into a dot first, so 12,7 and 12.7 both give "12".
-                    var pla = xFires.Select(x => new { Area = addThousandInList(x.Area.ToString().Replace(',', '.').Split(new[] { '\x2e' })[0]), Pla = x.Pla }).ToList();
+                    var pla = xFires.Select(x => new { Area = addThousandInList(x.Area.ToString().Replace(',', '.').Split(new[] { '\x2e' })[0]), Pla = x.Pla }).GroupBy(x => x.Pla).Select(g => g.First()).ToList();
 
                     var listResult = new List<DataOnForestFiresReport>();
 
@@ -139,11 +140,11 @@ namespace Priravo.Regional.Server.Report
                                 listResult.Add(new DataOnForestFiresReport
                                 {
                                     Prinadlezh = f.Prinadlezh,
-                                    PrinadCount = data.Where(c => c.Prinadlezh == f.Prinadlezh).Count(),
-                                    Count = data.Count(),
-                                    AreaTotal = data.Sum(c => (decimal)c.Area),
+                                    PrinadCount = 1,
+                                    Count = 1,
+                                    AreaTotal = (decimal)vry.Area,
                                     CountArea = (decimal)vry.Area,
-                                    AreaValueTotal = data.Sum(c => (decimal)c.Area),
+                                    AreaValueTotal = (decimal)vry.Area,
                                     Area = (decimal)vry.Area,
                                     Vylet = (decimal)vry.L_AKT_OTV == 0 ? 0 : (decimal)vry.vyl * 100M / (decimal)vry.L_AKT_OTV,
                                     vseSum = (decimal)vry.NT + (decimal)vry.VT + (decimal)vry.DR + (decimal)vry.NTTP,
