@@ -119,7 +119,7 @@ namespace Priravo.Regional.Server.Report
                                                                                                 regular = peopleClient.Exec(z => z.Where(s => s.RegularId == y.RegularId)).FirstOrDefault()
                                                                                             }
                                                                                             ).Where(y => y.regular != null).Select(z => z.regular)
-                                                                                            .GroupBy(y => new { y.PeopleRecordTypeId, y.Count })
+                                                                                            .GroupBy(y => new { y.RegularId, y.PeopleRecordTypeId, y.Count })
                                                                                             .Where(y=> y.Key.Count != null)
                                                                                             .Select(y => new
                                                                                             {
@@ -140,7 +140,7 @@ namespace Priravo.Regional.Server.Report
                                                                                                regular = technicClient.Exec(z => z.Where(s => s.RegularId == y.RegularId)).FirstOrDefault()
                                                                                            }
                                                                                            ).Where(y => y.regular != null).Select(z => z.regular)
-                                                                                           .GroupBy(y => new { y.TechnicTypeId, y.Count })
+                                                                                           .GroupBy(y => new { y.RegularId, y.TechnicTypeId, y.Count })
                                                                                            .Where(y=>y.Key.Count != null)
                                                                                            .Select(y => new
                                                                                            {
@@ -177,7 +177,7 @@ namespace Priravo.Regional.Server.Report
                                                         },
                                                         new DatePeriod()
                                                         {
-                                                            DateStart = ConvertHelper.ToDate((DateTime)(x.fire.DateDetection)),
+                                                            DateStart = ConvertHelper.ToDate((DateTime)(x.fire.DateDetection ?? reportDateEnd)),
                                                             DateEnd = x.dateEnd
                                                         },
                                                         gisClient
