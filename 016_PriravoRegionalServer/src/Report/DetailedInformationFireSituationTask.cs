@@ -36,7 +36,7 @@ namespace Priravo.Regional.Server.Report
                 // Sorted by forestry code, then newest localisation date and time first; since
                 // AddReportRow inserts each row above the previous one, the sheet shows the
                 // reverse of this order.
-                var fireOrders = GetFires (dcYasen, param).OrderBy(el => el.Ter.LesCode).ThenByDescending(el => el.DatOb1).ThenByDescending(el => el.TimOb1).ToList();
+                var fireOrders = GetFires (dcYasen, param).OrderBy(el => el.Ter?.LesCode).ThenByDescending(el => el.DatOb1).ThenByDescending(el => el.TimOb1).ToList();
                 // This GUID selects the whole country; any other value limits the report to fires
                 // whose forestry code matches the chosen region. GetFires applies the same filter,
                 // so this second pass only re-sorts.
@@ -53,12 +53,11 @@ namespace Priravo.Regional.Server.Report
                 {
                     // A fire with no territory looks up stations for Guid.Empty.
                     var meteostations = GetMeteostationForestry(dcYasen, fire.TerId ?? Guid.Empty);
-                    // The first linked station's id is passed on, and the weather helpers then
-                    // look up stations linked to that id, not to the fire's territory; with no
-                    // station the id is Guid.Empty and the values stay null.
-                    var windStrength = GetForestryWindStrength(dcYasen, param.ReportDate, meteostations.Select(x => x.MeteostationId).FirstOrDefault());
-                    var precipitation = GetForestryPrecipitation(dcYasen, param.ReportDate, meteostations.Select(x => x.MeteostationId).FirstOrDefault());
-                    var kpo = GetForestryKpo(dcYasen, param.ReportDate, meteostations.Select(x => x.MeteostationId).FirstOrDefault());
+                    // The fire's territory id is passed on, and the weather helpers look up the
+                    // stations linked to it; with no station the values stay null.
+                    var windStrength = GetForestryWindStrength(dcYasen, param.ReportDate, fire.TerId ?? Guid.Empty);
+                    var precipitation = GetForestryPrecipitation(dcYasen, param.ReportDate, fire.TerId ?? Guid.Empty);
+                    var kpo = GetForestryKpo(dcYasen, param.ReportDate, fire.TerId ?? Guid.Empty);
                     AddReportRow(excelWriter, param, fire, rowNumber, fireNumber, windStrength, precipitation, kpo);
                     rowNumber++;
                     fireNumber++;
@@ -87,15 +86,15 @@ namespace Priravo.Regional.Server.Report
             ew.Set(0, 7, fire.DatOb1.HasValue ? fire.DatOb1.Value.ToString("dd.MM.yyyy HH:mm") : "");//Время локализации
             ew.Set(0, 8, fire.DatOb2.HasValue ? fire.DatOb2.Value.ToString("dd.MM.yyyy HH:mm") : "");//Время ликвидации
             // Counts matching TechnicWork records on the fire itself (one per record, not by Kol)
-            // and adds them to the Kol sums from the first Dinamika entry; only the first Dinamika
+            // and adds them to the Kol sums from the first Dinamika entry; the second code group
+            // is counted here only when there is no Dinamika entry. Only the first Dinamika
             // entry is ever used.
             int tehCount = GetManeuveringTehnikCount(fire.Dinamika.FirstOrDefault())
                 + fire.TechnicWork.Where(w => w.tip_code == 3321 || w.tip_code == 907 || w.tip_code == 1610 || w.tip_code == 3296 || w.tip_code == 1325 || w.tip_code == 1128).Count()
-                + fire.TechnicWork.Where(w => w.tip_code == 3312 || w.tip_code == 1332 || w.tip_code == 1626 || w.tip_code == 1133 || w.tip_code == 917).Count();
+                + (fire.Dinamika.Any() ? 0 : fire.TechnicWork.Where(w => w.tip_code == 3312 || w.tip_code == 1332 || w.tip_code == 1626 || w.tip_code == 1133 || w.tip_code == 917).Count());
             ew.Set(0, 9, tehCount);//Техника маневренная
-            // The first Dinamika entry's quantities are included twice here: once in
-            // GetTehnikCount and again through GetManeuveringTehnikCount.
-            int techAvCount = GetTehnikCount(fire.Dinamika.FirstOrDefault()) + GetManeuveringTehnikCount(fire.Dinamika.FirstOrDefault());
+            // The first Dinamika entry's TechnicWork quantities.
+            int techAvCount = GetTehnikCount(fire.Dinamika.FirstOrDefault());
             ew.Set(0, 10, techAvCount);//Техника авиационная
             ew.Set(0, 14, GetManeuveringPeopleCount(fire.Dinamika.FirstOrDefault()));
             ew.Set(0, 15, GetPeopleCount(fire.Dinamika.FirstOrDefault()));
@@ -176,12 +175,10 @@ namespace Priravo.Regional.Server.Report
             // Merges the first four cells of the totals row so the label spans them.
             ew.MergeWithUp(0, 0, 4);
             ew.Set(0, 0, "Итого");
-            // Uses the same sources as column 9 of the detail rows but leaves out the fire-level
-            // records with the first group of codes, so the total can differ from the sum of the
-            // rows.
-            ew.Set(0, 9, fires.Sum(w => w.Dinamika.Select(s => GetManeuveringTehnikCount(s)).FirstOrDefault()) + fires.Sum(w => w.TechnicWork.Where(wh => wh.tip_code == 3312 || wh.tip_code == 1332 || wh.tip_code == 1626 || wh.tip_code == 1133 || wh.tip_code == 917).Count())); //Техника маневренная
-            // Sums only the first Dinamika entry's TechnicWork quantities per fire, while detail
-            // rows also add the manoeuvring count.
+            // Uses the same sources as column 9 of the detail rows.
+            ew.Set(0, 9, fires.Sum(w => w.Dinamika.Select(s => GetManeuveringTehnikCount(s)).FirstOrDefault()) + fires.Sum(w => w.TechnicWork.Where(wh => wh.tip_code == 3321 || wh.tip_code == 907 || wh.tip_code == 1610 || wh.tip_code == 3296 || wh.tip_code == 1325 || wh.tip_code == 1128).Count()) + fires.Sum(w => w.Dinamika.Any() ? 0 : w.TechnicWork.Where(wh => wh.tip_code == 3312 || wh.tip_code == 1332 || wh.tip_code == 1626 || wh.tip_code == 1133 || wh.tip_code == 917).Count())); //Техника маневренная
+            // Sums only the first Dinamika entry's TechnicWork quantities per fire, as the detail
+            // rows do.
             ew.Set(0, 10, fires.Sum(w => w.Dinamika.Select(s => s.TechnicWork.Sum(sw => sw.Kol)).FirstOrDefault())); // Техника авиационная
             ew.Set(0, 14, fires.Sum(w => w.Dinamika.Select(s => GetManeuveringPeopleCount(s)).FirstOrDefault()));
             ew.Set(0, 15, fires.Sum(w => w.Dinamika.Select(s => GetPeopleCount(s)).FirstOrDefault()));
@@ -207,10 +204,9 @@ namespace Priravo.Regional.Server.Report
 
         public static double? GetForestryPrecipitation(YasenOldEntities dcYasen, DateTime date, Guid forestryId)
         {
-            // Calling .Date drops the 11:00 and 11:59:59 times, so both bounds are midnight and
-            // only readings stamped exactly at midnight of the report date match.
-            var startDate = new DateTime(date.Year, date.Month, date.Day, 11, 0, 0).Date;
-            var finishDate = new DateTime(date.Year, date.Month, date.Day, 11, 59, 59).Date;
+            // Readings between 11:00 and 11:59:59 of the report date match.
+            var startDate = new DateTime(date.Year, date.Month, date.Day, 11, 0, 0);
+            var finishDate = new DateTime(date.Year, date.Month, date.Day, 11, 59, 59);
             var meteostations = GetMeteostationForestry(dcYasen, forestryId);
 
             foreach (var meteostation in meteostations)
@@ -226,8 +222,8 @@ namespace Priravo.Regional.Server.Report
 
         public static double? GetForestryWindStrength(YasenOldEntities dcYasen, DateTime date, Guid forestryId)
         {
-            var startDate = new DateTime(date.Year, date.Month, date.Day, 11, 0, 0).Date;
-            var finishDate = new DateTime(date.Year, date.Month, date.Day, 11, 59, 59).Date;
+            var startDate = new DateTime(date.Year, date.Month, date.Day, 11, 0, 0);
+            var finishDate = new DateTime(date.Year, date.Month, date.Day, 11, 59, 59);
             var meteostations = GetMeteostationForestry(dcYasen, forestryId);
 
             foreach (var meteostation in meteostations)
