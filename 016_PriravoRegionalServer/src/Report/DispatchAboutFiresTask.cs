@@ -39,7 +39,7 @@ namespace Priravo.Regional.Server.Report
           kontur = yasen.Sprav.OfType<Leshoz>().Single( x => x.Guid == leshoz[0] ).Kontur;
         }
 
-        DateTime reportDate = new DateTime( 2009, 4, 23 );
+        DateTime reportDate = flag ? beginDate : endDate;
         var reportFireNumber = yasen.Sprav.OfType<FireNumberOutput>();
 
         // Only active fires of the selected leshozes that share the resolved kontur; with several
@@ -69,7 +69,7 @@ namespace Priravo.Regional.Server.Report
                                                                                           .Concat( x.Where( f => f.AreaPirLo > 0 ) )
                                                                                           .Concat( x.Where( f => f.AreaPirLoInc > 0 ) )
                                                                                           .GroupBy( f => f )
-                                                                                          .Sum( s => s.Select( y => y ).Count() ),
+                                                                                          .Count(),
                                                                                       x.Sum( f => f.AreaPirLo.GetValueOrDefault() ),
                                                                                       x.Sum( f => f.AreaPirLoInc.GetValueOrDefault() )
                                                                                   );
