@@ -27,7 +27,7 @@ namespace Priravo.Regional.Server.Report
             // null it falls back to the Oopt mortality total, then to 1. Groups are materialized
             // with ToArray so the later filtering and averaging run in memory.
             var data = yasenContext.Fires.Where(f => f.ForestUse.Oopt_NameByUch.start_id == terIdParam)
-                 .Select(f => new { Item1 = f.ForestUse.ForestUseType.type, Item2 = f.ForestUse.ForestUseOnType, Item3 = f.buhgalterAreaHa, Item4 = f.ForestUse.protectionCategory, Item5 = f.buhgalterAreaHa * f.ForestUse.Dinamika.Where(d => d.reportDate <= reportDateEnd).Sum(d => (decimal?)d.fire_mortality) ?? f.buhgalterAreaHa * f.ForestUse.Oopt.Dinamika.Sum(d => (decimal?)d.fire_mortality) ?? 1 })
+                 .Select(f => new { Item1 = f.ForestUse.ForestUseType.type, Item2 = f.ForestUse.ForestUseOnType, Item3 = f.buhgalterAreaHa, Item4 = f.ForestUse.protectionCategory, Item5 = f.buhgalterAreaHa * (f.ForestUse.Dinamika.Where(d => d.reportDate <= reportDateEnd).Sum(d => (decimal?)d.fire_mortality) ?? f.ForestUse.Oopt.Dinamika.Sum(d => (decimal?)d.fire_mortality) ?? 1) })
                  .GroupBy(a => a.Item1)
                  .ToArray()
                  .Select(fgroup => new
