@@ -150,7 +150,7 @@ namespace Priravo.Regional.Server.Report
                 && REG.Territory.Find(ManagerContexts.GalnoLin, terIdParam).Class == Common.Utils.TypeX.Name.Lesnich)
                 queryEntity4 += $"and ПараметрИД in ({REG.Territory.GetChildrenIdSetByClass(ManagerContexts.GalnoLin, terIdParam, new List<string> { Common.Utils.TypeX.Name.Lesnichyi }).Select(x => $"'{x}'").MergeIntoJoinedStr(", ")})";
 
-            if (!Common.Utils.Defs.IsNotNull(terIdParam))
+            if (Common.Utils.Defs.IsNotNull(terIdParam))
             {
                 queryEntity4 += $"and Вкладка = '{EntityClass.ActiveArea}'";
                 queryEntity4 += terFilter;
