@@ -248,7 +248,7 @@ namespace Priravo.Regional.Server.Report
                     }
                     // Matches only by day and month; since newFires is already limited to the
                     // month, this keeps the fires on days that survived the KPO cutoff.
-                    var newFiresList = newFires.Where(fire =>
+                    var newFiresList = newFires.AsEnumerable().Where(fire =>
                             data.Any(dt1 => dt1.date.Day == fire.Date.Value.Day && dt1.date.Month == fire.Date.Value.Month))
                         .Select(f => new
                         {
@@ -373,6 +373,7 @@ namespace Priravo.Regional.Server.Report
             var datesForCheck = new List<IGrouping<DateTime, dynamic>>();
             var lastDateIndex = 0;
             var daysWithoutPrec = 0;
+            var rainFound = false;
             var previousDate = date.AddDays(1);
             // Days after the given date are ignored. Groups follow dataByDay order, which is
             // newest first, so the first groups are the days closest to the date.
@@ -384,8 +385,8 @@ namespace Priravo.Regional.Server.Report
                     break;
                 datesForCheck.Add(value);
                 if(value.Last().precipitation>0)
-                    daysWithoutPrec = 0;
-                else
+                    rainFound = true;
+                else if (!rainFound)
                 {
                     // Adds the calendar gap between neighbouring dry days, so a missing day in the
                     // data still counts as a day without precipitation. From a start of the 11th,
