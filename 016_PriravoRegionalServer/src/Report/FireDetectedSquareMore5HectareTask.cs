@@ -49,9 +49,10 @@ namespace Priravo.Regional.Server.Report
                 .Select(a => new {a, d = a.d.Select(x => x.DateRegistration.Year).Min()})
                 .Select(a => new {a, d = a.d != a.a.f.DateRegistration.Year ? new DateTime(a.a.f.DateRegistration.Year, 1, 1, 0, 0, 0) : a.a.f.DateRegistration})
                 .Select(a => new { a, d = a.a.a.f.Dinamika.Where(x => x.DateRegistration < a.d)})
+                .Where(a => a.d.Any())
                 .Select(a => new { a, square = a.d.Max(x => x.Square) })
                 .Select(a => new { a, d = a.a.d.Max(x => x.DateRegistration),  square = a.square })
-                .Where(x => x.square > 5000)
+                .Where(x => x.square > 50000)
                 .Select(a => new { MONTH = a.a.a.a.a.a.f.DateRegistration.ToString("MMMM"), DBEGIN = a.a.a.a.a.a.f.DateRegistration.Day.ToString().PadLeft(2, '0'), DBEGINMONTH = a.a.a.a.a.a.f.DateRegistration.Month.ToString().PadLeft(2, '0'), SQUARE = a.square / 10000m, X = a.a.a.a.a.a.f.Longitude, Y = a.a.a.a.a.a.f.Latitude, a.a.a.a.a.a.f.Latitude, a.a.a.a.a.a.f.Longitude, a.a.a.a.a.a.f.SourceData, a.a.a.a.a.a.f.RFCode, a.a.a.a.a.a.f.RFSquare, a.a.a.a.a.a.f.RFClass, a.a.a.a.a.a.f.Area, a.a.a.a.a.a.f.FederalDistrictName, a.a.a.a.a.a.f.RegionName, a.a.a.a.a.a.f.DistictName, s = a.d })
                 .GroupBy(x => new {x.X, x.Y}, (fi, el) => new
                 {
