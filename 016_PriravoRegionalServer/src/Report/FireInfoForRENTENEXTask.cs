@@ -44,8 +44,8 @@ namespace Priravo.Regional.Server.Report
             // over fires below enumerates it again, and each time that repeats all three
             // ForestFires calls for every group. Only fires that started in the report month on or
             // before the report day are taken. AsEnumerable makes the grouping and everything
-            // after it run in memory. Groups are keyed by Rnk, Leshoz and Prinad, so one forestry
-            // unit can give several rows, one per Prinad value.
+            // after it run in memory. Groups are keyed by Rnk and Leshoz, so each forestry unit
+            // gives one row.
             var fires = x_model.GetEntities<Data.Galretia.Model.Old.Fires>().Where(f =>
                 f.Leshoz.Rnk.Ter == terIdParam &&
                 f.DateTimeStart.Value.Month == date.Month &&
@@ -54,8 +54,7 @@ namespace Priravo.Regional.Server.Report
                 .GroupBy(f => new
                 {
                     Rnk = f.Leshoz.Rnk,
-                    Leshoz = f.Leshoz,
-                    Prinad = f.Prinad
+                    Leshoz = f.Leshoz
                 })
                 .Select(s => new
                 {
@@ -93,7 +92,7 @@ namespace Priravo.Regional.Server.Report
                                         d.Prinad == FireRegistrationState.ToLeshoz ||
                                         (d.Prinad == FireRegistrationState.ToLesnichestvo) && v.Item1.Item1.Item1.Key.Leshoz.Rnk.Term.OffsetUtc > 6) ||
                                     (d.BurningToFireType is 2 && d.Prinad == FireRegistrationState.ToLesnichestvo && v.Item1.Item1.Item1.Key.Leshoz.Rnk.Term.OffsetUtc < 7)).ToList(),
-                    allYear = v.Item1.Item1.Item2.Where(d => d.BurningToFireType is null || d.BurningToFireType == 1 && (
+                    allYear = v.Item1.Item2.Where(d => d.BurningToFireType is null || d.BurningToFireType == 1 && (
                                         d.Prinad == FireRegistrationState.ToLeshoz ||
                                         (d.Prinad == FireRegistrationState.ToLesnichestvo) && v.Item1.Item1.Item1.Key.Leshoz.Rnk.Term.OffsetUtc > 6) ||
                                     (d.BurningToFireType is 2 && d.Prinad == FireRegistrationState.ToLesnichestvo && v.Item1.Item1.Item1.Key.Leshoz.Rnk.Term.OffsetUtc < 7)).ToList(),
@@ -133,7 +132,7 @@ namespace Priravo.Regional.Server.Report
             // = 47550, and it is 0 when there are none. loss is burnt area divided by damage, for
             // example 12 / 4 = 3. When damage is 0, the area is divided by 1 instead. loss2 does
             // the same with fire counts and titles. part and part2 become 0.1 when allYear is
-            // empty. Rows are ordered by Rnk, then by the category text, so they are not ordered
+            // empty or its total is 0. Rows are ordered by Rnk, then by the category text, so they are not ordered
             // by unit name.
             var data = new
             {
@@ -185,8 +184,8 @@ namespace Priravo.Regional.Server.Report
                     loss2 = ((double)g.titles) > 0 ? ((double)g.groupFires.Count()) / ((double)g.titles) : ((double)g.groupFires.Count()) / 1,
                     total2 = g.totalSquare,
                     total4 = g.totalLoss,
-                    part = (g.allYear.Count() > 0) ? ((double)g.totalLoss) / ((double)g.allYear.Sum(f => (int?)f.TotalLoss)) : 0.1,
-                    part2 = (g.allYear.Count() > 0) ? ((double)g.totalSquare) / ((double)g.allYear.Sum(f => (int?)f.TotalPlotSquare)) : 0.1,
+                    part = (g.allYear.Count() > 0 && g.allYear.Sum(f => (int?)f.TotalLoss) != 0) ? ((double)g.totalLoss) / ((double)g.allYear.Sum(f => (int?)f.TotalLoss)) : 0.1,
+                    part2 = (g.allYear.Count() > 0 && g.allYear.Sum(f => (int?)f.TotalPlotSquare) != 0) ? ((double)g.totalSquare) / ((double)g.allYear.Sum(f => (int?)f.TotalPlotSquare)) : 0.1,
                     t2 = g.groupTotalSquare,
                     t4 = g.groupTotalLoss
                 }).OrderBy(f => f.Rnk).ThenBy(f => f.LeshozCategory),
@@ -236,7 +235,7 @@ namespace Priravo.Regional.Server.Report
                 total17 = (fires.Sum(f => f.lastYear.Count())) != 0 ? (double)fires.Sum(f => f.allYear.Count()) / (double)fires.Sum(f => f.lastYear.Count()) : 0,
                 total18 = (double)fires.Sum(f => (int?)f.groupFires.Sum(jj => jj.TotalLoss == null ? 0 : (int)jj.TotalLoss)),
                 total19 = (double)fires.Sum(f => f.groupFires.Sum(f1 => f1.TotalPlotSquare ?? 0)),
-                total20 = (double)fires.Sum(f => f.groupFires.Sum(f1 => f1.TotalPlotSquare ?? 0)) / (double)fires.Sum(f => f.groupFires.Sum(jj => jj.TotalLoss)),
+                total20 = fires.Sum(f => f.groupFires.Sum(jj => jj.TotalLoss)) != 0 ? (double)fires.Sum(f => f.groupFires.Sum(f1 => f1.TotalPlotSquare ?? 0)) / (double)fires.Sum(f => f.groupFires.Sum(jj => jj.TotalLoss)) : 0,
                 zoneTotal = fires.Sum(f => (double)(f.unauthorised.Where(d => d.UnauthorisedCausesId == new Guid("8E9434B9-1986-474F-9EC3-B13500F4FD97")).Count()))
             };
 
