@@ -50,9 +50,8 @@ namespace Priravo.Regional.Server.Report
                                                     .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
                                                     .Select(z =>z.TimeFactMinutes)
                                                     .Sum();
-                        // A row is recorded only when the aircraft loaded for t matches t's
-                        // aircraft key.
-                        if (vs.Id == t.VS_ID)
+                        // A row is recorded only for the cost row t itself.
+                        if (x.Id == t.Id)
                         {
                             results.Add(new ResultRecord()
                             {
@@ -67,7 +66,8 @@ namespace Priravo.Regional.Server.Report
                                 SumPlan = planValue / (decimal)60 * x.TimeRateVS,
                                 SumFact = factValue,
                                 SumTimeFact = restValue,
-                                SumRest = restValue * x.TimeRateVS / 60,
+                                SumTimeRest = planValue - restValue,
+                                SumRest = (planValue - restValue) * x.TimeRateVS / 60,
                                 RowNumber1 = 1
                             });
                         }
