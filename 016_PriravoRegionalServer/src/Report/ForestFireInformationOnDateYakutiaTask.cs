@@ -124,18 +124,18 @@ namespace Priravo.Regional.Server.Report
 			var rows = report?.Row2;
 			if (rows != null)
 			{
-				// Among forecasts with no code or the Normal code, "1 сутки" takes the latest
-				// DateForecast and "2 сутки" takes the earliest. With one matching row, both lines
+				// Among forecasts with no code or the Normal code, "1 сутки" takes the earliest
+				// DateForecast and "2 сутки" takes the latest. With one matching row, both lines
 				// show the same name.
 				var firstDay = rows
-					.OrderByDescending(w => w.DateForecast)
-					.FirstOrDefault(w => w.NotypicalTypeForecastCode == null || w.NotypicalTypeForecastCode.EqualsTo(SpravochnikCodes.ProhnozVozPozhara.Normal));
-				var firstDayInfo = !firstDay.IsNullOrEmpty() ? firstDay.NotypicalTypeForecast.Name : "";
-
-				var secondDay = rows
 					.OrderBy(w => w.DateForecast)
 					.FirstOrDefault(w => w.NotypicalTypeForecastCode == null || w.NotypicalTypeForecastCode.EqualsTo(SpravochnikCodes.ProhnozVozPozhara.Normal));
-				var secondDayInfo = !secondDay.IsNullOrEmpty() ? secondDay.NotypicalTypeForecast.Name : "";
+				var firstDayInfo = !firstDay.IsNullOrEmpty() ? firstDay.NotypicalTypeForecast?.Name : "";
+
+				var secondDay = rows
+					.OrderByDescending(w => w.DateForecast)
+					.FirstOrDefault(w => w.NotypicalTypeForecastCode == null || w.NotypicalTypeForecastCode.EqualsTo(SpravochnikCodes.ProhnozVozPozhara.Normal));
+				var secondDayInfo = !secondDay.IsNullOrEmpty() ? secondDay.NotypicalTypeForecast?.Name : "";
 
 				ew.AddCell(0, rowNumber + 2, ExcelFormulaType.Text.ToString(), ExcelDataType.String, "Прогноз типовой расчет " + report.DateYasen.ToString("dd.MM.yyyy"));
 				ew.AddCell(0, rowNumber + 3, ExcelFormulaType.Text.ToString(), ExcelDataType.String, "1 сутки" + "  " + firstDayInfo);
@@ -220,14 +220,14 @@ namespace Priravo.Regional.Server.Report
 			rowNumber = AddFiresInExcel(fires, ew, styles, rowNumber, ForestFireInformationOnDateYakutiaFireType.LesnoiType, columnCount, reportDate);
 			rowNumber = AddFiresInExcel(fires, ew, styles, rowNumber, ForestFireInformationOnDateYakutiaFireType.BedStockType, columnCount, reportDate);
 
-			// The summary row sits one row below the last group row. The red block starts two rows
-			// below it, and the work-force block starts four rows below it.
+			// The summary row sits one row below the last group row. The red block starts three rows
+			// below it, and the work-force block starts ten rows below it.
 			AddTotalReportRow(ew, fires, reportDate, ++rowNumber, totalText);
 			// The red block title is always "ИТОГО ЛЕСНЫХ ПОЖАРОВ", whatever this section's own
 			// total text is.
-			AddRedTotalReportRow(ew, fires, reportDate, rowNumber + 2, "ИТОГО ЛЕСНЫХ ПОЖАРОВ");
-			AddWorkTotalReportRow(ew, fires, reportDate, rowNumber + 4);
-			return rowNumber + 6;
+			AddRedTotalReportRow(ew, fires, reportDate, rowNumber + 3, "ИТОГО ЛЕСНЫХ ПОЖАРОВ");
+			AddWorkTotalReportRow(ew, fires, reportDate, rowNumber + 10);
+			return rowNumber + 12;
 		}
 
 		/// <summary>
@@ -348,6 +348,7 @@ namespace Priravo.Regional.Server.Report
 					foreach (var fire in lesnoiFiresFilter)
 					{
 						AddReportRow(ew, fire, reportDate, ++rowNumber);
+						rowNumber++;
 					}
 					break;
 				case ForestFireInformationOnDateYakutiaFireType.BedStockType:
@@ -360,8 +361,9 @@ namespace Priravo.Regional.Server.Report
 					throw new ArgumentOutOfRangeException(nameof(fireType), fireType, null);
 			}
 
-			// The group label goes into column 0 at the current row and is merged across columns 0
-			// to 7. The next group starts after the row following it.
+			// The group label goes into column 0 at the row after the last fire and is merged across
+			// columns 0 to 7. The next group starts after the row following it.
+			rowNumber++;
 			AddStyle(ew, rowNumber, 0, columnCount, styles[ExcelCelStyle.FireType]);
 			ew.AddCell(0, rowNumber, ExcelFormulaType.Text.ToString(), ExcelDataType.String, fireType);
 			ew.MergeCells(rowNumber, rowNumber, 0, 7);
@@ -606,8 +608,16 @@ namespace Priravo.Regional.Server.Report
 			// This is the number of actual fires minus the fires with a worked statistic for the
 			// date.
 			var firesNotWorkTodayTotal = firesTotal - firesWorkTodayTotal;
-			// This is computed as a people total minus a fire count.
-			var firesNotWorkTodayPeopleTotal = firesWorkTodayPeopleTotal - firesWorkTodayTotal;
+			// This is the people total on actual forest fires with no worked statistic for the date.
+			var firesNotWorkTodayPeopleTotal = fires
+				.Where(w => w.TypeFireCode.EqualsTo(SpravochnikCodes.KodTipPozhara.LesnoyPozhar))
+				.Where(w => w.Dinamika.Any(d => d.DateDinamika == reportDate && d.DinamikaPozharaStateCode.EqualsTo(SpravochnikCodes.StatusKohorta.AktuaActual)))
+				.Where(w => !w.Dinamika.Any(d => d.DateDinamika == reportDate && (d.FireStatisticsId == PeopleFireStatisticType.ForestType || d.FireStatisticsId == PeopleFireStatisticType.BedStockType)))
+				.Sum(w => w.Dinamika
+					.Where(d => d.DateDinamika == reportDate)
+					.Select(a => (a.PeopleWorks ?? new List<PeopleWork>()).Sum(b => b.CountPeopleTotal) ?? 0)
+					.Sum()
+				);
 			// The noun agrees with the number using Russian plural rules:
 			var firesNotWorkTodayPeopleAndTechnicsDescripbtion = " В том числе "
 				+ (firesNotWorkTodayTotal + "") + ((firesNotWorkTodayTotal % 10 == 1 && firesNotWorkTodayTotal % 100 != 11) ? " пожар - находится на сопровождении; " : (firesNotWorkTodayTotal % 10 >= 2 && firesNotWorkTodayTotal % 10 <= 4 && (firesNotWorkTodayTotal % 100 < 10 || firesNotWorkTodayTotal % 100 >= 20) ? " пожара - находится на сопровождении; " : " пожаров - находится на сопровождении; "))
