@@ -66,13 +66,13 @@ namespace Priravo.Regional.Server.Report
                 // KnObjectVid is then an empty sequence.
                 var gRes = res.GroupJoin( from kn in reportFireNumber.RegionData.FullCollection<KnownObject>(Context.GetDataService(),nameof(Firestarters.KnownObject))
                         let vid = kn.FullCollection<VidKnownObject>(Context.GetDataService(), nameof(KnownObject.VidKnownObject)).FirstOrDefault()
-                        let type = vid.FullCollection<VidUslObekta>(Context.GetDataService(), nameof(VidKnownObject.VidUslKnObject)).FirstOrDefault()
+                        let type = vid?.FullCollection<VidUslObekta>(Context.GetDataService(), nameof(VidKnownObject.VidUslKnObject)).FirstOrDefault()
                         select new
                         {
                             // Each known object contributes the Code of the first service type of
-                            // its first kind; FirstOrDefault yielding null here makes the member
-                            // access throw.
-                            typeCode=type.Code,
+                            // its first kind; a missing kind or service type gives a null code,
+                            // which matches no fire.
+                            typeCode=type?.Code,
                             knObject=kn}
                     ,x => x.ObjType
                     ,xvid => xvid.typeCode
@@ -85,14 +85,14 @@ namespace Priravo.Regional.Server.Report
                 var result = gRes.SelectMany(
                      x =>
                      {
-                         // A DeletedPeopleRazved row matches when any of its cells, lowercased,
+                         // A DeletedPeopleRazved row matches when any of its non-empty string cells, lowercased,
                          // occurs inside the fire's NFireRef. The first such cell becomes the seed
                          // of the people string, so the string starts with it, or with an empty
                          // string when no row matches.
                          return from z in x.FireViewModel.Dinamika
                                 let DeletedPeopleRazved = report.Dictionary.DataSources["DeletedPeopleRazved"].Rows.Cast<DataRowView>(              
-                                ).FirstOrDefault(s => s.Row.ItemArray.Cast<string>().Select(u => u.ToLower()).Any(s2 => z.NFireRef.ToLower().Contains(s2)))
-                                let SumPeopleRazved = DeletedPeopleRazved != null ? DeletedPeopleRazved.Row.ItemArray.Cast<string>().Select(z99 => z99.ToLower()).FirstOrDefault(s4 => z.NFireRef.ToLower().Contains(s4)) : ""
+                                ).FirstOrDefault(s => s.Row.ItemArray.OfType<string>().Where(u => u != "").Select(u => u.ToLower()).Any(s2 => z.NFireRef.ToLower().Contains(s2)))
+                                let SumPeopleRazved = DeletedPeopleRazved != null ? DeletedPeopleRazved.Row.ItemArray.OfType<string>().Where(u => u != "").Select(z99 => z99.ToLower()).FirstOrDefault(s4 => z.NFireRef.ToLower().Contains(s4)) : ""
                                 let people = x.FireViewModel.Peoples != null ? x.FireViewModel.Peoples.Quarter.Where(q => !(q.Date < periodBegin || q.Date > periodEnd))
                                         .Aggregate(SumPeopleRazved,(current,fRow) => {
                                         // Each in-period entry is appended with a leading ';',
