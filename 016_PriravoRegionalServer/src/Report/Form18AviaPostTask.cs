@@ -181,12 +181,12 @@ namespace Priravo.Regional.Server.Report
                             x.RegDate > reportDateBegin.AddMonths(-1))
                         .ToList();
 
-                    // Same as newFires but compared on full timestamps, so fires created after
-                    // midnight on reportDateEnd are dropped unless the end carries a time.
+                    // Same as newFires, compared on whole days, so fires created at any time on
+                    // reportDateEnd are kept.
                     var newFiresCurrentMonth = newFires
                         .Where(x =>
-                            x.CreateDate.ToLocalTime() >= reportDateBegin
-                            && x.CreateDate.ToLocalTime() <= reportDateEnd)
+                            x.CreateDate.ToLocalTime().Date >= reportDateBegin.Date
+                            && x.CreateDate.ToLocalTime().Date <= reportDateEnd.Date)
                         .ToList();
 
                     var forestAreaInMonth = newFires
