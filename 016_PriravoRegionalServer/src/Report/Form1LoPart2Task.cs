@@ -117,6 +117,7 @@ namespace Priravo.Regional.Server.Report
                             , (s, d) => d)
                     )
                     .ToList();
+                var districtIds = districts.Select(d => d.ID).ToList();
 
                 // Stays 0 unless the region's budget type is one of the four listed below. A zero
                 // here makes every emergency row's Kpo 0.
@@ -139,9 +140,10 @@ namespace Priravo.Regional.Server.Report
                                 .ToList();
 
                             var districtsKpo = dcYasen.RNK_KPO
-                                .Where(k => districts.Select(d => d.ID).Contains(k.RNKID))
+                                .Where(k => districtIds.Contains(k.RNKID))
                                 .Where(k => k.YEAR == this.DateReport.Year)
                                 .Select(k => new RnkKpoForm1LoPart2 { RnkId = k.RNKID, RnkName = k.RNK.NAME, KpoRnk = k.PERCENTRNK })
+                                .ToList()
                                 .Join(districtsParams
                                         , t => t.RnkId
                                         , d => d.districtId
@@ -193,7 +195,7 @@ namespace Priravo.Regional.Server.Report
                     .Join(dcYasen.EmergencyDistrict, a => a.DYOBJECT, emergencyDistrict => emergencyDistrict.OBJECTID, (emergency, emergencyDistrict) => new { emergency, emergencyDistrict })
                     .Where(d => d.emergencyDistrict.TERID != Guid.Empty
                         && d.emergencyDistrict.TERID != null
-                        && districts.Contains(d.emergencyDistrict.RNK))
+                        && districtIds.Contains(d.emergencyDistrict.RNK.ID))
                     .Select(a => new
                     {
                         a.emergency.emergencyAffect.EMERGENCYID,
@@ -257,7 +259,7 @@ namespace Priravo.Regional.Server.Report
                         Dead = (e.RESULTID == 7 && e.ROW1 != null) ? int.Parse(e.ROW1) : e.DEAD,
                         Injured = e.INJURED,
                         Damaged = (e.RESULTID == 7 && e.ROW1 != null) ? 1 : e.DAMAGED,
-                        RnkId = e.RNKID,
+                        RnkId = e.RNK.ID,
                     })
                     .GroupBy(f => new { f.RnkId, f.EmergencyBeginAct, f.EmergencyBeginDate })
                     .Select(g => new Form1LoPart2Task.DataForm1LoPart2Report
