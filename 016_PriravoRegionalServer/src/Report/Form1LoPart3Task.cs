@@ -108,7 +108,7 @@ namespace Priravo.Regional.Server.Report {
                             .ThenByDescending(i => i.FlightTime)
                             .First();
                         return new {
-                            Date = DateReport,
+                            Date = fireFlightWork.BeginDate,
                             TerName = fireFlightWork.TerName,
                             AircraftTypeName = fireFlightWork.AircraftTypeName,
                             BodyNumber = fireFlightWork.BodyNumber,
