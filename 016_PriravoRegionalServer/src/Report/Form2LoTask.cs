@@ -59,7 +59,7 @@ namespace Priravo.Regional.Server.Report
                 // DateReport = 1 Mar 00:00 this gives 31 Mar 23:59:59.9999999. The start is
                 // DateReport itself, not the 1st of the month.
                 dateEnd = DateReport
-                    .AddMonths(1).AddDays(-DateReport.Day + 1)
+                    .AddDays(-DateReport.Day + 1).AddMonths(1)
                     .AddTicks(-1);
 
                 firePrevention = new FirePrevention();
@@ -131,10 +131,10 @@ namespace Priravo.Regional.Server.Report
         {
             foreach (var p in obj.GetType().GetProperties())
             {
-                if (p.GetValue(obj, null) == null)
+                if (p.GetValue(obj, null) == null && p.PropertyType.IsAssignableFrom(typeof(decimal)))
                 {
-                    // Writes a boxed decimal zero into every null property. Each such property
-                    // must accept a decimal, or SetValue throws.
+                    // Writes a boxed decimal zero into every null property that accepts a
+                    // decimal. Other null properties stay null.
                     p.SetValue(obj, 0m, null);
                 }
             }
