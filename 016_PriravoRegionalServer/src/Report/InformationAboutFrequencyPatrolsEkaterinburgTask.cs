@@ -176,10 +176,11 @@ namespace Priravo.Regional.Server.Report {
                 decimal[] patrolFreqNorm = new decimal[]{0.7m, 0.5m, 0.6m, 0.8m, 0.7m};
                 // This is the share of the day's route patrols against the number of qualifying
                 // posts, as a percentage. For example, 3 patrols over 12 posts is 3 / 12 × 100 =
-                // 25. Decimal division throws when no post qualifies. Every patrol row on the
+                // 25. When no post qualifies the share is 0. Every patrol row on the
                 // route counts here, whatever its duration.
-                decimal kpoPercent =
-                    (dcYasen.NaletWork.Count(w => w.KPONum == kpoNum && w.Date == reportDate) / (decimal)query.Count()) * 100;
+                int postsCount = query.Count();
+                decimal kpoPercent = postsCount == 0 ? 0m :
+                    (dcYasen.NaletWork.Count(w => w.KPONum == kpoNum && w.Date == reportDate) / (decimal)postsCount) * 100;
                 // The array holds the fire-hazard probability, the b3 hazard, and a null third
                 // slot. It takes the first matching reading of the day, without any ordering.
                 // Convert.ToDecimal turns a missing (null) value into 0, so a day without readings
@@ -201,7 +202,7 @@ namespace Priravo.Regional.Server.Report {
                 startReportDate=startReportDate,
                 endReportDate=DateTime.Now,
                 appointedFrequency=(int)Math.Round(patrolFreqNorm[kpoNum-1]*24,0),
-                actualFrequency=Math.Round(dcYasen.NaletWork.Count(w => w.KPONum == kpoNum && w.Date == reportDate)/(decimal)query.Count(), 2),
+                actualFrequency=Math.Round(postsCount == 0 ? 0m : dcYasen.NaletWork.Count(w => w.KPONum == kpoNum && w.Date == reportDate)/(decimal)postsCount, 2),
                 totalPatrolsCount=query.Count(),
                 fulfillPlanPercent=Math.Round(kpoPercent,2),
                 probabilityFireDanger=probFire[0],
@@ -212,7 +213,7 @@ namespace Priravo.Regional.Server.Report {
                 weightCriterion = dcYasen.NaletWeight.Where(
                                         w => w.NaletWork.KPONum == kpoNum && w.NaletWork.Date == reportDate &&
                                               w.WeightTypeCode > 0)
-                                              .Sum(w => w.WeightTypeCode ==1 ? 1 : 2),
+                                              .Sum(w => (int?)(w.WeightTypeCode ==1 ? 1 : 2)) ?? 0,
                 fulfilledPatrolCount=dcYasen.NaletWork.Count(w => w.KPONum == kpoNum && w.Date == reportDate),
                 FireCount=dcYasen.NaletEvent.Count(w =>EntityFunctions.TruncateTime(w.StartDateTime) == reportDate && w.NaletWork.KPONum == kpoNum),
                 kpo=kpoNum,
@@ -245,7 +246,7 @@ namespace Priravo.Regional.Server.Report {
                                                   // reportDate because of the WHERE clause above.
                                                   KPONum = g.Key.KPONum,
                                                   KPODescrip = g.Select(p => p.KPODescrip).Distinct().FirstOrDefault(),
-                                                  NormPlane1 = (from naletWork in dcYasen.NaletWork
+                                                  NormPlane1 = postsCount == 0 ? 0m : (from naletWork in dcYasen.NaletWork
                                                                 where (naletWork.KPONum == 1 && naletWork.Date == g.Select(p => p.Date).Distinct().FirstOrDefault())
                                                                 select naletWork.Id).Count() / (decimal)((from meteoposts in dcYasen.MeteostationALO
                                                                                                 where meteoposts.ContractTer == terIdParam &&
@@ -336,7 +337,7 @@ namespace Priravo.Regional.Server.Report {
                                                                                 meteoposts.Meteostation.NaletWork.Where(w => w.Date == reportDate)
                                                                                      .Count(w => w.KPONum == 5 && w.Duration.Value != 0) * appointedKpo5Multiplicity
                                                                     ).Count()) * 100,
-                                                  NormPlane2 = (from naletWork in dcYasen.NaletWork
+                                                  NormPlane2 = postsCount == 0 ? 0m : (from naletWork in dcYasen.NaletWork
                                                                 where (naletWork.KPONum == 2 && naletWork.Date == g.Select(p => p.Date).Distinct().FirstOrDefault())
                                                                 select naletWork.Id).Count() / (decimal)((from meteoposts in dcYasen.MeteostationALO
                                                                                                 where meteoposts.ContractTer == terIdParam &&
@@ -426,7 +427,7 @@ namespace Priravo.Regional.Server.Report {
                                                                                 meteoposts.Meteostation.NaletWork.Where(w => w.Date == reportDate)
                                                                                      .Count(w => w.KPONum == 5 && w.Duration.Value != 0) * appointedKpo5Multiplicity
                                                                     ).Count()) * 100,
-                                                  NormPlane3 = (from naletWork in dcYasen.NaletWork
+                                                  NormPlane3 = postsCount == 0 ? 0m : (from naletWork in dcYasen.NaletWork
                                                                 where (naletWork.KPONum == 3 && naletWork.Date == g.Select(p => p.Date).Distinct().FirstOrDefault())
                                                                 select naletWork.Id).Count() / (decimal)((from meteoposts in dcYasen.MeteostationALO
                                                                                                 where meteoposts.ContractTer == terIdParam &&
@@ -516,7 +517,7 @@ namespace Priravo.Regional.Server.Report {
                                                                                 meteoposts.Meteostation.NaletWork.Where(w => w.Date == reportDate)
                                                                                      .Count(w => w.KPONum == 5 && w.Duration.Value != 0) * appointedKpo5Multiplicity
                                                                     ).Count()) * 100,
-                                                  NormPlane4 = (from naletWork in dcYasen.NaletWork
+                                                  NormPlane4 = postsCount == 0 ? 0m : (from naletWork in dcYasen.NaletWork
                                                                 where (naletWork.KPONum == 4 && naletWork.Date == g.Select(p => p.Date).Distinct().FirstOrDefault())
                                                                 select naletWork.Id).Count() / (decimal)((from meteoposts in dcYasen.MeteostationALO
                                                                                                 where meteoposts.ContractTer == terIdParam &&
@@ -606,7 +607,7 @@ namespace Priravo.Regional.Server.Report {
                                                                                 meteoposts.Meteostation.NaletWork.Where(w => w.Date == reportDate)
                                                                                      .Count(w => w.KPONum == 5 && w.Duration.Value != 0) * appointedKpo5Multiplicity
                                                                     ).Count()) * 100,
-                                                  NormPlane5 = (from naletWork in dcYasen.NaletWork
+                                                  NormPlane5 = postsCount == 0 ? 0m : (from naletWork in dcYasen.NaletWork
                                                                 where (naletWork.KPONum == 5 && naletWork.Date == g.Select(p => p.Date).Distinct().FirstOrDefault())
                                                                 select naletWork.Id).Count() / (decimal)((from meteoposts in dcYasen.MeteostationALO
                                                                                                 where meteoposts.ContractTer == terIdParam &&
@@ -697,10 +698,10 @@ namespace Priravo.Regional.Server.Report {
                                                                                      .Count(w => w.KPONum == 5 && w.Duration.Value != 0) * appointedKpo5Multiplicity
                                                                     ).Count()) * 100,
                                                   MinRouteDropNormAll = (from naletWork in dcYasen.NaletWork
-                                                                         where naletWork.KPONum == kpoNum && naletWork.Date >= EntityFunctions.AddDays(reportDate, -21)
+                                                                         where naletWork.KPONum == kpoNum && naletWork.Date >= EntityFunctions.AddDays(reportDate, -21) && naletWork.Date <= reportDate
                                                                          select naletWork.Id).Count(),
                                                   MaxRouteDropNormAll = (from naletWork in dcYasen.NaletWork
-                                                                         where naletWork.KPONum == kpoNum && naletWork.Date >= EntityFunctions.AddDays(reportDate, -21)
+                                                                         where naletWork.KPONum == kpoNum && naletWork.Date >= EntityFunctions.AddDays(reportDate, -21) && naletWork.Date <= reportDate
                                                                          select naletWork.Id).Count() / 21.0
                                               }).ToArray());
                 // "KPONet" holds the coordinates of the day's patrols on the chosen route. PointX
