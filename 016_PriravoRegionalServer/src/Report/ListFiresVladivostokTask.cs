@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Data.Galretia.Client;
@@ -61,8 +62,8 @@ namespace Priravo.Regional.Server.Report
                         {
                             KvartalNumber = cls.LastFireRec?.Dinamika.DinamikaKvartal.Select(y => Regex.Replace(y.Kvartal.Replace(" ", ""), "[^0-9, ]", "", RegexOptions.None)).FirstOrDefault() ?? "",
                             KvartalProjectName = cls.LastFireRec?.Dinamika.DinamikaKvartal.Select(y => $"{y.KvartalName} ({y.Leskhoz})").FirstOrDefault() ?? "",
-                            Latitude = string.IsNullOrWhiteSpace(cls.LastFireRec?.Dinamika.LatLongAconv) ? cls.LastFireRec?.Dinamika.Latitude ?? 0 : decimal.Parse(cls.LastFireRec?.Dinamika.LatLongAconv.Split(',')[0]),
-                            Longitude = string.IsNullOrWhiteSpace(cls.LastFireRec?.Dinamika.LatLongAconv) ? cls.LastFireRec?.Dinamika.Longitude ?? 0 : decimal.Parse(cls.LastFireRec?.Dinamika.LatLongAconv.Split(',')[1]),
+                            Latitude = string.IsNullOrWhiteSpace(cls.LastFireRec?.Dinamika.LatLongAconv) ? cls.LastFireRec?.Dinamika.Latitude ?? 0 : decimal.Parse(cls.LastFireRec?.Dinamika.LatLongAconv.Split(',')[0], CultureInfo.InvariantCulture),
+                            Longitude = string.IsNullOrWhiteSpace(cls.LastFireRec?.Dinamika.LatLongAconv) ? cls.LastFireRec?.Dinamika.Longitude ?? 0 : decimal.Parse(cls.LastFireRec?.Dinamika.LatLongAconv.Split(',')[1], CultureInfo.InvariantCulture),
                             OriginCoordinatesNumber = cls.FireGroup.SourceNumber ?? "",
                             FireNumber = cls.FireGroup.N.ToString() ?? "",
                             CreateDt = cls.FireGroup.CreateDt,
