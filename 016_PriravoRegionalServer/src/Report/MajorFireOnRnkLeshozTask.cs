@@ -308,8 +308,10 @@ namespace Priravo.Regional.Server.Report
 
                         TerName = terName ?? "",
                         RnkName =
-                            (from i in terDal.Items
-                             where i.ParentId == x.nFireName.TerId
+                            (from c in terDal.Items
+                             where c.TerId == x.nFireName.TerId
+                             from i in terDal.Items
+                             where i.TerId == c.ParentId
                              select i.Name).FirstOrDefault() ?? "",
 
                         LeshozName = leshozDal.Items.SingleOrDefault(w => w.LeshozId == lastDin.Leshoz)?.Name ?? "",
