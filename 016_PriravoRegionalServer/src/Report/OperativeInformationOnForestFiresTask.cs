@@ -90,8 +90,8 @@ namespace Priravo.Regional.Server.Report
             ew.SetCellValue(rowNumber, 3, fires.Where(w => reportDate >= w.startdate).Count());
             // The half-year bounds come from each fire's own year, so fires in different years
             // still split into 1 January to 30 June and 1 July to 31 December.
-            ew.SetCellValue(rowNumber, 4, fires.Where(w => reportDate >= w.startdate && w.startdate.Value >= new DateTime(w.startdate.Value.Year, 01, 01) && w.startdate.Value <= new DateTime(w.startdate.Value.Year, 06, 30)).Count());
-            ew.SetCellValue(rowNumber, 5, fires.Where(w => reportDate >= w.startdate && w.startdate.Value >= new DateTime(w.startdate.Value.Year, 07, 1) && w.startdate.Value <= new DateTime(w.startdate.Value.Year, 12, 31)).Count());
+            ew.SetCellValue(rowNumber, 4, fires.Where(w => reportDate >= w.startdate && w.startdate.Value >= new DateTime(w.startdate.Value.Year, 01, 01) && w.startdate.Value < new DateTime(w.startdate.Value.Year, 07, 01)).Count());
+            ew.SetCellValue(rowNumber, 5, fires.Where(w => reportDate >= w.startdate && w.startdate.Value >= new DateTime(w.startdate.Value.Year, 07, 1) && w.startdate.Value < new DateTime(w.startdate.Value.Year + 1, 01, 01)).Count());
             ew.SetCellValue(rowNumber, 6, fires.Where(w => reportDate >= w.startdate).Sum(s => (decimal?)s.area) ?? 0);
             ew.SetCellValue(rowNumber, 10, fires.Where(w => reportDate >= w.startdate).Sum(s => (decimal?)s.fireplace) ?? 0);
             ew.SetCellValue(rowNumber, 22, fires.Where(w => reportDate >= w.startdate).Sum(s => (decimal?)s.peopleworkcount) ?? 0);
