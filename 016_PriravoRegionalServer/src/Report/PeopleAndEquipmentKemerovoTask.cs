@@ -121,11 +121,9 @@ namespace Priravo.Regional.Server.Report
 					// Регион МЧС наименование
 					report.Dictionary.Variables["Name"].ValueObject =
 						(dts.Item1 == null) ? "Кемеровская область" : dts.Item1.Name;
-					// Enumerates dataSource again, repeating all per-row service calls; every row
-					// carries the same PeopleList, so this total grows with the row count, e.g. 3
-					// rows with lists summing to 10 give 30.
-					report.Dictionary.Variables["Person"].ValueObject = dataSource.Sum(d => d.PeopleList.Select(p => p.Count).ToList().Sum());
-					report.Dictionary.Variables["Technica"].ValueObject = dataSource.Sum(d => d.TechnicList.Select(p => p.Count).ToList().Sum());
+					// Totals are taken once from the shared lists that every row carries.
+					report.Dictionary.Variables["Person"].ValueObject = reportFireNumber.PeopleList.Select(p => p.Count).ToList().Sum();
+					report.Dictionary.Variables["Technica"].ValueObject = reportFireNumber.TechnicList.Select(p => p.Count).ToList().Sum();
 					// Falls back to "42" only when no node info was found for terrId.
 					report.Dictionary.Variables["subjectCode"].ValueObject = dts.Item1 != null ? dts.Item1.Code : "42";
 					report.Dictionary.Variables["Group"].ValueObject = subjectName;
