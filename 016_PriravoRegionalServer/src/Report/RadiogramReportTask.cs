@@ -153,7 +153,7 @@ namespace Priravo.Regional.Server.Report {
                     }
 
                     // АЛО в котором находится метеостанция
-                    Data.Galretia.Model.Old.ALO currentAlo = alos.Contains(malo.ALO_ID)
+                    Data.Galretia.Model.Old.ALO currentAlo = malo.ALO_ID == olsId
                         ? thisAlo
                         : dcYasen.ALO.Where(x => x.ID == malo.ALO_ID).Select(x => x).FirstOrDefault();
 
@@ -192,6 +192,9 @@ namespace Priravo.Regional.Server.Report {
                             // The save happens only in this branch, for station kinds other than
                             // Meteo and Deputy.
                             if (meteoNeedSave) {
+                                if (meteomodel.Contains(meteo)) {
+                                    dcYasen.Entry(meteo).State = EntityState.Modified;
+                                }
                                 dcYasen.SaveChanges();
                             }
                         }
@@ -359,9 +362,9 @@ namespace Priravo.Regional.Server.Report {
                         break;
                 }
 
-                // The rank text is placed directly before the surname. Name and Patronymic must be
-                // non-empty, because First() throws on an empty string.
-                result = $"{pos}{user.Surname} {user.Name.First()}.{user.Patronymic.First()}.";
+                // The rank text is placed directly before the surname. An empty Name or Patronymic
+                // gives no initial.
+                result = $"{pos}{user.Surname} {(string.IsNullOrEmpty(user.Name) ? string.Empty : user.Name[0] + ".")}{(string.IsNullOrEmpty(user.Patronymic) ? string.Empty : user.Patronymic[0] + ".")}";
             }
 
             return result;
