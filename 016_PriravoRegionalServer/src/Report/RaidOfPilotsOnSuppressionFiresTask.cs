@@ -99,14 +99,14 @@ namespace Priravo.Regional.Server.Report
                                        {
                                            PoletDate = nw.DateWork,
                                            PodrName = p.Name,
-                                           Marka = ma.Name,
+                                           Marka = ma == null ? null : ma.Name,
                                            BoardNumber = b.BortNumber,
                                            ng.Fio,
                                            Time1 = nw.Time1,
                                            Time2 = nw.Time1 > 3 ? nw.Time1 - 3 : 0,
                                            NaletWork = nw,
                                            NaletGruppa = ng,
-                                           FireNumber = nw.FireAloId == null ? ng.NaletActions.FirstOrDefault().FireNumber : "0",
+                                           FireNumber = nw.FireAloId == null ? ng.NaletActions.Select(a => a.FireNumber).FirstOrDefault() : "0",
                                            FireAlo = fao == null ? "0" : fao.Name
                                        }).Union(from nw in naletWorkSubsetTer
                                                 join ng in naletGruppa on nw.NaletGruppa2Id equals ng.Guid
@@ -124,14 +124,14 @@ namespace Priravo.Regional.Server.Report
                                                 {
                                                     PoletDate = nw.DateWork,
                                                     PodrName = p.Name,
-                                                    Marka = ma.Name,
+                                                    Marka = ma == null ? null : ma.Name,
                                                     BoardNumber = b.BortNumber,
                                                     ng.Fio,
                                                     Time1 = nw.Time1,
                                                     Time2 = nw.Time1 > 3 ? 0 : 3 - nw.Time1,
                                                     NaletWork = nw,
                                                     NaletGruppa = ng,
-                                                    FireNumber = nw.FireAloId == null ? ng.NaletActions.FirstOrDefault().FireNumber : "0",
+                                                    FireNumber = nw.FireAloId == null ? ng.NaletActions.Select(a => a.FireNumber).FirstOrDefault() : "0",
                                                     FireAlo = fao == null ? "0" : fao.Name
                                                 }).Union(from nw in naletWorkSubsetTer
                                                          join ng in naletGruppa on nw.NaletGruppa3Id equals ng.Guid
@@ -150,14 +150,14 @@ namespace Priravo.Regional.Server.Report
                                                          {
                                                              PoletDate = nw.DateWork,
                                                              PodrName = p.Name,
-                                                             Marka = ma.Name,
+                                                             Marka = ma == null ? null : ma.Name,
                                                              BoardNumber = b.BortNumber,
                                                              ng.Fio,
                                                              Time1 = nw.Time1,
                                                              Time2 = nw.Time1 > 3 ? 0 : 3 - nw.Time1,
                                                              NaletWork = nw,
                                                              NaletGruppa = ng,
-                                                             FireNumber = nw.FireAloId == null ? ng.NaletActions.FirstOrDefault().FireNumber : "0",
+                                                             FireNumber = nw.FireAloId == null ? ng.NaletActions.Select(a => a.FireNumber).FirstOrDefault() : "0",
                                                              FireAlo = fao == null ? "0" : fao.Name
                                                          }).GroupBy(x => new { Fio = x.Fio, PoletDate = x.PoletDate, PodrName = x.PodrName, Marka = x.Marka, BoardNumber = x.BoardNumber, TimeSum = x.Time2, NaletId = x.NaletWork.NaletId, FireNumber = x.FireNumber, FireAlo = x.FireAlo }).ToList();
                     var reportFire = poletSubset
