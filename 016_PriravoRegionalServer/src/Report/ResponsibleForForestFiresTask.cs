@@ -168,10 +168,10 @@ namespace Priravo.Regional.Server.Report
                         reportDateBegin = reportDateBegin.Date,
                         reportDateEnd = reportDateEnd.Date,
                         dateMaxForNesting = new DateTime(x.DateGroup),
-                         dateMaxForNestingAlaytica = new DateTime(x.DateGroup - (x.DateGroup % 3600000000000)).AddHours(1).AddSeconds(-25),
-                        dateMaxForNestingAlaytica2 = new DateTime(x.DateGroup - (x.DateGroup % 3600000000000)).AddHours(1).AddSeconds(-25).Date == x.x.Content23.Value.Date
-                            && new DateTime(x.DateGroup - (x.DateGroup % 3600000000000)).AddHours(1).AddSeconds(-25).Hour == x.x.Content23.Value.Hour
-                            && new DateTime(x.DateGroup - (x.DateGroup % 3600000000000)).AddHours(1).AddSeconds(-25).Minute == x.x.Content23.Value.Minute,
+                         dateMaxForNestingAlaytica = new DateTime(x.DateGroup - (x.DateGroup % TimeSpan.TicksPerHour)).AddHours(1).AddSeconds(-25),
+                        dateMaxForNestingAlaytica2 = new DateTime(x.DateGroup - (x.DateGroup % TimeSpan.TicksPerHour)).AddHours(1).AddSeconds(-25).Date == x.x.Content23.Value.Date
+                            && new DateTime(x.DateGroup - (x.DateGroup % TimeSpan.TicksPerHour)).AddHours(1).AddSeconds(-25).Hour == x.x.Content23.Value.Hour
+                            && new DateTime(x.DateGroup - (x.DateGroup % TimeSpan.TicksPerHour)).AddHours(1).AddSeconds(-25).Minute == x.x.Content23.Value.Minute,
                         dataCluster = Math.Max(Math.Max(x.Content24New.Ticks, x.Content36New.Ticks), Math.Max(Math.Max(x.Content33New.Ticks, x.Content34New.Ticks), Math.Max(x.Content27New.Ticks, x.Content35New.Ticks))),
                         unomerSz5 = x.x.Content13,
                         datesz5 = x.x.Content16,
