@@ -128,8 +128,10 @@ namespace Priravo.Regional.Server.Report
                 foreach (var item in res)
                 {
                     // MarkaCode 0 matches works without a Pasport, so the placeholder rows collect
-                    // the unpassported works; other rows take only works of their own grade.
+                    // the unpassported works of their record; other rows take only their record's
+                    // works of their own grade.
                     item.NaletWorks = naletWorks.
+                        Where(o => string.Equals(o.NaletLichId, item.NaletLichId, StringComparison.OrdinalIgnoreCase)).
                         Where(o => item.MarkaCode == 0 ? o.Pasport == null : o.Pasport != null && o.Pasport.MarkaCode == item.MarkaCode)
                         .ToList();
 
@@ -178,7 +180,8 @@ namespace Priravo.Regional.Server.Report
                             }).ToList();
 
                 // Rows are merged per file and account; the first row's grade is kept while the
-                // works and groups of every grade are concatenated, so duplicates are possible.
+                // works of every grade are concatenated without repeats, and the groups are
+                // concatenated, so duplicate groups are possible.
                 resItems = resItems.GroupBy(o => o.NaletLichId + "/" + o.LsId).Select(
                     o =>
                     {
@@ -192,7 +195,7 @@ namespace Priravo.Regional.Server.Report
                             MarkaCode = first.MarkaCode,
                             MarkaName = first.MarkaName,
                             NaletWork = first.NaletWork,
-                            NaletWorks = new List<NaletWork>().Concat(o.SelectMany(x => x.NaletWorks)).ToList(),
+                            NaletWorks = new List<NaletWork>().Concat(o.SelectMany(x => x.NaletWorks)).Distinct().ToList(),
                             NaletGruppa = first.NaletGruppa,
                             NaletGrupps = new List<NaletGruppa>().Concat(o.SelectMany(x => x.NaletGrupps)).ToList(),
                             StavkaNalets = first.StavkaNalets
@@ -212,11 +215,11 @@ namespace Priravo.Regional.Server.Report
                                Coef = 1.7m,
                                NaletLichId = string.Join(";", oGroup.Select(o => o.NaletLichId).Distinct()),
                                LsName =
-                                   Parameters.ExistFiz
+                                   Parameters.ExistFiz && oGroup.Key != null
                                        ? WorkDb.FindLsIdToName(int.Parse(oGroup.Key))
                                        : ""
                                ,
-                               LesNum = Parameters.ExistLesnum
+                               LesNum = Parameters.ExistLesnum && oGroup.Key != null
                                    ? WorkDb.LesnoyLesaNdsNumLsIdList(int.Parse(oGroup.Key))
                                    : "",
                                MarkaNalets = oGroup.GroupBy(x => x.MarkaCode).Select(o => o.First(o.Any(x => x.NaletWork.StatusCode == 1) ? (Func<ReportItem, bool>)(reportItem => reportItem.NaletWork.StatusCode == 1) : reportItem => true)).ToList()
