@@ -491,7 +491,8 @@ namespace Priravo.Regional.Server.Report
             // DateBegin text equals the season start are summed. That text is formatted as
             // "dd.MM.yyyy H:m:s", so the stored strings must use exactly that format. Every other
             // unit sums the weights of all rows.
-            float SumWeight = aviaBase == "AVIABASEITE" ? dcYasen.Yasen_MoistureIndexALO.Where(w => w.DateBegin == startDate.ToString("dd.MM.yyyy H:m:s")).Select(s => s.Weight).Sum() : dcYasen.Yasen_MoistureIndexALO.Select(s => s.Weight).Sum();
+            string startDateText = startDate.ToString("dd.MM.yyyy H:m:s");
+            float SumWeight = aviaBase == "AVIABASEITE" ? dcYasen.Yasen_MoistureIndexALO.Where(w => w.DateBegin == startDateText).Select(s => (float?)s.Weight).Sum() ?? 0 : dcYasen.Yasen_MoistureIndexALO.Select(s => (float?)s.Weight).Sum() ?? 0;
 
             // The station count includes the requested station added above.
             int regionsOfResponsibility = metestationIds.Count();
