@@ -335,7 +335,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
                 {
                     context.Okrug.AddRange(data.Select(x => new Data.Galretia.Model.Old.Okrug()
                     {
-                        Okrug_Id = Convert.ToInt16(x.Okrug_Gr_Id),
+                        Okrug_Id = Convert.ToInt16(x.Okrug_Id),
                         Okrug_Gr_Id = (Int16?)x.Okrug_Gr_Id,
                         ST = x.ST,
                         Okrug_iDH = x.Okrug_iDH.ToString(),
