@@ -353,7 +353,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
                 context.Database.CommandTimeout = 300;
                 // Creates STAT_PERIOD_5000 and fills it in one batch, so the command fails if the
                 // table already exists. Period is the previous month padded to two digits followed
-                // by the current year, so in January the month part becomes "00". The report range
+                // by that month's year, so in January it is December of the previous year. The report range
                 // runs from the first day of the previous month to the first day of the current
                 // month, and only rows with at least one positive figure are kept.
                 context.Database.ExecuteSqlCommand(@"
@@ -415,7 +415,7 @@ CREATE TABLE [dbo].[STAT_PERIOD_5000](
         [TIME_LIQ],
         [TIME_LIQ_CHILD],
         [DATE]
-    ) select ROW_NUMBER()OVER(Order BY ntsd_nsdm_category_code) as id_record,ROW_NUMBER()OVER(Order BY ntsd_nsdm_category_code)+12 as id_subyear,1 as id_level,right('00'+cast(month(getdate())-1 as varchar(2)),2)+cast(year(getdate()) as varchar(4)) as period, 'galnolin' as file_name,t.* from (select * from dbo.FireReportAllDebug(DATEADD(month, DATEDIFF(month, 0, getdate())-1, 0),DATEADD(month, DATEDIFF(month, -1, getdate())-1, 0),getdate(), null,0)
+    ) select ROW_NUMBER()OVER(Order BY ntsd_nsdm_category_code) as id_record,ROW_NUMBER()OVER(Order BY ntsd_nsdm_category_code)+12 as id_subyear,1 as id_level,right('00'+cast(month(DATEADD(month, -1, getdate())) as varchar(2)),2)+cast(year(DATEADD(month, -1, getdate())) as varchar(4)) as period, 'galnolin' as file_name,t.* from (select * from dbo.FireReportAllDebug(DATEADD(month, DATEDIFF(month, 0, getdate())-1, 0),DATEADD(month, DATEDIFF(month, -1, getdate())-1, 0),getdate(), null,0)
             where (fire_count > 0 or fire_count_vu > 0 or fire_count_off > 0 or fire_death > 0 or fire_death_child > 0 or fire_death_alco > 0 or fire_hurt > 0 or fire_hurt_child > 0 or fire_ecocost > 0 or fire_markcost > 0 or fire_damage > 0 or fire_eldcost > 0 or fire_depcost > 0 or time_arr > 0 or time_liq > 0 or time_liq_child > 0) 
         ) t" 
                 );
@@ -424,7 +424,7 @@ CREATE TABLE [dbo].[STAT_PERIOD_5000](
                 // from the matching nas row; Ids without the marker are left as they are.
                 context.Database.ExecuteSqlCommand(@"
 UPDATE F SET F.ID = LEFT(F.ID, CHARINDEX('#kodsub',F.ID)-1) + (CONVERT(VARCHAR(10),L.[ÍÑ_ÊÎÄ]))
-FROM ISDM_Fires AS F INNER JOIN nas AS L ON ID_IspolZ = L.id_ispolz
+FROM ISDM_Fires AS F INNER JOIN nas AS L ON F.ID_IspolZ = L.id_ispolz
 WHERE
 (CHARINDEX('#kodsub',F.ID)>0)
 ");
