@@ -100,6 +100,8 @@ namespace Priravo.Regional.Server.Tests
                     Assert.Contains("\"username\":\"operator\", \"password\":\"secret\"", requests[0]);
                     Assert.All(requests.Skip(1), r => Assert.Contains("/monitoring/fires?timeinterval=", r));
                     Assert.All(requests.Skip(1), r => Assert.Contains(" session=s1 ", r));
+                    // the interval's time part has two digits for each of hour, minute and second
+                    Assert.Contains(requests, r => r.Contains("timeinterval=date_acq,0000" + year + "0601000000,"));
                     // f2 comes twice (found and extinguished in the period) and counts once; the database write
                     // stops at SQL Server, which is not on this machine
                     var texts = messages.Texts.ToArray();

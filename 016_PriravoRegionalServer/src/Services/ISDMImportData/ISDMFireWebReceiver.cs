@@ -127,14 +127,14 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
 
         private string BeginDateForQuery
         {
-            // Hour, minute and second are appended without zero padding. For example, 5 March 2024
-            // 09:07:03 gives "000020240305973".
-            get { return "0000" + BeginDate.ToString("yyyyMMdd") + BeginDate.Hour + BeginDate.Minute + BeginDate.Second; }
+            // Hour, minute and second are appended with two digits each. For example, 5 March 2024
+            // 09:07:03 gives "000020240305090703".
+            get { return "0000" + BeginDate.ToString("yyyyMMdd") + BeginDate.ToString("HHmmss"); }
         }
 
         private string EndDateForQuery
         {
-            get { return "0000" + EndDate.ToString("yyyyMMdd") + EndDate.Hour + EndDate.Minute + EndDate.Second; }
+            get { return "0000" + EndDate.ToString("yyyyMMdd") + EndDate.ToString("HHmmss"); }
         }
 
         private IEnumerable<string> NeedQueryGet(string validDownloadAddress)
