@@ -88,6 +88,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         private DateTime dateFromSchedulerForm28;
         private DateTime dateToSchedulerForm28;
         private string schedulerServiceName;
+        private bool userMeteoForecast;
         #endregion
 
         #region IDISPOSABLE
@@ -115,19 +116,22 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
 
         /// <summary>
         /// Only the explicit path (disposing == true) releases the subscription. A finalizer-style
-        /// call does nothing here.
+        /// call only passes on to the base class.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (!disposing)
             {
+                base.Dispose(disposing);
                 return;
             }
 
             // The flag is set before the subscription is released. StopImportData reads it and
             // then skips the scheduler teardown and the second subscription release.
             disposed = true;
+            RemoveTasksScheduler();
             subscription?.Dispose();
+            base.Dispose(disposing);
         }
         #endregion
 
@@ -378,14 +382,14 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
                     }
                 }
 
-                // The window starts and ends on the stored "from" date. The stored date then moves
+                // The window runs from the stored "from" date to today. The stored date then moves
                 // to today for the next run. Example: if the stored date is the 3rd and today is
-                // the 10th, this run uses 3rd..3rd and the next run starts from the 10th.
+                // the 10th, this run uses 3rd..10th and the next run starts from the 10th.
                 dateFromSchedulerForm28 = IsdmSettings.DateFromSchedulerForm28;
                 dateFromScheduler = IsdmSettings.DateFromScheduler;
 
-                dateToSchedulerForm28 = dateFromSchedulerForm28;
-                dateToScheduler = dateFromScheduler;
+                dateToSchedulerForm28 = DateTime.Today;
+                dateToScheduler = DateTime.Today;
                 // This must come after the stored dates are read above. Reversing the order would
                 // make the window always equal today.
                 IsdmSettings.DateFromSchedulerForm28 = DateTime.Today;
@@ -450,8 +454,8 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             dateFromSchedulerForm28 = IsdmSettings.DateFromSchedulerForm28;
             dateFromScheduler = IsdmSettings.DateFromScheduler;
 
-            dateToSchedulerForm28 = dateFromSchedulerForm28;
-            dateToScheduler = dateFromScheduler;
+            dateToSchedulerForm28 = DateTime.Today;
+            dateToScheduler = DateTime.Today;
             IsdmSettings.DateFromSchedulerForm28 = DateTime.Today;
             IsdmSettings.DateFromScheduler = DateTime.Today;
             SendMessageUser("Начинаем загрузку данных по ИСДМ-Рослесхоз");
@@ -533,6 +537,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             if (ISDMHelper.IsTaskStarted(userTasks, DownloaderTypeEnum.MeteoDownload))
                 StopImportMeteoUser(subjectsCodes);
 
+            userMeteoForecast = meteoForecast;
             StartImportMeteo("Загрузка данных о метеоданных пользователем", subjectsCodes, beginDate, endDate, isUpdateMeteostationsData, isMeteoData);
         }
 
@@ -557,7 +562,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
 
         public void StartImportForm27User(IsdmDownloadRequest isdmDownloadRequest)
         {
-            if (ISDMHelper.IsTaskStarted(userTasks, DownloaderTypeEnum.Form27Download))
+            if (userForm27downloaderTask != null && !userForm27downloaderTask.IsStopped && !userForm27downloaderTask.IsCanPerformARun)
                 return;
 
             // Only one form 27 user download is allowed at a time. A new one replaces the
@@ -587,7 +592,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         private void StartImportMeteo(string taskName, string subjectsCodes, DateTime beginDate, DateTime endDate, bool isUpdateMeteostationsData = false, bool isMeteoData = false)
         {
             //подготовка заданий
-            var downloader = new MeteoDownloaderTask(taskName, DownloadMeteoPath, beginDate, endDate, ISDMProvider.Monitor, false, isMeteoData);
+            var downloader = new MeteoDownloaderTask(taskName, DownloadMeteoPath, beginDate, endDate, ISDMProvider.Monitor, userMeteoForecast, isMeteoData);
             downloader.OnChangeMeteoProgress += ManagerImportDataISDM_OnChangeMeteoProgress;
 
             //создание запроса
@@ -725,6 +730,12 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             {
                 userForm27downloaderTask.StopDownload(true, "Остановка пользователем");
                 processingCenter.ClearMessage(Form27DownloadName);
+            }
+
+            if (userFormLo1R1DownloaderTask != null)
+            {
+                userFormLo1R1DownloaderTask.StopDownload(true, "Остановка пользователем");
+                processingCenter.ClearMessage(FiresR1Lo1DownloadName);
             }
         }
 
