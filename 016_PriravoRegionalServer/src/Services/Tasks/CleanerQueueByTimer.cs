@@ -27,7 +27,7 @@ namespace Priravo.Regional.Server.Services.Tasks
     public CleanerQueueByTimer(string processingCenterName, int timerTimeDays, int maxAgeDays)
     {
       ProcessingCenterName = processingCenterName;
-      TimerTimeSec = timerTimeDays;
+      TimerTimeSec = timerTimeDays * 24 * 60 * 60;
       MaxAgeDays = maxAgeDays;
     }
 
