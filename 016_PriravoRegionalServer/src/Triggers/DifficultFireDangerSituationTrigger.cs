@@ -311,18 +311,19 @@ namespace Priravo.Regional.Server.Triggers
             {
                 // A record matches either the entry's own Id or the Id of its original FireHazard.
                 // First throws if neither matches, and the exception leaves this method.
-                var fireHazard = context.FireHazard.First(obj => obj.Id == entry.Id || obj.Id == (entry.Original as FireHazard).Id);
+                var originalId = (entry.Original as FireHazard)?.Id ?? entry.Id;
+                var fireHazard = context.FireHazard.First(obj => obj.Id == entry.Id || obj.Id == originalId);
 
                 var fires = context.Fires.Where(obj => fireHazard.Fires.Contains(obj.Id)).ToList();
 
                 var date = DateTime.Now;
 
                 #region Create FireHazard
-                // The copy gets Guid.Empty as its Id, and every clone below is treated the same
+                // The copy gets a new Id, and every clone below is treated the same
                 // way. The copy's Id is read back in the loops below, so the fires and the
                 // Dinamika copy are linked to whatever Id it holds at that time.
                 FireHazard createdFh = fireHazard.Clone();
-                createdFh.Id = Guid.Empty;
+                createdFh.Id = Guid.NewGuid();
                 createdFh.FileSendingStatus = null;
                 createdFh.SendBygdStatus = HidrometSendStatuses.JobDoesNotPerform;
                 createdFh.FirstForecastDate = date;
@@ -337,7 +338,7 @@ namespace Priravo.Regional.Server.Triggers
                 {
                     var f = context.Fires.First(obj => obj.Id == fire);
                     var createdFire = f.Clone();
-                    createdFire.Id = Guid.Empty;
+                    createdFire.Id = Guid.NewGuid();
                     createdFire.FirstForecastDate = date;
                     createdFire.Change20014 = date;
                     createdFire.Change20012 = date;
@@ -409,7 +410,7 @@ namespace Priravo.Regional.Server.Triggers
                 var dinamika = context.Dinamika.First(obj => obj.FireHazard == fireHazard.Id);
                 Dinamika createdDinamika = dinamika.Clone();
 
-                createdDinamika.Id = Guid.Empty;
+                createdDinamika.Id = Guid.NewGuid();
                 createdDinamika.FireHazard = createdFh.Id;
                 createdDinamika.Date = date;
                 createdDinamika.FileSendingStatus = null;
@@ -427,9 +428,8 @@ namespace Priravo.Regional.Server.Triggers
                 foreach (var l in leshoz)
                 {
                     Leshoz createdLeshoz = l.Clone();
-                    // new Guid() is equal to Guid.Empty, which is the same Id the other clones
-                    // receive.
-                    createdLeshoz.Id = new Guid();
+                    // Each copy gets a new Id, like the other clones.
+                    createdLeshoz.Id = Guid.NewGuid();
                     createdLeshoz.FireHazardCode = createdFh.FireHazardCode;
                     createdLeshoz.FirstForecastDate = date;
                     context.Leshoz.Add(createdLeshoz);
@@ -446,7 +446,7 @@ namespace Priravo.Regional.Server.Triggers
                 foreach (var o in okatoks)
                 {
                     Okatok createdOkatok = o.Clone();
-                    createdOkatok.Id = new Guid();
+                    createdOkatok.Id = Guid.NewGuid();
                     createdOkatok.FiresCode = fires.Where(f => f.FireCode == o.FiresCode).Select(i => i.FireCode).FirstOrDefault();
                     createdOkatok.FirstForecast = date;
                     createdOkatok.Change40000 = date;
@@ -462,13 +462,14 @@ namespace Priravo.Regional.Server.Triggers
                 foreach (var r in rnks)
                 {
                     RNK createdRnk = r.Clone();
-                    createdRnk.Id = new Guid();
+                    createdRnk.Id = Guid.NewGuid();
                     createdRnk.FireCode = fires.Where(f => f.FireCode == r.FireCode).Select(i => i.FireCode).FirstOrDefault();
                     createdRnk.FirstForecast = date;
                     createdRnk.Change23000 = date;
                     context.RNK.Add(createdRnk);
                 }
                 #endregion
+                context.SaveChanges();
                 #region ItkOsBridge
 
                 // Если включено автоматическая передача в ИТК-ОС
@@ -808,7 +809,7 @@ namespace Priravo.Regional.Server.Triggers
                         : newNode.Element("NaimMO").Attribute("Значение") == null
                             ? ""
                             : newNode.Element("NaimMO").Attribute("Значение").Value;
-                newNode.Element("NaimMO").SetAttributeValue("Значение", !oldNode.Elements("NaimMO").Any()
+                newNode.Element("NaimMO")?.SetAttributeValue("Значение", !oldNode.Elements("NaimMO").Any()
                     ? nText
                     : oldNode.Element("NaimMO").Attribute("Значение").Value.Equals(nText)
                         ? ""
@@ -1254,10 +1255,8 @@ namespace Priravo.Regional.Server.Triggers
                 DateCreated = regionalEmergencyXml.Element("ДатаВремяСоздания").Attribute("Значение").Value
             };
 
-            if (regionalEmergencyXml.Element("Применение_имеющихся_сил_средств_N-" +
-                     regionalEmergencyXml.Element("Применение_имеющихся_сил_средств_N-" +
-                        "Номер_по_таблице_II")
-                  ) != null)
+            if (regionalEmergencyXml.Element("Применение_имеющихся_сил_средств-А" +
+                        "номер_по_таблице_II") != null)
             {
                 regionalEmergency.NForceAppliedRegionalEmergency = Convert.ToInt64(
                     regionalEmergencyXml.Element("Применение_имеющихся_сил_средств-А" +
