@@ -122,7 +122,7 @@ namespace Priravo.Regional.Server.Triggers
 	                    // changed by this.
 	                    if (fireFull.DataVyjav == null)
 		                    fireFull.DataVyjav = fireFull.DataRozp;
-	                    // If both dates are null, to.Value throws a few lines below.
+	                    // If both dates are null, both alerts are sent without the window check.
 	                    var to = fireFull.DataVyjav;
 	                    var tk = fireFull.ETAStopforce();
 	                    var rt = new Priravo.Common.RadarCalc();
@@ -130,7 +130,7 @@ namespace Priravo.Regional.Server.Triggers
 						// The window runs from 90 minutes before DataVyjav to 30 minutes after the
 						// ETAStopforce result. With DataVyjav 10:00 and ETA 14:00 that gives
 						// 08:30–14:30. A null ETA sends both alerts without that check.
-						if ((tk == null || chro == null) || !rt.holdsTime(to.Value - TimeSpan.FromMinutes(90), tk.Value + TimeSpan.FromMinutes(30)))
+						if ((tk == null || to == null || chro == null) || !rt.holdsTime(to.Value - TimeSpan.FromMinutes(90), tk.Value + TimeSpan.FromMinutes(30)))
 						{
 							k++;
 							// dynamic is used only so the lists can be passed to String.Join.
@@ -145,20 +145,25 @@ namespace Priravo.Regional.Server.Triggers
 							if (ur != null)
 							{
 								// These are added only if some person on this line has both FIO
-								// and PhoneWork. Each .Value throws if its id is null.
+								// and PhoneWork. An id that is null is skipped.
 								if (DataContext.Current.spravUprlinePerson.Where(x => x.FIO != null && x.PhoneWork != null && x.UprlineId == ur.Id).ToArray().Length > 0)
 								{
-									prms_id.Add(DataContext.Current.FirstName(ur.FIO_Director_Id.Value));
-									prms_id.Add(DataContext.Current.FirstName(ur.PhoneDirector_Id.Value));
-									prms_id.Add(DataContext.Current.FirstName(ur.Disp_Phone_Work_Id.Value));
+									if (ur.FIO_Director_Id.HasValue)
+										prms_id.Add(DataContext.Current.FirstName(ur.FIO_Director_Id.Value));
+									if (ur.PhoneDirector_Id.HasValue)
+										prms_id.Add(DataContext.Current.FirstName(ur.PhoneDirector_Id.Value));
+									if (ur.Disp_Phone_Work_Id.HasValue)
+										prms_id.Add(DataContext.Current.FirstName(ur.Disp_Phone_Work_Id.Value));
 								}
 
 								// The second list uses SecondPhone and leaves out the dispatcher
 								// phone.
 								if (DataContext.Current.spravUprlinePerson.Where(x => x.FIO != null && x.SecondPhone != null && x.UprlineId == ur.Id).ToArray().Length > 0)
 								{
-									unprms_id.Add(DataContext.Current.FirstName(ur.FIO_Director_Id.Value));
-									unprms_id.Add(DataContext.Current.FirstName(ur.PhoneDirector_Id.Value));
+									if (ur.FIO_Director_Id.HasValue)
+										unprms_id.Add(DataContext.Current.FirstName(ur.FIO_Director_Id.Value));
+									if (ur.PhoneDirector_Id.HasValue)
+										unprms_id.Add(DataContext.Current.FirstName(ur.PhoneDirector_Id.Value));
 								}
 							}
 
