@@ -522,9 +522,8 @@ namespace Torsalin.Forms.DatabaseBackup.Model
                 var mode = DsArchiveModelList?.FirstOrDefault(x => x.DataSourceName == SelectedDataSource);
                 if (mode != null)
                 {
-                    // The model is assumed to have a non-null DataSourceArchiveSetting at this
-                    // point.
-                    if (mode.DataSourceArchiveSetting.directory != null)
+                    // A model without a DataSourceArchiveSetting is treated as having no folder.
+                    if (mode.DataSourceArchiveSetting?.directory != null)
                     {
                         if (Directory.Exists(mode.DataSourceArchiveSetting.directory))
                             System.Diagnostics.Process.Start(mode.DataSourceArchiveSetting.directory);
