@@ -163,6 +163,7 @@ namespace Torsalin.GenUI.Builders
                                                  ItemsSource =
                                                      editorDefinition.Actions as
                                                      System.Collections.ObjectModel.ObservableCollection<object>,
+                                                 Name = "mGrid",
                                                  IsReadOnly = true,
                                                  SelectionMode = DataGridSelectionMode.Extended
                                              };
@@ -207,17 +208,16 @@ namespace Torsalin.GenUI.Builders
         }
 
         /// <summary>
-        /// Closes the dialog with a false result. The cast chain assumes the button sits inside the
-        /// exact Window, Border and Grid layout built here, so changing that layout breaks these
-        /// casts.
+        /// Closes the dialog with a false result. The dialog window is found from the button that
+        /// was clicked.
         /// </summary>
         void cancelButton_Click(object sender, RoutedEventArgs e)
         {
             // Pops the modal state before closing, to balance the push made when the dialog was
             // shown modally.
             System.Windows.Interop.ComponentDispatcher.PopModal();
-            ((Window)((Grid)((Border)((AdornerDecorator)((Border)((Window)((StackPanel)((Button)sender).Parent).Parent).Content).Child).Child).Child).Parent).DialogResult = false;
-            ((Window)((Grid)((Border)((AdornerDecorator)((Border)((Window)((StackPanel)((Button)sender).Parent).Parent).Content).Child).Child).Child).Parent).Close();
+            Window.GetWindow((Button)sender).DialogResult = false;
+            Window.GetWindow((Button)sender).Close();
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Torsalin.GenUI.Builders
         void submitButton_Click(object sender, RoutedEventArgs e)
         {
             Torsalin.GenUI.Controls.NodeEventArgs arg;
-            var component = ((Window)((Grid)((Border)((AdornerDecorator)((Border)((Window)((StackPanel)((Button)sender).Parent).Parent).Content).Child).Child).Child).Parent).FindName(
+            var component = Window.GetWindow((Button)sender).FindName(
                 "local_obj") as Torsalin.GenUI.Controls.ENavigatorBase;
             // The tree path applies only when the window holds a control named "local_obj" whose
             // view child is a TreeView.
@@ -251,7 +251,7 @@ namespace Torsalin.GenUI.Builders
             {
                 // The grid is looked up by the name "mGrid". If nothing with that name is found,
                 // the dialog still closes with a true result and no event is raised.
-                var grid = ((Window)((Grid)((Border)((AdornerDecorator)((Border)((Window)((StackPanel)((Button)sender).Parent).Parent).Content).Child).Child).Child).Parent).FindName("mGrid") as DataGrid;
+                var grid = LogicalTreeHelper.FindLogicalNode(((StackPanel)((Button)sender).Parent).Parent, "mGrid") as DataGrid;
                 if (grid != null)
                 {
                     // The selection is copied into an array, for example three selected rows give
@@ -264,8 +264,8 @@ namespace Torsalin.GenUI.Builders
             }
 
             System.Windows.Interop.ComponentDispatcher.PopModal();
-            ((Window)((Grid)((Border)((AdornerDecorator)((Border)((Window)((StackPanel)((Button)sender).Parent).Parent).Content).Child).Child).Child).Parent).DialogResult = true;
-            ((Window)((Grid)((Border)((AdornerDecorator)((Border)((Window)((StackPanel)((Button)sender).Parent).Parent).Content).Child).Child).Child).Parent).Close();
+            Window.GetWindow((Button)sender).DialogResult = true;
+            Window.GetWindow((Button)sender).Close();
         }
 
         void mGrid_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
