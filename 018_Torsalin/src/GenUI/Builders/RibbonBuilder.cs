@@ -151,13 +151,18 @@ namespace Torsalin.GenUI.Builders
                     }
                     // Entity menus are matched by the tab's Header text, not by its Name as system
                     // menus are.
-                    var firstRibbonTab = ribbon.Tabs.ToList().FirstOrDefault(rt => rt != null && ((RibbonTab)rt).Header.ToString() == name);
+                    var firstRibbonTab = ribbon.Tabs.ToList().FirstOrDefault(rt => rt != null && ((RibbonTab)rt).Header != null && ((RibbonTab)rt).Header.ToString() == name);
                     if (firstRibbonTab != null)
                     {
                         foreach (object item in ((RibbonTab)firstRibbonTab).Items.OfType<object>().ToList())
                         {
+                            ((RibbonTab)firstRibbonTab).Items.Remove(item);
                             menu.Items.Add(item);
                         }
+                        if (((RibbonTab)firstRibbonTab).IsSelected)
+                            ribbon.SelectedTab = null;
+
+                        ribbon.Tabs.Remove(firstRibbonTab);
                     }
                     else
                     {
