@@ -78,6 +78,10 @@ namespace Torsalin.GenUI.Controls {
         /// they sit.
         /// </summary>
         private static void EnumVisualizers(object current, List<FrameworkElement> visualizers) {
+            EnumVisualizers(current, visualizers, new HashSet<object> { current });
+        }
+
+        private static void EnumVisualizers(object current, List<FrameworkElement> visualizers, HashSet<object> visited) {
             // A view may hand over its own list of nested visualizers through this property; they
             // are added before its properties are walked.
             var p = current.GetType().GetProperty(StdGenUIElement.Event_NestedVisualizers);
@@ -89,13 +93,13 @@ namespace Torsalin.GenUI.Controls {
                 if (pi.GetValue(current) != null) {
                     object val = pi.GetValue(current);
                     // IsSubclassOf skips a value whose type is exactly FrameworkElement.
-                    if (val.GetType().IsSubclassOf(typeof(FrameworkElement))) {
+                    if (val.GetType().IsSubclassOf(typeof(FrameworkElement)) && visited.Add(val)) {
                         FrameworkElement fe = (FrameworkElement)val;
 
                         if (fe is IGenUIVisualizer)
                             visualizers.Add(fe);
 
-                        EnumVisualizers(val, visualizers);
+                        EnumVisualizers(val, visualizers, visited);
                     }
                 }
             }
