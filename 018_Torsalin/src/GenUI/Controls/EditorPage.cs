@@ -43,13 +43,11 @@ namespace Torsalin.GenUI.Controls
 					|| p is HierarchicalLookupControlPart || p is HierarchicalComboControlPart);
 			foreach (var part in c)
 			{
-				// First throws if the editor definition has no part with this id, and the cast
-				// gives null for parts that are not LookupControlPart, so the Binding access would
-				// then throw.
-				var lookupBindingPart = editorDefinition.Parts.First(p => p.Id == part.Part.Id) as LookupControlPart;
-				if (lookupBindingPart.Binding != null && lookupBindingPart.Binding.DisableCreate)
+				// Parts with no matching definition, or that are not LookupControlPart, are skipped.
+				var lookupBindingPart = editorDefinition.Parts.FirstOrDefault(p => p.Id == part.Part.Id) as LookupControlPart;
+				if (lookupBindingPart?.Binding != null && lookupBindingPart.Binding.DisableCreate && part is LookupControlPart lookupPart)
 				{
-					(part as LookupControlPart).lMenu.Visibility = Visibility.Hidden;
+					lookupPart.lMenu.Visibility = Visibility.Hidden;
 				}
 			}
 		}
