@@ -147,10 +147,9 @@ namespace Torsalin.GenUI.Controls
 
                 IList objects = grid.SelectedItems;
                 // Only the first valid OnCommand of each command runs, on the current selection.
-                // The callback is set after the first ExecuteAction, so it applies from the next
-                // call onward.
-                Actions[onCommand.Action].ExecuteAction(objects, args: onCommand.Argument);
+                // The callback is set before ExecuteAction, so it applies to this call too.
                 Actions[onCommand.Action].CallBack = CallBackFromClientMethod;
+                Actions[onCommand.Action].ExecuteAction(objects, args: onCommand.Argument);
                 break;
             }
         }
@@ -173,7 +172,7 @@ namespace Torsalin.GenUI.Controls
                 // equal values, and that value must not be null on the left-hand item.
                 if (GridConfig.Type.Equals(TypeEnum.Card))
                 {
-                    originalItems = new[] { (grid.ItemsSource as IList<object>).Single() };
+                    originalItems = new[] { grid.ItemsSource.Cast<object>().Single() };
                     isEqual = (a, b) => true;
                 }
                 else
@@ -239,12 +238,12 @@ namespace Torsalin.GenUI.Controls
                             if (field == null) continue;
                             Type fieldType = field.PropertyType;
                             object value = property.GetValue(oldObj, null);
-                            // Each non-null value is converted to the target property's type, and
-                            // Convert.ChangeType throws when no conversion exists. A null value is
-                            // written as null.
-                            if (value != null)
-                                value = Convert.ChangeType(value, fieldType);
+                            // Each non-null value is converted to the target property's type (its
+                            // underlying type when nullable), and Convert.ChangeType throws when no
+                            // conversion exists. A null value is written as null.
                             if (!field.CanWrite) continue;
+                            if (value != null)
+                                value = Convert.ChangeType(value, Nullable.GetUnderlyingType(fieldType) ?? fieldType);
                             field.SetValue(newObj, value, null);
                         }
                         if (grid.ItemsSource is IList<object>)
