@@ -261,9 +261,13 @@ namespace Torsalin.GenUI.Controls
                 {
                     ObjectDefinition baseObjectType = queryDef.Source.DataSourceType;
                     // The key is the first property that has no persistence options or is marked
-                    // as primary key. If the provider type is null, no key is found and the next
-                    // line dereferences null.
+                    // as primary key. If the provider type is null, no key is found and the rows
+                    // are left as they are.
                     ObjectDefinitionProperty primaryKeyProperty = baseObjectType.ObjectDataProvider.Type == null ? null : baseObjectType.Properties.First(p => p.PersistenceOptions == null || p.PersistenceOptions.IsPrimaryKey);
+                    if (primaryKeyProperty == null)
+                    {
+                        return;
+                    }
                     PropertyInfo primaryKeyPropertyInfo = primaryKeyProperty.GetRegularPropertyInfo();
 
                     // Existing rows that match a reloaded entity by key are dropped here, so
@@ -275,8 +279,7 @@ namespace Torsalin.GenUI.Controls
                         var result = results[i];
                         if (result != null)
                         {
-                            var r = LoadItem(result, primaryKeyProperty, primaryKeyPropertyInfo);
-                            this.lastLoadedData.Add(r);
+                            this.lastLoadedData.Add(result);
                         }
                     }
                     // The grid is detached before the new collection is set, which forces it to
@@ -588,7 +591,7 @@ namespace Torsalin.GenUI.Controls
                                                 // back before rethrowing.
                                                 if (propertyInfo != null)
                                                 {
-                                                    obj2 = propertyInfo.GetValue(obj, null);
+                                                    object parentValue = propertyInfo.GetValue(obj, null);
                                                     propertyInfo.SetValue(obj, null, null);
                                                     string msg = string.Format("Child entity {0} ({1}) is being deleted. Parent object link will be automatically removed", obj.GetType().Name, primaryKeyPropertyInfo.GetValue(obj, null));
                                                     NSDebug.TraceEvent(System.Diagnostics.TraceEventType.Warning, msg, 0, new object[0]);
@@ -611,7 +614,7 @@ namespace Torsalin.GenUI.Controls
                                                     }
                                                     catch (Exception)
                                                     {
-                                                        propertyInfo.SetValue(obj, primaryKeyPropertyInfo.GetValue(obj2, null), null);
+                                                        propertyInfo.SetValue(obj, parentValue, null);
                                                         throw;
                                                     }
                                                 }
