@@ -251,20 +251,20 @@ namespace Torsalin.GenUI.Controls
                         // directive.
                         if (current.Mode == 1)
                         {
-                            // Mode 1 compares numerically by converting both values to short; a
-                            // value outside -32768..32767 or not convertible makes ToType throw,
-                            // which aborts the sort.
+                            // Mode 1 compares numerically by converting both values to double; a
+                            // value that is not convertible makes ToType throw, which aborts the
+                            // sort.
                             IConvertible left = current.Property.GetValue(a, null) as IConvertible;
                             IConvertible right = current.Property.GetValue(b, null) as IConvertible;
                             object left1 = null;
                             if (left != null)
                             {
-                                left1 = left.ToType(typeof(short), null);
+                                left1 = left.ToType(typeof(double), null);
                             }
                             object right2 = null;
                             if (right != null)
                             {
-                                right2 = right.ToType(typeof(short), null);
+                                right2 = right.ToType(typeof(double), null);
                             }
                             // Within Mode 1 a null value sorts before a non-null one, unlike null
                             // items above. Example: left 5, right 12 gives -1; with Direction -1
