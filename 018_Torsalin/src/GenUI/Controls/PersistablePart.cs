@@ -60,6 +60,7 @@ namespace Torsalin.GenUI.Controls
         /// </summary>
         public PersistablePart() : base()
         {
+            this.DataContextChanged += PersistablePart_DataContextChanged;
         }
 
         /// <summary>
@@ -68,6 +69,7 @@ namespace Torsalin.GenUI.Controls
         /// <param name="partDefinition">The part definition.</param>
         public PersistablePart(PartDefinition partDefinition) : base(partDefinition)
         {
+            this.DataContextChanged += PersistablePart_DataContextChanged;
         }
         #endregion             
 
