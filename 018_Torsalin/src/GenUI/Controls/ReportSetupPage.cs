@@ -320,7 +320,7 @@ namespace Torsalin.GenUI.Controls
 
                 // Parts are matched by reference. A part that was never added through AddPart has
                 // no button to uncheck.
-                var p = parts.Where(x => x.Part == currentPart.Content).FirstOrDefault();
+                var p = parts.Where(x => x.Part == (IPart)currentPart).FirstOrDefault();
                 if (p != null)
                     p.NavigationItem.IsChecked = false;
             }
