@@ -202,10 +202,9 @@ namespace Torsalin.GenUI.Services
                     {
                         try
                         {
-                            // .Result blocks the calling thread until the report arrives; a fault
-                            // may come wrapped in AggregateException, which this catch does not
-                            // match.
-                            state.ReportPreview = oo.GetReport(rep.ReportID.ToString(), 1).Result;
+                            // GetResult blocks the calling thread until the report arrives; a fault
+                            // comes through unwrapped, so this catch matches it.
+                            state.ReportPreview = oo.GetReport(rep.ReportID.ToString(), 1).GetAwaiter().GetResult();
                         }
                         catch (FaultException<Torsalin.Common.FaultErrorTransferComponent> ex)
                         {
@@ -236,7 +235,7 @@ namespace Torsalin.GenUI.Services
                                 clientContext.AttentionMessage("Формирование отчета '<b><i>" + repo.Name + "</i></b>' успешно закончилось", TorsalinReportDeclarationsProvider.GetInstance().GetReportKey(clientId));
                                 try
                                 {
-                                    state.ReportPreview = oo.GetReport(repo.ReportID.ToString(), 1).Result;
+                                    state.ReportPreview = oo.GetReport(repo.ReportID.ToString(), 1).GetAwaiter().GetResult();
                                 }
                                 catch (FaultException<Torsalin.Common.FaultErrorTransferComponent> ex)
                                 {
@@ -286,7 +285,7 @@ namespace Torsalin.GenUI.Services
                         {
                             try
                             {
-                                state.ReportPreview = oo.GetReport(rep.ReportID.ToString(), 1).Result;
+                                state.ReportPreview = oo.GetReport(rep.ReportID.ToString(), 1).GetAwaiter().GetResult();
                             }
                             catch (FaultException<Torsalin.Common.FaultErrorTransferComponent> ex)
                             {
