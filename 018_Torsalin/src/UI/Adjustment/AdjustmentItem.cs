@@ -45,10 +45,10 @@ namespace Torsalin.UI.Adjustment
             "Id", typeof (string), typeof (AdjustmentItem), new PropertyMetadata(null));
 
         public static readonly DependencyProperty BackgroundOpacityProperty = DependencyProperty.Register(
-            "BackgroundOpacity", typeof (double), typeof (AdjustmentItem), new PropertyMetadata(null));
+            "BackgroundOpacity", typeof (double), typeof (AdjustmentItem), new PropertyMetadata(default(double)));
 
         public static readonly DependencyProperty EnterOpacityProperty = DependencyProperty.Register(
-            "EnterOpacity", typeof (double), typeof (AdjustmentItem), new PropertyMetadata(null));
+            "EnterOpacity", typeof (double), typeof (AdjustmentItem), new PropertyMetadata(default(double)));
 
         /// <summary>
         /// Saved and IsSelected both start false, so a new tile shows as unselected and not saved.
