@@ -47,8 +47,8 @@ namespace Torsalin.UI.Audit
         }
 
         /// <summary>
-        /// This one default list is shared by every instance that never sets its own, so adding
-        /// users on one page shows them on all such pages.
+        /// Each instance is given its own list in the constructor, so users added on one page
+        /// stay on that page.
         /// </summary>
         public static readonly DependencyProperty UsersProperty = DependencyProperty.Register("Users",
             typeof(List<User>), typeof(AuditAllObject), new PropertyMetadata(new List<User>()));
@@ -62,7 +62,7 @@ namespace Torsalin.UI.Audit
         }
 
         /// <summary>
-        /// The default list here is shared across instances in the same way as Users.
+        /// Each instance is given its own list in the constructor, in the same way as Users.
         /// </summary>
         public static readonly DependencyProperty DodsProperty = DependencyProperty.Register("Dods",
             typeof(List<ObjectDefinition>), typeof(AuditAllObject), new PropertyMetadata(new List<ObjectDefinition>()));
@@ -74,6 +74,8 @@ namespace Torsalin.UI.Audit
 
         public AuditAllObject()
         {
+            SetValue(UsersProperty, new List<User>());
+            SetValue(DodsProperty, new List<ObjectDefinition>());
             InitializeComponent();
         }
     }

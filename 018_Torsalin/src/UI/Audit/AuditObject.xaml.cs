@@ -65,9 +65,8 @@ namespace Torsalin.UI.Audit
                                                               new PropertyMetadata(DateTime.Now.Date));
             EndDateProperty = DependencyProperty.Register("EndDate", typeof(DateTime), typeof(AuditObject),
                                                               new PropertyMetadata(DateTime.Now.Date.AddDays(1)));
-            // This default list is a single instance shared by every AuditObject, because
-            // registration metadata is static; filling Users on one page fills it for all pages
-            // that never set their own list.
+            // Each instance is given its own Users and Dods lists in the constructor, so filling
+            // Users on one page leaves other pages as they are.
             UsersProperty = DependencyProperty.Register("Users", typeof(List<User>), typeof(AuditObject),
                                                        new PropertyMetadata(new List<User>()));
             DodsProperty = DependencyProperty.Register("Dods", typeof(List<ObjectDefinition>), typeof(AuditObject),
@@ -77,6 +76,8 @@ namespace Torsalin.UI.Audit
 
         public AuditObject()
         {
+            SetValue(UsersProperty, new List<User>());
+            SetValue(DodsProperty, new List<ObjectDefinition>());
             InitializeComponent();
         }
 
