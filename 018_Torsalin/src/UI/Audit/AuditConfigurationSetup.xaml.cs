@@ -169,6 +169,7 @@ namespace Torsalin.UI.Audit
             }
             catch(Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
             }
 
             this.ShowObjects();
