@@ -117,7 +117,7 @@ namespace Torsalin.UI.Audit.Services
                             return resourse.UserMemberInUserGroup.ModelPermissionsMember.ToList();
                         }).Distinct();
 
-                        var spMb = finalList.Where(x => x.AuditType_Ref != null)?.ToList()?.Where(x => x.AuditType_Ref == Audit.__id)?.ToList();
+                        var spMb = finalList.Where(x => x.AuditType_Ref != null)?.ToList()?.Where(x => Audit != null && x.AuditType_Ref == Audit.__id)?.ToList();
 
                         // With no permission member tied to this audit type, nobody is notified
                         // and the method returns.
@@ -173,7 +173,7 @@ namespace Torsalin.UI.Audit.Services
                         }
                     }
 
-                    notificToSend.Receivers = cont.QueryList<User>().Where(x => notifyIds.Contains(x.__id))?.ToList();
+                    notificToSend.Receivers = cont.QueryList<User>().Where(x => notifyIds != null && notifyIds.Contains(x.__id))?.ToList();
                     notificToSend.SenderRef = currentUser;
                     notificToSend.Action = cont.CreateNew<NotificationAction>();
                     // The result of the & is compared with 1, so the test depends on which bit
