@@ -36,6 +36,7 @@ namespace Torsalin.UI.Log {
         #endregion
 
         public LogViewer() {
+            SetValue(LogFilesProperty, new ObservableCollection<FileInfo>());
             InitializeComponent();
         }
 
@@ -181,8 +182,13 @@ namespace Torsalin.UI.Log {
                 SelectedFile = (FileInfo)e.AddedItems[0];
                 // FileShare.ReadWrite lets a log be opened while another writer still holds it
                 // open for writing.
-                using (var fs = new StreamReader(new FileStream(SelectedFile.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) {
-                    ctrLogTextBox.Text = fs.ReadToEnd();
+                try {
+                    using (var fs = new StreamReader(new FileStream(SelectedFile.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) {
+                        ctrLogTextBox.Text = fs.ReadToEnd();
+                    }
+                } catch (Exception ex) {
+                    ctrLogTextBox.Clear();
+                    setInfoLabelText(ex.Message, true);
                 }
             }
         }
