@@ -43,9 +43,10 @@ namespace Torsalin.UI.Notification.Adjustment
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            // Reloading only replaces the field; the data context and its bound up-down box keep
-            // the old object, so the shown value does not change.
+            // Reloading replaces the field and the data context, so the bound up-down box shows
+            // the stored value.
             settings = adjustmentSaver.ReadAdjustmentData<NotificationSettings>();
+            DataContext = settings;
         }
 
         private void PersistablePart_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
