@@ -74,11 +74,11 @@ namespace Torsalin.UI.Notification
                 }
                 _allPushedNotifications.RemoveAll(w => w.Item.Id == notmodel.Id);
                 _allPushedNotifications.Add(new NotificationTickItem { Item = notmodel });
-                if (App.getMainWindowViewModel() != null)
-                    ((ITorsalinBarManager)App.getMainWindowViewModel()).NotificationCount = _allPushedNotifications.Count;
-                var remlist = _allPushedNotifications.Where(d => _allPushedNotifications.Any(g => g.Item.Id == d.Item.Id)).ToList();
+                var remlist = _allPushedNotifications.Where(d => _allPushedNotifications.Skip(_allPushedNotifications.IndexOf(d) + 1).Any(g => g.Item.Id == d.Item.Id)).ToList();
                 _allPushedNotifications.RemoveAll(f => remlist.Contains(f));
                 remlist.ForEach(t => NotificationsToShowList.Remove(t));
+                if (App.getMainWindowViewModel() != null)
+                    ((ITorsalinBarManager)App.getMainWindowViewModel()).NotificationCount = _allPushedNotifications.Count;
                 if (_allPushedNotifications.Count == 0)
                     return;
                 setBallonColor(notmodel.NotificationType);
@@ -114,11 +114,11 @@ namespace Torsalin.UI.Notification
                         _allPushedNotifications.Add(nt);
                     }
                 }
-                if (App.getMainWindowViewModel() != null)
-                    ((ITorsalinBarManager)App.getMainWindowViewModel()).NotificationCount = _allPushedNotifications.Count;
-                var remlist = _allPushedNotifications.Where(d => _allPushedNotifications.Any(g => g.Item.Id == d.Item.Id)).ToList();
+                var remlist = _allPushedNotifications.Where(d => _allPushedNotifications.Skip(_allPushedNotifications.IndexOf(d) + 1).Any(g => g.Item.Id == d.Item.Id)).ToList();
                 _allPushedNotifications.RemoveAll(f => remlist.Contains(f));
                 remlist.ForEach(t => NotificationsToShowList.Remove(t));
+                if (App.getMainWindowViewModel() != null)
+                    ((ITorsalinBarManager)App.getMainWindowViewModel()).NotificationCount = _allPushedNotifications.Count;
                 if (_allPushedNotifications.Count == 0)
                     return;
                 setBallonColor(_allPushedNotifications.Last().Item.NotificationType);
@@ -164,7 +164,7 @@ namespace Torsalin.UI.Notification
                 NotificationsToShowList.Where(w => w.Iteration > 0).ToList().ForEach(q => q.Iteration--);
                 var list = NotificationsToShowList.Where(w => w.Iteration == 0).ToList();
 
-                _allPushedNotifications.RemoveAll(list.Contains);
+                _allPushedNotifications?.RemoveAll(list.Contains);
                 list.ForEach(q => NotificationsToShowList.Remove(q));
             }));
         }
