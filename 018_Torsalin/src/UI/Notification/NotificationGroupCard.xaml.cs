@@ -74,9 +74,9 @@ namespace Torsalin.UI.Notification
                     var usersGroup = _clCont.CreateQuery<UserGroup>().ToList();
 
                     // Each user's group is replaced by the instance loaded from the full group
-                    // query, matched by Guid; an unmatched Guid leaves it null, and a null
-                    // UserGroup throws here.
-                    users.ForEach(user => user.UserGroup = usersGroup.SingleOrDefault(a => a.Guid == user.UserGroup.Guid));
+                    // query, matched by Guid; an unmatched Guid or a user without a group leaves
+                    // it null.
+                    users.ForEach(user => user.UserGroup = user.UserGroup == null ? null : usersGroup.SingleOrDefault(a => a.Guid == user.UserGroup.Guid));
 
                     ctrToCopyGroups.ItemsSource = users;
                 }
@@ -167,9 +167,8 @@ namespace Torsalin.UI.Notification
 
             if (modified == false)
             {
-                // Enumerating ItemsSource throws if it was never set, which is the case for a new
-                // group.
-                foreach (var item in ctrToCopyGroups.ItemsSource)
+                // ItemsSource is never set for a new group, so an empty sequence is used then.
+                foreach (var item in ctrToCopyGroups.ItemsSource ?? new object[0])
                 {
                     if (item is NotificationGroup)
                     {
