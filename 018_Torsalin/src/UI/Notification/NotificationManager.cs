@@ -142,12 +142,7 @@ namespace Torsalin.UI.Notification {
 			try {
 				clientContext.Save("http://tempuri.org/Common/NotificationModel/", auditId);
 			} catch (Exception e) {
-				NotificationModel ret = ((IDataContext)clientContext).Create<NotificationModel>();
-				ret.GroupId = toSend.GroupId;
-				ret.Message = "Ошибка при отправлении пользователю " + string.Format("{0}", _currentUser.Id) + " уведомления: " + toSend.Message;
-				ret.Level = 2;
-				ret.When = DateTime.Now;
-				((IDataContext)clientContext).Save();
+				throw new InvalidOperationException("Ошибка при отправлении пользователю " + string.Format("{0}", _currentUser.Id) + " уведомления: " + toSend.Message, e);
 			}
 		}
 		private List<NotificationModel> _currentNotifications;
