@@ -141,6 +141,11 @@ namespace Torsalin.UI.Notification.ViewModel
                                                        // Items that are not a User are ignored.
                                                        if (user != null && !this.EditedObject.NotificationGroupUsers.Any(x=>x.User==user))  this.EditedObject.NotificationGroupUsers.Add(new NotificationGroupUser{User = user, СontentTypeName = user.GetType().AssemblyQualifiedName});
                                                    }
+                                                   var uncheckedUsers = NodeItems.FindAll(x => !x.IsChecked).Where(q => !q.IsGroup)
+                                                       .Select(q => q.Item as User)
+                                                       .Where(u => u != null && !checkedNodes.Any(c => c.Item == u)).ToList();
+                                                   foreach (var groupUser in this.EditedObject.NotificationGroupUsers.Where(x => uncheckedUsers.Contains(x.User)).ToList())
+                                                       this.EditedObject.NotificationGroupUsers.Remove(groupUser);
                                                    
                                                }
                                                break;
