@@ -244,10 +244,11 @@ namespace Torsalin.UI.Notification.ViewModel
                         .Include(e => e.MessageForms.Select(s => s.Regions))
                         .OrderBy(e => e.Name)).ExecuteAsync();
 
-                // setInfoText also resets IsWait and _refreshWorking. IsWait is therefore raised
-                // again on the next line, but the refresh flag stays false while the load runs.
+                // setInfoText also resets IsWait and _refreshWorking. Both are therefore raised
+                // again on the next lines, so the refresh flag stays set while the load runs.
                 setInfoText(":Загрузка...");
                 IsWait = true;
+                _refreshWorking = true;
                 operation.ContinueWith(res =>
                 {
                     if (res.IsFaulted)
