@@ -99,6 +99,7 @@ namespace Torsalin.UI.Permission
                     viewModel.SelectedObjectType = null;
                     viewModel.SelectedObject = null;
                 }
+                currentObjPrimaryKey = viewModel.SelectedObject as Guid? ?? Guid.Empty;
                 
 
                 // The handler is registered by property name through nameof, so renaming
