@@ -161,24 +161,18 @@ namespace Torsalin.UI.Permission
                 if (r.DmsModul == 97) // EXPORT
                     continue;
 
-                var row = new AccessActionTypeListRow();
-                
-                row.DodName = r.DictionaryObjectDescription;
-                row.DodIdentifier = r.DictionaryObjectDescriptionIdentifier;
-                row.DmsModul = r.DmsModul;
-                row.DmsIdentifier = r.Identifier;
-                
-                row.AccessActionType = string.Format("{0} ({1})", r.Description, r.DictionaryObjectDescription);
-              
-
                 // Only valid utilizations that are not marked for deletion are turned into levels.
                 // Each one sets the role and raises the levels named by its operation type to
-                // Full. Levels it does not name keep whatever an earlier utilization set, so
-                // several utilizations combine into a union of levels.
+                // Full. Each utilization gets its own row, so levels it does not name keep the
+                // row's default.
                 foreach (AccessListUtilizerType acltUtilization in r.AccessListUtilizerTypeList
                     .Where(q => q.Valid && q.StateDesigner != StateDesigner.Delete))
                 {
                  
+                      var row = new AccessActionTypeListRow();
+                      row.DodName = r.DictionaryObjectDescription;
+                      row.DodIdentifier = r.DictionaryObjectDescriptionIdentifier;
+                      row.AccessActionType = string.Format("{0} ({1})", r.Description, r.DictionaryObjectDescription);
                       row.DmsModul = r.DmsModul;
                       row.DmsIdentifier = r.Identifier;
                       // First throws if no role carries this RoleID, so every utilization must
@@ -237,9 +231,10 @@ namespace Torsalin.UI.Permission
                 }
 
                 // The filter is attached to the grid's default collection view, which is shared by
-                // every call and keeps its handlers between calls.
+                // every call and keeps its filter between calls, so it is attached only once.
                 ICollectionView iCollView = CollectionViewSource.GetDefaultView(dgAccessListTypeList.ItemsSource);
-                iCollView.Filter += new Predicate<object>(filterAction);
+                if (iCollView.Filter == null)
+                    iCollView.Filter = new Predicate<object>(filterAction);
 
             }
 
