@@ -76,9 +76,10 @@ namespace Torsalin.UI.Permission
         /// </summary>
         public void RefreshDataGrid()
         {
-            // Runs the markup initialisation again so the page's controls are rebuilt from the
-            // markup; every button below that changes data relies on this to redraw.
-            this.InitializeComponent();
+            // Refreshes the views of both grids so their rows are redrawn; every button below
+            // that changes data relies on this to redraw.
+            dgGroupList.Items.Refresh();
+            dgTypeList.Items.Refresh();
         }
 
         private void PrepareTypeList()
@@ -430,12 +431,15 @@ namespace Torsalin.UI.Permission
                                 }
                                 else
                                 {
-                                    // An existing link, even one marked for deletion, is marked
-                                    // for insertion again, which turns a pending revoke back into
+                                    // An existing link marked for deletion is marked for
+                                    // insertion again, which turns a pending revoke back into
                                     // a grant.
                                     q = at.AccessList.FirstOrDefault(acl => acl.AccessedGroup == ug.ID);
-                                    q.RequestState = ObjectRequestState.Insert;
-                                    this.IsChanged = true;
+                                    if (q.RequestState == ObjectRequestState.Delete)
+                                    {
+                                        q.RequestState = ObjectRequestState.Insert;
+                                        this.IsChanged = true;
+                                    }
                                 }
                             }
                         }
@@ -494,6 +498,7 @@ namespace Torsalin.UI.Permission
                                 if (q != null)
                                 {
                                     q.RequestState = ObjectRequestState.Delete;
+                                    this.IsChanged = true;
                                 }
                             }
                         }
