@@ -28,6 +28,7 @@ namespace Torsalin.UI.Permission
     public partial class GroupAccessListFull : UserControl
     {
         private bool isLoaded;
+        private bool saveFailed;
 
         private NotifyPropertyChangedObservableCollection<GroupAccessListFullRow> accessTypeListRows;
         private NotifyPropertyChangedObservableCollection<GroupAccessListFullRow> accessGroupAccessTypeListRows;
@@ -75,10 +76,11 @@ namespace Torsalin.UI.Permission
 
             DataGridCellInfo cellInfo = dgTypeList.SelectedCells[0];
 
-            string accessListTypeDod = cellInfo.Item as string;
+            GroupAccessListFullRow cellRow = cellInfo.Item as GroupAccessListFullRow;
+            string accessListTypeDod = cellRow != null && cellRow.Type != null ? cellRow.Type.Dod : null;
 
-            // Cells are matched by Dod: the cell item is cast to string, so a non-string item
-            // yields null and nothing matches; SingleOrDefault throws if two types share a Dod.
+            // Cells are matched by Dod: the Dod is taken from the row's type, so a row without a
+            // type yields null and nothing matches; SingleOrDefault throws if two types share a Dod.
             AccessListType typeSelected = srcAccessListTypes.Where(q => q.Dod == accessListTypeDod).SingleOrDefault();
             // Rows are matched by reference to the same AccessListType instance, so this works
             // only while accessTypeListRows is built from srcAccessListTypes.
@@ -86,10 +88,9 @@ namespace Torsalin.UI.Permission
 
             if (typeSelectedItem != null)
             {
-                // Throws if the selected type applies to more than one group, because
-                // SingleOrDefault allows at most one match; with no matching group the selection
-                // is cleared.
-                dgGroupList.SelectedItem = accessGroupAccessTypeListRows.Where(q => typeSelectedItem.SelectedUserGroupIds.Contains(q.UserGroup.UserGroupId)).SingleOrDefault();
+                // Selects the first group the selected type applies to; with no matching group
+                // the selection is cleared.
+                dgGroupList.SelectedItem = accessGroupAccessTypeListRows.Where(q => typeSelectedItem.SelectedUserGroupIds.Contains(q.UserGroup.UserGroupId)).FirstOrDefault();
 
                 // Only pattern-based types carry a value list; other types have null here and the
                 // pattern editor is hidden.
@@ -147,14 +148,17 @@ namespace Torsalin.UI.Permission
             {
                 // Saving goes through editorGroup; a validation failure shows only its message,
                 // and other failures are also traced.
+                saveFailed = false;
                 edata.SaveChanges(editorGroup);
             }
             catch (DbEntityValidationException ex)
             {
+                saveFailed = true;
                 ctrError.Text = ex.Message;
             }
             catch (Exception ex)
             {
+                saveFailed = true;
                 ctrError.Text = ex.Message;
                 GlobalSettings.Trace(this, ex);
             }
@@ -252,6 +256,8 @@ namespace Torsalin.UI.Permission
         {
 
             this.Save();
+            if (saveFailed)
+                return;
             var selectedItem = this.SelectedItem;
 
             if (selectedItem != null)
@@ -261,10 +267,10 @@ namespace Torsalin.UI.Permission
                 var updatedSelectedItem =
                     ((IList<GroupAccessListFullRow>)this.accessTypeListRows)
                     .Where(q => q.Type == selectedItem.Type || (q.Type != null && selectedItem.Type != null && selectedItem.Type.AccessListTypeId == q.Type.AccessListTypeId))
-                    .SingleOrDefault();
+                    .FirstOrDefault();
 
-                // Throws if no row matched, because updatedSelectedItem is then null.
-                if (updatedSelectedItem.IsPatternAccessListType)
+                // Skipped if no row matched, because updatedSelectedItem is then null.
+                if (updatedSelectedItem != null && updatedSelectedItem.IsPatternAccessListType)
                 {
                     // Copies the values being edited into the row after saving, so the grid shows
                     // what the pattern editor holds.
