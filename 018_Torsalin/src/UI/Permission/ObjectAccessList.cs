@@ -167,7 +167,8 @@ namespace Torsalin.UI.Permission
                             ? ObjectState.Deleted
                             : ObjectState.Modified
                         );
-                    srcAccessList.Add(header);
+                    if (!srcAccessList.Contains(header))
+                        srcAccessList.Add(header);
                 }
 
                 response = permService.SaveAccessList(srcAccessList);
