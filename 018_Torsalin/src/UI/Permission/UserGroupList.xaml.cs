@@ -76,7 +76,7 @@ namespace Torsalin.UI.Permission
 		}
 		public override bool Save()
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.Save " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.Save " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 		    if (this.EditedUserGroup == null) return false;
 
@@ -91,7 +91,7 @@ namespace Torsalin.UI.Permission
 
 			this.Status = UIElementStatus.Complete;
 
-            ApplicationLogging.Log("Exit UserGroupList.Save " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+            ApplicationLogging.Log("Exit UserGroupList.Save " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 		    return true;
 		}
@@ -103,7 +103,7 @@ namespace Torsalin.UI.Permission
 
 		private void updateList()
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.UpdateList " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.UpdateList " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 			// Each group is wrapped in a model and then looked up again by id, so the grid is
 			// bound to the storage's own UserGroup objects, not to models. First throws if a group
@@ -121,12 +121,12 @@ namespace Torsalin.UI.Permission
 
 			this.ctrGrid.ItemsSource = this.srcUsersGrp;
 
-            ApplicationLogging.Log("Exit UserGroupList.UpdateList " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+            ApplicationLogging.Log("Exit UserGroupList.UpdateList " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 		}
 
 	    private void addUserGroup()
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.AddUserGroup " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.AddUserGroup " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 			String txt = this.ctrGroupNameBox.Text;
 			// Only an empty name is rejected; a name of spaces passes. The exception is not caught
@@ -142,12 +142,12 @@ namespace Torsalin.UI.Permission
 			var o = new UserGroupModel(txt, active, this.ctrDescription.Text);
 			this.clientContext.UserStorage.CreateUserGroup(o);
 		    updateList();
-            ApplicationLogging.Log("Exit UserGroupList.AddUserGroup " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+            ApplicationLogging.Log("Exit UserGroupList.AddUserGroup " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 		}
 
 		private void editUserGroup()
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.EditUserGroup " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.EditUserGroup " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 			if (this.EditedUserGroup == null) return;
 
@@ -165,12 +165,12 @@ namespace Torsalin.UI.Permission
 			this.EditedUserGroup.Active = active;
 			this.EditedUserGroup.Description = this.ctrDescription.Text;
 		    updateList();
-            ApplicationLogging.Log("Exit UserGroupList.EditUserGroup " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+            ApplicationLogging.Log("Exit UserGroupList.EditUserGroup " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 		}
 
 		private void add_Click(object sender, RoutedEventArgs e)
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.Add_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.Add_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 			if (!this.currentUser.Role.HasPermission(UserPermissionBit.CanAdministrate))
 				return;
@@ -188,13 +188,13 @@ namespace Torsalin.UI.Permission
 		    // for until it is saved.
 		    this.ctrButtonRights.IsEnabled = false;
 		    this.ctrButtonRights.Opacity = 0.30;
-            ApplicationLogging.Log("Exit UserGroupList.Add_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+            ApplicationLogging.Log("Exit UserGroupList.Add_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 		}
 
 		private void edt_Click(object sender, RoutedEventArgs e)
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.Edt_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.Edt_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 		    if (!this.currentUser.Role.HasPermission(UserPermissionBit.CanAdministrate))
 		        return;
@@ -217,13 +217,13 @@ namespace Torsalin.UI.Permission
 			this.ctrGrid.Visibility = Visibility.Hidden;
 			this.ctrButtonRights.IsEnabled = true;
 			this.ctrButtonRights.Opacity = 1.0;
-            ApplicationLogging.Log("Exit UserGroupList.Edt_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+            ApplicationLogging.Log("Exit UserGroupList.Edt_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 			return;
 		}
 
 		private void del_Click(object sender, RoutedEventArgs e)
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.Del_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.Del_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 			if (!this.currentUser.Role.HasPermission(UserPermissionBit.CanAdministrate))
 				return;
@@ -242,7 +242,7 @@ namespace Torsalin.UI.Permission
 		    // Deletion is passed a model copy, so storage has to match the group by its id.
 		    this.clientContext.UserStorage.DeleteUserGroup(item);
 		    updateList();
-            ApplicationLogging.Log("Exit UserGroupList.Del_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+            ApplicationLogging.Log("Exit UserGroupList.Del_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 		}
 
@@ -260,7 +260,7 @@ namespace Torsalin.UI.Permission
 
 		private void ctrSaveBut_Click(object sender, RoutedEventArgs e)
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.ctrSaveBut_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.ctrSaveBut_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 		    if (this.EditedUserGroup == null)
 			{
@@ -277,7 +277,7 @@ namespace Torsalin.UI.Permission
 			this.ctrGrid.Visibility = Visibility.Visible;
 			this.ctrButtonRights.IsEnabled = true;
 			this.ctrButtonRights.Opacity = 1.0;
-		    ApplicationLogging.Log("Exit UserGroupList.ctrSaveBut_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Exit UserGroupList.ctrSaveBut_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
         }
 
 		private void ctrCancBut_Click(object sender, RoutedEventArgs e)
@@ -290,7 +290,7 @@ namespace Torsalin.UI.Permission
 
 		private void ctrButtonRights_Click(object sender, RoutedEventArgs e)
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.ctrButtonRights_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.ctrButtonRights_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 			// Rights open only for a group picked with edit; after an add or with nothing chosen
 			// the click does nothing.
@@ -302,12 +302,12 @@ namespace Torsalin.UI.Permission
 			this.ctrRightsContainer.Content = new ObjectAccessList(item.Name, item.UserGroupId);
 
 
-		    ApplicationLogging.Log("Exit UserGroupList.ctrButtonRights_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Exit UserGroupList.ctrButtonRights_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
         }
 
 		private void ctrRightsButtonSave_Click(Object sender, RoutedEventArgs e)
 		{
-		    ApplicationLogging.Log("Enter UserGroupList.ctrRightsButtonSave_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Enter UserGroupList.ctrRightsButtonSave_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 			this.ctrGrid.Visibility = Visibility.Visible;
 			if (this.ctrRightsContainer.Content != null)
@@ -324,7 +324,7 @@ namespace Torsalin.UI.Permission
 				this.Save();
 			}
 			this.Status = UIElementStatus.Complete;
-		    ApplicationLogging.Log("Exit UserGroupList.ctrRightsButtonSave_Click " + System.DateTime.Now.ToString("HH:mm:ss.ffffffff"));
+		    ApplicationLogging.Log("Exit UserGroupList.ctrRightsButtonSave_Click " + System.DateTime.Now.ToString("HH:mm:ss.fffffff"));
 
 		}
 
