@@ -532,6 +532,7 @@ namespace Torsalin.UI.Reports
         private readonly List<string> filteredKeyWordList = new List<string>();
         private readonly object locker = new object();
         private string filterText;
+        private string lastFilterText;
 
         private void CmbKeyWordsTextChanged()
         {
@@ -574,9 +575,10 @@ namespace Torsalin.UI.Reports
             var textBox = cmbKeyWords.Template.FindName("PART_EditableTextBox", comboBox) as TextBox;
             // Keys that do not change the text, such as arrows, stop here so the list is not
             // filtered again.
-            if (textBox == null || textBox.Text == filterText)
+            if (textBox == null || textBox.Text == lastFilterText)
             { return; }
 
+            lastFilterText = textBox.Text;
             filterText = textBox.Text;
 
             _currentItemIndex = cmbKeyWords.Items.Count;
