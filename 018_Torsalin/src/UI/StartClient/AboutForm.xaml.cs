@@ -221,7 +221,7 @@ namespace Torsalin.UI.StartClient
         {
             var isErr = false;
             var updateSize = 0;
-            Task.Factory.StartNew(() => Thread.Sleep(3000));
+            Task.Factory.StartNew(() => Thread.Sleep(3000)).Wait();
 
             // "No updates" is reported only when every loader flag is clear and there is no check
             // error; the error and availability branches are tested independently after it.
