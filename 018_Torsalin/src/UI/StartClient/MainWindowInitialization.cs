@@ -97,7 +97,7 @@ namespace Torsalin.UI.StartClient
             Nlog.DebugWithException(@"старт логирования");
 #endif
 
-            Task taskStart = Task.Run(async () =>
+            Task taskStart = new Func<Task>(async () =>
             {
                 var manager = ServiceFactory.Instance.Resolve<AbstractMainWindowProvider>();
 
@@ -117,7 +117,7 @@ namespace Torsalin.UI.StartClient
                     var w = new LogViewerForm();
                     w.Show();
 #endif
-                    mainWindow.IsEnabled = false;
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => mainWindow.IsEnabled = false));
 
                     ServiceFactory.Instance.Resolve<MainWindowOpeDataProvidersService>().Init();
                 });
@@ -138,8 +138,11 @@ namespace Torsalin.UI.StartClient
 
                 _progress = 95;
                 _progress = 100;
-            });
+            })();
 
+            var frame = new DispatcherFrame();
+            taskStart.ContinueWith(t => frame.Continue = false);
+            Dispatcher.PushFrame(frame);
             taskStart.Wait();
 
             DataCacheSingleton.Instance.AppendTask(new InboxIndicatorTask());
