@@ -52,7 +52,15 @@ namespace Torsalin.UI.StartClient
 
         public ScreenInitStruct Execute(IAuthenticationForm form)
         {
-            ManagementContext mServer = GetManagementContext();
+            ManagementContext mServer;
+            try
+            {
+                mServer = GetManagementContext();
+            }
+            catch (ServiceUnavailableException ex)
+            {
+                return new ScreenInitStruct(UI.StartClient.Properties.Resources.IasNotStartError, ex, false);
+            }
 
             // Polls until the "IIAS" item reports started. The context is fetched once, so each
             // check reads the state from that same context object.
@@ -87,10 +95,11 @@ namespace Torsalin.UI.StartClient
         ManagementContext GetManagementContext()
         {
             ManagementContext mServer = null;
+            DateTime started = DateTime.Now;
 
-            // Retries with no limit while the management service throws
-            // ServiceUnavailableException. Any other exception leaves this loop and propagates to
-            // the caller.
+            // Retries while the management service throws ServiceUnavailableException, until
+            // maxWaitTime has passed; that last one and any other exception leave this loop and
+            // propagate to the caller.
             while (mServer == null)
             {
                 try
@@ -104,6 +113,8 @@ namespace Torsalin.UI.StartClient
                 }
                 catch (ServiceUnavailableException)
                 {
+                    if (DateTime.Now - started > maxWaitTime)
+                        throw;
                     mServer = null;
                 }
             }
@@ -120,7 +131,15 @@ namespace Torsalin.UI.StartClient
 
         public ScreenInitStruct TryRepair(IAuthenticationForm form)
         {
-            var mServer = GetManagementContext();
+            ManagementContext mServer;
+            try
+            {
+                mServer = GetManagementContext();
+            }
+            catch (ServiceUnavailableException ex)
+            {
+                return new ScreenInitStruct(UI.StartClient.Properties.Resources.IasNotStartError, ex, false);
+            }
 
             try
             {
