@@ -21,9 +21,15 @@ namespace Torsalin.UI.WPF.Behaviors
 
                                                         // Only the new collection is read. Behaviours from
                                                         // an earlier value stay attached.
-                                                        foreach (Behavior b in e.NewValue as BehaviorCollection)
+                                                        BehaviorCollection newBehaviours = e.NewValue as BehaviorCollection;
+                                                        if (newBehaviours == null)
                                                         {
-                                                            behaviours.Add(b);
+                                                            return;
+                                                        }
+
+                                                        foreach (Behavior b in newBehaviours)
+                                                        {
+                                                            behaviours.Add((Behavior)b.Clone());
                                                         }
                                                     }));
 
