@@ -78,13 +78,13 @@ namespace Torsalin.UI.WPF.Behaviors
 
         private void Attach()
         {
-            if (_comboDateRangeControl.isLoaded) this.Load();
+            if (_comboDateRangeControl.isLoaded && !_isLoad) this.Load();
             _comboDateRangeControl.ValueChanged += ComboDateRangeControlValueChanged;
         }
 
         private void Detach()
         {
-            if (_comboDateRangeControl.isLoaded) this.Unload();
+            if (_comboDateRangeControl.isLoaded && _isLoad) this.Unload();
             _comboDateRangeControl.ValueChanged -= ComboDateRangeControlValueChanged;
         }
 
@@ -116,8 +116,9 @@ namespace Torsalin.UI.WPF.Behaviors
         {
             // _isLoad guards against subscribing ValueChanged a second time when Loaded fires
             // again for the same control.
-            if(!_isLoad) this.Attach();
+            bool wasLoad = _isLoad;
             _isLoad = true;
+            if(!wasLoad) this.Attach();
 
             // A control with no UIPageContent ancestor restores nothing and gets no page-unloading
             // subscription.
@@ -159,8 +160,9 @@ namespace Torsalin.UI.WPF.Behaviors
 
         private void Unload()
         {
-            if (_isLoad) this.Detach();
+            bool wasLoad = _isLoad;
             _isLoad = false;
+            if (wasLoad) this.Detach();
 
             // Once unloaded, this instance drops its Loaded and Unloaded handlers, so it does not
             // restore again if the control is reattached.
