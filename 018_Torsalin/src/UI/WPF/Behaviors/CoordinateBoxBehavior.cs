@@ -320,7 +320,7 @@ namespace Torsalin.UI.WPF.Behaviors
                 }
                 else if (e.Key == Key.Tab)
                 {
-
+                    return;
                 }
                 else if (e.Key == Key.Left)
                 {
@@ -367,12 +367,17 @@ namespace Torsalin.UI.WPF.Behaviors
 
             // sequence replacing values in textbox
             char[] outText = textBox.Text.ToCharArray();
-            if (!Regex.IsMatch(textBox.Text[pos].ToString(), pattern))
+            if (pos >= textBox.Text.Length)
+            {
+                e.Handled = true;
+                return;
+            }
+            if (!Regex.IsMatch(textBox.Text[pos].ToString(), @"[\s\d]"))
             {
                 if (pos + 1 < textBox.Text.Length)
                 {
                     pos = textBox.CaretIndex + 1;
-                    while (!Regex.IsMatch(textBox.Text[pos].ToString(), pattern)) pos++;
+                    while (!Regex.IsMatch(textBox.Text[pos].ToString(), @"[\s\d]")) pos++;
                     // Writes the digit into the next cell whose character matches the pattern,
                     // then moves the caret after it. The while loop has no upper bound, so it
                     // relies on a matching cell existing before the end of the text.
@@ -559,6 +564,7 @@ namespace Torsalin.UI.WPF.Behaviors
                 m_TextBox.Text = text;
                 // Marks the text as user-entered, as the TextChanged handler does.
                 textChanging = true;
+                e.CancelCommand();
             }
             else
                 e.CancelCommand();
@@ -786,7 +792,7 @@ namespace Torsalin.UI.WPF.Behaviors
             // seconds at 6..8. Example: degrees 45, minutes 30 and seconds 36 give 45 + 30/60.0 +
             // 36/3600.0 = 45.51. Int32.Parse throws FormatException if a slice still holds a
             // non-digit after the replacements, or if it is empty.
-            return Int32.Parse(coord.Substring(0, 3).Replace(" ", ""), CultureInfo.CurrentCulture) +
+            return Int32.Parse(coord.Substring(0, 3).Replace(" ", "").Replace("°", ""), CultureInfo.CurrentCulture) +
                 Int32.Parse(coord.Substring(3, 3).Replace(" ", "").Replace("'", ""), CultureInfo.CurrentCulture) / 60.0 +
                     Int32.Parse(coord.Substring(6, 3).Replace(" ", "").Replace(separator.ToString(), ""), CultureInfo.CurrentCulture) / 3600.0;
         }
