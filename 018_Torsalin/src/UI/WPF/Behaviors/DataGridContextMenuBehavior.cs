@@ -151,7 +151,8 @@ namespace Torsalin.UI.WPF.Behaviors
                     var menuItem = new MenuItem()
                     {
                         Header = button.ToolTip ?? (button.Content as string),
-                        HorizontalContentAlignment = HorizontalAlignment.Left
+                        HorizontalContentAlignment = HorizontalAlignment.Left,
+                        IsEnabled = button.IsEnabled
                     };
 
                     var image = button.Content as Image;
@@ -164,7 +165,11 @@ namespace Torsalin.UI.WPF.Behaviors
                     var peer = UIElementAutomationPeer.CreatePeerForElement(button);
                     var invokeProvider = peer == null ? null : peer.GetPattern(PatternInterface.Invoke) as IInvokeProvider;
                     if (invokeProvider != null)
-                        menuItem.Click += (s, args) => invokeProvider.Invoke();
+                        menuItem.Click += (s, args) =>
+                        {
+                            if (button.IsEnabled)
+                                invokeProvider.Invoke();
+                        };
 
                     dataGrid.ContextMenu.Items.Add(menuItem);
                 }
