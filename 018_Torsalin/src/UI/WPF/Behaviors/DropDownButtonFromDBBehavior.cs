@@ -74,9 +74,9 @@ namespace Torsalin.UI.WPF.Behaviors
                     _attachedButton = (DropDownButton)d;
                 }
 
-            // The handler captures that first button, so changes in any attached collection
-            // rebuild only that button.
-            var elem = _attachedButton;
+            // The handler captures the button whose property changed, so changes in its
+            // collection rebuild that button.
+            var elem = (DropDownButton)d;
             if (e.NewValue is NotifyPropertyChangedObservableCollection<object> val)
             {
                 // Handlers are added for every new collection and never removed, so an old
@@ -87,7 +87,7 @@ namespace Torsalin.UI.WPF.Behaviors
                                                };
             }
 
-                // Rebuilds the button whose property changed, not necessarily the captured one.
+                // Rebuilds the button whose property changed.
                 rebuildButton(d);
             }
         }
@@ -115,8 +115,12 @@ namespace Torsalin.UI.WPF.Behaviors
             ItemCollection items = but1.Items;
             items.Clear();
             var values = ((DropDownButton)but).GetValue(ItemsSourceProperty);
-            // A null ItemsSource throws here once DisplayMember changes before a collection is
-            // set.
+            // A null ItemsSource leaves the menu empty.
+            if (values == null)
+            {
+                return;
+            }
+
             foreach (var elem1 in (System.Collections.IEnumerable)values)
             {
                 if (elem1 is Tuple<Torsalin.Model.Enum.EntityActionType, object> elem)
