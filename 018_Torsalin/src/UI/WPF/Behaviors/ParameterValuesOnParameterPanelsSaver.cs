@@ -132,6 +132,7 @@ namespace Torsalin.UI.WPF.Behaviors
             // The parent page is looked up on every Loaded, because the tray can be loaded again
             // under a different page.
             _uiPageContent = _toolBarTray.TryFindParentElement<UIPageContent>();
+            Load();
         }
 
         private void _toolBarTray_Unloaded(object sender, RoutedEventArgs e)
@@ -202,15 +203,12 @@ namespace Torsalin.UI.WPF.Behaviors
                         IndexOfElement = i,
                     };
                     string text = position.Serialize();
-                    SaveSetting(subSystem,cls,text);
+                    SaveSetting(subSystem,cls,uniqueName,text);
                 }                
             }
         }
-        private void SaveSetting(string subSystem, string typeName, string newSettings)
+        private void SaveSetting(string subSystem, string typeName, string uniqueName, string newSettings)
         {
-            // The key here is the tray name alone, without band and index, while Load reads keys
-            // that include them.
-            var uniqueName = GetUniqueName(_toolBarTray);
             var settings = _clientContext.UserSettingsPart()
                 .GetForUser(_userId, subSystem, typeName, uniqueName);
             // A missing setting is created; an existing one is updated only when the text differs,
