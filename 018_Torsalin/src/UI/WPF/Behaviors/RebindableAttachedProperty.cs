@@ -126,10 +126,8 @@ namespace Torsalin.UI.WPF.Behaviors
             {
                 currentcontrol = control as DependencyObject;
             }
-            // The instance is stored on the resolved control (the Popup's child for a Popup) and
-            // not on the sender, so the lookup in the change handlers, which reads the sender,
-            // finds it only when both are the same object.
-            SetRebindableAttachedProperty(currentcontrol, this);
+            // The instance is stored on the sender, where the lookup in the change handlers reads it.
+            SetRebindableAttachedProperty(control, this);
 
             // Detach must run before currentparm is replaced; it removes handlers only from the
             // old list, so doing it later would leave the new items subscribed twice.
@@ -149,7 +147,8 @@ namespace Torsalin.UI.WPF.Behaviors
                     attachedProperty.PropertyChanged += new PropertyChangedEventHandler(attachedProperty_PropertyChanged);
                 }
                 // установка привязки для контекста данных - это вызовет обновление родителя
-                BindingOperations.SetBinding(currentcontrol, FrameworkElement.DataContextProperty, new System.Windows.Data.Binding() { Source = GetDataContext(control) });
+                if (currentcontrol != null)
+                    BindingOperations.SetBinding(currentcontrol, FrameworkElement.DataContextProperty, new System.Windows.Data.Binding() { Source = GetDataContext(control) });
             }
         }
 
