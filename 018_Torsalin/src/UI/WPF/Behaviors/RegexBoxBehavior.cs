@@ -340,10 +340,10 @@ namespace Torsalin.UI.WPF.Behaviors
                         {
                             int selectionStart = textBox.SelectionStart;
                             int selectionLength = textBox.SelectionLength;
-                            // The typed character is inserted before the existing one, and the
+                            // The typed character is appended after the existing one, and the
                             // caret moves one place right: text "#" with the caret at 1, typing
-                            // "A", gives "A#" with the caret at 2.
-                            textBox.Text = symbol + textBox.Text;
+                            // "A", gives "#A" with the caret at 2.
+                            textBox.Text = textBox.Text + symbol;
                             textBox.SelectionStart = selectionStart + 1;
                             textBox.SelectionLength = selectionLength;
                             e.Handled = true;
@@ -376,17 +376,18 @@ namespace Torsalin.UI.WPF.Behaviors
                 // only for such text.
                 if (!CheckWithStarts(txt))
                 {
-                    // The paste itself is not cancelled. The rewrite is queued on the dispatcher,
-                    // so it runs after the pasted text is in the box, and GetRigthTextWithStarts
-                    // then reads the box as it is after the paste.
+                    // The paste itself is not cancelled. The kept prefix and the allowed pasted
+                    // characters are taken before the paste, and the rewrite is queued on the
+                    // dispatcher, so it runs after the pasted text is in the box.
+                    string rigthTextWithStarts = GetRigthTextWithStarts(textBox);
+                    string validText = new string(txt.Where(c => CheckSymbolWithRightArray(c)).ToArray());
                     Dispatcher.CurrentDispatcher.BeginInvoke(new Action(delegate
                     {
                         int selectionStart = textBox.SelectionStart;
-                        string rigthTextWithStarts = GetRigthTextWithStarts(textBox);
                         // The space separates the kept prefix from the pasted text, and Trim drops
                         // it when either side is empty. For example, prefix "#A" and pasted "b1"
                         // give "#A b1".
-                        textBox.Text = (rigthTextWithStarts + " " + txt).Trim();
+                        textBox.Text = (rigthTextWithStarts + " " + validText).Trim();
                         if (selectionStart >= rigthTextWithStarts.Length)
                         {
                             selectionStart = rigthTextWithStarts.Length;
@@ -639,8 +640,8 @@ namespace Torsalin.UI.WPF.Behaviors
 
             // Keeps the first character and the run of allowed characters after it. An empty
             // string comes back when the second character is outside the set. When the run ends
-            // later, its last character is dropped as well: with allowed "AB", "#AB C" gives "#A",
-            // while "#AB" gives "#AB".
+            // later, the run is kept whole: with allowed "AB", "#AB C" gives "#AB", as does
+            // "#AB".
             char[] textArray = textBoxText.ToCharArray();
             StringBuilder sb = new StringBuilder();
             sb.Append(textArray[0]);
@@ -653,7 +654,6 @@ namespace Torsalin.UI.WPF.Behaviors
                         return string.Empty;
                     }
 
-                    sb.Remove(sb.Length - 1, 1);
                     break;
                 }
 
@@ -766,9 +766,10 @@ namespace Torsalin.UI.WPF.Behaviors
             }
 
             // When both markers are set, or the text holds no allowed character, the text is
-            // rebuilt by GetRightText. An empty result is replaced by the end marker alone.
+            // rebuilt by GetRightText. An empty result is replaced by the end marker alone, when
+            // one is set.
             string newText = GetRightText(textBox.Text);
-            textBox.Text = newText == "" ? endsWithSymbol.ToString() : newText;
+            textBox.Text = newText == "" ? (endsWithSymbol == '\0' ? string.Empty : endsWithSymbol.ToString()) : newText;
             textChange = false;
             // Assigning Text moved the caret, so the earlier position is put back.
             textBox.SelectionStart = selectionStart;
@@ -842,6 +843,8 @@ namespace Torsalin.UI.WPF.Behaviors
                                     listSymbols.Add(char.ToUpper(replaceChar));
                                 }
                             }
+
+                            return new string(listSymbols.ToArray());
                         }
                     }
                     else if (i == 1)
