@@ -91,9 +91,12 @@ namespace Torsalin.UI.WPF.Behaviors
 
         private void Detach()
         {
-            // Only Loaded and ItemsSourceChangeCompleted are unsubscribed here.
+            // Every handler hooked in Attach is unsubscribed here.
             this._tableGrid.Loaded -= new RoutedEventHandler(_tableGrid_Loaded);
             this._tableGrid.ItemsSourceChangeCompleted -= new EventHandler(_tableGrid_ItemsSourceChangeCompleted);
+            this._tableGrid.SourceUpdated -= new EventHandler<DataTransferEventArgs>(_tableGrid_SourceUpdated);
+            this._tableGrid.TargetUpdated -= new EventHandler<DataTransferEventArgs>(_tableGrid_TargetUpdated);
+            this._tableGrid.LayoutUpdated -= new EventHandler(_tableGrid_LayoutUpdated);
         }
 
         private void updateLayout()
