@@ -73,6 +73,7 @@ namespace Torsalin.UI.WPF.Behaviors
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
         private XceedColumnToolTipBehavior(DataGridControl grid)
         {
+            this.grid = grid;
             this.Attach();
         }
         
