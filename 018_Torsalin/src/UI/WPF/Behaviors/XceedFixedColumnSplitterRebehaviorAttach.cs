@@ -8,7 +8,9 @@ namespace Torsalin.UI.WPF.Behaviors
 {
     public class XceedFixedColumnSplitterRebehaviorAttach
     {
-        public static readonly DependencyProperty IsLockColumnOnSplitterProperty;
+        public static readonly DependencyProperty IsLockColumnOnSplitterProperty =
+            DependencyProperty.RegisterAttached("IsLockColumnOnSplitter", typeof(bool), typeof(XceedFixedColumnSplitterRebehaviorAttach),
+                new PropertyMetadata(false, IsLockColumnOnSplitterChanged));
         /// <summary>
         /// Private key under which the per-grid instance of this class is stored on the grid
         /// itself.
