@@ -209,9 +209,9 @@ namespace Torsalin.UI.WPF.Behaviors
 
         private static void OnUniqueNameChanged(object d, DependencyPropertyChangedEventArgs e)
         {
-            // The handler goes on only when the old value is null and the new value is a non-blank
+            // The handler goes on only when the old value is null or empty and the new value is a non-blank
             // string. Any other change is ignored.
-            if (e.OldValue != null || e.NewValue == null)
+            if (!string.IsNullOrEmpty(e.OldValue as string) || e.NewValue == null)
                 // Нам нужно значение только один раз
                 return;
             var uniqueName = e.NewValue.ToString();
