@@ -16,11 +16,11 @@ namespace Torsalin.UI.WPF.Buttons {
             set {
                 if (this.text != value) {
                     this.text = value;
-                    // Only a Grid built by OnInitialized is updated; its label sits at index 1,
-                    // because the path is added before the text block.
+                    // Only a Grid built by OnInitialized is updated; its label sits at index 2,
+                    // because the empty element and the path are added before the text block.
                     Grid child = this.Content as Grid;
-                    if ((child != null) && (child.Children.Count > 1)) {
-                        TextBlock block = child.Children[1] as TextBlock;
+                    if ((child != null) && (child.Children.Count > 2)) {
+                        TextBlock block = child.Children[2] as TextBlock;
                         if (block != null) {
                             block.Text = this.text;
                         }
@@ -35,13 +35,13 @@ namespace Torsalin.UI.WPF.Buttons {
             if (this.Content != this) {
                 this.Text = this.Content as string;
             }
-            // The built grid is never assigned a label from Text, so the block starts with its
-            // default caption until Text is next set to a different value.
+            // The built grid takes its label from Text, falling back to the default caption
+            // when Text is null.
             if (!base.IsInitialized) {
                 Grid grid = new Grid();
                 Cursor cursor = Cursors.Hand;
-                // The empty element at index 0 keeps the path at index 1 in the Text setter's
-                // lookup, not the block.
+                // The empty element at index 0 puts the path at index 1 and the block at
+                // index 2, where the Text setter looks it up.
                 UIElement element = new UIElement {
                     IsHitTestVisible = false
                 };
@@ -54,7 +54,7 @@ namespace Torsalin.UI.WPF.Buttons {
                 };
                 grid.Children.Add(path);
                 TextBlock block = new TextBlock {
-                    Text = "æ DEFAULT BUTTON",
+                    Text = this.text ?? "æ DEFAULT BUTTON",
                     Foreground = new SolidColorBrush(Colors.White)
                 };
                 grid.Children.Add(block);
