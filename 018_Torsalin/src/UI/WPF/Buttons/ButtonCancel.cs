@@ -17,6 +17,7 @@ namespace Torsalin.UI.WPF.Buttons {
         /// </summary>
         protected override void OnInitialized(EventArgs e) {
             SetResourceReference(StyleProperty, "TorsalinButtonCancelStyleKey");
+            base.OnInitialized(e);
         }
 
         public ButtonCancel() {

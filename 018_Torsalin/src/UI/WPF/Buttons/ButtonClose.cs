@@ -29,6 +29,7 @@ namespace Torsalin.UI.WPF.Buttons {
             else {
                 SetResourceReference(StyleProperty, "TorsalinButtonsIconCloseStyleKey");
             }
+            base.OnInitialized(e);
         }
     }
 }

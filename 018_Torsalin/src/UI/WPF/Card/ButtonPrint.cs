@@ -76,6 +76,7 @@ namespace Torsalin.UI.WPF.Card
             tbl.SetBinding(TextBlock.TextProperty, binding);
             stackPanel.Children.Add(tbl);
             this.Content = stackPanel;
+            base.OnInitialized(e);
         }
 
     }
