@@ -73,6 +73,7 @@ namespace Torsalin.UI.WPF.Card
             tbl.SetBinding(TextBlock.TextProperty, binding);
             stackPanel.Children.Add(tbl);
             this.Content = stackPanel;
+            base.OnInitialized(e);
         }
     }
 }
