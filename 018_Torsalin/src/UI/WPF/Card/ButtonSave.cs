@@ -79,6 +79,7 @@ namespace Torsalin.UI.WPF.Card
             textBlock.SetBinding(TextBlock.TextProperty, binding);
             stackPanel.Children.Add(textBlock);
             this.Content = stackPanel;
+            base.OnInitialized(e);
         }
     }
 }
