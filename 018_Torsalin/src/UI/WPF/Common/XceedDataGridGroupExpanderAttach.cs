@@ -38,12 +38,13 @@ namespace Torsalin.UI.WPF.Common
             if (xceedDataGridExpanderAttach == null)
             {
                 xceedDataGridExpanderAttach = new XceedDataGridGroupExpanderAttach();
-                // The first value set only wires the double-click handler and applies nothing;
+                // The first value set wires the double-click handler and is applied as well;
                 // later changes are applied at once.
                 xceedDataGridExpanderAttach.Attach(obj);
                 // Stored per grid, so one instance serves each grid and the handler is added only
                 // once.
                 SetXceedDataGridExpanderAttach(obj, xceedDataGridExpanderAttach);
+                xceedDataGridExpanderAttach.ApplyExpand((bool)e.NewValue);
             }
             else
             {
@@ -90,9 +91,9 @@ namespace Torsalin.UI.WPF.Common
 
         private void _gridControlClicked(object sender, MouseButtonEventArgs e)
         {
-            // Toggles from the attached value, which this handler never writes, so each
-            // double-click applies the same state; a null value throws.
-            ApplyExpand(!GetIsExpanded(_gridControl).Value);
+            // Toggles the attached value, whose change callback applies the new state; a null
+            // value throws.
+            SetIsExpanded(_gridControl, !GetIsExpanded(_gridControl).Value);
         }
     }
 }
