@@ -19,7 +19,13 @@ namespace Xceed.Wpf.DataGrid
 
         public IList SelectedItems => this.DataGridControl.SelectedItems;
 
-        public IEnumerable Items => this.DataGridControl.Items;
+        public System.Windows.Controls.ItemCollection Items => this.DataGridControl.Items;
+
+        public object CurrentItem { get => this.DataGridControl.CurrentItem; set => this.DataGridControl.CurrentItem = value; }
+
+        /// <summary>The contexts of the grids shown in the expanded details of this context's rows.</summary>
+        public IEnumerable<DataGridContext> GetChildContexts() =>
+            GroupConfiguration.FindAll<DataGridControl>(this.DataGridControl).Where(g => FindParent<DataGridControl>(VisualTreeHelper.GetParent(g)) == this.DataGridControl).Select(g => new DataGridContext(g));
     }
 
     public partial class DataGridControl

@@ -313,18 +313,25 @@ namespace Torsalin.UI.WPF.Common
             if (contexts == null)
                 return;
 
-            foreach (DataGridContext context in contexts)
+            // Detail contexts are searched after their master, so a detail row object is found too.
+            var pending = new Queue<DataGridContext>(contexts);
+            while (pending.Count > 0)
             {
-                // The loop only acts if some root context has a parent context; the item is
-                // assigned once for each such context, always to the grid's CurrentItem.
-                if (context.ParentContext == null)
+                DataGridContext context = pending.Dequeue();
+                foreach (DataGridContext child in context.GetChildContexts())
+                    pending.Enqueue(child);
+
+                // The item is assigned to the first context whose items contain it, provided it
+                // matches ItemType.
+                if (!_itemType.IsInstanceOfType(item) || !context.Items.Contains(item))
                     continue;
 
                 // The flag blocks _gridControl_CurrentChanged from writing the item back while the
                 // grid handles the assignment.
                 _ignoreSelChange = true;
-                _gridControl.CurrentItem = item;
+                context.CurrentItem = item;
                 _ignoreSelChange = false;
+                break;
             }
         }
 
