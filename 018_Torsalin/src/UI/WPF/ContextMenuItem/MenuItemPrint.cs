@@ -1,4 +1,5 @@
 namespace Torsalin.UI.WPF.ContextMenuItem {
+    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
 
@@ -16,7 +17,8 @@ namespace Torsalin.UI.WPF.ContextMenuItem {
         /// otherwise the entry has no report list.
         /// </summary>
         public override void OnApplyTemplate() {
-            if (this.CheckAccessRecordAction("GetObjectReportListAll")) {
+            base.OnApplyTemplate();
+            if (this.CheckAccessRecordAction("GetObjectReportListAll") && !this.Items.OfType<MenuItemReports>().Any()) {
                 MenuItemReports menu = new MenuItemReports(this.reportList);
                 this.Items.Add(menu);
             }

@@ -10,10 +10,11 @@ namespace Torsalin.UI.WPF.ContextMenuItem
 
         }
         /// <summary>
-        /// Overridden with an empty body, so the base template hookup is skipped.
+        /// Runs the base template hookup.
         /// </summary>
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
         }
     }
 }

@@ -11,10 +11,11 @@ namespace Torsalin.UI.WPF.ContextMenuItem
 
         }
         /// <summary>
-        /// Empty override: the base MenuItem template handling never runs for this item.
+        /// Runs the base MenuItem template handling.
         /// </summary>
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
         }
     }
 }
