@@ -306,9 +306,9 @@ namespace Torsalin.UI.WPF.Controls
         {
             foreach(var item in newGrid.GroupConfigurations)
             {
-                // The sender is the configuration collection, not a grid, so this cast yields
-                // null.
-                var grid = sender as DataGridControl;
+                // The sender is the configuration collection, not a grid, so the inner grid is
+                // used.
+                var grid = newGrid;
                 ExandGroup(grid: grid, item: item);
             }
         }
