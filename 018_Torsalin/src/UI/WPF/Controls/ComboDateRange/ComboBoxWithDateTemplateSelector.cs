@@ -36,13 +36,13 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange
         }
 
         /// <summary>
-        /// The getter returns true whatever was assigned to the setter.
+        /// Whether the date-range template is always chosen.
         /// </summary>
         public bool IsShowDateTemplateAlways
         {
             get
             {
-                return true;
+                return this.intrIsShowDateTemplateAlways;
             }
             set
             {
