@@ -169,10 +169,10 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange
             //ctrDateRange state changed
             var ctrDateRange = sender as ComboDateRangeControl;
 
-            // Only the field is set here, so InnerSelectedInterval listeners get no
+            // The property setter is used here, so InnerSelectedInterval listeners get a
             // PropertyChanged event for this change.
             if (ctrDateRange._innerSelInterval != ctrDateRange.SelectedInterval)
-                ctrDateRange._innerSelInterval = ctrDateRange.SelectedInterval;
+                ctrDateRange.InnerSelectedInterval = ctrDateRange.SelectedInterval;
 
             //reset datetimes
             ctrDateRange.RefreshDates();
@@ -400,6 +400,7 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ComboDateRangeControl()
         {
+            SetValue(PossibleDateRangesProperty, new Model.PossibleDateRangesCollection());
             InitializeComponent();
 
             //always show date range
@@ -448,12 +449,12 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange
                     }
 
                     //check values to zero time
-                    if (currentComboBoxItem.ResetTimeTo)
+                    if (currentComboBoxItem.ResetTimeFrom)
                         dtBegin = dtBegin.Date;
 
-                    // ResetTimeFrom truncates the end and ResetTimeTo truncates the begin. With
-                    // ResetTimeFrom set, an end of now at 09:10 becomes 00:00 today.
-                    if (currentComboBoxItem.ResetTimeFrom)
+                    // ResetTimeFrom truncates the begin and ResetTimeTo truncates the end. With
+                    // ResetTimeTo set, an end of now at 09:10 becomes 00:00 today.
+                    if (currentComboBoxItem.ResetTimeTo)
                         dtEnd = dtEnd.Date;
 
                     //set comboDateTimePickers dates (begin, end)

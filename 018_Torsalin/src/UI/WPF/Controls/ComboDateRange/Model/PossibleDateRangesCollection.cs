@@ -34,12 +34,12 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange.Model
         public bool Enabled { get; set; }
 
         /// <summary>
-        /// The begin of the range is cut to midnight.
+        /// The end of the range is cut to midnight.
         /// </summary>
         public bool ResetTimeTo { get; set; }
 
         /// <summary>
-        /// The end of the range is cut to midnight.
+        /// The begin of the range is cut to midnight.
         /// </summary>
         public bool ResetTimeFrom { get; set; }
 
