@@ -362,8 +362,8 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange {
         /// <summary>
         /// Handles an edit made through a picker's editor. It checks the range limit, sets
         /// ErrorState, and raises OnManualChangedDate with true when the range is within the limit
-        /// and false when it was clamped. Only Hidden skips this; Collapsed still runs it. Both
-        /// picker values must be non-null whenever MaximumDaysRange is set.
+        /// and false when it was clamped. Only Hidden skips this; Collapsed still runs it. A
+        /// picker with no value skips the limit check.
         /// </summary>
         private void ctrPickersManualDateChanged() {
             Visibility visibility = VisibilitySecondCalendar;
@@ -374,7 +374,7 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange {
                 // at midnight. With a limit of 7 and a start of the 10th at 14:00, an end on the
                 // 17th or later becomes the 16th at 00:00. A limit of 0 gives AddDays(-1), which
                 // puts the end before the start.
-                if (MaximumDaysRange != null && TimeSpan.FromTicks(ctrToDate.Value.Value.Ticks - ctrFromDate.Value.Value.Ticks).Days >= MaximumDaysRange) {
+                if (MaximumDaysRange != null && ctrToDate.Value != null && ctrFromDate.Value != null && TimeSpan.FromTicks(ctrToDate.Value.Value.Ticks - ctrFromDate.Value.Value.Ticks).Days >= MaximumDaysRange) {
                     ctrToDate.Value = ctrFromDate.Value.Value.AddDays((int) MaximumDaysRange - 1).Date;
                     // The clamp writes ctrToDate.Value, which can raise OnValueChanged again while
                     // focus is inside the editor. ErrorState is set after that write, so the final
