@@ -393,10 +393,13 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRangePopup
                     // Range is set before the dates. Each date assignment calls DatesValueChanged,
                     // which copies all three values into the inner object, so a stale Range would
                     // otherwise be copied in with the new date.
+                    var dateBegin = dateTimeRange.DateBegin;
+                    var dateEnd = dateTimeRange.DateEnd;
+
                     parent.Range = range;
 
-                    parent.DateBegin = dateTimeRange.DateBegin;
-                    parent.DateEnd = dateTimeRange.DateEnd;
+                    parent.DateBegin = dateBegin;
+                    parent.DateEnd = dateEnd;
                 }
             }
         }
