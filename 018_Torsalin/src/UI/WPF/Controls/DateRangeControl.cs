@@ -13,6 +13,8 @@ namespace Torsalin.UI.WPF.Controls
 	public class DateRangeControl : Control, INotifyPropertyChangedExtended
 	{
 		public static readonly DependencyProperty ValueProperty;
+		private static readonly DependencyPropertyKey TextPropertyKey = DependencyProperty.RegisterReadOnly("Text", typeof(String),
+			typeof(DateRangeControl), new FrameworkPropertyMetadata(""));
 
 		private List<ComboBoxItem> _items;
 		private String _text = "";
@@ -37,11 +39,10 @@ namespace Torsalin.UI.WPF.Controls
 
 		public DateRangeControl()
 		{
-			FillRangeList();
-
-			// Subscribed after FillRangeList, so the default value set there does not fill Text;
-			// Text stays empty until Value changes again.
+			// Subscribed before FillRangeList, so the default value set there fills Text.
 			this.ValueChanged += this.DateRangeControl_PropertyChanged;
+
+			FillRangeList();
 		}
 
 		public DateTimeRange Value
@@ -69,13 +70,13 @@ namespace Torsalin.UI.WPF.Controls
 			private set => _items = value;
 		}
 		/// <summary>
-		/// Text is not a dependency property and raises no change notice, so bindings to it will
-		/// not refresh after a change.
+		/// Text is backed by a read-only dependency property, so bindings to it refresh after a
+		/// change.
 		/// </summary>
 		public String Text
 		{
 			get => _text;
-			private set => _text = value;
+			private set { _text = value; SetValue(TextPropertyKey, value); }
 		}
 
 		private void FillRangeList()
@@ -106,9 +107,8 @@ namespace Torsalin.UI.WPF.Controls
 		{
 			String text = "";
 			{
-				// Throws if Value has been set to null. An enum value missing from these cases
-				// leaves Text empty.
-				switch (Value.Range)
+				// A null Value, or an enum value missing from these cases, leaves Text empty.
+				switch (Value?.Range)
 				{
 					case DateTimeRangeEnum.None:
 						// None means an explicit range, shown with both ends as short dates in the
