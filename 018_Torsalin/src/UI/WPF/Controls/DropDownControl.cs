@@ -141,6 +141,7 @@ namespace Torsalin.UI.WPF.Controls
                 textBox.PreviewKeyDown += textBox_PreviewKeyDown;
                 textBox.PreviewKeyUp += textBox_PreviewKeyUp;
                 textBox.LostFocus += textBox_LostFocus;
+                textBox.GotFocus += textBox_GotFocus;
                 textBox.PreviewMouseDown += textBox_PreviewMouseDown;
             }
             base.OnApplyTemplate();
@@ -184,7 +185,7 @@ namespace Torsalin.UI.WPF.Controls
             base.OnContentChanged(oldContent, newContent);
         }
         /// <summary>
-        /// Search runs only if Text still equals the snapshot taken at key-down, meaning no further
+        /// Search runs only if Text still equals the snapshot taken at key-up, meaning no further
         /// typing happened during the delay. The interval then falls back to 300 ms and the
         /// snapshot is cleared.
         /// </summary>
@@ -269,7 +270,7 @@ namespace Torsalin.UI.WPF.Controls
             // Mouse capture is released before the pop-up is changed, so the click does not stay
             // routed to this control.
             Mouse.Capture(null);
-            if (DataContext is System.Data.DataRowView && Binding.Path is PropertyPath)
+            if (DataContext is System.Data.DataRowView && Binding != null && Binding.Path is PropertyPath)
             {
                 var rowView = DataContext as System.Data.DataRowView;
                 // The column comes from the resolved source property name if there is one, else
@@ -365,6 +366,14 @@ namespace Torsalin.UI.WPF.Controls
                 else
                     IsEnterVisibility = Visibility.Collapsed;
             }
+            // D0..Z covers digits and letters. NumPad0..OemPipe covers the numeric pad and OEM
+            // punctuation. The snapshot holds the text after the key.
+            if (e.Key >= Key.D0 && e.Key <= Key.Z ||
+                e.Key >= Key.NumPad0 && e.Key <= Key.OemPipe)
+            {
+                // While the box has lost focus, the earlier snapshot is kept rather than replaced.
+                inputText = isDropClosedNow != true ? Text : inputText;
+            }
         }
 
         private void textBox_PreviewKeyDown(object sender, KeyEventArgs e)
@@ -384,15 +393,6 @@ namespace Torsalin.UI.WPF.Controls
             {
                 inputTimer.Interval = new TimeSpan(0, 0, 0, 0, DelayReaction);
                 inputTimer.Start();
-            }
-
-            // D0..Z covers digits and letters. NumPad0..OemPipe covers the numeric pad and OEM
-            // punctuation.
-            if (e.Key >= Key.D0 && e.Key <= Key.Z ||
-                e.Key >= Key.NumPad0 && e.Key <= Key.OemPipe)
-            {
-                // Once the box has lost focus, the earlier snapshot is kept rather than replaced.
-                inputText = isDropClosedNow != true ? Text : inputText;
             }
 
             // Uses the text as it was before this key is applied.
@@ -444,6 +444,11 @@ namespace Torsalin.UI.WPF.Controls
         private void textBox_LostFocus(object sender, RoutedEventArgs e)
         {
             isDropClosedNow = true;
+        }
+
+        private void textBox_GotFocus(object sender, RoutedEventArgs e)
+        {
+            isDropClosedNow = false;
         }
 
         /// <summary>
