@@ -74,8 +74,8 @@ namespace Torsalin.UI.WPF.Controls
         public RelayCommand<string> GoCommand { get; private set; }
 
         /// <summary>
-        /// Stops quietly at the first step that fails: empty name, no window, no element with that
-        /// name, or focus refused. The tab switches only after focus succeeds.
+        /// Stops quietly when the name is empty or no window or element with that name is found.
+        /// The tab is switched first, then focus is requested.
         /// </summary>
         private void GoToControl(string name)
         {
@@ -89,12 +89,10 @@ namespace Torsalin.UI.WPF.Controls
             var uiControl = window.FindName(name) as UIElement;
             if (uiControl == null)
                 return;
-            if (!uiControl.Focus())
-                return;
             var uiPage = GetParentUIPage(uiControl);
-            if (uiPage == null)
-                return;
-            uiPage.SelectedTab = uiPage.GetTabOfUIElement(uiControl);
+            if (uiPage != null)
+                uiPage.SelectedTab = uiPage.GetTabOfUIElement(uiControl);
+            Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() => uiControl.Focus()));
         }
 
         /// <summary>
@@ -231,7 +229,7 @@ namespace Torsalin.UI.WPF.Controls
         public void AddError(string errorText, string controlName)
         {
             // Both the text and the control name must match for an entry to count as a duplicate.
-            if (this.Any(x => x.ErrorText == errorText && x.ControlName == controlName))
+            if (dispatcher.CheckAccess() && this.Any(x => x.ErrorText == errorText && x.ControlName == controlName))
                 return;
             // Add is queued rather than done at once, so the error appears in Count only after the
             // dispatcher runs it.
