@@ -275,10 +275,10 @@ namespace Torsalin.UI.WPF.Controls.Image
             try{
                 System.Windows.Forms.PrintDialog printDlg = new System.Windows.Forms.PrintDialog();
                 printDlg.AllowSomePages = true;
-                // The chosen printer and page range are not passed on: print() makes its own
-                // dialog and uses the default queue.
+                // The chosen printer is passed on to print(); the page range is not used.
                 if (printDlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                     return;
+                selectedPrinterName = printDlg.PrinterSettings.PrinterName;
                 print();
             }
             catch (Exception ex)
@@ -286,14 +286,17 @@ namespace Torsalin.UI.WPF.Controls.Image
                 throw ex;
             }
         }
+        private string selectedPrinterName;
         private void print() {
             try{
                 System.Windows.Forms.PrintDialog printDlg = new System.Windows.Forms.PrintDialog();
            
                 printDlg.AllowSomePages = true;
-                PrintQueue printQueue = LocalPrintServer.GetDefaultPrintQueue();
+                if (selectedPrinterName != null)
+                    printDlg.PrinterSettings.PrinterName = selectedPrinterName;
+                PrintQueue printQueue = new LocalPrintServer().GetPrintQueues(new[] { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections }).FirstOrDefault(q => q.FullName == selectedPrinterName) ?? LocalPrintServer.GetDefaultPrintQueue();
                
-                // A4 is asked for only if the default printer settings list an A4 paper size;
+                // A4 is asked for only if the printer settings list an A4 paper size;
                 // otherwise the queue keeps its current media size.
                 for (int i = 0; i < printDlg.PrinterSettings.PaperSizes.Count;i++)
                 {
@@ -313,8 +316,8 @@ namespace Torsalin.UI.WPF.Controls.Image
                 // zero actual size, the scale is infinite.
                 double scale = Math.Min(capabilities.PageImageableArea.ExtentWidth / imageBox.ActualWidth, capabilities.PageImageableArea.ExtentHeight / imageBox.ActualHeight);
 
-                // The scale stays on the image after printing, so it remains enlarged on screen
-                // until it is laid out again.
+                // The scale is taken off the image again once it has been written.
+                Transform oldTransform = imageBox.LayoutTransform;
                 imageBox.LayoutTransform = new ScaleTransform(scale, scale);
 
                 Size sz = new Size(capabilities.PageImageableArea.ExtentWidth, capabilities.PageImageableArea.ExtentHeight);
@@ -328,6 +331,7 @@ namespace Torsalin.UI.WPF.Controls.Image
                 imageBox.Arrange(new Rect(new System.Windows.Point(capabilities.PageImageableArea.OriginWidth, capabilities.PageImageableArea.OriginHeight), sz));
                 XpsDocumentWriter writer = PrintQueue.CreateXpsDocumentWriter(printQueue);
                 writer.Write(imageBox);
+                imageBox.LayoutTransform = oldTransform;
         
              
                 }
@@ -345,10 +349,8 @@ namespace Torsalin.UI.WPF.Controls.Image
             {
                 DoubleAnimation animNM2 = new DoubleAnimation();
                 animNM2.Duration = TimeSpan.FromMilliseconds(300);
-                // For a square image the bar grows to 90% of the image height; otherwise it
-                // animates to 0.9 units, so it barely shows. If Width or Height is NaN, the test
-                // is false.
-                animNM2.To = (imageBox.Height / imageBox.Width) == 1 ? imageBox.ActualHeight * 0.90 : 0.9;
+                // The bar grows to 90% of the image height.
+                animNM2.To = imageBox.ActualHeight * 0.90;
                 toolBars.BeginAnimation(UserControl.HeightProperty, animNM2);
             }
             catch (Exception ex)
@@ -379,9 +381,9 @@ namespace Torsalin.UI.WPF.Controls.Image
             {
                 DoubleAnimation animNM2 = new DoubleAnimation();
                 animNM2.Duration = TimeSpan.FromMilliseconds(300);
-                // The same value sets both the opacity and the height. For a square image, opacity
-                // goes above 1, which acts as fully opaque.
-                animNM2.To = (imageBox.Height / imageBox.Width) == 1 ? imageBox.ActualHeight * 0.90 : 0.9;
+                // The same value sets both the opacity and the height. Opacity goes above 1,
+                // which acts as fully opaque.
+                animNM2.To = imageBox.ActualHeight * 0.90;
                 delImageButton.BeginAnimation(UserControl.OpacityProperty, animNM2);
                 addImageButton.BeginAnimation(UserControl.OpacityProperty, animNM2);
                 printImageButton.BeginAnimation(UserControl.OpacityProperty, animNM2);
