@@ -167,8 +167,8 @@ namespace Torsalin.UI.WPF.Controls.ItemTemplate
         public void Clear()
         {
             this.part_filterCheckBox.IsChecked = false;
-            this.IsFilterConditionChecked = false;
             this._currentInputString = null;
+            this.IsFilterConditionChecked = false;
             this.filterSourceCollection();
         }
 
@@ -288,6 +288,10 @@ namespace Torsalin.UI.WPF.Controls.ItemTemplate
                     var properties = item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
                     foreach (PropertyInfo info in properties)
                     {
+                        if (info.GetIndexParameters().Length > 0)
+                        {
+                            continue;
+                        }
                         string value = info.GetValue(item, null) as string;
                         if (String.IsNullOrEmpty(value) == false &&
                         value.StartsWith(this._currentInputString, StringComparison.InvariantCultureIgnoreCase))
