@@ -120,6 +120,8 @@ namespace Torsalin.UI.WPF.Controls.Progress
         /// <param name="e">The <see cref="RoutedEventArgs" /> instance containing the event data.</param>
         private void ProgressWrappingControl_Loaded(object sender, RoutedEventArgs e)
         {
+            this.Loaded -= this.ProgressWrappingControl_Loaded;
+
             // The worker gets a DoWork handler but is never started in this class.
             backgroundWorker = new BackgroundWorker();
             backgroundWorker.DoWork += new DoWorkEventHandler(backgroundWorker_DoWork);
@@ -144,6 +146,8 @@ namespace Torsalin.UI.WPF.Controls.Progress
             // Window.GetWindow returns null when the control is not hosted in a window, and the
             // subscriptions below would then throw.
             Window window = Window.GetWindow(this);
+            if (window == null)
+                return;
             // A Popup does not follow its placement target when the window moves, so moving the
             // window updates the popup; it is hidden whenever the window is not in the Normal
             // state.
@@ -204,8 +208,7 @@ namespace Torsalin.UI.WPF.Controls.Progress
                 if (task != null) tasks.Remove(task);
 
                 // Once the list is empty the popup closes, the animation stops and the pause timer
-                // starts; this happens only when the handler runs on the UI thread, not in the
-                // marshalled branch below.
+                // starts; the marshalled branch below does the same.
                 if (tasks.Count.Equals(0))
                 {
                     this.timerUserPopupPause.Start();
@@ -226,6 +229,14 @@ namespace Torsalin.UI.WPF.Controls.Progress
                 var task = tasks.FirstOrDefault(x => x.Name.Equals(e.TaskName));
 
                 if (task != null) tasks.Remove(task);
+
+                if (tasks.Count.Equals(0))
+                {
+                    this.timerUserPopupPause.Start();
+
+                    this.popLink.IsOpen = false;
+                    StopAnimation();
+                }
             });
         }
 
