@@ -54,7 +54,17 @@ namespace Torsalin.UI.WPF.Controls.Progress
         /// </summary>
         public string FriendlyName { get; private set; }
 
-        public int Progress { get; set; }
+        private int progress;
+        public int Progress
+        {
+            get { return progress; }
+            set
+            {
+                progress = value;
+                ChangeProgress?.Invoke(this, EventArgs.Empty);
+                NotifyPropertyChanged("Progress");
+            }
+        }
 
         public bool IsProgressing { get; set; } = true;
 
@@ -78,7 +88,7 @@ namespace Torsalin.UI.WPF.Controls.Progress
 
         public bool IsProgressingVisible { get; set; } = true;
 
-        public bool IsCanceled { get; set; } = true;
+        public bool IsCanceled { get; set; }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
