@@ -6,7 +6,7 @@ using System.Windows.Data;
 namespace Torsalin.UI.WPF.Converters
 {
     /// <summary>
-    /// Every bound value must be a Visibility, otherwise the Cast throws. Hidden counts as not
+    /// Bound values that are not a Visibility (such as an unset value) are ignored. Hidden counts as not
     /// visible, and an empty array gives Collapsed.
     /// </summary>
     public class AnyVisibilityMultiConverter : IMultiValueConverter
@@ -17,7 +17,7 @@ namespace Torsalin.UI.WPF.Converters
                               object parameter,
                               System.Globalization.CultureInfo culture)
         {
-            return values.Cast<Visibility>().Any(x => x == Visibility.Visible) ? Visibility.Visible : Visibility.Collapsed;
+            return values.OfType<Visibility>().Any(x => x == Visibility.Visible) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

@@ -12,12 +12,13 @@ namespace Torsalin.UI.WPF.Converters
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // All values must be boxed decimals; an int or double throws, and an empty array
-            // throws on values[0].
-            decimal total = ((Decimal) values[0]);
+            // A value that is not a boxed decimal, such as an unset value, counts as 0; an empty
+            // array throws on values[0].
+            decimal total = values[0] is Decimal ? ((Decimal) values[0]) : 0;
             for(int i = 1; i < values.Length; i++)
             {
-                total = total - ((Decimal)values[i]);
+                if (values[i] is Decimal)
+                    total = total - ((Decimal)values[i]);
             }
             return total;
         }

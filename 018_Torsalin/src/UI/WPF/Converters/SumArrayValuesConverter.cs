@@ -9,14 +9,16 @@ namespace Torsalin.UI.WPF.Converters
     {
 
         /// <summary>
-        /// Adds all bound values; each must be a boxed decimal and an empty array gives 0.
+        /// Adds the bound values that are boxed decimals, skipping others such as an unset value;
+        /// an empty array gives 0.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             decimal total = 0;
             foreach(object val in values)
             {
-                total += (decimal)val;
+                if (val is decimal)
+                    total += (decimal)val;
             }
             return total;
         }
