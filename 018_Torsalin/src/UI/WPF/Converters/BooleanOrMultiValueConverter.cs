@@ -13,8 +13,8 @@ namespace Torsalin.UI.WPF.Converters
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // Every value must be a boxed bool; an unset or null value makes the cast throw.
-            return values.Any(x => { return (bool)x; });
+            // Only boxed bools count; an unset or null value is treated as false.
+            return values.Any(x => { return x is bool && (bool)x; });
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

@@ -7,13 +7,13 @@ namespace Torsalin.UI.WPF.Converters
     public class IIFConverter : IMultiValueConverter
     {
         /// <summary>
-        /// Acts as an inline if: values[0] must be a bool; values[1] is returned when it is true,
-        /// values[2] otherwise.
+        /// Acts as an inline if: values[1] is returned when values[0] is a boxed true, values[2]
+        /// otherwise, also for an unset or null values[0].
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             // At least three values are required, or indexing throws.
-            return (Boolean)values[0] == true ? values[1] : values[2];
+            return values[0] is Boolean && (Boolean)values[0] == true ? values[1] : values[2];
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
