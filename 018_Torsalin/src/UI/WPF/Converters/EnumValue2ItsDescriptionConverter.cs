@@ -33,6 +33,14 @@ namespace Torsalin.UI.WPF.Converters
                 if (_enumType != value)
                 {
                     _enumType = value;
+                    _enumVals.Clear();
+                    if (value != null)
+                    {
+                        foreach (Enum item in Enum.GetValues(value))
+                        {
+                            _enumVals[item] = item.ToDescription();
+                        }
+                    }
                 }
             }
         }
@@ -57,12 +65,12 @@ namespace Torsalin.UI.WPF.Converters
         }
 
         /// <summary>
-        /// The description table stays null, so Convert throws when this instance is used as a
-        /// converter.
+        /// The description table starts empty and is filled when EnumType is set.
         /// </summary>
         public EnumValue2ItsDescriptionConverter()
         {
             //only for Markup Extension Use!!!
+            _enumVals = new Dictionary<object, string>();
         }
         #endregion
 
