@@ -16,12 +16,12 @@ namespace Torsalin.UI.WPF.Converters
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A value that is not an IEnumerable<object> becomes null here and Select throws;
-            // sequences of value types such as int do not match.
-            var source = value as IEnumerable<object>;
+            // A value that is not an IEnumerable becomes null here and yields a null result;
+            // sequences of value types such as int are boxed item by item.
+            var source = (value as System.Collections.IEnumerable)?.Cast<object>();
             // Path is read when the sequence is enumerated, so a later change to Path affects
             // results not yet enumerated.
-            return source.Select(x => { return PropertyPathHelper.GetPropertyValue(x, Path); });
+            return source?.Select(x => { return PropertyPathHelper.GetPropertyValue(x, Path); });
         }
 
         public object ConvertBack(object value, Type targetTypes, object parameter, CultureInfo culture)

@@ -34,8 +34,8 @@ namespace Torsalin.UI.WPF.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             decimal total = 0;
-            // A null value or a sequence of other element types makes the cast throw.
-            foreach (decimal val in (IEnumerable<decimal>)value)
+            // A value that is not a sequence of decimals, such as null, gives 0.
+            foreach (decimal val in value as IEnumerable<decimal> ?? new decimal[0])
             {
                 total += val;
             }
