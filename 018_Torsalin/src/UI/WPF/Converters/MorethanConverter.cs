@@ -9,10 +9,10 @@ namespace Torsalin.UI.WPF.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Only a bool target gets a comparison; both value and parameter are converted to
-            // decimal, e.g. 5 against "3" gives true.
+            // decimal, the parameter with the invariant culture, e.g. 5 against "3" gives true.
             if (targetType == typeof(Boolean))
             {
-                return System.Convert.ToDecimal(value) > System.Convert.ToDecimal(parameter);
+                return System.Convert.ToDecimal(value) > System.Convert.ToDecimal(parameter, CultureInfo.InvariantCulture);
             }
             // Other target types receive the value unchanged.
             return value;

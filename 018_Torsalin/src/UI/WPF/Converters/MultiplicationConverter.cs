@@ -24,9 +24,9 @@ namespace Torsalin.UI.WPF.Converters
             double multiplier = DefaultMultiplier;
             if (parameter != null)
             {
-                // The parameter is parsed with the current thread culture, so the decimal
-                // separator depends on it.
-                multiplier = Double.Parse(parameter.ToString());
+                // The parameter is parsed with the invariant culture, so the decimal
+                // separator is always a dot.
+                multiplier = System.Convert.ToDouble(parameter, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             return System.Convert.ToDouble(value) * multiplier;
@@ -40,7 +40,7 @@ namespace Torsalin.UI.WPF.Converters
             double multiplier = DefaultMultiplier;
             if (parameter != null)
             {
-                multiplier = Double.Parse(parameter.ToString());
+                multiplier = System.Convert.ToDouble(parameter, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             // Inverse of Convert. A multiplier of 0 gives Infinity or NaN, not an exception.
