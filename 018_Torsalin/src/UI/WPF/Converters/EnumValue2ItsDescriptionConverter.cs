@@ -48,8 +48,8 @@ namespace Torsalin.UI.WPF.Converters
 
         #region Constructors
         /// <summary>
-        /// Caches every enum value's description once; duplicate underlying values make Add throw
-        /// because the boxed keys are equal.
+        /// Caches every enum value's description once; aliases that share a number share one
+        /// entry, because the boxed keys are equal.
         /// </summary>
         public EnumValue2ItsDescriptionConverter(Type enumType)
         {
@@ -58,7 +58,7 @@ namespace Torsalin.UI.WPF.Converters
 
             foreach (Enum item in valenum)
             {
-                _enumVals.Add(item, item.ToDescription());
+                _enumVals[item] = item.ToDescription();
             }
 
             _enumType = enumType;

@@ -85,10 +85,12 @@ namespace Torsalin.UI.WPF.Extensions
             }
 
             var d = new Dictionary<object, string>();
-            // Enum.GetValues also returns aliases that share a number, and adding an equal key
-            // twice makes Add throw.
+            // Enum.GetValues also returns aliases that share a number, so a value already
+            // present is skipped.
             foreach (object em in Enum.GetValues(this.enumType))
             {
+                if (d.ContainsKey(em))
+                    continue;
                 // Both branches add the same entry, so DescriptionOnly has no effect on the
                 // result.
                 if (!descriptionOnly)
