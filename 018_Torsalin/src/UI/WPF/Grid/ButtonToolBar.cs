@@ -140,13 +140,11 @@ namespace Torsalin.UI.WPF.Grid
 
 
         /// <summary>
-        /// Base initialization runs only when the control is already loaded; otherwise Initialized
-        /// is never raised for this button.
+        /// Base initialization always runs, so Initialized is raised; the content is built on
+        /// Loaded.
         /// </summary>
         protected override void OnInitialized(EventArgs e)
         {
-            if (!IsLoaded)
-                return;
             base.OnInitialized(e);
         }
         /// <summary>
