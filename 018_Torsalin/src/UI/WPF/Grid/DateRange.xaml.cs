@@ -277,6 +277,12 @@ namespace Torsalin.UI.WPF.Grid
             // FromDateValueChange or ToDateValueChange.
             fromDatePicker.ValueChanged += new RoutedPropertyChangedEventHandler<Object>(fromDatePicker_ValueChanged);
             toDatePicker.ValueChanged += new RoutedPropertyChangedEventHandler<Object>(toDatePicker_ValueChanged);
+            if (fromDatePath != null) FromDatePath = fromDatePath;
+            if (toDatePath != null) ToDatePath = toDatePath;
+            if (fromLabelText != null) FromLabel = fromLabelText;
+            if (toLabelText != null) ToLabel = toLabelText;
+            if (fromDateValue != null) FromDateValue = fromDateValue;
+            if (toDateValue != null) ToDateValue = toDateValue;
             // Runs after the handlers are attached, so the default values assigned here raise the
             // change events.
             setInitialRangeDate();
@@ -341,6 +347,7 @@ namespace Torsalin.UI.WPF.Grid
 
         private void fromDatePicker_ValueChanged(object sender, RoutedPropertyChangedEventArgs<Object> e)
         {
+            fromDateValue = e.NewValue as DateTime?;
             // e.OldValue and e.NewValue are objects, so != compares references; two equal boxed
             // dates still count as a change.
             if (FromDateValueChange != null && e.OldValue != e.NewValue)
@@ -358,6 +365,7 @@ namespace Torsalin.UI.WPF.Grid
 
         private void toDatePicker_ValueChanged(object sender, RoutedPropertyChangedEventArgs<Object> e)
         {
+            toDateValue = e.NewValue as DateTime?;
             if (ToDateValueChange != null && e.OldValue != e.NewValue)
             {
                 // Same filtering as on the From side: this handler is left out of the invocation
