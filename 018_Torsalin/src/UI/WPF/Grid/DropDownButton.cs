@@ -21,7 +21,7 @@ namespace Torsalin.UI.WPF.Grid
         private string text;
 
         public static readonly DependencyProperty ImageSourceProperty =
-            DependencyProperty.Register("ImageSource", typeof(ImageSource), typeof(DropDownButton), new PropertyMetadata(null));
+            DependencyProperty.Register("ImageSource", typeof(ImageSource), typeof(DropDownButton), new PropertyMetadata(null, (d, e) => ((DropDownButton)d).image.Source = (ImageSource)e.NewValue));
 
         public string Text
         {
@@ -34,7 +34,7 @@ namespace Torsalin.UI.WPF.Grid
         public ImageSource ImageSource
         {
             get { return (ImageSource)image.Source; }
-            set { image.Source = value; }
+            set { SetValue(ImageSourceProperty, value); image.Source = value; }
         }
 
         public DropDownButton ParentDropDownButton { get; private set; }
@@ -111,6 +111,11 @@ namespace Torsalin.UI.WPF.Grid
                 // A second click on an open list closes it.
                 popup.IsOpen = false;
             }
+
+            // Raised for the button's own click; an item's click that bubbles up from the list
+            // reaches the owner's Clicked through the item instead.
+            if (e.Source == sender)
+                Clicked(sender, e);
         }
 
         private DropDownButton Add(string text)
