@@ -30,7 +30,7 @@ namespace Torsalin.UI.WPF.Helpers
 
                     // The XPath becomes the leading dotted segments, so XPath "A.B" with Path "C"
                     // walks A, B, then C.
-                    path = !string.IsNullOrEmpty(path) ? $"{b.XPath}/{path}" : b.XPath;
+                    path = !string.IsNullOrEmpty(path) ? $"{b.XPath}.{path}" : b.XPath;
                 }
 
                 return EvalBinding(ob, path);
