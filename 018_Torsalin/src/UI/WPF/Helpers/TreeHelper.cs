@@ -284,9 +284,10 @@ namespace Torsalin.UI.WPF.Helpers
             {
                 DependencyObject child = VisualTreeHelper.GetChild(reference, i);
 
-                // childName is passed down the recursion but never compared; the first child whose
-                // exact type equals childType is returned.
-                if (child.GetType() == childType)
+                // The first child whose exact type equals childType and whose name equals childName
+                // (when one is given) is returned.
+                if (child.GetType() == childType
+                    && (string.IsNullOrEmpty(childName) || (child is FrameworkElement fe && fe.Name == childName)))
                 {
                     return child;
                 }
