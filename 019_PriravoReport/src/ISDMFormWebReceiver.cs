@@ -25,7 +25,7 @@ namespace Priravo.Report
         /// list {"a","b"} yields key=a%2Cb.
         /// </summary>
         private string NeedQueryGET { get { return String.Format("{0}&params={1}", _urlLogin, String.Join("&", _params.Select(p => p.Key + "=" + Uri.EscapeDataString(String.Join(",", p.Value))))); } }
-        private string NeedQueryPOST { get { return  String.Format("login={0}&password={1}&transfer=auto&{2}", _login, _password, String.Join("&", _params.Select(p => p.Key + "=" + Uri.EscapeDataString(String.Join(",", p.Value))))); } }
+        private string NeedQueryPOST { get { return  String.Format("login={0}&password={1}&transfer=auto&{2}", Uri.EscapeDataString(_login ?? String.Empty), Uri.EscapeDataString(_password ?? String.Empty), String.Join("&", _params.Select(p => p.Key + "=" + Uri.EscapeDataString(String.Join(",", p.Value))))); } }
         public string Login { get { return _login; } }
         public string Password { get { return _password; } }
         public WebProxy Proxy { get { return _proxy; } }
@@ -36,7 +36,7 @@ namespace Priravo.Report
             _urlEnd = "&layout=ticket";
             _login = login;
             _password = password;
-            _urlLogin = "&login=" + login;
+            _urlLogin = "&login=" + Uri.EscapeDataString(login ?? String.Empty);
             _proxy = proxy;
             _abortDownload = false;
             _timeToWaitResponce = 300000;//5 мин ожидания
