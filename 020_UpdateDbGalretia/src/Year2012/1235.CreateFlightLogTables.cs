@@ -27,14 +27,14 @@ namespace UpdateDb.Galretia.Year2012
             if (Database.ColumnExists(marka, "FuelConsumption"))
                 return;
 
-            // The columns are added as NOT NULL with no default given, so the Marka table must
-            // accept that addition for the rows it already holds.
-            Database.AddColumn(marka, new Column("Class", new ColumnType(DbType.Byte), ColumnProperty.NotNull));
-            Database.AddColumn(marka, new Column("Speed", new ColumnType(DbType.VarNumeric, 4, 0), ColumnProperty.NotNull));
-            Database.AddColumn(marka, new Column("FuelConsumption", new ColumnType(DbType.VarNumeric, 5, 0), ColumnProperty.NotNull));
-            Database.AddColumn(marka, new Column("FuelCapacity", new ColumnType(DbType.VarNumeric, 6, 0), ColumnProperty.NotNull));
-            Database.AddColumn(marka, new Column("AirstripLenght", new ColumnType(DbType.VarNumeric, 4, 0), ColumnProperty.NotNull));
-            Database.AddColumn(marka, new Column("AeroTimeShift", new ColumnType(DbType.Byte), ColumnProperty.NotNull));
+            // The columns are added as nullable, so the rows the Marka table already holds need
+            // no value on addition.
+            Database.AddColumn(marka, new Column("Class", new ColumnType(DbType.Byte), ColumnProperty.Null));
+            Database.AddColumn(marka, new Column("Speed", new ColumnType(DbType.VarNumeric, 4, 0), ColumnProperty.Null));
+            Database.AddColumn(marka, new Column("FuelConsumption", new ColumnType(DbType.VarNumeric, 5, 0), ColumnProperty.Null));
+            Database.AddColumn(marka, new Column("FuelCapacity", new ColumnType(DbType.VarNumeric, 6, 0), ColumnProperty.Null));
+            Database.AddColumn(marka, new Column("AirstripLenght", new ColumnType(DbType.VarNumeric, 4, 0), ColumnProperty.Null));
+            Database.AddColumn(marka, new Column("AeroTimeShift", new ColumnType(DbType.Byte), ColumnProperty.Null));
 
             // Ан-2
             Database.Update(marka, new string[] { "Class", "Speed", 
