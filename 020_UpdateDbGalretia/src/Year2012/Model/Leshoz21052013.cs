@@ -29,11 +29,15 @@ namespace UpdateDb.Galretia.Year2012.Model
             zon_kod = l.zon_kod;
             DateModify = l.DateModify;
             if (!string.IsNullOrEmpty(l.cod_avia))
-                AloId = Convert.ToString(db.ExecuteScalar(string.Format("select AloId from ALO where alo_bzo='{0}' and Year={1}", l.cod_avia.Replace("'", "''"), year)));
+                AloId = ToNullableString(db.ExecuteScalar(string.Format("select AloId from ALO where alo_bzo='{0}' and Year={1}", l.cod_avia.Replace("'", "''"), year)));
             else AloId = null;
             // TerId is always null here, because the constructor has not set it yet.
             if (TerId == null)
-                TerId = Convert.ToString(db.ExecuteScalar(string.Format("select TerId from Ter where ter='{0}' and Year={1}", (l.ter ?? string.Empty).Replace("'", "''"), year)));
+                TerId = ToNullableString(db.ExecuteScalar(string.Format("select TerId from Ter where ter='{0}' and Year={1}", (l.ter ?? string.Empty).Replace("'", "''"), year)));
+        }
+        private static string ToNullableString(object value)
+        {
+            return value == null || value is DBNull ? null : Convert.ToString(value);
         }
         [System.Runtime.Serialization.DataMember]
         public string cod_leshoz { get; set; }
