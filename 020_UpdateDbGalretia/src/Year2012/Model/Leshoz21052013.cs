@@ -35,7 +35,7 @@ namespace UpdateDb.Galretia.Year2012.Model
             if (TerId == null)
                 TerId = ToNullableString(db.ExecuteScalar(string.Format("select TerId from Ter where ter='{0}' and Year={1}", (l.ter ?? string.Empty).Replace("'", "''"), year)));
         }
-        private static string ToNullableString(object value)
+        internal static string ToNullableString(object value)
         {
             return value == null || value is DBNull ? null : Convert.ToString(value);
         }

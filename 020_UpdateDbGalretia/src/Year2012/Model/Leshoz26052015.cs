@@ -22,18 +22,17 @@ namespace UpdateDb.Galretia.Year2012.Model
             name_lesh = l.name_lesh;
             Prinad = l.Prinad;
             if (RnkId == null)
-                RnkId = Convert.ToString(db.ExecuteScalar(string.Format("select RnkId from RNK where rn_kod='{0}'", (l.Rn ?? string.Empty).Replace("'", "''"))));
-            RnkId = l.Rn;
+                RnkId = Leshoz21052013.ToNullableString(db.ExecuteScalar(string.Format("select RnkId from RNK where rn_kod='{0}'", (l.Rn ?? string.Empty).Replace("'", "''"))));
             // ALO and Ter lookups use this year. The RNK lookup above is not filtered by year.
             Year = year;
             zon_kod = l.zon_kod;
             DateModify = l.DateModify;
             if (!string.IsNullOrEmpty(l.cod_avia))
-                AloId = Convert.ToString(db.ExecuteScalar(string.Format("select AloId from ALO where alo_bzo='{0}' and Year={1}", l.cod_avia.Replace("'", "''"), year)));
+                AloId = Leshoz21052013.ToNullableString(db.ExecuteScalar(string.Format("select AloId from ALO where alo_bzo='{0}' and Year={1}", l.cod_avia.Replace("'", "''"), year)));
             else AloId = null;
             // TerId is always null here, so the lookup always runs.
             if (TerId == null)
-                TerId = Convert.ToString(db.ExecuteScalar(string.Format("select TerId from Ter where ter='{0}' and Year={1}", (l.ter ?? string.Empty).Replace("'", "''"), year)));
+                TerId = Leshoz21052013.ToNullableString(db.ExecuteScalar(string.Format("select TerId from Ter where ter='{0}' and Year={1}", (l.ter ?? string.Empty).Replace("'", "''"), year)));
         }
         [System.Runtime.Serialization.DataMember]
         public string cod_leshoz { get; set; }
