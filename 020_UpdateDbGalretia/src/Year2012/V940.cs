@@ -95,9 +95,7 @@ namespace UpdateDb.Galretia.Year2012
         {
             if (Database.TableExists(avia21))
             {
-                Database.RemoveConstraint(avia21, "FK_avia_21_day_pri_kpri_Prinad");
-                Database.RemoveConstraint(avia21, "FK_avia_21_day_ter_Ter");
-                Database.RemoveTable(avia21);
+                Database.RemoveColumn(avia21, "nNeobsl");
             }
         }
     }
