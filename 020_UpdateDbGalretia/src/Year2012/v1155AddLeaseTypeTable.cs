@@ -33,8 +33,8 @@ namespace UpdateDb.Galretia.Year2012
             {
                 var listAloName = new List<object>();
                 // Only rows whose Name and TerId pair occurs more than once come back, ordered by
-                // name so that each group's rows are adjacent.
-                using (var reader = Database.ExecuteReader(string.Format(@"select LeaseholderId, L.Name
+                // name and territory so that each group's rows are adjacent.
+                using (var reader = Database.ExecuteReader(string.Format(@"select LeaseholderId, L.Name, L.TerId
                                                                             from Yasen.Leaseholder L
                                                                             inner join 
                                                                             (
@@ -43,21 +43,23 @@ namespace UpdateDb.Galretia.Year2012
                                                                             group by Name, TerId
                                                                             having COUNT(*)>1
                                                                             ) as a on L.Name=a.Name and L.TerId = a.TerId
-                                                                            order by L.Name")))
+                                                                            order by L.Name, L.TerId")))
                 {
                     while (reader.Read())
-                        listAloName.Add(new { id = ((string)reader["LeaseholderId"].ToString().Trim()), name = reader["Name"].ToString().ToUpper() });
+                        listAloName.Add(new { id = ((string)reader["LeaseholderId"].ToString().Trim()), name = reader["Name"].ToString().ToUpper(), ter = reader["TerId"].ToString() });
                 }
                 string firstId = string.Empty;
                 string firstName = string.Empty;
-                // The first row of each name group is kept. Every later row with the same name has
+                string firstTer = string.Empty;
+                // The first row of each name and territory group is kept. Every later row with the same name and territory has
                 // its fires moved to the kept id and is then deleted. The update must come before
                 // the delete so that no fire points at a removed leaseholder.
                 listAloName.ForEach((dynamic x) =>
                 {
                     string id = (string)x.id;
                     string name = (string)x.name;
-                    if (firstName == name)
+                    string ter = (string)x.ter;
+                    if (firstName == name && firstTer == ter)
                     {
                         // Quotes in the id are doubled because it is placed inside a SQL string
                         // literal.
@@ -68,6 +70,7 @@ namespace UpdateDb.Galretia.Year2012
                     {
                         firstId = id;
                         firstName = name;
+                        firstTer = ter;
                     }
                 });
                 // Dropped by Revert. The merged and deleted rows are not restored.
@@ -76,7 +79,7 @@ namespace UpdateDb.Galretia.Year2012
             else
             {
                 var listAloName = new List<object>();
-                using (var reader = Database.ExecuteReader(string.Format(@"select LeaseholderId, L.Name, L.Year
+                using (var reader = Database.ExecuteReader(string.Format(@"select LeaseholderId, L.Name, L.Year, L.TerId
                                                                             from Yasen.Leaseholder L
                                                                             inner join 
                                                                             (
@@ -85,16 +88,17 @@ namespace UpdateDb.Galretia.Year2012
                                                                             group by Name, TerId
                                                                             having COUNT(*)>1
                                                                             ) as a on L.Name=a.Name and L.TerId = a.TerId
-                                                                            order by L.Name, L.Year")))
+                                                                            order by L.Name, L.TerId, L.Year")))
                 {
                     while (reader.Read())
-                        listAloName.Add(new { id = ((string)reader["LeaseholderId"].ToString().Trim()), name = reader["Name"].ToString().ToUpper(), year = reader["Year"] });
+                        listAloName.Add(new { id = ((string)reader["LeaseholderId"].ToString().Trim()), name = reader["Name"].ToString().ToUpper(), year = reader["Year"], ter = reader["TerId"].ToString() });
                 }
                 string firstId = string.Empty;
                 string firstName = string.Empty;
-                // This is only a starting value. A group begins wherever the name or the year
+                // This is only a starting value. A group begins wherever the name, the territory or the year
                 // differs from the previous row.
                 short firstYear = 2012;
+                string firstTer = string.Empty;
                 listAloName.ForEach((dynamic x) =>
                 {
                     string id = (string)x.id;
@@ -102,8 +106,9 @@ namespace UpdateDb.Galretia.Year2012
                     // The cast assumes Year is stored as a smallint and is never null, or the
                     // unboxing fails.
                     short year = (short)x.year;
+                    string ter = (string)x.ter;
                     // Rows with the same name but a different year stay as separate leaseholders.
-                    if (firstName == name && firstYear==year)
+                    if (firstName == name && firstYear==year && firstTer == ter)
                     {
                         Database.Update(Fires, new[] { "LeaseholderId" }, new[] { firstId }, "LeaseholderId = '" + id.Replace("'", "''") + "'");
                         Database.Delete(Leaseholder, "LeaseholderId = '" + id.Replace("'", "''") + "'");
@@ -113,6 +118,7 @@ namespace UpdateDb.Galretia.Year2012
                         firstId = id;
                         firstName = name;
                         firstYear = year;
+                        firstTer = ter;
                     }
                 });
             }
