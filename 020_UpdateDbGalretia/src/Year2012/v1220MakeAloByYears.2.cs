@@ -139,7 +139,7 @@ from {0} X left join ALO A on X.{1} = A.alo_bzo and A.Year=Year(getdate())",tabl
                 var result = guids[key];
                 // The new yearly row copies the current-year row when one exists, otherwise it
                 // gets a placeholder row named by its code. If a row for that year already exists,
-                // the current-year row takes the new identifier instead.
+                // that row takes the new identifier instead.
                 Database.ExecuteNonQuery(String.Format(@"
 if not exists(select * from ALO where alo_bzo='{0}' and Year='{1}')
 begin
@@ -151,7 +151,7 @@ begin
 		insert into ALO(alo_bzo,[alo_name],[alo_sokr], act, Year, AloId) values ('{0}','{0}','{0}', 0, '{1}', '{2}')
 end
 else
-	update ALO set AloId='{2}' where alo_bzo='{0}' and Year=Year(GetDate())",
+	update ALO set AloId='{2}' where alo_bzo='{0}' and Year='{1}'",
                     alo_bzo,
                     year,
                     result.ToString()));

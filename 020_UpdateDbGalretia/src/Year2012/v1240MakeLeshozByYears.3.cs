@@ -47,7 +47,7 @@ namespace UpdateDb.Galretia.Year2012
                 string aloGuid = string.IsNullOrEmpty(oldAloBzo) ? "NULL" : "'" + (v1220MakeAloByYears.getAloGuid(oldAloBzo, year, Database)) + "'";
                 // No row for this year: copy the current year's row under the new Guid, or build a
                 // stub from the code (left 6 and right 2 characters). Otherwise repoint
-                // Leaseholder links and then the current-year row to the new Guid; links move
+                // Leaseholder links and then that year's row to the new Guid; links move
                 // first because they match on the old LeshozId.
                 Database.ExecuteNonQuery(string.Format(@"
 if not exists(select * from Leshoz where (cod_leshoz + '_' + cod_lesvo) = '{0}' and Year='{1}')
@@ -62,10 +62,10 @@ begin
 end
 else
 begin
-	update Yasen.Leaseholder set LeshozId = '{2}' where LeshozId = (select LeshozId from Leshoz where (cod_leshoz + '_' + cod_lesvo)='{0}' and Year=Year(GetDate()))
-	update Yasen.Leaseholder set LesvoId = '{2}' where LesvoId = (select LeshozId from Leshoz where (cod_leshoz + '_' + cod_lesvo)='{0}' and Year=Year(GetDate()))
+	update Yasen.Leaseholder set LeshozId = '{2}' where LeshozId = (select LeshozId from Leshoz where (cod_leshoz + '_' + cod_lesvo)='{0}' and Year='{1}')
+	update Yasen.Leaseholder set LesvoId = '{2}' where LesvoId = (select LeshozId from Leshoz where (cod_leshoz + '_' + cod_lesvo)='{0}' and Year='{1}')
 	
-	update Leshoz set LeshozId='{2}' where (cod_leshoz + '_' + cod_lesvo)='{0}' and Year=Year(GetDate())
+	update Leshoz set LeshozId='{2}' where (cod_leshoz + '_' + cod_lesvo)='{0}' and Year='{1}'
 end", safeCode, year, guid, (aloGuid)));
                 leshozCodeToGuid[key] = guid;
 
