@@ -88,7 +88,6 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         private DateTime dateFromSchedulerForm28;
         private DateTime dateToSchedulerForm28;
         private string schedulerServiceName;
-        private bool userMeteoForecast;
         #endregion
 
         #region IDISPOSABLE
@@ -537,8 +536,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             if (ISDMHelper.IsTaskStarted(userTasks, DownloaderTypeEnum.MeteoDownload))
                 StopImportMeteoUser(subjectsCodes);
 
-            userMeteoForecast = meteoForecast;
-            StartImportMeteo("Загрузка данных о метеоданных пользователем", subjectsCodes, beginDate, endDate, isUpdateMeteostationsData, isMeteoData);
+            StartImportMeteo("Загрузка данных о метеоданных пользователем", subjectsCodes, beginDate, endDate, meteoForecast, isUpdateMeteostationsData, isMeteoData);
         }
 
 
@@ -589,10 +587,10 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             userFormLo1R1DownloaderTask = downloader;
         }
 
-        private void StartImportMeteo(string taskName, string subjectsCodes, DateTime beginDate, DateTime endDate, bool isUpdateMeteostationsData = false, bool isMeteoData = false)
+        private void StartImportMeteo(string taskName, string subjectsCodes, DateTime beginDate, DateTime endDate, bool meteoForecast, bool isUpdateMeteostationsData = false, bool isMeteoData = false)
         {
             //подготовка заданий
-            var downloader = new MeteoDownloaderTask(taskName, DownloadMeteoPath, beginDate, endDate, ISDMProvider.Monitor, userMeteoForecast, isMeteoData);
+            var downloader = new MeteoDownloaderTask(taskName, DownloadMeteoPath, beginDate, endDate, ISDMProvider.Monitor, meteoForecast, isMeteoData);
             downloader.OnChangeMeteoProgress += ManagerImportDataISDM_OnChangeMeteoProgress;
 
             //создание запроса
