@@ -2329,29 +2329,26 @@ namespace Data.Gis.Model
                 var R = 6371000.0;
 
                 // Переводим географические координаты в сферические
-                point1 = new GPSPoint(point1.Latitude, point1.Longitude);
-                point2 = new GPSPoint(point2.Latitude, point2.Longitude);
-                point3 = new GPSPoint(point3.Latitude, point3.Longitude);
-                point1.Latitude = ((Math.PI / 2) - (((point1.Latitude) * Math.PI) / 180));
-                // Converts local copies to colatitude and longitude + π.
-                point1.Longitude = Math.PI + (((point1.Longitude) * Math.PI) / 180);
-                point2.Latitude = ((Math.PI / 2) - (((point2.Latitude) * Math.PI) / 180));
-                point2.Longitude = Math.PI + (((point2.Longitude) * Math.PI) / 180);
-                point3.Latitude = ((Math.PI / 2) - (((point3.Latitude) * Math.PI) / 180));
-                point3.Longitude = Math.PI + (((point3.Longitude) * Math.PI) / 180);
+                var lat1 = ((Math.PI / 2) - (((point1.Latitude) * Math.PI) / 180));
+                // Colatitude and longitude + π, kept in locals: the caller's points stay unchanged.
+                var lon1 = Math.PI + (((point1.Longitude) * Math.PI) / 180);
+                var lat2 = ((Math.PI / 2) - (((point2.Latitude) * Math.PI) / 180));
+                var lon2 = Math.PI + (((point2.Longitude) * Math.PI) / 180);
+                var lat3 = ((Math.PI / 2) - (((point3.Latitude) * Math.PI) / 180));
+                var lon3 = Math.PI + (((point3.Longitude) * Math.PI) / 180);
 
                 // x,y,z - трехмерные координаты точек
-                var x1 = Math.Sin(point1.Latitude) * Math.Cos(point1.Longitude);
-                var y1 = Math.Sin(point1.Latitude) * Math.Sin(point1.Longitude);
-                var z1 = Math.Cos(point1.Latitude);
+                var x1 = Math.Sin(lat1) * Math.Cos(lon1);
+                var y1 = Math.Sin(lat1) * Math.Sin(lon1);
+                var z1 = Math.Cos(lat1);
 
-                var x2 = Math.Sin(point2.Latitude) * Math.Cos(point2.Longitude);
-                var y2 = Math.Sin(point2.Latitude) * Math.Sin(point2.Longitude);
-                var z2 = Math.Cos(point2.Latitude);
+                var x2 = Math.Sin(lat2) * Math.Cos(lon2);
+                var y2 = Math.Sin(lat2) * Math.Sin(lon2);
+                var z2 = Math.Cos(lat2);
 
-                var x3 = Math.Sin(point3.Latitude) * Math.Cos(point3.Longitude);
-                var y3 = Math.Sin(point3.Latitude) * Math.Sin(point3.Longitude);
-                var z3 = Math.Cos(point3.Latitude);
+                var x3 = Math.Sin(lat3) * Math.Cos(lon3);
+                var y3 = Math.Sin(lat3) * Math.Sin(lon3);
+                var z3 = Math.Cos(lat3);
 
 
                 // sinA, sinB, sinC - стороны треугольника

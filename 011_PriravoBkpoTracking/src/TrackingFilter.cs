@@ -63,8 +63,9 @@ namespace Priravo.Bkpo.Tracking
             List<gpsPoint> result = new List<gpsPoint>();
             
             // Points are processed in time order, and the final-point check below uses the same
-            // order, so the appended point is the latest one.
-            foreach (gpsPoint pnt in points.OrderBy(x=>x.dDate))
+            // sorted list, so the appended point is the latest one.
+            List<gpsPoint> sortedPoints = points.OrderBy(x=>x.dDate).ToList();
+            foreach (gpsPoint pnt in sortedPoints)
             {
                 gpsPoint filteredPoint = FilterPoint(pnt);
                 if (filteredPoint != null)
@@ -74,10 +75,10 @@ namespace Priravo.Bkpo.Tracking
             }
 
             // добавляем последнюю точку
-            if (points.Any() && !result.Contains(points.OrderBy(x=>x.dDate).Last()))
+            if (sortedPoints.Any() && !result.Contains(sortedPoints.Last()))
             {
                 // Contains compares references here unless gpsPoint overrides Equals.
-                result.Add(points.OrderBy(x=>x.dDate).Last());
+                result.Add(sortedPoints.Last());
             }
 
             return result;

@@ -198,12 +198,15 @@ namespace Priravo.Bkpo.Tracking
 
                         if (packets != null)
                         {
+                            // The last non-empty packet of this chunk; null only when there is none, and then
+                            // the loop below sends nothing.
+                            byte[] lastPacket = packets.LastOrDefault(p => p != null && p.Length > 0);
                             foreach (byte[] packet in packets)
                             {
                                 if (packet != null && packet.Length > 0)
                                 {
                                     // Если пакет - последний, то флаг отправки над последним абонентам значит, что все пакеты пришли.
-                                    bool valueIsLastPackage = tempPointsToSend.Count == i && ReferenceEquals(packet, packets.Last(p => p != null && p.Length > 0));
+                                    bool valueIsLastPackage = tempPointsToSend.Count == i && ReferenceEquals(packet, lastPacket);
                                     foreach (var destAbonent in destAbonents)
                                     {
                                         RC.Get<IDataExchangeManager>().BeginSend(localAbonentNumber, destAbonent, packet, this.SendCallback, groupId, allowFuture: valueIsLastPackage);

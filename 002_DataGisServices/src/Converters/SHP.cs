@@ -54,7 +54,7 @@ namespace Data.Gis.Services.Converters
                         // end with it, so the ring is closed.
                         if ((lnts[0].X != lnts[lnts.Count - 1].X) || (lnts[0].Y != lnts[lnts.Count - 1].Y))
                             lnts.Add(new Coordinate(lnts[0].X, lnts[0].Y));
-                        ILinearRing ring = shp.FeatureGeometryFactory.CreateLinearRing(lnts.ToList());
+                        ILinearRing ring = shp.FeatureGeometryFactory.CreateLinearRing(lnts);
 
                         IPolygon poly = shp.FeatureGeometryFactory.CreatePolygon(ring, null);
 

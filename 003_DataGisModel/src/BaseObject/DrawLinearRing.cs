@@ -128,15 +128,13 @@ namespace Data.Gis.Model.BaseObject
         {
             
             bool c = false;
-            for (int i = 0; i < Points.Count; i++)
+            for (int i = 0; i + 1 < Points.Count; i++)
             {
-                for (int j = i + 1; j < Points.Count && j == i + 1; j++)
-                {
-                    if ((Points[i].Y <= p.Y && p.Y < Points[j].Y) ||
-                        (Points[j].Y <= p.Y && p.Y < Points[i].Y))
-                        if (p.X < (Points[j].X - Points[i].X) * (p.Y - Points[i].Y) / (Points[j].Y - Points[i].Y) + Points[i].X)
-                            c = !c;
-                }
+                int j = i + 1;
+                if ((Points[i].Y <= p.Y && p.Y < Points[j].Y) ||
+                    (Points[j].Y <= p.Y && p.Y < Points[i].Y))
+                    if (p.X < (Points[j].X - Points[i].X) * (p.Y - Points[i].Y) / (Points[j].Y - Points[i].Y) + Points[i].X)
+                        c = !c;
             }
             return c;
         }

@@ -435,21 +435,13 @@ namespace Priravo.Controls.DictionaryControls
 
 				// Existing rows of the contract are loaded in every mode; for a new contract the
 				// list comes back empty.
-				if (editMode == CardEditMode.Preview)
+				VSCostByTypeList = new System.Collections.ObjectModel.ObservableCollection<VSCostByType>(
+					cc.GetList<VSCostByType>(q => q.Where(x => x.DogovorId == dogovorId)).ToList());
+				if (editMode == CardEditMode.Preview && VSCostByTypeList.Count() > 0)
 				{
-					VSCostByTypeList = new System.Collections.ObjectModel.ObservableCollection<VSCostByType>(
-						cc.GetList<VSCostByType>(q => q.Where(x => x.DogovorId == dogovorId)).ToList());
-					if (VSCostByTypeList.Count() > 0)
-					{
-						// The field is set directly, without notification. Initialize assigns
-						// DataContext afterwards, so the binding reads this value then.
-						vsCostSelectedIndex = 0;
-					}
-				}
-				else
-				{
-					VSCostByTypeList = new System.Collections.ObjectModel.ObservableCollection<VSCostByType>(
-						cc.GetList<VSCostByType>(q => q.Where(x => x.DogovorId == dogovorId)).ToList());
+					// The field is set directly, without notification. Initialize assigns
+					// DataContext afterwards, so the binding reads this value then.
+					vsCostSelectedIndex = 0;
 				}
 
 				// Types are sorted by display name. Kinds of work are sorted by Id_vrem through

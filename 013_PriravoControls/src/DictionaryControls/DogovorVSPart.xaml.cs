@@ -233,24 +233,15 @@ namespace Priravo.Controls.DictionaryControls
 
                 // Existing aircraft of the contract are loaded in every mode; for a new contract
                 // the list comes back empty.
-                if (editMode == CardEditMode.Preview)
-                {
-                    VSList =
-                        new ObservableCollection
-                            <VS>(context.GetList<VS>(q => q.Where(x => x.id_Dogovor == dogovorId)).ToList());
+                VSList =
+                    new ObservableCollection
+                        <VS>(context.GetList<VS>(q => q.Where(x => x.id_Dogovor == dogovorId)).ToList());
 
-                    if (VSList.Count > 0)
-                    {
-                        // Sets the field directly without a change notification. DataContext is
-                        // assigned only after loading, so the binding reads the value then.
-                        vsSelectedIndex = 0;
-                    }
-                }
-                else
+                if (editMode == CardEditMode.Preview && VSList.Count > 0)
                 {
-                    VSList =
-                        new ObservableCollection
-                            <VS>(context.GetList<VS>(q => q.Where(x => x.id_Dogovor == dogovorId)).ToList());
+                    // Sets the field directly without a change notification. DataContext is
+                    // assigned only after loading, so the binding reads the value then.
+                    vsSelectedIndex = 0;
                 }
 
                 //Получаем все марки В/С

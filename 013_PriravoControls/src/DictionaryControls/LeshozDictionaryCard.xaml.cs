@@ -739,7 +739,6 @@ namespace Priravo.Controls.DictionaryControls {
                         {
                             lesh.ChangeTracker.ChangeTrackingEnabled = true;
                             lesh.ChangeTracker.State = ObjectState.Unchanged;
-                            lesh.ChangeTracker.ChangeTrackingEnabled = true;
                         }
 
                         // The base codes are reloaded from the database after the second save, so

@@ -832,11 +832,11 @@ namespace Priravo.Controls.GisControls
 
                 if (dispatcher != null)
                 {                    
-                    if (gpsFires.Any(x => x.NamedProperties.Count>0 && x.NamedProperties[0].Key.Contains("Путь")))
+                    // Sends the first property value of every selected point whose first key
+                    // contains "Путь", if there is any such point.
+                    var tracks = gpsFires.Where(x => x.NamedProperties.Count > 0 && x.NamedProperties[0].Key.Contains("Путь")).Select(x => x.NamedProperties[0].Value.ToString()).ToList();
+                    if (tracks.Count > 0)
                     {
-                        // Sends the first property value of every selected point whose first key
-                        // is "Путь".
-                        var tracks = gpsFires.Where(x => x.NamedProperties.Count > 0 && x.NamedProperties[0].Key.Contains("Путь")).Select(x => x.NamedProperties[0].Value.ToString()).ToList();
                         dispatcher.DispatchEvent("EntitiesSelectedInGrid", tracks);
                     }
                 }

@@ -51,8 +51,6 @@ namespace Priravo.Regional.Server.Report
                 int fireNumber = 1;
                 foreach (var fire in fireOrders)
                 {
-                    // A fire with no territory looks up stations for Guid.Empty.
-                    var meteostations = GetMeteostationForestry(dcYasen, fire.TerId ?? Guid.Empty);
                     // The fire's territory id is passed on, and the weather helpers look up the
                     // stations linked to it; with no station the values stay null.
                     var windStrength = GetForestryWindStrength(dcYasen, param.ReportDate, fire.TerId ?? Guid.Empty);

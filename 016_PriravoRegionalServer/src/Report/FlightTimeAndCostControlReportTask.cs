@@ -33,45 +33,39 @@ namespace Priravo.Regional.Server.Report
                 foreach (var t in item.VSCostByType)
                 {
                     var vs = t.VS;
-                    foreach (var x in item.VSCostByType)
+                    var x = t;
+                    // Flight records with Still set to true are skipped. Only work lines
+                    // belonging to this cost row count.
+                    var planValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still ==false )
+                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
+                                                .Select(z=>z.TimePlanMinutes)
+                                                .Sum();
+                    // Actual cost is hours times the hourly rate. For example, 90 minutes at a
+                    // rate of 2000 gives 90 / 60 * 2000 = 3000.
+                    var factValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still == false )
+                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
+                                                .Sum(z => z.TimeFact / (decimal)60 * x.TimeRateVS);
+                    var restValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still == false )
+                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
+                                                .Select(z =>z.TimeFactMinutes)
+                                                .Sum();
+                    results.Add(new ResultRecord()
                     {
-                        // Flight records with Still set to true are skipped. Only work lines
-                        // belonging to this cost row count.
-                        var planValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still ==false )
-                                                    .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
-                                                    .Select(z=>z.TimePlanMinutes)
-                                                    .Sum();
-                        // Actual cost is hours times the hourly rate. For example, 90 minutes at a
-                        // rate of 2000 gives 90 / 60 * 2000 = 3000.
-                        var factValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still == false )
-                                                    .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
-                                                    .Sum(z => z.TimeFact / (decimal)60 * x.TimeRateVS);
-                        var restValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still == false )
-                                                    .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
-                                                    .Select(z =>z.TimeFactMinutes)
-                                                    .Sum();
-                        // A row is recorded only for the cost row t itself.
-                        if (x.Id == t.Id)
-                        {
-                            results.Add(new ResultRecord()
-                            {
-                                ContractorName = item.ContractorName,
-                                ContractNumber = item.Number,
-                                VsCostByType = t,
-                                VsCostByTypeId = t.Id,
-                                DogovorId = item.Dogovor.Id.ToString(),
-                                VremWorkType = t.VremWorkType,
-                                VsName = vs.Name,
-                                SumTimePlanMinutes = planValue,
-                                SumPlan = planValue / (decimal)60 * x.TimeRateVS,
-                                SumFact = factValue,
-                                SumTimeFact = restValue,
-                                SumTimeRest = planValue - restValue,
-                                SumRest = (planValue - restValue) * x.TimeRateVS / 60,
-                                RowNumber1 = 1
-                            });
-                        }
-                    }
+                        ContractorName = item.ContractorName,
+                        ContractNumber = item.Number,
+                        VsCostByType = t,
+                        VsCostByTypeId = t.Id,
+                        DogovorId = item.Dogovor.Id.ToString(),
+                        VremWorkType = t.VremWorkType,
+                        VsName = vs.Name,
+                        SumTimePlanMinutes = planValue,
+                        SumPlan = planValue / (decimal)60 * x.TimeRateVS,
+                        SumFact = factValue,
+                        SumTimeFact = restValue,
+                        SumTimeRest = planValue - restValue,
+                        SumRest = (planValue - restValue) * x.TimeRateVS / 60,
+                        RowNumber1 = 1
+                    });
 
                 }
             }

@@ -576,13 +576,6 @@ namespace Priravo.Regional.Server.Report
 				.Where(w => w.TypeFireCode.EqualsTo(SpravochnikCodes.KodTipPozhara.LesnoyPozhar))
 				.Sum(w => w.Dinamika.Where(d => d.DateDinamika == reportDate && d.DinamikaPozharaStateCode.EqualsTo(SpravochnikCodes.StatusKohorta.AktuaActual)).Sum(d => d.PlotcadBeyondRegionSum));
 			var firesWorkTodayTotal = fires.Count(w => w.Dinamika.Any(d => d.DateDinamika == reportDate && (d.FireStatisticsId == PeopleFireStatisticType.ForestType || d.FireStatisticsId == PeopleFireStatisticType.BedStockType)));
-			var firesWorkTodayPeopleTotal = fires
-				.Where(w => w.Dinamika.Any(d => d.DateDinamika == reportDate && (d.FireStatisticsId == PeopleFireStatisticType.ForestType || d.FireStatisticsId == PeopleFireStatisticType.BedStockType)))
-				.Sum(w => w.Dinamika
-					.Where(d => d.DateDinamika == reportDate)
-					.Select(a => (a.PeopleWorks ?? new List<PeopleWork>()).Sum(b => b.CountPeopleTotal) ?? 0)
-					.Sum()
-				);
 			var firesWorkTodayPeopleAndTechnicsDescripbtion = " В том числе "
 				+ " в работе; "
 				+ " местных населения; ";

@@ -59,8 +59,8 @@ namespace Priravo.Regional.Server.Report {
                 decimal appointedKpo5Multiplicity = GetAppointedKpoNumMultiplicity(dcYasen.AloDateMeteo, 5);
 
                 // This query yields one decimal per qualifying post, namely the weighted count of
-                // non-zero-duration patrols on report day. It is deferred, so every query.Count()
-                // below runs it again in SQL. A post qualifies only if all of the following hold.
+                // non-zero-duration patrols on report day. It is deferred; postsCount below runs
+                // it once in SQL. A post qualifies only if all of the following hold.
                 // It belongs to the local territory and is active. It has a reading on the day
                 // that carries a Meteoscale row. The grouping of readings yields a weight code of
                 // 1. The month's fire count for its ALO is under the threshold. It has no
@@ -191,8 +191,8 @@ namespace Priravo.Regional.Server.Report {
                 // zda1..zda3. No ToDecimal is applied here, so a day without a row stays null.
                 decimal?[] zda = new decimal?[] { dcYasen.FireZda.Where(w => w.KPO == kpoNum && EntityFunctions.TruncateTime(w.Datatime) == reportDate).Select(o => o.FireZda).FirstOrDefault(), null, dcYasen.FireZda.Where(w => w.KPO == kpoNum && EntityFunctions.TruncateTime(w.Datatime) == reportDate).Select(o => o.TimeFireZda).FirstOrDefault()};
                 // "Parameters" is a single-row source holding the header figures for the chosen
-                // route and date. query.Count() runs the full post-selection query once for each
-                // property that uses it.
+                // route and date. The post count comes from postsCount above, so the
+                // post-selection query is not run again here.
                 ReportDataSources.Add("Parameters", new[] {
                 new {
                 // Worked example for appointedFrequency with route 1: 0.7 × 24 = 16.8, which
@@ -203,7 +203,7 @@ namespace Priravo.Regional.Server.Report {
                 endReportDate=DateTime.Now,
                 appointedFrequency=(int)Math.Round(patrolFreqNorm[kpoNum-1]*24,0),
                 actualFrequency=Math.Round(postsCount == 0 ? 0m : dcYasen.NaletWork.Count(w => w.KPONum == kpoNum && w.Date == reportDate)/(decimal)postsCount, 2),
-                totalPatrolsCount=query.Count(),
+                totalPatrolsCount=postsCount,
                 fulfillPlanPercent=Math.Round(kpoPercent,2),
                 probabilityFireDanger=probFire[0],
                 b3FireDanger=probFire[1],

@@ -756,21 +756,10 @@ namespace Data.Galretia.Model.Old
         }
         private static readonly Expression<Func<IEnumerable<Fires>, DateTime, IQueryable<Fires>>> SelectFiresLokForDateExactExpression;
 
-        /// <summary>
-        /// Shared by every caller of the method below and set just before exec runs.
-        /// </summary>
-        private static DateTime dateFirst { get; set; }
-        private static DateTime dateLast { get; set; }
-
         [Description("Выбрать пожары, активные или ликвидированные в определенный день"),
                                         ReplacingExpressionAttribute(typeof(QueryExpressions), "SelectFiresActiveOrLikidForDateExpression")]
         public static IQueryable<Fires> SelectFiresActiveOrLikidForDate(this IEnumerable<Fires> q, DateTime date)
         {
-            // The last minute of the requested day: day D at any hour gives D 23:59.
-            dateFirst = date.Date.AddDays(1).AddMinutes(-1);
-            // The last minute of the previous day: day D gives D−1 23:59.
-            dateLast = date.Date.AddMinutes(-1);
-
             var title = MethodBase.GetCurrentMethod().Name;
             return (IQueryable<Fires>)exec(q, date, title);
         }

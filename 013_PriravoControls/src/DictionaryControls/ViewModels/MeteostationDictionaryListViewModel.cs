@@ -323,8 +323,7 @@ namespace Priravo.Controls.DictionaryControls.ViewModels
                 }
 
                 MeteostationList.Add(new MeteostationViewModel(meteostation, coordinateFormat));
-                meteostationList = new List<MeteostationViewModel>(meteostationList);
-                RaisePropertyChanged("MeteostationList");
+                MeteostationList = new List<MeteostationViewModel>(MeteostationList);
             }
         }
 

@@ -398,8 +398,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
                         break;
                 }
 
-                items = new List<IncomingMessageLog>( items );
-                NotifyPropertyChanged( "Items" );
+                Items = new List<IncomingMessageLog>( Items );
             }
             catch ( Exception ex )
             {

@@ -643,9 +643,6 @@ namespace Priravo.Controls.MeteoControls.ViewModels
         { return SaveWithParam(); 
         }
 
-        private void Save2()
-        { SaveWithParam(false); }
-
         private bool ValidateSave()
         {
             // Null values are allowed. Only filled values outside their bounds fail, and only the

@@ -183,10 +183,6 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                         // exception means the check failed.
                         var result = client.BeginConnect(ip, 2666, null, null);
 
-                        while (!result.IsCompleted)
-                        {
-                            result.AsyncWaitHandle.WaitOne();
-                        }
                         client.EndConnect(result);
                     }
                     sucsess = true;

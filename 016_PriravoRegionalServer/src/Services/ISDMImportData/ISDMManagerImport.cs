@@ -119,17 +119,15 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (!disposing)
+            if (disposing)
             {
-                base.Dispose(disposing);
-                return;
+                // The flag is set before the subscription is released. StopImportData reads it and
+                // then skips the scheduler teardown and the second subscription release.
+                disposed = true;
+                RemoveTasksScheduler();
+                subscription?.Dispose();
             }
 
-            // The flag is set before the subscription is released. StopImportData reads it and
-            // then skips the scheduler teardown and the second subscription release.
-            disposed = true;
-            RemoveTasksScheduler();
-            subscription?.Dispose();
             base.Dispose(disposing);
         }
         #endregion

@@ -290,32 +290,6 @@ namespace Torsalin.GenUI.Controls
             }
         }
 
-        /// <summary>
-        /// Returns the key value of the item. For an entity that is still unsaved, it returns the
-        /// item itself, because its unsaved id would not identify it. If keyPropInfo is null or no
-        /// property matches, it returns null.
-        /// </summary>
-        private object LoadItem(object item, ObjectDefinitionProperty keyProperty, PropertyInfo keyPropInfo)
-        {
-            PropertyInfo[] propInfos = item.GetType().GetProperties();
-            object result = null;
-
-            foreach (PropertyInfo info in propInfos)
-            {
-                if (keyPropInfo != null && info.Name == keyPropInfo.Name)
-                {
-                    // Try to find primary key property and convert/substitute if entity is unsaved
-                    result = info.GetValue(item, null);
-                    if (result is EntityId && EntityId.Unsaved(DataContextManager.DataContext).Equals(result))
-                    {
-                        result = item;
-                        break;
-                    }
-                }
-            }
-            return result;
-        }
-
         #endregion
 
         #region Event Handlers

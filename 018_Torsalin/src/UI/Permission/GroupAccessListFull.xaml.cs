@@ -28,7 +28,6 @@ namespace Torsalin.UI.Permission
     public partial class GroupAccessListFull : UserControl
     {
         private bool isLoaded;
-        private bool saveFailed;
 
         private NotifyPropertyChangedObservableCollection<GroupAccessListFullRow> accessTypeListRows;
         private NotifyPropertyChangedObservableCollection<GroupAccessListFullRow> accessGroupAccessTypeListRows;
@@ -142,25 +141,25 @@ namespace Torsalin.UI.Permission
                 return (IList<UserGroup>)((CollectionViewSource)this.Resources["srcUserGroupEntity"]).Source;
             }
         }
-        public void Save()
+        public bool Save()
         {
             try
             {
                 // Saving goes through editorGroup; a validation failure shows only its message,
                 // and other failures are also traced.
-                saveFailed = false;
                 edata.SaveChanges(editorGroup);
+                return true;
             }
             catch (DbEntityValidationException ex)
             {
-                saveFailed = true;
                 ctrError.Text = ex.Message;
+                return false;
             }
             catch (Exception ex)
             {
-                saveFailed = true;
                 ctrError.Text = ex.Message;
                 GlobalSettings.Trace(this, ex);
+                return false;
             }
         }
 
@@ -255,8 +254,7 @@ namespace Torsalin.UI.Permission
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
 
-            this.Save();
-            if (saveFailed)
+            if (!this.Save())
                 return;
             var selectedItem = this.SelectedItem;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Input;
@@ -221,7 +220,7 @@ namespace Torsalin.UI.StartClient
         {
             var isErr = false;
             var updateSize = 0;
-            Task.Factory.StartNew(() => Thread.Sleep(3000)).Wait();
+            Thread.Sleep(3000);
 
             // "No updates" is reported only when every loader flag is clear and there is no check
             // error; the error and availability branches are tested independently after it.

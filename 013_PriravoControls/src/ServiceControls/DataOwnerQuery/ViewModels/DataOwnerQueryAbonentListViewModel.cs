@@ -168,8 +168,8 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
             try
             {
                 // The list is cleared in place rather than replaced, so the property setter does
-                // not raise; a new list instance is put in place at the end and the explicit
-                // RaisePropertyChanged notifies the view, which sees a changed source.
+                // not raise here; a new list instance is put in place through the setter at the
+                // end, which notifies the view, so it sees a changed source.
                 DataOwnerQueryList.Clear();
 
                 {
@@ -219,8 +219,7 @@ namespace Priravo.Controls.ServiceControls.DataOwnerQuery.ViewModels
                     }
                 }
 
-                dataOwnerQueryList = new List<DataOwnerQueryAbonentVM>(dataOwnerQueryList);
-                RaisePropertyChanged("DataOwnerQueryList");
+                DataOwnerQueryList = new List<DataOwnerQueryAbonentVM>(DataOwnerQueryList);
 
             }
             catch (Exception ex)

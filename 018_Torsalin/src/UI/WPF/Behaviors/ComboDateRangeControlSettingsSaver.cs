@@ -78,13 +78,11 @@ namespace Torsalin.UI.WPF.Behaviors
 
         private void Attach()
         {
-            if (_comboDateRangeControl.isLoaded && !_isLoad) this.Load();
             _comboDateRangeControl.ValueChanged += ComboDateRangeControlValueChanged;
         }
 
         private void Detach()
         {
-            if (_comboDateRangeControl.isLoaded && _isLoad) this.Unload();
             _comboDateRangeControl.ValueChanged -= ComboDateRangeControlValueChanged;
         }
 

@@ -17,7 +17,6 @@ namespace Torsalin.UI.WPF.Behaviors
         #region Fields
 
         private string template;
-        private string pattern;
         private KeyConverter keyConverter;
         private string separator;
         /// <summary>
@@ -75,7 +74,7 @@ namespace Torsalin.UI.WPF.Behaviors
         #region private attached CoordinateBoxBehaviorProperty & Getter/Setter
         
         /// <summary>
-        /// Holds one behaviour instance per TextBox, so the instance fields (mask, pattern, flags)
+        /// Holds one behaviour instance per TextBox, so the instance fields (mask, flags)
         /// are per box.
         /// </summary>
         private static readonly DependencyProperty CoordinateBoxBehaviorProperty =
@@ -168,7 +167,7 @@ namespace Torsalin.UI.WPF.Behaviors
         #region Private section functions
 
         /// <summary>
-        /// Set the template and regexp for current format of coordinate
+        /// Set the template for current format of coordinate
         /// </summary>
         /// <param name="textbox"></param>
         private void SetTemplateAndPattern(TextBox textbox)
@@ -179,12 +178,10 @@ namespace Torsalin.UI.WPF.Behaviors
                 // The DMS mask has a fixed length. Digit cells are spaces between fixed degree,
                 // minute, decimal and second signs, with one trailing cell at the end.
                 template = "  °   '    .   \" ";
-                pattern = @"(\s{2})°(\s{3})'(\s{3})\.(\s{3})\""(\s)";
             }
             else
             {
                 template = "  °    .   ' ";
-                pattern = @"(\s{2})°(\s{4})\.(\s{3})'(\s)";
             }
             // The separator comes from the culture current at call time, so the expected decimal
             // mark follows the UI culture.
@@ -555,19 +552,17 @@ namespace Torsalin.UI.WPF.Behaviors
         /// </summary>
         private void Pasting(object sender, DataObjectPastingEventArgs e)
         {
-            // Pasting is accepted only in D format, and the whole box text is replaced with the
-            // clipboard string. Every other paste is cancelled, so DMS and DM boxes can only be
-            // filled by keystrokes.
+            // Pasted text is taken only in D format, where the whole box text is replaced with the
+            // clipboard string by hand. The paste command itself is always cancelled, so DMS and DM
+            // boxes can only be filled by keystrokes.
             if (e.DataObject.GetDataPresent(typeof(String)) && CoordinateBoxBehavior.GetFormatDegree(m_TextBox) == FormatsDegree.D)
             {
                 String text = (String)e.DataObject.GetData(typeof(String));
                 m_TextBox.Text = text;
                 // Marks the text as user-entered, as the TextChanged handler does.
                 textChanging = true;
-                e.CancelCommand();
             }
-            else
-                e.CancelCommand();
+            e.CancelCommand();
         }		
         /// <summary>
         /// Change handler for the Numbers. Propagate value of object

@@ -44,14 +44,10 @@ namespace Torsalin.UI.WPF.Common
                 // Stored per grid, so one instance serves each grid and the handler is added only
                 // once.
                 SetXceedDataGridExpanderAttach(obj, xceedDataGridExpanderAttach);
-                xceedDataGridExpanderAttach.ApplyExpand((bool)e.NewValue);
             }
-            else
-            {
-                // A null new value throws here, so once wired the property must stay true or
-                // false.
-                xceedDataGridExpanderAttach.ApplyExpand((bool)e.NewValue);
-            }
+            // A null new value throws here, the first one too (after wiring), so the property must
+            // stay true or false.
+            xceedDataGridExpanderAttach.ApplyExpand((bool)e.NewValue);
         }
 
         private static XceedDataGridGroupExpanderAttach GetXceedDataGridExpanderAttach(object obj)

@@ -313,6 +313,10 @@ namespace Torsalin.UI.WPF.Common
             if (contexts == null)
                 return;
 
+            // An item that does not match ItemType is assigned to no context.
+            if (!_itemType.IsInstanceOfType(item))
+                return;
+
             // Detail contexts are searched after their master, so a detail row object is found too.
             var pending = new Queue<DataGridContext>(contexts);
             while (pending.Count > 0)
@@ -321,9 +325,8 @@ namespace Torsalin.UI.WPF.Common
                 foreach (DataGridContext child in context.GetChildContexts())
                     pending.Enqueue(child);
 
-                // The item is assigned to the first context whose items contain it, provided it
-                // matches ItemType.
-                if (!_itemType.IsInstanceOfType(item) || !context.Items.Contains(item))
+                // The item is assigned to the first context whose items contain it.
+                if (!context.Items.Contains(item))
                     continue;
 
                 // The flag blocks _gridControl_CurrentChanged from writing the item back while the

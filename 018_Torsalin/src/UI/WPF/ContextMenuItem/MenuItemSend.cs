@@ -9,12 +9,5 @@ namespace Torsalin.UI.WPF.ContextMenuItem
         {
 
         }
-        /// <summary>
-        /// Runs the base template hookup.
-        /// </summary>
-        public override void OnApplyTemplate()
-        {
-            base.OnApplyTemplate();
-        }
     }
 }

@@ -10,12 +10,5 @@ namespace Torsalin.UI.WPF.ContextMenuItem
         {
 
         }
-        /// <summary>
-        /// Runs the base MenuItem template handling.
-        /// </summary>
-        public override void OnApplyTemplate()
-        {
-            base.OnApplyTemplate();
-        }
     }
 }

@@ -140,14 +140,6 @@ namespace Torsalin.UI.WPF.Grid
 
 
         /// <summary>
-        /// Base initialization always runs, so Initialized is raised; the content is built on
-        /// Loaded.
-        /// </summary>
-        protected override void OnInitialized(EventArgs e)
-        {
-            base.OnInitialized(e);
-        }
-        /// <summary>
         /// Builds the content in order: image first, then caption, so the image sits on the left or
         /// top.
         /// </summary>

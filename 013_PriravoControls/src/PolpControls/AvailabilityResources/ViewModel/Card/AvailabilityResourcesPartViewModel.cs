@@ -103,9 +103,10 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
                 // The first record returned with a different id is compared for the year. The record being
                 // saved is excluded, so editing a record without changing its date does not count
                 // as a duplicate.
-                var element = context.GetList<AvailabilityResources>().FirstOrDefault(w => w.AvailabilityResourcesId != AvailabilityResources.AvailabilityResourcesId);
+                var records = context.GetList<AvailabilityResources>();
+                var element = records.FirstOrDefault(w => w.AvailabilityResourcesId != AvailabilityResources.AvailabilityResourcesId);
                 //Проверка наличия записи субъекта за введенную дату
-                if (context.GetList<AvailabilityResources>().Any(w => w.AvailabilityResourcesId != AvailabilityResources.AvailabilityResourcesId && w.TerId == AvailabilityResources.TerId && w.Date == AvailabilityResources.Date))
+                if (records.Any(w => w.AvailabilityResourcesId != AvailabilityResources.AvailabilityResourcesId && w.TerId == AvailabilityResources.TerId && w.Date == AvailabilityResources.Date))
                 {
                     ErrorMessage = "Запись за указанную дату уже сохранена в базе данных.";
                     return false;

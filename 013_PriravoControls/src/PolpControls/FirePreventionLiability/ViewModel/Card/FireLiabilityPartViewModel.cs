@@ -189,9 +189,8 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Card
                     context.ValidateObject(ent);
                     context.SaveObject(ent);
                 }
-                // Tracking is switched on first: with it off, the state would not change.
-                FireLiability.ChangeTracker.ChangeTrackingEnabled = true;
-                FireLiability.ChangeTracker.State = ObjectState.Unchanged;
+                // MarkAsUnchanged switches tracking on first: with it off, the state would not change.
+                FireLiability.MarkAsUnchanged();
                 
                 // Other views get the bound record, not the copy.
                 RC.Get<IEntityMonitor>().Notify(EntityMonitorEvent.Modified, FireLiability);

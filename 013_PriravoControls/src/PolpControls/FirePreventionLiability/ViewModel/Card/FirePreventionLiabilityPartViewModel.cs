@@ -203,8 +203,7 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Card
                     context.ValidateObject(saveModel);
                     context.SaveObject(saveModel);
                     // Once stored, the bound record is clean, and later edits mark it modified.
-                    this.FirePreventionLiability.ChangeTracker.ChangeTrackingEnabled = true;
-                    this.FirePreventionLiability.ChangeTracker.State = ObjectState.Unchanged;
+                    this.FirePreventionLiability.MarkAsUnchanged();
                 }
                                 
                 // The bound entity, not the saved copy, is announced, so subscribers see the

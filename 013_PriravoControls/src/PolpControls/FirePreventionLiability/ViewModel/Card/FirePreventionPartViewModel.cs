@@ -267,8 +267,7 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Card
                     // empty.
                     context.SaveObject(entityList);
                     // Once stored, the bound record is clean, and later edits mark it modified.
-                    FirePrevention.ChangeTracker.ChangeTrackingEnabled = true;
-                    FirePrevention.ChangeTracker.State = ObjectState.Unchanged;
+                    FirePrevention.MarkAsUnchanged();
                 }
                 // Other views get the bound record, not the copy.
                 RC.Get<IEntityMonitor>().Notify(EntityMonitorEvent.Modified, FirePrevention);

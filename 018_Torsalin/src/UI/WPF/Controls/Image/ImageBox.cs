@@ -278,16 +278,14 @@ namespace Torsalin.UI.WPF.Controls.Image
                 // The chosen printer is passed on to print(); the page range is not used.
                 if (printDlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                     return;
-                selectedPrinterName = printDlg.PrinterSettings.PrinterName;
-                print();
+                print(printDlg.PrinterSettings.PrinterName);
             }
             catch (Exception ex)
             {
                 throw ex;
             }
         }
-        private string selectedPrinterName;
-        private void print() {
+        private void print(string selectedPrinterName) {
             try{
                 System.Windows.Forms.PrintDialog printDlg = new System.Windows.Forms.PrintDialog();
            

@@ -208,7 +208,7 @@ namespace Torsalin.UI.WPF.Controls.Progress
                 if (task != null) tasks.Remove(task);
 
                 // Once the list is empty the popup closes, the animation stops and the pause timer
-                // starts; the marshalled branch below does the same.
+                // starts; the marshalled branch below reruns this handler on the UI thread.
                 if (tasks.Count.Equals(0))
                 {
                     this.timerUserPopupPause.Start();
@@ -223,21 +223,7 @@ namespace Torsalin.UI.WPF.Controls.Progress
             if (e.Position.Equals(-1))
                 return;
 
-            this.Dispatcher.Invoke(() =>
-            {
-                IList<IProgressWrapping> tasks = ctrTaskList.ItemsSource as IList<IProgressWrapping>;
-                var task = tasks.FirstOrDefault(x => x.Name.Equals(e.TaskName));
-
-                if (task != null) tasks.Remove(task);
-
-                if (tasks.Count.Equals(0))
-                {
-                    this.timerUserPopupPause.Start();
-
-                    this.popLink.IsOpen = false;
-                    StopAnimation();
-                }
-            });
+            this.Dispatcher.Invoke(() => RemovedTask(sender, e));
         }
 
         /// <summary>
