@@ -148,7 +148,7 @@ begin
 				from GalnoLin.okrug
 				where cod = '{0}' and year = '2012'
 	else
-		insert into GalnoLin.Okrug([cod],[name],[sokr],[act],[id],[year],[nSort]) values ('{0}','{0}','{0}',0, NULL, '{1}', 0)
+		insert into GalnoLin.Okrug([cod],[name],[sokr],[act],[id],[year],[nSort],[OkrugId]) values ('{0}','{0}','{0}',0, NULL, '{1}', 0, '{2}')
 end",okrugCod,year,temp.Value));
             return temp.Value;
         }
