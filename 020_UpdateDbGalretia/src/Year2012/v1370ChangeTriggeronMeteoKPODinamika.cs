@@ -63,7 +63,7 @@ begin
 		if exists( select id from MeteoKPO where AloId = @AloId and dbo.IsSameDay(dDate,@Date2) = 1 )
 		begin
 			update Fires 
-			set nKPOlik = ( select top 1 nKPO from MeteoKPO where AloId = @AloId and dbo.IsSameDay(dDate,@Date2) = 1 and TerId is not null  )
+			set nKPOlik = ( select top 1 nKPO from MeteoKPO where AloId = @AloId and dbo.IsSameDay(dDate,@Date2) = 1 )
 			where id = @id_fires
 		end
 		else 
