@@ -93,6 +93,8 @@ FROM  Yasen.Kladr AS K INNER JOIN
 			// TerCode is '71100' for rows whose KladrId starts with '86', otherwise the first two
 			// characters of Okato, e.g. Okato '12345000000' gives '12'.
 			Database.ExecuteNonQuery(@"
+				CREATE VIEW [dbo].[RNK]
+				AS
 				SELECT Okato AS rn_kod, Name AS rn_name, CAST(IsActive AS numeric(1, 0)) AS act, DateModify, CASE LEFT(K.KladrId, 2) WHEN '86' THEN '71100' ELSE LEFT(K.Okato, 2) 
                END AS TerCode
 					FROM  Yasen.Kladr AS K
@@ -216,7 +218,7 @@ FROM  Yasen.Kladr AS K INNER JOIN
 				-- Cities
 				if exists(select * from Yasen.Kladr where Freetext(Name, @NpName) and Okato = @NpCode)
 				begin
-					update Fires set NearestCityKladrId = (select KladrId from Yasen.Kladr where Freetext(Name, @NpName) and Okato = @NpCode)
+					update Fires set NearestCityKladrId = (select min(KladrId) from Yasen.Kladr where Freetext(Name, @NpName) and Okato = @NpCode)
 					where code = @NpCode
 				end
 				else
@@ -224,7 +226,7 @@ FROM  Yasen.Kladr AS K INNER JOIN
 
 					if exists(select * from Yasen.Kladr where Name = @NpName and left(Okato,5) = left(@NpCode,5))
 					begin
-						update Fires set NearestCityKladrId = (select KladrId from Main.Yasen.Kladr where Name = @NpName and left(Okato,5) = left(@NpCode,5))
+						update Fires set NearestCityKladrId = (select min(KladrId) from Yasen.Kladr where Name = @NpName and left(Okato,5) = left(@NpCode,5))
 						where code = @NpCode
 					end
 					else
@@ -235,7 +237,7 @@ FROM  Yasen.Kladr AS K INNER JOIN
 								and (select count(*) from Yasen.Kladr where Name like @NpName and left(Okato,2) = left(@NpCode,2)) = 1)
 						begin
 							update Fires set NearestCityKladrId = 
-							(select KladrId from Main.Yasen.Kladr where 
+							(select KladrId from Yasen.Kladr where 
 								Name like @NpName
 								and left(Okato,2) = left(@NpCode,2)
 								and (select count(*) from Yasen.Kladr where Name like @NpName and left(Okato,2) = left(@NpCode,2)) = 1)
@@ -248,7 +250,7 @@ FROM  Yasen.Kladr AS K INNER JOIN
 	
 				if exists(select * from Yasen.Kladr where Freetext(Name, @RnkName) and Okato = @RnkCode)
 				begin
-					update Fires set AreaKladrId = (select KladrId from Yasen.Kladr where Freetext(Name, @RnkName) and Okato = @RnkCode)
+					update Fires set AreaKladrId = (select min(KladrId) from Yasen.Kladr where Freetext(Name, @RnkName) and Okato = @RnkCode)
 					where rn_kod = @RnkCode
 				end
 				else
@@ -256,7 +258,7 @@ FROM  Yasen.Kladr AS K INNER JOIN
 
 					if exists(select * from Yasen.Kladr where Name = @RnkName and left(Okato,5) = left(@RnkCode,5))
 					begin
-						update Fires set AreaKladrId = (select KladrId from Yasen.Kladr where Name = @RnkName and left(Okato,5) = left(@RnkCode,5))
+						update Fires set AreaKladrId = (select min(KladrId) from Yasen.Kladr where Name = @RnkName and left(Okato,5) = left(@RnkCode,5))
 						where rn_kod = @RnkCode
 					end
 				end
