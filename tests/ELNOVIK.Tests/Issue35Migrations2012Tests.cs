@@ -32,6 +32,31 @@ namespace ELNOVIK.Tests
         }
 
         [Fact]
+        public void Migration180SpreadsFiveDuplicateFlightsOfOneDateWithoutThrowing()
+        {
+            var date = new DateTime(2012, 5, 10, 10, 0, 0);
+            var db = new TableProvider();
+            db.Tables = sql =>
+                sql.Contains("group by dPolet, Id_VS")
+                    ? Table(new[] { "dubls", "Id_VS", "dPolet" }, new[] { typeof(int), typeof(string), typeof(DateTime) },
+                        new object[] { 2, "VS1", date }, new object[] { 3, "VS2", date.AddHours(2) })
+                : sql.Contains("Id_VS = 'VS1'") ? Table(new[] { "id" }, new[] { typeof(string) }, new object[] { "N1" }, new object[] { "N2" })
+                : sql.Contains("Id_VS = 'VS2'") ? Table(new[] { "id" }, new[] { typeof(string) }, new object[] { "N3" }, new object[] { "N4" }, new object[] { "N5" })
+                : null;
+
+            new v180ModifyNaletTables { Database = db }.Apply();
+
+            Assert.Equal(new[]
+            {
+                "update dbo.Nalet set dPolet = '20120510 11:00:00' where id = 'N1'",
+                "update dbo.Nalet set dPolet = '20120510 15:00:00' where id = 'N2'",
+                "update dbo.Nalet set dPolet = '20120510 19:00:00' where id = 'N3'",
+                "update dbo.Nalet set dPolet = '20120510 23:00:00' where id = 'N4'",
+                "update dbo.Nalet set dPolet = '20120510 23:04:00' where id = 'N5'"
+            }, db.Sql.Where(s => s.StartsWith("update dbo.Nalet set dPolet")));
+        }
+
+        [Fact]
         public void Migration1320GivesThePlaceholderDistrictTheKeyItsTerritoryGets()
         {
             var db = new TableProvider();

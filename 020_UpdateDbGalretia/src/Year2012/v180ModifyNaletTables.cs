@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using ELNOVIK.Migrator.Framework;
 using Torsalin.Common;
 
@@ -63,8 +64,8 @@ namespace UpdateDb.Galretia.Year2012
             }
 
             // Rows of one calendar date get hours 11, 15, 19, 23 in list order, no matter which
-            // Id_VS they belong to, and the hour resets to 11 on a new date. A fifth row on one
-            // date would need hour 27, which DateTime rejects.
+            // Id_VS they belong to, and the hour resets to 11 on a new date. A fifth or later row
+            // on one date stays at hour 23 and is spread by minutes.
             DateTime dtt = new DateTime(1111, 1, 1);
             int hour = 11;
             if (ValidatedId.Count > 0) dtt = ValidatedId[0].GetDate();
@@ -75,7 +76,7 @@ namespace UpdateDb.Galretia.Year2012
                 {
                     if (i != 0) hour = hour + 4;
                     dtt = ValidatedId[i].GetDate();
-                    pa = new DateTime(ValidatedId[i].GetDate().Year, ValidatedId[i].GetDate().Month, ValidatedId[i].GetDate().Day, hour, 0, 0);
+                    pa = ValidatedId[i].GetDate().Date.AddHours(Math.Min(hour, 23)).AddMinutes(Math.Max(hour - 23, 0));
                 }
                 else
                 {
@@ -123,9 +124,9 @@ namespace UpdateDb.Galretia.Year2012
                 var naletWorkPair = new DoubleNaletWorkPairs(inDoubleW.GetValue(1).ToString(),
                                                               inDoubleW.GetValue(2).ToString(),
                                                               inDoubleW.GetValue(3).ToString(),
-                                                              inDoubleW.GetValue(4).ToString(),
-                                                              inDoubleW.GetValue(5).ToString(),
-                                                              inDoubleW.GetValue(6).ToString());
+                                                              Convert.ToString(inDoubleW.GetValue(4), CultureInfo.InvariantCulture),
+                                                              Convert.ToString(inDoubleW.GetValue(5), CultureInfo.InvariantCulture),
+                                                              Convert.ToString(inDoubleW.GetValue(6), CultureInfo.InvariantCulture));
                 IdnProd.Add(naletWorkPair);
             }
             inDoubleW.Close();
@@ -196,6 +197,7 @@ namespace UpdateDb.Galretia.Year2012
 
             //2.1
             Database.RemoveIndex("IX_Id_vrem_id_nalet_id_fires_PrinadId", naletWork);
+            Database.RemoveConstraint(naletWork, "FK_NaletWork_Prinad");
             Database.RemoveColumn(naletWork, "PrinadId"); 
             
             //2.2
