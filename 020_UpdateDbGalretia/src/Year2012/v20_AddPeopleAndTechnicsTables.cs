@@ -387,12 +387,12 @@ GO");
         {
             if (Database != null)
             {
-                // Only active Tip rows are copied, so IsActive is 1 for every row inserted here.
-                var psql = string.Format(@"insert into Yasen.PeopleType (PeopleTypeId, TipCode, Name, ShortName, IsActive) select NEWID(), dbo.Tip.tip_kod, dbo.Tip.tip_name, dbo.Tip.tip_sokr,  (case when dbo.Tip.act =1 then 1 else 0 end) from dbo.Tip where Tip.act=1");
+                // Active Tip rows are copied, and inactive ones only when dbo.People still uses them;
+                // those get IsActive 0.
+                var psql = string.Format(@"insert into Yasen.PeopleType (PeopleTypeId, TipCode, Name, ShortName, IsActive) select NEWID(), dbo.Tip.tip_kod, dbo.Tip.tip_name, dbo.Tip.tip_sokr,  (case when dbo.Tip.act =1 then 1 else 0 end) from dbo.Tip where Tip.act=1 or Tip.tip_kod in (select tip_kod from dbo.People)");
                 Database.ExecuteNonQuery(psql);
-                // A People row whose tip_kod has no active PeopleType gets a NULL PeopleTypeId.
-                // The column is NOT NULL, so one such row makes the whole insert fail. top(1)
-                // picks a single type when several share a TipCode.
+                // Every tip_kod used by dbo.People has a PeopleType, so PeopleTypeId is not NULL.
+                // top(1) picks a single type when several share a TipCode.
                 psql = string.Format(@"insert into Yasen.PeopleWork (PeopleWorkId, ExternalId, DinamikaId, Delivered, Working, Required, Exported, DeliveredAir, ByAviabase, DateModify, PeopleTypeId)
 select NEWID(),dbo.People.id, dbo.People.id_dinamika, dbo.People.nDost, dbo.People.nRab, dbo.People.nTreb, dbo.People.nVyvez, dbo.People.nDostAvia, dbo.People.lDostAB, dbo.People.dEdit, 
 (select top(1) Yasen.PeopleType.PeopleTypeId from Yasen.PeopleType where Yasen.PeopleType.TipCode =  dbo.People.tip_kod)  from dbo.People"); 
@@ -414,8 +414,7 @@ inner join
 from dbo.Tehnika) as T
 on T.id_dinamika=TM.id_dinamika
 and T.sr_kod = TM.sr_kod  
-and T.dedit = (select top 1 dedit from Tehnika TH where TH.id_dinamika = TM.id_dinamika and TH.sr_kod = TM.sr_kod)
-and T.id = (select top 1 id from Tehnika TH where TH.id_dinamika = TM.id_dinamika and TH.sr_kod = TM.sr_kod)
+and T.id = (select top 1 id from Tehnika TH where TH.id_dinamika = TM.id_dinamika and TH.sr_kod = TM.sr_kod order by TH.id)
 inner join Yasen.TechnicType on Yasen.TechnicType.SrCode =  TM.sr_kod
 where TM.id_dinamika  is not null and TM.sr_kod is not null
 group by TM.id_dinamika, TM.sr_kod, T.dedit, T.id, TechnicTypeId");
