@@ -21,11 +21,12 @@ namespace UpdateDb.Galretia.Year2012 {
         @"
 			DECLARE @ViewName varchar(50)
 DECLARE @sqlstring nvarchar(100)
+DECLARE @SchemaName sysname
 DECLARE ViewsCursor CURSOR FOR
-select name from sys.views;
+select SCHEMA_NAME(schema_id), name from sys.views;
 OPEN ViewsCursor
 FETCH NEXT FROM ViewsCursor
-INTO @ViewName;
+INTO @SchemaName, @ViewName;
 WHILE @@FETCH_STATUS = 0
 	BEGIN
 	IF  @ViewName<>'Tehnika' AND
@@ -34,11 +35,11 @@ WHILE @@FETCH_STATUS = 0
 		@ViewName<>'QueueUnposted' AND
 		@ViewName<>'_Settings'
 		BEGIN
-			set @sqlstring = 'drop view [dbo].[' + @ViewName + ']';		
+			set @sqlstring = 'drop view [' + @SchemaName + '].[' + @ViewName + ']';		
 			exec sp_executesql @sqlstring;			
 		END;
 		FETCH NEXT FROM ViewsCursor
-		INTO @ViewName;		
+		INTO @SchemaName, @ViewName;		
 	END;
 CLOSE ViewsCursor;
 DEALLOCATE ViewsCursor;
