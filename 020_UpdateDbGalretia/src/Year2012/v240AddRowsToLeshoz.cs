@@ -189,7 +189,7 @@ namespace UpdateDb.Galretia.Year2012
             // deleted on the next lines.
             helper.SetGroup(10081, 10085, group);
             Database.ExecuteNonQuery("delete from _Abonent where cast(cVip as int) between 10086 and 10109");
-            Database.ExecuteNonQuery("delete from _Abonent where cast(cVip as int) between 10121 and 10122");
+            Database.ExecuteNonQuery("delete from _Abonent where cast(cVip as int) between 10141 and 10142");
             
             // Shifts the numbers moved by Apply back down by 20, after the inserted 10086–10109
             // have been deleted so that the lowered numbers do not collide with them.
