@@ -34,7 +34,7 @@ DROP TRIGGER [dbo].[TrackChange_Okatok]");
 			Database.ExecuteScalar(@"update Okatok set TerId='71100' where left(code,3) = '711'");
 
 			// After insert or update, rows still missing TerId get the first two characters of
-			// code; a TerId given explicitly is kept.
+			// code, with a '711' prefix mapped to '71100'; a TerId given explicitly is kept.
 			Database.ExecuteNonQuery(@"
 Create TRIGGER [dbo].[Okatok_set_terId] 
 	ON  [dbo].[Okatok]
@@ -42,7 +42,7 @@ Create TRIGGER [dbo].[Okatok_set_terId]
 AS 
 BEGIN
 	if(select count(*) from inserted) > 0
-		update Okatok set TerId = left(code,2) where TerId is null and code in (select code from inserted where TerId is null)
+		update Okatok set TerId = case when left(code,3) = '711' then '71100' else left(code,2) end where TerId is null and code in (select code from inserted where TerId is null)
 END");
 
 			// Added after TerId is filled, so every value must already exist in Ter.ter.
