@@ -64,8 +64,8 @@ END
         }
 
         /// <summary>
-        /// Revert drops the StavkaNalet trigger and column without the existence check Apply uses,
-        /// so it fails where that table is absent.
+        /// Revert drops the StavkaNalet trigger and column with the same existence check Apply uses,
+        /// so it also works where that table is absent.
         /// </summary>
         public void Revert()
         {
@@ -73,12 +73,14 @@ END
             Database.ExecuteNonQuery(string.Format("drop trigger dbo.{0}_DateModify", "Dogovor"));
             Database.ExecuteNonQuery(string.Format("drop trigger dbo.{0}_DateModify", "VS"));
             Database.ExecuteNonQuery(string.Format("drop trigger dbo.{0}_DateModify", "LS"));
+            if (Database.TableExists("StavkaNalet"))
             Database.ExecuteNonQuery(string.Format("drop trigger dbo.{0}_DateModify", "StavkaNalet"));
 
             Database.RemoveColumn("Podr", "DateModify");
             Database.RemoveColumn("Dogovor", "DateModify");
             Database.RemoveColumn("VS", "DateModify");
             Database.RemoveColumn("LS", "DateModify");
+            if (Database.TableExists("StavkaNalet"))
             Database.RemoveColumn("StavkaNalet", "DateModify");
 
         }
