@@ -54,7 +54,7 @@ Create TRIGGER dbo.KeepFireDateAddedOriginal
 AS 
 BEGIN
 	if(select count(*) from deleted ) > 0
-		update Fires set DateAdded = (select top 1 DateAdded from deleted d where d.id = id) where id in (select id from deleted) and DateAdded <> (select top 1 DateAdded from deleted d where d.id = id)
+		update Fires set DateAdded = (select top 1 d.DateAdded from deleted d where d.id = Fires.id) where id in (select id from deleted) and Fires.DateAdded <> (select top 1 d.DateAdded from deleted d where d.id = Fires.id)
 	else
 		update Fires set DateAdded = getdate() where id in (select id from inserted)
 END
