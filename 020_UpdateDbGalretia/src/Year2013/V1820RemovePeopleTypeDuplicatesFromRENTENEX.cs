@@ -95,7 +95,11 @@ order by DinamikaId;
 						update Yasen.PeopleWork set Working = @Working, Delivered = @Delivered, Required = @Required, Exported = @Exported, DeliveredAir = @DeliveredAir, Planned = @Planned 
 							where PeopleTypeId = @notNullId and DinamikaId=@DinamikaId
 
-						delete from Yasen.PeopleWork where PeopleTypeId = @nullId and DinamikaId=@DinamikaId
+						if @@ROWCOUNT = 0
+							update Yasen.PeopleWork set PeopleTypeId = @notNullId, Working = @Working, Delivered = @Delivered, Required = @Required, Exported = @Exported, DeliveredAir = @DeliveredAir, Planned = @Planned
+								where PeopleTypeId = @nullId and DinamikaId=@DinamikaId
+						else
+							delete from Yasen.PeopleWork where PeopleTypeId = @nullId and DinamikaId=@DinamikaId
 						
 						FETCH NEXT FROM peopleDynamicCursor
 						INTO @DinamikaId, @Working, @Delivered, @Required, @Exported, @DeliveredAir, @Planned 
@@ -139,7 +143,11 @@ order by DinamikaId
 						update Yasen.TechnicWork set Amount = @Amount, Required = @Require, Planned = @Plan  
 							where PeopleTypeId = @notNullId and DinamikaId=@DinId and TechnicTypeId = @TechnicTypeId
 
-						delete from Yasen.TechnicWork where PeopleTypeId = @nullId and DinamikaId=@DinId and TechnicTypeId = @TechnicTypeId
+						if @@ROWCOUNT = 0
+							update Yasen.TechnicWork set PeopleTypeId = @notNullId, Amount = @Amount, Required = @Require, Planned = @Plan
+								where PeopleTypeId = @nullId and DinamikaId=@DinId and TechnicTypeId = @TechnicTypeId
+						else
+							delete from Yasen.TechnicWork where PeopleTypeId = @nullId and DinamikaId=@DinId and TechnicTypeId = @TechnicTypeId
 						FETCH NEXT FROM technicDynamicCursor
 						INTO @DinId, @TechnicTypeId, @Amount, @Require, @Plan 
 
