@@ -103,8 +103,9 @@ where
 A.act = 0 and 
 F.AloId is NULL and 
 N.AloId is NULL and
+NOs.AloId is NULL and
 Year=2013
-and NOs.AloId not in
+and A.AloId in
 (select Distinct A.AloId from ALO A
 left join Fires F on F.AloId = A.AloId
 left join Nalet N on A.AloId = N.AloId
