@@ -219,7 +219,7 @@ namespace UpdateDb.Galretia.Year2013
 						new MeteostationDbo()
 						{
 							nCod = Convert.ToInt32(reader["nCod"]),
-							cName = reader["cName"].ToString().Trim()
+							cName = reader["cName"].ToString()
 						}
 					);
 				}
@@ -257,7 +257,7 @@ namespace UpdateDb.Galretia.Year2013
 					{
 						byte index = 0;
 						byte tmpPriority = 0;
-						for (byte i = 1; i < sortedPriority.Count; i++)
+						for (byte i = 0; i < sortedPriority.Count; i++)
 						{
 							if (sortedPriority[i].Priority > tmpPriority)
 							{
@@ -266,12 +266,12 @@ namespace UpdateDb.Galretia.Year2013
 							}
 						}
 
+						idsForDeleting.Add(sortedPriority[index].Station.id);
 						sortedPriority.RemoveAt(index);
 					}
 
-					// One row id per duplicate group goes on the delete list. A group of three
-					// rows therefore loses one row in this pass.
-					idsForDeleting.Add(sortedPriority[0].Station.id);
+					// Every row of the group except the one with the best priority goes on the
+					// delete list.
 				}
 			});
 			
@@ -600,7 +600,8 @@ namespace UpdateDb.Galretia.Year2013
 
 
 			// Создаём старые Meteoscale, MeteoStation, Meteo
-			if (!Database.TableExists("dbo.Meteo"))
+			var createMeteo = !Database.TableExists("dbo.Meteo");
+			if (createMeteo)
 				Database.ExecuteNonQuery($@"SET ANSI_NULLS ON
                     GO
 
@@ -640,22 +641,6 @@ namespace UpdateDb.Galretia.Year2013
                     GO
 
                     EXEC sys.sp_addextendedproperty @name=N'TableType', @value=N'D' , @level0type=N'SCHEMA',@level0name=N'dbo', @level1type=N'TABLE',@level1name=N'Meteo'
-                    GO
-
-                    ALTER TABLE [dbo].[Meteo]  WITH CHECK ADD  CONSTRAINT [FK_METEO_REFERENCE_METEOKPO] FOREIGN KEY([id_meteoKPO])
-                    REFERENCES [dbo].[MeteoKPO] ([id])
-                    ON DELETE CASCADE
-                    GO
-
-                    ALTER TABLE [dbo].[Meteo] CHECK CONSTRAINT [FK_METEO_REFERENCE_METEOKPO]
-                    GO
-
-                    ALTER TABLE [dbo].[Meteo]  WITH CHECK ADD  CONSTRAINT [FK_METEO_REFERENCE_METEOSTA] FOREIGN KEY([id_meteostation])
-                    REFERENCES [dbo].[MeteoStation] ([id])
-                    ON DELETE CASCADE
-                    GO
-
-                    ALTER TABLE [dbo].[Meteo] CHECK CONSTRAINT [FK_METEO_REFERENCE_METEOSTA]
                     GO
 
                     ALTER TABLE [dbo].[Meteo] ADD  DEFAULT ((0)) FOR [Forecast]
@@ -872,6 +857,24 @@ namespace UpdateDb.Galretia.Year2013
                     GO
 
                     ALTER TABLE [dbo].[MeteoStation] ADD  CONSTRAINT [DF_MeteoStation_WeightCoef]  DEFAULT ((1)) FOR [WeightCoef]
+                    GO");
+
+			// dbo.Meteo references MeteoKPO and MeteoStation, so its foreign keys are added once both exist.
+			if (createMeteo)
+				Database.ExecuteNonQuery($@"ALTER TABLE [dbo].[Meteo]  WITH CHECK ADD  CONSTRAINT [FK_METEO_REFERENCE_METEOKPO] FOREIGN KEY([id_meteoKPO])
+                    REFERENCES [dbo].[MeteoKPO] ([id])
+                    ON DELETE CASCADE
+                    GO
+
+                    ALTER TABLE [dbo].[Meteo] CHECK CONSTRAINT [FK_METEO_REFERENCE_METEOKPO]
+                    GO
+
+                    ALTER TABLE [dbo].[Meteo]  WITH CHECK ADD  CONSTRAINT [FK_METEO_REFERENCE_METEOSTA] FOREIGN KEY([id_meteostation])
+                    REFERENCES [dbo].[MeteoStation] ([id])
+                    ON DELETE CASCADE
+                    GO
+
+                    ALTER TABLE [dbo].[Meteo] CHECK CONSTRAINT [FK_METEO_REFERENCE_METEOSTA]
                     GO");
 		}
 
