@@ -21,7 +21,7 @@ namespace UpdateDb.Galretia.Year2014
                 // row without TerId is merged into it; if all rows share the same TerId state, the
                 // lowest id is kept and the highest removed. Work rows present for both ids get
                 // the maximum of each figure, with NULL counted as zero, then the merged copies
-                // are deleted. If none match, the removed type's work rows are moved to the kept
+                // are deleted. The removed type's other work rows are moved to the kept
                 // id. Empty PeopleTypeId values are compared as the all-zero GUID, so NULL matches
                 // NULL.
                 return @"
@@ -91,11 +91,13 @@ order by DinamikaId, PeopleTypeId;
 						update Yasen.TechnicWork set Amount = @Amount, Required = @Required, Planned = @Planned 
 							where TechnicTypeId = @notNullId and DinamikaId=@DinamikaId and coalesce(PeopleTypeId,'00000000-0000-0000-0000-000000000000')  = coalesce(@PeopleTypeId,'00000000-0000-0000-0000-000000000000') 
 
-						delete from Yasen.TechnicWork where TechnicTypeId = @nullId and coalesce(PeopleTypeId,'00000000-0000-0000-0000-000000000000')  = coalesce(@PeopleTypeId,'00000000-0000-0000-0000-000000000000') 
+						if (@@ROWCOUNT > 0)
+							delete from Yasen.TechnicWork where TechnicTypeId = @nullId and DinamikaId=@DinamikaId and coalesce(PeopleTypeId,'00000000-0000-0000-0000-000000000000')  = coalesce(@PeopleTypeId,'00000000-0000-0000-0000-000000000000') 
 						
 						FETCH NEXT FROM technicDynamicCursor
 						INTO @DinamikaId, @PeopleTypeId, @Amount, @Required, @Planned 
 					END
+				update Yasen.TechnicWork set TechnicTypeId = @notNullId where TechnicTypeId=@nullId
 			end
 		else
 			begin
