@@ -61,6 +61,8 @@ GO"));
 
         public void Revert()
         {
+            // The types added with codes 5 to 7 are removed while Code still identifies them.
+            Database.ExecuteNonQuery("DELETE FROM [Yasen].[IncomingMessageType] WHERE [Code] IN (5, 6, 7)");
             // The unique index restored on Name alone fails if two rows share a Name.
             Database.ExecuteNonQuery(string.Format(@"IF  EXISTS (SELECT * FROM sys.indexes WHERE object_id = OBJECT_ID(N'[Yasen].[IncomingMessageType]') AND name = N'IX_IncomingMessageType_Name_Code')
 			DROP INDEX [IX_IncomingMessageType_Name_Code] ON [Yasen].[IncomingMessageType] WITH ( ONLINE = OFF )
