@@ -51,8 +51,8 @@ namespace UpdateDb.Galretia.Year2014
 
         public void Revert()
         {
-            // Removes 05922 for every year, and the deleted entries aren't brought back.
-            Database.Delete("Leshoz", "cod_leshoz = '05922'");
+            // Removes 05922 for 2014, and the deleted entries aren't brought back.
+            Database.Delete("Leshoz", "cod_leshoz = '05922' and Year = 2014");
         }
     }
 }
