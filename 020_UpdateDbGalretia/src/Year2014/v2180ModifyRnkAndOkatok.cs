@@ -123,7 +123,7 @@ namespace UpdateDb.Galretia.Year2014
             Database.AddForeignKey("FK_Leshoz_RnkId_RNK", leshozTable, "RnkId", rnkTable, "RnkId");
             
             // 3. Таблица Leshoz_Part_RNK
-            Database.AddForeignKey("FK_LeshozPartRnk_RnkId_RNK", leshozTable, "RnkId", rnkTable, "RnkId");
+            Database.AddForeignKey("FK_LeshozPartRnk_RnkId_RNK", leshozPartRnkTable, "RnkId", rnkTable, "RnkId");
             // This makes RnkId non-null, so it fails if any LeshozPartRNK row found no matching
             // rn_kod above.
             Database.ChangeColumn(leshozPartRnkTable, "RnkId", ColumnType.Guid(), true);
