@@ -165,8 +165,9 @@ namespace UpdateDb.Galretia.Year2014
                 Database.ExecuteNonQuery(string.Format("update dbo.NaletOsmotr set AloId = '{0}' where AloId = '{1}'", newGuid, escapedOldGuid));
                 Database.ExecuteNonQuery(string.Format("update dbo.Nalet set AloId = '{0}' where AloId = '{1}'", newGuid, escapedOldGuid));
                 Database.ExecuteNonQuery(string.Format("update Meteo.MeteostationALO set AloId = '{0}' where AloId = '{1}'", newGuid, escapedOldGuid));
-                // In FlightLog only the AoId column is rewritten here.
+                // In FlightLog both the AoId and AbId columns are rewritten here.
                 Database.ExecuteNonQuery(string.Format("update Yasen.FlightLog set AoId = '{0}' where AoId = '{1}'", newGuid, escapedOldGuid));
+                Database.Update(FlightLog, new[] { "AbId" }, new object[] { newGuid, oldGuid }, "AbId = @p1");
                 // The ALO key itself changes last, after every referencing column has been moved.
                 // The foreign keys are dropped at this point, so the rows may disagree between
                 // statements.
