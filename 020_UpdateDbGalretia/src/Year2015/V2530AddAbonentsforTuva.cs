@@ -97,8 +97,8 @@ namespace UpdateDb.Galretia.Year2015
 		public void Revert()
 		{
 			Database.ExecuteNonQuery("delete from _Abonent where left(cVip,2) = '93'");
-			// Removes routes by nOrder 93000 and 93001, not 99560 and 30000 as inserted above.
-			Database.ExecuteNonQuery("delete from _AbonentRouting where nOrder in (93000, 93001)");
+			// Removes routes by nOrder 99560 and 30000, as inserted above.
+			Database.ExecuteNonQuery("delete from _AbonentRouting where nOrder in (99560, 30000)");
 		}
 	}
 }
