@@ -1,3 +1,4 @@
+using System;
 using ELNOVIK.Migrator.Framework;
 using UpdateDb.Galretia.Year2012.Helpers;
 using System.Collections.Generic;
@@ -57,10 +58,9 @@ namespace UpdateDb.Galretia.Year2015
             helper.SetSendPolicy(forestryGroup, "_Message", new[] { "$AllBranch" }, true);
             helper.SetSendPolicy(forestryGroup, "Fires", new[] { "99004" }, false);
 
-            // ExecuteNonQuery on a SELECT returns -1, not a row count, so this check does not
-            // detect existing 34xxx subscribers. InsertOrUpdate keyed on cVip keeps a rerun from
-            // duplicating rows.
-            if (Database.ExecuteNonQuery("SELECT * from _Abonent where cVip like '34%'") == 0)
+            // The subscribers are written only when no 34xxx subscriber exists yet.
+            // InsertOrUpdate keyed on cVip keeps a rerun from duplicating rows.
+            if (Convert.ToInt32(Database.ExecuteScalar("SELECT count(*) from _Abonent where cVip like '34%'")) == 0)
             {
                 var abonents = new List<Abonent01032012>
                 {
