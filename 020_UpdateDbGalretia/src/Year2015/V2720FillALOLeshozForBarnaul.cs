@@ -28,20 +28,20 @@ namespace UpdateDb.Galretia.Year2015
             string[] aloBzoColumn = new string[] {"alo_bzo"};
 
             // переименовываем записи авиаотделений с кодом bzo 340000-340003 в 230000-230003
-            if (Convert.ToInt32(Database.ExecuteNonQuery("select * from ALO where alo_bzo = '230000' and year = 2015")) != 0 
-                && Convert.ToInt32(Database.ExecuteNonQuery("select count(*) from ALO where alo_bzo = '340000' and year = 2015")) == 0)
+            if (Convert.ToInt32(Database.ExecuteScalar("select count(*) from ALO where alo_bzo = '340000' and year = 2015")) != 0 
+                && Convert.ToInt32(Database.ExecuteScalar("select count(*) from ALO where alo_bzo = '230000' and year = 2015")) == 0)
                 Database.Update(alo, aloBzoColumn, new string[] { "230000" }, String.Format("alo_bzo = '340000' and year = 2015"));
 
-            if (Convert.ToInt32(Database.ExecuteNonQuery("select * from ALO where alo_bzo = '230001' and year = 2015")) != 0 
-                && Convert.ToInt32(Database.ExecuteNonQuery("select * from ALO where alo_bzo = '340001' and year = 2015")) == 0)
+            if (Convert.ToInt32(Database.ExecuteScalar("select count(*) from ALO where alo_bzo = '340001' and year = 2015")) != 0 
+                && Convert.ToInt32(Database.ExecuteScalar("select count(*) from ALO where alo_bzo = '230001' and year = 2015")) == 0)
                 Database.Update(alo, aloBzoColumn, new string[] { "230001" }, String.Format("alo_bzo = '340001' and year = 2015"));
 
-            if (Convert.ToInt32(Database.ExecuteNonQuery("select * from ALO where alo_bzo = '230002' and year = 2015")) != 0 
-                && Convert.ToInt32(Database.ExecuteNonQuery("select * from ALO where alo_bzo = '340002' and year = 2015")) == 0)
+            if (Convert.ToInt32(Database.ExecuteScalar("select count(*) from ALO where alo_bzo = '340002' and year = 2015")) != 0 
+                && Convert.ToInt32(Database.ExecuteScalar("select count(*) from ALO where alo_bzo = '230002' and year = 2015")) == 0)
                 Database.Update(alo, aloBzoColumn, new string[] { "230002" }, String.Format("alo_bzo = '340002' and year = 2015"));
 
-            if (Convert.ToInt32(Database.ExecuteNonQuery("select * from ALO where alo_bzo = '230003' and year = 2015")) != 0 
-                && Convert.ToInt32(Database.ExecuteNonQuery("select * from ALO where alo_bzo = '340003' and year = 2015")) == 0)
+            if (Convert.ToInt32(Database.ExecuteScalar("select count(*) from ALO where alo_bzo = '340003' and year = 2015")) != 0 
+                && Convert.ToInt32(Database.ExecuteScalar("select count(*) from ALO where alo_bzo = '230003' and year = 2015")) == 0)
                 Database.Update(alo, aloBzoColumn, new string[] { "230003" }, String.Format("alo_bzo = '340003' and year = 2015"));  
             
             // обновление имени и сокращения авиаотделения c кодом bzo 340004
