@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using UpdateDb.Galretia.Year2014;
+using UpdateDb.Galretia.Year2015;
 using Xunit;
 
 namespace ELNOVIK.Tests
@@ -23,6 +24,16 @@ namespace ELNOVIK.Tests
             }
         }
 
+        /// <summary>The recording provider with SQL Server's answer to a SELECT sent as a non-query: -1.</summary>
+        private class SelectProvider : RecordingProvider
+        {
+            protected override int Execute(string sql, params object[] args)
+            {
+                base.Execute(sql, args);
+                return sql.TrimStart().StartsWith("select", StringComparison.OrdinalIgnoreCase) ? -1 : 1;
+            }
+        }
+
         [Fact]
         public void Migration2230MovesFlightLogAbIdToTheNewAloId()
         {
@@ -37,6 +48,16 @@ namespace ELNOVIK.Tests
             Assert.Contains(db.Sql.Select((s, i) => s + " " + string.Join(",", db.Args[i])),
                 s => s.StartsWith("UPDATE [Yasen].[FlightLog] SET [AbId] = @p0 WHERE AbId = @p1 ")
                     && s.EndsWith(",6A1E0C55-0000-4000-8000-000000000001"));
+        }
+
+        [Fact]
+        public void Migration2730AddsTheKomiDistrictWhenItIsMissing()
+        {
+            var db = new SelectProvider();
+
+            new V2730AddRnkForKomi { Database = db }.Apply();
+
+            Assert.Contains(db.Sql, s => s.StartsWith("INSERT INTO [RNK] "));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace UpdateDb.Galretia.Year2015
         public void Apply()
         {
             // 87 - код ОКАТО Р.Коми до 2010 включительно, Сыктывкарский район - 401 (до 2010)
-            if (Convert.ToInt32(Database.ExecuteNonQuery("SELECT * from RNK where rn_kod = 87401000000")) == 0)
+            if (Convert.ToInt32(Database.ExecuteScalar("SELECT COUNT(*) from RNK where rn_kod = 87401000000")) == 0)
             {
                 string[] RnkColumn = new string[] {"rn_kod", "rn_name", "act", "TerCode", "RnkId", "oktmo" };
                 // TerId Республики Коми
