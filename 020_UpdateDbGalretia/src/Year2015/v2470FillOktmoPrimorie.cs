@@ -50,7 +50,7 @@ namespace UpdateDb.Galretia.Year2015
             // the values written. Each match compares the whole stored code with the literal, so a
             // literal's length and padding must agree with how the column holds the code.
             Database.ExecuteNonQuery(
-                @"update dbo.RNK set Oktmo = '5602000' where rn_kod = '05202000000'
+                @"update dbo.RNK set Oktmo = '05602000' where rn_kod = '05202000000'
 update dbo.RNK set Oktmo = '05707000' where rn_kod = '05205000000'
 update dbo.RNK set Oktmo = '05610000' where rn_kod = '05210000000'
 update dbo.RNK set Oktmo = '05612000' where rn_kod = '05212000000'
