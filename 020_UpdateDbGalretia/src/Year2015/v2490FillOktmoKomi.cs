@@ -30,7 +30,7 @@ namespace UpdateDb.Galretia.Year2015
 update dbo.RNK set Oktmo = '87608000' where rn_kod = '87208000000'
 update dbo.RNK set Oktmo = '87612000' where rn_kod = '87212000000'
 update dbo.RNK set Oktmo = '87616000' where rn_kod = '87216000000'
-update dbo.RNK set Oktmo = '87636000' where rn_kod = '87420000000'
+update dbo.RNK set Oktmo = '87620000' where rn_kod = '87420000000'
 update dbo.RNK set Oktmo = '87624000' where rn_kod = '87224000000'
 update dbo.RNK set Oktmo = '87628000' where rn_kod = '87228000000'
 update dbo.RNK set Oktmo = '87632000' where rn_kod = '87232000000'
