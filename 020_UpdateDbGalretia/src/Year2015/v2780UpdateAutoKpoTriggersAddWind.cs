@@ -24,8 +24,8 @@ namespace UpdateDb.Galretia.Year2015
 
         public void Apply()
         {
-            // The cursor fetches four variables, but each SELECT lists only three columns. WindAvg
-            // must be added to those SELECTs before this trigger can fetch rows.
+            // The cursor fetches four variables, so each SELECT lists WindAvg as its fourth
+            // column.
             Database.ExecuteNonQuery(@"ALTER TRIGGER [Meteo].[Meteo_AutoFireKPO] ON [Meteo].[Meteo]
 AFTER INSERT, UPDATE
 AS
@@ -40,13 +40,13 @@ BEGIN
 
         DECLARE @MeteostationId uniqueidentifier, @dDate datetime, @nKPO int, @WindAvg int
         if(@meteoMethodValue = '0')
-            DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPONesterov
+            DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPONesterov, WindAvg
                 FROM inserted where ISNULL(KPONesterov, 0) != 0
         if(@meteoMethodValue = '1')
-            DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPOPV1
+            DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPOPV1, WindAvg
                 FROM inserted where ISNULL(KPOPV1, 0) != 0
         if(@meteoMethodValue = '2')
-            DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPOPV2
+            DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPOPV2, WindAvg
                 FROM inserted where ISNULL(KPOPV2, 0) != 0
 
         OPEN MetoCursor
