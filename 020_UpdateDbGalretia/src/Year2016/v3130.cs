@@ -24,8 +24,8 @@ namespace UpdateDb.Galretia.Year2016
             DataSendPolicyHelper helper = new DataSendPolicyHelper(Database);
 
             var group = helper.GetGroup("Чита.Авиаотделение");
-            // Restores the entry with the same false flag that the other migrations pass when
-            // setting "$AllBranch".
+            // Restores the "$AllBranch" entry that Apply removes; false keeps the group's other
+            // receivers in place.
             helper.SetSendPolicy(group, "_Message", new string[] { "$AllBranch" }, false);
         }
 
