@@ -18,7 +18,7 @@ namespace UpdateDb.Galretia.Year2017
         {
             // Merges 2017 PeopleType duplicates. For each duplicated (Name, TipCode) pair, the row
             // with the earliest DateModify is kept as canonical. That candidate is chosen by
-            // TipCode only, not by Name.
+            // both TipCode and Name.
             var q = @" BEGIN TRANSACTION
 	                    /*==  Входящие параметры  ===============================================*/
 	                    DECLARE @year NUMERIC(4,0) = 2017;
@@ -33,7 +33,8 @@ namespace UpdateDb.Galretia.Year2017
                                   (	SELECT	TOP 1 ypt1.PeopleTypeId 
                                       FROM	Yasen.PeopleType ypt1 
                                       WHERE	ypt1.Year = @year AND 
-                                            ypt1.TipCode = zu.TipCode 
+                                            ypt1.TipCode = zu.TipCode AND
+                                            ypt1.Name = zu.Name 
                                       ORDER BY ypt1.DateModify )
                             FROM	(	SELECT	distinct ypt.Name, ypt.TipCode
                                       FROM	Yasen.PeopleType ypt
@@ -53,6 +54,7 @@ namespace UpdateDb.Galretia.Year2017
                                                     FROM	Yasen.PeopleType ypt 
                                                     WHERE	ypt.Year = @year AND 
                                                           ypt.TipCode = @tipCode AND 
+                                                          ypt.Name = @tipName AND
                                                           ypt.PeopleTypeId != @PeopleTypeId )
 
 		                    UPDATE Yasen.PeopleWork
@@ -61,6 +63,7 @@ namespace UpdateDb.Galretia.Year2017
                                                     FROM	Yasen.PeopleType ypt 
                                                     WHERE	ypt.Year = @year AND 
                                                           ypt.TipCode = @tipCode AND 
+                                                          ypt.Name = @tipName AND
                                                           ypt.PeopleTypeId != @PeopleTypeId )
 
 		                    UPDATE Yasen.TechnicWork
@@ -69,11 +72,13 @@ namespace UpdateDb.Galretia.Year2017
                                                     FROM	Yasen.PeopleType ypt 
                                                     WHERE	ypt.Year = @year AND 
                                                           ypt.TipCode = @tipCode AND 
+                                                          ypt.Name = @tipName AND
                                                           ypt.PeopleTypeId != @PeopleTypeId )
                                       
                         DELETE FROM	Yasen.PeopleType  
                           WHERE	Year = @year AND 
                                 TipCode = @tipCode AND 
+                                Name = @tipName AND
                                 PeopleTypeId != @PeopleTypeId    
     
 	                      FETCH NEXT FROM @cursor INTO @tipName, @tipCode, @PeopleTypeId;
