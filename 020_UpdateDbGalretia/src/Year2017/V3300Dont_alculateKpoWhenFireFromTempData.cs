@@ -4,7 +4,7 @@ namespace UpdateDb.Galretia.Year2017
 {
 	/// <summary>
 	/// Replaces the body of trigger Dinamika_AutoFireKPO. The only change from the body restored by
-	/// Revert is the early exit for fires present in dbo.TempData; everything else must stay
+	/// Revert is that fires present in dbo.TempData are skipped; everything else must stay
 	/// identical so that Revert restores the previous behaviour exactly.
 	/// </summary>
 	[Migration(3300)]
@@ -34,12 +34,14 @@ namespace UpdateDb.Galretia.Year2017
 					OPEN DinamikaCursor
 					FETCH NEXT FROM DinamikaCursor INTO @id_fires
 
-					--Если пожар из временных данных кпо не просчитываем, принимаем его как есть
-					if(SELECT COUNT(*) FROM dbo.TempData WHERE ObjectId = @id_fires) > 0
-						return 
-
 					WHILE @@FETCH_STATUS = 0
 					BEGIN
+					--Если пожар из временных данных кпо не просчитываем, принимаем его как есть
+					if(SELECT COUNT(*) FROM dbo.TempData WHERE ObjectId = @id_fires) > 0
+					begin
+						FETCH NEXT FROM DinamikaCursor INTO @id_fires
+						continue
+					end
 					set @Date1 = dbo.GetFireFirstDinamikDate ( @id_fires )
 					set @Date2 = dbo.GetFireLikvidDate ( @id_fires )
 					set @AloId = (select AloId from Fires where id = @id_fires)

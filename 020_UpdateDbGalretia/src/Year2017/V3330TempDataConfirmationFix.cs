@@ -188,11 +188,10 @@ namespace UpdateDb.Galretia.Year2017
 		/// </summary>
 		public void Revert()
 		{
-			// The TempData check looks only at the first fetched id_fires and then returns from
-			// the whole trigger. In a multi-row insert, every row is skipped once the first fire
-			// is found in TempData. On a pure DELETE, inserted is empty, @id_fires stays NULL, the
-			// count is 0 and the loop body never runs. Later steps overwrite nKPOob from the
-			// nearest station, so the ALO or Leshoz station takes priority whenever it has data
+			// The TempData check runs for each fetched id_fires and skips only a fire found in
+			// TempData. On a pure DELETE, inserted is empty and the loop body never runs. Later
+			// steps overwrite nKPOob from the nearest station, so the ALO or Leshoz station
+			// takes priority whenever it has data
 			// for the same day. Nearest means the smallest squared difference in latitude and
 			// longitude among the stations linked to the fire's territory. For example, offsets of
 			// 0.3 and 0.4 give 0.09 + 0.16 = 0.25. MeteoMethod selects the column: '0' for
@@ -217,11 +216,14 @@ namespace UpdateDb.Galretia.Year2017
 				DECLARE DinamikaCursor CURSOR FOR SELECT id_fires FROM inserted
 				OPEN DinamikaCursor
 				FETCH NEXT FROM DinamikaCursor INTO @id_fires
-				--Если пожар из временных данных кпо не просчитываем, принимаем его как есть
-				if(SELECT COUNT(*) FROM dbo.TempData WHERE ObjectId = @id_fires) > 0
-				return
 				WHILE @@FETCH_STATUS = 0
 				BEGIN
+				--Если пожар из временных данных кпо не просчитываем, принимаем его как есть
+				if(SELECT COUNT(*) FROM dbo.TempData WHERE ObjectId = @id_fires) > 0
+				begin
+				FETCH NEXT FROM DinamikaCursor INTO @id_fires
+				continue
+				end
 				set @Date1 = dbo.GetFireFirstDinamikDate ( @id_fires )
 				set @Date2 = dbo.GetFireLikvidDate ( @id_fires )
 				set @AloId = (select AloId from Fires where id = @id_fires)
