@@ -44,11 +44,14 @@ namespace UpdateDb.Galretia.Year2017
 
 				OPEN @DinamikaCursor
 				FETCH NEXT FROM @DinamikaCursor INTO @id_fires
-				--Если пожар из временных данных кпо не просчитываем, принимаем его как есть
-				if(SELECT COUNT(*) FROM dbo.TempData WHERE ObjectId = @id_fires) > 0
-				return
 				WHILE @@FETCH_STATUS = 0
 				BEGIN
+				--Если пожар из временных данных кпо не просчитываем, принимаем его как есть
+				if(SELECT COUNT(*) FROM dbo.TempData WHERE ObjectId = @id_fires) > 0
+				begin
+				FETCH NEXT FROM @DinamikaCursor INTO @id_fires
+				continue
+				end
 				set @Date1 = dbo.GetFireFirstDinamikDate ( @id_fires )
 				set @Date2 = dbo.GetFireLikvidDate ( @id_fires )
 				set @AloId = (select AloId from Fires where id = @id_fires)
