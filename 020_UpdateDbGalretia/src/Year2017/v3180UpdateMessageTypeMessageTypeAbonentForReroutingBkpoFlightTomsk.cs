@@ -81,9 +81,12 @@ namespace UpdateDb.Galretia.Year2017
                 StringBuilder idorsb = new StringBuilder();
                 foreach (MessageTypeAbonent mta in mtasList)
                 {
-                    // If no _MessageType row matches cTable, idObj is null, Convert.ToInt16 gives
-                    // 0, and a row with nMsgType 0 is inserted.
+                    // If no _MessageType row matches cTable, idObj is null and the entry is skipped.
                     object idObj = Database.ExecuteScalar(string.Format("select id from  {0}.{1} where cTable = '{2}'", messageType.Schema, messageType.Name, mta.cTable));
+                    if (idObj == null || idObj is DBNull)
+                    {
+                        continue;
+                    }
 
                     // Convert.ToInt16 throws if the id does not fit in a short.
                     mta.nMsgType = Convert.ToInt16(idObj);
@@ -108,12 +111,14 @@ namespace UpdateDb.Galretia.Year2017
                     }
                     idorsb.Append("id = " + idObj);
                 }
-                // With an empty list the WHERE clause would be empty and the SQL would fail; the
-                // three fixed entries prevent that.
+                // With no ids found the WHERE clause would be empty, so the update is skipped.
                 string updateQuery = string.Format(@"UPDATE {0}.{1}
    SET [lShowInQueue] =1
 WHERE {2}", messageType.Schema, messageType.Name, idorsb.ToString());
-                Database.ExecuteNonQuery(updateQuery);
+                if (idorsb.Length != 0)
+                {
+                    Database.ExecuteNonQuery(updateQuery);
+                }
 
             }
         }
