@@ -89,11 +89,14 @@ namespace UpdateDb.Galretia.Year2017
                         idorsb.Append("id = " + idObj);
                     }
                 }
-                // With no matching groups, the WHERE clause is empty and this statement fails.
-                string updateQuery = string.Format(@"UPDATE {0}.{1}
+                // With no matching groups, the WHERE clause would be empty, so the update is skipped.
+                if (idorsb.Length != 0)
+                {
+                    string updateQuery = string.Format(@"UPDATE {0}.{1}
    SET [lShowInQueue] =1
 WHERE {2}", messageType.Schema, messageType.Name, idorsb.ToString());
-                Database.ExecuteNonQuery(updateQuery);
+                    Database.ExecuteNonQuery(updateQuery);
+                }
 
             }
         }

@@ -1,0 +1,36 @@
+using System.Data;
+using UpdateDb.Galretia.Year2017;
+using Xunit;
+
+namespace ELNOVIK.Tests
+{
+    public class Issue35Migrations2015Tests
+    {
+        /// <summary>The recording provider with every table present and no abonent group rows.</summary>
+        private class NoGroupsProvider : RecordingProvider
+        {
+            protected override object Scalar(string sql, params object[] args)
+            {
+                base.Scalar(sql, args);
+                return 1;
+            }
+
+            protected override IDataReader Reader(string sql, params object[] args)
+            {
+                Sql.Add(sql);
+                Args.Add(args);
+                return new DataTable().CreateDataReader();
+            }
+        }
+
+        [Fact]
+        public void Migration3210WithoutAirbaseGroupsSendsNoUpdateWithAnEmptyWhere()
+        {
+            var db = new NoGroupsProvider();
+
+            new v3210UpdateMessageTypeAbonentForSendingNalet { Database = db }.Apply();
+
+            Assert.DoesNotContain(db.Sql, s => s.Contains("lShowInQueue"));
+        }
+    }
+}
