@@ -96,14 +96,14 @@ Update dbo.Leshoz Set IsActive = 0 where cod_lesvo = '00' and YEAR = 2019 and na
 
         public void Revert()
         {
-            // Every row coded 06604 or 06602 is deleted regardless of year, including rows that
-            // got these codes by renumbering. The renumbering and the IsActive column stay in
+            // Only the two 2019 rows added by Apply (06604 with Prinad 2 and 06602 with Prinad 7)
+            // are deleted. The renumbering and the IsActive column stay in
             // place.
             if (Database.TableExists(_leshoz))
             {
                 Database.ExecuteNonQuery(@"
-Delete From dbo.Leshoz where cod_leshoz = '06604';
-Delete From dbo.Leshoz where cod_leshoz = '06602';
+Delete From dbo.Leshoz where YEAR = 2019 and cod_lesvo = '00' and cod_leshoz = '06604' and Prinad = 2 and name_lesh = 'Владивостокское МО';
+Delete From dbo.Leshoz where YEAR = 2019 and cod_lesvo = '00' and cod_leshoz = '06602' and Prinad = 7 and name_lesh = 'Владивостокское нелесфонд';
 ");
             }
         }
