@@ -65,11 +65,11 @@ GO
                 // Reactivation is by group. Any OKTMO with more than one inactive row has all its
                 // rows set active, including rows that were inactive before Apply.
                 Database.ExecuteNonQuery(@"
-Update dbo.Okatok SET act = 1 where act = 1 and OKTMO is Null;
+DROP INDEX [IX_OKTMO_UNIQUE] ON [dbo].[Okatok] WITH ( ONLINE = OFF )
+GO
+Update dbo.Okatok SET act = 1 where act = 0 and OKTMO is Null;
 Update dbo.Okatok SET act = 1 where OKTMO in (SELECT OKTMO FROM (SELECT OKTMO, COUNT(*) as count FROM dbo.Okatok WHERE act = 0 GROUP by OKTMO) as t where COUNT > 1);
 --
-GO
-DROP INDEX [IX_OKTMO_UNIQUE] ON [dbo].[Okatok] WITH ( ONLINE = OFF )
 GO
 
 ");
