@@ -130,10 +130,10 @@ namespace UpdateDb.Galretia.Year2019
 
 			Database.Delete("_AbonentRouting", "nOrder = '38000'");
 			Database.Delete("_AbonentRouting", "nOrder = '38010'");
-			// Child recipients are deleted by idParent before the parent row with that id is
+			// Child recipients are deleted by their addresses before the parent row at 38001 is
 			// deleted.
-			Database.Delete("_Abonent", string.Format("idParent = '{0}'", this.rdsAbonentId));
-			Database.Delete("_Abonent", string.Format("id = '{0}'", this.rdsAbonentId));
+			Database.Delete("_Abonent", "cVip IN ('38002', '38003', '38004', '38005', '38006', '38007', '38008', '38009', '38010', '38011', '38012', '38013', '38014', '38015', '38016', '38017', '38018')");
+			Database.Delete("_Abonent", "cVip = '38001'");
 
 			// The child groups are removed only when the base group is found, and the base group
 			// is removed last because it is their parent.
