@@ -122,7 +122,7 @@ namespace UpdateDb.Galretia.Year2020
 	                -- с дублирующимся кодом 
 	                insert into @okatokIds 
 	                select OkatokId, act, lat, lon, Oktmo from dbo.Okatok d
-	                where d.code = @Okato
+	                where d.code = @Okato or (d.code is null and @Okato is null)
 	                
 	                -- Выбираем id случайной записи, которая останется.
 	                -- Ее дубли (по коду) будут удалены
