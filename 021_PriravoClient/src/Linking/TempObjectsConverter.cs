@@ -59,14 +59,15 @@ namespace Priravo.Client.Linking
             }
 
             var idValue = GetIdProp(cntx, o).GetGetMethod().Invoke(o, new object[] { });
+            var cacheKey = Tuple.Create(o.GetType(), idValue);
             try
             {
                 // The cache holds only objects whose conversion is still running. A cycle back to
                 // one of them gets the half-built object instead of starting a new copy. The
                 // finally block removes the entry, so a later separate call builds a fresh object.
-                if (tempedObjects.ContainsKey(idValue))
+                if (tempedObjects.ContainsKey(cacheKey))
                 {
-                    return tempedObjects[idValue];
+                    return tempedObjects[cacheKey];
                 }
 
                 // The target type is found by name in the context's assembly, by dropping
@@ -79,7 +80,7 @@ namespace Priravo.Client.Linking
                 var newValue = GetIdProp(cntx, newObj).GetGetMethod().Invoke(newObj, new object[] { });
                 // Keys are copied in the call above, so the new id normally equals the source id
                 // that the finally block removes.
-                tempedObjects[newValue] = newObj;
+                tempedObjects[Tuple.Create(o.GetType(), newValue)] = newObj;
 
                 var asEo = newObj as EntityObject;
                 if (asEo != null)
@@ -135,7 +136,7 @@ namespace Priravo.Client.Linking
                         {
                             // The reference is set only while the target slot is still empty, so a
                             // value that is already there is never replaced.
-                            if (pN != null && pN.GetGetMethod().Invoke(newObj, new object[] { }) == null)
+                            if (pOValue != null && pN != null && pN.GetGetMethod().Invoke(newObj, new object[] { }) == null)
                             {
                                 pN.GetSetMethod().Invoke(newObj, new object[] { UnMakeTempObject(pOValue, cntx, new List<Type>(visitedTypes)) });
                             }
@@ -213,9 +214,9 @@ namespace Priravo.Client.Linking
             }
             finally
             {
-                if (tempedObjects.ContainsKey(idValue))
+                if (tempedObjects.ContainsKey(cacheKey))
                 {
-                    tempedObjects.Remove(idValue);
+                    tempedObjects.Remove(cacheKey);
                 }
                 if (isNewContext)
                 {
@@ -227,14 +228,15 @@ namespace Priravo.Client.Linking
         protected object MakeTempObject(object o, ObjectContext cntx, IList<Type> visitedTypes)
         {
             var idValue = GetIdProp(cntx, o).GetGetMethod().Invoke(o, new object[] { });
+            var cacheKey = Tuple.Create(o.GetType(), idValue);
             try
             {
                 // The cache holds only objects whose conversion is still running. A cycle back to
                 // one of them gets the half-built object instead of starting a new copy. The
                 // finally block removes the entry, so a later separate call builds a fresh object.
-                if (tempedObjects.ContainsKey(idValue))
+                if (tempedObjects.ContainsKey(cacheKey))
                 {
-                    return tempedObjects[idValue];
+                    return tempedObjects[cacheKey];
                 }
 
                 // The target type is the source name with "C_temp_" in front, looked up in the
@@ -247,7 +249,7 @@ namespace Priravo.Client.Linking
                 var newValue = GetIdProp(cntx, newObj).GetGetMethod().Invoke(newObj, new object[] { });
                 // Keys are copied in the call above, so the new id normally equals the source id
                 // that the finally block removes.
-                tempedObjects[newValue] = newObj;
+                tempedObjects[Tuple.Create(o.GetType(), newValue)] = newObj;
 
                 var asEo = newObj as EntityObject;
                 if (asEo != null)
@@ -302,7 +304,7 @@ namespace Priravo.Client.Linking
                         {
                             // The reference is set only while the target slot is still empty, so a
                             // value that is already there is never replaced.
-                            if (pN != null && pN.GetGetMethod().Invoke(newObj, new object[] { }) == null)
+                            if (pOValue != null && pN != null && pN.GetGetMethod().Invoke(newObj, new object[] { }) == null)
                             {
                                 pN.GetSetMethod().Invoke(newObj, new object[] { MakeTempObject(pOValue, cntx, new List<Type>(visitedTypes)) });
                             }
@@ -380,9 +382,9 @@ namespace Priravo.Client.Linking
             }
             finally
             {
-                if (tempedObjects.ContainsKey(idValue))
+                if (tempedObjects.ContainsKey(cacheKey))
                 {
-                    tempedObjects.Remove(idValue);
+                    tempedObjects.Remove(cacheKey);
                 }
             }
         }
@@ -401,7 +403,7 @@ namespace Priravo.Client.Linking
         //Цель использования этой функции  пока не ясна, применять по возможности.
         protected bool IsTemped(Type t)
         {
-            return tableNameByType(t).StartsWith("_temp_");
+            return tableNameByType(t).StartsWith("temp_");
         }
         private string tableNameByType(Type t)
         {
@@ -448,6 +450,10 @@ namespace Priravo.Client.Linking
             if (copyScalarPropertiesNames != null)
             {
                 originalProps = originalProps.Where(x => copyScalarPropertiesNames.Contains(x.Name)).ToList();
+            }
+            if (copySinlgePropertiesOnly)
+            {
+                originalProps = originalProps.Where(x => !x.PropertyType.Name.StartsWith("TrackableCollection") && !(x.PropertyType.BaseType != null && x.PropertyType.BaseType.Name == "EntityObject") && !x.PropertyType.GetInterfaces().Any(i => i.Name == "IObjectWithChangeTracker")).ToList();
             }
             foreach (System.Reflection.PropertyInfo prop in originalProps)
             {

@@ -938,7 +938,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
         protected virtual object MakeTempObject(object o, ObjectContext cntx, IList<Type> visitedTypes, string abonentId)
         {
             var idProp = GetIdProp(cntx, o);
-            var key = idProp.GetGetMethod().Invoke(o, null);
+            var key = Tuple.Create(o.GetType(), idProp.GetGetMethod().Invoke(o, null));
             try
             {
                 if (tempedObjects.ContainsKey(key)) return tempedObjects[key];
@@ -948,7 +948,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                 visitedTypes.Add(o.GetType());
                 CopyTreeProperties(res, o, cntx, true, true, false,null);
                 var newKey = GetIdProp(cntx, res).GetGetMethod().Invoke(res, null);
-                tempedObjects[newKey] = res;
+                tempedObjects[Tuple.Create(o.GetType(), newKey)] = res;
                 var tempEntiry = res as EntityObject;
                 if (tempEntiry != null) tempEntiry.EntityKey = GetEntityKey(cntx, res);
 
@@ -996,7 +996,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                             if (IsShouldBeTempedTemp(prop.PropertyType))
                             {
                                 if (resProp != null)
-                                    if (resProp.GetGetMethod().Invoke(res, new object[0]) == null)
+                                    if (source != null && resProp.GetGetMethod().Invoke(res, new object[0]) == null)
                                         resProp.GetSetMethod().Invoke(res, new object[] { MakeTempObject(source, cntx, new List<Type>(visitedTypes), abonentId) });
                             }
                             else
