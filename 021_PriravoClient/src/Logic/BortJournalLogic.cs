@@ -285,11 +285,12 @@ namespace Priravo.Client.Logic
                 IList<RoutePoint> pnts = ctx.GetList<RoutePoint>(x => x.Where(q => namesLst.Contains(q.Name)));
 
                 //создаем нужные ППМ
+                var createdNames = new HashSet<string>();
                 foreach (var srcP in srcPnts)
                 {
                     // Points are matched by name, so an existing point with that name is reused
                     // and its stored coordinates are kept.
-                    if (pnts.Any(x => x.Name == srcP.Name))
+                    if (pnts.Any(x => x.Name == srcP.Name) || !createdNames.Add(srcP.Name))
                         continue;
 
                     var newPnt = new RoutePoint()
@@ -451,12 +452,11 @@ namespace Priravo.Client.Logic
 
             // bn lies in 1..360, so when mpu lies in 0..360 the difference bn - mpu stays in
             // -359..360. Each branch folds that difference into a signed angle. Example: bn=350
-            // and mpu=10 give 340, so the result is -360 - 340 = -700. The formula is applied
-            // exactly as written.
+            // and mpu=10 give 340, so the result is 340 - 360 = -20.
             if (bn - mpu > 180)
             {
-                //Если ФЗ разница между 360ф и ФЗ ПП больше 180, вычисляемый УВ = -360 - (ФЗ - МПУ);
-                result = -360 - (bn - mpu);
+                //Если ФЗ разница между 360ф и ФЗ ПП больше 180, вычисляемый УВ = (ФЗ - МПУ) - 360;
+                result = (bn - mpu) - 360;
             }
 
             else if (bn - mpu < -180)
