@@ -774,9 +774,19 @@ namespace Priravo.Client.Logic
                         // the field after reloading, so a later change schedules a new reload.
                         delayedSettingsRefresh = new Thread(() =>
                         {
-                            Thread.Sleep(1000);
-                            ReloadSettings();
-                            delayedSettingsRefresh = null;
+                            try
+                            {
+                                Thread.Sleep(1000);
+                                ReloadSettings();
+                            }
+                            catch (Exception ex)
+                            {
+                                RC.Get<ILog>().Error(ex, true);
+                            }
+                            finally
+                            {
+                                delayedSettingsRefresh = null;
+                            }
                         });
 
                         // NOTE: так не случится, что приложение встанет от такого действия, навсегда.
@@ -1362,7 +1372,7 @@ namespace Priravo.Client.Logic
                 // The text is built from the ALO abbreviation and then the request number. For
                 // example, ", АБС, № заявки 15".
                 sAlo = (nalet.ALO != null) ? ", " + nalet.ALO.alo_sokr : "";
-                sAlo = (!String.IsNullOrEmpty(nalet.cZayavka.Trim()))
+                sAlo = (!String.IsNullOrWhiteSpace(nalet.cZayavka))
                            ? String.Format("{0}, № заявки {1}", sAlo, nalet.cZayavka)
                            : sAlo;
 
@@ -1391,7 +1401,7 @@ namespace Priravo.Client.Logic
         {
             string sAlo = string.Empty;
             sAlo = (nalet.ALO != null) ? ", " + nalet.ALO.alo_sokr : "";
-            sAlo = (!String.IsNullOrEmpty(nalet.cZayavka.Trim()))
+            sAlo = (!String.IsNullOrWhiteSpace(nalet.cZayavka))
                        ? String.Format("{0}, № заявки {1}", sAlo, nalet.cZayavka)
                        : sAlo;
 
