@@ -205,6 +205,9 @@ namespace Priravo.Client.Logic
                         break;
                 }
 
+                if (value == null)
+                    value = "null";
+
                 var cmd = new DataMessage
                 {
                     MessageHeader = new DataMessageHeader()
