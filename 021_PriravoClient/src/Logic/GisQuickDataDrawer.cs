@@ -286,7 +286,14 @@ namespace Priravo.Client.Logic
             DateTime dateTo = DateTime.Now.Date.AddDays(1);
             
             // ShowIsdmFire reports failures as UIException.
-            ShowIsdmFire(dateFrom, dateTo, mapController);
+            try
+            {
+                ShowIsdmFire(dateFrom, dateTo, mapController);
+            }
+            catch (UIException ex)
+            {
+                System.Windows.MessageBox.Show(ex.UIMessage, "Ошибка", MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
 
         /// <summary>
