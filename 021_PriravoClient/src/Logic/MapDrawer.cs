@@ -206,8 +206,8 @@ namespace Priravo.Client.Logic
 
                 bool fireHaveNalet = yasenFire.NaletWork != null && yasenFire.NaletWork.Count > 0;
                 // An empty state skips drawing, but GetTekuchSost never returns empty. If the fire
-                // has no dynamics at all, lastDin is null and this call throws on it.
-                tekSost = GetTekuchSost(lastDin, fireHaveNalet);
+                // has no dynamics at all, lastDin is null and the state is left empty.
+                tekSost = lastDin == null ? string.Empty : GetTekuchSost(lastDin, fireHaveNalet);
 
                 if (string.IsNullOrEmpty(tekSost))
                 {
@@ -247,7 +247,7 @@ namespace Priravo.Client.Logic
         public GPSPoint CreateFireGpsPointForShapeFile(Fires yasenFire, IList<Data.Galretia.Model.Old.Dinamika> allDinamics)
         {
             //если координат нет, то отрисовывать нечего
-            if (yasenFire.nShirota == (double)0 && yasenFire.nDolgota == (double)0)
+            if (yasenFire.nShirota == null || yasenFire.nDolgota == null || (yasenFire.nShirota == (double)0 && yasenFire.nDolgota == (double)0))
             {
                 return null;
             }
@@ -317,7 +317,7 @@ namespace Priravo.Client.Logic
                 }
 
                 bool fireHaveNalet = yasenFire.NaletWork != null && yasenFire.NaletWork.Count > 0;
-                string tekSost = GetTekuchSost(lastDin, fireHaveNalet);
+                string tekSost = lastDin == null ? string.Empty : GetTekuchSost(lastDin, fireHaveNalet);
 
                 if (string.IsNullOrEmpty(tekSost))
                 {
@@ -331,9 +331,8 @@ namespace Priravo.Client.Logic
                 {
                     fire.NamedProperties.Add(new KeyValuePair<string, object>("Square", finalDinamic.nPles == null ? "" : finalDinamic.nPles.Value.ToString()));
                 }
-                // This line dereferences lesh without a null check, so it throws when the fire has
-                // no Leshoz.
-                fire.NamedProperties.Add(new KeyValuePair<string, object>("DisplayName", lesh.name_lesh + " (" + yasenFire.nNumberLes.ToString() + ")"));
+                // The forestry name is left empty when the fire has no Leshoz.
+                fire.NamedProperties.Add(new KeyValuePair<string, object>("DisplayName", (lesh != null ? lesh.name_lesh : "") + " (" + yasenFire.nNumberLes.ToString() + ")"));
             }
 
             return fire;
@@ -620,8 +619,8 @@ namespace Priravo.Client.Logic
 
                 isdmFireGis.Name = isdmFireGis.Label = isdmFire.cNumber;
 
-                // ISDMFireState is not null-checked here, unlike the "Состояние" attribute above.
-                isdmFireGis.StateID = isdmFire.ISDMFireState.cod.ToString();
+                // ISDMFireState is null-checked here, as for the "Состояние" attribute above.
+                isdmFireGis.StateID = isdmFire.ISDMFireState == null ? "" : isdmFire.ISDMFireState.cod.ToString();
 
                 // Покраска пожаров по стилям.
                 if (RC.IsRegistered<IGisStyleManager>())
@@ -1014,10 +1013,9 @@ namespace Priravo.Client.Logic
                         ret.Track.Style = RC.Get<IGisStyleManager>().GetStyle("TrackStyle", null, mapController.GetType(), null);
                     }
                 }
-                // This line dereferences mapController without a null check, even though
                 // mapController may be null at this point (only an Info message is logged for that
                 // case).
-                if (abonent.TrackStyle != null && mapController.MapType == MapControllerType.GisMap)
+                if (abonent.TrackStyle != null && mapController != null && mapController.MapType == MapControllerType.GisMap)
                 {
                     ret.Track.Style = abonent.TrackStyle;
                 }
@@ -1072,12 +1070,13 @@ namespace Priravo.Client.Logic
                         {
                             ret.CurrentFlyArea.Area = track.CurrentFlyArea.Area;
                         }
-                        ret.CurrentFlyArea.Style = RC.Get<IGisStyleManager>().GetStyle("AreaStyle", null, mapController.GetType(), null);
+                        if (mapController != null)
+                            ret.CurrentFlyArea.Style = RC.Get<IGisStyleManager>().GetStyle("AreaStyle", null, mapController.GetType(), null);
                     }
 
                     if (abonent.NavigationSource != NavigationSourceType.GPS_OLD)
                     {
-                        if (abonent.FlyAreaStyle != null && mapController.MapType == MapControllerType.GisMap)
+                        if (abonent.FlyAreaStyle != null && mapController != null && mapController.MapType == MapControllerType.GisMap)
                         {
                             ret.CurrentFlyArea.Style = abonent.FlyAreaStyle;
                         }
@@ -1098,7 +1097,8 @@ namespace Priravo.Client.Logic
                     {
                         // For GPS_OLD sources the whole FlyArea layer is cleared and every area is
                         // redrawn, because ReloadAreas rebuilt the list.
-                        mapController.ClearUserLayer("FlyArea");
+                        if (mapController != null)
+                            mapController.ClearUserLayer("FlyArea");
 
                         foreach (var area in ret.Areas)
                         {
