@@ -146,6 +146,10 @@ namespace Priravo.Client.Logic
                                         ab.GPSLocation.CalculateCourse(prevPoint);
                                         ab.GPSLocation.Course = (double)ab.GPSLocation.CalculatedCourse;
                                     }
+                                    else if (p.nDirection.HasValue && p.nDirection != 0m)
+                                    {
+                                        ab.GPSLocation.Course = (double)p.nDirection;
+                                    }
 
                                     ab.IsMoved = true;
                                     
