@@ -45,9 +45,9 @@ namespace Priravo.Client.Logic
                 // 547 is matched as a code at the start of a line in the server's message text.
                 if (message.Contains("\n547 "))
                 {
-                    // Splits on Environment.NewLine, so a message using bare \n line breaks yields
-                    // one line and First fails to find a line starting with 547.
-                    var msgLines = message.Split(new [] { Environment.NewLine }, StringSplitOptions.None);
+                    // Splits on both \r\n and bare \n line breaks, so the line starting with 547
+                    // is found whichever line break the message uses.
+                    var msgLines = message.Split(new [] { "\r\n", "\n" }, StringSplitOptions.None);
                     var trueMessage = msgLines.First(x => x.StartsWith("547"));
 
                     // Captures the first three double-quoted parts of the line; only the first,
