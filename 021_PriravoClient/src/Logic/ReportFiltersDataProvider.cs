@@ -316,8 +316,7 @@ namespace Priravo.Client.Logic
             if (!string.IsNullOrEmpty(ass.LhCode))
             {
                 var lhCode = ass.LhCode;
-                // The forestry prefix restricts only the main list. The subordinate lookup below
-                // does not apply it.
+                // The forestry prefix restricts the main list and the subordinate lookup below.
                 lhWhere = x => x.cod_leshoz.StartsWith(lhCode);
             }
             List<Leshoz> listKi = _client.PreQuery<Leshoz>().GetListExt<Leshoz>(q => q.Where(l => l.cod_lesvo == "00").Where(terWhere).Where(aloWhere).Where(yearWhere).Where(lhWhere), -1).ToList();
@@ -327,7 +326,7 @@ namespace Priravo.Client.Logic
                 // This collects codes of forestries that have subordinate rows matching the
                 // territory, ALO and year filters. Their main "00" rows are added below even when
                 // the main row itself belongs to another ALO.
-                listLesvaCodTMP = _client.PreQuery<Leshoz>().GetListExt<Leshoz>(q => q.Where(l => l.cod_lesvo != "00").Where(terWhere).Where(aloWhere).Where(yearWhere), -1).Select(s => s.cod_leshoz).ToList();
+                listLesvaCodTMP = _client.PreQuery<Leshoz>().GetListExt<Leshoz>(q => q.Where(l => l.cod_lesvo != "00").Where(terWhere).Where(aloWhere).Where(yearWhere).Where(lhWhere), -1).Select(s => s.cod_leshoz).ToList();
             
 
 
