@@ -130,7 +130,7 @@ namespace Torsalin.Gis.MapX.Controls
                 // Graphics. The HDC is passed as a 32-bit int, which matches what DrawSymbolSample
                 // accepts.
                 symbolStyle.DrawSymbolSample(e.Graphics.GetHdc().ToInt32(), symbolRect);
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }        
 
@@ -161,7 +161,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Rectangle textRect = new RectangleClass();
                 textRect.Set(5, 5, this.pnlText.Width - 5, this.pnlText.Height - 5);
                 textStyle.DrawTextSample(e.Graphics.GetHdc().ToInt32(), textRect, "Подпись");
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -192,7 +192,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Rectangle trackRect = new RectangleClass();
                 trackRect.Set(5, 5, this.pnlLine.Width - 5, this.pnlLine.Height - 5);
                 trackStyle.DrawLineSample(e.Graphics.GetHdc().ToInt32(), trackRect);
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -221,7 +221,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Rectangle pointRect = new RectangleClass();
                 pointRect.Set(5, 5, this.pnlPoint.Width - 5, this.pnlPoint.Height - 5);
                 pointStyle.DrawSymbolSample(e.Graphics.GetHdc().ToInt32(), pointRect);
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -254,7 +254,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Rectangle areaBorderRect = new RectangleClass();
                 areaBorderRect.Set(5, 5, this.pnlFlyArea.Width - 5, this.pnlFlyArea.Height - 5);
                 areaBorderStyle.DrawRegionSample(e.Graphics.GetHdc().ToInt32(), areaBorderRect);
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
         
@@ -286,7 +286,7 @@ namespace Torsalin.Gis.MapX.Controls
                 // 85x85 in the designer.
                 areaTextRect.Set(5, 5, this.pnlFlyArea.Width - 5, this.pnlFlyArea.Height - 5);
                 areaTextStyle.DrawTextSample(e.Graphics.GetHdc().ToInt32(), areaTextRect, "Подпись");
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -321,7 +321,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Style trackStyle = StyleWork.Deserialize(ParentMapController.FlightPlanStyle, constIdForFlPl);
                 trackRect.Set(5, 5, this.pnlFlightPlanLine.Width - 5, this.pnlFlightPlanLine.Height - 5);
                 trackStyle.DrawLineSample(e.Graphics.GetHdc().ToInt32(), trackRect);
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -348,7 +348,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Style pointStyle = StyleWork.Deserialize(ParentMapController.FlightPlanStyle, constIdForFlPl);
                 trackRect.Set(5, 5, this.pnlFlightPlanPoint.Width - 5, this.pnlFlightPlanPoint.Height - 5);
                 pointStyle.DrawSymbolSample(e.Graphics.GetHdc().ToInt32(), trackRect);
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -374,7 +374,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Rectangle textRect = new RectangleClass();
                 textRect.Set(5, 5, this.pnlFlightPlanText.Width - 5, this.pnlFlightPlanText.Height - 5);
                 textStyle.DrawTextSample(e.Graphics.GetHdc().ToInt32(), textRect, "Подпись");
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -405,7 +405,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Rectangle trackRect = new RectangleClass();
                 trackRect.Set(5, 5, this.pnlISDM.Width - 5, this.pnlISDM.Height - 5);
                 trackStyle.DrawRegionSample(e.Graphics.GetHdc().ToInt32(), trackRect);
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -430,7 +430,7 @@ namespace Torsalin.Gis.MapX.Controls
                 Rectangle textRect = new RectangleClass();
                 textRect.Set(5, 5, this.pnlISDMText.Width - 5, this.pnlISDMText.Height - 5);
                 textStyle.DrawTextSample(e.Graphics.GetHdc().ToInt32(), textRect, "Подпись");
-                e.Graphics.Dispose();
+                e.Graphics.ReleaseHdc();
             }
         }
 
@@ -472,11 +472,15 @@ namespace Torsalin.Gis.MapX.Controls
                     if (gr != null && gr.Tag != null)
                     {
                         string t = gr.Tag.ToString();
-                        // Both the mobile object group and the track group save
-                        // CurrentMobObj.Style. The track group does not save TrackStyle.
-                        if (t == "mobobj" || t == "track")
+                        // The mobile object group saves CurrentMobObj.Style and the track group
+                        // saves CurrentMobObj.TrackStyle.
+                        if (t == "mobobj")
                         {
                             data = (string)(object)CurrentMobObj.Style;
+                        }
+                        else if (t == "track")
+                        {
+                            data = (string)(object)CurrentMobObj.TrackStyle;
                         }
                         else if (t == "area")
                         {
@@ -494,9 +498,9 @@ namespace Torsalin.Gis.MapX.Controls
 
                     if (!string.IsNullOrEmpty(data))
                     {
-                        // AppendAllText adds to an existing file instead of replacing it. Saving
-                        // twice to the same name writes two style strings one after the other.
-                        File.AppendAllText(sf.FileName, data);
+                        // WriteAllText replaces an existing file, so the file holds one style
+                        // string.
+                        File.WriteAllText(sf.FileName, data);
                     }
                     else
                     {
