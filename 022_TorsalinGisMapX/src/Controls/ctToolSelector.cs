@@ -618,18 +618,19 @@ namespace Torsalin.Gis.MapX.Controls
                     {
                         try
                         {
-                            // A load failure is swallowed here, so the mapping and saving steps
-                            // below still run against whatever map is current.
+                            // A load failure is passed on to the outer handler, so the mapping and
+                            // saving steps below do not run.
                             ParentMapController.LoadMap(dialog.FileName);
                         }
                         catch (Exception)
                         {
+                            throw;
                         }
                         if (ParentMapController.MapControl.HasRasterLayer())
                             ParentMapController.IsMapRotate = false;
                     }
-                    // Mapping parameters are read from the chosen file but saved under the current
-                    // GeoSet, which differs from the chosen file if loading failed.
+                    // Mapping parameters are read from the chosen file and saved under the current
+                    // GeoSet, which is the chosen file once loading has succeeded.
                     var setingsDt = MappingParameter.ReadMappingParameters(dialog.FileName);
                     // Records the map in the recent-maps list, using the file name without
                     // extension as its name.
