@@ -104,13 +104,13 @@ namespace Torsalin.Gis.MapX
                 // the zoom value. A positive scale always overrides any zoom that was passed in.
                 zoom = Convert.ToDouble(Map.MapPaperWidth * scale1CmKm / 10) * 1000;
             }
-            if (pnt != null && zoom != null)
+            if (pnt != null)
             {
-                Map.ZoomTo((double)zoom, pnt.X, pnt.Y);
+                Map.ZoomTo(zoom ?? Map.Zoom, pnt.X, pnt.Y);
             }
 
-            // With no point but a zoom, the map zooms about its current centre. With no zoom and
-            // no positive scale, nothing happens.
+            // With no point but a zoom, the map zooms about its current centre. With no point, no
+            // zoom and no positive scale, nothing happens.
             if (pnt == null && zoom != null)
             {
                 Map.ZoomTo((double)zoom, Map.CenterX, Map.CenterY);
@@ -294,7 +294,7 @@ namespace Torsalin.Gis.MapX
                         DataScheme.ExtendedProperties.Add("Selectable", Selectable);
                         DataScheme.ExtendedProperties.Add("LabelVisible", LabelVisible);
                         DataScheme.ExtendedProperties.Add("Order", Order);
-                        DataScheme.ExtendedProperties.Add("UserDraw", false);
+                        DataScheme.ExtendedProperties["UserDraw"] = false;
                         UserLayers.Add(DataScheme.TableName, DataScheme);
                     }
                     
