@@ -149,11 +149,24 @@ namespace Torsalin.Gis.MapX
                 {
                     //заменяем ключевое поле на дату
                     (Map.Layers[StaticTablesDict.Track] as Layer).KeyField = UserLayers[StaticTablesDict.Track].Columns[1].ColumnName;
+                    try
+                    {
                     Dataset TrackLayer = Map.DataSets[StaticTablesDict.Track] as Dataset;
                     Dataset PntLayer = Map.DataSets[StaticTablesDict.Point] as Dataset;
 
                     //берем feature с историей трека по ее ключу-дате
-                    Feature ft = (Map.Layers[StaticTablesDict.Track] as Layer).GetFeatureByKey(GpsTracks[ID].ID2.ToString());
+                    Feature ft;
+                    try
+                    {
+                        ft = (Map.Layers[StaticTablesDict.Track] as Layer).GetFeatureByKey(GpsTracks[ID].ID2.ToString());
+                    }
+                    catch
+                    {
+                        // Without a line feature the whole track is drawn again with the ID key field.
+                        (Map.Layers[StaticTablesDict.Track] as Layer).KeyField = UserLayers[StaticTablesDict.Track].Columns[0].ColumnName;
+                        DrawGPSTrackInternal(GTrack, false, DrawPoints, forceUpdate);
+                        return;
+                    }
                     // KeyValue gives the date only because the key field was switched to the date
                     // column just above. With the ID column as key this parse would fail.
                     DateTime dtLastP = DateTime.Parse(ft.KeyValue);
@@ -173,9 +186,10 @@ namespace Torsalin.Gis.MapX
                         if (lockTaken) Monitor.Exit(LockListObject);
                     }
 
-                    // Only points strictly newer than the stored date are appended, in time order.
+                    // Only points strictly newer than the stored date, compared in whole seconds as
+                    // the date is stored, are appended, in time order.
                     // A point with exactly the stored time is never added.
-                    var items = pnsts.Where(pnt => pnt.DateTime > dtLastP).OrderBy(pnt => pnt.DateTime);
+                    var items = pnsts.Where(pnt => pnt != null && pnt.DateTime.AddTicks(-(pnt.DateTime.Ticks % TimeSpan.TicksPerSecond)) > dtLastP).OrderBy(pnt => pnt.DateTime);
 
                     // The key field must go back to the ID column on every exit. Other code looks
                     // up track features by ID.
@@ -236,10 +250,12 @@ namespace Torsalin.Gis.MapX
                         (Map.Layers[StaticTablesDict.Track] as Layer).UpdateFeature(ft, null, rowValues);
                     }
                     catch { }
-
-
+                    }
+                    finally
+                    {
                     //возвращаем ключевое поле на ID
                     (Map.Layers[StaticTablesDict.Track] as Layer).KeyField = UserLayers[StaticTablesDict.Track].Columns[0].ColumnName;
+                    }
                 }
             }
         }
@@ -341,6 +357,8 @@ namespace Torsalin.Gis.MapX
                         rowValue.Field = (Map.DataSets[StaticTablesDict.Gps] as Dataset).Fields[UserLayers[StaticTablesDict.Gps].Columns[0].ColumnName];
                         rowValue.Value = mobOject.ID;
                         rowValues.Add(rowValue);
+                        rowValue = new RowValueClass();
+                        rowValue.Dataset = Map.DataSets[StaticTablesDict.Gps] as Dataset;
                         rowValue.Field = (Map.DataSets[StaticTablesDict.Gps] as Dataset).Fields[UserLayers[StaticTablesDict.Gps].Columns[1].ColumnName];
                         rowValue.Value = mobOject.Label;
                         rowValues.Add(rowValue);
