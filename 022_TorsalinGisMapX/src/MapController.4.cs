@@ -506,9 +506,9 @@ namespace Torsalin.Gis.MapX
 
             #region Быстрый доступ
             var quickMapSaver = RC.Get<IQuickMapSaver>();
-            // Quick-map data is passed on only when its text does not contain "byte". The
+            // Quick-map data is passed on only when it is stored as a byte array. The
             // true/false argument depends on whether the saver already holds maps.
-            if (hashSet.ContainsKey("QuickMap") && !hashSet["QuickMap"].ToString().ToLower().Contains("byte"))
+            if (hashSet.ContainsKey("QuickMap") && hashSet["QuickMap"] is byte[])
             {
                 if (quickMapSaver.QMaps.Count > 0)
                 {
