@@ -146,6 +146,7 @@ namespace Torsalin.Gis.MapX
                     {
                         // One Points buffer is reused for every ring, so it is cleared before each
                         // ring is filled.
+                        fResult2 = null;
                         pnts.RemoveAll();
                         if (p.ExteriorRing.Vertices.Count < 3)
                             continue;
@@ -180,9 +181,10 @@ namespace Torsalin.Gis.MapX
                     }
                     finally
                     {
-                        // Added even when the ring was skipped or failed, so the list can hold
-                        // null or the previous polygon's feature.
-                        fres.Add(fResult2);
+                        // Only a part whose exterior region was created is added; skipped rings
+                        // add nothing.
+                        if (fResult2 != null)
+                            fres.Add(fResult2);
                     }
 
                 }
@@ -232,6 +234,9 @@ namespace Torsalin.Gis.MapX
                 rset.Field = ds.Fields[UserLayers[LayerName].Columns[0].ColumnName];
                 rset.Value = Polygones[polyg.ID].ID;
                 rsets.Add(rset);
+
+                rset = new RowValueClass();
+                rset.Dataset = ds;
 
                 rset.Field = ds.Fields[UserLayers[LayerName].Columns[1].ColumnName];
                 rset.Value = Polygones[polyg.ID].Label;
@@ -288,6 +293,7 @@ namespace Torsalin.Gis.MapX
                 {
                     try
                     {
+                        fResult = null;
                         pnts.RemoveAll();
                         if (p.ExteriorRing.Vertices.Count < 3)
                             continue;
@@ -307,7 +313,8 @@ namespace Torsalin.Gis.MapX
                     }
                     finally
                     {
-                        fres.Add(fResult);
+                        if (fResult != null)
+                            fres.Add(fResult);
                     }
                    
                 }
@@ -347,6 +354,9 @@ namespace Torsalin.Gis.MapX
                     rset.Field = ds.Fields[UserLayers[LayerName].Columns[0].ColumnName];
                     rset.Value = iDK;
                     rsets.Add(rset);
+
+                    rset = new RowValueClass();
+                    rset.Dataset = ds;
 
                     rset.Field = ds.Fields[UserLayers[LayerName].Columns[1].ColumnName];
                     rset.Value = i == 0 ? Polygones[iDK].Label : " ";
