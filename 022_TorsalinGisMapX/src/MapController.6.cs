@@ -285,11 +285,11 @@ namespace Torsalin.Gis.MapX
                         }
                         if (!string.IsNullOrEmpty(FilePath))
                         {
-                            // BMP or no format uses the single-argument Save. All other formats
+                            // BMP or no format is saved as BMP. All other formats
                             // are passed explicitly.
                             if (ImageType == null || ImageType.Guid == ImageFormat.Bmp.Guid)
                             {
-                                result.Save(FilePath);
+                                result.Save(FilePath, ImageFormat.Bmp);
                             }
                             else
                             {
@@ -511,7 +511,7 @@ namespace Torsalin.Gis.MapX
 
                 for (int i = 0; i < pszf; i++)
                 {
-                    drawPoints.Add(allPoints[allPoints.Count - i - 1]);
+                    drawPoints.Add(allPoints[allPoints.Count - pszf + i]);
                 }
 
                 foreach (GPSPoint point in drawPoints)
