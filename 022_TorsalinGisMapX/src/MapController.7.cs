@@ -152,14 +152,20 @@ namespace Torsalin.Gis.MapX
                 MV.Value = curentArea.TrackFlyArea.TrackPoints.Last().Value.DateTime.Year;
                 MVs.Add(MV);
 
+                MV = new RowValueClass();
+                MV.Dataset = dataset;
                 MV.Field = dataset.Fields._Item("ID");
                 MV.Value = curentArea.ID;
                 MVs.Add(MV);
 
+                MV = new RowValueClass();
+                MV.Dataset = dataset;
                 MV.Field = dataset.Fields._Item("pl");
                 MV.Value = (int)curentArea.Area;
                 MVs.Add(MV);
 
+                MV = new RowValueClass();
+                MV.Dataset = dataset;
                 MV.Field = dataset.Fields._Item("dat_zam");
                 MV.Value = curentArea.TrackFlyArea.TrackPoints.Last().Value.DateTime;
                 MVs.Add(MV);
@@ -507,6 +513,7 @@ namespace Torsalin.Gis.MapX
                     // it was.
                     if (MobileObjects.Count == 0) return;
                     if (strDrawInfo == null) strDrawInfo = new StringBuilder();
+                    strDrawInfo.Length = 0;
 
                     int c = 0;
                     foreach (IDrawMobObject objectGPS in MobileObjects.Values)
@@ -516,7 +523,6 @@ namespace Torsalin.Gis.MapX
                         if (objectGPS.GPSLocation.NamedProperties != null &&
                             objectGPS.GPSLocation.NamedProperties.Count > 0)
                         {
-                            strDrawInfo = new StringBuilder();
                             foreach (KeyValuePair<string, object> param in objectGPS.GPSLocation.NamedProperties)
                             {
                                 strDrawInfo.AppendLine(param.Key + ": " + param.Value.ToString());
