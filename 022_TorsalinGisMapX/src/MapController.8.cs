@@ -248,7 +248,12 @@ namespace Torsalin.Gis.MapX
             MapControl.tlblScaleView.Text = "Масштаб: 1 см = " + currentScale.ToString() + " км";
 
             if(this.OnMapViewChanged != null)
-                this.OnMapViewChanged(this.GetCoordinateFromMap((float)Map.CenterX, (float)Map.CenterY));
+            {
+                var center = new GPSPoint(Map.CenterY, Map.CenterX);
+                center.Name = MapControl.tlblScaleView.Text;
+                center.Course = currentScale;
+                this.OnMapViewChanged(center);
+            }
         }
 
 
@@ -490,9 +495,9 @@ namespace Torsalin.Gis.MapX
                 if (pos == null)
                     pos = GetCoordinateFromMap(e.x, e.y);
 
-                // BeginInvoke on the delegate runs subscribers on a thread-pool thread, not the UI
-                // thread, and its result is never collected.
-                OnMapMouseMoveGpsPoint.BeginInvoke(pos, null, null);
+                // Subscribers run through BeginInvoke on the map's UI thread after this handler
+                // returns.
+                this.Map.BeginInvoke(OnMapMouseMoveGpsPoint, pos);
             }
         }
 
