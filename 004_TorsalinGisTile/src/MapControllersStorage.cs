@@ -85,6 +85,8 @@ namespace Torsalin.Gis.Tile
                     // After this, any lookup or removal on this instance throws, because
                     // MapControllers is null.
                     MapControllers = null;
+                    if (_instance == this)
+                        _instance = null;
                 }
 
                 disposed = true;

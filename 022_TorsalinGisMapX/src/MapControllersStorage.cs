@@ -116,6 +116,8 @@ namespace Torsalin.Gis.MapX
                     }
                     this.MapControllers.Clear();
                     this.MapControllers = null;
+                    if (_Instance == this)
+                        _Instance = null;
                     if (RC.IsRegistered<IQuickMapSaver>())
                         RC.Unregister<IQuickMapSaver>();
                 }
