@@ -178,12 +178,28 @@ namespace Torsalin.Gis.MapX
                                     // The invoker waits at most 10 seconds per call on the UI
                                     // thread, then moves on to the next entry whether or not the
                                     // call has finished.
-                                    meth.Key.Invoke(mapController, meth.Value);
+                                    try
+                                    {
+                                        meth.Key.Invoke(mapController, meth.Value);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        RC.Get<ILog>().Error("Ошибка в MapXMethodInvoker!!",true);
+                                        RC.Get<ILog>().Error(ex,true);
+                                    }
                                 })).AsyncWaitHandle.WaitOne(10000);
                             else if (mapController.Map.IsHandleCreated)
                                 mapController.Map.BeginInvoke(new Action(() =>
                                 {
-                                    meth.Key.Invoke(mapController, meth.Value);
+                                    try
+                                    {
+                                        meth.Key.Invoke(mapController, meth.Value);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        RC.Get<ILog>().Error("Ошибка в MapXMethodInvoker!!",true);
+                                        RC.Get<ILog>().Error(ex,true);
+                                    }
                                 })).AsyncWaitHandle.WaitOne(10000);
                         }
                     }
@@ -193,7 +209,7 @@ namespace Torsalin.Gis.MapX
                     }
                     catch (Exception ex)
                     {
-                        // Any failure is logged and the loop continues, so one failing call
+                        // Any failure is logged and the loop continues; a failure here
                         // abandons the rest of that batch but does not stop the worker thread.
                         RC.Get<ILog>().Error("Ошибка в MapXMethodInvoker!!",true);
                         RC.Get<ILog>().Error(ex,true);
