@@ -215,11 +215,11 @@ namespace Torsalin.Gis.MapX
                 //miTypeNumeric, miTypeFloat - Float, Numeric
                 case FieldTypeConstants.miTypeFloat:
                 case FieldTypeConstants.miTypeNumeric:
-                    // The decimal point is swapped for a comma before conversion, so the parse
-                    // expects a culture whose decimal separator is a comma: "12.5" becomes "12,5"
+                    // A decimal comma is swapped for a point before conversion, and the parse
+                    // uses the invariant culture: "12,5" becomes "12.5"
                     // and then 12.5.
-                    value = value.ToString( ).Replace( ".", "," );
-                    output = Convert.ChangeType( value, typeof( Double ) );
+                    value = value.ToString( ).Replace( ",", "." );
+                    output = Convert.ChangeType( value, typeof( Double ), System.Globalization.CultureInfo.InvariantCulture );
                     break;
                 //miTypeInt, miTypeSmallInt - Smallint and Integer
                 case FieldTypeConstants.miTypeSmallInt:

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Torsalin.Exceptions;
 using Xunit;
 
@@ -63,6 +65,21 @@ namespace Torsalin.Gis.MapX.Tests
             File.WriteAllText(map, "just text");
 
             Assert.Throws<UIException>(() => MappingParameter.GetMapExtra2(map));
+        }
+
+        [Fact]
+        public void FloatFieldIsReadWithItsFractionUnderAPointCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                Assert.Equal(12.5, MappingParameter.GetTypedValue(MapXLib.FieldTypeConstants.miTypeFloat, 12.5));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
