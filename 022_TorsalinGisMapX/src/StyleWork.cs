@@ -394,7 +394,7 @@ namespace Torsalin.Gis.MapX
 
         public static object ChangeTextPart(object style, uint color)
         {
-            Style customstyle = Deserialize(style);
+            Style customstyle = Deserialize(style, "ChangeTextPart");
             customstyle.TextFont.Size = 24;
             customstyle.TextFontHalo = true;
             customstyle.TextFontColor = color;
