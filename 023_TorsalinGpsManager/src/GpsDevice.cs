@@ -98,13 +98,14 @@ namespace Torsalin.Gps.Manager
         {
           StopGPS();
           Source.Dispose();
+          Source = null;
         }
         
         switch (DeviceConfigure.Type)
         {
           case GpsSourceType.Bluetooth:
-            // Both values are required; an exception here is logged by the catch below and the
-            // old, already disposed source stays assigned.
+            // Both values are required; an exception here is logged by the catch below and no
+            // source stays assigned.
             if (string.IsNullOrEmpty(DeviceConfigure.BluetoothAddress) || string.IsNullOrEmpty(DeviceConfigure.BluetoothPin))
               throw new TorsalinException("GpsDevice :: BluetoothAddress = null or BluetoothPin = null");
             var blueTooth = new Torsalin.Gps.Grabber.GpsDevice.Bluetooth.GPSBlueToothDataSource
