@@ -42,9 +42,9 @@ namespace Torsalin.Gps.Manager
         IList<GpsDevice> parserConfigurations = new List<GpsDevice>();
         if (configuration != null)
         {
-          // The device list is stored HTML-encoded inside the element, so it is decoded before it
-          // is parsed as XML.
-          string result = HttpUtility.HtmlDecode(configuration.InnerXml);
+          // The device list is stored either as a devices child element or HTML-encoded inside the
+          // element; the encoded form is decoded before it is parsed as XML.
+          string result = configuration["devices"] != null ? configuration["devices"].OuterXml : HttpUtility.HtmlDecode(configuration.InnerXml);
           var root = XDocument.Parse(result).Element("devices");
           if (root != null)
           {
@@ -88,8 +88,13 @@ namespace Torsalin.Gps.Manager
       if (configurable != null && configurable.GpsSourceManager.GpsDevices != null)
       {
         // Existing device entries are cleared and rewritten from the current devices; a missing
-        // devices node makes this throw.
-        data.SelectSingleNode("devices").RemoveAll();
+        // devices node is created first.
+        var devicesNode = data.SelectSingleNode("devices");
+        if (devicesNode == null)
+        {
+          devicesNode = data.AppendChild(data.OwnerDocument.CreateElement("devices"));
+        }
+        devicesNode.RemoveAll();
         if (configurable.GpsSourceManager.GpsDevices.Count > 0)
         {
           var reservedDeviceConfigures = configurable.GpsSourceManager.GpsDevices.Select(x => x.DeviceConfigure.GetXml()).ToList();
