@@ -175,11 +175,12 @@ namespace Torsalin.Snap
 			if (!IsOnInternalThread)
 			{
 				// After 4000 ms the stop goes on even if the worker has not finished; the event is
-				// then closed under it.
+				// then left open for it.
 				this.workThread.Join(waitTimeout);
 			}
 
-			this.stopEvent.Close();
+			if (!this.workThread.IsAlive)
+				this.stopEvent.Close();
 			this.stopEvent = null;
 		}
 
@@ -189,10 +190,13 @@ namespace Torsalin.Snap
 		private void ThreadProc()
 		{
 			const int interval = 3000;
+			ManualResetEvent stop = this.stopEvent;
+			if (stop == null)
+				return;
 
 			// WaitOne returns true as soon as the stop event is set, otherwise DoIdle runs every 3
 			// seconds.
-			while (!this.stopEvent.WaitOne(interval))
+			while (!stop.WaitOne(interval))
 			{
 				this.DoIdle();
 			}
