@@ -154,12 +154,11 @@ namespace Torsalin.Snap
         public byte[] SnapSendPacket(object key, int source, int dest, byte totalCount, byte currentNumber, byte urgencyFlag, byte[] dataBytes)
         {
             // The id sent is the current one. It becomes the ticket key and then moves on by one.
-            var packet = SnapParser.SnapPacket(source, dest, AckTypeEnum.NoAckRequest, 0x02, new []{(byte)this.currentPacketId, (byte)((int) totalCount << 4 | (int) urgencyFlag)}, dataBytes, 0);
+            var packet = SnapParser.SnapPacket(source, dest, AckTypeEnum.NoAckRequest, 0x02, new []{(byte)this.currentPacketId, (byte)((int) totalCount << 4 | (int) currentNumber)}, dataBytes, 0);
 
-            // An existing entry for the same id, source and dest is kept. Because ids repeat every
-            // 16 packets, the older request key stays in place.
-            if (!this.ticketKeys.ContainsKey(SnapParser.PacketKey(currentPacketId, source, dest)))
-                this.ticketKeys.Add(SnapParser.PacketKey(currentPacketId, source, dest), key);
+            // An existing entry for the same id, source and dest is replaced. Because ids repeat every
+            // 16 packets, the newest request key takes its place.
+            this.ticketKeys[SnapParser.PacketKey(currentPacketId, source, dest)] = key;
 
 			// The id wraps modulo 16, so after 15 comes 0.
 			this.currentPacketId = (byte) (((int) this.currentPacketId + 1) % 16);
@@ -172,8 +171,7 @@ namespace Torsalin.Snap
             // key is unboxed to a byte here, so it must be a boxed byte or the cast throws.
             var packet = SnapParser.SnapPacket(source, dest, AckTypeEnum.NoAckRequest, 0x02, new []{(byte)this.currentPacketId, (byte)key}, null, 0);
 
-            if(!this.ticketKeys.ContainsKey(SnapParser.PacketKey((byte) (currentPacketId), source, dest)))
-                this.ticketKeys.Add(SnapParser.PacketKey((byte) (currentPacketId), source, dest), key);
+            this.ticketKeys[SnapParser.PacketKey((byte) (currentPacketId), source, dest)] = key;
 
 			this.currentPacketId = (byte) (((int) this.currentPacketId + 1) % 16);
 
@@ -184,8 +182,7 @@ namespace Torsalin.Snap
         {
             var packet = SnapParser.SnapPacket(source, dest, AckTypeEnum.NoAckRequest, 0x02, new []{(byte)this.currentPacketId, (byte)((int) totalCount << 4 | (int) urgencyFlag)}, reqByte, 0);
 
-            if(!this.ticketKeys.ContainsKey( SnapParser.PacketKey((byte) (currentPacketId), source, dest)))
-                 this.ticketKeys.Add(SnapParser.PacketKey((byte) (currentPacketId), source, dest), key);
+            this.ticketKeys[SnapParser.PacketKey((byte) (currentPacketId), source, dest)] = key;
 
 			this.currentPacketId = (byte) (((int) this.currentPacketId + 1) % 16);
 
