@@ -71,10 +71,9 @@ namespace Torsalin.Common.Adjustment
             // used.
             var propDefs = preLoadedData.ToList();
 
-            // Any record whose KeyName matches is returned here, before the user, hardware or
-            // combined checks below. The order of records built by getRecordsFromDatabase
-            // therefore decides which scope wins for a property.
-            var record = propDefs.Find(x => myProperty.KeyName == x.KeyName );
+            // A record whose KeyName, user and hardware match exactly is returned here, before
+            // the broader user, hardware or combined checks below.
+            var record = propDefs.Find(x => myProperty.KeyName == x.KeyName && x.UserId == userId && x.HardwareId == hardwareId);
             if (record != null)
             {
                 record.IsNew = false;
@@ -84,8 +83,8 @@ namespace Torsalin.Common.Adjustment
             // lägg till användare
             if (userId != null)
             {
-                // This lookup and the two below are reached only when no record with this KeyName
-                // exists at all.
+                // This lookup and the two below are reached only when no record matches the exact
+                // scope.
                 record = propDefs.Find(x => myProperty.KeyName == x.KeyName && userId.Value == x.UserId);
                 if (record != null)
                 {
@@ -115,7 +114,10 @@ namespace Torsalin.Common.Adjustment
                     return record;
                 }
             }
-            return null;
+            record = propDefs.Find(x => myProperty.KeyName == x.KeyName);
+            if (record != null)
+                record.IsNew = false;
+            return record;
         }
 
         private List<AdjustmentDatabaseRecord> getRecordsFromDatabase(ObjectProperties objectProperties, Guid? userId = null, string hardwareId = null)
@@ -164,7 +166,7 @@ namespace Torsalin.Common.Adjustment
                 // For each property, an existing record is searched for. When none is found, all
                 // loaded records are searched by property name, and any hit is appended. A record
                 // found either way is marked as not new.
-                var data = dbRecords.Find(x => (objectProperties.Type == AdjustmentType.SubSystem && x.SubSystem == property.SubSystem) || x.KeyName == property.KeyName);
+                var data = dbRecords.Find(x => x.KeyName == property.KeyName && (objectProperties.Type != AdjustmentType.SubSystem || x.SubSystem == property.SubSystem));
                 if (data == null)
                 {
                     data = propDefs.Find(x => (x.KeyName == property.KeyName) || (x.KeyName == property.KeyName && property.SubSystem == objectProperties.SubSystem));
@@ -215,7 +217,7 @@ namespace Torsalin.Common.Adjustment
                             // back as string[] and wrapped again below before assignment.
                             var objValue = Newtonsoft.Json.JsonConvert.DeserializeObject(data.Value, type);
 
-                            if (type == typeof(string[]))
+                            if (type == typeof(string[]) && property.Info.PropertyType == typeof(System.Collections.Specialized.StringCollection))
                             {
                                 /* hack to fix stringCollection */
                                 var coll = new System.Collections.Specialized.StringCollection();
@@ -304,8 +306,8 @@ namespace Torsalin.Common.Adjustment
 
 
         /// <summary>
-        /// Serializes every property of the object to JSON and sets it on the matching record. Only
-        /// records created here are passed to SaveToDb.
+        /// Serializes every property of the object to JSON and sets it on the matching record. New
+        /// and existing records are passed to SaveToDb.
         /// </summary>
         private void SaveObject(ObjectProperties myObject, Guid? userId = null, string hardwareId = null)
         {
@@ -314,7 +316,7 @@ namespace Torsalin.Common.Adjustment
             var list = new List<AdjustmentDatabaseRecord>();
             foreach (var propDefs in myObject.Properties)
             {
-                var type = myObject.Type;
+                var type = propDefs.Type != AdjustmentType.None ? propDefs.Type : myObject.Type;
                 var subSystem = myObject.SubSystem;
 
                 // Dont save global properties to specific user or hardware
@@ -364,9 +366,11 @@ namespace Torsalin.Common.Adjustment
 
                 dbRecord.Value = ser;
                 propDefs.Value = ser;
+                if (!dbRecord.IsNew)
+                    list.Add(dbRecord);
             }
 
-            // Existing records, which had their Value changed above, are not in this list.
+            // Existing records, which had their Value changed above, are in this list as well.
             SaveToDb(list);
         }
 
