@@ -38,8 +38,8 @@ namespace Torsalin.Common.Caching
             // The constructor value is kept as the ceiling that Update counts against, and as the
             // size of the underlying array.
             this.defaultCacheCapacityCount = capacity;
-            this.cacheCapacityCount = this.defaultCacheCapacityCount;
-            this.cache = new SimpleCache(this.cacheCapacityCount);
+            this.cacheCapacityCount = 0;
+            this.cache = new SimpleCache(this.defaultCacheCapacityCount);
 
             log = new Logger("ObjectCache");
         }
