@@ -65,15 +65,15 @@ namespace Torsalin.Common.Collections
 
             // Если элемент целочислен отрицательный далее получаем инверсию числа
             // Нечетное инвертированное число приводим к сравнимому c Modulus к целочисленному остаточному классу.
-            // Инвертированное четное число не требуется приводить к целочисленному остаточному классу - получаем другое число.
+            // Инвертированное четное число приводим к целочисленному остаточному классу так же.
             // В таблице сравнения для удобства выводим заданный элемент и сравнимый элемент.
             int result;
-            // Branches on the parity of -a. With Modulus 5, a = -3 gives 5 - 3 = 2, a = -4 gives
-            // 4, and a = 0 gives 0.
+            // Both parities of -a reduce the same way. With Modulus 5, a = -3 gives 2, a = -4 gives
+            // 1, and a = 0 gives 0.
             if ((-a) % 2 != 0)
-                result = Modulus - ((-a) % Modulus);
+                result = ((a % Modulus) + Modulus) % Modulus;
             else
-                result = (-a) % Modulus;
+                result = ((a % Modulus) + Modulus) % Modulus;
 
             // Checked only in debug builds.
             Debug.Assert(result < Modulus && result > -Modulus);
