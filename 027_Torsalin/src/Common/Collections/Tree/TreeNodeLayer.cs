@@ -134,6 +134,7 @@ namespace Torsalin.Common.Collections.Tree {
          // instance see the new forest.
          Clear();
          AddRange(forest);
+         ClearFlattenCache();
       }
 
       // -------------------------------------------------- ---------------- --
