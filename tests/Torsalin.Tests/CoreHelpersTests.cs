@@ -100,10 +100,10 @@ namespace Torsalin.Tests
             var range = new DateTimeRange2 { DateBegin = new DateTime(2026, 6, 1) };
 
             range.Range = DateTimeRangeType.Week;
-            Assert.Equal(new DateTime(2026, 6, 6, 23, 0, 0), range.DateEnd2);
+            Assert.Equal(new DateTime(2026, 6, 7, 23, 0, 0), range.DateEnd2);
 
             range.DateBegin = new DateTime(2026, 6, 2);
-            Assert.Equal(new DateTime(2026, 6, 7, 23, 0, 0), range.DateEnd2);
+            Assert.Equal(new DateTime(2026, 6, 8, 23, 0, 0), range.DateEnd2);
         }
     }
 }

@@ -246,9 +246,9 @@ namespace Torsalin.Common.Data
                             DateEnd2 = GetDateEnd(dateBegin.AddDays(1));
                             break;
                         case DateTimeRangeType.Week:
-                            // Week adds 6 days, then GetDateEnd takes off one hour. Example: begin
-                            // 01 00:00 gives 06 23:00.
-                            DateEnd2 = GetDateEnd(dateBegin.AddDays(6));
+                            // Week adds 7 days, then GetDateEnd takes off one hour. Example: begin
+                            // 01 00:00 gives 07 23:00.
+                            DateEnd2 = GetDateEnd(dateBegin.AddDays(7));
                             break;
                         case DateTimeRangeType.Month:
                             DateEnd2 = GetDateEnd(dateBegin.AddMonths(1));
