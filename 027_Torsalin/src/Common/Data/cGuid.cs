@@ -41,17 +41,18 @@ namespace Torsalin.Common.Data
 		{
 			string sGuid;
 			
+            lock (lockObject)
+            {
 			// Генерим GUID
 			sGuid=NumToB(TickCount())+"_"
 				+GetCompId()+"_"
 				+NumToB(iCnt_);
 			// Нечего вытаскивать из Паблик
 			iCnt_++;
-            lock (lockObject)
-            {
                 // Moving the base forward makes later tick values lower than they would be
                 // otherwise.
-                dStartDate_ = dStartDate_.AddMilliseconds(0.1);
+                if (dStartDate_.AddMilliseconds(0.1) <= DateTime.Now)
+                    dStartDate_ = dStartDate_.AddMilliseconds(0.1);
             }
 			return sGuid;
 		}
