@@ -45,7 +45,7 @@ namespace Torsalin.Common.DataBase.DbProviderFactory
 
             var dbProviderDescription = dbProviderFactoryTable.NewRow();
             dbProviderDescription["Name"] = provider.Name;
-            dbProviderDescription["Description"] = provider.Description;
+            dbProviderDescription["Description"] = provider.Description ?? string.Empty;
             dbProviderDescription["InvariantName"] = provider.Invariant;
             dbProviderDescription["AssemblyQualifiedName"] = provider.Type;
 
