@@ -43,15 +43,15 @@ namespace Torsalin.Common.Extensions
         {
             // Uses DayOfWeek numbering, where Sunday is 0 and Monday is 1, so a Wednesday (3)
             // gives 2 and steps back to Monday. The time of day is kept.
-            int daysFromFirstDayOfWeek = date.DayOfWeek - DayOfWeek.Monday;
+            int daysFromFirstDayOfWeek = (7 + (date.DayOfWeek - DayOfWeek.Monday)) % 7;
             return date.AddDays(-daysFromFirstDayOfWeek);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DateTime LastDayOfWeek(this DateTime date)
         {
-            // Sunday is 0, so for a Wednesday this gives -3 and steps back to the Sunday before.
-            int daysFromFirstDayOfWeek = DayOfWeek.Sunday - date.DayOfWeek;
+            // Sunday is 0, so for a Wednesday this gives 4 and steps forward to the Sunday that ends the week.
+            int daysFromFirstDayOfWeek = (7 + (DayOfWeek.Sunday - date.DayOfWeek)) % 7;
             return date.AddDays(daysFromFirstDayOfWeek);
         }
 
@@ -116,12 +116,12 @@ namespace Torsalin.Common.Extensions
         {
             DetectBeginEnd(ref first, ref second);
 
-            double firstPart = 1.0*(first.LastDayOfQuarter() - first).Days/(first.FirstDayOfQuarter() - first.LastDayOfQuarter()).Days;
-            double secondPart = 1.0*(second - second.FirstDayOfQuarter()).Days/(second.FirstDayOfQuarter() - second.LastDayOfQuarter()).Days;
+            double firstPart = 1.0*(first.LastDayOfQuarter() - first).Days/(first.LastDayOfQuarter() - first.FirstDayOfQuarter()).Days;
+            double secondPart = 1.0*(second - second.FirstDayOfQuarter()).Days/(second.LastDayOfQuarter() - second.FirstDayOfQuarter()).Days;
 
-            double years = second.TotalYearsBetween(first);
-            int quarters = 4 * (10 - second.CurrentQuarter() + first.CurrentQuarter());
-            return quarters - years + firstPart + secondPart;
+            double years = second.Year - first.Year;
+            int quarters = second.CurrentQuarter() - first.CurrentQuarter() - 1;
+            return 4 * years + quarters + firstPart + secondPart;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -146,13 +146,18 @@ namespace Torsalin.Common.Extensions
          
 
         /// <summary>
-        /// Swaps the two so begin comes first, but only when both fall in the same year. Across
-        /// different years the order is left as passed.
+        /// Swaps the two so begin comes first, comparing year, then month, then day.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DetectBeginEnd(ref DateTime begin, ref DateTime end)
         {
-            if (begin.Year == end.Year)
+            if (begin.Year > end.Year)
+            {
+                DateTime tmp = end;
+                end = begin;
+                begin = tmp;
+            }
+            else if (begin.Year == end.Year)
             {
                 if (begin.Month > end.Month) // Month is bigger than Month
                 {
