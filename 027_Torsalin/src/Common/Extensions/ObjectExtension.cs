@@ -138,6 +138,10 @@ namespace Torsalin.Common.Extensions
                             // value is assigned directly instead.
                             destProp.SetValue(dest, sourceValue, null);
                         }
+                        catch (NullReferenceException)
+                        {
+                            destProp.SetValue(dest, sourceValue, null);
+                        }
                         catch(Exception e)
                         {
                             // Rethrowing this way resets the stack trace to this frame.
