@@ -103,7 +103,7 @@ namespace Torsalin.Common.Extensions
                 }
 
                 // Lets templates say Length on lists, which expose Count.
-                if ((instance is IList) && property == "Length")
+                if ((instance is IList) && !(instance is Array) && property == "Length")
                     property = "Count";
 
                 // A trailing "()" calls a parameterless method of the same name instead of reading
