@@ -36,7 +36,7 @@ namespace Torsalin.Tests
             Assert.Equal("Андрее", "Андрей".InPrepositionalCase());
             Assert.Equal("Ольгой", "Ольга".InInstrumentalCase());
             Assert.Equal("Марии", "Мария".InPrepositionalCase());
-            Assert.Equal("Анна", "Анна".InPossessiveCase());
+            Assert.Equal("Анны", "Анна".InPossessiveCase());
         }
     }
 }

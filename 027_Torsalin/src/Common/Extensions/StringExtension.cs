@@ -41,7 +41,7 @@ namespace Torsalin.Common.Extensions
         {
             // Spaces are removed before conversion, so a multi-word value is treated as one word,
             // e.g. "Анна Мария" becomes "АннаМария".
-            return value != null ? value.Replace(" ", "").GetPadejConverter().FirstName.In(Padej.Imenit) : value;
+            return value != null ? value.Replace(" ", "").GetPadejConverter().FirstName.In(Padej.Rodit) : value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
