@@ -22,10 +22,12 @@ namespace Torsalin.Common.IO
 
             // Null for security attributes means the handle can't be inherited.
             const uint FileFlagNoBuffering = 0x20000000;
-            // The FileAccess, FileShare and FileMode values are cast straight to the Win32 access,
-            // share and creation arguments; OpenOrCreate keeps an existing file, so older content
-            // past the written length is not truncated.
-            SafeFileHandle MyFile = CreateFile(fileName, (uint)FileAccess.ReadWrite,
+            const uint GenericRead = 0x80000000;
+            const uint GenericWrite = 0x40000000;
+            // Access is requested as generic read and write; the FileShare and FileMode values are
+            // cast straight to the Win32 share and creation arguments; OpenOrCreate keeps an existing
+            // file, so older content past the written length is not truncated.
+            SafeFileHandle MyFile = CreateFile(fileName, GenericRead | GenericWrite,
             (uint)FileShare.Read, IntPtr.Zero, (uint)FileMode.OpenOrCreate, FileFlagNoBuffering, IntPtr.Zero);
             // Check before wrapping: a FileStream built on an invalid handle would fail later with
             // a less useful error.
