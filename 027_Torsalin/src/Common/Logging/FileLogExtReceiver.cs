@@ -185,9 +185,12 @@ namespace Torsalin.Common.Logging
                     messageString = "[" + eventID.ToString() + "] " + messageString;
 
                 // The file is chosen per call, so a date change takes effect on the next message.
-                var sw = getFile(loggingLevel);
-                sw.WriteLine(ExpressionBuilder.Common.DateTimeExt.Now().ToString("dd.MM.yyyy HH:mm:ss") + "|" + messageString);
-                sw.Flush();
+                lock (files)
+                {
+                    var sw = getFile(loggingLevel);
+                    sw.WriteLine(ExpressionBuilder.Common.DateTimeExt.Now().ToString("dd.MM.yyyy HH:mm:ss") + "|" + messageString);
+                    sw.Flush();
+                }
 
                 foreach (var listener in listeners.Values)
                 {
@@ -236,13 +239,12 @@ namespace Torsalin.Common.Logging
                     lo = new FL
                     {
                         fileName = "" + nowDate,
-                        sw = new StreamWriter(Path.Combine(dir, logPrefix + "_" + suffix + "." + nowDate.ToString("yyyy-MM-dd") + ".txt"), true, Common.Utils.DefaultEncoding)
+                        sw = new StreamWriter(Path.Combine(dir, logPrefix + "_" + getPrefixByLevel(loggingLevel) + "." + nowDate.ToString("yyyy-MM-dd") + ".txt"), true, Common.Utils.DefaultEncoding)
                     };
                     files[suffix] = lo;
                     newFileCreated = true;
                 }
-                // The writer is taken under the lock, but writing and flushing in Log happen after
-                // the lock is released.
+                // The writer is taken under the lock; Log writes and flushes it under the same lock.
                 sw = ((StreamWriter)lo.sw);
                 if (newFileCreated)
                 {
@@ -269,9 +271,9 @@ namespace Torsalin.Common.Logging
         /// </summary>
         private void DeleteOldLogs(string curLogFileName)
         {
-            var baseDir = new DirectoryInfo(System.IO.Path.Combine(logPath, curLogFileName));
-            var files = System.IO.Directory.GetFiles("" + baseDir, "*.log", System.IO.SearchOption.AllDirectories);
-            // Files are matched by the .log pattern, while this class names its files with .txt.
+            var baseDir = new DirectoryInfo(curLogFileName);
+            var files = System.IO.Directory.GetFiles("" + baseDir, "*.txt", System.IO.SearchOption.AllDirectories);
+            // Files are matched by the .txt pattern, as this class names its files with .txt.
             List<FileInfo> logsSortedDesc = files.Select(f => new FileInfo(f)).OrderByDescending(q => new FileInfo(q.FullName).LastWriteTime).ToList();
             DateTime nowDateTime = DateTime.Now;
             // A file is removed once its last write is more than 9 days old, for example written
