@@ -85,8 +85,7 @@ namespace Torsalin.Common.Logging
             listeners = new Hashtable();
             parameters = new Dictionary<string, string>();
             // The name is built while JournalPrefix and JournalName are still unset, so it comes
-            // from a null prefix and name; setting them later does not change it until the next
-            // rotation.
+            // from a null prefix and name; setting them later rebuilds it while no file is open.
             currentFileName = GetNewFileName();
             lockObject = new object();
             lastLogClearTime = DateTime.Now;
@@ -190,6 +189,8 @@ namespace Torsalin.Common.Logging
             set
             {
                 journalName = value;
+                if (currentFile == null)
+                    currentFileName = GetNewFileName();
             }
         }
 
@@ -205,6 +206,8 @@ namespace Torsalin.Common.Logging
             set
             {
                 journalPrefix = value;
+                if (currentFile == null)
+                    currentFileName = GetNewFileName();
             }
         }
 
@@ -323,20 +326,19 @@ namespace Torsalin.Common.Logging
                 && File.Exists(currentFileName))
             {
                 string newFileName = GetNewFileName(currentFileName);
+                // The writer is closed before the move; moving a file that is still open for
+                // writing would fail on Windows.
+                if (currentFile != null)
+                {
+                    currentFile.Close();
+                    currentFile = null;
+                }
                 // The creation time is carried over to the renamed file because File.Move on the
                 // same volume may not keep it, and age-based cleanup depends on it.
                 DateTime creationTime = new FileInfo(currentFileName).CreationTime;
                 File.Move(currentFileName, newFileName);
                 File.SetCreationTime(newFileName, creationTime);
                 this.currentFileName = GetNewFileName();
-                // The writer is closed after the move; moving a file that is still open for
-                // writing would have failed on Windows, and the close only comes once the rename
-                // has succeeded.
-                if (currentFile != null)
-                {
-                    currentFile.Close();
-                    currentFile = null;
-                }
             }
 
             if (currentFile == null)
