@@ -171,7 +171,7 @@ namespace Torsalin.Common.Observer
 						temp=node.Value;
 					}
 				}
-				if(temp!=null)
+				if(node!=null)
 				{
 					DisposableUpdateObject disposableObj=temp as DisposableUpdateObject;
 					if(disposableObj!=null)
@@ -183,7 +183,7 @@ namespace Torsalin.Common.Observer
 							UpdateObject(disposableObj.SourceData);
 						}
 					}
-					else
+					else if(temp!=null)
 					{
 						UpdateObject(temp);
 					}
