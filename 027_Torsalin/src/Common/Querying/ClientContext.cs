@@ -165,7 +165,7 @@ namespace Torsalin.Common.Querying
             }
             // Instant connection is the opposite of the authenticator's single-session setting.
             // With connectOnStart, Open() runs during construction.
-            isUseInstantConnection = !authenticator.UseSingleSession;
+            isUseInstantConnection = authenticator != null && !authenticator.UseSingleSession;
 
             if ((isUseInstantConnection) && (connectOnStart))
                 this.Open();
@@ -1844,7 +1844,7 @@ namespace Torsalin.Common.Querying
                     if (vm != null)
                     {
                         var result = vm.GetDataByDefinition(dataDef,
-                            GetPropertyVal("ViewModel", GetType()) ?? GetType());
+                            dataObject);
                         return result;
                     }
                     // Source types not listed here, and custom evaluators that fail to resolve,
@@ -1913,7 +1913,7 @@ namespace Torsalin.Common.Querying
 
             var pp = meth.GetParameters()
                 .Select((t, ind) => this.GetDataByDefinition(parameters.ElementAtOrDefault(ind),
-                    GetPropertyVal("ViewModel", GetType()) ?? GetType())).ToArray();
+                    obj)).ToArray();
 
             var ret = meth.Invoke(obj, pp);
             return ret;
@@ -1930,7 +1930,7 @@ namespace Torsalin.Common.Querying
                 return null;
             var pp = meth.GetParameters()
                 .Select((t, ind) => this.GetDataByDefinition(parameters.ElementAtOrDefault(ind),
-                    GetPropertyVal("ViewModel", GetType()) ?? GetType())).ToArray();
+                    obj)).ToArray();
 
             var ret = meth.Invoke(obj, pp);
             return ret;
@@ -2243,6 +2243,7 @@ namespace Torsalin.Common.Querying
                                         catch (Exception ex)
                                         {
                                             this.continuePingEvent.Set();
+                                            mut.Set();
                                             if (clientSubscribtion != null)
                                                 clientSubscribtion.AliveCheckCount += 1;
                                             // Only an aborted channel triggers reconnection. Other
@@ -2274,7 +2275,7 @@ namespace Torsalin.Common.Querying
                                         }
                                     }, null);
                                 // The worker stays blocked until the callback sets this event,
-                                // which happens on the success path.
+                                // which happens on both the success and failure paths.
                                 mut.WaitOne();
                             }
                             catch (Exception)
@@ -2340,7 +2341,7 @@ namespace Torsalin.Common.Querying
                     // the interval and caps it at 50000. For example, 150 becomes 22500, 300
                     // becomes 90000 and is capped to 50000, and 0 is first raised to 1 and stays
                     // 1.
-                    updateTimeoutInterval = restTryCount*updateTimeoutInterval > 50000 ? 50000 : restTryCount*updateTimeoutInterval;
+                    updateTimeoutInterval = (long)restTryCount*updateTimeoutInterval > 50000 ? 50000 : restTryCount*updateTimeoutInterval;
                     break;
             }
         }
