@@ -26,8 +26,8 @@ namespace Torsalin.Common.Querying
         }
         public static object ConvertTo(object fromObject, Type srsType)
         {
-            // The scan only walks generic arguments and never adds to its list, so the list handed
-            // on stays empty and every non-collection lookup in searchNeedType returns null.
+            // The scan walks generic arguments and collects every generic type it meets, so the
+            // lookups in searchNeedType can find the target types by name.
             var anonTypes = recursiveScanAnonymousTypes(srsType);
 
             var result = convertInt(fromObject, srsType, anonTypes);
@@ -93,7 +93,7 @@ namespace Torsalin.Common.Querying
                 // The property types become the type arguments, so an object with properties
                 // string and int yields a type closed over String and Int32 with a two-argument
                 // constructor.
-                var newBindType = csharpType.MakeGenericType(props.Select(x => x.PropertyType).ToArray());
+                var newBindType = csharpType.GetGenericTypeDefinition().MakeGenericType(props.Select(x => x.PropertyType).ToArray());
 
                 var concreteActivator = Activator.CreateInstance(newBindType,
                     props.Select(x => x.GetValue(from, null)).ToArray());
@@ -202,10 +202,12 @@ namespace Torsalin.Common.Querying
                 visitedTypes = new List<Type>();
             }
 
-            // Recurses into every generic argument, so nested generics such as a list of lists are
-            // all visited; visitedTypes is passed along but never consulted.
+            // Records each generic type and recurses into every generic argument, so nested generics
+            // such as a list of lists are all visited; visitedTypes is passed along but never consulted.
             if (t.GetGenericArguments().Count() != 0)
             {
+                foundTypes.Add(t);
+
                 foreach (var genType in t.GetGenericArguments())
                 {
                     recursiveScanAnonymousTypes(genType, foundTypes, visitedTypes);
