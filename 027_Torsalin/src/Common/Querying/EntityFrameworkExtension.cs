@@ -26,7 +26,8 @@ namespace Torsalin.Common.Querying
             // Copies the query's parameters so the placeholders in the extracted WHERE text are
             // bound.
             var pars = clause.GetObjectQuery().Parameters.Select(p => new SqlParameter(p.Name, p.Value)).ToArray();
-            var deleteCommand = string.Format("DELETE {0} WHERE {1}", entityName, GetClause(clause)) + ";";
+            var alias = GetAlias(clause);
+            var deleteCommand = string.Format("DELETE {2} FROM {0} AS {2} WHERE {1}", entityName, GetClause(clause), alias) + ";";
             context.ExecuteStoreCommand(deleteCommand, pars);
         }
         
@@ -60,6 +61,14 @@ namespace Torsalin.Common.Querying
             var lastDot = query.ToTraceString().ToLower().IndexOf("where");
             var where = query.ToTraceString().Substring(lastDot + 6);
             return where;
+        }
+
+        private static string GetAlias<TEntity>(IQueryable<TEntity> clause) where TEntity : class
+        {
+            var sql = clause.GetObjectQuery().ToTraceString();
+            var whereAt = sql.ToLower().IndexOf("where");
+            var asAt = sql.ToLower().LastIndexOf(" as ", whereAt);
+            return sql.Substring(asAt + 4, whereAt - asAt - 4).Trim();
         }
 
         /// <summary>
