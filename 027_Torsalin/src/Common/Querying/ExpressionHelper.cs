@@ -130,9 +130,8 @@ namespace Torsalin.Common.Querying
 
         public static LambdaExpression Combine(this LambdaExpression queryExpression, LambdaExpression additionExpression)
         {
-            // The new parameter takes the type of the query body, not the query parameter, so this
-            // only fits lambdas whose parameter and body share one type.
-            var parameter = Expression.Parameter(queryExpression.Body.Type);
+            // The new parameter takes the type of the query parameter, so both lambdas share it.
+            var parameter = Expression.Parameter(queryExpression.Parameters[0].Type);
 
             var leftVisitor = new ReplaceExpressionVisitor(queryExpression.Parameters[0], parameter);
             var left = leftVisitor.Visit(queryExpression.Body);
