@@ -103,10 +103,9 @@ namespace Torsalin.Common.Querying
 					var call = (MethodCallExpression)expression;
 					var callObject = Walk(call.Object);
 					var callArgs = Walk(call.Arguments);
-					// Only the call's Object is compared by reference here; the argument part is
-					// true only when walked arguments contain a null, which Walk produces only for
-					// null inputs.
-					var callChanged = callObject != call.Object || HasValue(callArgs) && call.Arguments != null && CoalesceTerms(callArgs, call.Arguments).Any(it => it == null);
+					// The call's Object and each walked argument are compared by reference with the
+					// originals.
+					var callChanged = callObject != call.Object || callArgs != null && call.Arguments != null && callArgs.Zip(call.Arguments, (walked, original) => walked != original).Any(it => it);
 					// When nothing changed, the original node is returned so the tree keeps its
 					// identity.
 					return callChanged ? Expression.Call(callObject, call.Method, callArgs ?? call.Arguments ?? (IEnumerable<Expression>)new Expression[0]) : call;
