@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torsalin.Common.Adjustment;
+using Torsalin.Common.Querying.Filters;
 using Xunit;
 
 namespace Torsalin.Tests
@@ -51,6 +52,22 @@ namespace Torsalin.Tests
             saver.Save(settings);
 
             Assert.Equal("5", saver.SavedValue("Zoom"));
+        }
+
+        public class Fire
+        {
+            public string Name { get; set; }
+            public int? Code { get; set; }
+        }
+
+        [Fact]
+        public void NullOperandSelectsNullValuesOfANullableProperty()
+        {
+            var fires = new[] { new Fire { Name = "North", Code = 1 }, new Fire { Name = "South", Code = null } }.AsQueryable();
+
+            var predicate = new FilterDescriptor("Code", FilterCondition.Equal, new object[] { null }).ToExpression<Fire>();
+
+            Assert.Equal(new[] { "South" }, fires.Where(predicate).Select(f => f.Name).ToArray());
         }
     }
 }

@@ -83,7 +83,7 @@ namespace Torsalin.Common.Querying.Filters
             {
                 t = Nullable.GetUnderlyingType(t);
             }
-            object val = Convert.ChangeType(this.Values[0], t);
+            object val = this.Values[0] == null && t != prop.PropertyType ? null : Convert.ChangeType(this.Values[0], t);
             // Only a string-typed property can keep the literal "null". That case calls the
             // two-argument overload with int.MinValue for int properties and 1 otherwise, and
             // ignores Condition.
@@ -115,7 +115,7 @@ namespace Torsalin.Common.Querying.Filters
                 {
                     t = Nullable.GetUnderlyingType(t);
                 }
-                object val = Convert.ChangeType(this.Values[0], t);
+                object val = this.Values[0] == null && t != prop.PropertyType ? null : Convert.ChangeType(this.Values[0], t);
                 object[] valList = new object[1];
                 valList[0] = val;
 
