@@ -27,12 +27,13 @@ namespace Torsalin.Common.Querying.Filters
         }
 
         /// <summary>
-        /// Children are shared with the source group, not copied, and the operation is left at its
-        /// default value.
+        /// Children are shared with the source group, not copied, and the operation is taken from
+        /// the source group.
         /// </summary>
         public FilterGroup(FilterGroup group)
             : this()
         {
+            this.operation = group.operation;
             this.AddRange(group);
         }
 
