@@ -420,13 +420,13 @@ namespace Torsalin.Common.Reporting
             private void CreateGenerator()
             {
                 // Type.GetType only finds assembly-qualified names or types in mscorlib and the
-                // executing assembly; the second lookup tries the calling assembly with the plain
+                // executing assembly; the second lookup tries every loaded assembly with the plain
                 // name.
                 var t = System.Type.GetType(this.Type);
 
                 if (t == null)
                 {
-                    t = Assembly.GetCallingAssembly().GetType(this.Type);
+                    t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(this.Type)).FirstOrDefault(r => r != null);
                 }
 
                 // If the type name resolves in neither lookup, t is null here and CreateInstance
