@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torsalin.Common.Reporting;
+using Torsalin.Common.Scheduling;
 using Xunit;
 
 namespace Torsalin.Tests
@@ -22,6 +23,13 @@ namespace Torsalin.Tests
                 manager.Register("Plain", new[] { "Common" }, typeof(PlainNameReport).FullName);
                 Assert.Equal("plain.xlsx", manager.Execute("Plain", new Dictionary<string, object>()));
             }
+        }
+
+        [Fact]
+        public void DailyScheduleDoesNotRunAfterItsEndDate()
+        {
+            var daily = new DailySchedule(null, new DateTime(2024, 3, 10), null, new TimeSpan(18, 0, 0), 0, true);
+            Assert.Null(daily.NextExecution(new DateTime(2024, 3, 11, 17, 0, 0)));
         }
     }
 }

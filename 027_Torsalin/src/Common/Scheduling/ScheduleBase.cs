@@ -209,10 +209,10 @@ namespace Torsalin.Common.Scheduling
       if(endDate == null) // Если нет ограничения по дате, то все в порядке.
         return false;
 
-      // The end is passed only on or after the end date and, when an end time is set, only after
-      // that time. For example, with end 10 Mar and 18:00, a check at 10 Mar 17:00 is not past,
+      // The end is passed on any day after the end date, or on the end date itself once the end
+      // time, if set, is passed. For example, with end 10 Mar and 18:00, a check at 10 Mar 17:00 is not past,
       // but 10 Mar 18:30 is.
-      if(endDate.Value <= checkTime.Date &&
+      if(endDate.Value < checkTime.Date || endDate.Value <= checkTime.Date &&
         (endTime == null || endTime.Value < checkTime.TimeOfDay))
         return true;
 
@@ -292,7 +292,7 @@ namespace Torsalin.Common.Scheduling
           interv = interval / 3600; // Делим на часовой интервал
           if(interval % 3600 > 0)
             interv++;
-          cronTask = String.Format("* */{0} * * *", interv);
+          cronTask = String.Format("0 */{0} * * *", interv);
         }
         else // Иначе минутный
         {
@@ -309,15 +309,15 @@ namespace Torsalin.Common.Scheduling
       else
       {
         // Если дата старта в прошлом, то начало генерируем с текущего месяца
-        string st = "*";
-        // The month range defaults to "*" through "12".
+        string st = "1";
+        // The month range defaults to "1" through "12".
         string ed = "12";
         if (dtStart != null && dtStart.Value > DateTime.Today)
         {
           // Both dates are moved to day 1 of their months, so only the month difference counts;
           // the result is 1-based.
           int m = 1 + GetMonthsBetween(dtStart.Value.AddDays(-1 * (dtStart.Value.Day - 1)),
-                                      dtStart.Value.AddDays(-1 * (DateTime.Today.Day - 1))); // Корректировка разных дней месяца
+                                      DateTime.Today.AddDays(-1 * (DateTime.Today.Day - 1))); // Корректировка разных дней месяца
           st = m.ToString();
         }
 
