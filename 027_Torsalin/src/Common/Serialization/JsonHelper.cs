@@ -81,7 +81,7 @@ namespace Torsalin.Common.Serialization
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static T StringToObject<T>(String json)
         {
-            var jsonSerializer = new JsonSerializer() { TypeNameHandling = TypeNameHandling.All };
+            var jsonSerializer = new JsonSerializer() { TypeNameHandling = TypeNameHandling.None };
             using (var stringReader = new StringReader(json))
             {
                 using (var jsonReader = new JsonTextReader(stringReader) { CloseInput = false })
@@ -135,7 +135,7 @@ namespace Torsalin.Common.Serialization
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Object StringToObject(String json, Type type)
         {
-            var jsonSerializer = new JsonSerializer() { TypeNameHandling = TypeNameHandling.All };
+            var jsonSerializer = new JsonSerializer() { TypeNameHandling = TypeNameHandling.None };
             using (var stringReader = new StringReader(json))
             {
                 using (var jsonReader = new JsonTextReader(stringReader) { CloseInput = false })
