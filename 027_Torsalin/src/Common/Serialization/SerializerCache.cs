@@ -39,11 +39,12 @@ namespace Torsalin.Common.Serialization
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DataContractSerializer GetDataContractSerializer(Type type, IEnumerable<Type> knownTypes = null)
         {
-            var serializer = hash[type] as DataContractSerializer;
+            var serializer = knownTypes == null ? hash[type] as DataContractSerializer : null;
             if (serializer == null)
             {
                 serializer = new DataContractSerializer(type, knownTypes);
-                hash[type] = serializer;
+                if (knownTypes == null)
+                    hash[type] = serializer;
             }
             return serializer;
         }
