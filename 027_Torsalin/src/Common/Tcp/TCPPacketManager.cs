@@ -238,7 +238,7 @@ namespace Torsalin.Common.Tcp
 
                     // Skip if we have not waited long enough for this packet
                     // to get to its destination and back
-                    if (timeTablePacketItem.SendNextPacket == false)
+                    if (timeTablePacketItem.SendNextPacket == false && (DateTime.Now - timeTablePacketItem.LastSent).TotalSeconds <= Config.TransmitRetrySeconds)
                     {
                         if (Config.EnableTransmissionLogging.Value)
                         {
