@@ -61,12 +61,16 @@ namespace Torsalin.Common.Threading
 			{
 				if (disposing)
 				{
-					// The thread gets at most 100 ms to leave, and the events are disposed even if
-					// it is still inside AsyncWork.
+					// The thread gets at most 100 ms to leave; the events are disposed only once
+					// it has left.
+					Thread thread = this.workThread;
 					this.StopInternalThread(100);
-					stopEvent.Dispose();
-					newWorkEvent.Dispose();
-					workerDoneEvent.Dispose();
+					if (thread == null || !thread.IsAlive)
+					{
+						stopEvent.Dispose();
+						newWorkEvent.Dispose();
+						workerDoneEvent.Dispose();
+					}
 				}
 			}
 			this.disposed = true;
@@ -134,8 +138,7 @@ namespace Torsalin.Common.Threading
 		protected void StartInternalThread(ThreadPriority threadPriority = ThreadPriority.Normal)
 		{
 			// A second start is allowed only after StopInternalThread has cleared workThread.
-			// stopEvent is a ManualResetEvent that is never reset, so a restarted thread sees the
-			// stop at once and exits after one wake.
+			// stopEvent is reset by StopInternalThread once the previous thread has exited.
 			if (workThread != null)
 				throw new Exception("Thread is already running.");
 
@@ -164,7 +167,8 @@ namespace Torsalin.Common.Threading
 			//Signal stop event
 			this.stopEvent.Set();
 			//Wait for thread to stop
-			this.workThread.Join(stopWaitTimeout);
+			if (this.workThread.Join(stopWaitTimeout))
+				this.stopEvent.Reset();
 
 			// The reference is dropped even when Join timed out, so a thread that has not exited
 			// is no longer tracked.
