@@ -78,6 +78,7 @@ namespace Torsalin.Common.Threading
 
 		protected void StartInternalThreads()
 		{
+            this.stopEvent.Reset();
             Int32 i = 1;
             foreach (var worker in this.workers)
             {
@@ -118,8 +119,8 @@ namespace Torsalin.Common.Threading
 		}
 
         /// <summary>
-        /// Any exception, including one thrown by a worker routine, is swallowed and ends only that
-        /// thread without a trace.
+        /// Any exception, including one thrown by a worker routine, ends only that thread; one
+        /// raised in the work loop is written to the trace output.
         /// </summary>
         private void ThreadProc(Object asyncWorkObject)
 		{
@@ -156,8 +157,9 @@ namespace Torsalin.Common.Threading
 
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Trace.TraceError("{0}: {1}", System.Threading.Thread.CurrentThread.Name, ex);
                 }
 
 
