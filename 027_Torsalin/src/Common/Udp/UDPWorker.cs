@@ -68,6 +68,7 @@ namespace Torsalin.Common.Udp
         public void Start()
         {
             stopRecieving = false;
+            senderStopEvent.Reset();
             // Background threads do not keep the process alive after the foreground threads end.
             recieveWorkThread = new Thread(RecieveWork) { IsBackground = true };
             recieveWorkThread.Start();
@@ -164,10 +165,17 @@ namespace Torsalin.Common.Udp
                         // Raised before the datagram is sent and while the lock is held, so Send
                         // callers wait for the handlers.
                         if (dataSend != null) dataSend(this, new DataTransferEventArgs(data));
-                        udpListener.Send(data, data.Length, listenerEP);
+                        try
+                        {
+                            udpListener.Send(data, data.Length, listenerEP);
                         
-                        log.InfoFormat("Передача успешно завершена. Передали {0} байт.", data.Length);
-                        log.InfoFormat("Pass by UDP. {0} Bytes.", data.Length);
+                            log.InfoFormat("Передача успешно завершена. Передали {0} байт.", data.Length);
+                            log.InfoFormat("Pass by UDP. {0} Bytes.", data.Length);
+                        }
+                        catch (Exception ex)
+                        {
+                            log.ErrorFormat("Произошла ошибка. {0}", ex, ex.Message);
+                        }
                     }
                 }
             }
