@@ -12,14 +12,14 @@ namespace Torsalin.Common.Utilities
     public static class TypeExtensions
     {
         /// <summary>
-        /// Matches a generic type definition on the method side against a generic parameter on the
+        /// Matches a method-side type that contains generic parameters against a generic parameter on the
         /// requested side; every other pair must be the same type.
         /// </summary>
         class SimpleTypeComparer : IEqualityComparer<Type>
         {
             public bool Equals(Type x, Type y)
             {
-                if (x.IsGenericTypeDefinition && y.IsGenericParameter)
+                if (x.ContainsGenericParameters && y.IsGenericParameter)
                 {
                     return true;
                 }
