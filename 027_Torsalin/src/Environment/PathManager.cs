@@ -244,10 +244,10 @@ namespace Torsalin.Environment
 			string uniquefilename = filetrytogenerate;
 			//prepend an integer to the file name
             char sep = System.IO.Path.DirectorySeparatorChar;
-            // The lazy prefix stops at the first separator. Group 1 is an optional numeric prefix
+            // The prefix is the whole directory name and its separator. Group 1 is an optional numeric prefix
             // with its dot, and group 2 is the rest. For example, "Reports\2.invoice.pdf" gives
             // group 1 "2." and group 2 "invoice.pdf".
-            string pattern = @"^.+?" + Regex.Escape(sep.ToString()) + @"(\d+\.)?(.+)$";
+            string pattern = @"^" + Regex.Escape(directoryName + "\\") + @"(\d+\.)?(.+)$";
 			// The loop ends at the first candidate that does not exist under ReportTemp. No file
 			// is created here, so the name is only free at the time of the check.
 			while (File.Exists(GetPath("ReportTemp")+ sep + uniquefilename))
