@@ -216,7 +216,7 @@ namespace Torsalin.MetaData.Configuration.Arrangement
         /// </summary>
         public List<ArrangementItem> DependOn
         {
-            get { return _DependOn; }
+            get { return _DependOn ?? (_DependOn = new List<ArrangementItem>()); }
             private set { _DependOn = value; }
         }
 
