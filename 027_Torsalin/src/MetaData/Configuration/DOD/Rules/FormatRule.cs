@@ -18,7 +18,7 @@ namespace Torsalin.MetaData.Configuration.DOD.Rules
 		private string mask;
 		private string message;
 
-		[DataMember]
+		[IgnoreDataMember]
 		private Type propertyTypeInternal;
 		[DataMember]
 		private string propertyTypeName;
@@ -71,7 +71,7 @@ namespace Torsalin.MetaData.Configuration.DOD.Rules
 
 		public IRule Clone()
 		{
-			FormatRule rule = new FormatRule(this.propertyTypeInternal);
+			FormatRule rule = new FormatRule(this.PropertyType);
 			rule.Mask = this.Mask;
 			rule.Message = this.Message;
 			return rule;
