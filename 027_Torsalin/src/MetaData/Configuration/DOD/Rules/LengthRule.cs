@@ -64,9 +64,9 @@ namespace Torsalin.MetaData.Configuration.DOD.Rules
 
 		public IRule Clone()
 		{
-			// The stored Type is passed directly, so a clone made before PropertyType was resolved
-			// carries a null type and name.
-			LengthRule rule = new LengthRule(this.propertyTypeInternal);
+			// The Type is resolved through PropertyType first, so a clone of a deserialized rule
+			// carries the same type and name.
+			LengthRule rule = new LengthRule(this.PropertyType);
 			rule.MinLength = this.MinLength;
 			rule.MaxLength = this.MaxLength;
 			rule.Message = this.Message;
