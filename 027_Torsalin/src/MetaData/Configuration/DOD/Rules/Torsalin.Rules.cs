@@ -264,7 +264,7 @@ namespace Torsalin.MetaData.Configuration.DOD.Rules
             // Value holds a type name. If it cannot be resolved, type is null and the outcome
             // depends on TypeHelper.
             Type type = Type.GetType(Value);
-            bool assignable = TypeHelper.IsAssignableFrom(type, PropertyType);
+            bool assignable = TypeHelper.IsAssignableFrom(type, value.GetType());
 
             if (assignable)
                 return;
