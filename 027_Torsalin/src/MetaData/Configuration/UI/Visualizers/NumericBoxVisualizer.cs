@@ -18,10 +18,10 @@ namespace Torsalin.MetaData.Configuration.UI.Visualizers
         }
 
         /// <summary>
-        /// Incrememt has no DataMember, so it is not serialized; after deserialization the field
-        /// initializer does not run, leaving it zero rather than 1.0.
+        /// Incrememt is serialized as a DataMember; the field initializer supplies the default of 1.0.
         /// </summary>
         private double _incrememt = 1.0;
+        [DataMember]
         public double Incrememt
         {
             get
