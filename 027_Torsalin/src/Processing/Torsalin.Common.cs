@@ -272,16 +272,16 @@ namespace Torsalin.Processing
             if (removedItems.Any() || addedItems.Any() || itemsModified != itemsOriginal)
             {
                 result = new CollectionPropertyDifference { PropertyName = prop.Name };
-                // original is the PropertyInfo here, so OriginalType is a PropertyInfo runtime
-                // type, while CurrentType is the modified owner's type.
-                result.OriginalType = original.GetType();
+                // original is the PropertyInfo here, so OriginalType is taken from the owner cm,
+                // while CurrentType is the modified owner's type.
+                result.OriginalType = cm.GetType();
                 result.CurrentType = modified.GetType();
                 //обработка добавленных и удаленных элементов
                 foreach (var item in removedItems)
                 {
                     result.Add(new ObjectDifference(item, PropertyAction.Remove, prop.Name)
                     {
-                        OriginalType = original.GetType(),
+                        OriginalType = cm.GetType(),
                         CurrentType = modified.GetType(),
                         CurrentObjectId = GetObjectId(item)
                     });
@@ -290,7 +290,7 @@ namespace Torsalin.Processing
                 {
                     result.Add(new ObjectDifference(item, PropertyAction.Add, prop.Name)
                     {
-                        OriginalType = original.GetType(),
+                        OriginalType = cm.GetType(),
                         CurrentType = modified.GetType(),
                         CurrentObjectId = GetObjectId(item)
                     });
@@ -312,7 +312,7 @@ namespace Torsalin.Processing
                     {
                         result.Add(new ObjectDifference(diff, prop.Name)
                         {
-                            OriginalType = original.GetType(),
+                            OriginalType = cm.GetType(),
                             CurrentType = modified.GetType()
                         });
                     }
