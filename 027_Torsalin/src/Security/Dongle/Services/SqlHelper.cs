@@ -165,15 +165,23 @@ namespace Torsalin.Security.Dongle.Services
         {
             SqlDataReader result = null;
 
-            // The connection is not disposed here. CommandBehavior.CloseConnection closes it when
+            // On success the connection is not disposed here. CommandBehavior.CloseConnection closes it when
             // the caller closes the returned reader.
             SqlConnection conn = getConnection();
 
             sqlCommand.Connection = conn;
+            try
+            {
                 if (conn.State == ConnectionState.Closed)
                     conn.Open();
 
                 result = sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                conn.Dispose();
+                throw;
+            }
 
             return result;
         }
@@ -185,16 +193,17 @@ namespace Torsalin.Security.Dongle.Services
             // schema of the reader is returned.
             using (var transaction = new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Required, new System.Transactions.TransactionOptions { Timeout = new TimeSpan(0, 10, 0), IsolationLevel = System.Transactions.IsolationLevel.ReadUncommitted }))
             {
-                SqlConnection conn = getConnection();
+                using (SqlConnection conn = getConnection())
+                {
+                    SqlCommand command = new SqlCommand("SELECT * FROM " + quoteTableName(sqlTableName));
+                    command.Connection = conn;
 
-                SqlCommand command = new SqlCommand("SELECT * FROM " + quoteTableName(sqlTableName));
-                command.Connection = conn;
+                    if (conn.State == ConnectionState.Closed)
+                        conn.Open();
 
-                if (conn.State == ConnectionState.Closed)
-                    conn.Open();
-
-                using (SqlDataReader reader = command.ExecuteReader(CommandBehavior.CloseConnection))
-                    result = reader.GetSchemaTable();
+                    using (SqlDataReader reader = command.ExecuteReader(CommandBehavior.CloseConnection))
+                        result = reader.GetSchemaTable();
+                }
 
                 logInfo.ClearBigData();
 
@@ -230,8 +239,8 @@ namespace Torsalin.Security.Dongle.Services
 
             DataTable dt = new DataTable();
 
-            SqlConnection conn = getConnection();
-
+            using (SqlConnection conn = getConnection())
+            {
             sqlCommand.Connection = conn;
 
                 if (conn.State == ConnectionState.Closed)
@@ -239,6 +248,7 @@ namespace Torsalin.Security.Dongle.Services
 
                 // Closing the reader after DataTable.Load also closes the connection.
                 dt.Load(sqlCommand.ExecuteReader(CommandBehavior.CloseConnection));
+            }
 
                 logInfo.ClearBigData();
 
