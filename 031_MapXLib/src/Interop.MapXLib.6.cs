@@ -11,11 +11,12 @@ namespace MapXLib
     using System.Security;
 
     /// <summary>
-    /// This interface shares its GUID with VariablesClass and names it as CoClass, so "new
-    /// Variables()" creates the COM object directly. The GUID must match the registered component.
+    /// This interface shares its GUID with its default interface CMapXVariables and names
+    /// VariablesClass as CoClass, so "new Variables()" creates the COM object directly. The GUID
+    /// must match the default interface of the registered component.
     /// </summary>
     [ComImport()]
-    [Guid("3D928FE1-1D1B-449E-B134-DA5FECB6DB96")]
+    [Guid("25AF43EA-38CB-4B80-A761-4632C012F82A")]
     [CoClass(typeof(VariablesClass))]
     public interface Variables : CMapXVariables, IEnumerable
     {
