@@ -194,11 +194,7 @@ namespace Torsalin.Gis.MapX
                     // The key field must go back to the ID column on every exit. Other code looks
                     // up track features by ID.
                     if (!items.Any())
-                    {
-                        //возвращаем ключевое поле на ID
-                        (Map.Layers[StaticTablesDict.Track] as Layer).KeyField = UserLayers[StaticTablesDict.Track].Columns[0].ColumnName;
                         return;
-                    }
 
                     foreach (GPSPoint item in items)
                     {

@@ -287,14 +287,7 @@ namespace Torsalin.Gis.MapX
                         {
                             // BMP or no format is saved as BMP. All other formats
                             // are passed explicitly.
-                            if (ImageType == null || ImageType.Guid == ImageFormat.Bmp.Guid)
-                            {
-                                result.Save(FilePath, ImageFormat.Bmp);
-                            }
-                            else
-                            {
-                                result.Save(FilePath, ImageType);
-                            }
+                            result.Save(FilePath, ImageType ?? ImageFormat.Bmp);
                         }
                         // The stitched bitmap is disposed by the using block, so the tiled path
                         // also always returns null.

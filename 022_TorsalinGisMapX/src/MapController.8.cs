@@ -248,12 +248,7 @@ namespace Torsalin.Gis.MapX
             MapControl.tlblScaleView.Text = "Масштаб: 1 см = " + currentScale.ToString() + " км";
 
             if(this.OnMapViewChanged != null)
-            {
-                var center = new GPSPoint(Map.CenterY, Map.CenterX);
-                center.Name = MapControl.tlblScaleView.Text;
-                center.Course = currentScale;
-                this.OnMapViewChanged(center);
-            }
+                this.OnMapViewChanged(new GPSPoint(Map.CenterY, Map.CenterX) { Name = MapControl.tlblScaleView.Text, Course = currentScale });
         }
 
 

@@ -172,35 +172,24 @@ namespace Torsalin.Gis.MapX
                             // Calls are marshalled to whichever control already has a window
                             // handle; if neither has one, the entry is dropped, because the queue
                             // was already cleared.
+                            var call = new Action(() =>
+                            {
+                                try
+                                {
+                                    meth.Key.Invoke(mapController, meth.Value);
+                                }
+                                catch (Exception ex)
+                                {
+                                    RC.Get<ILog>().Error("Ошибка в MapXMethodInvoker!!",true);
+                                    RC.Get<ILog>().Error(ex,true);
+                                }
+                            });
+                            // The invoker waits at most 10 seconds per call on the UI thread, then
+                            // moves on to the next entry whether or not the call has finished.
                             if (mapController.MapControl.IsHandleCreated)
-                                mapController.MapControl.BeginInvoke(new Action(() =>
-                                {
-                                    // The invoker waits at most 10 seconds per call on the UI
-                                    // thread, then moves on to the next entry whether or not the
-                                    // call has finished.
-                                    try
-                                    {
-                                        meth.Key.Invoke(mapController, meth.Value);
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                        RC.Get<ILog>().Error("Ошибка в MapXMethodInvoker!!",true);
-                                        RC.Get<ILog>().Error(ex,true);
-                                    }
-                                })).AsyncWaitHandle.WaitOne(10000);
+                                mapController.MapControl.BeginInvoke(call).AsyncWaitHandle.WaitOne(10000);
                             else if (mapController.Map.IsHandleCreated)
-                                mapController.Map.BeginInvoke(new Action(() =>
-                                {
-                                    try
-                                    {
-                                        meth.Key.Invoke(mapController, meth.Value);
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                        RC.Get<ILog>().Error("Ошибка в MapXMethodInvoker!!",true);
-                                        RC.Get<ILog>().Error(ex,true);
-                                    }
-                                })).AsyncWaitHandle.WaitOne(10000);
+                                mapController.Map.BeginInvoke(call).AsyncWaitHandle.WaitOne(10000);
                         }
                     }
                     catch (ThreadAbortException)

@@ -7,32 +7,18 @@ namespace ELNOVIK.Tests
 {
     public class Issue33MigrationTests
     {
-        /// <summary>The recording provider answering the leaseholder query with the given rows.</summary>
-        private class LeaseholderProvider : RecordingProvider
-        {
-            public readonly DataTable Leaseholders = new DataTable();
-
-            protected override IDataReader Reader(string sql, params object[] args)
-            {
-                if (!sql.Contains("from Yasen.Leaseholder L"))
-                    return base.Reader(sql, args);
-                Sql.Add(sql);
-                Args.Add(args);
-                return Leaseholders.CreateDataReader();
-            }
-        }
-
         [Fact]
         public void Migration1155MergesLeaseholdersWithinTheirTerritoryOnly()
         {
-            var db = new LeaseholderProvider();
-            db.Leaseholders.Columns.Add("LeaseholderId");
-            db.Leaseholders.Columns.Add("Name");
-            db.Leaseholders.Columns.Add("TerId");
-            db.Leaseholders.Rows.Add("L1", "ООО Лес", "T1");
-            db.Leaseholders.Rows.Add("L2", "ООО Лес", "T1");
-            db.Leaseholders.Rows.Add("L3", "ООО Лес", "T2");
-            db.Leaseholders.Rows.Add("L4", "ООО Лес", "T2");
+            var leaseholders = new DataTable();
+            leaseholders.Columns.Add("LeaseholderId");
+            leaseholders.Columns.Add("Name");
+            leaseholders.Columns.Add("TerId");
+            leaseholders.Rows.Add("L1", "ООО Лес", "T1");
+            leaseholders.Rows.Add("L2", "ООО Лес", "T1");
+            leaseholders.Rows.Add("L3", "ООО Лес", "T2");
+            leaseholders.Rows.Add("L4", "ООО Лес", "T2");
+            var db = new RecordingProvider { Tables = sql => sql.Contains("from Yasen.Leaseholder L") ? leaseholders : null };
 
             new v1155AddLeaseTypeTable { Database = db }.Apply();
 

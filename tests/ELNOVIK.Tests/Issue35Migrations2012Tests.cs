@@ -8,19 +8,6 @@ namespace ELNOVIK.Tests
 {
     public class Issue35Migrations2012Tests
     {
-        /// <summary>The recording provider answering each reader query with the table its text picks.</summary>
-        private class TableProvider : RecordingProvider
-        {
-            public Func<string, DataTable> Tables = sql => null;
-
-            protected override IDataReader Reader(string sql, params object[] args)
-            {
-                Sql.Add(sql);
-                Args.Add(args);
-                return (Tables(sql) ?? new DataTable()).CreateDataReader();
-            }
-        }
-
         private static DataTable Table(string[] columns, Type[] types, params object[][] rows)
         {
             var table = new DataTable();
@@ -35,14 +22,14 @@ namespace ELNOVIK.Tests
         public void Migration180SpreadsFiveDuplicateFlightsOfOneDateWithoutThrowing()
         {
             var date = new DateTime(2012, 5, 10, 10, 0, 0);
-            var db = new TableProvider();
+            var db = new RecordingProvider();
             db.Tables = sql =>
                 sql.Contains("group by dPolet, Id_VS")
                     ? Table(new[] { "dubls", "Id_VS", "dPolet" }, new[] { typeof(int), typeof(string), typeof(DateTime) },
                         new object[] { 2, "VS1", date }, new object[] { 3, "VS2", date.AddHours(2) })
                 : sql.Contains("Id_VS = 'VS1'") ? Table(new[] { "id" }, new[] { typeof(string) }, new object[] { "N1" }, new object[] { "N2" })
                 : sql.Contains("Id_VS = 'VS2'") ? Table(new[] { "id" }, new[] { typeof(string) }, new object[] { "N3" }, new object[] { "N4" }, new object[] { "N5" })
-                : null;
+                : new DataTable();
 
             new v180ModifyNaletTables { Database = db }.Apply();
 
@@ -59,14 +46,14 @@ namespace ELNOVIK.Tests
         [Fact]
         public void Migration1320GivesThePlaceholderDistrictTheKeyItsTerritoryGets()
         {
-            var db = new TableProvider();
+            var db = new RecordingProvider();
             db.Tables = sql =>
                 sql.StartsWith("select cod, year from GalnoLin.Okrug")
                     ? Table(new[] { "cod", "year" }, new[] { typeof(string), typeof(short) }, new object[] { "3", (short)2011 })
                 : sql.StartsWith("select distinct ter.OkrugIdOld")
                     ? Table(new[] { "OkrugIdOld", "okrugCod", "year" }, new[] { typeof(string), typeof(string), typeof(short) },
                         new object[] { "O3", "3", (short)2013 })
-                : null;
+                : new DataTable();
 
             new v1320AddGuidstoOkrug { Database = db }.Apply();
 

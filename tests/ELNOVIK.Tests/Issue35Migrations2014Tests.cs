@@ -9,21 +9,6 @@ namespace ELNOVIK.Tests
 {
     public class Issue35Migrations2014Tests
     {
-        /// <summary>The recording provider answering the Tomsk ALO query with the given rows.</summary>
-        private class AloProvider : RecordingProvider
-        {
-            public readonly DataTable Alo = new DataTable();
-
-            protected override IDataReader Reader(string sql, params object[] args)
-            {
-                if (!sql.Contains("from ALO inner join dbo.Ter"))
-                    return base.Reader(sql, args);
-                Sql.Add(sql);
-                Args.Add(args);
-                return Alo.CreateDataReader();
-            }
-        }
-
         /// <summary>The recording provider with SQL Server's answer to a SELECT sent as a non-query: -1.</summary>
         private class SelectProvider : RecordingProvider
         {
@@ -37,11 +22,12 @@ namespace ELNOVIK.Tests
         [Fact]
         public void Migration2230MovesFlightLogAbIdToTheNewAloId()
         {
-            var db = new AloProvider();
-            db.Alo.Columns.Add("AloId");
-            db.Alo.Columns.Add("alo_bzo");
-            db.Alo.Columns.Add("Year", typeof(short));
-            db.Alo.Rows.Add("6A1E0C55-0000-4000-8000-000000000001", "100105", (short)2011);
+            var alo = new DataTable();
+            alo.Columns.Add("AloId");
+            alo.Columns.Add("alo_bzo");
+            alo.Columns.Add("Year", typeof(short));
+            alo.Rows.Add("6A1E0C55-0000-4000-8000-000000000001", "100105", (short)2011);
+            var db = new RecordingProvider { Tables = sql => sql.Contains("from ALO inner join dbo.Ter") ? alo : null };
 
             new v2230ChangeGuidsinALOforTomsk { Database = db }.Apply();
 

@@ -14,19 +14,12 @@ namespace ELNOVIK.Tests
                 base.Scalar(sql, args);
                 return 1;
             }
-
-            protected override IDataReader Reader(string sql, params object[] args)
-            {
-                Sql.Add(sql);
-                Args.Add(args);
-                return new DataTable().CreateDataReader();
-            }
         }
 
         [Fact]
         public void Migration3210WithoutAirbaseGroupsSendsNoUpdateWithAnEmptyWhere()
         {
-            var db = new NoGroupsProvider();
+            var db = new NoGroupsProvider { Tables = sql => new DataTable() };
 
             new v3210UpdateMessageTypeAbonentForSendingNalet { Database = db }.Apply();
 

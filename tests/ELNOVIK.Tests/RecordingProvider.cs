@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -14,6 +15,8 @@ namespace ELNOVIK.Tests
         public readonly List<string> Sql = new List<string>();
         public readonly List<object[]> Args = new List<object[]>();
         public readonly Dictionary<string, long[]> Applied = new Dictionary<string, long[]>();
+        /// <summary>The table that answers a reader query, picked by its text; null leaves the SchemaInfo answer.</summary>
+        public Func<string, DataTable> Tables = sql => null;
 
         public RecordingProvider() : base("Data Source=127.0.0.1") { }
 
@@ -25,6 +28,9 @@ namespace ELNOVIK.Tests
         {
             Sql.Add(sql);
             Args.Add(args);
+            var answer = Tables(sql);
+            if (answer != null)
+                return answer.CreateDataReader();
             var table = new DataTable();
             table.Columns.Add("Version", typeof(long));
             long[] versions;

@@ -397,7 +397,7 @@ GO");
 select NEWID(),dbo.People.id, dbo.People.id_dinamika, dbo.People.nDost, dbo.People.nRab, dbo.People.nTreb, dbo.People.nVyvez, dbo.People.nDostAvia, dbo.People.lDostAB, dbo.People.dEdit, 
 (select top(1) Yasen.PeopleType.PeopleTypeId from Yasen.PeopleType where Yasen.PeopleType.TipCode =  dbo.People.tip_kod)  from dbo.People"); 
                 Database.ExecuteNonQuery(psql);
-                // Only active Sr rows are copied, as with the people types.
+                // Only active Sr rows are copied.
                 psql = string.Format(@"insert into Yasen.TechnicType (TechnicTypeId, SrCode, Name, ShortName, IsActive) select NEWID(), dbo.Sr.sr_kod, dbo.Sr.sr_name, dbo.Sr.sr_sokr, (case when dbo.Sr.act =1 then 1 else 0 end) from dbo.Sr where Sr.act=1");
                 Database.ExecuteNonQuery(psql);
                 // This merges all old equipment rows with the same id_dinamika and sr_kod into one

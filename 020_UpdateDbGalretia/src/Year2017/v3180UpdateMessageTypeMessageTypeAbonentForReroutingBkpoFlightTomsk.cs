@@ -104,7 +104,7 @@ namespace UpdateDb.Galretia.Year2017
                                                              mta.nAbonentGroup, mta.cSendParent,
                                                              mta.id));
                     // This builds a filter such as "id = 5 or id = 7" from every looked-up id, so
-                    // lShowInQueue is set on all three types in one statement.
+                    // lShowInQueue is set on every type found in one statement.
                     if (idorsb.Length != 0)
                     {
                         idorsb.Append(" or ");

@@ -166,8 +166,8 @@ namespace UpdateDb.Galretia.Year2019
 		#endregion
 
 		/// <summary>
-		/// A new Guid is made for each instance of this class, so Apply and Revert use whatever
-		/// value this instance holds.
+		/// A new Guid is made for each instance of this class, so Apply uses whatever value this
+		/// instance holds.
 		/// </summary>
 		private readonly string rdsAbonentId = cGuid.Guid();
 	}

@@ -616,16 +616,9 @@ namespace Torsalin.Gis.MapX.Controls
                 {
                     if (ParentMapController.Map.GeoSet != dialog.FileName)
                     {
-                        try
-                        {
-                            // A load failure is passed on to the outer handler, so the mapping and
-                            // saving steps below do not run.
-                            ParentMapController.LoadMap(dialog.FileName);
-                        }
-                        catch (Exception)
-                        {
-                            throw;
-                        }
+                        // A load failure is passed on to the outer handler, so the mapping and
+                        // saving steps below do not run.
+                        ParentMapController.LoadMap(dialog.FileName);
                         if (ParentMapController.MapControl.HasRasterLayer())
                             ParentMapController.IsMapRotate = false;
                     }

@@ -72,7 +72,7 @@ namespace Torsalin.Common.Adjustment
             var propDefs = preLoadedData.ToList();
 
             // A record whose KeyName, user and hardware match exactly is returned here, before
-            // the broader user, hardware or combined checks below.
+            // the broader user and hardware checks below.
             var record = propDefs.Find(x => myProperty.KeyName == x.KeyName && x.UserId == userId && x.HardwareId == hardwareId);
             if (record != null)
             {
@@ -104,16 +104,6 @@ namespace Torsalin.Common.Adjustment
                 }
             }
 
-            // lägg till hardware och user ändring
-            if (hardwareId != null && userId != null)
-            {
-                record = propDefs.Find(x => myProperty.KeyName == x.KeyName && hardwareId == x.HardwareId && userId == x.UserId);
-                if (record != null)
-                {
-                    record.IsNew = false;
-                    return record;
-                }
-            }
             record = propDefs.Find(x => myProperty.KeyName == x.KeyName);
             if (record != null)
                 record.IsNew = false;
@@ -357,8 +347,6 @@ namespace Torsalin.Common.Adjustment
                         dbRecord.UserId = userId;
                         dbRecord.HardwareId = hardwareId;
                     }
-
-                    list.Add(dbRecord);
                 }
 
                 // The value is stored as JSON text and also mirrored into the in-memory property.
@@ -366,8 +354,7 @@ namespace Torsalin.Common.Adjustment
 
                 dbRecord.Value = ser;
                 propDefs.Value = ser;
-                if (!dbRecord.IsNew)
-                    list.Add(dbRecord);
+                list.Add(dbRecord);
             }
 
             // Existing records, which had their Value changed above, are in this list as well.

@@ -67,13 +67,9 @@ namespace Torsalin.Common.Collections
             // Нечетное инвертированное число приводим к сравнимому c Modulus к целочисленному остаточному классу.
             // Инвертированное четное число приводим к целочисленному остаточному классу так же.
             // В таблице сравнения для удобства выводим заданный элемент и сравнимый элемент.
-            int result;
             // Both parities of -a reduce the same way. With Modulus 5, a = -3 gives 2, a = -4 gives
             // 1, and a = 0 gives 0.
-            if ((-a) % 2 != 0)
-                result = ((a % Modulus) + Modulus) % Modulus;
-            else
-                result = ((a % Modulus) + Modulus) % Modulus;
+            int result = ((a % Modulus) + Modulus) % Modulus;
 
             // Checked only in debug builds.
             Debug.Assert(result < Modulus && result > -Modulus);

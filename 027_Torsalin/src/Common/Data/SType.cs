@@ -29,18 +29,7 @@ namespace Torsalin.Common.Data
                     // Type.GetType with only the full name resolves types in the calling assembly
                     // or mscorlib; other types are looked up in the loaded assemblies, and a type
                     // not found there gives null, which is retried on every read.
-                    type = Type.GetType(typeName);
-                    if (type == null)
-                    {
-                        foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
-                        {
-                            type = assembly.GetType(typeName);
-                            if (type != null)
-                            {
-                                break;
-                            }
-                        }
-                    }
+                    type = Querying.DataContextUtils.typeByName(typeName);
                 }
                 return type;
             }

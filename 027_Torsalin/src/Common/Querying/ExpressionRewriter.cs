@@ -105,7 +105,7 @@ namespace Torsalin.Common.Querying
 					var callArgs = Walk(call.Arguments);
 					// The call's Object and each walked argument are compared by reference with the
 					// originals.
-					var callChanged = callObject != call.Object || callArgs != null && call.Arguments != null && callArgs.Zip(call.Arguments, (walked, original) => walked != original).Any(it => it);
+					var callChanged = callObject != call.Object || callArgs != null && call.Arguments != null && !callArgs.SequenceEqual(call.Arguments);
 					// When nothing changed, the original node is returned so the tree keeps its
 					// identity.
 					return callChanged ? Expression.Call(callObject, call.Method, callArgs ?? call.Arguments ?? (IEnumerable<Expression>)new Expression[0]) : call;

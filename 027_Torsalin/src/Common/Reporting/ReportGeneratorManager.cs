@@ -422,12 +422,7 @@ namespace Torsalin.Common.Reporting
                 // Type.GetType only finds assembly-qualified names or types in mscorlib and the
                 // executing assembly; the second lookup tries every loaded assembly with the plain
                 // name.
-                var t = System.Type.GetType(this.Type);
-
-                if (t == null)
-                {
-                    t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(this.Type)).FirstOrDefault(r => r != null);
-                }
+                var t = Querying.DataContextUtils.typeByName(this.Type);
 
                 // If the type name resolves in neither lookup, t is null here and CreateInstance
                 // throws; a successful instance is cached, so the lookup runs once per holder.
