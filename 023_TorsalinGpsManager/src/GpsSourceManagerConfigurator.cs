@@ -107,7 +107,7 @@ namespace Torsalin.Gps.Manager
               // appended.
               xmlParserSettings = data.OwnerDocument.ReadNode(xr) as XmlElement;
             }
-            data.SelectSingleNode("devices").AppendChild(xmlParserSettings);
+            devicesNode.AppendChild(xmlParserSettings);
           }
         }
       }
