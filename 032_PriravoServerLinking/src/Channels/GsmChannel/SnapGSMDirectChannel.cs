@@ -677,6 +677,15 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
                             {
                                 log.Error(ex);
 
+                                lock (((ICollection)sendMessages).SyncRoot)
+                                {
+                                    foreach (var item in gotList)
+                                    {
+                                        TorsalinRawMessage m = item.Data as TorsalinRawMessage;
+                                        if (m != null && !sendMessages.ContainsKey(m)) sendMessages[m] = msgNotSent;
+                                    }
+                                }
+
                                 qq = null; PacketsSend = 0;
                                 lock (((ICollection)QueueToPort).SyncRoot)
                                 {
@@ -710,13 +719,16 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
 
                                 if (PacketsSend == 0 && sendMessages != null && sendMessages.Count > 0)
                                 {
-                                    PacketNoInSession = 0;
-                                    toSend = sendMessages.Keys.ToArray();
-                                    if (qq == null) qq = new Queue<byte[]>();
-                                    for (int i = 0; i < MaxInSession - 1 && i < toSend.Length; i++)
+                                    if (qq == null || qq.Count == 0)
                                     {
-                                        TorsalinRawMessage cmsg = toSend[i];
-                                        qq.Enqueue(snap.SnapSendPacket(cmsg, cmsg.OriginalSource, cmsg.TotalDestintaion, (byte)(sendMessages.Count), PacketNoInSession++, 0, cmsg.DataObject as byte[]));
+                                        PacketNoInSession = 0;
+                                        toSend = sendMessages.Keys.ToArray();
+                                        if (qq == null) qq = new Queue<byte[]>();
+                                        for (int i = 0; i < MaxInSession - 1 && i < toSend.Length; i++)
+                                        {
+                                            TorsalinRawMessage cmsg = toSend[i];
+                                            qq.Enqueue(snap.SnapSendPacket(cmsg, cmsg.OriginalSource, cmsg.TotalDestintaion, (byte)(sendMessages.Count), PacketNoInSession++, 0, cmsg.DataObject as byte[]));
+                                        }
                                     }
                                     MaxInSessionCurrent = MaxInSession - 1;
                                     PacketsSend = Math.Min(MaxInSession - 1, toSend.Length);
@@ -821,7 +833,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
             if (routlist != null)
             {
                 Data.Linking.Model.Old.AbonentRouting rout = routlist.FirstOrDefault();
-                if (rout != null) realDest = rout.cRetranslateVip == null ? dest : int.Parse(rout.cRetranslateVip);
+                if (rout != null) realDest = string.IsNullOrEmpty(rout.cRetranslateVip) ? dest : int.Parse(rout.cRetranslateVip);
                 else realDest = dest;
             }
             else
@@ -1440,10 +1452,10 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
                                     int indE = LastAnswer.IndexOf('"');
                                     int indL = LastAnswer.LastIndexOf('"');
 
-                                    string oper = LastAnswer.Substring(indE + 1, indL - indE - 1);
-
                                     try
                                     {
+                                        string oper = LastAnswer.Substring(indE + 1, indL - indE - 1);
+
                                         System.Collections.ArrayList bts = new System.Collections.ArrayList();
 
                                         // Each group of four hex digits is one UCS-2 character,
