@@ -435,9 +435,9 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
 
                 try
                 {
-                    // Closes every earlier open of the line so the data-modem open below starts
-                    // from a count of zero.
-                    while (line.Status.OpenCount > 0)
+                    // Closes any earlier open of the line by this instance before the data-modem
+                    // open below.
+                    while (line.IsOpen && (line.Status.OpenCount > 0))
                         line.Close();
                 }
                 catch (Exception ex)
@@ -746,7 +746,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
             // Uses the first route only; when a retranslator is set, the call goes to that
             // abonent's phone instead of the final destination.
             var abonRoute = Torsalin.ReferenceCollector.RC.Get<IRoutingInfoProvider>().GetAbonentRouting(source, dest).FirstOrDefault();
-            string destPhone = Torsalin.ReferenceCollector.RC.Get<IAbonentChannelManager>().GetAbonentChannelInfo(abonRoute.cRetranslateVip != null ? int.Parse(abonRoute.cRetranslateVip) : dest, ChannelId);
+            string destPhone = Torsalin.ReferenceCollector.RC.Get<IAbonentChannelManager>().GetAbonentChannelInfo(abonRoute != null && !String.IsNullOrEmpty(abonRoute.cRetranslateVip) ? int.Parse(abonRoute.cRetranslateVip) : dest, ChannelId);
             if (String.IsNullOrEmpty(destPhone))
                 throw new LinkingTransferException(TorsalinRawTicketResultFull.ChannelIsNotConfigured);
             var transNumber = line.TranslateNumber(destPhone, TranslationOptions.ForceLocal);
@@ -785,6 +785,11 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
 
         private void snap_SnapGotTicket(object sender, DataSendTicketEventArgs e)
         {
+            lock (((System.Collections.ICollection)sendMessages).SyncRoot)
+            {
+                sendMessages[e.Key as TorsalinRawMessage] = msgSentAndReplied;
+            }
+
             sessionOutSent++;
             // Hangs up once tickets have come back for every message in the outgoing session.
             if ((sessionTotalOut > 0) && (sessionTotalOut <= sessionOutSent))
@@ -792,11 +797,6 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
                 if (communicateThread.IsBusy)
                     communicateThread.CancelAsync();
                 currentCall.Drop();
-            }
-
-            lock (((System.Collections.ICollection)sendMessages).SyncRoot)
-            {
-                sendMessages[e.Key as TorsalinRawMessage] = msgSentAndReplied;
             }
 
             MServ.Put("REPLY/" + BranchToReadData, (e.Key as TorsalinRawMessage).GetAnswer(TorsalinRawTicketResult.Success, TorsalinRawTicketResultFull.Success));
@@ -870,7 +870,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
             set
             {
                 // Changing the line while running waits for the worker to stop and reopens TAPI.
-                // InitTapi reads LineId, which still returns the old value at this point.
+                // InitTapi reads LineId, which already returns the new value at this point.
                 if (State == Torsalin.Server.ServiceState.Started)
                 {
                     if (lineId != value)
@@ -880,6 +880,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
                             if (communicateThread.IsBusy) communicateThread.CancelAsync();
                             while (communicateThread.IsBusy) Thread.Sleep(100);
                         }
+                        lineId = value;
                         InitTapi();
                     }
                 }
