@@ -18,6 +18,7 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
         public WcfDataChannelThread(WcfTcpChannelService cl)
         {
             thread.DoWork += thread_DoWork;
+            thread.RunWorkerCompleted += thread_RunWorkerCompleted;
             thread.WorkerSupportsCancellation = true;
             client = cl;
         }
@@ -83,6 +84,16 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
             }
         }
 
+        void thread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // Messages queued while the worker was finishing are picked up by a new run.
+            lock (((ICollection)messages).SyncRoot)
+            {
+                if (messages.Count > 0 && !thread.IsBusy)
+                    thread.RunWorkerAsync();
+            }
+        }
+
         public int AddToQueue(TorsalinRawMessage msg)
         {
             int count;
@@ -90,11 +101,11 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
             {
                 messages.Enqueue(msg);
                 count = messages.Count;
+                // The worker is restarted only when idle, so messages queued while it runs are picked
+                // up by the same loop.
+                if (!thread.IsBusy)
+                    thread.RunWorkerAsync();
             }
-            // The worker is restarted only when idle, so messages queued while it runs are picked
-            // up by the same loop.
-            if (!thread.IsBusy)
-                thread.RunWorkerAsync();
             return count;
         }
 
