@@ -78,7 +78,7 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
                 {
                     AbonentRouting firstRouting = RC.Get<IRoutingInfoProvider>().GetAbonentRouting(Source, Dest).FirstOrDefault();
 
-                    realDest = firstRouting.cRetranslateVip != null ? int.Parse(firstRouting.cRetranslateVip) : Dest;
+                    realDest = firstRouting != null && !String.IsNullOrEmpty(firstRouting.cRetranslateVip) ? int.Parse(firstRouting.cRetranslateVip) : Dest;
                     if (nowConnecting.ContainsKey(realDest))
                         return nowConnecting[realDest];
                     String abonIp = RC.Get<IAbonentChannelManager>().GetAbonentChannelInfo(realDest, ChannelId);
@@ -402,10 +402,10 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
                                 IAsyncResult result = active.BeginRecieveData(Obj, null, null);
                                 result.AsyncWaitHandle.WaitOne();
                                 active.EndRecieveData(result);
+                                return;
                             }
                             else
                                 RemoveConnection(active, false);
-                            return;
                         }
                         catch (Exception ex)
                         {
