@@ -68,6 +68,7 @@ namespace Priravo.Server.Linking
             RC.Register<IChannelSwitcher>(new ChannelSwitcher());
 
             sendThread.DoWork += new DoWorkEventHandler(sendThread_DoWork);
+            sendThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(sendThread_RunWorkerCompleted);
             sendThread.WorkerSupportsCancellation = true;
 
             notifyTimer = new System.Timers.Timer(30000);       // Отправлять обновление пользователем каждые 30 секунд
@@ -122,6 +123,16 @@ namespace Priravo.Server.Linking
 
         #region =============== Public Methods (inner) ========================
 
+        void sendThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // Запросы, поставленные в очередь, пока поток завершался, передаёт новый запуск
+            lock (((System.Collections.ICollection)sendQ).SyncRoot)
+            {
+                if (sendQ.Count > 0 && !sendThread.IsBusy)
+                    sendThread.RunWorkerAsync();
+            }
+        }
+
         void sendThread_DoWork(object sender, DoWorkEventArgs e)
         {
             var uiNotify = RC.Get<IUIDataMessageWorker>();
@@ -159,7 +170,7 @@ namespace Priravo.Server.Linking
                                 qRaw.AllKeyValues[keys[1].Name] = qRec.KeyId2; // если указали выборочно
                             }
                             Data.Linking.Model.Old.Abonent abonAbsSource = context.Abonent.FirstOrDefault(x => x.id == qRec.ServerLogin.cAbonentID);
-                            int abonSrc = qRec.cSourceAbonent != null ? Int32.Parse(qRec.cSourceAbonent) : Int32.Parse(abonAbsSource.cVip);
+                            int abonSrc = !String.IsNullOrEmpty(qRec.cSourceAbonent) ? Int32.Parse(qRec.cSourceAbonent) : Int32.Parse(abonAbsSource.cVip);
                             SendData(abonSrc, abonDest, qRaw, qRaw.Id);
                         }
                         catch (UIException uiex)
@@ -222,7 +233,7 @@ namespace Priravo.Server.Linking
 
                         if ((abonent != null) || !String.IsNullOrEmpty(q.cSourceAbonent))
                         {
-                            int abonSrc = q.cSourceAbonent != null ? Int32.Parse(q.cSourceAbonent) : Int32.Parse(abonent.cVip);
+                            int abonSrc = !String.IsNullOrEmpty(q.cSourceAbonent) ? Int32.Parse(q.cSourceAbonent) : Int32.Parse(abonent.cVip);
                             lock (((System.Collections.ICollection)this.sendQ).SyncRoot)
                             {
                                 this.sendQ.Enqueue(new QueueRawModel()
@@ -232,9 +243,9 @@ namespace Priravo.Server.Linking
                                     TableName = q.MessageType.cTable,
                                     KeyId = q.cKeyID
                                 });
+                                if (!this.sendThread.IsBusy)
+                                    this.sendThread.RunWorkerAsync();
                             }
-                            if (!this.sendThread.IsBusy)
-                                this.sendThread.RunWorkerAsync();
                         }
                         else
                         {
@@ -563,6 +574,11 @@ order by A.cName", abonVip, abonVip));
                 using (LinkingEntities context = CreateContext())
                 {
                     log.Info(string.Format("Запоминаем пользователя с id={0}, как абонента с id={1}", UserId, AbonentNumberId));
+                    Data.Linking.Model.Old.Abonent abon = context.Abonent.FirstOrDefault(x => x.id == AbonentNumberId);
+                    if (abon == null)
+                    {
+                        throw new System.ServiceModel.FaultException(new System.ServiceModel.FaultReason(new System.ServiceModel.FaultReasonText("Абонент с таким id не найден!")));
+                    }
                     ServerLogin login = context.ServerLogin.FirstOrDefault(x => x.cUserID == UserId);
                     login.cAbonentID = AbonentNumberId;
                     context.SaveChanges();
@@ -571,11 +587,6 @@ order by A.cName", abonVip, abonVip));
                     logins.ForEach(x => context.ServerLoginAbonent.DeleteObject(x));
                     context.SaveChanges();
 
-                    Data.Linking.Model.Old.Abonent abon = context.Abonent.FirstOrDefault(x => x.id == AbonentNumberId);
-                    if (abon == null)
-                    {
-                        throw new System.ServiceModel.FaultException(new System.ServiceModel.FaultReason(new System.ServiceModel.FaultReasonText("Абонент с таким id не найден!")));
-                    }
                     string cVip = abon.cVip;
                     var abons = getAbonentsForLogin(cVip);
                     addSLAs(abons, login, context);
