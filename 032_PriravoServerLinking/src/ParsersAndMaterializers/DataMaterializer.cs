@@ -129,7 +129,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                 catch (Exception e)
                 {
                     RC.Get<Torsalin.Interfaces.Logging.ILog>().Error(e, true);
-                    return null;
+                    throw;
                 }
             }
 		}
@@ -328,12 +328,14 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
 
 
 		/// <summary>
-		/// Cache of scope codes per table, filled on first query and never refreshed; it is not
-		/// locked.
+		/// Cache of scope codes per table, filled on first query and never refreshed; access is
+		/// locked on the cache.
 		/// </summary>
 		Dictionary<string, string> tableType = new Dictionary<string, string>();
 		private string GetTableType(TableName tableName, ObjectContext context)
 		{
+			lock (tableType)
+			{
 			if (tableType.ContainsKey((string)tableName)) return tableType[(string)tableName];
 			// The code comes from the extended property 'TableType' on the table in
 			// sys.extended_properties; a table without it is treated as working data "D".
@@ -347,6 +349,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
 			}			
 			tableType[(string)tableName] = result;
 			return result;
+			}
 		}
 
 		#region private fields
