@@ -335,6 +335,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                                     prevResources.AvailabilityTechnic.ToList().ForEach(x => yasen.AvailabilityTechnic.DeleteObject(x));
                                     yasen.LoadProperty(prevResources, nameof(prevResources.AvailabilityAircraft));
                                     prevResources.AvailabilityAircraft.ToList().ForEach(x => yasen.AvailabilityAircraft.DeleteObject(x));
+                                    yasen.SaveChanges();
 
                                     foreach (PropertyInfo p in resources.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
                                     {
@@ -557,7 +558,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
 
                                 if (exsitingDogovor != null)
                                 {
-                                    exsitingDogovor = yasen.Dogovor.Include("VS").Include("VsCostByType").Include("Podr").FirstOrDefault(z => z.id == exsitingDogovor.id);
+                                    exsitingDogovor = yasen.Dogovor.Include("VS").Include("VSCostByType").Include("Podr").FirstOrDefault(z => z.id == exsitingDogovor.id);
                                     if (exsitingDogovor != null)
                                     {
                                         exsitingDogovor.VSCostByType.ToList().ForEach(x => yasen.VSCostByType.DeleteObject(x));
