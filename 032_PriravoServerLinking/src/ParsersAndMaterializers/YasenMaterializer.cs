@@ -44,6 +44,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                         // Only the first row with a matching id is used; duplicate ids are not
                         // detected.
                         var obj = context.C_UnstructuredData.FirstOrDefault(x => x.id == keyId);
+                        if (obj == null) throw new KeyNotFoundException("No unstructured data record with id " + keyId);
                         return (new[] { obj.bData });
                         
                     }
@@ -143,6 +144,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                         // KeyNotFoundException.
                         var id = keyValues["id"].ToString();
                         var obj = context.C_UnstructuredData.FirstOrDefault(x => x.id == id);
+                        if (obj == null) throw new KeyNotFoundException("No unstructured data record with id " + id);
                         return (new[] { obj.bData });
 
                     }
