@@ -175,11 +175,13 @@ namespace Priravo.Server.Logic
 
                         // Records whose links point to ids not yet cached are deferred, because
                         // the referenced record of the same table may appear later in this list.
+                        object[] sourceRelatedValues = GetRelatedFieldsSourceValues(downloadedItem, dependencyFields);
                         bool hasNotFoundRelatedFields = SetRelatedFieldsValues(downloadedItem, dependencyFields);
 
                         //Если есть не найденные зависимости, то сохранить объект позже
                         if (hasNotFoundRelatedFields)
                         {
+                            RestoreRelatedFieldsSourceValues(downloadedItem, dependencyFields, sourceRelatedValues);
                             dependencyList.Add(downloadedItem);
                             continue;
                         }
@@ -376,6 +378,32 @@ namespace Priravo.Server.Logic
         private PropertyInfo GetPropertyInfoByName(object obj, string propertyName)
         {
             return obj.GetType().GetProperties().FirstOrDefault(x => x.Name == propertyName);
+        }
+
+        /// <summary>
+        /// Получить исходные значения связанных полей объекта
+        /// </summary>
+        private object[] GetRelatedFieldsSourceValues<T>(T obj, string[,] dependencyFields)
+        {
+            if (dependencyFields == null)
+                return null;
+
+            object[] values = new object[dependencyFields.GetUpperBound(0) + 1];
+            for (int i = 0; i < values.Length; i++)
+                values[i] = GetPropertyInfoByName(obj, dependencyFields[i, 1]).GetValue(obj, null);
+            return values;
+        }
+
+        /// <summary>
+        /// Восстановить исходные значения связанных полей объекта
+        /// </summary>
+        private void RestoreRelatedFieldsSourceValues<T>(T obj, string[,] dependencyFields, object[] values)
+        {
+            if (dependencyFields == null || values == null)
+                return;
+
+            for (int i = 0; i < values.Length; i++)
+                GetPropertyInfoByName(obj, dependencyFields[i, 1]).SetValue(obj, values[i], null);
         }
 
         /// <summary>
