@@ -90,16 +90,18 @@ namespace Priravo.Server.Linking
 
 						if (!string.IsNullOrEmpty(or.Property2Name))
 						{
-							parameters.Add(new ObjectParameter(or.Property2Name, getPropertyValue(o, or.Property2Name)));
-							// When Property1Name is empty, whereQuery is still null here and the
-							// result starts with " and ".
-							whereQuery = string.Format("{0} and it.Property2Value=@{1}", whereQuery, or.Property2Name);
+							var val2 = getPropertyValue(o, or.Property2Name);
+							if (val2 != null) parameters.Add(new ObjectParameter(or.Property2Name, val2));
+							// When Property1Name is empty, whereQuery is still null here and no
+							// leading " and " is written.
+							whereQuery = string.Format("{0}it.Property2Value{1}", whereQuery == null ? "" : whereQuery + " and ", val2 == null ? " IS NULL" : "=@" + or.Property2Name);
 						}
 
 						if (!string.IsNullOrEmpty(or.Property3Name))
 						{
-							parameters.Add(new ObjectParameter(or.Property3Name, getPropertyValue(o, or.Property3Name)));
-							whereQuery = string.Format("{0} and it.Property3Value=@{1}", whereQuery, or.Property3Name);
+							var val3 = getPropertyValue(o, or.Property3Name);
+							if (val3 != null) parameters.Add(new ObjectParameter(or.Property3Name, val3));
+							whereQuery = string.Format("{0}it.Property3Value{1}", whereQuery == null ? "" : whereQuery + " and ", val3 == null ? " IS NULL" : "=@" + or.Property3Name);
 						}
 
 						//если определено хотя бы одно свойство, по которому будет определен владелец, запрашиваем данные
