@@ -90,6 +90,11 @@ namespace Priravo.Server.Linking.Services
                                         context.ExecuteStoreQuery<string>("select name from sys.objects where object_id=@p0", elem.object_id)
                                             .First();
                                     MessageType msgType = context.MessageType.FirstOrDefault(x => x.cTable == table);
+                                    if (msgType == null)
+                                    {
+                                        RC.Get<ILog>().Warn("Тип сообщения не найден для таблицы: {0}", table);
+                                        continue;
+                                    }
                                     var routings = repostedModels.Where(x => x.nMessageType == msgType.id).ToList();
                                     IList<string> repostForMasters = new List<string>();
 
@@ -215,6 +220,8 @@ namespace Priravo.Server.Linking.Services
                                         }
                                         elem.nEventID = 4;
                                     }
+                                    else
+                                        continue;
                                     try
                                     {
                                         elem.MarkAsAdded();
