@@ -80,6 +80,7 @@ namespace Priravo.Server.Linking.Services
                 else
                 {
                     var senderAbonentNumber = source.Value.ToString("00000");
+                    fullSource = senderAbonentNumber;
                     var senderAbonent = context.Abonent.FirstOrDefault(x => x.cVip == senderAbonentNumber);
 
                     login = context.ServerLogin.FirstOrDefault(x => x.cAbonentID == senderAbonent.id);
@@ -360,7 +361,7 @@ namespace Priravo.Server.Linking.Services
                 var stringSource = source.ToString("00000");
                 var thisAb = le.Abonent.FirstOrDefault(x => x.cVip == stringSource);
                 var par = le.Abonent.FirstOrDefault(x => x.id == thisAb.idParent);
-                var commutator = le.Abonent.FirstOrDefault(x => x.id == par.idParent);
+                var commutator = par == null ? null : le.Abonent.FirstOrDefault(x => x.id == par.idParent);
                 // Climbs the parent chain until it reaches an abonent whose number has "000" in
                 // positions 3 to 5, for example "12000". par then holds the node directly below
                 // that centre. Substring(2, 3) relies on the number being at least five characters
@@ -398,10 +399,10 @@ namespace Priravo.Server.Linking.Services
                 }
                 if (res != null)
                 {
+                    res.Ticket = ticket;
                     res.IsCompleted = true;
                     if (res.AsyncWaitHandle is ManualResetEvent)
                         ((ManualResetEvent)res.AsyncWaitHandle).Set();
-                    res.Ticket = ticket;
                 }
                 try
                 {
