@@ -401,6 +401,8 @@ namespace Priravo.Server.Linking.Services
                 catch (Exception ex)
                 {
                     RC.Get<Torsalin.Interfaces.Logging.ILog>().Error(ex);
+                    if (memo != null)
+                        throw;
                 }
                 
 
@@ -1219,6 +1221,10 @@ namespace Priravo.Server.Linking.Services
                                                     Result = TorsalinRawTicketResultFull.AbonentNotResponding
                                                 }
                                             },linkingDC);
+                                            lock (((System.Collections.ICollection)issuedMessages).SyncRoot)
+                                            {
+                                                issuedMessages.Remove(item);
+                                            }
                                             //поругаемся пусть дальше передается                            
                                         }
 
