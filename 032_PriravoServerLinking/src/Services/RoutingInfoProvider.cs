@@ -123,18 +123,18 @@ namespace Priravo.Server.Linking.Services
                 try
                 {
                     string MaskBody = cMaskTextOne;  // маска абонента
+                    bool bBan = false;               // запрет этого терма
                     // Проверка на ! - запрет
                     if (MaskBody[0] == '!')
                     {
                         MaskBody = MaskBody.Substring(1);
-                        bFind = true;
+                        bBan = true;
                     }
 
-                    // A range term starting with "!" fails int.Parse, and the exception
-                    // propagates.
+                    // The range is parsed without the leading "!".
                     if (cMaskTextOne.Contains("-"))
                     {
-                        string[] ArrInterval = cMaskTextOne.Split('-');
+                        string[] ArrInterval = MaskBody.Split('-');
                         if (ArrInterval.Length == 2)
                         {
                             int cTextInt = int.Parse(cText);
@@ -144,7 +144,10 @@ namespace Priravo.Server.Linking.Services
                             {
                                 // A value inside the range lifts any ban set by earlier terms.
                                 bFind = false;
-                                bRet = true;
+                            }
+                            else if (bBan)
+                            {
+                                bBan = false;
                             }
                             else
                             {
@@ -167,7 +170,7 @@ namespace Priravo.Server.Linking.Services
                                 {
                                     // A ban is lifted as soon as any character differs from the
                                     // banned pattern.
-                                    bFind = false;
+                                    bBan = false;
                                 }
                             }
                         }
@@ -175,6 +178,8 @@ namespace Priravo.Server.Linking.Services
                         // МАСКА длиннее ВИЗИРУЕМ
                         if (cText.Length != MaskBody.Trim().Length) bRet = false;
                     }
+
+                    if (bBan) bFind = true;
                 }
                 catch (Exception)
                 {
