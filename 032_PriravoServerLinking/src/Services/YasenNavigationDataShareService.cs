@@ -54,8 +54,8 @@ namespace Priravo.Server.Linking.Services
                     // Collects, per other unit, the points and events newer than this unit's
                     // LastTimeDataSent; units with nothing new are skipped. Events are matched on
                     // Date, points on DateTime.
-                    var actualData = this.objects.Where(x => x.Key != e.State.AbonentNumber).Select(
-                        x => new { Abonent = x.Key, Points = x.Value.LastPoints.Where(p => p.DateTime > descr.LastTimeDataSent).ToList(), Events = x.Value.LastEvents.Where(p => p.Date > descr.LastTimeDataSent).ToList()}).Where(
+                    var actualData = lockedCopy(this.objects).Where(x => x.Key != e.State.AbonentNumber).Select(
+                        x => new { Abonent = x.Key, Points = lockedCopy(x.Value.LastPoints).Where(p => p.DateTime > descr.LastTimeDataSent).ToList(), Events = lockedCopy(x.Value.LastEvents).Where(p => p.Date > descr.LastTimeDataSent).ToList()}).Where(
                             x => x.Points.Count > 0 || x.Events.Count > 0).ToDictionary(x => x.Abonent, x => x);
 
                     foreach (var msgD in actualData)
@@ -111,11 +111,20 @@ namespace Priravo.Server.Linking.Services
                     // Every held event's location is added when no point shares its time, so event
                     // positions appear in the track even if no plain point was sent for them.
                     // These are added after the 512 cut, so the list may exceed 512.
-                    descr.LastEvents.ToList().ForEach(x => 
+                    // Events older than the oldest kept point are dropped from the buffer.
+                    lock (((ICollection)descr.LastEvents).SyncRoot)
                     {
-                        if (newPoints.FirstOrDefault(p => p.DateTime == x.Date) == null)
-                            newPoints.Add(x.GPSLocation);
-                    });
+                        if (newPoints.Count > 0)
+                        {
+                            var oldest = newPoints[newPoints.Count - 1].DateTime;
+                            descr.LastEvents.Where(x => x.Date < oldest).ToList().ForEach(x => descr.LastEvents.Remove(x));
+                        }
+                        descr.LastEvents.ToList().ForEach(x => 
+                        {
+                            if (newPoints.FirstOrDefault(p => p.DateTime == x.Date) == null)
+                                newPoints.Add(x.GPSLocation);
+                        });
+                    }
                     // The buffer is kept in ascending time order; the resend and forward paths
                     // take the newest N by re-sorting, so they do not rely on this order.
                     newPoints = newPoints.OrderBy(x => x.DateTime).ToList();
@@ -178,6 +187,14 @@ namespace Priravo.Server.Linking.Services
             catch (Exception ex)
             {
                 ReferenceCollector.RC.Get<ILog>().Error(ex, true);
+            }
+        }
+
+        private static List<T> lockedCopy<T>(IEnumerable<T> items)
+        {
+            lock (((ICollection)items).SyncRoot)
+            {
+                return items.ToList();
             }
         }
 
