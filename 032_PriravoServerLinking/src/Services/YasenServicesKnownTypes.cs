@@ -22,14 +22,15 @@ namespace Priravo.Server.Linking.Services
             // The list is built lazily in a static field and shared by all instances. This check
             // has no lock, so concurrent first calls may each build it.
             if (types == null) {
-                types = typeof( Fires ).Assembly.GetTypes()
+                var list = typeof( Fires ).Assembly.GetTypes()
                         .Where( x => !x.IsInterface && x.GetCustomAttributes( true ).OfType<DataContractAttribute>().Count() > 0 ).ToList();
                 // Union removes types that appear in both assemblies.
-                types = types.Union(
+                list = list.Union(
                         typeof(RPC).Assembly.GetTypes()
                         .Where( x => !x.IsInterface && x.GetCustomAttributes( true ).OfType<DataContractAttribute>().Count() > 0 ).ToList() ).ToList();
-                types.Add( typeof(TorsalinRawMessage) );
-                types.Add( typeof(TorsalinRawTicket) );
+                list.Add( typeof(TorsalinRawMessage) );
+                list.Add( typeof(TorsalinRawTicket) );
+                types = list;
             }
             return types;
         }
