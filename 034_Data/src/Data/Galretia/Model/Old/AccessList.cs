@@ -291,8 +291,8 @@ namespace Data.Galretia.Model.Old
         {
             var other = obj as AccessList;
             // While deserializing, the key may not be set yet, so reference equality is used;
-            // otherwise keyed collections could merge distinct objects.
-            if (other == null || IsDeserializing)
+            // otherwise keyed collections could merge distinct objects. The same holds for an unset key.
+            if (other == null || IsDeserializing || AccessListId == Guid.Empty)
             {
                 return base.Equals(obj);
             }
