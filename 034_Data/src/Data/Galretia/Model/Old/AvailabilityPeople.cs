@@ -193,7 +193,7 @@ public class AvailabilityPeople: IObjectWithChangeTracker, INotifyPropertyChange
     public override bool Equals(object obj)
     {
         var other = obj as AvailabilityPeople;
-        if (other == null || IsDeserializing)
+        if (other == null || IsDeserializing || AvailabilityPeopleId == Guid.Empty)
             return base.Equals(obj);
 
         return AvailabilityPeopleId.Equals(other.AvailabilityPeopleId);
