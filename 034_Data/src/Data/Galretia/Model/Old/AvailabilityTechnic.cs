@@ -148,19 +148,19 @@ namespace Data.Galretia.Model.Old
             if (other == null || IsDeserializing)
                 return base.Equals(obj);
 
-            // A Guid never equals null, so comparison is always by key.
-            if (!(this.AvailabilityTechnicId.Equals(null)))
+            // An empty key is not yet assigned, so such objects compare by reference.
+            if (this.AvailabilityTechnicId != Guid.Empty)
                 return this.AvailabilityTechnicId.Equals(other.AvailabilityTechnicId);
             else
-                return this.AvailabilityTechnicId.Equals(null);
+                return ReferenceEquals(this, other);
         }
     
         public override int GetHashCode()
         {
-            if (!(this.AvailabilityTechnicId.Equals(null)))
+            if (this.AvailabilityTechnicId != Guid.Empty)
                 return this.AvailabilityTechnicId.GetHashCode();
             else
-                return this.AvailabilityTechnicId.GetHashCode();
+                return base.GetHashCode();
         }
 
         #endregion
