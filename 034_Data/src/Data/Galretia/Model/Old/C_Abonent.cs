@@ -828,11 +828,10 @@ namespace Data.Galretia.Model.Old
                 return;
             }
     
-            // Contains and Remove use the id-based Equals, so another instance with the same id is
-            // also taken out.
+            // Contains uses the id-based Equals; the removal itself takes out only this instance.
             if (previousValue != null && previousValue.C_Abonent.Contains(this))
             {
-                previousValue.C_Abonent.Remove(this);
+                RemoveThisInstance(previousValue.C_Abonent);
             }
         
             if (C_AbonentGroup != null)
@@ -881,11 +880,11 @@ namespace Data.Galretia.Model.Old
                 return;
             }
     
-            // Contains and Remove use the id-based Equals, so another instance with the same id is
-            // also taken out of the old parent's children.
+            // Contains uses the id-based Equals; the removal itself takes only this instance out
+            // of the old parent's children.
             if (previousValue != null && previousValue.C_Abonent1.Contains(this))
             {
-                previousValue.C_Abonent1.Remove(this);
+                RemoveThisInstance(previousValue.C_Abonent1);
             }
         
             if (C_Abonent2 != null)
@@ -919,6 +918,18 @@ namespace Data.Galretia.Model.Old
                 if (C_Abonent2 != null && !C_Abonent2.ChangeTracker.ChangeTrackingEnabled)
                 {
                     C_Abonent2.StartTracking();
+                }
+            }
+        }
+        
+        private void RemoveThisInstance(IList<C_Abonent> list)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (ReferenceEquals(list[i], this))
+                {
+                    list.RemoveAt(i);
+                    return;
                 }
             }
         }
