@@ -116,9 +116,11 @@ namespace Data.Galretia.Model.Old
                 return base.Equals(obj);
             }
         
-            // A link with no subscriber key has no identity yet and falls back to reference
-            // equality. GetHashCode makes the same choice so the two stay consistent.
-            if (idAbonent == null)
+            // A link that is still Added or has no subscriber key has no settled identity yet and
+            // falls back to reference equality. GetHashCode makes the same choice so the two stay
+            // consistent.
+            if (idAbonent == null || ChangeTracker.State == ObjectState.Added
+                || other.ChangeTracker.State == ObjectState.Added)
             {
                 return base.Equals(other);
             }
@@ -128,7 +130,7 @@ namespace Data.Galretia.Model.Old
         
         public override int GetHashCode()
         {
-            if (idAbonent == null)
+            if (idAbonent == null || ChangeTracker.State == ObjectState.Added)
             {
                 return base.GetHashCode();
             }
