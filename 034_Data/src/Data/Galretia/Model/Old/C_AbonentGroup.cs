@@ -125,8 +125,8 @@ namespace Data.Galretia.Model.Old
         #region Equality
         
         /// <summary>
-        /// Equality uses id alone, so two unsaved groups that both have the default id 0 compare
-        /// equal and collide in sets and Contains.
+        /// Equality uses id alone, except that two groups that both have the default id 0 are
+        /// compared by reference, so unsaved groups do not collide in sets and Contains.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -134,7 +134,7 @@ namespace Data.Galretia.Model.Old
             
             // While deserializing, reference equality is used because the id may not have been
             // read yet.
-            if (other == null || IsDeserializing)
+            if (other == null || IsDeserializing || (id == default(byte) && other.id == default(byte)))
             {
                 return base.Equals(obj);
             }
