@@ -178,7 +178,7 @@ namespace Data.Galretia.Model.Old
         #region Identity
 
         /// <summary>
-        /// Equality is by key once deserialized. While deserializing, keys may still be unset
+        /// Equality is by key once deserialized and the key is set. While deserializing, keys may still be unset
         /// (empty Guid), so falling back to reference equality keeps separate objects from
         /// colliding in collections being rebuilt.
         /// </summary>
@@ -189,7 +189,7 @@ namespace Data.Galretia.Model.Old
             if (ReferenceEquals(null, other))
                 return base.Equals(obj);
 
-            if (IsDeserializing)
+            if (IsDeserializing || EmergencyAffectId == Guid.Empty || other.EmergencyAffectId == Guid.Empty)
                 return base.Equals(obj);
 
             var idComparison = EmergencyAffectId.Equals(other.EmergencyAffectId);
