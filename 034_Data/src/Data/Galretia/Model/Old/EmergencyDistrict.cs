@@ -104,6 +104,9 @@ namespace Data.Galretia.Model.Old
             if (IsDeserializing)
                 return base.Equals(obj);
 
+            if (EmergencyDistrictId == Guid.Empty && other.EmergencyDistrictId == Guid.Empty)
+                return ReferenceEquals(this, other);
+
             var idComparison = EmergencyDistrictId.Equals(other.EmergencyDistrictId);
 
             return idComparison;
