@@ -669,8 +669,8 @@ namespace Data.Galretia.Model.Old
             // While deserializing, the key may not be set yet, so reference equality is used.
             // Without this, objects that are not yet filled in would all share the empty Guid and
             // compare equal. Anything that is not a FireLiability also falls back to the base
-            // comparison.
-            if (other == null || IsDeserializing)
+            // comparison, as does any record whose key has not been assigned yet.
+            if (other == null || IsDeserializing || FireLiabilityId == Guid.Empty || other.FireLiabilityId == Guid.Empty)
                 return base.Equals(obj);
             return this.FireLiabilityId.Equals(other.FireLiabilityId);
         }
