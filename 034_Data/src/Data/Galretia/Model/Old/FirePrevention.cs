@@ -786,12 +786,13 @@ namespace Data.Galretia.Model.Old
         /// <summary>
         /// Equality is by FirePreventionId alone, so two instances of one row compare equal across
         /// tiers. During deserialization the key may not be populated yet, so reference equality is
-        /// used instead. With Guid.Empty keys, all unsaved instances would compare equal.
+        /// used instead. When both keys are Guid.Empty, unsaved instances use reference equality.
         /// </summary>
         public override bool Equals(object obj)
         {
             var other = obj as FirePrevention;
-            if (other == null || IsDeserializing)
+            if (other == null || IsDeserializing
+                || (FirePreventionId == Guid.Empty && other.FirePreventionId == Guid.Empty))
                 return base.Equals(obj);
     
             // Only the key is compared. Two instances with the same identifier but different plan
