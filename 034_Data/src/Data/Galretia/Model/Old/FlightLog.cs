@@ -476,9 +476,9 @@ namespace Data.Galretia.Model.Old
             // collections and reference tracking consistent.
             if (other == null || IsDeserializing)
                 return base.Equals(obj);
-            // Id is a Guid struct and never null, so this branch is never taken; an unset Id is
-            // Guid.Empty and all such entities compare equal.
-            if (Id == null)
+            // An unset Id is Guid.Empty; such entities are compared by reference so that new,
+            // unsaved logs stay distinct.
+            if (Id == Guid.Empty || other.Id == Guid.Empty)
                 return base.Equals(obj);
             return Id.Equals(other.Id);
         }
@@ -489,7 +489,7 @@ namespace Data.Galretia.Model.Old
         /// </summary>
         public override int GetHashCode()
         {
-            if (Id == null)
+            if (Id == Guid.Empty)
                 return base.GetHashCode();
             return Id.GetHashCode();
         }
