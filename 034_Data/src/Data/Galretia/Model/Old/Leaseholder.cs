@@ -313,7 +313,9 @@ namespace Data.Galretia.Model.Old
             // During deserialization the key may not be set yet. Reference equality is used then,
             // so collections being filled do not merge distinct records whose Guids are still
             // empty.
-            if (other == null || this.IsDeserializing)
+            // A record whose key is still empty, such as a newly created one, is also compared by
+            // reference, so distinct new records are not treated as one.
+            if (other == null || this.IsDeserializing || LeaseholderId == Guid.Empty)
             {
                 return base.Equals(obj);
             }
