@@ -174,9 +174,9 @@ namespace Data.Galretia.Model.Old
         public override bool Equals(object obj)
         {
             var other = obj as LeaseholderLeaseType;
-            // Until deserialization finishes, equality is by reference, so records with unset keys
-            // stay distinct.
-            if (other == null || this.IsDeserializing)
+            // Until deserialization finishes, or while the key is unset, equality is by reference,
+            // so records with unset keys stay distinct.
+            if (other == null || this.IsDeserializing || LeaseholderLeaseTypeId == Guid.Empty)
             {
                 return base.Equals(obj);
             }
