@@ -240,8 +240,8 @@ namespace Data.Galretia.Model.Old
         public override bool Equals(object obj)
         {
             var other = obj as LeaseholderLeshoz;
-            // Reference equality is used during deserialization, because keys may still be empty.
-            if (other == null || this.IsDeserializing)
+            // Reference equality is used during deserialization and while the key is still empty.
+            if (other == null || this.IsDeserializing || LeaseholderLeshozId == Guid.Empty)
             {
                 return base.Equals(obj);
             }
