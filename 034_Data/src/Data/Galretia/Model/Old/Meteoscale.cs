@@ -154,9 +154,9 @@ namespace Data.Galretia.Model.Old
         public override bool Equals(object obj)
         {
     	    var other = obj as Meteoscale;
-    	    // Until deserialization finishes the key may be unset, so reference equality is used
-    	    // instead of comparing ids.
-    	    if (other == null || IsDeserializing)
+    	    // Until deserialization finishes, or while the key is still unset, reference equality
+    	    // is used instead of comparing ids.
+    	    if (other == null || IsDeserializing || MeteoscaleId == Guid.Empty || other.MeteoscaleId == Guid.Empty)
             {
                 return base.Equals(obj);
             }
