@@ -82,8 +82,8 @@ namespace Data.Galretia.Model.Old
     
         public override bool Equals(object obj) {
   MeteostationTer other = obj as MeteostationTer;
-  // Falls back to reference equality while deserializing because the key may not be set yet.
-  if (other == null||IsDeserializing) return base.Equals( obj);
+  // Falls back to reference equality while deserializing or while either key is unset.
+  if (other == null||IsDeserializing||MeteostationTerId == Guid.Empty||other.MeteostationTerId == Guid.Empty) return base.Equals( obj);
   if (other.MeteostationTerId.Equals(MeteostationTerId) ||  other.MeteostationTerId.Equals(MeteostationTerId)) return true; 
    else return false;
 }
