@@ -218,7 +218,7 @@ namespace Data.Galretia.Model.Old
         public override bool Equals(object obj)
         {
     		var other = obj as Ter;
-    		if (other != null && !this.IsDeserializing)
+    		if (other != null && !this.IsDeserializing && this.TerId != Guid.Empty)
     			return this.TerId.Equals(other.TerId);
     
     		return base.Equals(obj);
