@@ -289,7 +289,7 @@ namespace Data.Galretia.Model.Old
             var other = obj as TklParticipant;
             // A stable Id is not guaranteed while deserializing, so reference equality is used
             // then.
-            if (other == null || IsDeserializing)
+            if (other == null || IsDeserializing || Id == Guid.Empty)
             {
                 return base.Equals(obj);
             }
