@@ -121,7 +121,7 @@ namespace Priravo.Bkpo.UI.Controls.Adjustments
             }
             endpoint.Address = IPAddress.Parse(txtIp.Text);
             store.Resource = endpoint;
-            store.Socket.Client.Bind(endpoint);
+            store.Socket.Connect(endpoint);
             try
             {
                 store.Save();
