@@ -57,7 +57,12 @@ namespace Priravo.Bkpo.UI.Controls.Adjustments
                             }
                             try
                             {
-                                Regex.IsMatch(File.ReadAllText(path), @"^\d+");
+                                if (!Regex.IsMatch(File.ReadAllText(path), @"^\d+"))
+                                {
+                                    MessageBox.Show("Статус: Файл не прочитан\n" + "Файл маршрута RU поврежден или не существует",
+                                                    "Загрузка маршрута", MessageBoxButton.OK, MessageBoxImage.Error);
+                                    return null;
+                                }
                                 var f = new System.Windows.Forms.SaveFileDialog { Filter = "route files (*.rutem)|*.rutem" };
                                 f.ShowDialog();
                                 if (!string.IsNullOrWhiteSpace(f.FileName))
@@ -110,12 +115,20 @@ namespace Priravo.Bkpo.UI.Controls.Adjustments
             var openRes = ofd.ShowDialog();
             if (openRes != DialogResult.OK) return;
 
-            var script = new Script(Data.Common.Model.Script.FileScriptType.RouteRu)
-                             {
-                                 Code = File.ReadAllText(ofd.FileName)
-                             };
-            var brTkl = PriravoBranchTkl.Instance;
-            brTkl.SaveScript(script, Data.Common.Model.Script.FileScriptType.RouteRu);
+            try
+            {
+                var script = new Script(Data.Common.Model.Script.FileScriptType.RouteRu)
+                                 {
+                                     Code = File.ReadAllText(ofd.FileName)
+                                 };
+                var brTkl = PriravoBranchTkl.Instance;
+                if (brTkl == null) return;
+                brTkl.SaveScript(script, Data.Common.Model.Script.FileScriptType.RouteRu);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(string.Format("Статус: Файл не прочитан\n{0}", ex.Message));
+            }
         }
     }
 }
