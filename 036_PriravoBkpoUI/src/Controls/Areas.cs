@@ -196,7 +196,17 @@ namespace Priravo.Bkpo.UI.Controls
 			// LoadDataFromBase runs off the UI thread and DataFromBaseLoaded runs when it
 			// finishes. The local collection only receives decorators; the grids bind to
 			// UnitManagingService collections instead.
-			WindowsServices.RequestService.DoAsync(() => { LoadDataFromBase(decoratorts, begin, end); }, DataFromBaseLoaded, null, null);
+			WindowsServices.RequestService.DoAsync(() => { LoadDataFromBase(decoratorts, begin, end); }, DataFromBaseLoaded, null, ex =>
+			{
+				if (ex is AsyncActionAbortedException)
+				{
+					return;
+				}
+				WindowsServices.RequestService.Done();
+
+				waitContainer.Visibility = Visibility.Hidden;
+				cardContainer.Visibility = Visibility.Visible;
+			});
 		}
 
 		/// <summary>
@@ -412,7 +422,9 @@ namespace Priravo.Bkpo.UI.Controls
 						}
 						// After deleting, the page reloads with the current dates but without the
 						// pending-request check or the wait indicator used by UpdateDataByDate.
-						WindowsServices.RequestService.DoAsync(() => { LoadDataFromBase(new ObservableCollection<FlyAreaDecorator>(), BegDate, EndDate); }, () =>
+						var begin = BegDate;
+						var end = EndDate;
+						WindowsServices.RequestService.DoAsync(() => { LoadDataFromBase(new ObservableCollection<FlyAreaDecorator>(), begin, end); }, () =>
 						{
 							RefreshEventAndAreaLoaded();
 							areaListDataGrid.ItemsSource = WindowsServices.UnitManagingService.FlyAreas;
@@ -468,7 +480,7 @@ namespace Priravo.Bkpo.UI.Controls
 							// Finds the owning area by reference containment in the cached point
 							// lists. Points from a list that has since been rebuilt are not found
 							// and are skipped.
-							var area = areaListDataGrid.Items.Cast<FlyAreaDecorator>().FirstOrDefault(a => a.FlyAreaPointDecorators.Contains(point));
+							var area = areaListDataGrid.Items.Cast<FlyAreaDecorator>().FirstOrDefault(a => a.FlyAreaPointDecorators != null && a.FlyAreaPointDecorators.Contains(point));
 							if (area == null)
 							{
 								continue;
@@ -487,6 +499,8 @@ namespace Priravo.Bkpo.UI.Controls
 						// Rebinds to the shared FlyAreaPoints, which the area SelectionChanged
 						// handler filled with a copy, so the refresh above does not reach this
 						// grid directly.
+						WindowsServices.UnitManagingService.FlyAreaPoints = new ObservableCollection<PointDecorator>(
+							WindowsServices.UnitManagingService.FlyAreaPoints.Where(p => !points.Contains(p)));
 						pointListDataGrid.ItemsSource = WindowsServices.UnitManagingService.FlyAreaPoints;
 						if (pointListDataGrid.Items.Count > 0)
 							pointListDataGrid.SelectedIndex = selPointInd > 0 ? selPointInd - 1 : 0;
