@@ -114,10 +114,10 @@ namespace Priravo.Bkpo.UI.Controls.FlightLogControls
             switch (monitorEvent)
             {
                 case EntityMonitorEvent.Added:
-                    // Runs SetItemSource once for each listed item whose Id is not among the added
-                    // entities, so with no such items nothing is reloaded, and with several the
-                    // list is reloaded several times.
-                    ItemSource.Where(x => !prIds.Contains(x.Id)).ToList().ForEach(x => SetItemSource());
+                    // Runs SetItemSource once when any added entity is not yet among the listed
+                    // items.
+                    if (prIds.Any(id => !ItemSource.Any(x => x.Id == id)))
+                        SetItemSource();
                     break;
                 case EntityMonitorEvent.Edited:
                     // Counts as edited only a listed item whose Id arrived and whose ToString text
