@@ -605,7 +605,7 @@ namespace Priravo.Bkpo.UI.Controls.FlightLogControls
                 MessageBoxPop.ShowRus("Сохранение успешно");
                 // A record with no DatoEntry is reported to the list as an inserted entity, using
                 // the MonitorEvents.EntityInserted prefix followed by the record ID.
-                if (FlightLogInternal != null && FlightLogInternal.DatoEntry == null)
+                if (FlightLogInternal != null && FlightLogInternal.DatoEntry == null && UpdateDataContextMethod != null)
                     UpdateDataContextMethod(MonitorEvents.EntityInserted + FlightLogInternal.ID);
                 SetDirty(false);
             }
