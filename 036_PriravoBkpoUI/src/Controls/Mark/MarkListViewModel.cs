@@ -125,6 +125,7 @@ namespace Priravo.Bkpo.UI.Controls.Mark
                 // end]. Related types, channel values and objects are loaded eagerly because the
                 // decorators and grid read them after the query.
                 var markPointList = _entities.MarkPoint.Where(x => (x.RemarkVisibility == (int)TargetVisibility.Visible) && (x.CreateDate >= begin && x.CreateDate <= end)).Include("RvrTypeMark").Include("ChannelValue").Include("objects").ToList();
+                this.markPointList = markPointList;
                 // A GPS event is listed only if the first of its last-event rows is the current
                 // state and not deleted, and that row's object either exists or has an empty
                 // object id. Events with no last-event row compare null against true and false, so
@@ -292,8 +293,8 @@ namespace Priravo.Bkpo.UI.Controls.Mark
             }
 
             // For an invalid mark, a new mark is hidden, saved as read, and then removed from the
-            // context, the local lists and the decorator. An existing invalid mark is left
-            // untouched. Both cases return without saving.
+            // context, the local lists and the decorator, and the save ends there. An existing
+            // invalid mark is copied and saved, and the auto-filled fields are then confirmed.
             if (!decor.markPoint.IsValid())
             {
                 markPointCopy = (MarkPoint)decor.markPoint.Clone();
@@ -317,9 +318,9 @@ namespace Priravo.Bkpo.UI.Controls.Mark
                     decor.markPoint = null;
                     
                     _entities.SaveChanges();
-                }
 
-                return;
+                    return;
+                }
             }
 
             // A new mark keeps isUpdated false, so no new profile is built for it below.
