@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows;
 using Torsalin.Common.Security;
 using System.IO;
+using System.Security;
 using System.Security.AccessControl;
 using System.Security.Principal;
 
@@ -83,8 +84,8 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
 
         /// <summary>
         /// Reads PortName from one "Device Parameters" key. Names starting with "lpt" are skipped,
-        /// case-insensitively. A 4-character name "comN" gives its digit as the index, so "com7"
-        /// becomes 7. Any other name gets "-1".
+        /// case-insensitively. A name "comN", in any case, gives its number as the index, so "COM7"
+        /// becomes 7 and "com12" becomes 12. Any other name gets "-1".
         /// </summary>
         private void ParseRegistry(RegistryKey rk, PortDevice[] result, List<string> ports)
         {
@@ -99,8 +100,8 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                 if (!string.IsNullOrEmpty(currentportname)
                     && !currentportname.ToLower().StartsWith("lpt"))
                 {
-                    if (currentportname.Length == 4 && currentportname.StartsWith("com")
-                        && (Char.IsDigit(currentportname[3])))
+                    if (currentportname.Length > 3 && currentportname.ToLower().StartsWith("com")
+                        && currentportname.Substring(3).All(Char.IsDigit))
                     {
                         currentportnumber = currentportname.Substring(3);
                     }
@@ -130,8 +131,8 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
         {
             List<string> portslist = new List<string>();
             // A new array and list are made on each call, including each recursive one. Neither is
-            // returned.
-            PortDevice[] result = new PortDevice[10];
+            // returned. There is one slot for each port number up to COM256.
+            PortDevice[] result = new PortDevice[257];
             string currentkeyname;
             RegistryKey subkey;
             // Keys with no subkeys end the scan, so a "Device Parameters" key is parsed only if it
@@ -181,7 +182,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                     case ("HKEY_LOCAL_MACHINE"):
                     // Opened with ReadPermissions and ChangePermissions, which are the rights
                     // needed to read the ACL and write it back.
-                    case ("HKLM"): key = Registry.LocalMachine.OpenSubKey(info, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions | RegistryRights.ChangePermissions); break;
+                    case ("HKLM"): try { key = Registry.LocalMachine.OpenSubKey(info, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions | RegistryRights.ChangePermissions); } catch (SecurityException) { return; } break;
 
                     default: return;
                 }
