@@ -111,7 +111,7 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Counter
         {
             // Zero padding guarantees at least four characters, so indexes 0 to 3 exist even for
             // single-digit values.
-            string strValueDigits1 = $"{DistanceValue:d4}";
+            string strValueDigits1 = $"{DistanceValue % 10000:d4}";
             // For 42 this gives "00000042", and characters 4 to 7 again give 0, 0, 4, 2 for the
             // Top properties.
             string strValueDigits2 = $"{DistanceValue:d8}";
