@@ -391,9 +391,9 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Mediator
 				// previous value; GPSPoint must not be null when a previous point exists.
 				gpsNav.HDOP = GPSPoint.HDOP;
 			}
+			gpsNav.Distance = ConvertLength(commonDistance);
 			_navigationBarControl.navigationData.GpsUsingData = gpsNav;
-            // Only the stored distance is updated; the displayed distance text is not refreshed
-            // here.
+            // The stored distance is updated together with the displayed distance text.
             _commonDistance = commonDistance;
 		}
 
@@ -414,6 +414,8 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Mediator
 				gpsNav.Speed = gps.Speed;
 				gpsNav.Satellite = satelliteCount;
 				gpsNav.HDOP = gps.HDOP;
+				gpsNav.Distance = gps.Distance;
+				gpsNav.DistToCoursePoint = gps.DistToCoursePoint;
 			}
 			_navigationBarControl.navigationData.GpsUsingData = gpsNav;
 		}
