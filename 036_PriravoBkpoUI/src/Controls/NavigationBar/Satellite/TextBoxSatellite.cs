@@ -40,8 +40,8 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Satellite
 
         /// <summary>
         /// Points lie on a circle of radius Width/2 centred at (Width/2, Height/2). Each step is
-        /// rAngle/satelliteCount = 360/n² degrees, starting at 18°. For n = 10 the points are at
-        /// 18°, 21.6°, 25.2° and so on.
+        /// rAngle = 360/n degrees, starting at 18°. For n = 10 the points are at
+        /// 18°, 54°, 90° and so on.
         /// </summary>
         protected override void OnRender(DrawingContext drawingContext)
         {
@@ -55,8 +55,8 @@ namespace Priravo.Bkpo.UI.Controls.NavigationBar.Satellite
 
             for (int i = 0; i < satelliteCount; i++)
             {
-                var point0 = new Point(rX / 2 + ((rWidth / 2) * Math.Cos((((rAngle / satelliteCount * i) + 18d) * Math.PI) / 180.0)), rY + ((rWidth / 2) * Math.Sin((((rAngle / satelliteCount * i) + 18d) * Math.PI) / 180.0)));
-                var point1 = new Point(rX / 2 + ((rWidth / 2) * Math.Cos((((rAngle / satelliteCount * (i + 1)) + 18d) * Math.PI) / 180.0)), rY + ((rWidth / 2) * Math.Sin((((rAngle / satelliteCount * (i + 1)) + 18d) * Math.PI) / 180.0)));
+                var point0 = new Point(rX / 2 + ((rWidth / 2) * Math.Cos((((rAngle * i) + 18d) * Math.PI) / 180.0)), rY + ((rWidth / 2) * Math.Sin((((rAngle * i) + 18d) * Math.PI) / 180.0)));
+                var point1 = new Point(rX / 2 + ((rWidth / 2) * Math.Cos((((rAngle * (i + 1)) + 18d) * Math.PI) / 180.0)), rY + ((rWidth / 2) * Math.Sin((((rAngle * (i + 1)) + 18d) * Math.PI) / 180.0)));
 
                 // Items alternate. Even i draws a label counting down from n (10, 8, 6, … for n =
                 // 10), and odd i draws a segment to the next point.
