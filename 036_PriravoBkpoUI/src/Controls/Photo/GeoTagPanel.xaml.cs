@@ -32,6 +32,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
 
         private void GeoTagPanel_Loaded(Object sender, RoutedEventArgs e)
         {
+            this._disposed = false;
             this.tmr = new Timer(1000);
             this.tmr.Elapsed += this.tmr_Elapsed;
             this.tmr.Start();
@@ -66,6 +67,10 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         {
             // Hidden rather than collapsed, so the panel keeps its layout space after tagging
             // starts.
+            if (this.updDay.Value.HasValue == false || this.updHour.Value.HasValue == false || this.updMinute.Value.HasValue == false || this.updSecond.Value.HasValue == false)
+            {
+                return;
+            }
             this.photoViewer.GeoTag(this.updDay.Value.Value, this.updHour.Value.Value, this.updMinute.Value.Value, this.updSecond.Value.Value, this.chkLabelPhoto.IsChecked == true, this.txtAuthor.Text);
             this.Visibility = Visibility.Hidden;
         }
@@ -83,7 +88,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
         private Boolean _disposed;
 
 	    /// <summary>
-	    /// The flag makes repeated Unloaded calls harmless; the timer is stopped but not disposed.
+	    /// The flag makes repeated Unloaded calls harmless; the timer is stopped and disposed.
 	    /// </summary>
 	    protected virtual void Dispose(Boolean disposing)
 	    {
@@ -92,6 +97,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
 			    if (disposing == true)
 			    {
 				    this.tmr.Stop();
+				    this.tmr.Dispose();
 			    }
 				
 				this._disposed = true;
