@@ -47,6 +47,8 @@ namespace Priravo.Bkpo.UI.Controls.Photo
     
     private ImageProperty currImgProp = null;
 
+    private bool multiSelectionAllowed = false;
+
     /// <summary>
     /// Reflection handle to a non-public TreeView property; while it is true, setting IsSelected on
     /// other items does not clear the existing selection. Read once per type, shared by all
@@ -141,9 +143,12 @@ namespace Priravo.Bkpo.UI.Controls.Photo
     /// <param name="imageFilePath"></param>
     public void OpenImagesFromImageFile(string imageFilePath)
     {
-      // Each call adds another SelectedItemChanged handler with its own selection list; handlers
-      // from earlier calls stay attached.
-      AllowMultiSelection(treeImageName);
+      // The SelectedItemChanged handler with its selection list is attached only on the first call.
+      if (!multiSelectionAllowed)
+      {
+        AllowMultiSelection(treeImageName);
+        multiSelectionAllowed = true;
+      }
       WaitWindow ww = new WaitWindow("Загрузка фото...", true);
       Thread engThread = new Thread(LoadPhotoToDrawing);
       // Configure thread 
