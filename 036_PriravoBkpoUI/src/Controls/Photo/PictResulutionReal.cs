@@ -26,7 +26,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
             get
             {
                 if (resolutionUnit != 2)
-                    return Math.Round(width * 2.54f) + "[dpcm]";
+                    return Math.Round(width / 2.54f) + "[dpcm]";
                 else
                     return width + "[dpi]";
             }
@@ -37,7 +37,7 @@ namespace Priravo.Bkpo.UI.Controls.Photo
             get
             {
                 if (resolutionUnit != 2)
-                    return Math.Round(height * 2.54f) + "[dpcm]";
+                    return Math.Round(height / 2.54f) + "[dpcm]";
                 else
                     return height + "[dpi]";
             }
