@@ -40,6 +40,7 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
         /// every access.
         /// </summary>
         private CoordinatesFormatEnum coordinatesFormat;
+        private bool coordinatesFormatAssigned;
 
         /// <summary>
         /// Формат координат.
@@ -52,7 +53,7 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
 
                 // Each read goes back to the ini file when no format was assigned, so repeated
                 // reads cost a file load.
-                if ( coordinatesFormat == null )
+                if ( !coordinatesFormatAssigned )
                 {
                     curSettings = BkpoSettings.FromIniFile ( I_BkpoSettings.I_BkpoSettings_SetDefValues );
                     return curSettings.BkpoSettings_cordFrm;
@@ -61,7 +62,7 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
                     return coordinatesFormat;
             }
 
-            set { coordinatesFormat = value; }
+            set { coordinatesFormat = value; coordinatesFormatAssigned = true; }
         }
 
         /// <summary>
@@ -124,10 +125,9 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
 
         private void comboCity_FilterItemsSource ( object sender, FilteredComboBoxFilterItemsSourceRoutedEventArgs e )
         {
-            // Operator precedence: the empty-region and non-empty-text checks are joined by && and
-            // only then ORed with the non-degree format test, so in a non-degree format the list
-            // is rebuilt even with empty fields.
-            if ( CoordinatesFormatHelper.ParseFormatsDegree ( CoordinatesFormat ) != FormatsDegree.Degree || ( e.Region != null && e.Region.RowUID == Guid.Empty ) && this.txtLon != null && this.txtLon.Text != String.Empty &&
+            // The non-degree format test and the empty-region check are ORed, and either one
+            // requires non-empty text in both coordinate fields before the list is rebuilt.
+            if ( ( CoordinatesFormatHelper.ParseFormatsDegree ( CoordinatesFormat ) != FormatsDegree.Degree || ( e.Region != null && e.Region.RowUID == Guid.Empty ) ) && this.txtLon != null && this.txtLon.Text != String.Empty &&
                  this.txtLat != null && this.txtLat.Text != String.Empty )
             {
                 comboCity.RemoveAllItems ();
@@ -163,7 +163,7 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
                     // the code comes from that region's record; otherwise it is the found row's
                     // code minus its last character, or empty.
                     if ( e.Region != null && reg == null )
-                        OldTerCod = DbContextTkl.Instance.Okatok.FirstOrDefault ( c => c.Ok_k == e.Region.Ok_k ).Ok_uter ?? String.Empty;
+                        OldTerCod = DbContextTkl.Instance.Okatok.FirstOrDefault ( c => c.Ok_k == e.Region.Ok_k )?.Ok_uter ?? String.Empty;
                     else
                         OldTerCod = cur_Row == null ? String.Empty : cur_Row.Ok_k.Substring ( 0, cur_Row.Ok_k.Length - 1 );
 
@@ -241,6 +241,9 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
         /// <param name="e"></param>
         private void ButtonOK_Click ( object sender, RoutedEventArgs e )
         {
+            if ( GpsPoint == null )
+                GpsPoint = new GPSPoint ();
+
             // The stored name is updated only when one already existed or a city is chosen; an
             // empty text clears it to null.
             if ( GpsPoint != null && ( GpsPoint.KP_User != null || ( comboCity.SelectedValue != null && comboCity.Text != String.Empty ) ) )
@@ -274,6 +277,9 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
             {
                 GpsPoint.Azimut = null;
             }
+
+            var prevLon = GpsPoint.Lon;
+            var prevLat = GpsPoint.Lat;
 
             // Degree format parses the text directly; a trailing dot is rejected here with an
             // error message.
@@ -310,13 +316,15 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
                 GpsPoint.Lat = latKGS.ToDouble ();
             }
 
-            // Out-of-range values leave the dialog open with no message, but the point already
-            // holds the new values.
-            if ( GpsPoint.Lon > 180 || GpsPoint.Lon < -180 )
+            // Out-of-range values leave the dialog open with a message, and the point keeps its
+            // previous coordinates.
+            if ( GpsPoint.Lon > 180 || GpsPoint.Lon < -180 || GpsPoint.Lat > 90 || GpsPoint.Lat < -90 )
+            {
+                GpsPoint.Lon = prevLon;
+                GpsPoint.Lat = prevLat;
+                this.txtError.Text = "Координаты вне допустимого диапазона.";
                 return;
-
-            if ( GpsPoint.Lat > 90 || GpsPoint.Lat < -90 )
-                return;
+            }
 
             // Reset before reading the combo so a cleared selection does not keep the old region
             // code.
@@ -337,6 +345,9 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
         private void btnClearCity_Click ( object sender, RoutedEventArgs e )
         {
             this.comboCity.RemoveAllItems ();
+
+            if ( GpsPoint == null )
+                return;
 
             // Rebuilds the list from the regions nearest to the stored point, not to the
             // coordinates currently typed.
