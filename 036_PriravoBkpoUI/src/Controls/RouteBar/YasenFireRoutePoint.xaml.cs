@@ -116,7 +116,7 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
 					waitContainer.Visibility = Visibility.Collapsed;
 					return;
 				}
-				// itemBigDate tracks the earliest detection time seen so far. After the first
+				// itemBigDate tracks the newest detection time seen so far. After the first
 				// load, a record newer than the tracked one is dropped and triggers DataLoaded
 				// instead of being kept.
 				IList<Fires> itemsList = fires.Select(f => f as Fires).Where(f =>
@@ -132,7 +132,7 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
 					}
 					else if (itemBigDate is null)
 						itemBigDate = f;
-					else if (itemBigDate.DateTimeDetection > f.DateTimeDetection)
+					else if (itemBigDate.DateTimeDetection < f.DateTimeDetection)
 						itemBigDate = f;
 
                     if (f.DateTimeDetection < itemBigDate.DateTimeDetection)
@@ -145,20 +145,22 @@ namespace Priravo.Bkpo.UI.Controls.RouteBar
 
                     }
 					// Only fires whose district code matches a loaded forestry entry are kept. If
-					// the forestry load failed, forestry is null and this line throws.
-					return forestry.Any(l => l.CodLeshoz.ToString() == f.CodLeshoz);
+					// the forestry load failed, forestry is null and the district check is skipped.
+					return forestry is null || forestry.Any(l => l.CodLeshoz.ToString() == f.CodLeshoz);
 				}).ToList();
 				if (isLoaded)
 					DataLoaded();
 				else
 					firesInList = itemsList;
 
-				// On the first batch of a multi-batch result, only the first matching fire is
-				// added to the grid and the query stops.
+				// On the first batch of a multi-batch result, only that batch is kept and the
+				// query stops.
 				if (pos.StartCount == 0 && pos.TotalCount != pos.Data.Count)
 				{
 					pos.NeedStop = true;
 					AddItemToCollection(itemsSource, itemsList.FirstOrDefault());
+					DataLoaded();
+					waitContainer.Visibility = Visibility.Collapsed;
 					return;
 				}
 				// The query is finished when all records have been read or a batch comes back
