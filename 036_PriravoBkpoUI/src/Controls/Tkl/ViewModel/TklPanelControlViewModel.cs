@@ -242,6 +242,8 @@ namespace Priravo.Bkpo.UI.Controls.Tkl.ViewModel
             // The selection is read once so that the stage that receives the data is the same one
             // named in the status message.
             var curStage = SelectedStage;
+            if (curStage == null)
+                return;
          
             AddFiresToStageAndSave(curStage);
             // The status note is sent only after AddFiresToStageAndSave returns, and it names the
