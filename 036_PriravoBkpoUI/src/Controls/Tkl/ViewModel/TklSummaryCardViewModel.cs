@@ -2165,6 +2165,10 @@ namespace Priravo.Bkpo.UI.Controls.Tkl.ViewModel
             // A territory-specific form is preferred. Only when none exists is a per-user
             // temporary copy of the general form prepared.
             var exForm = this.LafService.GetForm(name, terName);
+            if (exForm != null)
+            {
+                ppmName = exForm.Name;
+            }
 
             // если нужно, формируем ПАэМы
             if (exForm == null)
@@ -2216,8 +2220,8 @@ namespace Priravo.Bkpo.UI.Controls.Tkl.ViewModel
                 }
             }
 
-            // An empty string means the territory form already existed and no temporary copy was
-            // needed.
+            // When the territory form already existed, its own name is returned and no temporary
+            // copy was needed.
             return ppmName;
         }
 
