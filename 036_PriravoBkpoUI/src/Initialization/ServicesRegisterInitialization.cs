@@ -114,7 +114,7 @@ namespace Priravo.Bkpo.UI.Initialization
                 LinkWrapper.Args.HeplDocsPath = SitFilesWork.instructionPath;
                 LinkWrapper.Args.ProgramDataPath = SitFilesWork.programDataPath;
                 LinkWrapper.Args.RvsTringLink = LinkClientStartTirng.Wrap(@"Data/main_doc.bat");
-                LinkWrapper.Args.DeltaTringLink = LinkClientStartTirng.Wrap(@"Data/delta_and_calc.bad");
+                LinkWrapper.Args.DeltaTringLink = LinkClientStartTirng.Wrap(@"Data/delta_and_calc.bat");
                 LinkWrapper.Args.RSysDocTringLink = LinkClientStartTirng.Wrap(@"Data/sys_doc_and_r_doc.bat");
                 LinkWrapper.Args.PromPotokTirngLink = LinkClientStartTirng.Wrap(@"Data/prom-potok_bat.bat");
 
