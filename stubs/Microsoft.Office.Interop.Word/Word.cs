@@ -57,9 +57,13 @@ namespace Microsoft.Office.Interop.Word
         Range Content { get; }
         Tables Tables { get; }
         InlineShapes InlineShapes { get; }
+        PageSetup PageSetup { get; }
         void Close([Optional] ref object SaveChanges, [Optional] ref object OriginalFormat, [Optional] ref object RouteDocument);
         void SaveAs([Optional] ref object FileName, [Optional] ref object FileFormat);
     }
+
+    [ComImport, Guid("8D6C2B0A-4E57-4C1E-9A55-0B1D5E3A001D")]
+    public interface PageSetup { WdOrientation Orientation { get; set; } }
 
     [ComImport, Guid("8D6C2B0A-4E57-4C1E-9A55-0B1D5E3A0006")]
     public interface DocumentClass : Document { }
@@ -99,6 +103,7 @@ namespace Microsoft.Office.Interop.Word
         Paragraphs Paragraphs { get; }
         Words Words { get; }
         Characters Characters { get; }
+        Tables Tables { get; }
         void SetRange(int Start, int End);
         void Collapse([Optional] ref object Direction);
         void InsertAfter(string Text);
@@ -164,6 +169,7 @@ namespace Microsoft.Office.Interop.Word
     [ComImport, Guid("8D6C2B0A-4E57-4C1E-9A55-0B1D5E3A0016")]
     public interface Table
     {
+        Range Range { get; }
         Rows Rows { get; }
         float PreferredWidth { get; set; }
         Cell Cell(int Row, int Column);

@@ -228,12 +228,16 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
                 {
                     ((DocumentClass)oDocument).Close();
                     ((ApplicationClass)oWord).Quit();
+                    oDocument = null;
+                    oWord = null;
                 }
             }
             else if (_DoShow == false)
             {
                 ((DocumentClass)oDocument).Close();
                 ((ApplicationClass)oWord).Quit();
+                oDocument = null;
+                oWord = null;
             }
         }
         public void Hide()
@@ -311,8 +315,8 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
             find.Text = a_TextToReplace;
             find.Replacement.Text = a_Replacement;
             object replace = WdReplace.wdReplaceAll;
-            // Passing an empty FindText keeps the Find.Text set above; the 1 is the Wrap value.
-            find.Execute("",
+            // The search and replacement text are passed explicitly; the 1 is the Wrap value.
+            find.Execute(a_TextToReplace,
                 true,
                 false,
                 false,
@@ -320,7 +324,7 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
                 false,
                 true,
                 1,
-                false, "", replace);
+                false, a_Replacement, replace);
 
             return true;
         }
@@ -406,7 +410,7 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
                 ref objMiss, //ref Object Wrap
                 ref objMiss, //ref Object Format
                 ref objMiss, //ref Object ReplaceWith
-                ref objReplace2, //ref Object Replace
+                ref objReplace, //ref Object Replace
                 ref objMiss, //ref Object MatchKashida
                 ref objMiss); //ref Object MatchDiacritics            
             // Rebinds oWord to whichever Word instance is registered as active, which can differ
@@ -473,7 +477,7 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
                 ref objMiss, ref objWholeWord, ref objMiss,
                 ref objMiss, ref objMiss, ref objForwDir,
                 ref objMiss, ref objMiss, ref objMiss,
-                ref objReplace2, ref objMiss, ref objMiss);
+                ref objReplace, ref objMiss, ref objMiss);
 
             // Every reference is refetched from the active Word instance so later calls act on the
             // document and selection the search moved to.
@@ -650,7 +654,7 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
                 ref objMiss, //ref Object Wrap
                 ref objMiss, //ref Object Format
                 ref objMiss, //ref Object ReplaceWith
-                ref objTrue, //ref Object Replace
+                ref objFalse, //ref Object Replace
                 ref objMiss, //ref Object MatchKashida
                 ref objMiss); //ref Object MatchDiacritics
 
@@ -807,11 +811,25 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
 
             oTables = ((MSWord.Application)oWord).ActiveDocument.Tables;
 
-            oTable = ((Microsoft.Office.Interop.Word.Tables)oTables).Item(1);
+            int tabInd = 0;
+            if (oFactRange.Tables.Count > 0)
+            {
+                int tabStart = oFactRange.Tables.Item(1).Range.Start;
+                for (int t = 1; t <= ((Microsoft.Office.Interop.Word.Tables)oTables).Count; t++)
+                {
+                    if (((Microsoft.Office.Interop.Word.Tables)oTables).Item(t).Range.Start == tabStart)
+                    {
+                        tabInd = t - 1;
+                        break;
+                    }
+                }
+            }
+
+            oTable = ((Microsoft.Office.Interop.Word.Tables)oTables).Item(tabInd + 1);
 
             // Only a string array works here; the cast throws for other element types even though
             // the parameter is Object[,].
-            InsertDatatoCells(0, (string[,])data, 2);
+            InsertDatatoCells(tabInd, (string[,])data, 2);
 
             oFactRange.Borders.Enable = 0; //отключение границ
 
@@ -1061,6 +1079,7 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
             Object objForwDir = true;
             Object objReplace = WdReplace.wdReplaceOne;
             Object objWholeWord = "0";
+            Object objEmpty = "";
             Object rep;
             if (Album == 0)
             {
@@ -1070,6 +1089,7 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
             {
                 rep = (MSWord.WdOrientation)WdOrientation.wdOrientLandscape;
             }
+            ((MSWord.Document)oDocument).PageSetup.Orientation = (MSWord.WdOrientation)rep;
 
             //find the string in the document starting from the current selection to the end of the document
             oFactRange = ((Microsoft.Office.Interop.Word._Selection)oSelection).Range;
@@ -1087,7 +1107,7 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
                 ref objForwDir, //ref Object Forward
                 ref objMiss, //ref Object Wrap
                 ref objMiss, //ref Object Format
-                ref rep, //ref Object ReplaceWith
+                ref objEmpty, //ref Object ReplaceWith
                 ref objTrue, //ref Object Replace
                 ref objMiss, //ref Object MatchKashida
                 ref objMiss); //ref Object MatchDiacritics
