@@ -284,8 +284,9 @@ namespace Priravo.Bkpo.UI.Logic
         /// <param name="routePoint">Точка маршрут, для добавления</param>
         public void AddRoutePoint(GPSPoint routePoint)
         {
-            if (this.routePoints.Contains(routePoint))
+            if (!this.routePoints.Contains(routePoint))
             {
+                this.routePoints.Add(routePoint);
                 ChangeRoute();
                 this.maxNumberPoint = this.routePoints.Count - 1;
             }
@@ -350,27 +351,28 @@ namespace Priravo.Bkpo.UI.Logic
                            this.delayTimeToChangeNextRoutePoint);
             }
 
-            // Clears every mark first, so after the switch exactly one point is NextPointByRoute,
-            // or none when the state is OutOfRoute. The next call's lookups depend on that mark.
+            // Clears every mark first, so after the switch exactly one point is NextPointByRoute.
+            // The next call's lookups depend on that mark.
             this.routePoints.ForEach(c => c.Usage = GPSPointUsage.PointByRoute);
 
             // The target is the point after the nearest one found, clamped to the last point. With
             // 5 points (max 4) and nearest index 4, the target stays at index 4.
             if (this.nextNumberPoint < this.maxNumberPoint)
             {
-                this.nextRoutePoint = this.routePoints[this.nextNumberPoint + 1];
+                this.NextRoutePoint = this.routePoints[this.nextNumberPoint + 1];
             }
             else
             {
-                this.nextRoutePoint = this.routePoints[this.maxNumberPoint];
+                this.NextRoutePoint = this.routePoints[this.maxNumberPoint];
             }
 
             switch (next)
             {
                 case (int)RouteState.OutOfRoute:
+                    this.nextRoutePoint.Usage = GPSPointUsage.NextPointByRoute;
                     break;
                 case (int)RouteState.OnRoute:
-                    this.routePoints[this.nextNumberPoint + 1].Usage = GPSPointUsage.NextPointByRoute;
+                    this.nextRoutePoint.Usage = GPSPointUsage.NextPointByRoute;
                     break;
                 case (int)RouteState.Reached:
                     // On arrival the mark moves two places past the nearest point, and listeners
@@ -392,7 +394,7 @@ namespace Priravo.Bkpo.UI.Logic
                         this.OnChangeRoutePointEvent?.Invoke(
                             this,
                             new RouteItemChangedEventArgs(
-                                this.routePoints[this.nextNumberPoint + 1],
+                                this.nextRoutePoint,
                                 this.routePoints[this.maxNumberPoint]));
                     }
 
@@ -527,10 +529,11 @@ namespace Priravo.Bkpo.UI.Logic
                             int direction = System.Convert.ToInt32(deg, System.Globalization.CultureInfo.InvariantCulture);
                             // The magnetic bearing is compared with the target's MaxSpeedAngle,
                             // and the candidate is accepted only when the difference is below
-                            // anglePointCapture. The difference is a plain subtraction, so 359 and
-                            // 1 count as 358 degrees apart.
+                            // anglePointCapture. The difference is taken around the circle, so 359
+                            // and 1 count as 2 degrees apart.
                             int delta = Math.Abs(
-                                CalculateMagneticAnlge(direction, (int)currentPoint.MagneticDeclination) - this.nextRoutePoint.MaxSpeedAngle);
+                                CalculateMagneticAnlge(direction, (int)currentPoint.MagneticDeclination) - this.nextRoutePoint.MaxSpeedAngle) % 360;
+                            delta = Math.Min(delta, 360 - delta);
 
                             // Если найдиная точка находится по курсу, учитываем ее условия и погрешность
                             if (delta < this.anglePointCapture)
@@ -559,12 +562,14 @@ namespace Priravo.Bkpo.UI.Logic
                     distance[i] = pointForMinimal[i].DistanceFromPoint(currentPoint);
                 }
 
-                // The inner First throws if no nearest copy has that PointNumber. When distances
-                // are equal, the copy found first in the list wins.
+                // If no nearest copy has that PointNumber, the minimal distance is used. When
+                // distances are equal, the copy found first in the list wins.
                 position = Array.IndexOf(
                     distance,
                     distance.Where(d => d == distance.Min())
-                        .First(d => pointForMinimal.First(x => x.DistanceFromPoint(currentPoint) == d).PointNumber == nextNum));
+                        .Where(d => pointForMinimal.First(x => x.DistanceFromPoint(currentPoint) == d).PointNumber == nextNum)
+                        .DefaultIfEmpty(distance.Min())
+                        .First());
 
                 routePoint = pointForMinimal[position];
                 this.nextNumberPoint = routePoint.PointNumber;
