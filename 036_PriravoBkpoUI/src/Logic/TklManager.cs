@@ -371,7 +371,7 @@ namespace Priravo.Bkpo.UI.Logic
 
                     var result = FireNumberAdjustments.GetPeriod(input);
 
-                    foreach (var periods in result.Outputs.Select(x => x.Interval))
+                    foreach (var periods in result.Outputs.Select(x => x.Interval).Distinct())
                     {
                         if (periods != null)
                         {
@@ -404,8 +404,9 @@ namespace Priravo.Bkpo.UI.Logic
 
                             // The flight area is looked up again through the active stages of pj,
                             // so that the new points and period hang off the instance that
-                            // ProjectService.Update persists.
-                            sss.TklFlightArea = pj.TklStageCollection.Where(x=>x.IsActive == true).SelectMany(x => x.TklFlightAreaCollection).FirstOrDefault(x => x.Id == obj.Id);
+                            // ProjectService.Update persists. Areas not found there keep obj,
+                            // which is also reached from pj.
+                            sss.TklFlightArea = pj.TklStageCollection.Where(x=>x.IsActive == true).SelectMany(x => x.TklFlightAreaCollection).FirstOrDefault(x => x.Id == obj.Id) ?? obj;
                             
                             // Border latitudes and longitudes are zipped into points tied to this
                             // period and area. A missing coordinate becomes 0, and Zip stops at
@@ -966,6 +967,8 @@ namespace Priravo.Bkpo.UI.Logic
                                 // The main window is disabled while the act is generated and
                                 // opened, and re-enabled afterwards.
                                 mainWindow.IsEnabled = false;
+                                try
+                                {
 
                                 var mMSWORD = new MSWORD("");
                                 mMSWORD.param("regionName", String.IsNullOrEmpty(project.Region?.Name) ? "Федеральное подчинение" : project.Region.Name);
@@ -975,7 +978,11 @@ namespace Priravo.Bkpo.UI.Logic
 
                                 CreateAct(mMSWORD, obl, stage.Type, ProjectService.GetOrgs().FirstOrDefault(x => x.Id == Guid.Parse(vaenie.OrgId)), isValid, project);
 
-                                mainWindow.IsEnabled = true;
+                                }
+                                finally
+                                {
+                                    mainWindow.IsEnabled = true;
+                                }
                             }
                         }
                     }
