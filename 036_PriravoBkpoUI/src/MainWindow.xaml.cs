@@ -246,8 +246,8 @@ namespace Priravo.Bkpo.UI
                 var btn = args.Sender as RibbonToggleButton;
                 if (btn == null) return;
 
-                btn.Label = btn.IsChecked.Value ? "In" : "WP";
-                // Checked means waypoint mode ("In" label when checked), so time computation is
+                btn.Label = btn.IsChecked.Value ? "WP" : "In";
+                // Checked means waypoint mode ("WP" label when checked), so time computation is
                 // the inverse of the checked state; this matches the initial IsChecked and Label
                 // in the button's constructor.
                 bkpoUiManager.Settings.IsTimeCompute = !btn.IsChecked.Value;
@@ -408,7 +408,7 @@ namespace Priravo.Bkpo.UI
 		{
             // The button is locked for about a second before the track state changes, which guards
             // against repeated clicks.
-            StartEnableTimer(BtnStartTrack);
+            StartEnableTimer(BtnStartTrack, BtnStartTrack.IsChecked == true);
 			TrackProcessManager.ChangeTrackButtonState();
 		}
 		private void BtnModeClick(object sender, RoutedEventArgs e)
