@@ -206,8 +206,14 @@ namespace Priravo.Bkpo.UI
         {
             if (e.Key == Key.Enter)
             {
+                double scale;
+                if (!double.TryParse(this.PrimaryGis.CmbScale.Text, out scale))
+                {
+                    return;
+                }
+
                 this.PrimaryGis.BeginInit();
-                this.ZoomTo(Convert.ToDouble(this.PrimaryGis.CmbScale.Text), "Primary");
+                this.ZoomTo(scale, "Primary");
                 this.PrimaryGis.EndInit();
             }
         }
@@ -371,9 +377,8 @@ namespace Priravo.Bkpo.UI
                     if (obj != null)
                     {
                         var project = obj.PrimaryObject;
-                        // If the report's primary object is null, the null-coalescing branch casts
-                        // that null and reads Id from it.
-                        this.ActiveProject = (project as object ?? _sessionCore.Session.Get<ObjectWorkGasField>(((ObjectWorkGasField)project).Id));
+                        // If the report's primary object is null, the active project is cleared.
+                        this.ActiveProject = project == null ? null : (project as object ?? _sessionCore.Session.Get<ObjectWorkGasField>(((ObjectWorkGasField)project).Id));
                         return;
                     }
 
@@ -390,7 +395,7 @@ namespace Priravo.Bkpo.UI
                     // ActiveEntities is cleared first and then replaced with data built from the
                     // report's edited object.
                     this.ActiveEntities = null;
-                    this.ActiveEntities = this.ToFillingData(pageWord.RootUIGroup.FirstPage.ObjectUIService.EditableObject);
+                    this.ActiveEntities = this.ToFillingData((pageWord != null ? pageWord.RootUIGroup.FirstPage.ObjectUIService : x.ObjectUIService).EditableObject);
                 }
 
                 if (pageWord == null)
