@@ -135,6 +135,9 @@ namespace Torsalin.Updater.Service
             var user = RC.Get<IUserSession>().TryGetUser(systemInfo.Guid);
             if (user == null)
                 throw new TorsalinException("Для вас обновление запрещено");
+            int minimumUserRole;
+            if (!int.TryParse(RC.Get<IUpdaterConfigurator>().NeedUserRole, out minimumUserRole) || minimumUserRole < (int)user.UserRole)
+                throw new TorsalinException("Для вас обновление запрещено");
             systemInfo.ProgramName = "IAS." + systemInfo.ProgramName;
             var systemUpdateInfo = RC.Get<IUpdaterConfigurator>().GetProgramUpdateInfo(systemInfo.ProgramName, user.Login);
             if (systemUpdateInfo == null)
@@ -405,7 +408,7 @@ namespace Torsalin.Updater.Service
                             zip.AddFile(Path.Combine(updatePath, file), s);
                         }
 
-                        string filePath = Path.Combine(systemUpdateInfo.ProgramDirectory, "tempUpdate", string.Format(@"{0:yyyy_MM_dd_HH_mm_ss}" + ".zip", DateTime.Now));
+                        string filePath = Path.Combine(systemUpdateInfo.ProgramDirectory, "tempUpdate", string.Format(@"{0:yyyy_MM_dd_HH_mm_ss}_{1}" + ".zip", DateTime.Now, Guid.NewGuid()));
                         if (!Directory.Exists(Path.Combine(systemUpdateInfo.ProgramDirectory, "tempUpdate")))
                             Directory.CreateDirectory(Path.Combine(systemUpdateInfo.ProgramDirectory, "tempUpdate"));
                         using (FileStream fs = new FileStream(filePath, FileMode.CreateNew))
