@@ -188,7 +188,7 @@ namespace Torsalin.Updater.Service
                 return null;
             if(node.SelectNodes("filesToDelete").Count>0)
             {
-                foreach (XmlElement item in node.SelectNodes("filesToDelete")[0].ChildNodes)
+                foreach (XmlElement item in node.SelectNodes("filesToDelete")[0].ChildNodes.OfType<XmlElement>())
                 {
                     if(item.Name == "folder")
                     {
@@ -202,7 +202,7 @@ namespace Torsalin.Updater.Service
             }
             if(node.SelectNodes("notReplaceObject").Count>0)
             {
-                foreach (XmlElement item in node.SelectNodes("notReplaceObject")[0].ChildNodes)
+                foreach (XmlElement item in node.SelectNodes("notReplaceObject")[0].ChildNodes.OfType<XmlElement>())
                 {
                     if(item.Name == "folder")
                     {
