@@ -290,7 +290,7 @@ namespace Torsalin.Updater.Service
                         OperationContext.Current.GetCallbackChannel<ICallbackUpdaterManual>().UpdaterAnswer(
                         new ManualUpdateAnswer { ManualUpdaterState = Loader.ManualUpdater.ManualUpdaterState.LoadUpdateStarted, Message = "Начало загрузки обновления" });
 
-                        var fileName = Path.Combine(updateInfo.ProgramDirectory, "updates" + DateTime.Now.ToString().Replace(":", "_") + ".zip");
+                        var fileName = Path.Combine(updateInfo.ProgramDirectory, "updates" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".zip");
                         using (var fileStream = new FileStream(fileName, FileMode.CreateNew, FileAccess.Write))
                         {
                             var buffer = new byte[256];

@@ -181,7 +181,7 @@ namespace Torsalin.Updater.Service
                                 }
                             }
 
-                            var fileName = Path.Combine(pUpdateInfo.ProgramDirectory, "updates" + DateTime.Now.ToString().Replace(":", "_") + ".zip");
+                            var fileName = Path.Combine(pUpdateInfo.ProgramDirectory, "updates" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".zip");
                             using (var fs = new FileStream(fileName, FileMode.CreateNew, FileAccess.Write))
                             {
                                 var buffer = new byte[256];
