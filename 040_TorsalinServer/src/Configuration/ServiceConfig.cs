@@ -59,12 +59,20 @@ namespace Torsalin.Server.Configuration
             /// <param name="arg">Source of values</param>
             public ExtraServiceConfig(ExtraServiceConfig arg)
             {
-                // The copy gets a fresh element named after the configurator, owned by a new
-                // XmlDocument, so it shares no XML nodes with the source.
-                this.data = new XmlDocument().CreateElement(arg.name);
-                // The element's content is rebuilt from the stored text rather than cloned from
+                // The copy gets a fresh element owned by a new XmlDocument, so it shares no XML
+                // nodes with the source. Without stored text it is named after the configurator.
+                XmlDocument doc = new XmlDocument();
+                // The element is rebuilt from the stored text rather than cloned from
                 // arg.data. This is the only content that survives serialization.
-                this.data.InnerXml = arg.dataString;
+                if (arg.dataString != null)
+                {
+                    doc.LoadXml(arg.dataString);
+                    this.data = doc.DocumentElement;
+                }
+                else
+                {
+                    this.data = doc.CreateElement(arg.name);
+                }
                 this.dataString = arg.dataString;
                 this.name = arg.name;
                 this.parserAssemblyName = arg.parserAssemblyName;
