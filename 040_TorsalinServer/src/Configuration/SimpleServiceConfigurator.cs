@@ -27,7 +27,7 @@ namespace Torsalin.Server.Configuration
             AppliedConfigContainer applifiedconfig = new AppliedConfigContainer();
             ServicesSection services = (ServicesSection)ConfigurationManager.GetSection("system.serviceModel/services");
             applifiedconfig.services = new List<ServiceElement>();
-            string targetFullname = target.GetType().Assembly.FullName.Remove(target.GetType().Assembly.FullName.IndexOf(", Version="));
+            string targetFullname = target.GetType().FullName;
             // First throws if no service element has exactly that name.
             applifiedconfig.services.Add(services.Services.Cast<ServiceElement>().First(x => x.Name == targetFullname));
             configurationProperty.SetValue(target, applifiedconfig, null);
