@@ -132,7 +132,10 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
                 allowInnerProperties = System.Convert.ToBoolean(allowInnerPropertiesElement.Value);
             }
             var lstProps = GetObjectDefinitionProperties(propsElement, typeof(ObjectDefinition), allowInnerProperties);
-            dod.Properties.AddRange(lstProps);
+            if (lstProps != null)
+            {
+                dod.Properties.AddRange(lstProps);
+            }
 
 
             XElement keysElement = (from x in dodNode.Elements("Keys")
@@ -152,9 +155,8 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
         {
             if (propsElement == null)
             {
-                // This returns null rather than an empty list. Callers such as fillProperties pass
-                // the result to AddRange, which throws on null, so a DOD without a Properties
-                // element fails there.
+                // This returns null rather than an empty list. Callers such as fillProperties must
+                // check for null before passing the result on.
                 return null;
             }
                         
@@ -164,10 +166,13 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
             ObjectDefinitionProperty prointer = new ObjectDefinitionProperty();
             foreach (var prop in lstPropertiesNode)
             {
-                // This rewrites the XML element in place. Its children are replaced by the
-                // expanded, trimmed text, so the caller's tree is changed and the child elements
-                // become plain text before deserialization.
-                prop.Value = Utility.ReplaceConfigMacros(prop.Value).Trim();
+                // This rewrites the XML element in place. Each text node of the element and its
+                // children is replaced by the expanded, trimmed text, so the caller's tree is
+                // changed before deserialization while child elements are kept.
+                foreach (var text in prop.DescendantNodes().OfType<XText>().ToList())
+                {
+                    text.Value = Utility.ReplaceConfigMacros(text.Value).Trim();
+                }
 
                 XSerializer serializer = XSerializerBuilder.Create(typeof(ObjectDefinitionProperty));
                 // An XElement that already has a parent is copied when added to a new XDocument,
@@ -205,7 +210,7 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
                 // node already exists, the new property is dropped.
                 if (!String.IsNullOrEmpty(obdProp.NodeName)
                     && obdProp.CalculateRule == null
-                    && lstPropertiesNode.FirstOrDefault(it => { return it.Element("PropertyDotNetType").Value.Equals(obdProp.PropertyName); }) == null)
+                    && lstPropertiesNode.FirstOrDefault(it => { return String.Equals((string)it.Element("PropertyDotNetType"), obdProp.PropertyName); }) == null)
                 {
                     ObjectDefinitionProperty definitionProperty = lstProperties.FirstOrDefault(it => { return it.NodeName == obdProp.NodeName && it.TypeAccess == "READONLY"; });
 
@@ -228,10 +233,9 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
                     lstProperties.Add(obdProp);
                 }
                 
-                // This runs only when objectType is one of the interfaces that IObjectBase
-                // inherits from. When objectType is not an interface type, the check is always
-                // false and no inner-property marking happens.
-                if ((allowInnerProperties == true) && typeof(IObjectBase).FindInterfaces((typeObject, criteria) => { return typeObject == objectType; }, null).Count() > 0)
+                // This runs only when objectType implements IObjectBase. Otherwise no
+                // inner-property marking happens.
+                if ((allowInnerProperties == true) && objectType.FindInterfaces((typeObject, criteria) => { return typeObject == typeof(IObjectBase); }, null).Count() > 0)
                     {
                         // ObjectDefinition itself is looked up through ObjectBase's properties, so
                         // member names in the XML must match ObjectBase members for that case.
@@ -303,7 +307,10 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
                 ObjectDefinitionProperty prointer = new ObjectDefinitionProperty();
                 foreach (var prop in lstKeyProperties)
                 {
-                    prop.Value = Utility.ReplaceConfigMacros(prop.Value).Trim();
+                    foreach (var text in prop.DescendantNodes().OfType<XText>().ToList())
+                    {
+                        text.Value = Utility.ReplaceConfigMacros(text.Value).Trim();
+                    }
 
                     XSerializer serializer = XSerializerBuilder.Create(typeof(ObjectDefinitionProperty));
                     XDocument doc = new XDocument(prop);
@@ -322,15 +329,18 @@ namespace Torsalin.Server.MetaData.Configuration.Readers
                         // natural-key flag.
                         lstProperties.Remove(obdProp);
                     }
-                    else if (String.IsNullOrEmpty(obdProp.NodeName))
+                    else
                     {
                         // The NodeName defaults to the PropertyName, so a bare key property maps
                         // to a node of the same name.
-                        obdProp.NodeName = obdProp.PropertyName;
+                        if (String.IsNullOrEmpty(obdProp.NodeName))
+                        {
+                            obdProp.NodeName = obdProp.PropertyName;
+                        }
                         lstProperties.Add(obdProp);
                     }
 
-                    if (allowInnerProperties == true && typeof(IObjectBase).FindInterfaces((typeObject, criteria) => { return typeObject == objectType; }, null).Count() > 0)
+                    if (allowInnerProperties == true && objectType.FindInterfaces((typeObject, criteria) => { return typeObject == typeof(IObjectBase); }, null).Count() > 0)
                     {
                         PropertyInfo member = objectType.GetProperty(obdProp.PropertyName);
                         if (member != null)
