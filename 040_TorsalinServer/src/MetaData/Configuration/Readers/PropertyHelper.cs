@@ -27,10 +27,9 @@ namespace Torsalin.Server.MetaData.Configuration.Readers {
                 Path = Path + v;
                 //Проходим дальше по пути
                 if (i + 1 < parts.Length) {
-                    // Intermediate segments match case-insensitively and only among properties
-                    // whose type lies directly in the System namespace, so a step into any other
-                    // type throws here.
-                    var properties = t.GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(x => x.PropertyType.Namespace == "System").ToList();
+                    // Intermediate segments match case-insensitively among all public instance
+                    // properties of the current type.
+                    var properties = t.GetProperties(BindingFlags.Instance | BindingFlags.Public).ToList();
                     var property = properties.FirstOrDefault(x => x.Name.ToUpper() == v.ToUpper());
                     if (property == null) throw new SpecObjExc("[PropertyHelper.GetPropertyTypeByPath] Не найдено свойство не пример", v);
                     t = property.PropertyType;
