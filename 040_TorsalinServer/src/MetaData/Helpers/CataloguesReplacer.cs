@@ -92,9 +92,9 @@ namespace Torsalin.Server.MetaData.Helpers
                     continue;
                 }
 
-                // A property whose value is a collection but whose element type is not enumerable
-                // is skipped here. Only elements that are themselves enumerable are walked.
-                if (entityPropType.GetInterface("IEnumerable") == null )
+                // A property whose value is not enumerable, or whose elements are values (such as
+                // a byte array), is skipped here. Otherwise each of its elements is walked.
+                if (!(val is IEnumerable) || entityPropType.IsValueType)
                     continue;
 
                 foreach (var item in (IEnumerable)val)
@@ -117,7 +117,7 @@ namespace Torsalin.Server.MetaData.Helpers
             // metadata instead of the CLR type, so the object set is built for the mapped entity
             // type.
             Type catalogueType = objectType;
-            if (obj is IEntityWithKey)
+            if (obj is IEntityWithKey && ((IEntityWithKey)obj).EntityKey != null)
                 catalogueType = ((IEntityWithKey)obj).EntityKey.EntityContainerName == context.DefaultContainerName ?
                     context.MetadataWorkspace.ResolveEntityTypeByName(((IEntityWithKey)obj).EntityKey.EntityContainerName + "." + ((IEntityWithKey)obj).EntityKey.GetEntitySet(context.MetadataWorkspace).ElementType.Name) :
                     obj.GetType();
@@ -167,6 +167,9 @@ namespace Torsalin.Server.MetaData.Helpers
             if (enumerator2.MoveNext())
             {
                 catalogue = enumerator2.Current;
+                var disposable2 = enumerator2 as IDisposable;
+                if (disposable2 != null)
+                    disposable2.Dispose();
                 
                 // Incoming values are copied onto the stored record and saved before any key or
                 // state handling that follows.
@@ -221,10 +224,14 @@ namespace Torsalin.Server.MetaData.Helpers
 
                     var catalogueObjects2 = finderClass.Provider.CreateQuery(Expression.Call(typeof(Queryable), "Where", new Type[] { finderClass.ElementType }, finderClass.Expression, predicate2));
                     var enumerator22 = catalogueObjects2.GetEnumerator();
+                    bool found = enumerator22.MoveNext();
+                    var disposable22 = enumerator22 as IDisposable;
+                    if (disposable22 != null)
+                        disposable22.Dispose();
 
                     // Sets the search field to a new Guid only when no other row with that caption
                     // exists.
-                    if (!enumerator22.MoveNext())
+                    if (!found)
                         ((dynamic)catalogue).CFSearchText_SearchField = Guid.NewGuid();
                 }
             }
@@ -293,7 +300,7 @@ namespace Torsalin.Server.MetaData.Helpers
 
         static Type GetEntityType(ObjectContext context, EntityObject ent)
         {
-            return ent.EntityKey.EntityContainerName == context.DefaultContainerName
+            return ent.EntityKey != null && ent.EntityKey.EntityContainerName == context.DefaultContainerName
                 ? context.MetadataWorkspace.ResolveEntityTypeByName(ent.EntityKey.EntityContainerName + "." + ent.EntityKey.GetEntitySet(context.MetadataWorkspace).ElementType.Name)
                 : ent.GetType();
         }
