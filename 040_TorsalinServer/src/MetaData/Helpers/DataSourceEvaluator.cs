@@ -29,7 +29,7 @@ namespace Torsalin.Server.MetaData.Helpers
     {
         /// <summary>
         /// Resolves a data-source definition. Static reads a member or calls a method, Dynamic
-        /// calls a method on the data object's type, and DataContext runs a named query with
+        /// calls a method on the definition's type, and DataContext runs a named query with
         /// filters and version fallback. Other source types return null.
         /// </summary>
         public object GetDataByDefinition(IDataDefinition dataDef, object dataObject = null, FilterGroup extraFilters = null)
@@ -58,11 +58,11 @@ namespace Torsalin.Server.MetaData.Helpers
                 {
 
                     // The created object becomes the target of the method call. The method is
-                    // looked up on the data object's type and takes its parameter values from that
+                    // looked up on the created object's type and takes its parameter values from the
                     // data object.
                     var obj = serviceContext.Context.CreateObject(Type.GetType(definition.TypeName));
                     if (basicDataVersionObject != null && !String.IsNullOrEmpty(definition.MethodName))
-                        result = InvokeMethod(basicDataVersionObject.GetType(), definition.MethodName, obj, definition.MethodParameters, dataVersionObject);
+                        result = InvokeMethod(obj.GetType(), definition.MethodName, obj, definition.MethodParameters, dataVersionObject);
                 }
                 else if (definition.SourceType == DataSourceDefinition.SourceTypeEnum.DataContext)
                 {
@@ -353,6 +353,7 @@ namespace Torsalin.Server.MetaData.Helpers
         /// </summary>
         private object InvokeMethod(Type type, String methodName, object obj, IEnumerable<IDataDefinition> parameters)
         {
+            parameters = parameters ?? Enumerable.Empty<IDataDefinition>();
             var method = type.GetMethods().Where(m => m.Name == methodName && m.GetParameters().Length == parameters.Count()).FirstOrDefaultExt();
             if (method == null) throw new InvalidOperationException(String.Format("Method {0} with {1} parameters not found in type {2}", methodName, parameters.Count(), type.Name));
             var param = method.GetParameters();
@@ -380,6 +381,7 @@ namespace Torsalin.Server.MetaData.Helpers
         /// </summary>
         private object InvokeMethod(Type type, String methodName, object obj, IEnumerable<IDataDefinition> parameters, object dataobj)
         {
+            parameters = parameters ?? Enumerable.Empty<IDataDefinition>();
             var method = type.GetMethods().Where(m => m.Name == methodName && m.GetParameters().Length == parameters.Count()).FirstOrDefaultExt();
             if (method == null) throw new InvalidOperationException(String.Format("Method {0} with {1} parameters not found in type {2}", methodName, parameters.Count(), type.Name));
             var param = method.GetParameters();
