@@ -93,9 +93,9 @@ namespace Torsalin.Server
                 // with the same short name from different resources do not collide.
                 string path1 = Path.Combine(Path.GetTempPath(), str2);
                 string path2 = Path.Combine(path1, name1 + ".dll");
-                // An existing file is reused without checking its contents, so a stale copy from
-                // an earlier run is loaded as it is.
-                if (!File.Exists(path2))
+                // An existing file is reused only when its contents match the resource; otherwise
+                // it is rewritten.
+                if (!File.Exists(path2) || !ModulHelper.SameBytes(File.ReadAllBytes(path2), buffer))
                 {
                   Directory.CreateDirectory(path1);
                   FileStream fileStream = new FileStream(path2, FileMode.Create, FileAccess.Write);
@@ -132,6 +132,18 @@ namespace Torsalin.Server
       if (num >= 0)
         str = str.Substring(0, num);
       return str;
+    }
+
+    private static bool SameBytes(byte[] a, byte[] b)
+    {
+      if (a.Length != b.Length)
+        return false;
+      for (int i = 0; i < a.Length; i++)
+      {
+        if (a[i] != b[i])
+          return false;
+      }
+      return true;
     }
   }
 }
