@@ -39,6 +39,7 @@ namespace Torsalin.Server.Services.Context
                                         typeof(XmlSerializableDictionary<string,DateTime>),
                                         typeof(XmlSerializableDictionary<string,decimal>),
                                         typeof(XmlSerializableDictionary<string,double>),
+                                        typeof(XmlSerializableDictionary<string,int>),
                                         typeof(XmlSerializableDictionary<string,long>),
                                         typeof(XmlSerializableDictionary<string,sbyte>),
                                         typeof(XmlSerializableDictionary<string,float>),
