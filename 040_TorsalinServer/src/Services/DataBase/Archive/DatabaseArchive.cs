@@ -96,16 +96,26 @@ namespace Torsalin.Server.Services.DataBase.Archive
             {
                 string dsn = System.Configuration.ConfigurationManager.AppSettings["DefaultDataSource"];
 
-                // The getter always builds a single default entry: the DefaultDataSource app
-                // setting, a "DatabaseBackups" folder under the current directory, and size 0. It
-                // does not read back the settings stored in archiveSettings.
-                XElement root = new XElement("DataSourceArchives",
+                // The getter writes back the settings stored in archiveSettings. When none are
+                // stored, it builds a single default entry: the DefaultDataSource app setting, a
+                // "DatabaseBackups" folder under the current directory, and size 0.
+                XElement root;
+                lock (databaseLock)
+                {
+                    root = archiveSettings.Count > 0
+                        ? new XElement("DataSourceArchives",
+                            archiveSettings.Values.Select(a => new XElement("DataSourceArchive",
+                                new XElement("DataSource", a.DataSource),
+                                new XElement("Path", a.Path),
+                                new XElement("Size", a.Size))))
+                        : new XElement("DataSourceArchives",
                     new XElement("DataSourceArchive",
                         new XElement("DataSource", dsn),
                         new XElement("Path", System.IO.Path.Combine(Directory.GetCurrentDirectory(), "DatabaseBackups")),
                         new XElement("Size", "0")
                         )
                     );
+                }
 
                 XmlDocument doc = new XmlDocument();
 
