@@ -85,6 +85,7 @@ namespace Torsalin.Server.Services.Logging
                             // Updated only after a successful send, so the period shown in the
                             // next body starts from the last delivered mail.
                             this.lastGetEvents = DateTime.Now;
+                            this.events.Clear();
                         }
                     }
                     catch (Exception exception)
