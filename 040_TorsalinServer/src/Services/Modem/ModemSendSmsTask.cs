@@ -81,6 +81,7 @@ namespace Torsalin.Server.Services.Modem
                 command = enumerator.Current;
 
                 // read message from DB
+                enumerator.MoveNext();
                 String message = enumerator.Current;
 
                 log.Debug("Sending SMS with command <{0}>", command);
