@@ -77,7 +77,12 @@ namespace Torsalin.Server.Services.Net.Translation
             }
             else
             {
-                newClientAccepter.EndAcceptTcpClient(asyncResult);
+                try
+                {
+                    newClientAccepter.EndAcceptTcpClient(asyncResult);
+                }
+                catch (ObjectDisposedException) { }
+                catch (SocketException) { }
             }
         }
 
@@ -87,9 +92,11 @@ namespace Torsalin.Server.Services.Net.Translation
             {
                 var newTcpClient = bridgeClientAccepter.EndAcceptTcpClient(asyncResult);
 
+                bridgeClientAccepter.BeginAcceptTcpClient(AcceptBridgeClientConnection, null);
+
                 var bufferForChainId = new byte[Settings.Default.ChainIdLength];
-                // Blocks this accept callback until the whole chain id has arrived, so no other
-                // bridge is accepted meanwhile.
+                // Blocks this accept callback until the whole chain id has arrived; the next
+                // bridge accept is already queued.
                 newTcpClient.ReceiveEntirely(bufferForChainId);
 
                 // Only the first byte of the received id is used, whatever ChainIdLength is.
@@ -106,12 +113,15 @@ namespace Torsalin.Server.Services.Net.Translation
 
                 currentChainLink.ChangeInnerClient(newTcpClient);
                 currentChainLink.BeginRead();
-
-                bridgeClientAccepter.BeginAcceptTcpClient(AcceptBridgeClientConnection, null);
             }
             else
             {
-                bridgeClientAccepter.EndAcceptTcpClient(asyncResult);
+                try
+                {
+                    bridgeClientAccepter.EndAcceptTcpClient(asyncResult);
+                }
+                catch (ObjectDisposedException) { }
+                catch (SocketException) { }
             }
         }
 
