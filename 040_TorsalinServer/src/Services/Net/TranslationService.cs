@@ -74,11 +74,13 @@ namespace Torsalin.Server.Services.Net
             List<BaseConnectionWorker> workers = new List<BaseConnectionWorker>();
 
 
-            // Each child of the configuration element is one source-to-destination pair and gets
-            // its own worker; the cast assumes every child is an XmlElement, so a comment or text
-            // node would throw InvalidCastException.
-            foreach (XmlElement element in Configuration.ChildNodes)
+            // Each child element of the configuration element is one source-to-destination pair and gets
+            // its own worker; comment and text nodes are skipped.
+            foreach (XmlNode node in Configuration.ChildNodes)
             {
+                XmlElement element = node as XmlElement;
+                if (element == null)
+                    continue;
                 BaseConnectionWorker connectionWorker = new BaseConnectionWorker(element);
                 
                 workers.Add(connectionWorker);
