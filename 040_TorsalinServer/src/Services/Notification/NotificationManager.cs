@@ -68,7 +68,8 @@ namespace Torsalin.Server.Services.Notification
 
             if (grup == null)
             {
-                _log.Error("Группа оповещения с именем {0} не найдена и не может быть создана", NotificationGroupName);
+                if (_log != null)
+                    _log.Error("Группа оповещения с именем {0} не найдена и не может быть создана", NotificationGroupName);
                 throw new InvalidOperationException("Отсутствует запись NotificationGroup с именем = " + NotificationGroupName);
             }
             DataManager dataManager = ((DataManager) processingCenter.Resolve("DataManager"));
@@ -85,8 +86,8 @@ namespace Torsalin.Server.Services.Notification
                     });
 
             
-            if (grup.Users != null)
-                IsMass = false;
+            if (grup.Users == null)
+                return;
 
             grup.Users.Where(user => user.IsEnabled)
                     .ToList()
