@@ -90,10 +90,9 @@ namespace Torsalin.Server.Services.Routing
 					#endregion
 
 					XmlElement data = value;
-					// An absolute path, so it only matches when value sits in a document whose
-					// root is RoutingTask; otherwise no points are loaded but the manager still
-					// counts as configured.
-					XmlElement addresses = (XmlElement)XmlHelper.GetNode(data, "/RoutingTask/addresses", XmlNodeType.Element);
+					// A path relative to value, so it matches wherever the RoutingTask element
+					// sits in its document.
+					XmlElement addresses = (XmlElement)XmlHelper.GetNode(data, "addresses", XmlNodeType.Element);
 
 					if (addresses != null)
 					{
