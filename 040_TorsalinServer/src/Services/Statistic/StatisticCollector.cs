@@ -199,8 +199,8 @@ namespace Torsalin.Server.Services.Statistic
 		{
 			using (DataContext dataContext = new DataContext())
 			{
-				// The existence check and the insert share one unit of work, so a key is written
-				// only when no row already has the same type, source, client id and key.
+				// The existence check and the write share one unit of work, so a key is inserted
+				// when no row has the same type, source, client id and key, and updated otherwise.
 				new UnitOfWork(dataContext).Do(() =>
 				{
 					var uniqId = clientUniqId;
@@ -208,12 +208,12 @@ namespace Torsalin.Server.Services.Statistic
 					{
 						uniqId = UniqId.GetUniqID();
 					}
-					// When a matching row exists the call does nothing; the overwrite flag is
-					// never read, so existing values are never replaced.
-					if (!dataContext.GetTable<StatisticDTO>().Any(q => q.EventType == eventInfo.EventType
+					// When a matching row exists its values are replaced only if overwrite is set.
+					var existing = dataContext.GetTable<StatisticDTO>().FirstOrDefault(q => q.EventType == eventInfo.EventType
 						&& q.EventSource == eventInfo.EventSource
 						&& q.ClientStatUniqID == uniqId
-						&& q.Key == eventInfo.Key))
+						&& q.Key == eventInfo.Key);
+					if (existing == null)
 					{
 						dataContext.GetTable<StatisticDTO>().InsertOnSubmit(new StatisticDTO
 						{
@@ -230,6 +230,17 @@ namespace Torsalin.Server.Services.Statistic
 							InvocationTimeSpan = eventInfo.InvocationTimeSpan,
 							RowCreationDate = DateTime.UtcNow
 						});
+						dataContext.SubmitChanges();
+					}
+					else if (overwrite)
+					{
+						existing.Value = eventInfo.Value;
+						existing.Time = eventInfo.Time;
+						existing.LocalOffsetFromUTC = eventInfo.LocalOffsetFromUTC;
+						existing.LocalTimeZoneOffsetMinutes = eventInfo.LocalTimeZoneOffsetMinutes;
+						existing.NumericValue = eventInfo.NumericValue;
+						existing.ThreadID = eventInfo.ThreadID;
+						existing.InvocationTimeSpan = eventInfo.InvocationTimeSpan;
 						dataContext.SubmitChanges();
 					}
 
