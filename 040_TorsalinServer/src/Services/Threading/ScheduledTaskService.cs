@@ -244,13 +244,16 @@ namespace Torsalin.Server.Services.Threading
                     if ((("service") == (item.Action)))
                     {
                         // Runs the item's configurator, which sets Variables.extraConfig only
-                        // while it is still null, so once any config is stored this call leaves it
-                        // unchanged.
+                        // while it is still null, so the shared value is cleared first and put
+                        // back after this item's config is taken.
+                        XmlElement shared = Variables.extraConfig;
+                        Variables.extraConfig = null;
                         this.LoadExtraConfigParser(item.ExtraConfig);
                         // Taken right after loading because the next schedule item's configurator
                         // overwrites the shared Variables.extraConfig; each job closure keeps its
                         // own element.
                         XmlElement extra = Variables.extraConfig;
+                        Variables.extraConfig = shared;
                         if (extra != null)
                         {
                             log.Info(("Scheduled task service: Task [" + item.Action + "] registered, type is [Internal action]."));
