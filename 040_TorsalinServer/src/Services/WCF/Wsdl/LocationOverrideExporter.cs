@@ -50,6 +50,11 @@ namespace Torsalin.Server.Services.WCF.Wsdl
                 }
             }
             EnumerateWsdlsAndSchemas(exporter.GeneratedWsdlDocuments, exporter.GeneratedXmlSchemas);
+            foreach (var pair in importSchemaQuris)
+            {
+                if (pair.Key.SchemaLocation == "tempuri.xsd")
+                    pair.Key.SchemaLocation = pair.Value;
+            }
         }
 
         private void EnumerateWsdlsAndSchemas(ServiceDescriptionCollection wsdls, XmlSchemaSet xsds)
@@ -78,9 +83,9 @@ namespace Torsalin.Server.Services.WCF.Wsdl
                 int tight = 0;
                 foreach (Import it in wsdlDoc.Imports)
                 {
-                    // Example: an Authority of "apphost.example" with port 8080 turns
+                    // Example: a host of "apphost.example" with port 8080 turns
                     // "apphost.example:8080" into "apphost.example:801".
-                    var adr = it.Location.Replace(location.Authority + ":" + location.Port, location.DnsSafeHost + ":801");
+                    var adr = it.Location.Replace(location.Host + ":" + location.Port, location.DnsSafeHost + ":801");
                     // The rewrite is kept only when the resulting host contains "apphost.example";
                     // new Uri throws on a location that is not absolute.
                     if (new Uri(adr).Host.Contains("apphost.example"))
@@ -113,7 +118,7 @@ namespace Torsalin.Server.Services.WCF.Wsdl
                         // The original absolute location comes back first, and only then is its
                         // host and port rewritten.
                         it.SchemaLocation = importSchemaQuris[it];
-                        it.SchemaLocation = it.SchemaLocation.Replace(location.Authority + ":" + location.Port, location.DnsSafeHost + ":801");
+                        it.SchemaLocation = it.SchemaLocation.Replace(location.Host + ":" + location.Port, location.DnsSafeHost + ":801");
                         tight++;
                     }
                 }
