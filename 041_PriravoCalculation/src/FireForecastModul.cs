@@ -292,10 +292,10 @@ namespace Priravo.Calculation
 
                     case VectorDataStorageType.Database:
                     {
-                        var enumerable = regions.AsEnumerable();
+                        var enumerable = regions?.AsEnumerable() ?? Enumerable.Empty<ApportionmentClass>();
                         // Merges all regions into a single apportionment so the extent filter and
                         // clipping use one combined geometry.
-                        if (parameters.ExecuteOverwayOnGetFiresPolygon)
+                        if (parameters.ExecuteOverwayOnGetFiresPolygon && regions != null)
                         {
                             enumerable = new[] {new ApportionmentClass(regions)};
                         }
@@ -955,8 +955,8 @@ namespace Priravo.Calculation
         private Polygon ChechForIntersection(Polygon polyg, bool isClockwise, double lcp, IList<ApportionmentClass> regions,
             bool skipHoleCheck = false)
         {
-            return OptimizePolygon(CalculationUtils.BuildForgotAPolygon(polyg, lcp, h => {
-                return LesnojConstants.MaxDT;
+            return OptimizePolygon(CalculationUtils.BuildForgotAPolygon(polyg, LesnojConstants.MaxDT, h => {
+                return lcp;
             }, regions: regions, IsClockwiseForLCPDirection:isClockwise), isClockwise, lcp,
                 regions, skipHoleCheck);
         }
