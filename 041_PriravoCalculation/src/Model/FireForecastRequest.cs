@@ -27,7 +27,7 @@ namespace Priravo.Calculation.Model
         /// Private setter: outside code can change the list's contents but cannot replace the list.
         /// </summary>
         [DataMember]
-        public IList<string> SrcTaxationLayer { get; private set; }
+        public IList<string> SrcTaxationLayer { get; private set; } = new List<string>();
 
         [DataMember]
         public DefaultWhetherDataProvider DefaultWhether { get; set; }
