@@ -15,14 +15,14 @@ namespace Priravo.Calculation.Model.GeoAPI.Geometries
 		public abstract bool IsRing { get; }
 		public override int Dimension
 		{
-			get { return 0; }
+			get { return 1; }
 		}
 
 		public bool IsClosed
 		{
 			get
 			{
-				return true;
+				return StartPoint.Equals(EndPoint);
 			}
 		}
 
