@@ -6,6 +6,7 @@ using System.IO;
 using System.Xml.Linq;
 using Priravo.Gis.BL.Algorithms;
 using System.Net.Security;
+using System.Globalization;
 using Priravo.Gis.BL.Exceptions;
 
 namespace Priravo.Calculation.Services
@@ -183,15 +184,15 @@ namespace Priravo.Calculation.Services
                 ).FirstOrDefault();
 
             // This is null only when the territory has never been loaded. A loaded but empty list
-            // gives an empty sequence, so the method then returns null through FirstOrDefault.
+            // gives an empty sequence, so the method then returns null through LastOrDefault.
             if (nowDate == null)
             {
                 return null;
             }
 
-            // The first match in list order is taken. The lists are sorted by time ascending, so
-            // this is the earliest record inside the 3-hour window, not the latest one.
-            var selectedValueByHours = nowDate.Where(w => w.MeteostationId == meteostationId && w.Hourly == hourly).FirstOrDefault();
+            // The last match in list order is taken. The lists are sorted by time ascending, so
+            // this is the latest record inside the 3-hour window.
+            var selectedValueByHours = nowDate.Where(w => w.MeteostationId == meteostationId && w.Hourly == hourly).LastOrDefault();
 
             return selectedValueByHours;
         }
@@ -215,7 +216,7 @@ namespace Priravo.Calculation.Services
             
             // A missing value or one that does not parse gives 0. A bad reading therefore looks
             // like a real zero and does not trigger the fallback to the last value.
-            double.TryParse(value, out double doubleValue);
+            double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double doubleValue);
 
             return doubleValue;
         }
@@ -410,9 +411,9 @@ namespace Priravo.Calculation.Services
 
             try
             {
-                // FirstOrDefault enumerates the lazy query twice, parsing the XML rows twice. The
-                // first record of the day is used regardless of the station or the requested hour.
-                requestedData["WindSpeed"] = weatherBuilder.FirstOrDefault() != null ? weatherBuilder.FirstOrDefault().WindSpeed : LastWindSpeed;
+                // The record of the requested station at the requested time is used.
+                var windSpeedRecord = weatherBuilder.FirstOrDefault(w => w.MeteostationId == meteostationId && w.DateTime == dateTime);
+                requestedData["WindSpeed"] = windSpeedRecord != null ? windSpeedRecord.WindSpeed : LastWindSpeed;
             }
             catch (Exception)
             {
@@ -449,9 +450,10 @@ namespace Priravo.Calculation.Services
 
             try
             {
-                // The first record of the day is used, with no filter on the station or the
-                // requested hour; if the day has no records, the previous angle is kept.
-                requestedData["WindAngle"] = weatherBuilder.FirstOrDefault() != null ? weatherBuilder.FirstOrDefault().WindAngle : LastWindAngle;
+                // The record of the requested station at the requested time is used; if there is
+                // no such record, the previous angle is kept.
+                var windAngleRecord = weatherBuilder.FirstOrDefault(w => w.MeteostationId == meteostationId && w.DateTime == dateTime);
+                requestedData["WindAngle"] = windAngleRecord != null ? windAngleRecord.WindAngle : LastWindAngle;
             }
             catch (Exception)
             {
