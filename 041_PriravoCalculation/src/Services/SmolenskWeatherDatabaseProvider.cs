@@ -209,8 +209,8 @@ namespace Priravo.Calculation.Services
                 command.Parameters.Add("@datetime", SqlDbType.DateTime).Value = dateTime;
 
                 // Three outcomes are possible. No row gives double.MaxValue, a value that cannot
-                // be parsed (including NULL) gives 0, and any query error also gives 0. Callers
-                // cannot tell a real zero from a failure.
+                // be parsed (including NULL) gives 0, and any query error is passed on to the
+                // caller. Callers cannot tell a real zero from an unparseable value.
                 try
                 {
                     //выполняем, получаем результат
@@ -229,8 +229,7 @@ namespace Priravo.Calculation.Services
                 }
                 catch (Exception ex)
                 {
-                    //привязка к пустой базе снитча
-                    return 0;
+                    throw;
                 }
 
             }
