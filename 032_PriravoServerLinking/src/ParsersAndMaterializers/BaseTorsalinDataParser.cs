@@ -392,6 +392,7 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                     {
                         RC.Get<ILog>().Error(ex, true);
                         if (ex.InnerException != null) RC.Get<ILog>().Error(ex.InnerException, true);
+                        throw;
                     }
                 }
             }
