@@ -1,0 +1,19 @@
+using Priravo.Bkpo.UI.Controls.Photo;
+using Xunit;
+
+namespace Priravo.Bkpo.UI.Tests
+{
+    /// <summary>
+    /// Issue 37: the mends of the onboard controls.
+    /// </summary>
+    public class Issue37BkpoControlsTests
+    {
+        [Fact]
+        public void ResolutionOfAPhotoInCentimetresOrWithoutUnitIsShownInDotsPerCentimetre()
+        {
+            // The picture's resolution is given in dots per inch: 254 dpi is 100 dots per centimetre.
+            Assert.Equal("100[dpcm]x50[dpcm]\r\n", new PictResulutionReal(254f, 127f, 3).ToString());
+            Assert.Equal("100[dpcm]x50[dpcm]\r\n", new PictResulutionReal(254f, 127f, 1).ToString());
+        }
+    }
+}
