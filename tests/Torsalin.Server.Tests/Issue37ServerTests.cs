@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Xml;
+using Xunit;
+
+namespace Torsalin.Server.Tests
+{
+    /// <summary>
+    /// Issue 37: the relay's configuration with a comment, and each schedule item's own config.
+    /// </summary>
+    [Collection("Server")]
+    public class Issue37ServerTests
+    {
+        // a comment among the relay's workers is no worker
+        [Fact]
+        public void TranslationService_SkipsACommentInItsConfiguration()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<extra><!-- the SBC source --><worker clientIp='127.0.0.1' clientPort='17137' bridgeIp='127.0.0.1' bridgePort='17138' bufferLength='64' /></extra>");
+            var service = new Torsalin.Server.Services.Net.TranslationService { Name = "Translation" };
+            new Torsalin.Server.Configuration.ConfigurationContext().ConfigureExtraConfig(service, doc.DocumentElement);
+            Action<string> call = name => service.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
+
+            call("InitializeService");
+
+            Assert.Single((IList)service.GetType().GetField("connectionWorkers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(service));
+            call("UnInitializeService");
+        }
+
+        // the second schedule item of a service mails with its own settings, not the first item's
+        [Fact]
+        public void ScheduledTaskService_GivesEachScheduleItemItsOwnConfig()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "Issue37Mail");
+            string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "Issue37Mail.log");
+            Directory.CreateDirectory(dir);
+            Directory.CreateDirectory(Path.GetDirectoryName(logFile));
+            File.WriteAllText(logFile, "2026-01-02 10:00:00.000|Error|Issue37Reader|Main|0|Disk failed\n");
+            // the journal position of the mailing task outlives the task: read from the start here
+            var positions = (IDictionary)Type.GetType("Torsalin.Server.Services.Logging.LogMailingTask, Torsalin.Server", true)
+                .GetField("rollingSequences", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var saved = new Hashtable(positions);
+            positions.Clear();
+            var first = new TcpListener(IPAddress.Loopback, 17137);
+            var second = new TcpListener(IPAddress.Loopback, 17138);
+            first.Start();
+            second.Start();
+            Func<int, string, string> item = (port, start) =>
+                "<schedule type='internal' action='service' value='Torsalin.Server.Services.Logging.LogMailingTask' schedule=\"{Weekly; Days='0,1,2,3,4,5,6'; StartTime='" + start + "'}\">" +
+                "<extra assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskServiceConfigurator'><configs name='incoming'>" +
+                "<parameter name='AddressToSend' value='duty" + port + "@127.0.0.1' /><parameter name='MessageFrom' value='server@127.0.0.1' /><parameter name='Server' value='127.0.0.1' />" +
+                "<parameter name='Port' value='" + port + "' /><parameter name='LogLevelToSend' value='ERROR' /><parameter name='LogReaderName' value='Issue37Reader' /></configs></extra></schedule>";
+            File.WriteAllText(Path.Combine(dir, "Issue37Mail.Service.config"),
+                "<configuration><services><service name='Issue37Mail' assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskService'>" +
+                "<parameter name='SchedulerServiceName' value='Executor' /><depend-on name='Executor' />" +
+                item(17137, DateTime.Now.AddHours(1).ToString("HH:mm:ss")) + item(17138, DateTime.Now.AddSeconds(10).ToString("HH:mm:ss")) +
+                "</service></services></configuration>");
+            try
+            {
+                var toFirst = Task.Run(() => ReceiveMail(first));
+                var toSecond = Task.Run(() => ReceiveMail(second));
+                ServerJobsTests.WithServer(server => Task.WaitAny(new Task[] { toFirst, toSecond }, 40000));
+                Assert.True(toSecond.IsCompleted && !toSecond.IsFaulted);
+                Assert.Contains("To: duty17138@127.0.0.1", toSecond.Result);
+                Assert.False(toFirst.IsCompleted);
+            }
+            finally
+            {
+                first.Stop();
+                second.Stop();
+                positions.Clear();
+                foreach (DictionaryEntry entry in saved)
+                    positions[entry.Key] = entry.Value;
+                Directory.Delete(dir, true);
+                File.Delete(logFile);
+            }
+        }
+
+        /// <summary>
+        /// Stand-in SMTP server on 127.0.0.1: answers one session and returns its message.
+        /// </summary>
+        private static string ReceiveMail(TcpListener listener)
+        {
+            using (TcpClient client = listener.AcceptTcpClient())
+            using (var reader = new StreamReader(client.GetStream()))
+            using (var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+            {
+                var data = new System.Text.StringBuilder();
+                writer.WriteLine("220 127.0.0.1 stand-in");
+                for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase); )
+                {
+                    if (line.StartsWith("DATA", StringComparison.OrdinalIgnoreCase))
+                    {
+                        writer.WriteLine("354 go on");
+                        for (string body; (body = reader.ReadLine()) != "."; ) data.AppendLine(body);
+                        writer.WriteLine("250 stored");
+                    }
+                    else
+                    {
+                        writer.WriteLine("250 ok");
+                    }
+                }
+                writer.WriteLine("221 bye");
+                return data.ToString();
+            }
+        }
+    }
+}
