@@ -378,7 +378,7 @@ namespace Priravo.Bkpo.UI
                     {
                         var project = obj.PrimaryObject;
                         // If the report's primary object is null, the active project is cleared.
-                        this.ActiveProject = project == null ? null : (project as object ?? _sessionCore.Session.Get<ObjectWorkGasField>(((ObjectWorkGasField)project).Id));
+                        this.ActiveProject = project;
                         return;
                     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Runtime.CompilerServices;
 
@@ -95,7 +96,7 @@ namespace Torsalin.Server
                 string path2 = Path.Combine(path1, name1 + ".dll");
                 // An existing file is reused only when its contents match the resource; otherwise
                 // it is rewritten.
-                if (!File.Exists(path2) || !ModulHelper.SameBytes(File.ReadAllBytes(path2), buffer))
+                if (!File.Exists(path2) || !File.ReadAllBytes(path2).SequenceEqual(buffer))
                 {
                   Directory.CreateDirectory(path1);
                   FileStream fileStream = new FileStream(path2, FileMode.Create, FileAccess.Write);
@@ -132,18 +133,6 @@ namespace Torsalin.Server
       if (num >= 0)
         str = str.Substring(0, num);
       return str;
-    }
-
-    private static bool SameBytes(byte[] a, byte[] b)
-    {
-      if (a.Length != b.Length)
-        return false;
-      for (int i = 0; i < a.Length; i++)
-      {
-        if (a[i] != b[i])
-          return false;
-      }
-      return true;
     }
   }
 }

@@ -427,9 +427,10 @@ namespace Priravo.Calculation
         {
             var dbMeteostation = dc.Meteostation.Include(x => x.MeteoscaleYear).AsNoTracking().FirstOrDefault(x => x.ID == metestationId);
 
-            // The fallback is the year before the year parameter. For a past year with no scale,
-            // the weight is taken from the year before it.
-            var meteoscale = dbMeteostation?.MeteoscaleYear.FirstOrDefault(x => x.Year == year) ?? dbMeteostation?.MeteoscaleYear.FirstOrDefault(x => x.Year == (year - 1));
+            // The fallback is the year before the current clock year, not the year before the year
+            // parameter. For a past year with no scale, the weight is taken from last calendar
+            // year.
+            var meteoscale = dbMeteostation?.MeteoscaleYear.FirstOrDefault(x => x.Year == year) ?? dbMeteostation?.MeteoscaleYear.FirstOrDefault(x => x.Year == (DateTime.Now.Year - 1));
             return meteoscale?.WForestFires;
         }
 #endif

@@ -78,18 +78,11 @@ namespace Priravo.Calculation.Tests
         }
 
         [Fact]
-        public void WindSpeedIsTheRequestedStationsHour()
+        public void WindSpeedAndAngleAreTheRequestedStationsHour()
         {
             string rows = Row("10:00:00", "27612", "19", "2", "90") + Row("14:00:00", "26781", "19", "7", "0") + Row("14:00:00", "27612", "19", "3", "180");
 
             Assert.Equal(3, Ask(rows, p => p.GetWindSpeed(When, "ter", "27612")));
-        }
-
-        [Fact]
-        public void WindAngleIsTheRequestedStationsHour()
-        {
-            string rows = Row("10:00:00", "27612", "19", "2", "90") + Row("14:00:00", "26781", "19", "7", "0") + Row("14:00:00", "27612", "19", "3", "180");
-
             Assert.Equal(180, Ask(rows, p => p.GetWindAngle(When, "ter", "27612")));
         }
     }

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.ServiceModel;
 using System.Threading;
 using Data.Linking.Model.Old;
@@ -28,21 +23,6 @@ namespace Priravo.Server.Linking.Tests
     [Collection("RC")]
     public class Issue37LinkingChannelsTests : IDisposable
     {
-        /// <summary>Остальные службы связи отвечают значениями по умолчанию.</summary>
-        private class AnyCall<T> : RealProxy
-        {
-            readonly object locker = new object();
-            public AnyCall() : base(typeof(T)) { }
-            public T Object { get { return (T)GetTransparentProxy(); } }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var ret = ((MethodInfo)call.MethodBase).ReturnType;
-                object value = call.MethodName == "get_MegaLocker" ? locker : ret.IsValueType && ret != typeof(void) ? Activator.CreateInstance(ret) : null;
-                return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         class Routing : IRoutingInfoProvider
         {
             public List<AbonentRouting> Routes = new List<AbonentRouting>();
@@ -79,20 +59,6 @@ namespace Priravo.Server.Linking.Tests
             public void ProduceMessage(string branch, Message message, string key) { }
         }
 
-        static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
-        static void Call(object service, string method)
-        {
-            typeof(ServiceBasis).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
-        }
-
         readonly ServiceHostManager hosts;
         readonly Routing routing = new Routing();
         readonly Queues queues = new Queues();
@@ -101,31 +67,31 @@ namespace Priravo.Server.Linking.Tests
 
         public Issue37LinkingChannelsTests()
         {
-            int port = FreePort();
+            int port = WcfTcpChannelTests.FreePort();
             hosts = new ServiceHostManager { Name = "Issue37LinkingHost", ServiceUrl = "net.tcp://127.0.0.1:" + port + "/WcfDataTransfer/" };
             hosts.Start();
             RC.Register<ServerAbonentStateManager>(states);
             RC.Register<IRawMessageKnownTypeHelper>(new YasenServicesKnownTypes());
-            RC.Register<Torsalin.Interfaces.Statistic.IStatistic>(new AnyCall<Torsalin.Interfaces.Statistic.IStatistic>().Object);
+            RC.Register<Torsalin.Interfaces.Statistic.IStatistic>(new WcfTcpChannelTests.AnyCall<Torsalin.Interfaces.Statistic.IStatistic>().Object);
             RC.Register<IMService>(queues);
-            RC.Register<ILinkingService>(new AnyCall<ILinkingService>().Object);
-            RC.Register<IChannelManager>(new AnyCall<IChannelManager>().Object);
-            RC.Register<IDataExchangeManager>(new AnyCall<IDataExchangeManager>().Object);
+            RC.Register<ILinkingService>(new WcfTcpChannelTests.AnyCall<ILinkingService>().Object);
+            RC.Register<IChannelManager>(new WcfTcpChannelTests.AnyCall<IChannelManager>().Object);
+            RC.Register<IDataExchangeManager>(new WcfTcpChannelTests.AnyCall<IDataExchangeManager>().Object);
             RC.Register<IRoutingInfoProvider>(routing);
             RC.Register<IAbonentChannelManager>(new Addresses());
-            RC.Register<Torsalin.Interfaces.Logging.ILog>(new AnyCall<Torsalin.Interfaces.Logging.ILog>().Object);
+            RC.Register<Torsalin.Interfaces.Logging.ILog>(new WcfTcpChannelTests.AnyCall<Torsalin.Interfaces.Logging.ILog>().Object);
 
             channel = new WcfTcpChannelService { Name = "WcfTcpChannel", ServiceHostName = "Issue37LinkingHost", LinkingContextName = "Linking", BindingName = "netTcpBinding", AddressName = "WcfDataTransfer", WcfRoot = "net.tcp://{0}:" + port, BranchToReadData = "OUT", BranchToWriteData = "IN" };
             channel.ChannelId = 5;
-            Call(channel, "InitializeService");
-            Call(channel, "StartService");
+            WcfTcpChannelTests.Call(channel, "InitializeService");
+            WcfTcpChannelTests.Call(channel, "StartService");
         }
 
         public void Dispose()
         {
             foreach (var client in channel.ActiveConnections.Keys.ToList())
                 client.Abort();
-            Call(channel, "StopService");
+            WcfTcpChannelTests.Call(channel, "StopService");
             hosts.Stop();
             RC.Unregister<ServerAbonentStateManager>();
             RC.Unregister<Torsalin.Interfaces.Statistic.IStatistic>();

@@ -24,7 +24,7 @@ namespace Priravo.Server.Linking.Tests
     public class WcfTcpChannelTests : IDisposable
     {
         /// <summary>Остальные службы связи (очереди, авторизация, обмен) отвечают значениями по умолчанию.</summary>
-        private class AnyCall<T> : RealProxy
+        internal class AnyCall<T> : RealProxy
         {
             readonly object locker = new object();
             public AnyCall() : base(typeof(T)) { }
@@ -38,7 +38,7 @@ namespace Priravo.Server.Linking.Tests
             }
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -47,7 +47,7 @@ namespace Priravo.Server.Linking.Tests
             return port;
         }
 
-        static void Call(object service, string method)
+        internal static void Call(object service, string method)
         {
             typeof(ServiceBasis).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
         }

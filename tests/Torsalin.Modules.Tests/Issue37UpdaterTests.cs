@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Security.Cryptography;
 using System.ServiceModel;
 using System.Threading;
@@ -25,18 +23,6 @@ namespace Torsalin.Modules.Tests
     [Collection("CurrentDirectory")]
     public class Issue37UpdaterTests
     {
-        /// <summary>Stand-in for the calls these tests don't look at: the sessions and the log.</summary>
-        class Stand : RealProxy
-        {
-            readonly Func<IMethodCallMessage, object> answer;
-            public Stand(Type type, Func<IMethodCallMessage, object> answer) : base(type) { this.answer = answer; }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                return new ReturnMessage(answer(call), null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         /// <summary>
         /// The updater service started as its config starts it (NeedUserRole left at its default), a program
         /// Client under upd/Client, and the sessions of the given users; runs the test in that folder.
@@ -46,10 +32,10 @@ namespace Torsalin.Modules.Tests
             var dir = Path.Combine(Path.GetTempPath(), "updater-37-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "upd", "Client", "v2"));
             var oldCwd = Directory.GetCurrentDirectory();
-            RC.Register((IUserSession)new Stand(typeof(IUserSession), c => c.MethodName == "TryGetUser" && c.Args[0] is Guid && sessions.ContainsKey((Guid)c.Args[0]) ? sessions[(Guid)c.Args[0]] : null).GetTransparentProxy());
+            RC.Register((IUserSession)new UpdaterServiceTests.Stand(typeof(IUserSession), c => c.MethodName == "TryGetUser" && c.Args[0] is Guid && sessions.ContainsKey((Guid)c.Args[0]) ? sessions[(Guid)c.Args[0]] : null).GetTransparentProxy());
             bool log = !RC.IsRegistered<ILog>();
             if (log)
-                RC.Register((ILog)new Stand(typeof(ILog), c => null).GetTransparentProxy());
+                RC.Register((ILog)new UpdaterServiceTests.Stand(typeof(ILog), c => null).GetTransparentProxy());
             UpdaterService service = null;
             try
             {

@@ -23,7 +23,7 @@ namespace Torsalin.Modules.Tests
     public class UpdaterServiceTests
     {
         /// <summary>Stand-in for the calls these tests don't look at: the sessions and the log.</summary>
-        class Stand : RealProxy
+        internal class Stand : RealProxy
         {
             readonly Func<IMethodCallMessage, object> answer;
             public Stand(Type type, Func<IMethodCallMessage, object> answer) : base(type) { this.answer = answer; }

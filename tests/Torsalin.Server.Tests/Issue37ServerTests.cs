@@ -62,8 +62,8 @@ namespace Torsalin.Server.Tests
                 "</service></services></configuration>");
             try
             {
-                var toFirst = Task.Run(() => ReceiveMail(first));
-                var toSecond = Task.Run(() => ReceiveMail(second));
+                var toFirst = Task.Run(() => ServerJobsTests.ReceiveOneMail(first));
+                var toSecond = Task.Run(() => ServerJobsTests.ReceiveOneMail(second));
                 ServerJobsTests.WithServer(server => Task.WaitAny(new Task[] { toFirst, toSecond }, 40000));
                 Assert.True(toSecond.IsCompleted && !toSecond.IsFaulted);
                 Assert.Contains("To: duty17138@127.0.0.1", toSecond.Result);
@@ -78,35 +78,6 @@ namespace Torsalin.Server.Tests
                     positions[entry.Key] = entry.Value;
                 Directory.Delete(dir, true);
                 File.Delete(logFile);
-            }
-        }
-
-        /// <summary>
-        /// Stand-in SMTP server on 127.0.0.1: answers one session and returns its message.
-        /// </summary>
-        private static string ReceiveMail(TcpListener listener)
-        {
-            using (TcpClient client = listener.AcceptTcpClient())
-            using (var reader = new StreamReader(client.GetStream()))
-            using (var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
-            {
-                var data = new System.Text.StringBuilder();
-                writer.WriteLine("220 127.0.0.1 stand-in");
-                for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase); )
-                {
-                    if (line.StartsWith("DATA", StringComparison.OrdinalIgnoreCase))
-                    {
-                        writer.WriteLine("354 go on");
-                        for (string body; (body = reader.ReadLine()) != "."; ) data.AppendLine(body);
-                        writer.WriteLine("250 stored");
-                    }
-                    else
-                    {
-                        writer.WriteLine("250 ok");
-                    }
-                }
-                writer.WriteLine("221 bye");
-                return data.ToString();
             }
         }
     }

@@ -354,7 +354,7 @@ namespace Torsalin.Server.Tests
         /// <summary>
         /// Stand-in SMTP server on 127.0.0.1: answers one session and returns the message data.
         /// </summary>
-        private static string ReceiveOneMail(TcpListener listener)
+        internal static string ReceiveOneMail(TcpListener listener)
         {
             using (TcpClient client = listener.AcceptTcpClient())
             using (var reader = new StreamReader(client.GetStream()))

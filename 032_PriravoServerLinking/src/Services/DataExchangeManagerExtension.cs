@@ -93,7 +93,6 @@ namespace Priravo.Server.Linking.Services
                         ///дальше пробуем поискать коммутатор./если его нету на этом севере, то пробрасываем. 
                         senderAbonent = context.Abonent.FirstOrDefault(x => x.cVip == senderAbonentNumber);
                         login = context.ServerLogin.FirstOrDefault(x => x.cAbonentID == senderAbonent.id);
-                        fullSource = source.Value.ToString("00000");
                     }
                 }
             }

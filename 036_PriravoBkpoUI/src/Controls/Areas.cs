@@ -284,7 +284,6 @@ namespace Priravo.Bkpo.UI.Controls
 				areaListDataGrid.SelectedItem = areaListDataGrid.Items[0];
 
 			// Marks the request finished, so IsPending is false for the next UpdateDataByDate.
-			// This runs only on the success path.
 			WindowsServices.RequestService.Done();
 
 			waitContainer.Visibility = Visibility.Hidden;

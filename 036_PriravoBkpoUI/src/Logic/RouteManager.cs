@@ -369,8 +369,6 @@ namespace Priravo.Bkpo.UI.Logic
             switch (next)
             {
                 case (int)RouteState.OutOfRoute:
-                    this.nextRoutePoint.Usage = GPSPointUsage.NextPointByRoute;
-                    break;
                 case (int)RouteState.OnRoute:
                     this.nextRoutePoint.Usage = GPSPointUsage.NextPointByRoute;
                     break;

@@ -65,12 +65,12 @@ namespace Priravo.Bkpo.UI.Controls.Photo
 
         private void Button_Click(Object sender, RoutedEventArgs e)
         {
-            // Hidden rather than collapsed, so the panel keeps its layout space after tagging
-            // starts.
             if (this.updDay.Value.HasValue == false || this.updHour.Value.HasValue == false || this.updMinute.Value.HasValue == false || this.updSecond.Value.HasValue == false)
             {
                 return;
             }
+            // Hidden rather than collapsed, so the panel keeps its layout space after tagging
+            // starts.
             this.photoViewer.GeoTag(this.updDay.Value.Value, this.updHour.Value.Value, this.updMinute.Value.Value, this.updSecond.Value.Value, this.chkLabelPhoto.IsChecked == true, this.txtAuthor.Text);
             this.Visibility = Visibility.Hidden;
         }

@@ -202,7 +202,7 @@ namespace Torsalin.Server.Services.Logging
                         if (list.Count > 0)
                         {
                             // The list is replaced only when new entries exist, so an empty read
-                            // keeps the previous batch.
+                            // keeps a batch not yet mailed.
                             this.events.Clear();
                             this.events.AddRange(list);
                             // The next read starts one past the last kept entry.
