@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Data.Galretia.Model.Tests
 {
-    public class Issue37ModelOldTests
+    public class ModelOldChildCollectionTests
     {
         /// <summary>
         /// Two new records, keys not yet given, go to one parent; both must be listed there, and
