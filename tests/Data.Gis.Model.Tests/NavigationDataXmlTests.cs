@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Data.Gis.Model.Tests
 {
-    public class Issue19GpsTests
+    public class NavigationDataXmlTests
     {
         /// <summary>
         /// The tracking worker sends a fix to the client as NavigationData.GetXml(); with GGA data the
