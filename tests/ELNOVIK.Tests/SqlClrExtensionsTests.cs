@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ELNOVIK.Tests
 {
-    public class Issue20SqlClrTests
+    public class SqlClrExtensionsTests
     {
         [Fact]
         public void Migration16LoadsTheExtensionsShippedBesideTheMigratorAndNamesTheirMembers()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ELNOVIK.Tests
 {
-    public class Issue33MigrationTests
+    public class LeaseAndFlightLogMigrationTests
     {
         [Fact]
         public void Migration1155MergesLeaseholdersWithinTheirTerritoryOnly()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ELNOVIK.Tests
 {
-    public class Issue35Migrations2014Tests
+    public class Migrations2014Tests
     {
         /// <summary>The recording provider with SQL Server's answer to a SELECT sent as a non-query: -1.</summary>
         private class SelectProvider : RecordingProvider

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ELNOVIK.Tests
 {
-    public class Issue35Migrations2012Tests
+    public class Migrations2012Tests
     {
         private static DataTable Table(string[] columns, Type[] types, params object[][] rows)
         {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ELNOVIK.Tests
 {
-    public class Issue35Migrations2015Tests
+    public class Migrations2015Tests
     {
         /// <summary>The recording provider with every table present and no abonent group rows.</summary>
         private class NoGroupsProvider : RecordingProvider
