@@ -14,7 +14,7 @@ using Xunit;
 namespace Priravo.Bkpo.Tracking.Tests
 {
     /// <summary>
-    /// M9: команды клиента трекинга (сообщение TrackingClient -> TrackingService) выполняются
+    /// Команды клиента трекинга (сообщение TrackingClient -> TrackingService) выполняются
     /// обработчиком сервиса и отвечают ServerReply.
     /// </summary>
     [Collection("RC")]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Priravo.Bkpo.Tracking.Tests
 {
     [Collection("RC")]
-    public class Issue19BplaTests
+    public class BplaFlightRestoreTests
     {
         /// <summary>
         /// BplaService.StartService restores the last unclosed flight through TrackingHelper, which asks
