@@ -19,10 +19,10 @@ using Xunit;
 namespace Priravo.Bkpo.UI.Tests
 {
     /// <summary>
-    /// Issue 23: the onboard start registers its services; the navigation bar is fed from the server's
+    /// The onboard start registers its services; the navigation bar is fed from the server's
     /// GPS source manager; the protection file repair survives a missing temp folder.
     /// </summary>
-    public class Issue23Tests
+    public class OnboardStartAndNavigationTests
     {
         /// <summary>The server's management with its GpsSourceManagerInstance: operations and the NavData property.</summary>
         private class Management : IManagementServer

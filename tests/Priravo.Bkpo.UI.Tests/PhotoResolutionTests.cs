@@ -4,9 +4,9 @@ using Xunit;
 namespace Priravo.Bkpo.UI.Tests
 {
     /// <summary>
-    /// Issue 37: the mends of the onboard controls.
+    /// The mends of the onboard controls.
     /// </summary>
-    public class Issue37BkpoControlsTests
+    public class PhotoResolutionTests
     {
         [Fact]
         public void ResolutionOfAPhotoInCentimetresOrWithoutUnitIsShownInDotsPerCentimetre()
