@@ -11,7 +11,7 @@ namespace Priravo.Calculation.Tests
     /// <summary>
     /// The ISDM weather provider against a local server that answers every request with the same day.
     /// </summary>
-    public class Issue37CalculationTests
+    public class IsdmWeatherDataProviderTests
     {
         private static readonly DateTime When = new DateTime(2024, 7, 1, 14, 0, 0);
 
