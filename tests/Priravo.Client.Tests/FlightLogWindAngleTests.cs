@@ -4,9 +4,9 @@ using Xunit;
 namespace Priravo.Client.Tests
 {
     /// <summary>
-    /// Issue 35: the flight log's wind angle.
+    /// The flight log's wind angle.
     /// </summary>
-    public class Issue35ClientTests
+    public class FlightLogWindAngleTests
     {
         /// <summary>
         /// Heading 350 on course 10 lies 340 degrees to the right, that is 20 degrees to the left.

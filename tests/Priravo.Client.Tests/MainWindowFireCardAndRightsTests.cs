@@ -23,10 +23,10 @@ using Xunit;
 namespace Priravo.Client.Tests
 {
     /// <summary>
-    /// Issue 21: the main window stays shut after a refused licence check; the fire card's object
+    /// The main window stays shut after a refused licence check; the fire card's object
     /// provider and the rights reach the data context.
     /// </summary>
-    public class Issue21ClientTests : IDisposable
+    public class MainWindowFireCardAndRightsTests : IDisposable
     {
         /// <summary>
         /// The start form as the steps see it: the user the login registered.
@@ -73,7 +73,7 @@ namespace Priravo.Client.Tests
             }
         }
 
-        public Issue21ClientTests()
+        public MainWindowFireCardAndRightsTests()
         {
             RC.Register<ILog>(new Nlogger());
             RC.Register<IEntityMonitor>(new EntityMonitor());

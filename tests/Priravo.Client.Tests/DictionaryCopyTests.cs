@@ -29,11 +29,11 @@ using Xunit;
 namespace Priravo.Client.Tests
 {
     /// <summary>
-    /// Issue 27: the dictionary check and copy of the settings (021's DictionaryCopyManager) reach
+    /// The dictionary check and copy of the settings (021's DictionaryCopyManager) reach
     /// 016's copy task through the message-driven centre, and its answers come back to the manager.
     /// The Yasen model's records are those of the processing centre the task reads and saves through.
     /// </summary>
-    public class Issue27DictionaryCopyTests : IDisposable
+    public class DictionaryCopyTests : IDisposable
     {
         /// <summary>
         /// The generated data service client the context calls by name: the year's territories,
@@ -123,7 +123,7 @@ namespace Priravo.Client.Tests
         private readonly MessageDrivenProcessingCenter messageDriven;
         private readonly DictionaryCopyManager manager = new DictionaryCopyManager();
 
-        public Issue27DictionaryCopyTests()
+        public DictionaryCopyTests()
         {
             Assembly.LoadFrom(Path.Combine("..", "..", "..", "..", "..", "016_PriravoRegionalServer", "bin", "Debug", "net48", "Priravo.Regional.Server.dll"));
             // as 033's MessageDriven.Service.config registers the subject

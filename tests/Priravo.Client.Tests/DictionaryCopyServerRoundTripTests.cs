@@ -22,12 +22,12 @@ using Xunit;
 namespace Priravo.Client.Tests
 {
     /// <summary>
-    /// Issue 22 from the client's side, without a window: the dictionary check (021's
+    /// From the client's side, without a window: the dictionary check (021's
     /// DictionaryCopyManager) over the client's own ClientContext and the Yasen model's proxy reaches
     /// the server's processing centre and metadata on 127.0.0.1, and the answer addressed to it comes
     /// back through its subscription.
     /// </summary>
-    public class Issue22Tests
+    public class DictionaryCopyServerRoundTripTests
     {
         /// <summary>
         /// Stands where the dictionary task would be: keeps what reaches the centre and answers the
