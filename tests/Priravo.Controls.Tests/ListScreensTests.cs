@@ -14,9 +14,9 @@ using Xunit;
 
 namespace Priravo.Controls.Tests
 {
-    public class Issue21ListsTests
+    public class ListScreensTests
     {
-        // The list screens whose grid shows the rows its view model loads (issue 21, item 5).
+        // The list screens whose grid shows the rows its view model loads.
         private static readonly string[] Screens =
         {
             "FireControls/FireXList.xaml",

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Priravo.Controls.Tests
 {
-    public class Issue31PolpSaveTests
+    public class PolpSaveTests
     {
         /// <summary>Answers interface calls with a handler.</summary>
         private class Fake<T> : RealProxy

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Priravo.Controls.Tests
 {
-    public class Issue31FireHazardViewModelTests
+    public class FireHazardViewModelTests
     {
         [Fact]
         public void WrappersOfOneHazardAreOneSetEntry()
