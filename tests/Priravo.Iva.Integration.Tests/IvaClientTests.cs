@@ -17,7 +17,7 @@ using Xunit;
 namespace Priravo.Iva.Integration.Tests
 {
     /// <summary>
-    /// M10: ПОО запрашиваются у HTTP API системы ИВА, поднятого в тесте на 127.0.0.1.
+    /// ПОО запрашиваются у HTTP API системы ИВА, поднятого в тесте на 127.0.0.1.
     /// </summary>
     public class IvaClientTests : IDisposable
     {
