@@ -13,7 +13,7 @@ using Xunit;
 namespace Priravo.Regional.Server.Tests
 {
     /// <summary>
-    /// M8: импорт ИСДМ - запрос пользователя (как его передает ISDMImportStartTask) запускает
+    /// Импорт ИСДМ - запрос пользователя (как его передает ISDMImportStartTask) запускает
     /// загрузку метео с сервера ИСДМ; сервер - заглушка на 127.0.0.1.
     /// </summary>
     // both start the ISDM import service, which registers its manager in RC

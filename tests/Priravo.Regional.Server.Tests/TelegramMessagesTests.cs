@@ -11,7 +11,7 @@ using Xunit;
 namespace Priravo.Regional.Server.Tests
 {
     /// <summary>
-    /// M8: сообщения регионального сервера в Telegram идут через сервис менеджера Telegram,
+    /// Сообщения регионального сервера в Telegram идут через сервис менеджера Telegram,
     /// Bot API - заглушка на 127.0.0.1.
     /// </summary>
     public class TelegramMessagesTests

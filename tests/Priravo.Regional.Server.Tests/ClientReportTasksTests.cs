@@ -13,11 +13,11 @@ using Xunit;
 namespace Priravo.Regional.Server.Tests
 {
     /// <summary>
-    /// Issue 27: the report tasks that the client's print actions name. Each task's GenerateReport reads the
+    /// The report tasks that the client's print actions name. Each task's GenerateReport reads the
     /// Yasen model (EF4), which opens neither without SQL Server nor under Mono's System.Data.Entity, so the
     /// fires and weather rows made here go to the task's Write, the step GenerateReport hands what it read.
     /// </summary>
-    public class Issue27ReportTests
+    public class ClientReportTasksTests
     {
         /// <summary> Values of the first sheet's cells, by reference, of the file the task's Write makes </summary>
         static Dictionary<string, string> Write(string task, string title, object data)

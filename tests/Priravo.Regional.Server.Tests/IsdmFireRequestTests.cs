@@ -18,12 +18,12 @@ using Xunit;
 namespace Priravo.Regional.Server.Tests
 {
     /// <summary>
-    /// M8: запрос пользователя на пожары ИСДМ - приемник входит на сервер ИСДМ Вэб (заглушка на 127.0.0.1:8080, порт
+    /// Запрос пользователя на пожары ИСДМ - приемник входит на сервер ИСДМ Вэб (заглушка на 127.0.0.1:8080, порт
     /// задан в приемнике), забирает ответы о пожарах, менеджер их разбирает и сохраняет (база ЯСЕНЬ - SQL Server).
     /// </summary>
     // both start the ISDM import service, which registers its manager in RC
     [Collection("Isdm")]
-    public class Issue20IsdmTests
+    public class IsdmFireRequestTests
     {
         /// <summary>Сообщения, которые менеджер передает клиенту.</summary>
         private class ClientMessages : RealProxy
