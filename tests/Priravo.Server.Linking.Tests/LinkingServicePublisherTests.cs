@@ -16,7 +16,7 @@ using RC = Torsalin.ReferenceCollector.RC;
 namespace Priravo.Server.Linking.Tests
 {
     /// <summary>
-    /// M7: служба магистрали, как её запускает сервер, регистрирует разборщик ЯСЕНЬ и отвечает на 127.0.0.1.
+    /// Служба магистрали, как её запускает сервер, регистрирует разборщик ЯСЕНЬ и отвечает на 127.0.0.1.
     /// </summary>
     [Collection("RC")]
     public class LinkingServicePublisherTests

@@ -17,7 +17,7 @@ using RC = Torsalin.ReferenceCollector.RC;
 namespace Priravo.Server.Linking.Tests
 {
     /// <summary>
-    /// M7: канал передачи данных WCF TCP публикуется на 127.0.0.1 через менеджер хостов сервера;
+    /// Канал передачи данных WCF TCP публикуется на 127.0.0.1 через менеджер хостов сервера;
     /// удалённый абонент, приславший Ping, становится "в сети" на этом канале.
     /// </summary>
     [Collection("RC")]

@@ -17,11 +17,11 @@ using RC = Torsalin.ReferenceCollector.RC;
 namespace Priravo.Server.Linking.Tests
 {
     /// <summary>
-    /// Issue 37: канал WCF TCP передаёт сообщение абоненту 202 через свой же хост на 127.0.0.1
+    /// Канал WCF TCP передаёт сообщение абоненту 202 через свой же хост на 127.0.0.1
     /// (адрес абонента - этот хост), полученное кладётся во входную ветку очереди.
     /// </summary>
     [Collection("RC")]
-    public class Issue37LinkingChannelsTests : IDisposable
+    public class WcfTcpChannelSendTests : IDisposable
     {
         class Routing : IRoutingInfoProvider
         {
@@ -65,10 +65,10 @@ namespace Priravo.Server.Linking.Tests
         readonly OnlineStates states = new OnlineStates();
         readonly WcfTcpChannelService channel;
 
-        public Issue37LinkingChannelsTests()
+        public WcfTcpChannelSendTests()
         {
             int port = WcfTcpChannelTests.FreePort();
-            hosts = new ServiceHostManager { Name = "Issue37LinkingHost", ServiceUrl = "net.tcp://127.0.0.1:" + port + "/WcfDataTransfer/" };
+            hosts = new ServiceHostManager { Name = "LinkingSendHostTest", ServiceUrl = "net.tcp://127.0.0.1:" + port + "/WcfDataTransfer/" };
             hosts.Start();
             RC.Register<ServerAbonentStateManager>(states);
             RC.Register<IRawMessageKnownTypeHelper>(new YasenServicesKnownTypes());
@@ -81,7 +81,7 @@ namespace Priravo.Server.Linking.Tests
             RC.Register<IAbonentChannelManager>(new Addresses());
             RC.Register<Torsalin.Interfaces.Logging.ILog>(new WcfTcpChannelTests.AnyCall<Torsalin.Interfaces.Logging.ILog>().Object);
 
-            channel = new WcfTcpChannelService { Name = "WcfTcpChannel", ServiceHostName = "Issue37LinkingHost", LinkingContextName = "Linking", BindingName = "netTcpBinding", AddressName = "WcfDataTransfer", WcfRoot = "net.tcp://{0}:" + port, BranchToReadData = "OUT", BranchToWriteData = "IN" };
+            channel = new WcfTcpChannelService { Name = "WcfTcpChannel", ServiceHostName = "LinkingSendHostTest", LinkingContextName = "Linking", BindingName = "netTcpBinding", AddressName = "WcfDataTransfer", WcfRoot = "net.tcp://{0}:" + port, BranchToReadData = "OUT", BranchToWriteData = "IN" };
             channel.ChannelId = 5;
             WcfTcpChannelTests.Call(channel, "InitializeService");
             WcfTcpChannelTests.Call(channel, "StartService");

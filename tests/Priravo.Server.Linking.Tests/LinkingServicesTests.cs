@@ -26,10 +26,10 @@ using RC = Torsalin.ReferenceCollector.RC;
 namespace Priravo.Server.Linking.Tests
 {
     /// <summary>
-    /// Issue 37: синхронизация справочника, маски маршрутов, отправка записи очереди и буфер навигации.
+    /// Синхронизация справочника, маски маршрутов, отправка записи очереди и буфер навигации.
     /// </summary>
     [Collection("RC")]
-    public class Issue37LinkingServicesTests
+    public class LinkingServicesTests
     {
         /// <summary>Записывает вызовы; методы отвечают значениями по умолчанию.</summary>
         private class Recorder<T> : RealProxy
@@ -77,7 +77,7 @@ namespace Priravo.Server.Linking.Tests
                 Source = new List<Item> { new Item { Id = "a", Name = "A" }, new Item { Id = "b", Name = "B", ParentId = "a", PrevId = "c" }, new Item { Id = "c", Name = "C" } },
                 Target = new List<Item> { new Item { Id = "a2", Name = "A" } }
             };
-            var synchronizer = new ObjectSynchronizer(repository, new Logger("Issue37")) { GetPrimaryKeyMethod = o => typeof(Item).GetProperty("Id") };
+            var synchronizer = new ObjectSynchronizer(repository, new Logger("SynchronizerTest")) { GetPrimaryKeyMethod = o => typeof(Item).GetProperty("Id") };
 
             synchronizer.SyncDictionary<Item>(q => q, (x, y) => x.Name == y.Name, new[,] { { "Item", "ParentId" }, { "Item", "PrevId" } }, "Items");
 
