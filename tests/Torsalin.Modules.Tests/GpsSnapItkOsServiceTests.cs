@@ -29,7 +29,7 @@ using Xunit;
 namespace Torsalin.Modules.Tests
 {
     [Collection("GpsSourceManager")]
-    public class Issue19GpsSourceManagerTests
+    public class GpsSourceManagerSubscriberTests
     {
         /// <summary>Stand-in management server: accepts the manager's registration.</summary>
         class ManagementProxy : RealProxy
@@ -45,7 +45,7 @@ namespace Torsalin.Modules.Tests
         /// <summary>The service as the server makes it from its config, started.</summary>
         static GpsSourceManagerService StartService(int port)
         {
-            var service = new GpsSourceManagerService { Name = "GpsIssue19", AutoStart = false };
+            var service = new GpsSourceManagerService { Name = "GpsSubscriberTest", AutoStart = false };
             var doc = new XmlDocument();
             doc.LoadXml("<extra name='Configuration' assembly='Torsalin.Gps.Manager' class='Torsalin.Gps.Manager.GpsSourceManagerConfigurator'>" +
                         "<devices><device Type='VirtualWcf' IpAddress='127.0.0.1' Port='" + port + "' /></devices></extra>");
@@ -135,7 +135,7 @@ namespace Torsalin.Modules.Tests
     }
 
     [Collection("SnapQueue")]
-    public class Issue19SnapTests
+    public class SnapDevicePingTests
     {
         /// <summary>
         /// A device that is in no cache yet pings the channel and then sends its data on the same
@@ -187,7 +187,7 @@ namespace Torsalin.Modules.Tests
     }
 
     [Collection("ItkOsBridge")]
-    public class Issue19ItkOsBridgeTests
+    public class ItkOsBridgeMessageTests
     {
         /// <summary>Stand-in processing centre: records the entries handed to Update.</summary>
         class CenterProxy : RealProxy
@@ -221,8 +221,8 @@ namespace Torsalin.Modules.Tests
         {
             const int port = 47322;
             var center = new CenterProxy();
-            RC.Register((IProcessingCenter)center.GetTransparentProxy(), "ItkOsIssue19Center");
-            var service = new ItkOsBridgeService { Name = "ItkOsIssue19", ProcessingCenterName = "ItkOsIssue19Center" };
+            RC.Register((IProcessingCenter)center.GetTransparentProxy(), "ItkOsBridgeTestCenter");
+            var service = new ItkOsBridgeService { Name = "ItkOsBridgeTest", ProcessingCenterName = "ItkOsBridgeTestCenter" };
             typeof(ItkOsBridgeService).GetMethod("InitializeService", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
             // the server starts its statistic (IStatistic in RC) before the bridge
             var statisticService = new Torsalin.Server.Services.Statistic.StatisticService();
@@ -230,7 +230,7 @@ namespace Torsalin.Modules.Tests
             RC.Get<Torsalin.Interfaces.Statistic.IStatistic>().RegisterEvent("Abonent", "43", "Connected", "1");
             // ItkOsBridgeService.StartService builds and starts the channel this way, then observes it (its
             // scenario folder is resolved beside the entry exe, which the test host lacks).
-            var channel = new ItkOsTcpChannel("127.0.0.1", port, Path.GetTempPath(), ItkOsBridgeSourceType.BridgeAbonents, 5, "ItkOsIssue19Center");
+            var channel = new ItkOsTcpChannel("127.0.0.1", port, Path.GetTempPath(), ItkOsBridgeSourceType.BridgeAbonents, 5, "ItkOsBridgeTestCenter");
             channel.Start();
             typeof(ItkOsBridgeService).GetField("itkOsTcpChannel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, channel);
             service.StartObserve();
@@ -269,7 +269,7 @@ namespace Torsalin.Modules.Tests
                 service.StopObserve();
                 channel.Dispose();
                 statisticService.Stop();
-                RC.Unregister<IProcessingCenter>("ItkOsIssue19Center");
+                RC.Unregister<IProcessingCenter>("ItkOsBridgeTestCenter");
             }
         }
     }

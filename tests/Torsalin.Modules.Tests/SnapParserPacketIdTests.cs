@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Torsalin.Modules.Tests
 {
-    public class Issue35GpsSnapTests
+    public class SnapParserPacketIdTests
     {
         [Fact]
         public void ReplyAfterThePacketIdWrapsIsMatchedToTheNewestRequest()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Torsalin.Modules.Tests
 {
-    public class Issue20ReplacerTests
+    public class UpdaterReplacerTests
     {
         [Fact]
         public void ReplacerStartedAsLoaderReplaceStartsItInstallsTheDownloadedArchive()

@@ -21,7 +21,7 @@ using Xunit;
 namespace Torsalin.Modules.Tests
 {
     [Collection("CurrentDirectory")]
-    public class Issue37UpdaterTests
+    public class UpdaterUpdateCheckTests
     {
         /// <summary>
         /// The updater service started as its config starts it (NeedUserRole left at its default), a program
