@@ -12,7 +12,7 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// S16: the context data service of the linking model, its processing centre and its WCF
+    /// The context data service of the linking model, its processing centre and its WCF
     /// service on 127.0.0.1, called through the model's client proxy (no database needed).
     /// </summary>
     [Collection("Server")]
@@ -38,7 +38,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S16_ContextDataService_IsFoundByNameAndAnswersTheModelsProxyOverWcf()
+        public void ContextDataService_IsFoundByNameAndAnswersTheModelsProxyOverWcf()
         {
             var context = LinkingContext("CtxLinking");
             var host = new ServiceHostManager { Name = "CtxHost", ServiceUrl = "net.tcp://127.0.0.1:17104/" };
@@ -80,7 +80,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S16_ContextFactory_BuildsTheModelsEntityConnectionWithoutOpeningIt_AndOnlyObjectContextsPass()
+        public void ContextFactory_BuildsTheModelsEntityConnectionWithoutOpeningIt_AndOnlyObjectContextsPass()
         {
             var context = LinkingContext("CtxRule");
             Call(context, "InitializeService");
@@ -103,7 +103,7 @@ namespace Torsalin.Server.Tests
         }
     
         [Fact]
-        public void S20_LoggingService_GivesTheModulesTheServerLogThroughRc_AndKeepsOneAlreadyThere()
+        public void LoggingService_GivesTheModulesTheServerLogThroughRc_AndKeepsOneAlreadyThere()
         {
             var service = new Torsalin.Server.Services.Logging.LoggingService { Name = "CtxLogging" };
             if (RC.IsRegistered<Torsalin.Interfaces.Logging.ILog>())

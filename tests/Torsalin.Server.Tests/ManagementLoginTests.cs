@@ -39,7 +39,7 @@ namespace Torsalin.Server.Tests
                 Assert.Same(server.ManagementServer, RC.Get<IManagementServer>());
 
                 // the login service, started from its config, keeps the sessions in RC; the login runs
-                // in process here (Issue19ServerTests signs in over net.tcp) and the management server
+                // in process here (ShippedConfigurationTests signs in over net.tcp) and the management server
                 // is reached over net.tcp
                 var login = new WCFManagementAuthentication(new ManagementAuthentication(), RC.Get<IUserSession>());
                 IUser user = login.Login("admin", "secret");

@@ -20,7 +20,7 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// S21 (the server's database service running the migrator) and S18 (the processing centre).
+    /// The server's database service running the migrator, and the processing centre.
     /// </summary>
     [Collection("Server")]
     public class ProcessingAndDatabaseTests
@@ -59,7 +59,7 @@ namespace Torsalin.Server.Tests
         [Migration(3)] public class Db3 : Step { }
 
         [Fact]
-        public void S21_DataBaseManager_RunsPendingMigrationsAndReportsProgressThroughManagement()
+        public void DataBaseManager_RunsPendingMigrationsAndReportsProgressThroughManagement()
         {
             var recorder = new RecordingProvider();
             var manager = new DataBaseManager(() => (ITransformationProvider)recorder.GetTransparentProxy(), "Data Source=127.0.0.1", "Torsalin.Server.Tests");
@@ -97,7 +97,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S18_ProcessingCenter_StartsFromTheServerAndSendsChangesToMatchingSubscribers()
+        public void ProcessingCenter_StartsFromTheServerAndSendsChangesToMatchingSubscribers()
         {
             var server = new ApplicationServer(new ServerListener());
             server.Start();
@@ -133,7 +133,7 @@ namespace Torsalin.Server.Tests
         }
     
         [Fact]
-        public void S13_MessageQueue_FromTheServersStartKeepsBranchesInOrderAndAppliesTheOverflowStrategy()
+        public void MessageQueue_FromTheServersStartKeepsBranchesInOrderAndAppliesTheOverflowStrategy()
         {
             var server = new ApplicationServer(new ServerListener());
             server.Start();
@@ -166,7 +166,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S14_ModemService_ChecksTheModemAndSendsSmsThroughItsComPort()
+        public void ModemService_ChecksTheModemAndSendsSmsThroughItsComPort()
         {
             string dir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "ModemTest");
             using (var device = new GsmModem.StandIn.StandInGsmModem())
@@ -195,7 +195,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S21_ShippedDatabaseService_ReportsToTheClientAndKeepsTheErrorWithoutSqlServer()
+        public void ShippedDatabaseService_ReportsToTheClientAndKeepsTheErrorWithoutSqlServer()
         {
             var server = new ApplicationServer(new ServerListener());
             server.Start();
@@ -232,7 +232,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S18_ProcessingCenter_DropsAFailingSubscriberAndNeedsItsDataSourceForData()
+        public void ProcessingCenter_DropsAFailingSubscriberAndNeedsItsDataSourceForData()
         {
             var center = new ProcessingCenter(new ProcessingCenterService { Name = "PcRules", DataSource = "NoSuchSource" });
             var failing = new FailingListener();
@@ -257,9 +257,9 @@ namespace Torsalin.Server.Tests
             public void StopObserve() { }
         }
 
-        // S18: the selector service finds its centre by name (none: it fails), and a centre's selector hands its changes to its observers
+        // the selector service finds its centre by name (none: it fails), and a centre's selector hands its changes to its observers
         [Fact]
-        public void S18_DataSelector_FindsItsCentreByNameAndPassesTheCentresChangesToObservers()
+        public void DataSelector_FindsItsCentreByNameAndPassesTheCentresChangesToObservers()
         {
             var center = new ProcessingCenter(new ProcessingCenterService { Name = "PcSelector", DataSource = "NoSuchSource" });
             var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;

@@ -22,9 +22,9 @@ namespace Torsalin.Server.Tests
     [Collection("Server")]
     public class RelayAndPermissionTests
     {
-        // S9: the relay's wire frame survives Bytes -> FromBytes with its header and payload
+        // the relay's wire frame survives Bytes -> FromBytes with its header and payload
         [Fact]
-        public void S9_Packet_RoundTripsThroughItsWireFrame()
+        public void Packet_RoundTripsThroughItsWireFrame()
         {
             var sent = new Packet { ChainId = 7, PacketNumber = 2, TotalPacketsCount = 3, Command = TranslatorCommand.Data, Payload = new byte[] { 1, 2, 250 } };
 
@@ -62,13 +62,13 @@ namespace Torsalin.Server.Tests
             Assert.Equal(TranslatorCommand.SyncResponse, Packet.CreateSyncResponsePacket(new byte[] { 0, 4 }).Command);
         }
 
-        // S9: a bridge link connects itself to its peer on 127.0.0.1, hands what the peer sends to DataGot under its chain id, and stops
+        // a bridge link connects itself to its peer on 127.0.0.1, hands what the peer sends to DataGot under its chain id, and stops
         [Fact]
-        public void S9_BridgeConnectedChainLink_ConnectsAndPassesThePeersBytesToDataGot()
+        public void BridgeConnectedChainLink_ConnectsAndPassesThePeersBytesToDataGot()
         {
             var listener = new TcpListener(IPAddress.Loopback, 17100);
             listener.Start();
-            var link = new BridgeConnectedChainLink(7, 64, new Logger("S9Test"), IPAddress.Loopback, 17100);
+            var link = new BridgeConnectedChainLink(7, 64, new Logger("BridgeLinkTest"), IPAddress.Loopback, 17100);
             byte gotChainId = 0;
             byte[] got = null;
             var gotEvent = new ManualResetEvent(false);
@@ -96,10 +96,10 @@ namespace Torsalin.Server.Tests
             }
         }
 
-        // S9: the relay service built from its config's extra element takes the source's SBC frame, clears its
+        // the relay service built from its config's extra element takes the source's SBC frame, clears its
         // client-answer flag and passes it to the bridge in 10-byte pieces after the sync requests
         [Fact]
-        public void S9_TranslationService_PassesTheSourcesFrameToTheBridge()
+        public void TranslationService_PassesTheSourcesFrameToTheBridge()
         {
             byte[] frame = new byte[60];
             frame[2] = 1;
@@ -144,9 +144,9 @@ namespace Torsalin.Server.Tests
             }
         }
 
-        // S20: one authorisation per data source, names compared without case
+        // one authorisation per data source, names compared without case
         [Fact]
-        public void S20_AuthorisationManager_RefusesASecondEntryForTheSameDataSource()
+        public void AuthorisationManager_RefusesASecondEntryForTheSameDataSource()
         {
             var manager = new AuthorisationManager();
             manager.AddIAuthorisation("Main", new AuthorisationManager());
@@ -158,9 +158,9 @@ namespace Torsalin.Server.Tests
             Assert.Empty(manager.Authorisations);
             Assert.Throws<Exception>(() => manager.RemoveIAuthorisation("main"));
         }
-            // S19 (database jobs find their connections here): the settings read from the service's XML
+            // database jobs find their connections here: the settings read from the service's XML
         [Fact]
-        public void S19_RootContextService_ReadsItsDataSourceSettingsAndWritesThemBack()
+        public void RootContextService_ReadsItsDataSourceSettingsAndWritesThemBack()
         {
             var doc = new XmlDocument();
             doc.LoadXml("<Configuration><DataSourceSetting Name='Main' DataSource='127.0.0.1' InitialCatalog='Galretia' UserId='sa' Password='p' IntegratedSecurity='false' Provider='System.Data.SqlClient' /><!-- skipped --></Configuration>");
@@ -193,9 +193,9 @@ namespace Torsalin.Server.Tests
             }
             Assert.Null(RC.GetUnsafe<IExcelManager>());
         }
-            // S19: the database job scheduler takes its settings from the <extra> element of its service config
+            // the database job scheduler takes its settings from the <extra> element of its service config
         [Fact]
-        public void S19_DatabaseJobSchedulerConfigurator_AppliesAndSavesTheExtraSettings()
+        public void DatabaseJobSchedulerConfigurator_AppliesAndSavesTheExtraSettings()
         {
             var doc = new XmlDocument();
             doc.LoadXml("<extra><SchedulerServiceName>Executor</SchedulerServiceName><DataSource>Data Source=127.0.0.1</DataSource><LogLevel>warning</LogLevel>"

@@ -15,7 +15,7 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// S5–S14: the server's services started from the configuration shipped beside the exe,
+    /// The server's services started from the configuration shipped beside the exe,
     /// answering clients on 127.0.0.1.
     /// </summary>
     [Collection("Server")]
@@ -62,7 +62,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S5_RemoteManagement_ListsCreatesRegistersReadsSetsAndInvokes()
+        public void RemoteManagement_ListsCreatesRegistersReadsSetsAndInvokes()
         {
             WithServer(server =>
             {
@@ -105,7 +105,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S5_ManagementContext_ReadsSetsAndInvokesAsTheLoggedInUser()
+        public void ManagementContext_ReadsSetsAndInvokesAsTheLoggedInUser()
         {
             WithServer(server =>
             {
@@ -132,7 +132,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S6_FileManager_ListsReadsUploadsDownloadsAndRemoves()
+        public void FileManager_ListsReadsUploadsDownloadsAndRemoves()
         {
             string dir = Path.Combine(Path.GetTempPath(), "fm-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
@@ -187,7 +187,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S8_SocketProxy_PassesTrafficToTheEchoChannelAndBack()
+        public void SocketProxy_PassesTrafficToTheEchoChannelAndBack()
         {
             WithServer(server =>
             {
@@ -198,7 +198,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S10_LogReciever_WritesClientEventsToTheServersLogFile()
+        public void LogReciever_WritesClientEventsToTheServersLogFile()
         {
             string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "NLogReciever.log");
             if (File.Exists(logFile)) File.Delete(logFile);
@@ -228,7 +228,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S4_SavedState_IsReadAtTheNextStartAndTheServiceStarts()
+        public void SavedState_IsReadAtTheNextStartAndTheServiceStarts()
         {
             string stateFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "_service.state");
             // the lines as the service manager saves them at its stop: name, type, state
@@ -258,7 +258,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S11_ScheduledTask_RunsOnTheShippedExecutorFromTheServersStart()
+        public void ScheduledTask_RunsOnTheShippedExecutorFromTheServersStart()
         {
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "ScheduledTest");
             Directory.CreateDirectory(dir);
@@ -279,7 +279,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S11_LogMailingTask_MailsTheServersLogFromItsScheduleItem()
+        public void LogMailingTask_MailsTheServersLogFromItsScheduleItem()
         {
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "LogMailTest");
             string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "LogMailTest.log");
@@ -318,7 +318,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S15_WebServer_ServesItsSiteFromTheServersStart()
+        public void WebServer_ServesItsSiteFromTheServersStart()
         {
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "WebTest");
             string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebTestSite");
@@ -386,7 +386,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void S12_MailManager_SendsTheFormOverSmtp()
+        public void MailManager_SendsTheFormOverSmtp()
         {
             var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
             listener.Start();

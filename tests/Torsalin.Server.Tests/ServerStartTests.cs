@@ -13,7 +13,7 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// S1: the server's start from ApplicationStarter and ApplicationServer, with the
+    /// The server's start from ApplicationStarter and ApplicationServer, with the
     /// configuration shipped beside the exe (the TCP echo channel on 127.0.0.1:17007).
     /// </summary>
     [Collection("Server")]

@@ -7,13 +7,13 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// S3: `-update archive -norestart` on a copy of the server: unpacks, backs up and replaces.
+    /// `-update archive -norestart` on a copy of the server: unpacks, backs up and replaces.
     /// </summary>
     [Collection("Server")]
     public class UpdateTests
     {
         [Fact]
-        public void S3_Update_UnpacksBacksUpAndReplacesFromAnArchiveWithoutRestart()
+        public void Update_UnpacksBacksUpAndReplacesFromAnArchiveWithoutRestart()
         {
             string root = Path.Combine(Path.GetTempPath(), "upd-" + Guid.NewGuid().ToString("N"));
             string archive = root + ".zip";

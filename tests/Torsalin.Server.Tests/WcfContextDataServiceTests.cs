@@ -26,13 +26,13 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// Issue 22: the client's requests over IWcfContextDataService on 127.0.0.1 reach the server part
+    /// The client's requests over IWcfContextDataService on 127.0.0.1 reach the server part
     /// that serves them: a message goes to the message-driven processing centre its address names and
     /// its task's answer comes back to the client's subscription; the metadata operations answer from
     /// the metadata files shipped beside the server.
     /// </summary>
     [Collection("Server")]
-    public class Issue22Tests
+    public class WcfContextDataServiceTests
     {
         /// <summary>
         /// The client's side of IWcfContextDataService. Mono's WCF client reads no known types into an
@@ -170,7 +170,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void Issue22_SendMessage_ReachesTheIsdmImportThroughTheMessageDrivenCentre_AndItsAnswerComesBackToTheSubscriber()
+        public void SendMessage_ReachesTheIsdmImportThroughTheMessageDrivenCentre_AndItsAnswerComesBackToTheSubscriber()
         {
             var messageDriven = new MessageDrivenProcessingCenterService
             {
@@ -219,7 +219,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void Issue22_MessageToAnUnhandledSubject_StartsNoTask()
+        public void MessageToAnUnhandledSubject_StartsNoTask()
         {
             var center = new ProcessingCenter(new ProcessingCenterService { Name = "I22Quiet" });
             var messageDriven = new MessageDrivenProcessingCenter("MessageDrivenProcessingCenter.Yasen", center, null)
@@ -241,7 +241,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void Issue22_MetadataOperations_AnswerFromTheMetadataFilesBesideTheServer()
+        public void MetadataOperations_AnswerFromTheMetadataFilesBesideTheServer()
         {
             Serve(17123, (service, callback) =>
             {
@@ -264,7 +264,7 @@ namespace Torsalin.Server.Tests
         }
 
         [Fact]
-        public void Issue22_ProcessingCentreWithoutMetadataService_RefusesTheMetadataCalls()
+        public void ProcessingCentreWithoutMetadataService_RefusesTheMetadataCalls()
         {
             var center = new ProcessingCenter(new ProcessingCenterService { Name = "I22NoMetadata", MetadataConfigurationServiceName = "I22Missing" });
             var error = Assert.Throws<NotSupportedException>(() => center.GetDOD(new UserInfo(), "Ter", null, false));

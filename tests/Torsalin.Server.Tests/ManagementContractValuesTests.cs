@@ -12,11 +12,11 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// Issue 28: the values the client's management calls read (PriravoIASConfigurer, the regional
+    /// The values the client's management calls read (PriravoIASConfigurer, the regional
     /// logic's subject codes, the GPS source manager's mode) cross the management contract as object.
     /// </summary>
     [Collection("Server")]
-    public class Issue28ContractTests
+    public class ManagementContractValuesTests
     {
         public class ValuesHolder
         {

@@ -8,12 +8,12 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// Issue 28: the objects the client's management calls name (PriravoIASConfigurer and the
+    /// The objects the client's management calls name (PriravoIASConfigurer and the
     /// adjustment controls): "ServiceManager", "ApplicationServer" and "RootContextService",
     /// with the server started from the configuration shipped beside the exe.
     /// </summary>
     [Collection("Server")]
-    public class Issue28ManagementTests
+    public class ClientManagementObjectsTests
     {
         private static ServiceState StateOf(ApplicationServer server, string name)
         {

@@ -11,10 +11,10 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// Issue 37: the relay's configuration with a comment, and each schedule item's own config.
+    /// The relay's configuration with a comment, and each schedule item's own config.
     /// </summary>
     [Collection("Server")]
-    public class Issue37ServerTests
+    public class ServiceConfigReadingTests
     {
         // a comment among the relay's workers is no worker
         [Fact]
@@ -36,11 +36,11 @@ namespace Torsalin.Server.Tests
         [Fact]
         public void ScheduledTaskService_GivesEachScheduleItemItsOwnConfig()
         {
-            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "Issue37Mail");
-            string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "Issue37Mail.log");
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services", "ScheduledMail");
+            string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "ScheduledMail.log");
             Directory.CreateDirectory(dir);
             Directory.CreateDirectory(Path.GetDirectoryName(logFile));
-            File.WriteAllText(logFile, "2026-01-02 10:00:00.000|Error|Issue37Reader|Main|0|Disk failed\n");
+            File.WriteAllText(logFile, "2026-01-02 10:00:00.000|Error|MailLogReader|Main|0|Disk failed\n");
             // the journal position of the mailing task outlives the task: read from the start here
             var positions = (IDictionary)Type.GetType("Torsalin.Server.Services.Logging.LogMailingTask, Torsalin.Server", true)
                 .GetField("rollingSequences", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -54,9 +54,9 @@ namespace Torsalin.Server.Tests
                 "<schedule type='internal' action='service' value='Torsalin.Server.Services.Logging.LogMailingTask' schedule=\"{Weekly; Days='0,1,2,3,4,5,6'; StartTime='" + start + "'}\">" +
                 "<extra assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskServiceConfigurator'><configs name='incoming'>" +
                 "<parameter name='AddressToSend' value='duty" + port + "@127.0.0.1' /><parameter name='MessageFrom' value='server@127.0.0.1' /><parameter name='Server' value='127.0.0.1' />" +
-                "<parameter name='Port' value='" + port + "' /><parameter name='LogLevelToSend' value='ERROR' /><parameter name='LogReaderName' value='Issue37Reader' /></configs></extra></schedule>";
-            File.WriteAllText(Path.Combine(dir, "Issue37Mail.Service.config"),
-                "<configuration><services><service name='Issue37Mail' assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskService'>" +
+                "<parameter name='Port' value='" + port + "' /><parameter name='LogLevelToSend' value='ERROR' /><parameter name='LogReaderName' value='MailLogReader' /></configs></extra></schedule>";
+            File.WriteAllText(Path.Combine(dir, "ScheduledMail.Service.config"),
+                "<configuration><services><service name='ScheduledMail' assembly='Torsalin.Server' class='Torsalin.Server.Services.Threading.ScheduledTaskService'>" +
                 "<parameter name='SchedulerServiceName' value='Executor' /><depend-on name='Executor' />" +
                 item(17137, DateTime.Now.AddHours(1).ToString("HH:mm:ss")) + item(17138, DateTime.Now.AddSeconds(10).ToString("HH:mm:ss")) +
                 "</service></services></configuration>");

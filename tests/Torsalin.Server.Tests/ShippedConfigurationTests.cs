@@ -20,11 +20,11 @@ using Xunit;
 namespace Torsalin.Server.Tests
 {
     /// <summary>
-    /// Issue 19: the management login and addresses, the file manager's upload, the relay's stop and the
+    /// The management login and addresses, the file manager's upload, the relay's stop and the
     /// database jobs, each from the configuration shipped beside the server.
     /// </summary>
     [Collection("Server")]
-    public class Issue19ServerTests
+    public class ShippedConfigurationTests
     {
         private class Listener : IApplicationServerListener
         {
@@ -63,10 +63,10 @@ namespace Torsalin.Server.Tests
             }
         }
 
-        // S5, M5: the management login (IWcfAuthentication over net.tcp) gives a session; the management
+        // the management login (IWcfAuthentication over net.tcp) gives a session; the management
         // server under both its addresses and the updater know the session's user
         [Fact]
-        public void S5_ManagementLogin_GivesASessionTheManagementAddressesAndTheUpdaterAccept()
+        public void ManagementLogin_GivesASessionTheManagementAddressesAndTheUpdaterAccept()
         {
             WithServer(() =>
             {
@@ -108,9 +108,9 @@ namespace Torsalin.Server.Tests
             }
         }
 
-        // S6: an upload larger than the reader's default string quota (8192) arrives whole
+        // an upload larger than the reader's default string quota (8192) arrives whole
         [Fact]
-        public void S6_FileManager_UploadsTwentyThousandBytes()
+        public void FileManager_UploadsTwentyThousandBytes()
         {
             string path = Path.Combine(Path.GetTempPath(), "upload-" + Guid.NewGuid().ToString("N"));
             var data = new byte[20000];
@@ -135,10 +135,10 @@ namespace Torsalin.Server.Tests
             });
         }
 
-        // S9: the relay's bridge link, stopped while its bridge is connected, reports itself inactive
+        // the relay's bridge link, stopped while its bridge is connected, reports itself inactive
         // (its write thread and read callback ask it after the stop)
         [Fact]
-        public void S9_BridgeLink_StoppedWhileConnected_IsNoLongerActive()
+        public void BridgeLink_StoppedWhileConnected_IsNoLongerActive()
         {
             var bridge = new TcpListener(IPAddress.Loopback, 0);
             bridge.Start();
@@ -163,10 +163,10 @@ namespace Torsalin.Server.Tests
             }
         }
 
-        // S19: the shipped job (integrated security, no user) gets past its connection string to the SQL
+        // the shipped job (integrated security, no user) gets past its connection string to the SQL
         // Server connect, which fails here
         [Fact]
-        public void S19_ShippedDatabaseJob_ReachesTheSqlServerConnect()
+        public void ShippedDatabaseJob_ReachesTheSqlServerConnect()
         {
             var config = new XmlDocument();
             config.Load(Path.Combine(ApplicationServer.servicesFolder, "DatabaseJobs", "DatabaseJobs.Service.config"));

@@ -17,7 +17,7 @@ namespace Torsalin.Server.Tests
     /// The statistic service's IStatistic: the report base's audit goes to the processing centre named
     /// by the service's ProcessingCenterName.
     /// </summary>
-    public class IssueStatisticTests
+    public class StatisticServiceTests
     {
         /// <summary>Stand-in processing centre: records the entries handed to Update.</summary>
         class CenterProxy : RealProxy
@@ -45,8 +45,8 @@ namespace Torsalin.Server.Tests
         public void ReportAudit_ReachesTheStatisticServicesProcessingCenter()
         {
             var audit = new CenterProxy();
-            RC.Register((IProcessingCenter)audit.GetTransparentProxy(), "StatisticIssueCenter");
-            var service = new StatisticService { ProcessingCenterName = "StatisticIssueCenter" };
+            RC.Register((IProcessingCenter)audit.GetTransparentProxy(), "StatisticAuditCenter");
+            var service = new StatisticService { ProcessingCenterName = "StatisticAuditCenter" };
             service.Start();
             try
             {
@@ -66,7 +66,7 @@ namespace Torsalin.Server.Tests
             finally
             {
                 service.Stop();
-                RC.Unregister<IProcessingCenter>("StatisticIssueCenter");
+                RC.Unregister<IProcessingCenter>("StatisticAuditCenter");
             }
         }
     }
