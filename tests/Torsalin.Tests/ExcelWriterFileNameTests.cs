@@ -5,12 +5,12 @@ using Xunit;
 
 namespace Torsalin.Tests
 {
-    public class Issue20ExcelWriterTests
+    public class ExcelWriterFileNameTests
     {
         [Fact]
         public void RepeatReportFilesKeepTheirNameAndGetTheNextSuffix()
         {
-            var directory = Path.Combine(Path.GetTempPath(), "torsalin-issue20-" + Guid.NewGuid().ToString("N"));
+            var directory = Path.Combine(Path.GetTempPath(), "torsalin-excel-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(directory);
             try
             {

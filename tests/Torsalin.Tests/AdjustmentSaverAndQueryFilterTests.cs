@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Torsalin.Tests
 {
-    public class Issue35CommonTests
+    public class AdjustmentSaverAndQueryFilterTests
     {
         public class MapSettings
         {

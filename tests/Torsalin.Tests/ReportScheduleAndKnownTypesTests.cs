@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Torsalin.Tests
 {
-    public class Issue35CoreTests
+    public class ReportScheduleAndKnownTypesTests
     {
         public class PlainNameReport : IReportGenerator
         {
