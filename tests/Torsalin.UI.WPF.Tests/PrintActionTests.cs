@@ -16,10 +16,10 @@ using Xunit;
 namespace Torsalin.UI.WPF.Tests
 {
     /// <summary>
-    /// Issue 22: the screens' print action ("generateServerReport") goes through the action manager
+    /// The screens' print action ("generateServerReport") goes through the action manager
     /// to the report request of the server's report task, and the report that comes back is saved.
     /// </summary>
-    public class Issue22Tests
+    public class PrintActionTests
     {
         /// <summary> Records the calls made on an interface </summary>
         class Recorder<T> : RealProxy
@@ -45,7 +45,7 @@ namespace Torsalin.UI.WPF.Tests
             var log = new Recorder<ILog>();
             RC.Register<IClientContext>(context.Instance);
             RC.Register<ILog>(log.Instance);
-            string path = Path.Combine(Path.GetTempPath(), "Issue22Card.txt");
+            string path = Path.Combine(Path.GetTempPath(), "PrintedCard.txt");
             try
             {
                 // what the fires list's print (FireXListViewModel) executes
@@ -65,15 +65,15 @@ namespace Torsalin.UI.WPF.Tests
 
                 // the task's answer comes through the subscription the manager made on the context
                 var subscription = (ClientSubscription)context.Calls.Single(c => c.MethodName == "Subscribe").Args[0];
-                var other = new DataContractMessage("ReportManager", "MessageDrivenProcessingCenter.Yasen", "FireCardReportTask", new ReportWrapper { FileName = "Issue22Other", FileExtension = ".txt", Body = new byte[] { 9 } });
+                var other = new DataContractMessage("ReportManager", "MessageDrivenProcessingCenter.Yasen", "FireCardReportTask", new ReportWrapper { FileName = "OtherCard", FileExtension = ".txt", Body = new byte[] { 9 } });
                 other.MessageHeader.ClientId = "another request";
                 subscription.Update(new EntityStateEntry(other, EntityState.Added));
-                var answer = new DataContractMessage("ReportManager", "MessageDrivenProcessingCenter.Yasen", "FireCardReportTask", new ReportWrapper { FileName = "Issue22Card", FileExtension = ".txt", Body = new byte[] { 1, 2, 3 } });
+                var answer = new DataContractMessage("ReportManager", "MessageDrivenProcessingCenter.Yasen", "FireCardReportTask", new ReportWrapper { FileName = "PrintedCard", FileExtension = ".txt", Body = new byte[] { 1, 2, 3 } });
                 answer.MessageHeader.ClientId = (string)send.Args[4];
                 subscription.Update(new EntityStateEntry(answer, EntityState.Added));
 
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(path));
-                Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "Issue22Other.txt")));
+                Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "OtherCard.txt")));
             }
             finally
             {
