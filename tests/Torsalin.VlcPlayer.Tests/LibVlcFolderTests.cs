@@ -4,9 +4,9 @@ using Xunit;
 namespace Torsalin.VlcPlayer.Tests
 {
     /// <summary>
-    /// Issue 23: the VideoLib folder VlcVideoManager requires in the working directory ships with the player's build output.
+    /// The VideoLib folder VlcVideoManager requires in the working directory ships with the player's build output.
     /// </summary>
-    public class Issue23Tests
+    public class LibVlcFolderTests
     {
         [Fact]
         public void TheLibVlcFolderShipsBesideThePlayer()
