@@ -17,7 +17,7 @@ using Data.Galretia.Client;
 namespace Priravo.Regional.Server.Report
 {
     /// <summary>
-    /// Отчет "Сведения о выполненных работах в экипажах" (Заявка #12796)
+    /// Отчет "Сведения о выполненных работах в экипажах"
     /// </summary>
     internal class AircraftWorkInformationEkaterinburgTask : MessageDrivenBaseReport
     {
@@ -71,7 +71,7 @@ namespace Priravo.Regional.Server.Report
                                  && DbFunctions.TruncateTime(nw.AppointmentEw.Datev) >= startReportDate && DbFunctions.TruncateTime(nw.AppointmentEw.Datev) <= reportDate                                                              
                                                                
                                  && workTypes.Contains(nw.VsWorkType.Mark)
-                                 // #76481 Выбор значения в поле Расчет времени
+                                 // Выбор значения в поле Расчет времени
                                  && nw.VsRtime.Mark == "Факт"
                                  && nw.Stat == false)
                     .OrderBy(nw => nw.AppointmentEw.Datev).ToList();

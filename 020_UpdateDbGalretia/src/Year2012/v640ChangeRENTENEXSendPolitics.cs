@@ -4,7 +4,6 @@ namespace UpdateDb.Galretia.Year2012
     using UpdateDb.Galretia.Year2012.Helpers;
 
     [Migration(640)]
-    // Ticket #97
     public class v640ChangeRENTENEXSendPolitics : IMigration
     {
         public ITransformationProvider Database { get; set; }

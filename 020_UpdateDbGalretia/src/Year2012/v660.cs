@@ -5,7 +5,7 @@ namespace UpdateDb.Galretia.Year2012
     using UpdateDb.Galretia.Year2012.Helpers;
     using UpdateDb.Galretia.Year2012.Model;
 
-    // Ticket #129: Установки передачи данных
+    // Установки передачи данных
     [Migration(660)]
     public class v660 : IMigration
     {

@@ -5,7 +5,7 @@ using ELNOVIK.Migrator.Framework;
 
 namespace UpdateDb.Galretia.Year2012
 {
-    // Ticket #101: Якутия. Расширение формы Финансирование договоров
+    // Якутия. Расширение формы Финансирование договоров
     [Migration(670)]
     public class v670 : IMigration
     {

@@ -6,7 +6,6 @@ using ForeignKeyConstraint = ELNOVIK.Migrator.Framework.ForeignKeyConstraint;
 
 namespace UpdateDb.Galretia.Year2012
 {
-	// Ticket #92
     [Migration(690)]
     public class v690 : IMigration
     {

@@ -1386,7 +1386,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
                                     int EOperator = data.IndexOf("\r\n");
                                     Operator = data.Substring(BOperator + 6, EOperator - BOperator - 6);
                                     
-                                    //CSDKeeper fix #420 (0 - combo,1 - 56,2 - GPRS)
+                                    //CSDKeeper fix (0 - combo,1 - 56,2 - GPRS)
                                     
                                     if (Operator.Length > 2) COPS = Operator;
                                     else
