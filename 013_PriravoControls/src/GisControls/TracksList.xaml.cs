@@ -327,7 +327,7 @@ namespace Priravo.Controls.GisControls
         /// Builds the display unit for a flight. Returns null on a non-mobile branch when the first
         /// point's abonent is not among the parent abonents; the caller must skip that flight.
         /// </summary>
-        private TrackingUnit GetTrUnit(BKPOFlight fl, IList<gpsPoint> pnts, bool isСompleteLoaded)
+        private TrackingUnit GetTrUnit(BKPOFlight fl, IList<gpsPoint> pnts, bool isCompleteLoaded)
         {
             IPriravoAssociation assoc = RC.Get<IPriravoAssociation>();
             IMapDrawer mapDr = RC.Get<IMapDrawer>();
@@ -364,7 +364,7 @@ namespace Priravo.Controls.GisControls
             }
             unit.BKPOTrack = fl;
 
-            unit.IsСompleteLoaded = isСompleteLoaded;
+            unit.IsCompleteLoaded = isCompleteLoaded;
             return unit;
         }
 
@@ -1201,7 +1201,7 @@ inner join
             TrackDecorator trackSelected = tracksListDataGrid.SelectedItem as TrackDecorator;
             // A lazily loaded track is fully loaded synchronously on first selection, and its
             // DrawTrack is replaced in the list. Later selections reuse it.
-            if ((trackSelected != null) && !trackSelected.DrawTrack.IsСompleteLoaded)
+            if ((trackSelected != null) && !trackSelected.DrawTrack.IsCompleteLoaded)
             {
                 TrackingUnit dTr = GetTrUnit(trackSelected.DrawTrack.BKPOTrack, GetPntsDirectly(trackSelected.DrawTrack.BKPOTrack.id, !string.IsNullOrEmpty(trackSelected.DrawTrack.BKPOTrack.id_evend)), true);
 

@@ -113,7 +113,7 @@ namespace Priravo.Controls.Model
             {
                 // Until the track is fully loaded, a prompt is shown instead of a length computed
                 // from partial data.
-                if (!this.DrawTrack.IsСompleteLoaded)
+                if (!this.DrawTrack.IsCompleteLoaded)
                 {
                     // В кратком формате этот параметр не передается
                     return "нажмите для уточнения";

@@ -106,7 +106,7 @@ namespace Priravo.Client.Model
         /// <summary>
         /// Загружены ли все точки трека.
         /// </summary>
-        public bool IsСompleteLoaded { get; set; }
+        public bool IsCompleteLoaded { get; set; }
 
         /// <summary>
         /// Добавляет точку в трек. Возвращает точку трека с тем же временем.
