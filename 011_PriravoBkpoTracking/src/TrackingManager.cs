@@ -39,7 +39,7 @@ namespace Priravo.Bkpo.Tracking
         public bool AutoSendNavigation { get; set; }
 
         /// <summary>
-        /// Сервер обех о подключениии клиоента UI. Если UIConnected==false, то трэкинг работает в режиме низкого энергопотребления. Поле во избежании синхронизации использовать в lock (syncRoot1).
+        /// Сервер обех о подключениии клиоента UI. Если UIConnected==false, то трэкинг работает в режиме низкого энергопотребления. Поле во избежании синхронизации использовать в lock (uiConnectedSyncRoot).
         /// </summary>
         private bool uiConnected;
         public bool UIConnected
@@ -50,7 +50,7 @@ namespace Priravo.Bkpo.Tracking
             }
             set
             {
-                lock (syncRoot1)
+                lock (uiConnectedSyncRoot)
                 {
                     uiConnected = value;
                 }
@@ -73,7 +73,7 @@ namespace Priravo.Bkpo.Tracking
 
         TrackingMSaver trackingMSaver;
         private object syncRoot = new object();
-        private object syncRoot1 = new object();
+        private object uiConnectedSyncRoot = new object();
         TrackingHelper trackingHelper;
         Timer uiConnectedTimer;
         PowerSchemeManager powerSchemeManager;
@@ -100,7 +100,7 @@ namespace Priravo.Bkpo.Tracking
             // happens only through the setter.
             uiConnectedTimer = new Timer(a =>
                 {
-                    lock (syncRoot1)
+                    lock (uiConnectedSyncRoot)
                     {
                         uiConnected = false;
                     }
