@@ -87,7 +87,7 @@ namespace Priravo.Controls.BrasarioFireHazardControls
 
             // A null FireHazard means a new object is being created, hence the "Новый ПОО" title.
             PageTitle = fireHazardCardData.Item1 != null
-                            ? "ПОО: " + FireHazardHelper.ToString1(fireHazardCardData.Item1)
+                            ? "ПОО: " + FireHazardHelper.ToShortName(fireHazardCardData.Item1)
                             : "Новый ПОО";
 
             DataContext = ViewModel;

@@ -11,7 +11,7 @@ namespace Priravo.Common.Helpers
         /// Краткое имя ПОО для заголовков и уведомлений: внешний номер и населённый пункт (если
         /// загружен)
         /// </summary>
-        public static string ToString1(this FireHazard fh)
+        public static string ToShortName(this FireHazard fh)
         {
             return fh.Okatok != null ? string.Format("{0}, {1}", fh.ExternalId, fh.Okatok.name) : fh.ExternalId;
         }

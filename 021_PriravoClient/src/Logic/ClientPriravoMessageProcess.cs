@@ -1531,7 +1531,7 @@ namespace Priravo.Client.Logic
                     Date = DateTime.Now,
                     IsMass = false,
                     Level = 2,
-                    Message = String.Format("Принято сообщение от ИТК ОС о получении ПОО: {0}", fh.ToString1()),
+                    Message = String.Format("Принято сообщение от ИТК ОС о получении ПОО: {0}", fh.ToShortName()),
                     NotificationGroupId = Guid.NewGuid(),
                     NotificationId = Guid.NewGuid(),
                     UserId = RC.Get<IUser>().Id
