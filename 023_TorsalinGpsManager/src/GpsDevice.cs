@@ -170,7 +170,7 @@ namespace Torsalin.Gps.Manager
         State = GpsDeviceState.Initializing;
 
         Source.Start();
-        log.Info(string.Format("{0} is started", DeviceConfigure.ToString1()));
+        log.Info(string.Format("{0} is started", DeviceConfigure.ToSettingsString()));
 
         // The timer is created once and kept across restarts; StopGPS sets it back to null so the
         // next start recreates it.
@@ -246,7 +246,7 @@ namespace Torsalin.Gps.Manager
               if (nullGpsCount >= 50)
               {
                 nullGpsCount = 0;
-                var msg = string.Format("Данные '{0}' не поступают.", DeviceConfigure.ToString1());
+                var msg = string.Format("Данные '{0}' не поступают.", DeviceConfigure.ToSettingsString());
                 log.Warning(msg);
                 if (OnError != null)
                   OnError(this, new TorsalinException(msg));

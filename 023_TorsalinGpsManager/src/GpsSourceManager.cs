@@ -116,7 +116,7 @@ namespace Torsalin.Gps.Manager
                     // second object with equal settings is refused.
                     if (GpsDevices.Any(x => x.DeviceConfigure.Equals(gpsDevice.DeviceConfigure)))
                     {
-                        throw new ArgumentException(string.Format("Невозможно добавить устройство. Устройство {0} уже существует.", gpsDevice.DeviceConfigure.ToString1()));
+                        throw new ArgumentException(string.Format("Невозможно добавить устройство. Устройство {0} уже существует.", gpsDevice.DeviceConfigure.ToSettingsString()));
                     }
                     GpsDevices.Add(gpsDevice);
                 }
@@ -502,7 +502,7 @@ namespace Torsalin.Gps.Manager
                     var gpsDevice = GpsDevices.FirstOrDefault(x => x.DeviceConfigure.Equals(deviceConfigure));
                     if (gpsDevice == null)
                     {
-                        throw new TorsalinException(string.Format("Устройства {0} не существует.", deviceConfigure.ToString1()));
+                        throw new TorsalinException(string.Format("Устройства {0} не существует.", deviceConfigure.ToSettingsString()));
                     }
                     RemoveGpsDeviceInternal(gpsDevice);
                 }
@@ -557,7 +557,7 @@ namespace Torsalin.Gps.Manager
                     {
                         // A missing device is reported as ArgumentNullException with the message
                         // in place of the parameter name.
-                        throw new ArgumentNullException(string.Format("Устройство {0} еще не добавлено.", deviceConfigure.ToString1()));
+                        throw new ArgumentNullException(string.Format("Устройство {0} еще не добавлено.", deviceConfigure.ToSettingsString()));
                     }
                 }
             }
@@ -591,7 +591,7 @@ namespace Torsalin.Gps.Manager
                     }
                     else
                     {
-                        throw new ArgumentNullException(string.Format("Устройство {0} еще не добавлено.", deviceConfigure.ToString1()));
+                        throw new ArgumentNullException(string.Format("Устройство {0} еще не добавлено.", deviceConfigure.ToSettingsString()));
                     }
                 }
             }

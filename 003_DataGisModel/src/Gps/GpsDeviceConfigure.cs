@@ -212,7 +212,7 @@ namespace Data.Gis.Model.Gps
         /// <summary>
         /// Вернуть строковое представление настроек
         /// </summary>
-        public string ToString1()
+        public string ToSettingsString()
         {
             switch (Type)
             {

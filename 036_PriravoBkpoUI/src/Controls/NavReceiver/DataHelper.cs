@@ -51,7 +51,7 @@ namespace Data.Common.Client
                 foreach (XElement device in XElement.Parse(manager.GetDevices()).Elements("device"))
                 {
                     var source = new NavDeviceConfigure(device);
-                    source.SourceKey = source.ToString1();
+                    source.SourceKey = source.ToSettingsString();
                     sources[source.SourceKey] = source;
                 }
             }
