@@ -1010,7 +1010,7 @@ namespace Torsalin.Gis.Tile
 
         object IMapController.LockTrackObject { get; set; }
 
-        void IMapController.SetTrackPlayer(TrackPlayer2 trackPlayer)
+        void IMapController.SetTrackPlayer(TrackPlayer trackPlayer)
         {
             throw new NotSupportedException();
         }

@@ -54,7 +54,7 @@ namespace Torsalin.Gis.MapX
             throw new NotSupportedException();
         }
 
-        void IMapController.SetTrackPlayer(TrackPlayer2 trackPlayer)
+        void IMapController.SetTrackPlayer(TrackPlayer trackPlayer)
         {
             throw new NotSupportedException();
         }

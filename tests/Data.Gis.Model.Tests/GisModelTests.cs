@@ -134,7 +134,7 @@ namespace Data.Gis.Model.Tests
             var moved = new List<GPSPoint>();
             var done = new ManualResetEventSlim();
 
-            using (var player = new TrackPlayer2(new Dictionary<GPSPoint, DrawLine> { { key, line } }, TrackPlayerAcceleration.x60))
+            using (var player = new TrackPlayer(new Dictionary<GPSPoint, DrawLine> { { key, line } }, TrackPlayerAcceleration.x60))
             {
                 player.OnNeedMove += p => { lock (moved) moved.Add(p); if (p.DateTime == start.AddSeconds(2)) done.Set(); };
                 player.Play();

@@ -111,7 +111,7 @@ namespace Data.Gis.Model.MapController
         void RemoveBitmap(GPSPoint drawBitmap, string layerName);
         void DrawGPSTrack(GPSTrack gTrack, bool update, bool drawPoints, bool forceUpdate = false);
         void RemoveTrack(GPSTrack gTrack);
-        void SetTrackPlayer(TrackPlayer2 trackPlayer);
+        void SetTrackPlayer(TrackPlayer trackPlayer);
         void DrawMobileObject(IDrawMobObject mobObject, bool forceUpdate = false);
         void DrawMobileObject(List<IDrawMobObject> mobObjects, bool forceUpdate = false);
         void DrawMobileObject(MobileObject mobObj);

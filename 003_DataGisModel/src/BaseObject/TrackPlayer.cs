@@ -12,7 +12,7 @@ namespace Data.Gis.Model.BaseObject
     /// milliseconds comes from Acceleration, so x2 ticks every 500 ms and plays two track seconds
     /// per real second.
     /// </summary>
-    public class TrackPlayer2 : IDisposable
+    public class TrackPlayer : IDisposable
     {
         private Timer _tmrThread = null;
         private TrackPlayerAcceleration _acceleration;
@@ -51,7 +51,7 @@ namespace Data.Gis.Model.BaseObject
         public Dictionary<GPSPoint, DrawLine> TracksForPlay { get; private set; }
         private Dictionary<GPSPoint, DrawLine> _srcTracks = null;
 
-        public TrackPlayer2(Dictionary<GPSPoint, DrawLine> srcTracks, TrackPlayerAcceleration acceleration)
+        public TrackPlayer(Dictionary<GPSPoint, DrawLine> srcTracks, TrackPlayerAcceleration acceleration)
         {
             _srcTracks = srcTracks;
             _acceleration = acceleration;
