@@ -385,15 +385,15 @@ namespace Priravo.Controls.AbonentControls
             {
                 foreach (C_Abonent recipient in recipients)
                 {
-                    var obj2 = obj as IWrappedObject;
-                    if (obj2 == null)
+                    var wrapped = obj as IWrappedObject;
+                    if (wrapped == null)
                     {
                         queueIds = queueIds.Union(maker.MakeQueueRecords(obj, recipient.cVip));
                     }
                     else
                     {
                         // Wrapped objects are queued as their underlying object.
-                        queueIds = queueIds.Union(maker.MakeQueueRecords(obj2.GetRealObject(), recipient.cVip));
+                        queueIds = queueIds.Union(maker.MakeQueueRecords(wrapped.GetRealObject(), recipient.cVip));
                     }
                 }
             }

@@ -821,9 +821,9 @@ namespace Priravo.Controls.AbonentControls
                     // menu item with a path in Tag is read as a file.
                     if (!string.IsNullOrEmpty(Tab_item.BoxAllAddFiles.Text))
                     {
-                        foreach (object item2 in Tab_item.MenuForAddFile.Items)
+                        foreach (object fileEntry in Tab_item.MenuForAddFile.Items)
                         {
-                            MenuItem mnu = item2 as MenuItem;
+                            MenuItem mnu = fileEntry as MenuItem;
                             if ((mnu != null) && (mnu.Tag != null))
                             {
                                 string fileID = cGuid.Guid();

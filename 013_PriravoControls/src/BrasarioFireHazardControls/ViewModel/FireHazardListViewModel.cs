@@ -483,17 +483,17 @@ public sealed class FireHazardListViewModel : ViewModelBase, IEntityMonitorSubsc
 			});
 			IClientContext context = RC.GetContext<YasenOldEntities>();
 			IEntityMonitor emon = RC.Get<IEntityMonitor>();
-			List<FireHazard> list2 = context.GetList<FireHazard>((ObjectQuery<FireHazard> q) => from x in q
+			List<FireHazard> hazards = context.GetList<FireHazard>((ObjectQuery<FireHazard> q) => from x in q
 					where ids.Contains(x.Id)
 					select x).ToList();
-			list2.ForEach(delegate(FireHazard x)
+			hazards.ForEach(delegate(FireHazard x)
 			{
 				x.MarkAsDeleted();
 			});
 			// Notifications and grid removal happen only after a successful save, so a failed save
 			// leaves the list intact.
-			context.SaveObject(list2);
-			list2.ForEach(delegate(FireHazard x)
+			context.SaveObject(hazards);
+			hazards.ForEach(delegate(FireHazard x)
 			{
 				emon.Notify(EntityMonitorEvent.Deleted, x);
 			});

@@ -620,16 +620,16 @@ namespace Priravo.Controls.PolpControls.FirePreventionLiability.ViewModel.Grid
                     {
                         // A wrapped row is unwrapped to its underlying entity before queueing. Any
                         // other object is passed to the queue maker as it is.
-                        object obj1 = src;
-                        var entity = obj1 as IWrappedObject;
+                        object record = src;
+                        var entity = record as IWrappedObject;
                         if (entity != null)
                         {
-                            obj1 = entity.GetRealObject();
+                            record = entity.GetRealObject();
                         }
                         // Queue records are made for each record and recipient pair. For example,
                         // 2 records and 3 recipients mean 6 MakeQueueRecords calls.
                         foreach (C_Abonent abonent in tuple.Item2)
-                            queueRecIds.AddRange(queueMaker.MakeQueueRecords(obj1, abonent.cVip));
+                            queueRecIds.AddRange(queueMaker.MakeQueueRecords(record, abonent.cVip));
                     }
                     // All queue ids collected are handed over for sending in one call.
                     RC.Get<ILinkingClient>().SendByQueueId(queueRecIds.ToArray());
