@@ -1874,7 +1874,7 @@ namespace Priravo.Controls.FireControls.ViewModels
                     }
                     // The save is started and then waited for on this thread. The delete
                     // notifications below are sent only after SaveObjectEnd has returned.
-                    IAsyncResult ia = ReferenceCollector.RC.GetContext<YasenOldEntities>().SaveObjectBegin((object)lsFires, null, null);
+                    IAsyncResult ia = ReferenceCollector.RC.GetContext<YasenOldEntities>().SaveObjectBegin(lsFires, null, null);
                     ia.AsyncWaitHandle.WaitOne();
                     context.SaveObjectEnd(ia);
 
