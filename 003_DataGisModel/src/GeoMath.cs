@@ -1993,7 +1993,7 @@ namespace Data.Gis.Model
                 // Оптимизация отбор полигонов по BBox
                 var polygonsToCheck = checkPolygons.Where(f => f.Value.GetBoundingBox().Touches(extendedBbox));
 
-                var result1 = new Dictionary<Guid, Data.Gis.Model.BaseObject.DrawPolygon>();
+                var containingPolygons = new Dictionary<Guid, Data.Gis.Model.BaseObject.DrawPolygon>();
                     
                 // Для каждого полигона проверяет входит ли в него точка, если входит - добавляет
                 var checkPointF = new PointF((float) checkPoint.X, (float) checkPoint.Y);
@@ -2012,12 +2012,12 @@ namespace Data.Gis.Model
                     {
                         if (!innerRings.Any(a => PointInPolygon(a, checkPointF, false)))
                         {
-                            result1.Add(polygon.Key, polygon.Value);
+                            containingPolygons.Add(polygon.Key, polygon.Value);
                         }
                     }  
                 }
                             
-                return result1;
+                return containingPolygons;
             };
 
             Func<double, double, Data.Gis.Model.GeoObject.Geometries.Point> mkPnt = (double x, double y) =>
