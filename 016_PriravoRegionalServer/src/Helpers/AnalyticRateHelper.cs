@@ -351,18 +351,18 @@ namespace Priravo.Regional.Server.Helpers
                 // A saved fire counts only if its calendar day matches the day of an area fire or
                 // of a recorded injury event. Duplicate days in areaFires_ do not inflate the
                 // count, because Contains is tested per saved fire.
-                var num2 = avgSaveRates4.Where(x => areaFires_.Contains(x.Date.Date)).ToList().Count;
+                var matchedFireCount = avgSaveRates4.Where(x => areaFires_.Contains(x.Date.Date)).ToList().Count;
                 // Injury-based saved fires also match on the date of their linked fire, so an
                 // event recorded on a later day still counts when the fire day is in the list.
-                num2 += avgSaveRates4New.Where(x => areaFires_.Contains(x.Date.Date) || areaFires_.Contains(x.Fires.Date.Date)).ToList().Count;
+                matchedFireCount += avgSaveRates4New.Where(x => areaFires_.Contains(x.Date.Date) || areaFires_.Contains(x.Fires.Date.Date)).ToList().Count;
 
                 var rate = new AnalyticRate();
 
                 // Example: 12 matched fires over rate1 = 60000 give 0.0002 per unit of area and 12
                 // / 60 = 0.2 per thousand units.
-                rate.fireNeedAvgOneAreaFr = (decimal)num2 / rate1;
+                rate.fireNeedAvgOneAreaFr = (decimal)matchedFireCount / rate1;
 
-                rate.fireNeedAvgOneKmFr = (decimal)num2 / (rate1 / 1000);
+                rate.fireNeedAvgOneKmFr = (decimal)matchedFireCount / (rate1 / 1000);
 
                 // When no qualifying fires were counted the area rate is zero, so the saved-area
                 // rate falls back to Item4 per area alone instead of dividing by zero.

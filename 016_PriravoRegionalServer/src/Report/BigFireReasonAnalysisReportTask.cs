@@ -211,23 +211,23 @@ namespace Priravo.Regional.Server.Report
                 var resDir = Path.Combine(Context.Instance.MainWorker.WorkingDir, "Reports","Templates");
 
                 // Отчет №1 Оперативная справка по количеству крупных пожаров 
-                var str1 = File.ReadAllText(Path.Combine(resDir, "GrandFires_year.mrt"), Encoding.UTF8);
+                var template = File.ReadAllText(Path.Combine(resDir, "GrandFires_year.mrt"), Encoding.UTF8);
                 // DictionarySynchronized is set before LoadFromString and RegData, so the template
                 // dictionary is reconciled with the registered anonymous data.
                 rep["GrandFiresSquare_year"].DictionarySynchronized = true;
-                rep["GrandFiresSquare_year"].LoadFromString(str1);
+                rep["GrandFiresSquare_year"].LoadFromString(template);
                 rep["GrandFiresSquare_year"].RegData(result);
                 rep["GrandFiresSquare_year"].Render();
 
-                str1 = File.ReadAllText(Path.Combine(resDir, "GrandFires_month.mrt"), Encoding.UTF8);
+                template = File.ReadAllText(Path.Combine(resDir, "GrandFires_month.mrt"), Encoding.UTF8);
                 rep["GrandFiresSquare_month"].DictionarySynchronized = true;
-                rep["GrandFiresSquare_month"].LoadFromString(str1);
+                rep["GrandFiresSquare_month"].LoadFromString(template);
                 rep["GrandFiresSquare_month"].RegData(result);
                 rep["GrandFiresSquare_month"].Render();
 
-                str1 = File.ReadAllText(Path.Combine(resDir, "GrandFires_day.mrt"), Encoding.UTF8);
+                template = File.ReadAllText(Path.Combine(resDir, "GrandFires_day.mrt"), Encoding.UTF8);
                 rep["GrandFiresSquare_day"].DictionarySynchronized = true;
-                rep["GrandFiresSquare_day"].LoadFromString(str1);
+                rep["GrandFiresSquare_day"].LoadFromString(template);
                 rep["GrandFiresSquare_day"].RegData(result);
                 rep["GrandFiresSquare_day"].Render();
 

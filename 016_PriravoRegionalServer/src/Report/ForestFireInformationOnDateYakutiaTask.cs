@@ -429,20 +429,20 @@ namespace Priravo.Regional.Server.Report
 			{
 				return "";
 			}
-			var num = 0M;
+			var peopleCount = 0M;
 			foreach (var peopleWork in people)
 			{
-				num += peopleWork.CountPeopleTotal ?? 0;
+				peopleCount += peopleWork.CountPeopleTotal ?? 0;
 			}
 
 			var technics = dynamic.TechnicWorks as List<TechnicWork> ?? null;
 			if (technics == null)
 			{
-				return "" + num;
+				return "" + peopleCount;
 			}
-			num += technics.Sum(technicWork => technicWork.PeopleCount ?? 0);
+			peopleCount += technics.Sum(technicWork => technicWork.PeopleCount ?? 0);
 
-			return num + "";
+			return peopleCount + "";
 		}
 
 		/// <summary>
