@@ -543,19 +543,19 @@ namespace Torsalin.GenUI.Controls
                                         if ((primaryKeyProperty != null) && (primaryKeyPropertyInfo != null))
                                         {
                                             IEntity entity;
-                                            object obj2;
+                                            object toDelete;
                                             try
                                             {
                                                 entity = value as IEntity;
                                                 if (entity == null)
                                                 {
-                                                    obj2 = baseObjectType.ObjectDataProvider.Get(primaryKeyPropertyInfo.GetValue(obj, null), uow, baseObjectType.StateController);
+                                                    toDelete = baseObjectType.ObjectDataProvider.Get(primaryKeyPropertyInfo.GetValue(obj, null), uow, baseObjectType.StateController);
                                                 }
                                                 else
                                                 {
-                                                    obj2 = entity;
+                                                    toDelete = entity;
                                                 }
-                                                baseObjectType.ObjectDataProvider.Delete(obj2, uow, baseObjectType.StateController);
+                                                baseObjectType.ObjectDataProvider.Delete(toDelete, uow, baseObjectType.StateController);
                                                 (this.dataGrid.ItemsSource as ObservableCollection<object>).Remove(obj);
                                             }
                                             catch (Exception)
@@ -574,13 +574,13 @@ namespace Torsalin.GenUI.Controls
                                                         entity = value as IEntity;
                                                         if (entity == null)
                                                         {
-                                                            obj2 = baseObjectType.ObjectDataProvider.Get(primaryKeyPropertyInfo.GetValue(obj, null), uow, baseObjectType.StateController);
+                                                            toDelete = baseObjectType.ObjectDataProvider.Get(primaryKeyPropertyInfo.GetValue(obj, null), uow, baseObjectType.StateController);
                                                         }
                                                         else
                                                         {
-                                                            obj2 = entity;
+                                                            toDelete = entity;
                                                         }
-                                                        baseObjectType.ObjectDataProvider.Delete(obj2, uow, baseObjectType.StateController);
+                                                        baseObjectType.ObjectDataProvider.Delete(toDelete, uow, baseObjectType.StateController);
                                                         (this.dataGrid.ItemsSource as ObservableCollection<object>).Remove(obj);
                                                         object[] args = new object[] { (obj as IEntity).GetId(uow) };
                                                         NSDebug.TraceEvent(System.Diagnostics.TraceEventType.Information, "Child object {0} is deleted.", 1, args);

@@ -216,7 +216,7 @@ namespace Torsalin.GenUI.Controls
             [MethodImpl(MethodImplOptions.NoInlining)]
             public int Compare(object a, object b)
             {
-                int num;
+                int comparison;
                 // Null items always sort after non-null ones, whatever the directive directions,
                 // because this check runs before any Direction is applied.
                 if ((a == null) && (b == null))
@@ -240,10 +240,10 @@ namespace Torsalin.GenUI.Controls
                         // for nulls.
                         if (current.Mode == 0)
                         {
-                            num = current.Property.GetValue(a, null).CompareNullValueTolerant(current.Property.GetValue(b, null), StringComparison.CurrentCulture);
-                            if (num != 0)
+                            comparison = current.Property.GetValue(a, null).CompareNullValueTolerant(current.Property.GetValue(b, null), StringComparison.CurrentCulture);
+                            if (comparison != 0)
                             {
-                                return (num * current.Direction);
+                                return (comparison * current.Direction);
                             }
                         }
                         // A Mode 0 directive that ties is not finished here: since its Mode is not
@@ -256,41 +256,41 @@ namespace Torsalin.GenUI.Controls
                             // sort.
                             IConvertible left = current.Property.GetValue(a, null) as IConvertible;
                             IConvertible right = current.Property.GetValue(b, null) as IConvertible;
-                            object left1 = null;
+                            object leftNumber = null;
                             if (left != null)
                             {
-                                left1 = left.ToType(typeof(double), null);
+                                leftNumber = left.ToType(typeof(double), null);
                             }
-                            object right2 = null;
+                            object rightNumber = null;
                             if (right != null)
                             {
-                                right2 = right.ToType(typeof(double), null);
+                                rightNumber = right.ToType(typeof(double), null);
                             }
                             // Within Mode 1 a null value sorts before a non-null one, unlike null
                             // items above. Example: left 5, right 12 gives -1; with Direction -1
                             // the result is 1, so 12 comes first.
-                            num = ((IComparable) left1) != null ? ((IComparable) left1).CompareTo(right2) : ((right2 != null) ? -1 : 0);
-                            if (num != 0)
+                            comparison = ((IComparable) leftNumber) != null ? ((IComparable) leftNumber).CompareTo(rightNumber) : ((rightNumber != null) ? -1 : 0);
+                            if (comparison != 0)
                             {
-                                return (num * current.Direction);
+                                return (comparison * current.Direction);
                             }
                         }
                         else if (current.IgnoreCase)
                         {
-                            num = current.Property.GetStringValue(a).CompareNullValueTolerant(current.Property.GetStringValue(b), StringComparison.CurrentCultureIgnoreCase);
-                            if (num != 0)
+                            comparison = current.Property.GetStringValue(a).CompareNullValueTolerant(current.Property.GetStringValue(b), StringComparison.CurrentCultureIgnoreCase);
+                            if (comparison != 0)
                             {
-                                return (num * current.Direction);
+                                return (comparison * current.Direction);
                             }
                         }
                         else
                         {
                             // Case-sensitive string comparison under the current culture, so the
                             // order can differ between UI cultures.
-                            num = current.Property.GetStringValue(a).CompareNullValueTolerant(current.Property.GetStringValue(b), StringComparison.CurrentCulture);
-                            if (num != 0)
+                            comparison = current.Property.GetStringValue(a).CompareNullValueTolerant(current.Property.GetStringValue(b), StringComparison.CurrentCulture);
+                            if (comparison != 0)
                             {
-                                return (num * current.Direction);
+                                return (comparison * current.Direction);
                             }
                         }
                     }

@@ -634,8 +634,8 @@ namespace Torsalin.UI.Permission.ViewModel
             }
             else if (entry.State == System.Data.EntityState.Deleted)
             {
-                var item1 = (User)entry.Entity;
-                var item = _usrList.Find(f => f.Id == item1.Id);
+                var deletedUser = (User)entry.Entity;
+                var item = _usrList.Find(f => f.Id == deletedUser.Id);
 
                 if (item != null)
                 {
