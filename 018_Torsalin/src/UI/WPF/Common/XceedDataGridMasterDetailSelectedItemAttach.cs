@@ -161,7 +161,7 @@ namespace Torsalin.UI.WPF.Common
         /// <returns>Вышестоящий объет обрабатываемый свойством</returns>
         public static object GetParentSelectedItem(DataGridControl obj)
         {
-            return (object)obj.GetValue(ParentSelectedItemProperty);
+            return obj.GetValue(ParentSelectedItemProperty);
         }
 
         /// <summary>

@@ -102,13 +102,13 @@ namespace Torsalin.UI.WPF.Helpers
 
         public object In
         {
-            get { return (object)GetValue(InProperty); }
+            get { return GetValue(InProperty); }
             set { SetValue(InProperty, value); }
         }
 
         public object Out
         {
-            get { return (object)GetValue(OutProperty); }
+            get { return GetValue(OutProperty); }
             set { SetValue(OutProperty, value); }
         }
 

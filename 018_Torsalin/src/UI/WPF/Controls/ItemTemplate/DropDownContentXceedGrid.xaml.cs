@@ -31,7 +31,7 @@ namespace Torsalin.UI.WPF.Controls.ItemTemplate
             );
         public object SelectedItem
         {
-            get { return (object)GetValue(SelectedItemProperty); }
+            get { return GetValue(SelectedItemProperty); }
             set
             {
                 SetValue(SelectedItemProperty, value);
