@@ -33,7 +33,7 @@ namespace UpdateDb.Galretia.Year2012
             using (var rdr = Database.ExecuteReader(string.Format("select distinct {0}, {2} as year from {1} where {0} is not null", "ter", "ISDMFire", "YEAR(ISDMFire.FirstFixDate)")))
             {
                 while (rdr.Read())
-                    tersAndYears.Add(new { ter = rdr["ter"].ToString().Trim(), year = (object)rdr["year"] });
+                    tersAndYears.Add(new { ter = rdr["ter"].ToString().Trim(), year = rdr["year"] });
             }
             tersAndYears.ForEach(
             x =>

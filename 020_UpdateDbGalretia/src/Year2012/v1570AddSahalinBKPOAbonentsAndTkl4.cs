@@ -38,9 +38,9 @@ namespace UpdateDb.Galretia.Year2012
             sendPolicyHelper.SetSendPolicy(bkpogrp, "_Message", new[] { "$AllBranch" }, true);
             // Throws when no abonent has cVip 64001, because ExecuteScalar then returns null and
             // ToString is called on it.
-            var parentBKPO = ((object)Database.ExecuteScalar("select id from _Abonent where cVip ='64001'")).ToString();
+            var parentBKPO = Database.ExecuteScalar("select id from _Abonent where cVip ='64001'").ToString();
             var tklgrp = sendPolicyHelper.GetGroup("Телекоммункационные лаборатории");
-            var parentTKL4 = ((object)Database.ExecuteScalar("select id from _Abonent where cVip ='03033'")).ToString();
+            var parentTKL4 = Database.ExecuteScalar("select id from _Abonent where cVip ='03033'").ToString();
             var abonsBKPO = new List<Abonent01032012>
                                 {
                                     new Abonent01032012

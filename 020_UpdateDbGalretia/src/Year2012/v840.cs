@@ -36,7 +36,7 @@ namespace UpdateDb.Galretia.Year2012
         {
             // The parent subscriber is looked up by cVip 08040. If no such row exists, ToString
             // throws on null.
-            string idParent = ((object)Database.ExecuteScalar("select id from _Abonent where cVip ='08040'")).ToString();
+            string idParent = Database.ExecuteScalar("select id from _Abonent where cVip ='08040'").ToString();
             DataSendPolicyHelper helper = new DataSendPolicyHelper(Database); 
             var groupGost = helper.GetGroup("Мобильные");
             // The existing rows 08068 and 08069 are renumbered, renamed and moved into the mobile

@@ -129,10 +129,10 @@ namespace UpdateDb.Galretia.Year2014
                     dataPeopleType.Add(
                         new
                             {
-                                PeopleTypeId = (object) item["PeopleTypeId"],
-                                TipCode = (object) item["TipCode"],
-                                Name = (object) item["Name"],
-                                Year = (object) item["Year"]
+                                PeopleTypeId = item["PeopleTypeId"],
+                                TipCode = item["TipCode"],
+                                Name = item["Name"],
+                                Year = item["Year"]
                             });
             }
 
@@ -142,8 +142,8 @@ namespace UpdateDb.Galretia.Year2014
                     pwNames.Add(
                         new
                             {
-                                Code = (object) s["tip_kod"],
-                                Name = (object) s["tip_name"]
+                                Code = s["tip_kod"],
+                                Name = s["tip_name"]
                             });
             }
 
@@ -184,10 +184,10 @@ namespace UpdateDb.Galretia.Year2014
                     dataTechnicType.Add(
                         new
                             {
-                                TechnicTypeId = (object) item["TechnicTypeId"],
-                                SrCode = (object) item["SrCode"],
-                                Name = (object) item["Name"],
-                                Year = (object) item["Year"]
+                                TechnicTypeId = item["TechnicTypeId"],
+                                SrCode = item["SrCode"],
+                                Name = item["Name"],
+                                Year = item["Year"]
                             });
             }
 
@@ -198,8 +198,8 @@ namespace UpdateDb.Galretia.Year2014
                     twNames.Add(
                         new
                             {
-                                Code = (object)s["sr_kod"],
-                                Name = (object)s["sr_name"]
+                                Code = s["sr_kod"],
+                                Name = s["sr_name"]
                             });
             }
 
