@@ -476,15 +476,15 @@ namespace Torsalin.Gis.MapX.Controls
                         // saves CurrentMobObj.TrackStyle.
                         if (t == "mobobj")
                         {
-                            data = (string)(object)CurrentMobObj.Style;
+                            data = (string)CurrentMobObj.Style;
                         }
                         else if (t == "track")
                         {
-                            data = (string)(object)CurrentMobObj.TrackStyle;
+                            data = (string)CurrentMobObj.TrackStyle;
                         }
                         else if (t == "area")
                         {
-                            data = (string)(object)CurrentMobObj.FlyAreaStyle;
+                            data = (string)CurrentMobObj.FlyAreaStyle;
                         }
                         else if (t == "isdm")
                         {
