@@ -294,25 +294,25 @@ namespace Torsalin.Snap
         /// </summary>
         private static int CalcCRC(IList<byte> bytes, int start, int end)
         {
-			var num = start;
-			ushort num2 = 0;
-			while (num < end)
+			var index = start;
+			ushort crc = 0;
+			while (index < end)
 			{
-				var a = bytes[num++];
+				var a = bytes[index++];
 				var b = (ushort)(((uint)Convert.ToUInt16(a) << 8) & 65535U);
 				for (int i = 0; i < 8; i++)
 				{
-					var flag = (b & 32768) != 0;
-					var carry = (num2 & 32768) != 0;
-					num2 = (ushort)(((uint)num2 << 1) & 65535U);
-					if (flag)
-						num2 += 1;
+					var dataBitSet = (b & 32768) != 0;
+					var carry = (crc & 32768) != 0;
+					crc = (ushort)(((uint)crc << 1) & 65535U);
+					if (dataBitSet)
+						crc += 1;
 					b = (ushort)(((uint)b << 1) & 65535U);
 					if (carry)
-						num2 ^= 4129;
+						crc ^= 4129;
 				}
 			}
-			return (int)num2;
+			return (int)crc;
         }
 
         private static int PacketKey(int packetId, int source, int dest)
