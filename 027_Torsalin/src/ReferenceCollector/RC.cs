@@ -67,7 +67,7 @@ namespace Torsalin.ReferenceCollector
 		/// <param name="instance">The instance.</param>
 		public static void Register<TInterface>(TInterface instance) where TInterface : class
 		{
-			Register(typeof(TInterface), null, (object)instance);
+			Register(typeof(TInterface), null, instance);
 		}
 
 		/// <summary>Registers the specified interface.</summary>
@@ -84,7 +84,7 @@ namespace Torsalin.ReferenceCollector
 		/// <param name="name">The name of registration.</param>
 		public static void Register<TInterface>(TInterface instance, string name)
 		{
-			Register(typeof(TInterface), name, (object)instance);
+			Register(typeof(TInterface), name, instance);
 		}
 
 		/// <summary>Unregisters the specified interface.</summary>
