@@ -190,7 +190,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
                 {
                     if (!handledCalls.Contains(call.ToString()))
                     {
-                        stat.RegisterEvent(GetType().Name, "this", "Answer call", string.Format("Call id {0}", (object)call));
+                        stat.RegisterEvent(GetType().Name, "this", "Answer call", string.Format("Call id {0}", call));
                         handledCalls.Add(call.ToString());
                         dateStartSend = DateTime.Now;
                         sessionTotalGot = -1;
@@ -200,7 +200,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
                     }
                     else
                     {
-                        stat.RegisterEvent(GetType().Name, "this", "Answer call", string.Format("Call already was handled! id {0}", (object)call));
+                        stat.RegisterEvent(GetType().Name, "this", "Answer call", string.Format("Call already was handled! id {0}", call));
                     }
                 }
             }
