@@ -1504,13 +1504,13 @@ namespace Data.Galretia.Model.Old
             // whitespace is trimmed first. A null value fails on Trim, text that is not a number
             // throws FormatException, and a value outside the Int64 range throws
             // OverflowException.
-            long num1 = Convert.ToInt64(value.Trim());
+            long number = Convert.ToInt64(value.Trim());
             // GetBytes returns the bytes in machine order, which is least significant first on
             // little-endian hardware. Reverse puts the most significant byte first, and SkipWhile
             // then drops only the leading zero bytes. For example, 255 gives the single byte FF,
             // and 256 gives 01 00 because the inner zero is kept. A negative value keeps all eight
             // bytes, so -1 gives eight FF bytes.
-            IEnumerable < byte > bytes = BitConverter.GetBytes(num1).Reverse().SkipWhile(x => x == 0);
+            IEnumerable < byte > bytes = BitConverter.GetBytes(number).Reverse().SkipWhile(x => x == 0);
             string res = "";
 
             // Each byte becomes exactly two upper-case hex digits, so the result keeps its leading
