@@ -34,17 +34,17 @@ namespace Torsalin.Server
         string name = e.Name.Trim();
         // Cache lookup uses the full trimmed request name, including version and culture, as the
         // key.
-        object obj1 = ModulHelper.hashtable[name];
-        if (obj1 != null)
-          return (Assembly)obj1;
+        object cached = ModulHelper.hashtable[name];
+        if (cached != null)
+          return (Assembly)cached;
         try
         {
           // If any already-loaded assembly has the same short name, ignoring case, it is returned
           // whatever its version, and it is not cached.
-          string str1 = ModulHelper.GetName(name);
+          string shortName = ModulHelper.GetName(name);
           foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
           {
-            if (assembly.GetName().Name.ToUpper() == str1.ToUpper())
+            if (assembly.GetName().Name.ToUpper() == shortName.ToUpper())
               return assembly;
           }
         }
@@ -56,12 +56,12 @@ namespace Torsalin.Server
         try
         {
           System.Security.Cryptography.RSACryptoServiceProvider.UseMachineKeyStore = true;
-          string name1 = ModulHelper.GetName(name);
-          byte[] bytes = Encoding.Unicode.GetBytes(name1);
+          string shortName = ModulHelper.GetName(name);
+          byte[] bytes = Encoding.Unicode.GetBytes(shortName);
           // The resource name is an underscore plus the Base64 of a transform of the short name's
           // UTF-16 bytes. Embedded resources must be named the same way to be found.
-          string str2 = "_" + Convert.ToBase64String(e9CfQtWSpHKQRefoYV.e8Q9fCe5Zu4VSjVMpx.eY2CUcfS3(bytes));
-          Stream manifestResourceStream = typeof(ModulHelper).Assembly.GetManifestResourceStream(str2);
+          string resourceName = "_" + Convert.ToBase64String(e9CfQtWSpHKQRefoYV.e8Q9fCe5Zu4VSjVMpx.eY2CUcfS3(bytes));
+          Stream manifestResourceStream = typeof(ModulHelper).Assembly.GetManifestResourceStream(resourceName);
           if (manifestResourceStream != null)
           {
             try
@@ -72,7 +72,7 @@ namespace Torsalin.Server
               byte[] buffer = new byte[manifestResourceStream.Length];
               binaryReader.Read(buffer, 0, buffer.Length);
               binaryReader.Close();
-              bool flag = false;
+              bool loadFailed = false;
               Assembly assembly = null;
               try
               {
@@ -82,28 +82,28 @@ namespace Torsalin.Server
               {
                 // Some images cannot load from a byte array, for example mixed-mode ones. These
                 // are written to disk and loaded from the file instead.
-                flag = true;
+                loadFailed = true;
               }
               catch (BadImageFormatException ex)
               {
-                flag = true;
+                loadFailed = true;
               }
-              if (flag)
+              if (loadFailed)
               {
                 // Each resource gets its own temp folder named after the resource name, so files
                 // with the same short name from different resources do not collide.
-                string path1 = Path.Combine(Path.GetTempPath(), str2);
-                string path2 = Path.Combine(path1, name1 + ".dll");
+                string directory = Path.Combine(Path.GetTempPath(), resourceName);
+                string filePath = Path.Combine(directory, shortName + ".dll");
                 // An existing file is reused only when its contents match the resource; otherwise
                 // it is rewritten.
-                if (!File.Exists(path2) || !File.ReadAllBytes(path2).SequenceEqual(buffer))
+                if (!File.Exists(filePath) || !File.ReadAllBytes(filePath).SequenceEqual(buffer))
                 {
-                  Directory.CreateDirectory(path1);
-                  FileStream fileStream = new FileStream(path2, FileMode.Create, FileAccess.Write);
+                  Directory.CreateDirectory(directory);
+                  FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
                   fileStream.Write(buffer, 0, buffer.Length);
                   fileStream.Close();
                 }
-                assembly = Assembly.LoadFile(path2);
+                assembly = Assembly.LoadFile(filePath);
                 // Hashtable.Add throws on a duplicate key. The lock and the cache check above
                 // prevent a second add for the same name.
                 ModulHelper.hashtable.Add(name, assembly);
@@ -128,11 +128,11 @@ namespace Torsalin.Server
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static string GetName(string name)
     {
-      string str = name.Trim();
-      int num = str.IndexOf(',');
-      if (num >= 0)
-        str = str.Substring(0, num);
-      return str;
+      string result = name.Trim();
+      int commaIndex = result.IndexOf(',');
+      if (commaIndex >= 0)
+        result = result.Substring(0, commaIndex);
+      return result;
     }
   }
 }

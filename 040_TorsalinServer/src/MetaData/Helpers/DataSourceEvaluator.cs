@@ -193,8 +193,7 @@ namespace Torsalin.Server.MetaData.Helpers
                                             }
                                             else if (!wrapper.DataVersion.IsIn(obj.DataVersion)) throw new Exception("Error while getting data - some versions do not belong to the basic version");
 
-                                            var list1 = new List<object> { enumerator.Current };
-                                            result = list1;
+                                            result = new List<object> { enumerator.Current };
                                         }
                                     }
                                 }
