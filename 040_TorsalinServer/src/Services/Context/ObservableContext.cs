@@ -261,7 +261,7 @@ namespace Torsalin.Server.Services.Context
                             select property.Name).FirstOrDefault();
             if (keyNames == null)
             {
-                return (object)null;
+                return null;
             }
 
             var id = obj.GetType().GetProperty(keyNames).GetValue(obj, null);
