@@ -726,7 +726,7 @@ namespace Priravo.Calculation
 
             // Progress equals milliseconds since midnight divided by 864000, which gives 0–100
             // only within one day; for example 12:00 gives 43200000 / 864000 = 50.
-            progressAction((int)(startPredictionDate.Subtract(startPredictionDate.Date).TotalMilliseconds / (double)864000)); // Работает только при прогнозе на сутки!
+            progressAction((int)(startPredictionDate.Subtract(startPredictionDate.Date).TotalMilliseconds / 864000)); // Работает только при прогнозе на сутки!
         }
 
 
