@@ -564,8 +564,7 @@ namespace Priravo.Controls.GisControls
         private string GetMenuItemText(MenuItem item)
         {
             // Assumes the header is a TextBlock, as CreateNewMenuItem always builds it.
-            var text = (item.Header as TextBlock).Text;
-            return text;
+            return (item.Header as TextBlock).Text;
         }
 
         #region Proeprties

@@ -93,9 +93,7 @@ namespace Torsalin.Server.Services.Management
             CanWrite(objectType, session);
             try
             {
-                var obj = realServer.CreateManageableObject(name, className);
-
-                return obj;
+                return realServer.CreateManageableObject(name, className);
             }
             catch (Exception ex)
             {
@@ -112,9 +110,7 @@ namespace Torsalin.Server.Services.Management
             CanWrite(objectType, session);
             try
             {
-                var obj = realServer.CreateManageableObjectWhithParameters(name, className, parameters);
-
-                return obj;
+                return realServer.CreateManageableObjectWhithParameters(name, className, parameters);
             }
             catch (Exception ex)
             {

@@ -197,8 +197,7 @@ namespace Torsalin.UI.WPF.Behaviors
 
                 // A new instance is created each time UniqueName changes, and each subscribes its
                 // own Loaded handler to the control.
-                var obj = new ComboDateRangeControlSettingsSaver(dataGridCardViewTableControl);
-                return obj;
+                return new ComboDateRangeControlSettingsSaver(dataGridCardViewTableControl);
             }
 
             return null;
