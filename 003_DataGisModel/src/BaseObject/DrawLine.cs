@@ -486,7 +486,7 @@ namespace Data.Gis.Model.BaseObject
             var ml = new DrawMultiLine();
             foreach (DrawLine drawline in _drawLines)
             {
-                ml.DrawLines.Add((DrawLine)(object)drawline.Clone());
+                ml.DrawLines.Add((DrawLine)drawline.Clone());
             }
             return ml;
         }

@@ -121,7 +121,7 @@ namespace Torsalin.UI.WPF.Controls.ComboDateRange {
         public ComboDateRangeErrorState ErrorState
         {
             get => (ComboDateRangeErrorState) this.GetValue(ErrorStateProperty);
-            private set => this.SetValue(ErrorStatePropertyKey, (object) value);
+            private set => this.SetValue(ErrorStatePropertyKey, value);
         }
         
         public bool IsMoveEndTimeOnDateChange {
