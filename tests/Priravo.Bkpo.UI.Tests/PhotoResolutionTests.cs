@@ -4,7 +4,7 @@ using Xunit;
 namespace Priravo.Bkpo.UI.Tests
 {
     /// <summary>
-    /// The mends of the onboard controls.
+    /// The onboard photo panel shows a picture's resolution per centimetre.
     /// </summary>
     public class PhotoResolutionTests
     {
