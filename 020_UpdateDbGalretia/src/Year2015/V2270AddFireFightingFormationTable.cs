@@ -10,7 +10,7 @@ namespace UpdateDb.Galretia.Year2015
 /// Добавление справочника "Лесопожарные формирования"
 /// </summary>
 [Migration(2270)]
-public class V2270AddFireFightingFormationЕable : IMigration
+public class V2270AddFireFightingFormationTable : IMigration
 {
  
 /// <summary>

@@ -8,7 +8,7 @@ namespace UpdateDb.Galretia.Year2017
 	/// identical so that Revert restores the previous behaviour exactly.
 	/// </summary>
 	[Migration(3300)]
-	public class V3300DontСalculateKpoWhenFireFromTempData : IMigration
+	public class V3300DontCalculateKpoWhenFireFromTempData : IMigration
 	{
 		public void Apply()
 		{
