@@ -1,4 +1,3 @@
-using System;
 using System.Data;
 using System.Linq;
 using UpdateDb.Galretia.Year2014;
@@ -7,18 +6,8 @@ using Xunit;
 
 namespace ELNOVIK.Tests
 {
-    public class Migrations2014Tests
+    public class Migrations2014And2015Tests
     {
-        /// <summary>The recording provider with SQL Server's answer to a SELECT sent as a non-query: -1.</summary>
-        private class SelectProvider : RecordingProvider
-        {
-            protected override int Execute(string sql, params object[] args)
-            {
-                base.Execute(sql, args);
-                return sql.TrimStart().StartsWith("select", StringComparison.OrdinalIgnoreCase) ? -1 : 1;
-            }
-        }
-
         [Fact]
         public void Migration2230MovesFlightLogAbIdToTheNewAloId()
         {
@@ -39,7 +28,7 @@ namespace ELNOVIK.Tests
         [Fact]
         public void Migration2730AddsTheKomiDistrictWhenItIsMissing()
         {
-            var db = new SelectProvider();
+            var db = new RecordingProvider();
 
             new V2730AddRnkForKomi { Database = db }.Apply();
 

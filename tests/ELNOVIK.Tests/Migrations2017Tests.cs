@@ -4,9 +4,9 @@ using Xunit;
 
 namespace ELNOVIK.Tests
 {
-    public class Migrations2015Tests
+    public class Migrations2017Tests
     {
-        /// <summary>The recording provider with every table present and no abonent group rows.</summary>
+        /// <summary>The recording provider with every table present.</summary>
         private class NoGroupsProvider : RecordingProvider
         {
             protected override object Scalar(string sql, params object[] args)
