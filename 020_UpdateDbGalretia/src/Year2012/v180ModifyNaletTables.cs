@@ -71,19 +71,16 @@ namespace UpdateDb.Galretia.Year2012
             if (ValidatedId.Count > 0) dtt = ValidatedId[0].GetDate();
             for (int i = 0; i < ValidatedId.Count; i++)
             {
-                DateTime pa;
                 if (dtt.Date == ValidatedId[i].GetDate().Date)
                 {
                     if (i != 0) hour = hour + 4;
-                    dtt = ValidatedId[i].GetDate();
-                    pa = ValidatedId[i].GetDate().Date.AddHours(Math.Min(hour, 23)).AddMinutes(Math.Max(hour - 23, 0));
                 }
                 else
                 {
                     hour = 11;
-                    dtt = ValidatedId[i].GetDate();
-                    pa = new DateTime(ValidatedId[i].GetDate().Year, ValidatedId[i].GetDate().Month, ValidatedId[i].GetDate().Day, hour, 0, 0);
                 } 
+                dtt = ValidatedId[i].GetDate();
+                DateTime pa = dtt.Date.AddHours(Math.Min(hour, 23)).AddMinutes(Math.Max(hour - 23, 0));
                 // The yyyyMMdd HH:mm:ss text is read the same way by SQL Server whatever the
                 // language setting.
                 string time = pa.ToString("yyyyMMdd HH:mm:ss");

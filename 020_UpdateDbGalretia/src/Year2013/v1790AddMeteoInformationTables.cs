@@ -253,6 +253,8 @@ namespace UpdateDb.Galretia.Year2013
 					}
 
 					// Отбрасываем записи с наибольшим значением приоритета, пока не останется одна
+					// Every row of the group except the one with the best priority goes on the
+					// delete list.
 					while (sortedPriority.Count > 1)
 					{
 						byte index = 0;
@@ -269,9 +271,6 @@ namespace UpdateDb.Galretia.Year2013
 						idsForDeleting.Add(sortedPriority[index].Station.id);
 						sortedPriority.RemoveAt(index);
 					}
-
-					// Every row of the group except the one with the best priority goes on the
-					// delete list.
 				}
 			});
 			

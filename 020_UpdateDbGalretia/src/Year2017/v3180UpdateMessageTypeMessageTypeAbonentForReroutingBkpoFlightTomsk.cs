@@ -112,11 +112,11 @@ namespace UpdateDb.Galretia.Year2017
                     idorsb.Append("id = " + idObj);
                 }
                 // With no ids found the WHERE clause would be empty, so the update is skipped.
-                string updateQuery = string.Format(@"UPDATE {0}.{1}
-   SET [lShowInQueue] =1
-WHERE {2}", messageType.Schema, messageType.Name, idorsb.ToString());
                 if (idorsb.Length != 0)
                 {
+                    string updateQuery = string.Format(@"UPDATE {0}.{1}
+   SET [lShowInQueue] =1
+WHERE {2}", messageType.Schema, messageType.Name, idorsb.ToString());
                     Database.ExecuteNonQuery(updateQuery);
                 }
 
