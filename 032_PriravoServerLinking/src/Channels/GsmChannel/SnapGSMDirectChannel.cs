@@ -827,19 +827,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
 
             string remote = null;
 
-            IList<Data.Linking.Model.Old.AbonentRouting> routlist = RC.Get<IRoutingInfoProvider>().GetAbonentRouting(source, dest);
-            int realDest = 0;
-
-            if (routlist != null)
-            {
-                Data.Linking.Model.Old.AbonentRouting rout = routlist.FirstOrDefault();
-                if (rout != null) realDest = string.IsNullOrEmpty(rout.cRetranslateVip) ? dest : int.Parse(rout.cRetranslateVip);
-                else realDest = dest;
-            }
-            else
-            {
-                realDest = dest;
-            }
+            int realDest = RC.Get<IRoutingInfoProvider>().GetAbonentRetranslator(source, dest);
             
             remote = RC.Get<IAbonentChannelManager>().GetAbonentChannelInfo(dest, ChannelId);
         

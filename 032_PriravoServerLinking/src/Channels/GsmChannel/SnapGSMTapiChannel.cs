@@ -745,8 +745,7 @@ namespace Priravo.Server.Linking.Channels.GsmChannel
         {
             // Uses the first route only; when a retranslator is set, the call goes to that
             // abonent's phone instead of the final destination.
-            var abonRoute = Torsalin.ReferenceCollector.RC.Get<IRoutingInfoProvider>().GetAbonentRouting(source, dest).FirstOrDefault();
-            string destPhone = Torsalin.ReferenceCollector.RC.Get<IAbonentChannelManager>().GetAbonentChannelInfo(abonRoute != null && !String.IsNullOrEmpty(abonRoute.cRetranslateVip) ? int.Parse(abonRoute.cRetranslateVip) : dest, ChannelId);
+            string destPhone = Torsalin.ReferenceCollector.RC.Get<IAbonentChannelManager>().GetAbonentChannelInfo(Torsalin.ReferenceCollector.RC.Get<IRoutingInfoProvider>().GetAbonentRetranslator(source, dest), ChannelId);
             if (String.IsNullOrEmpty(destPhone))
                 throw new LinkingTransferException(TorsalinRawTicketResultFull.ChannelIsNotConfigured);
             var transNumber = line.TranslateNumber(destPhone, TranslationOptions.ForceLocal);

@@ -76,9 +76,7 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
             {
                 lock (nowConnecting)
                 {
-                    AbonentRouting firstRouting = RC.Get<IRoutingInfoProvider>().GetAbonentRouting(Source, Dest).FirstOrDefault();
-
-                    realDest = firstRouting != null && !String.IsNullOrEmpty(firstRouting.cRetranslateVip) ? int.Parse(firstRouting.cRetranslateVip) : Dest;
+                    realDest = RC.Get<IRoutingInfoProvider>().GetAbonentRetranslator(Source, Dest);
                     if (nowConnecting.ContainsKey(realDest))
                         return nowConnecting[realDest];
                     String abonIp = RC.Get<IAbonentChannelManager>().GetAbonentChannelInfo(realDest, ChannelId);
