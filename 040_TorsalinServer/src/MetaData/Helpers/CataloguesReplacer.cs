@@ -116,11 +116,7 @@ namespace Torsalin.Server.MetaData.Helpers
             // For a tracked entity in the default container, the type is taken from the model
             // metadata instead of the CLR type, so the object set is built for the mapped entity
             // type.
-            Type catalogueType = objectType;
-            if (obj is IEntityWithKey && ((IEntityWithKey)obj).EntityKey != null)
-                catalogueType = ((IEntityWithKey)obj).EntityKey.EntityContainerName == context.DefaultContainerName ?
-                    context.MetadataWorkspace.ResolveEntityTypeByName(((IEntityWithKey)obj).EntityKey.EntityContainerName + "." + ((IEntityWithKey)obj).EntityKey.GetEntitySet(context.MetadataWorkspace).ElementType.Name) :
-                    obj.GetType();
+            Type catalogueType = obj is IEntityWithKey ? GetEntityType(context, (IEntityWithKey)obj) : objectType;
 
             // Recursion into children has already happened above, so unlisted or virtual objects
             // are still traversed. They are just not replaced themselves.
@@ -223,15 +219,10 @@ namespace Torsalin.Server.MetaData.Helpers
                     var predicate2 = Expression.Lambda(and, resultTypeParameter2);
 
                     var catalogueObjects2 = finderClass.Provider.CreateQuery(Expression.Call(typeof(Queryable), "Where", new Type[] { finderClass.ElementType }, finderClass.Expression, predicate2));
-                    var enumerator22 = catalogueObjects2.GetEnumerator();
-                    bool found = enumerator22.MoveNext();
-                    var disposable22 = enumerator22 as IDisposable;
-                    if (disposable22 != null)
-                        disposable22.Dispose();
 
                     // Sets the search field to a new Guid only when no other row with that caption
                     // exists.
-                    if (!found)
+                    if (catalogueObjects2.IsNullOrEmpty())
                         ((dynamic)catalogue).CFSearchText_SearchField = Guid.NewGuid();
                 }
             }
@@ -298,7 +289,7 @@ namespace Torsalin.Server.MetaData.Helpers
             CopyData(obj, catalogue, catalogueType, false, false);
         }
 
-        static Type GetEntityType(ObjectContext context, EntityObject ent)
+        static Type GetEntityType(ObjectContext context, IEntityWithKey ent)
         {
             return ent.EntityKey != null && ent.EntityKey.EntityContainerName == context.DefaultContainerName
                 ? context.MetadataWorkspace.ResolveEntityTypeByName(ent.EntityKey.EntityContainerName + "." + ent.EntityKey.GetEntitySet(context.MetadataWorkspace).ElementType.Name)
