@@ -100,13 +100,21 @@ namespace Torsalin.Updater.Service
 
             // Проверяем на допустимые права пользователя:
             int minimumUserRole = 1;
-            if (!int.TryParse(RC.Get<IUpdaterConfigurator>().NeedUserRole, out minimumUserRole) || minimumUserRole < (int)user.UserRole)
+            if (IsUpdateRestricted(user, out minimumUserRole))
             {
                 updaterCheckAnswer.IsUpdateRestricted = true;
             }
             updaterCheckAnswer.MinimumUserRole = minimumUserRole;
 
             return updaterCheckAnswer;
+        }
+
+        /// <summary>
+        /// True when the configured minimum role can't be read or the user's role number is above it.
+        /// </summary>
+        private static bool IsUpdateRestricted(IUser user, out int minimumUserRole)
+        {
+            return !int.TryParse(RC.Get<IUpdaterConfigurator>().NeedUserRole, out minimumUserRole) || minimumUserRole < (int)user.UserRole;
         }
 
         public void UpdateIAS(UpdateProgramInfo systemInfo)
@@ -136,7 +144,7 @@ namespace Torsalin.Updater.Service
             if (user == null)
                 throw new TorsalinException("Для вас обновление запрещено");
             int minimumUserRole;
-            if (!int.TryParse(RC.Get<IUpdaterConfigurator>().NeedUserRole, out minimumUserRole) || minimumUserRole < (int)user.UserRole)
+            if (IsUpdateRestricted(user, out minimumUserRole))
                 throw new TorsalinException("Для вас обновление запрещено");
             systemInfo.ProgramName = "IAS." + systemInfo.ProgramName;
             var systemUpdateInfo = RC.Get<IUpdaterConfigurator>().GetProgramUpdateInfo(systemInfo.ProgramName, user.Login);
