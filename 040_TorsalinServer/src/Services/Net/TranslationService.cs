@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Torsalin.Common.Logging;
 using Torsalin.Server.Services.Net.Translation;
@@ -76,11 +77,8 @@ namespace Torsalin.Server.Services.Net
 
             // Each child element of the configuration element is one source-to-destination pair and gets
             // its own worker; comment and text nodes are skipped.
-            foreach (XmlNode node in Configuration.ChildNodes)
+            foreach (XmlElement element in Configuration.ChildNodes.OfType<XmlElement>())
             {
-                XmlElement element = node as XmlElement;
-                if (element == null)
-                    continue;
                 BaseConnectionWorker connectionWorker = new BaseConnectionWorker(element);
                 
                 workers.Add(connectionWorker);
