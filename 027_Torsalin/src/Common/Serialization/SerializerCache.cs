@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using System.Collections.Generic;
+using System.Text;
 using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Json;
 
@@ -32,6 +33,34 @@ namespace Torsalin.Common.Serialization
             return serializer;
         }
 
+
+        private static readonly Dictionary<String, XmlSerializer> extraTypesSerializers = new Dictionary<String, XmlSerializer>();
+
+        /// <summary>
+        /// 获得序列化容器（附属类型）。
+        /// </summary>
+        public static XmlSerializer GetSerializer(Type type, Type[] extraTypes)
+        {
+            var keyBuilder = new StringBuilder(type.AssemblyQualifiedName);
+            if (extraTypes != null)
+            {
+                foreach (var extraType in extraTypes)
+                {
+                    keyBuilder.Append('|').Append(extraType == null ? String.Empty : extraType.AssemblyQualifiedName);
+                }
+            }
+            var key = keyBuilder.ToString();
+            lock (extraTypesSerializers)
+            {
+                XmlSerializer serializer;
+                if (!extraTypesSerializers.TryGetValue(key, out serializer))
+                {
+                    serializer = new XmlSerializer(type, extraTypes);
+                    extraTypesSerializers.Add(key, serializer);
+                }
+                return serializer;
+            }
+        }
 
         /// <summary>
         /// 获得序列化容器。

@@ -72,38 +72,13 @@ namespace Torsalin.Common.Serialization
             }
         }
 
-        private static readonly Dictionary<String, XmlSerializer> extraTypesSerializers = new Dictionary<String, XmlSerializer>();
-
-        private static XmlSerializer GetExtraTypesSerializer(Type type, Type[] extraTypes)
-        {
-            var keyBuilder = new StringBuilder(type.AssemblyQualifiedName);
-            if (extraTypes != null)
-            {
-                foreach (var extraType in extraTypes)
-                {
-                    keyBuilder.Append('|').Append(extraType == null ? String.Empty : extraType.AssemblyQualifiedName);
-                }
-            }
-            var key = keyBuilder.ToString();
-            lock (extraTypesSerializers)
-            {
-                XmlSerializer serializer;
-                if (!extraTypesSerializers.TryGetValue(key, out serializer))
-                {
-                    serializer = new XmlSerializer(type, extraTypes);
-                    extraTypesSerializers.Add(key, serializer);
-                }
-                return serializer;
-            }
-        }
-
         /// <summary>
         /// 把对象序列化成Xml内容并加进类对象的附属类型处理，解决 IList<接口> 类型循环导出报错。
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static String Obj2XmlStr(Object obj, Type[] extraTypes)
         {
-            var serializer = GetExtraTypesSerializer(obj.GetType(), extraTypes);
+            var serializer = SerializerCache.GetSerializer(obj.GetType(), extraTypes);
             using (var stringWriter = new StringWriter())
             {
                 serializer.Serialize(stringWriter, obj);
@@ -204,7 +179,7 @@ namespace Torsalin.Common.Serialization
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Object XmlStr2ObjDataContractSerializer(Type destType, String xmlData, IEnumerable<Type> knownTypes = null)
         {
-            DataContractSerializer dcs = SerializerCache.GetDataContractSerializer(destType, knownTypes == null ? new List<Type>() : knownTypes);
+            DataContractSerializer dcs = SerializerCache.GetDataContractSerializer(destType, knownTypes);
             using (var stringReader = new StringReader(xmlData))
             {
                 using (var reader = XmlReader.Create(stringReader))
