@@ -57,12 +57,12 @@ namespace Priravo.Client.Tests
         public void DictionaryCopy_AsksTheServersDefinitions_SendsItsRequest_AndItsAnswerReachesTheCallback()
         {
             // the server's side: the metadata shipped with the server, the processing centre and its IWcfContextDataService
-            var metadata = new ConfigurationService { Name = "I22ClientMetadata", Folder = Path.Combine("..", "..", "..", "..", "..", "033_TorsalinServerStarter", "Metadata") };
+            var metadata = new ConfigurationService { Name = "CopyRoundTripMetadata", Folder = Path.Combine("..", "..", "..", "..", "..", "033_TorsalinServerStarter", "Metadata") };
             Call(metadata, "InitializeService");
-            var center = new ProcessingCenter(new ProcessingCenterService { Name = "I22ClientCentre", MetadataConfigurationServiceName = "I22ClientMetadata" });
+            var center = new ProcessingCenter(new ProcessingCenterService { Name = "CopyRoundTripCentre", MetadataConfigurationServiceName = "CopyRoundTripMetadata" });
             center.Initialize();
-            var host = new ServiceHostManager { Name = "I22ClientHost", ServiceUrl = "net.tcp://127.0.0.1:17126/" };
-            var wcf = new WcfContextService { Name = "I22ClientWcf", ServiceHostName = "I22ClientHost", BindingName = "netTcpBinding", AddressName = "Yasen", ProcessingCenterName = "I22ClientCentre" };
+            var host = new ServiceHostManager { Name = "CopyRoundTripHost", ServiceUrl = "net.tcp://127.0.0.1:17126/" };
+            var wcf = new WcfContextService { Name = "CopyRoundTripWcf", ServiceHostName = "CopyRoundTripHost", BindingName = "netTcpBinding", AddressName = "Yasen", ProcessingCenterName = "CopyRoundTripCentre" };
             var server = new ServerSide();
             center.Subscribe(null, new ClientSubscription(server), null, true);
             Call(host, "StartService");

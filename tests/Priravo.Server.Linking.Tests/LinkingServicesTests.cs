@@ -4,8 +4,6 @@ using System.Data.Objects;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using Data.Galretia.Model.Old;
 using Data.Gis.Model.BaseObject;
 using Priravo.Common.Linking.Interfaces;
@@ -31,22 +29,6 @@ namespace Priravo.Server.Linking.Tests
     [Collection("RC")]
     public class LinkingServicesTests
     {
-        /// <summary>Записывает вызовы; методы отвечают значениями по умолчанию.</summary>
-        private class Recorder<T> : RealProxy
-        {
-            public readonly List<IMethodCallMessage> Calls = new List<IMethodCallMessage>();
-            public Recorder() : base(typeof(T)) { }
-            public T Object { get { return (T)GetTransparentProxy(); } }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                lock (Calls) Calls.Add(call);
-                var ret = ((MethodInfo)call.MethodBase).ReturnType;
-                object value = ret.IsValueType && ret != typeof(void) ? Activator.CreateInstance(ret) : null;
-                return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         public class Item : IObjectWithChangeTracker
         {
             readonly ObjectChangeTracker tracker = new ObjectChangeTracker();
@@ -138,11 +120,11 @@ namespace Priravo.Server.Linking.Tests
         [Fact]
         public void QueuedRecordThatFailsToSerializeIsNotPutOnTheChannel()
         {
-            var queue = new Recorder<IMService>();
+            var queue = new NavigationParserTests.Recorder<IMService>();
             RC.Register<IMService>(queue.Object);
-            RC.Register<IUIDataMessageWorker>(new Recorder<IUIDataMessageWorker>().Object);
-            RC.Register<IDataMaterializer>(new Recorder<IDataMaterializer>().Object);
-            RC.Register<ILog>(new Recorder<ILog>().Object);
+            RC.Register<IUIDataMessageWorker>(new NavigationParserTests.Recorder<IUIDataMessageWorker>().Object);
+            RC.Register<IDataMaterializer>(new NavigationParserTests.Recorder<IDataMaterializer>().Object);
+            RC.Register<ILog>(new NavigationParserTests.Recorder<ILog>().Object);
             RC.Register<FailingSerializer>(new FailingSerializer());
             try
             {
@@ -169,8 +151,8 @@ namespace Priravo.Server.Linking.Tests
             var service = new YasenNavigationDataShareService();
             var objects = new Dictionary<int, NavigationShareAbonentInfo>();
             typeof(YasenNavigationDataShareService).GetField("objects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, objects);
-            typeof(YasenNavigationDataShareService).GetField("prevSaver", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, new Recorder<IGpsSaver>().Object);
-            var log = new Recorder<ILog>();
+            typeof(YasenNavigationDataShareService).GetField("prevSaver", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, new NavigationParserTests.Recorder<IGpsSaver>().Object);
+            var log = new NavigationParserTests.Recorder<ILog>();
             RC.Register<ILog>(log.Object);
             RC.Register<ServerAbonentStateManager>(new ServerAbonentStateManager());
             try

@@ -28,7 +28,7 @@ namespace Priravo.Server.Linking.Tests
     public class NavigationParserTests : IDisposable
     {
         /// <summary>Записывает вызовы; свойства и методы отвечают значениями по умолчанию.</summary>
-        private class Recorder<T> : RealProxy
+        internal class Recorder<T> : RealProxy
         {
             public readonly List<IMethodCallMessage> Calls = new List<IMethodCallMessage>();
             readonly Func<IMethodCallMessage, object> answer;

@@ -29,7 +29,7 @@ namespace Torsalin.Modules.Tests
         /// </summary>
         static void WithUpdater(IDictionary<Guid, User> sessions, Action<string> test)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "updater-37-" + Guid.NewGuid().ToString("N"));
+            var dir = Path.Combine(Path.GetTempPath(), "updater-check-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "upd", "Client", "v2"));
             var oldCwd = Directory.GetCurrentDirectory();
             RC.Register((IUserSession)new UpdaterServiceTests.Stand(typeof(IUserSession), c => c.MethodName == "TryGetUser" && c.Args[0] is Guid && sessions.ContainsKey((Guid)c.Args[0]) ? sessions[(Guid)c.Args[0]] : null).GetTransparentProxy());
@@ -90,7 +90,7 @@ namespace Torsalin.Modules.Tests
         [Fact]
         public void VersionConfigWithCommentsInItsListsKeepsTheFilesToDeleteAndNotToReplace()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "updater-37-" + Guid.NewGuid().ToString("N"));
+            var dir = Path.Combine(Path.GetTempPath(), "updater-check-" + Guid.NewGuid().ToString("N"));
             var program = Path.Combine(dir, "upd", "Client");
             Directory.CreateDirectory(program);
             var oldCwd = Directory.GetCurrentDirectory();

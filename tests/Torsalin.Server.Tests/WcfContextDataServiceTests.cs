@@ -142,12 +142,12 @@ namespace Torsalin.Server.Tests
         /// </summary>
         private static void Serve(int port, Action<IClientSide, Callback> client)
         {
-            var metadata = new ConfigurationService { Name = "I22Metadata", Folder = "Metadata" };
+            var metadata = new ConfigurationService { Name = "ContextWcfMetadata", Folder = "Metadata" };
             Call(metadata, "InitializeService");
-            var center = new ProcessingCenter(new ProcessingCenterService { Name = "I22Centre", MetadataConfigurationServiceName = "I22Metadata" });
+            var center = new ProcessingCenter(new ProcessingCenterService { Name = "ContextWcfCentre", MetadataConfigurationServiceName = "ContextWcfMetadata" });
             center.Initialize();
-            var host = new ServiceHostManager { Name = "I22Host", ServiceUrl = "net.tcp://127.0.0.1:" + port + "/" };
-            var wcf = new WcfContextService { Name = "I22Wcf", ServiceHostName = "I22Host", BindingName = "netTcpBinding", AddressName = "Yasen", ProcessingCenterName = "I22Centre" };
+            var host = new ServiceHostManager { Name = "ContextWcfHost", ServiceUrl = "net.tcp://127.0.0.1:" + port + "/" };
+            var wcf = new WcfContextService { Name = "ContextWcfWcf", ServiceHostName = "ContextWcfHost", BindingName = "netTcpBinding", AddressName = "Yasen", ProcessingCenterName = "ContextWcfCentre" };
             Call(host, "StartService");
             DuplexChannelFactory<IClientSide> factory = null;
             try
@@ -175,10 +175,10 @@ namespace Torsalin.Server.Tests
             var messageDriven = new MessageDrivenProcessingCenterService
             {
                 Name = "MessageDrivenProcessingCenter.Yasen",
-                ProcessingCenterName = "I22Centre",
+                ProcessingCenterName = "ContextWcfCentre",
                 Configuration = "IsdmDownloadRequest=Priravo.Regional.Server.Services.ISDMImportData.ISDMImportStartTask, Priravo.Regional.Server"
             };
-            var manager = new ISDMManagerImport("MessageDrivenProcessingCenter.Yasen", "I22Centre", "Executor");
+            var manager = new ISDMManagerImport("MessageDrivenProcessingCenter.Yasen", "ContextWcfCentre", "Executor");
             RC.Register<IISDMManagerImport>(manager);
             try
             {
@@ -221,7 +221,7 @@ namespace Torsalin.Server.Tests
         [Fact]
         public void MessageToAnUnhandledSubject_StartsNoTask()
         {
-            var center = new ProcessingCenter(new ProcessingCenterService { Name = "I22Quiet" });
+            var center = new ProcessingCenter(new ProcessingCenterService { Name = "ContextWcfQuiet" });
             var messageDriven = new MessageDrivenProcessingCenter("MessageDrivenProcessingCenter.Yasen", center, null)
             {
                 Configuration = "IsdmDownloadRequest=Priravo.Regional.Server.Services.ISDMImportData.ISDMImportStartTask, Priravo.Regional.Server"
@@ -266,7 +266,7 @@ namespace Torsalin.Server.Tests
         [Fact]
         public void ProcessingCentreWithoutMetadataService_RefusesTheMetadataCalls()
         {
-            var center = new ProcessingCenter(new ProcessingCenterService { Name = "I22NoMetadata", MetadataConfigurationServiceName = "I22Missing" });
+            var center = new ProcessingCenter(new ProcessingCenterService { Name = "ContextWcfNoMetadata", MetadataConfigurationServiceName = "ContextWcfMissing" });
             var error = Assert.Throws<NotSupportedException>(() => center.GetDOD(new UserInfo(), "Ter", null, false));
             Assert.Contains("Metadata service is not available", error.Message);
         }
