@@ -394,7 +394,6 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
 
             Object objForwDir = true;
             Object objReplace = "0";
-            Object objReplace2 = "1";
 
             Object objTrue = true;
             Object objFalse = false;
@@ -437,7 +436,6 @@ namespace Priravo.Bkpo.UI.Logic.Reporting
             Object objFindText = findtext;
             Object objForwDir = true;
             Object objReplace = "0";
-            Object objReplace2 = "1";
 
             //OrPosit - начальная позиция курсора 
             //(в начале программы)
