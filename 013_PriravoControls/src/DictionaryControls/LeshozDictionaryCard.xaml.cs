@@ -736,10 +736,7 @@ namespace Priravo.Controls.DictionaryControls {
                         context.SaveObjectEnd(endSaveLesvoResult);
 
                         foreach (var lesh in LesvoList)
-                        {
-                            lesh.ChangeTracker.ChangeTrackingEnabled = true;
-                            lesh.ChangeTracker.State = ObjectState.Unchanged;
-                        }
+                            lesh.MarkAsUnchanged();
 
                         // The base codes are reloaded from the database after the second save, so
                         // the next edit compares against the codes now stored. Building the list
