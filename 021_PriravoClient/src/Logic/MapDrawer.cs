@@ -205,9 +205,9 @@ namespace Priravo.Client.Logic
                 }
 
                 bool fireHaveNalet = yasenFire.NaletWork != null && yasenFire.NaletWork.Count > 0;
-                // An empty state skips drawing, but GetTekuchSost never returns empty. If the fire
-                // has no dynamics at all, lastDin is null and the state is left empty.
-                tekSost = lastDin == null ? string.Empty : GetTekuchSost(lastDin, fireHaveNalet);
+                // An empty state skips drawing: GetTekuchSost returns it only for a fire with no
+                // dynamics at all (lastDin is null).
+                tekSost = GetTekuchSost(lastDin, fireHaveNalet);
 
                 if (string.IsNullOrEmpty(tekSost))
                 {
@@ -317,7 +317,7 @@ namespace Priravo.Client.Logic
                 }
 
                 bool fireHaveNalet = yasenFire.NaletWork != null && yasenFire.NaletWork.Count > 0;
-                string tekSost = lastDin == null ? string.Empty : GetTekuchSost(lastDin, fireHaveNalet);
+                string tekSost = GetTekuchSost(lastDin, fireHaveNalet);
 
                 if (string.IsNullOrEmpty(tekSost))
                 {
@@ -391,6 +391,8 @@ namespace Priravo.Client.Logic
         /// <returns>Строку значение текущего состояния пожара.</returns>
         private string GetTekuchSost(Dinamika dinFire, bool fireHaveNalet)
         {
+            if (dinFire == null)
+                return string.Empty;
             if (dinFire.Pstate == null)
             {
                 return "лик";
