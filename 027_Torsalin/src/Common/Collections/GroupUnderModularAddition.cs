@@ -63,12 +63,9 @@ namespace Torsalin.Common.Collections
             if (a > 0)
                 return a % Modulus;
 
-            // Если элемент целочислен отрицательный далее получаем инверсию числа
-            // Нечетное инвертированное число приводим к сравнимому c Modulus к целочисленному остаточному классу.
-            // Инвертированное четное число приводим к целочисленному остаточному классу так же.
+            // Если элемент целочислен отрицательный, приводим его к целочисленному остаточному классу по модулю Modulus.
             // В таблице сравнения для удобства выводим заданный элемент и сравнимый элемент.
-            // Both parities of -a reduce the same way. With Modulus 5, a = -3 gives 2, a = -4 gives
-            // 1, and a = 0 gives 0.
+            // With Modulus 5, a = -3 gives 2, a = -4 gives 1, and a = 0 gives 0.
             int result = ((a % Modulus) + Modulus) % Modulus;
 
             // Checked only in debug builds.
