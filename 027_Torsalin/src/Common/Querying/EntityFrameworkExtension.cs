@@ -26,8 +26,9 @@ namespace Torsalin.Common.Querying
             // Copies the query's parameters so the placeholders in the extracted WHERE text are
             // bound.
             var pars = clause.GetObjectQuery().Parameters.Select(p => new SqlParameter(p.Name, p.Value)).ToArray();
-            var alias = GetAlias(clause);
-            var deleteCommand = string.Format("DELETE {2} FROM {0} AS {2} WHERE {1}", entityName, GetClause(clause), alias) + ";";
+            var sql = clause.GetObjectQuery().ToTraceString();
+            var alias = GetAlias(sql);
+            var deleteCommand = string.Format("DELETE {2} FROM {0} AS {2} WHERE {1}", entityName, GetClause(sql), alias) + ";";
             context.ExecuteStoreCommand(deleteCommand, pars);
         }
         
@@ -53,19 +54,17 @@ namespace Torsalin.Common.Querying
             return es.Name;
         }
         
-        private static string GetClause<TEntity>(IQueryable<TEntity> clause) where TEntity : class
+        private static string GetClause(string sql)
         {
-            var query = clause.GetObjectQuery();
             // This takes the first "where" in the generated SQL, not the last. The +6 skips the
             // five letters and the space after them.
-            var lastDot = query.ToTraceString().ToLower().IndexOf("where");
-            var where = query.ToTraceString().Substring(lastDot + 6);
+            var lastDot = sql.ToLower().IndexOf("where");
+            var where = sql.Substring(lastDot + 6);
             return where;
         }
 
-        private static string GetAlias<TEntity>(IQueryable<TEntity> clause) where TEntity : class
+        private static string GetAlias(string sql)
         {
-            var sql = clause.GetObjectQuery().ToTraceString();
             var whereAt = sql.ToLower().IndexOf("where");
             var asAt = sql.ToLower().LastIndexOf(" as ", whereAt);
             return sql.Substring(asAt + 4, whereAt - asAt - 4).Trim();
