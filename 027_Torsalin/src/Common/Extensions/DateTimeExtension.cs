@@ -151,29 +151,11 @@ namespace Torsalin.Common.Extensions
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void DetectBeginEnd(ref DateTime begin, ref DateTime end)
         {
-            if (begin.Year > end.Year)
+            if (begin.Date > end.Date)
             {
                 DateTime tmp = end;
                 end = begin;
                 begin = tmp;
-            }
-            else if (begin.Year == end.Year)
-            {
-                if (begin.Month > end.Month) // Month is bigger than Month
-                {
-                    DateTime tmp = end;
-                    end = begin;
-                    begin = tmp;
-                }
-                else if (begin.Month == end.Month) // if the same month, days
-                {
-                    if (begin.Day > end.Day)
-                    {
-                        DateTime tmp = end;
-                        end = begin;
-                        begin = tmp;
-                    }
-                }
             }
         }
     }
