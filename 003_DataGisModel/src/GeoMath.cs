@@ -2329,13 +2329,13 @@ namespace Data.Gis.Model
                 var R = 6371000.0;
 
                 // Переводим географические координаты в сферические
-                var lat1 = ((Math.PI / 2) - (((point1.Latitude) * Math.PI) / 180));
+                var lat1 = Math.PI / 2 - DegToRad(point1.Latitude);
                 // Colatitude and longitude + π, kept in locals: the caller's points stay unchanged.
-                var lon1 = Math.PI + (((point1.Longitude) * Math.PI) / 180);
-                var lat2 = ((Math.PI / 2) - (((point2.Latitude) * Math.PI) / 180));
-                var lon2 = Math.PI + (((point2.Longitude) * Math.PI) / 180);
-                var lat3 = ((Math.PI / 2) - (((point3.Latitude) * Math.PI) / 180));
-                var lon3 = Math.PI + (((point3.Longitude) * Math.PI) / 180);
+                var lon1 = Math.PI + DegToRad(point1.Longitude);
+                var lat2 = Math.PI / 2 - DegToRad(point2.Latitude);
+                var lon2 = Math.PI + DegToRad(point2.Longitude);
+                var lat3 = Math.PI / 2 - DegToRad(point3.Latitude);
+                var lon3 = Math.PI + DegToRad(point3.Longitude);
 
                 // x,y,z - трехмерные координаты точек
                 var x1 = Math.Sin(lat1) * Math.Cos(lon1);
