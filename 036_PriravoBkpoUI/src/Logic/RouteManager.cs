@@ -560,14 +560,9 @@ namespace Priravo.Bkpo.UI.Logic
                     distance[i] = pointForMinimal[i].DistanceFromPoint(currentPoint);
                 }
 
-                // If no nearest copy has that PointNumber, the minimal distance is used. When
-                // distances are equal, the copy found first in the list wins.
-                position = Array.IndexOf(
-                    distance,
-                    distance.Where(d => d == distance.Min())
-                        .Where(d => pointForMinimal.First(x => x.DistanceFromPoint(currentPoint) == d).PointNumber == nextNum)
-                        .DefaultIfEmpty(distance.Min())
-                        .First());
+                // The nearest copy is taken. When distances are equal, the copy found first in the
+                // list wins.
+                position = Array.IndexOf(distance, distance.Min());
 
                 routePoint = pointForMinimal[position];
                 this.nextNumberPoint = routePoint.PointNumber;
