@@ -33,20 +33,19 @@ namespace Priravo.Regional.Server.Report
                 foreach (var t in item.VSCostByType)
                 {
                     var vs = t.VS;
-                    var x = t;
                     // Flight records with Still set to true are skipped. Only work lines
                     // belonging to this cost row count.
-                    var planValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still ==false )
-                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
+                    var planValue = t.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still ==false )
+                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == t.Id))
                                                 .Select(z=>z.TimePlanMinutes)
                                                 .Sum();
                     // Actual cost is hours times the hourly rate. For example, 90 minutes at a
                     // rate of 2000 gives 90 / 60 * 2000 = 3000.
-                    var factValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still == false )
-                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
-                                                .Sum(z => z.TimeFact / (decimal)60 * x.TimeRateVS);
-                    var restValue = x.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still == false )
-                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == x.Id))
+                    var factValue = t.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still == false )
+                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == t.Id))
+                                                .Sum(z => z.TimeFact / (decimal)60 * t.TimeRateVS);
+                    var restValue = t.Nalet.Where(z => z.DateWork >= reportDate && z.DateWork < nextYear && z.Still == false )
+                                                .SelectMany(z => z.NaletWork.Where(y => y.VSCostByType_ID == t.Id))
                                                 .Select(z =>z.TimeFactMinutes)
                                                 .Sum();
                     results.Add(new ResultRecord()
@@ -59,11 +58,11 @@ namespace Priravo.Regional.Server.Report
                         VremWorkType = t.VremWorkType,
                         VsName = vs.Name,
                         SumTimePlanMinutes = planValue,
-                        SumPlan = planValue / (decimal)60 * x.TimeRateVS,
+                        SumPlan = planValue / (decimal)60 * t.TimeRateVS,
                         SumFact = factValue,
                         SumTimeFact = restValue,
                         SumTimeRest = planValue - restValue,
-                        SumRest = (planValue - restValue) * x.TimeRateVS / 60,
+                        SumRest = (planValue - restValue) * t.TimeRateVS / 60,
                         RowNumber1 = 1
                     });
 
