@@ -213,13 +213,16 @@ namespace Data.Gis.Services.Tests
         public void VipPackagerBlockIsParsedBack()
         {
             GPSTrack track = MakeTrack();
-            int route = 104, block = 1;
+            int route = 7, block = 1;
 
             List<byte[]> blocks = new VIPPackager().PackTrack(track.TrackPoints, 10, 256, ref route, ref block);
             var parsed = new ParsedGPSPackage(blocks.First());
             List<GPSPoint> points = parsed.GetPoints().Where(p => p != null).ToList();
 
-            Assert.Equal(104, parsed.RouteNumber);
+            Assert.Equal(7, parsed.RouteNumber);
+            // the packet type is the section marker, whatever the route number
+            Assert.True(parsed.ParserPackadge());
+            Assert.Equal(104, parsed.PID);
             Assert.Equal(55.0, points.First().Latitude, 3);
             Assert.Equal(37.04, points.Last().Longitude, 3);
         }

@@ -173,15 +173,15 @@ namespace Data.Gis.Services.Packager
         }
 
         /// <summary>
-        /// This checks byte 0 as the type, but VIPPackager blocks carry the route number there, so
-        /// 104 is matched only when the route number is 104.
+        /// The type is the section marker that VIPPackager writes before the count byte: byte 4 of
+        /// a track block (233), byte 8 of a fly area block (234).
         /// </summary>
         public bool ParserPackadge()
         {
             bool enable = false;
             if (this.package != null)
             {
-                this.fPID = this.package[0];
+                this.fPID = this.package[this.package[3] == 234 ? 8 : 4];
                 if (this.fPID == 104)
                 {
                     enable = this.ParserPID68h();
