@@ -57,9 +57,9 @@ namespace Data.Gis.Services.Converters.Gpx
                             var elevations = from result in xml.Descendants("result")
                                              select result.Element("elevation").Value;
 
-                            // Only the first result element is used. An empty response makes First
-                            // throw, and that exception ends the whole parallel loop.
-                            item.Elevation = elevations.First();
+                            // Only the first result element is used. A response without one
+                            // (an error or over-limit status) keeps the point's elevation.
+                            item.Elevation = elevations.FirstOrDefault() ?? item.Elevation;
                         }
                     }
 
