@@ -925,9 +925,9 @@ namespace Priravo.Controls.DictionaryControls
         {
             if (e.OldValue is System.ComponentModel.INotifyPropertyChanged oldValue)
             {
-                if (oldValue is DogovorDictionaryCard doc)
+                if (oldValue is DogovorDictionaryCard doc && doc.Dogovor != null)
                 {
-                    if (doc.Dogovor != null) ((System.ComponentModel.INotifyPropertyChanged)doc.Dogovor).PropertyChanged -= Data_PropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)doc.Dogovor).PropertyChanged -= Data_PropertyChanged;
 
                     foreach (var elem in doc.Dogovor.VS.Cast<System.ComponentModel.INotifyPropertyChanged>())
                     {
@@ -941,12 +941,9 @@ namespace Priravo.Controls.DictionaryControls
             }
             if (e.NewValue is System.ComponentModel.INotifyPropertyChanged newValue)
             {
-                if (newValue is DogovorDictionaryCard doc)
+                if (newValue is DogovorDictionaryCard doc && doc.Dogovor != null)
                 {
-                    if (doc.Dogovor != null)
-                    {
-                        ((System.ComponentModel.INotifyPropertyChanged)doc.Dogovor).PropertyChanged += Data_PropertyChanged;
-                    }
+                    ((System.ComponentModel.INotifyPropertyChanged)doc.Dogovor).PropertyChanged += Data_PropertyChanged;
 
                     foreach (var elem in doc.Dogovor.VS.Cast<System.ComponentModel.INotifyPropertyChanged>())
                     {
