@@ -55,7 +55,6 @@ namespace Priravo.Controls.DictionaryControls
         }
 
         private CardEditMode mode;
-        private bool isSaved = false;
         private Visibility editorButtonsVisibility;
         private bool isReadOnly;
         private string errorMessage;
@@ -496,20 +495,15 @@ namespace Priravo.Controls.DictionaryControls
                     return false;
                 }
 
-                // The duplicate code check runs only until the first successful save on this card.
-                // After that a changed code is not checked against other records.
-                if (!isSaved)
+                var a =
+                    context.GetList<Marka>(q => q.Where(x => x.MarkaCode == Marka.MarkaCode))
+                        .FirstOrDefault();
+                // A match on the same id_marka is the record itself, so it is not treated as a
+                // duplicate.
+                if (a != null && a.id_marka != Marka.id_marka)
                 {
-                    var a =
-                        context.GetList<Marka>(q => q.Where(x => x.MarkaCode == Marka.MarkaCode))
-                            .FirstOrDefault();
-                    // A match on the same id_marka is the record itself, so it is not treated as a
-                    // duplicate.
-                    if (a != null && a.id_marka != Marka.id_marka)
-                    {
-                        ErrorMessage = string.Format("Тип воздушного судна с кодом \"{0}\" уже существует.", Marka.MarkaCode);
-                        return false;
-                    }
+                    ErrorMessage = string.Format("Тип воздушного судна с кодом \"{0}\" уже существует.", Marka.MarkaCode);
+                    return false;
                 }
             }
             catch (UIException)
@@ -608,8 +602,6 @@ namespace Priravo.Controls.DictionaryControls
                 });
 
                 ErrorMessage = "";
-                // From here on ValidateSave skips the duplicate code query.
-                isSaved = true;
                 IsDirty = false;
                 // Lets the opener refresh its list after a save.
                 updateData?.Invoke();
