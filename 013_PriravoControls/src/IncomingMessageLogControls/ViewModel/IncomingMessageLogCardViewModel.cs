@@ -520,7 +520,7 @@ namespace Priravo.Controls.IncomingMessageLogControls.ViewModel
                                     incomingMessageLogId))
                             .FirstOrDefault();
                     Title = "Редактирование записи";
-                    this.editMode = CardEditMode.Update;
+                    if (this.editMode != CardEditMode.Preview) this.editMode = CardEditMode.Update;
                     // Edit mode with an id that is no longer in the database ends loading with a
                     // message to the user.
                     if (incomingMessageLog == null)
