@@ -46,8 +46,13 @@ namespace Priravo.Controls.ServiceControls.Adjustments
         private int? defaultSendCenterAbonentNumber;
         private string oldIP;
 
-        public LinkingAdjustmentControl()
+        public LinkingAdjustmentControl() : this(null)
         {
+        }
+
+        private LinkingAdjustmentControl(int? sendCenterAbonentNumber)
+        {
+            this.defaultSendCenterAbonentNumber = sendCenterAbonentNumber;
             InitializeComponent();
             imageReolver = RC.GetUnsafe<IUIImageResolver>();
             IAdjustmentSaver adjustmentSaver = RC.Get<IAdjustmentSaver>();
@@ -70,8 +75,7 @@ namespace Priravo.Controls.ServiceControls.Adjustments
                 IsCenterGrid.Visibility = txbSelMobAbon.Visibility = chkMobInGroup.Visibility = Visibility.Collapsed;                
             }
 
-            // The parameterised constructor sets the number only after this() has run, so at this
-            // point the field is still null and the number always comes from ILinkingClient.
+            // Without a number passed to the constructor, it comes from ILinkingClient.
             if (!defaultSendCenterAbonentNumber.HasValue)
             {
                 var linkingClient = RC.Get<ILinkingClient>();
@@ -120,10 +124,8 @@ namespace Priravo.Controls.ServiceControls.Adjustments
             }
         }
 
-        public LinkingAdjustmentControl(int defaultSendCenterAbonentNumber):this()
+        public LinkingAdjustmentControl(int defaultSendCenterAbonentNumber):this((int?)defaultSendCenterAbonentNumber)
         {
-            this.defaultSendCenterAbonentNumber = defaultSendCenterAbonentNumber;
-           
         }
 
         #region События режима изменения IP-адреса
