@@ -55,19 +55,18 @@ namespace Priravo.Controls.ServiceControls.AttachDatabase
         }
 
         /// <summary>
-        /// Acts only once AttachOk changes to a non-null value. The handler detaches first, so the
-        /// window can react to the outcome only once.
+        /// Acts only once AttachOk changes to a non-null value. The handler detaches on success, so
+        /// after a failed attempt the window still reacts to the next one.
         /// </summary>
         private void CsVmPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(AttachDatabaseViewModel.AttachOk)
                 && attachDatabaseViewModel.AttachOk.HasValue)
             {
-                this.attachDatabaseViewModel.PropertyChanged -= CsVmPropertyChanged;
-                // When AttachOk is false, the handler has already been detached and the window
-                // stays open until Cancel is pressed.
+                // When AttachOk is false, the window stays open for another attempt or Cancel.
                 if (attachDatabaseViewModel.AttachOk.Value)
                 {
+                    this.attachDatabaseViewModel.PropertyChanged -= CsVmPropertyChanged;
                     // Closing and setting DialogResult are done through the window's Dispatcher,
                     // so they run on the UI thread wherever the change was raised.
                     this.Dispatcher.Invoke(() =>
