@@ -22,7 +22,7 @@ namespace Priravo.Server.Linking.Tests
     /// <summary>
     /// Парсер принятых данных разбирает навигационный пакет (точка фиксации пожара 0xEB),
     /// упакованный так, как его упаковывает отправляющий абонент, и передаёт точку сохранителю GPS; контур облёта (0xEA)
-    /// доходит до сохранителя GPS; настройка линии GSM канала.
+    /// и блок трека VIP (0xE9, протокол 68h) доходят до сохранителя GPS; настройка линии GSM канала.
     /// </summary>
     [Collection("RC")]
     public class NavigationParserTests : IDisposable
@@ -122,6 +122,25 @@ namespace Priravo.Server.Linking.Tests
             Assert.Equal(new[] { "AreaStart", "AreaStop" }, events.Select(e => e.SensorGraphID));
             Assert.Equal(new[] { points.Keys.First(), points.Keys.Last() }, events.Select(e => e.Date));
             Assert.Equal(42, call.Args[2]);
+        }
+
+        [Fact]
+        public void VipTrackBlockReachesGpsSaver()
+        {
+            // трек с шагом 10 с; на шаге 10:00:20 точки нет
+            var start = new DateTime(DateTime.Today.Year, 6, 1, 10, 0, 0);
+            var points = new SortedDictionary<DateTime, GPSPoint>();
+            foreach (var i in new[] { 0, 1, 3 })
+                points.Add(start.AddSeconds(10 * i), new GPSPoint(55.5 + 0.01 * i, 37.25 + 0.02 * i, start.AddSeconds(10 * i)));
+            int route = 7, block = 1;
+            var packet = new VIPPackager().PackTrack(points, 10, 256, ref route, ref block).Single();
+
+            // абонент с правом сохранять навигацию; запись в очередь связи затем падает: БД связи не открывается
+            Record.Exception(() => new BaseTorsalinDataParser("Linking", "Yasen").ParseRecievedData(packet, new TorsalinRawMessage { OriginalSource = 42, TotalDestintaion = 1 }));
+
+            var saved = (IList<GPSPoint>)saver.Calls.Single(c => c.MethodName == "AddPoint").Args[0];
+            Assert.Equal(points.Keys, saved.Select(p => p.DateTime));
+            Assert.Equal(37.31, saved.Last().Longitude, 4);
         }
 
         [Fact]

@@ -137,10 +137,12 @@ namespace Priravo.Server.Linking.ParsersAndMaterializers
                                 else if (bytedata[0] == 0x68)
                                 {
                                     RC.Get<ILog>().Info("Данные протокол 68h", true);
-                                    //protocol 68h. No data slices.
-                                    var points = Data.Gis.Services.Packager.VIPPackager.UnPackVIPRoute(bytedata);
+                                    //protocol 68h. No data slices. The block is unpacked whole, with its header.
+                                    var points = Data.Gis.Services.Packager.VIPPackager.UnPackVIPRoute(data as byte[]);
                                     if (points != null && points.Count > 0)
                                     {
+                                        // шаги сетки без точки приходят пустыми
+                                        points.RemoveAll(x => x == null);
                                         var iPoints = points.Select(x => new Data.Gis.Model.BaseObject.GPSPoint { ID = cGuid.Guid(), Latitude = x.Latitude, Longitude = x.Longitude, DateTime = x.DateTime, Reliability = true }).ToList();
                                         try
                                         {
