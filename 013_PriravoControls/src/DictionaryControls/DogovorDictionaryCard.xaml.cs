@@ -448,9 +448,9 @@ namespace Priravo.Controls.DictionaryControls
         }
 
         /// <summary>
-        /// In View mode the contract is read again with its aircraft and cost rows. Any other mode
-        /// creates a new active contract. Only active types and active contractors are offered.
-        /// Work types are sorted with StringAsNumComparer.
+        /// In View and Update mode the contract is read again with its aircraft and cost rows. Any
+        /// other mode creates a new active contract. Only active types and active contractors are
+        /// offered. Work types are sorted with StringAsNumComparer.
         /// </summary>
         private void LoadData(Dogovor dogovor, CardEditMode mode)
         {
@@ -462,7 +462,7 @@ namespace Priravo.Controls.DictionaryControls
                     throw new UIException("Ошибка получения объекта");
                 }
 
-                if (mode == CardEditMode.Preview)
+                if (mode == CardEditMode.Preview || mode == CardEditMode.Update)
                 {
                     if (dogovor == null) throw new UIException("Передан нулевой объект");
                     Dogovor = context.GetList<Dogovor>(
