@@ -238,6 +238,12 @@ namespace Torsalin.Updater.Service
                             throw new InvalidOperationException("Недопустимый путь обновления: " + filesPath);
                         }
 
+                        if (updateInfo.LastVersion != filesPath)
+                        {
+                            UpdaterTask.CopyDirectory(Path.Combine(Directory.GetCurrentDirectory(),
+                                                                   updateInfo.ProgramDirectory, updateInfo.LastVersion),
+                                                      finalPath);
+                        }
                         foreach (var item in arrayChangedObject.Keys)
                         {
                             if (!IsInsideFolder(finalPath, Path.Combine(finalPath, item)))
@@ -309,12 +315,6 @@ namespace Torsalin.Updater.Service
                             }
                         }
                         stream.Dispose();
-                        if (updateInfo.LastVersion != filesPath)
-                        {
-                            UpdaterTask.CopyDirectory(Path.Combine(Directory.GetCurrentDirectory(),
-                                                                   updateInfo.ProgramDirectory, updateInfo.LastVersion),
-                                                      finalPath);
-                        }
                         using (ZipFile zip = new ZipFile(fileName, Encoding.UTF8))
                         {
                             foreach (ZipEntry entry in zip)

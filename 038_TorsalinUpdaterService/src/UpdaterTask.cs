@@ -126,6 +126,11 @@ namespace Torsalin.Updater.Service
                                 continue;
                             }
 
+                            if (pUpdateInfo.LastVersion != newVer)
+                            {
+                                CopyDirectory(Path.Combine(Directory.GetCurrentDirectory(), pUpdateInfo.ProgramDirectory + "\\" + pUpdateInfo.LastVersion), Path.Combine(Directory.GetCurrentDirectory(), pUpdateInfo.ProgramDirectory + "\\" + newVer));
+                            }
+
                             if (delObjs != null)
                             {
                                 var pathToFiles = Path.Combine(Directory.GetCurrentDirectory(), pUpdateInfo.ProgramDirectory + @"\" + newVer);
@@ -193,11 +198,6 @@ namespace Torsalin.Updater.Service
                                 }
                             }
                             stream.Dispose();
-
-                            if (pUpdateInfo.LastVersion != newVer)
-                            {
-                                CopyDirectory(Path.Combine(Directory.GetCurrentDirectory(), pUpdateInfo.ProgramDirectory + "\\" + pUpdateInfo.LastVersion), Path.Combine(Directory.GetCurrentDirectory(), pUpdateInfo.ProgramDirectory + "\\" + newVer));
-                            }
 
                             using (var zip = new ZipFile(fileName, Encoding.UTF8))
                             {
