@@ -49,6 +49,9 @@ namespace Torsalin.Server.Tests
                     context.SetProperty("values", new Property("SubjectCodes", new List<string> { "54" }));
                     Assert.Equal(GpsSourceType.Nsu, context.GetProperty("values", "GpsMode").Value);
                     Assert.Equal(new List<string> { "54" }, context.GetProperty("values", "SubjectCodes").Value);
+
+                    // an object created through management comes back itself
+                    Assert.IsType<DataSourceSetting>(context.CreateManageableObject("setting", typeof(DataSourceSetting).AssemblyQualifiedName));
                 }
             });
         }

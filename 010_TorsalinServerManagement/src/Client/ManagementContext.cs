@@ -178,7 +178,7 @@ namespace Torsalin.Server.Management.Client
                         
                         var result = managementServer.BeginCreateManageableObject(new CreateManageableObjectRequest(name, className, null), null, null);
                         result.AsyncWaitHandle.WaitOne();
-                        return managementServer.EndCreateManageableObject(result);
+                        return managementServer.EndCreateManageableObject(result).CreateManageableObjectResult;
                     }
                 }
                 catch (FaultException<AuthorisationFault> ex)
@@ -221,7 +221,7 @@ namespace Torsalin.Server.Management.Client
 
                         var result = managementServer.BeginCreateManageableObjectWhithParameters(new CreateManageableObjectWhithParametersRequest(name, className, new List<object>(parameters), null), null, null);
                         result.AsyncWaitHandle.WaitOne();
-                        return managementServer.EndCreateManageableObjectWhithParameters(result);
+                        return managementServer.EndCreateManageableObjectWhithParameters(result).CreateManageableObjectWhithParametersResult;
                     }
                 }
                 catch (FaultException<AuthorisationFault> ex)
