@@ -32,10 +32,10 @@ namespace Priravo.Server.Linking.Tests
             public int GetShortestRouting(int[] variant, int dest) => variant[0];
         }
 
-        /// <summary>Адрес в канале есть только у абонента 202.</summary>
+        /// <summary>Адрес в канале есть только у абонентов 202 и 203.</summary>
         class Addresses : IAbonentChannelManager
         {
-            public string GetAbonentChannelInfo(int abonentNumber, int channelId) => abonentNumber == 202 ? "127.0.0.1" : null;
+            public string GetAbonentChannelInfo(int abonentNumber, int channelId) => abonentNumber == 202 || abonentNumber == 203 ? "127.0.0.1" : null;
             public void SetAbonentChannelInfo(int abonentNumber, int channelId, string info) { }
             public int[] GetAbonentChannelsId(int abonent) => new int[0];
             public int[] GetLocalEnabledChannels() => new int[0];
@@ -128,6 +128,19 @@ namespace Priravo.Server.Linking.Tests
 
             Assert.True(Arrived("m-1"));
             Assert.Contains(202, states.Online);
+        }
+
+        [Fact]
+        public void ForcePing_SeveralAbonents_PingsEachOfThem()
+        {
+            RC.Unregister<IDataExchangeManager>();
+            RC.Register<IDataExchangeManager>(new NavigationParserTests.Recorder<IDataExchangeManager>(c => c.MethodName == "get_HostedAbonents" ? new List<Abonent> { new Abonent { cVip = "101" } } : null).Object);
+            routing.Routes.Add(new AbonentRouting());
+
+            channel.ForcePing(new[] { "202", "203" });
+
+            Assert.Contains(202, states.Online);
+            Assert.Contains(203, states.Online);
         }
 
         /// <summary>Завершение работы потока выполняется, только когда тест его отпустит.</summary>

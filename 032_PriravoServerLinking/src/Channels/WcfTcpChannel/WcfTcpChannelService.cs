@@ -684,9 +684,6 @@ namespace Priravo.Server.Linking.Channels.WcfTcpChannel
                 IList<Abonent> abons = RC.Get<IDataExchangeManager>().HostedAbonents;
                 if (abons != null)
                 {
-                    lock (((ICollection)pings).SyncRoot)
-                        pings.Clear();
-                    
                     foreach (var abonent in abons)
                     {
                         startPingsToDest(int.Parse(abonent.cVip), abonNumber);
