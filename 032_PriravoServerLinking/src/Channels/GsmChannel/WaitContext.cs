@@ -20,9 +20,8 @@ namespace Priravo.Server.Linking.Channels.GsmChannel {
         }
 
         public void Wait () {
-            // Discards any earlier match, so only matching text arriving after this call releases
-            // the wait, which has no timeout.
-            ev.Reset ();
+            // A match that arrived before this call, once the context was registered, is kept and
+            // releases the wait at once; the wait has no timeout.
             ev.WaitOne ();
         }
 
