@@ -32,16 +32,13 @@ namespace Priravo.Server.Linking.Services
         /// </summary>
         private void CheckStatElement(int Abonent)
         {
-            if (!stats.ContainsKey(Abonent))
+            lock (stats)
             {
-                lock (stats)
+                // Checked only under the lock: the counters call this outside their own lock,
+                // while another thread may be adding a key.
+                if (!stats.ContainsKey(Abonent))
                 {
-                    // Checked again under the lock because another thread may have added the key
-                    // between the first check and taking the lock.
-                    if (!stats.ContainsKey(Abonent))
-                    {
-                        stats[Abonent] = new List<DataExchangeStatisticElement>();
-                    }
+                    stats[Abonent] = new List<DataExchangeStatisticElement>();
                 }
             }
         }
