@@ -109,9 +109,9 @@ namespace Priravo.Server.Linking
 						{
 							// The query string is Entity SQL, and the parameters are named after
 							// the property names. For example, Property1Name "Region" gives
-							// "it.Property1Value=@Region".
+							// "it.Property1Value=@Region". Only the values of this rule are searched.
 							var qvals = context.DataOwnerQueryValue.Include("DataOwnerQueryAbonent.C_Abonent")
-															.Where(whereQuery, parameters.ToArray()).ToList();
+															.Where(whereQuery, parameters.ToArray()).Where(x => x.DataOwnerQueryId == or.DataOwnerQueryId).ToList();
 
 							if (qvals.Count>0)
 							{

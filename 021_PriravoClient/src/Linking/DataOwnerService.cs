@@ -80,8 +80,11 @@ namespace Priravo.Client.Linking
                             fil.Add(new FilterDescriptor("Property3Value", FilterCondition.Equal, new object[] { 
                                 getPropertyValue(obj, owner.Property3Name) }));
 
-                        // All filters are combined into one query; with no property names set the
-                        // filter list is empty.
+                        // All filters are combined into one query on this rule's own values; a rule
+                        // with no property names set matches no record, as on the server.
+                        if (fil.Count == 0)
+                            continue;
+                        fil.Add(new FilterDescriptor("DataOwnerQueryId", FilterCondition.Equal, new object[] { owner.DataOwnerQueryId }));
                         var values = c.GetList<DataOwnerQueryValue>( fil, "DataOwnerQueryAbonent.C_Abonent").ToList();
 
                         if (values.Count > 0)
