@@ -62,5 +62,33 @@ namespace ELNOVIK.Tests
             var ensure = db.Sql.Single(s => s.Contains("if not exists(select * from GalnoLin.Okrug where cod='3' and Year='2013')"));
             Assert.Contains("values ('3','3','3',0, NULL, '2013', 0, '" + key + "')", ensure);
         }
+
+        [Fact]
+        public void Migration1340GivesAFireTerritoryWithNo2012RowThePlaceholderKey()
+        {
+            var db = new RecordingProvider();
+            db.Tables = sql =>
+                sql.StartsWith("select distinct ter")
+                    ? Table(new[] { "ter", "year" }, new[] { typeof(string), typeof(int) }, new object[] { "77100", 2013 })
+                : sql.StartsWith("select TerId from Ter") ? Table(new[] { "TerId" }, new[] { typeof(Guid) })
+                : new DataTable();
+
+            new v1340AddTerIdToIDMFires { Database = db }.Apply();
+
+            var update = db.Sql.Single(s => s.StartsWith("update ISDMFire set TerId="));
+            var key = update.Substring("update ISDMFire set TerId='".Length, 36);
+            Assert.Contains(db.Sql, s => s.Contains("values ('77100','77100', 0, NULL, '" + key + "', '2013')"));
+        }
+
+        [Fact]
+        public void Migration70RevertNarrowsTerBeforeItRestoresTheKeyToTer()
+        {
+            var db = new RecordingProvider();
+
+            new v70AddColumnsToISDMFiresAndTypeModify { Database = db }.Revert();
+
+            var narrow = db.Sql.FindIndex(s => s.Contains("ALTER COLUMN [ter]"));
+            Assert.InRange(narrow, 0, db.Sql.FindIndex(s => s.Contains("FK_ISDMFire_Ter")) - 1);
+        }
     }
 }

@@ -71,7 +71,7 @@ namespace UpdateDb.Galretia.Year2012
 
         /// <summary>
         /// Uses the 2012 record of the territory as the source and derives a per-year id from it.
-        /// rows[0] throws if the code has no 2012 row.
+        /// A code with no 2012 row gets a new id, used by the placeholder row inserted below.
         /// </summary>
         Guid getTerGuidbyYear(string terCode, short year)
         {
@@ -81,7 +81,7 @@ namespace UpdateDb.Galretia.Year2012
             using (var rdr = Database.ExecuteReader(String.Format("select TerId from Ter where ter = '{0}' and year = 2012", escapedTerCode)))
                 while (rdr.Read())
                     rows.Add(rdr["TerId"]);
-            idter = (Guid)rows[0];
+            idter = rows.Count > 0 ? (Guid)rows[0] : Guid.NewGuid();
             var terIdPair = new KeyValuePair<string, Guid>(terCode,
                 PriravoDictionaryHelper.GetGuidForYearAndTer(idter, year));
             // Inserts the row for the year only if it is missing. It copies the 2012 row, taking

@@ -113,10 +113,11 @@ namespace UpdateDb.Galretia.Year2012
             var isdmFire = new SchemaQualifiedObjectName { Name = "ISDMFire", Schema = "dbo" };
             var ter = new SchemaQualifiedObjectName { Name = "Ter", Schema = "dbo" };
 
-            // The key to Ter is restored while ter is still char(10). Narrowing to 5 afterwards
-            // fails if any value is longer than 5 characters.
-            Database.AddForeignKey("FK_ISDMFire_Ter", isdmFire, "ter", ter, "ter");
+            // ter is narrowed back to char(5) before the key to Ter is restored: the key needs the
+            // length of Ter.ter, and SQL Server refuses to resize a column that a key uses.
+            // Narrowing fails if any value is longer than 5 characters.
             Database.ChangeColumn("ISDMFire", "ter", new ColumnType(DbType.AnsiStringFixedLength, 5), true);
+            Database.AddForeignKey("FK_ISDMFire_Ter", isdmFire, "ter", ter, "ter");
         }
     }
 }
