@@ -34,5 +34,15 @@ namespace ELNOVIK.Tests
 
             Assert.Contains(db.Sql, s => s.StartsWith("INSERT INTO [RNK] "));
         }
+
+        [Fact]
+        public void Migration2270AddsTheFormationToWorkRowsThatAlreadyExistAsNullable()
+        {
+            var db = new RecordingProvider();
+
+            new V2270AddFireFightingFormationTable { Database = db }.Apply();
+
+            Assert.Equal(2, db.Sql.Count(s => s.Contains("ADD [FireFightingFormationId] uniqueidentifier NULL")));
+        }
     }
 }

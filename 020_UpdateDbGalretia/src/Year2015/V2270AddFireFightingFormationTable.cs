@@ -76,14 +76,13 @@ GO
             Database.Insert(fireFightingFormationTableName, new[] { "FireFightingFormationId", "Code", "Name", "ShortName", "Year" }, new[] { "E382461E-20C5-4839-B10E-1B02C1811994", "6", "Прочие силы субъекта РФ", "Прочие", "2015" });
             Database.Insert(fireFightingFormationTableName, new[] { "FireFightingFormationId", "Code", "Name", "ShortName", "Year" }, new[] { "C0C7FEF9-4064-406F-B26E-76F411BBE018", "7", "Привлекаемые по межрегиональному маневрированию", "Межрегиональные", "2015" });
 
-            // The column is NOT NULL and no default value is passed. SQL Server refuses to add
-            // such a column to a table that already has rows, so this step succeeds only on empty
-            // PeopleWork and TechnicWork tables.
-            Database.AddColumn(peopleWork, new Column("FireFightingFormationId", new ColumnType(DbType.Guid), ColumnProperty.NotNull, null));
-            Database.AddColumn(technicWork, new Column("FireFightingFormationId", new ColumnType(DbType.Guid), ColumnProperty.NotNull, null));
+            // The column is nullable and no default value is passed, so rows already in
+            // PeopleWork and TechnicWork keep no formation.
+            Database.AddColumn(peopleWork, new Column("FireFightingFormationId", new ColumnType(DbType.Guid), ColumnProperty.Null, null));
+            Database.AddColumn(technicWork, new Column("FireFightingFormationId", new ColumnType(DbType.Guid), ColumnProperty.Null, null));
 
-            // Each work row must point at an existing formation. A row whose formation id is not
-            // in the directory is rejected, and a referenced formation cannot be deleted.
+            // A work row with a formation must point at an existing one. A row whose formation id
+            // is not in the directory is rejected, and a referenced formation cannot be deleted.
             Database.AddForeignKey("FK_PeopleWork_FireFightingFormationId_FireFightingFormation", peopleWork, "FireFightingFormationId", fireFightingFormationTableName, "FireFightingFormationId");
             Database.AddForeignKey("FK_TechnicWork_FireFightingFormationId_FireFightingFormation", technicWork, "FireFightingFormationId", fireFightingFormationTableName, "FireFightingFormationId");
             // The old unique index allowed one row per DinamikaId and PeopleTypeId pair. It is
