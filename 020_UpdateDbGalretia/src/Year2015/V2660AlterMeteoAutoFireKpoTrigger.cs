@@ -18,9 +18,9 @@ namespace UpdateDb.Galretia.Year2015
         public string Name { get { return "Исправление триггера на таблицу Meteo"; } }
         public void Apply()
         {
-            // MeteoMethod picks the source column: '0' KPONesterov, '1' KPOPV1, '2' KPOPV2. Rows
-            // with a null or zero class are skipped. The cursor is declared only for these three
-            // values, so for any other value OPEN refers to a cursor that does not exist.
+            // MeteoMethod picks the source column: '1' KPOPV1, '2' KPOPV2, and KPONesterov for '0',
+            // any other value or a missing setting, as the application's default 0 does. Rows
+            // with a null or zero class are skipped.
             Database.ExecuteNonQuery(@"
 ALTER TRIGGER [Meteo].[Meteo_AutoFireKPO] ON [Meteo].[Meteo]
 AFTER INSERT, UPDATE
@@ -35,7 +35,7 @@ BEGIN
             WHERE KeyName = 'MeteoMethod' and SubSystem = 'Метеоинформация')
 
         DECLARE @MeteostationId uniqueidentifier, @dDate datetime, @nKPO int
-        if(@meteoMethodValue = '0')
+        if(ISNULL(@meteoMethodValue, '0') not in ('1', '2'))
             DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPONesterov
                 FROM inserted where ISNULL(KPONesterov, 0) != 0
         if(@meteoMethodValue = '1')

@@ -39,7 +39,7 @@ BEGIN
             WHERE KeyName = 'MeteoMethod' and SubSystem = 'Метеоинформация')
 
         DECLARE @MeteostationId uniqueidentifier, @dDate datetime, @nKPO int, @WindAvg int
-        if(@meteoMethodValue = '0')
+        if(ISNULL(@meteoMethodValue, '0') not in ('1', '2'))
             DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPONesterov, WindAvg
                 FROM inserted where ISNULL(KPONesterov, 0) != 0
         if(@meteoMethodValue = '1')

@@ -22,8 +22,8 @@ namespace UpdateDb.Galretia.Year2016
         /// </summary>
         public void Apply()
         {
-            // When MeteoMethod is not '0', '1' or '2', no cursor is declared and OPEN fails inside
-            // the trigger, aborting the meteo insert or update. Only rows with a nonzero KPO for
+            // A MeteoMethod other than '1' or '2', or a missing one, reads KPONesterov, as the
+            // application's default 0 does. Only rows with a nonzero KPO for
             // the chosen method are processed. nVeter is numeric(2,0), so a WindAvg of 100 or more
             // overflows the cast.
             Database.ExecuteNonQuery(
@@ -40,7 +40,7 @@ BEGIN
             WHERE KeyName = 'MeteoMethod' and SubSystem = 'Метеоинформация')
 
         DECLARE @MeteostationId uniqueidentifier, @dDate datetime, @nKPO int, @WindAvg int
-        if(@meteoMethodValue = '0')
+        if(ISNULL(@meteoMethodValue, '0') not in ('1', '2'))
             DECLARE MetoCursor CURSOR FOR SELECT MeteostationId, Date, KPONesterov, WindAvg
                 FROM inserted where ISNULL(KPONesterov, 0) != 0
         if(@meteoMethodValue = '1')
