@@ -88,6 +88,17 @@ namespace Torsalin.Tests
         }
 
         [Fact]
+        public void DailyStringKeepsIntervalAndActiveFlag()
+        {
+            var daily = new DailySchedule(null, null, new TimeSpan(8, 0, 0), null, 60, false);
+
+            var parsed = (DailySchedule)ScheduleParser.ToSchedule(ScheduleParser.ToString(daily))[0];
+            Assert.Equal(60u, parsed.Interval);
+            Assert.False(parsed.Active);
+            Assert.Equal(new TimeSpan(8, 0, 0), parsed.StartTime);
+        }
+
+        [Fact]
         public void UnknownTypeGivesNoScheduleAndEmptyTextThrows()
         {
             Assert.Empty(ScheduleParser.ToSchedule("Monthly;1"));

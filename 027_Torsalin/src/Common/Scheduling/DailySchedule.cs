@@ -96,11 +96,13 @@ namespace Torsalin.Common.Scheduling
       if(dt_start == null && dt_end == null && tm_start == null && tm_end == null && interval == null)
         return TypeString;
       else
-        return String.Format("{0};{1};{2};{3};{4}", TypeString,
+        return String.Format("{0};{1};{2};{3};{4};{5};{6}", TypeString,
                                          URIHelper.EncodeParameter(dt_start),
                                          URIHelper.EncodeParameter(dt_end),
                                          URIHelper.EncodeParameter(tm_start),
-                                         URIHelper.EncodeParameter(tm_end));
+                                         URIHelper.EncodeParameter(tm_end),
+                                         URIHelper.EncodeParameter(interval),
+                                         Active ? "Active" : "Inactive");
     }
 
     /// <summary>
@@ -112,19 +114,21 @@ namespace Torsalin.Common.Scheduling
       if (2 > parameters.Count)
         throw new Exception(String.Format("Parameters count for '{0}' type of task schedule must be grater then 1.", DailySchedule.TypeString));
 
-      // Positions 1 to 4 must follow the order ToString writes: start date, end date, start time,
-      // end time, after the type tag at index 0.
+      // Positions 1 to 6 must follow the order ToString writes: start date, end date, start time,
+      // end time, interval, active flag, after the type tag at index 0.
       string dt_start = URIHelper.DecodeParameter(parameters[1]);
       string dt_end = URIHelper.DecodeParameter(parameters[2]);
       string tm_start = URIHelper.DecodeParameter(parameters[3]);
       string tm_end = URIHelper.DecodeParameter(parameters[4]);
+      string interval = parameters.Count > 5 ? URIHelper.DecodeParameter(parameters[5]) : null;
 
       // A null decoded value leaves the field unset (null), meaning no limit.
       StartDate = dt_start != null ? DateTime.Parse(dt_start) : (DateTime?)null;
       EndDate = dt_end != null ? DateTime.Parse(dt_end) : (DateTime?)null;
       StartTime = tm_start != null ? TimeSpan.Parse(tm_start) : (TimeSpan?)null;
       EndTime = tm_end != null ? TimeSpan.Parse(tm_end) : (TimeSpan?)null;
-      // The positional form carries no active flag, so it is active; the named form gives it at index 6.
+      Interval = interval != null ? UInt32.Parse(interval) : 0;
+      // A string written without the active flag (five fields) is active; otherwise index 6 gives it.
       Active = parameters.Count <= 6 || parameters[6].Trim() == "Active";
     }
   }
