@@ -105,5 +105,15 @@ namespace Torsalin.Tests
             range.DateBegin = new DateTime(2026, 6, 2);
             Assert.Equal(new DateTime(2026, 6, 8, 23, 0, 0), range.DateEnd2);
         }
+
+        [Fact]
+        public void ViewDefinitionChildrenArePropertiesThenClientMethods()
+        {
+            var view = new Torsalin.MetaData.Configuration.UI.ViewDefinition("Fire");
+            view.Properties.Add(new Torsalin.MetaData.Configuration.UI.ViewDefinitionProperty { Name = "Number" });
+            view.ClientMethods.Add(new Torsalin.MetaData.Configuration.ClientMethod { Name = "Print" });
+
+            Assert.Equal(new[] { "Number", "Print" }, view.GetChildElements().Select(x => x.Name));
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace Torsalin.MetaData.Configuration
     /// Definition av en metod som skall köra på klienten
     /// </summary>
     [DataContract]
-    public class ClientMethod : IClientMethod
+    public class ClientMethod : IClientMethod, IConfiguration
     {
         #region IClientMethod Members
 
@@ -62,5 +62,13 @@ namespace Torsalin.MetaData.Configuration
         [DataMember]
         public ItemsCountEnum ItemsCount { get; set; }
         #endregion
+
+        /// <summary>
+        /// A client method has no nested configuration, so a traversal of the view ends at it.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<IConfiguration> GetChildElements()
+        {
+            return new IConfiguration[0];
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace Torsalin.MetaData.Configuration.UI
     [KnownType(typeof(BaseVisualizer))]
     [KnownType(typeof(ImageVisualizer))]
     [DataContract]
-    public class ViewDefinitionProperty
+    public class ViewDefinitionProperty : IConfiguration
     {
         #region Local
 
@@ -119,5 +119,13 @@ namespace Torsalin.MetaData.Configuration.UI
         {
             return this.Name;
         }		
+
+        /// <summary>
+        /// A property has no nested configuration, so a traversal of the view ends at it.
+        /// </summary>
+        public IEnumerable<IConfiguration> GetChildElements()
+        {
+            return new IConfiguration[0];
+        }
     }
 }
