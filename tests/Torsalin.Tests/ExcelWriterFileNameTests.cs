@@ -8,6 +8,27 @@ namespace Torsalin.Tests
     public class ExcelWriterFileNameTests
     {
         [Fact]
+        public void TemplateOpenedWithAFileNameIsSavedInTheGivenFolder()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), "torsalin-excel-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            Torsalin.ReferenceCollector.RC.Register<Torsalin.Environment.IPathManager>(new Torsalin.Environment.PathManager { Templates = directory });
+            try
+            {
+                using (IExcelWriter template = new ExcelManager().CreateNew(Path.Combine(directory, "Empty.xlsx")))
+                    template.Save();
+                var output = Path.Combine(directory, "ReportTemp");
+                using (IExcelWriter ew = new ExcelManager().OpenTemplate("Empty.xlsx", output, "Пожары.xlsx"))
+                    Assert.Equal(Path.Combine(output, "Пожары.xlsx"), ew.FileName);
+            }
+            finally
+            {
+                Torsalin.ReferenceCollector.RC.Unregister<Torsalin.Environment.IPathManager>();
+                Directory.Delete(directory, true);
+            }
+        }
+
+        [Fact]
         public void RepeatReportFilesKeepTheirNameAndGetTheNextSuffix()
         {
             var directory = Path.Combine(Path.GetTempPath(), "torsalin-excel-" + Guid.NewGuid().ToString("N"));

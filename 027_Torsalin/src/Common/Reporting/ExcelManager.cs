@@ -107,8 +107,8 @@ namespace Torsalin.Common.Reporting
                 throw new FileNotFoundException("Template file not found", fileLocation);
             }
 
-            // The given file name is used exactly as passed, and filePath is not used to build it.
-            return new ExcelWriter(fileName, fileLocation);
+            // The file is saved under the given file name in the folder filePath.
+            return new ExcelWriter(Path.Combine(filePath, fileName), fileLocation);
         }
 
         /// <summary>
