@@ -117,7 +117,7 @@ namespace Priravo.Regional.Server.Report
                                 let sbrKontrAll = z.Quarters.Sum(q => q.SbrKontr)
                                 let antInf1All = z.Quarters.Sum(q => q.AntInf1)
                                 let antInf2All = z.Quarters.Sum(q => q.AntInf2)
-                                let parnLosAll = z.Quarters.Sum(q => q.AntInf1)
+                                let parnLosAll = z.Quarters.Sum(q => q.ParnLos)
                                 let pogibAll = z.Quarters.Sum(q => q.Pogib)
                                 let terrAll = z.Quarters.Sum(q => q.Territory+q.Tail)
                                 select new

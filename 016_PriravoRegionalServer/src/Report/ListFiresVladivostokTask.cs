@@ -35,7 +35,7 @@ namespace Priravo.Regional.Server.Report
                 var infoFires = (from fi in cloudcontext.Fires
                                  join zf in cloudcontext.ZemliFires on fi.Id equals zf.FiresId into lj
                                  from lt in lj.DefaultIfEmpty()
-                                 join din in cloudcontext.Dinamika on fi.Id equals din.Id
+                                 join din in cloudcontext.Dinamika on fi.Id equals din.FiresId
                                  where lt.TerId == terIdParam && din.DateOb <= reportDateEnd
                                  select new { Fires = fi, Dinamika = din })
                     .AsEnumerable()

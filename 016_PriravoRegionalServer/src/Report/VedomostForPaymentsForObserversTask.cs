@@ -138,10 +138,10 @@ namespace Priravo.Regional.Server.Report
                     // A group is kept only when every work of the row belongs to it; with no works
                     // the condition holds for every group, so all groups are kept.
                     item.NaletGrupps = naletGrupps.Where(o => !item.NaletWorks.Select(x => x.NaletGruppaId).Distinct().Except(new[] { o.Id }).Any()).ToList();
-                    // Throws when NaletGrupps is empty, which happens when works span more than
-                    // one group or no groups were loaded, and when a group has no rate or more
-                    // than one.
-                    item.StavkaNalets = WorkDb.StavkaNalets.Single(o => o.NaletGruppaId == item.NaletGrupps.First().Id);
+                    // A row with no group, which happens when works span more than one group or
+                    // no groups were loaded, gets no rate; it throws when a group has no rate or
+                    // more than one.
+                    item.StavkaNalets = item.NaletGrupps.Any() ? WorkDb.StavkaNalets.Single(o => o.NaletGruppaId == item.NaletGrupps.First().Id) : null;
                 }
             }
 

@@ -457,7 +457,7 @@ namespace Priravo.Regional.Server.Services.FguData
                                                     IdTer = leshoz.IdTerritory,
                                                     CreationDate = DateTime.Now,
                                                     Okato = firesFormLo1R1.First().Lesnichestva.Okato,
-                                                    Year = Convert.ToByte(fRes.DateStart.Value.Year),
+                                                    Year = Convert.ToInt16(fRes.DateStart.Value.Year),
                                                     IdAlo = alo.Id,
                                                 };
 
@@ -601,7 +601,7 @@ namespace Priravo.Regional.Server.Services.FguData
                                             // reports its delete state through the shared flag in
                                             // deleted[0], which is still false here.
                                             Func<Dinamika, bool> deletedPred = o => o.GetIsActual() &&
-                                                       Convert.ToByte(o.DateStart.Value.Year) == dinamikaYasen.Year &&
+                                                       Convert.ToInt16(o.DateStart.Value.Year) == dinamikaYasen.Year &&
                                                        o.IdAlo == dinamikaYasen.IdAlo;
 
                                             // A one-element array is used so that the lambda and
@@ -665,7 +665,7 @@ namespace Priravo.Regional.Server.Services.FguData
                                                     IdTer = leshoz.IdTerritory,
                                                     CreationDate = DateTime.Now,
                                                     Okato = firesFormLo1R1.First().Lesnichestva.Okato,
-                                                    Year = Convert.ToByte(fRes.DateStart.Value.Year),
+                                                    Year = Convert.ToInt16(fRes.DateStart.Value.Year),
                                                     IdAlo = dinamikaYasen.IdAlo,
                                                 };
 
@@ -753,11 +753,6 @@ namespace Priravo.Regional.Server.Services.FguData
                                             }
                                         }
                                         Percent = 0;
-                                        // The counter is raised once more for each saved record,
-                                        // in addition to the slice increment, but never past the
-                                        // total. This can end the outer loop before every slice
-                                        // has been read.
-                                        if (uploadedCount < count) uploadedCount++;
                                     }
                                     catch (Exception ex)
                                     {
@@ -814,7 +809,6 @@ namespace Priravo.Regional.Server.Services.FguData
                                                     Message += upMes[j].Message;
 
                                                 Percent = 0;
-                                                if (uploadedCount < count) uploadedCount++;
                                             }
                                         }
                                     }
