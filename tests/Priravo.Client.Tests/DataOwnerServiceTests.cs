@@ -47,11 +47,8 @@ namespace Priravo.Client.Tests
                     var type = call.MethodBase.GetGenericArguments()[0];
                     var query = (LambdaExpression)call.Args[0];
                     var set = Expression.Constant(Filter(type, null).AsQueryable(), typeof(IQueryable<>).MakeGenericType(type));
-                    var body = new Swap { From = query.Parameters[0], To = set }.Visit(query.Body);
-                    result = Filter(type, null);
-                    ((IList)result).Clear();
-                    foreach (var row in (IEnumerable)Expression.Lambda(body).Compile().DynamicInvoke())
-                        ((IList)result).Add(row);
+                    var body = new DictionaryCopyTests.Swap { From = query.Parameters[0], To = set }.Visit(query.Body);
+                    result = Activator.CreateInstance(typeof(List<>).MakeGenericType(type), Expression.Lambda(body).Compile().DynamicInvoke());
                 }
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
@@ -67,13 +64,6 @@ namespace Priravo.Client.Tests
                         list.Add(row);
                 return list;
             }
-        }
-
-        private class Swap : ExpressionVisitor
-        {
-            public ParameterExpression From;
-            public Expression To;
-            protected override Expression VisitParameter(ParameterExpression node) { return node == From ? To : node; }
         }
 
         private readonly Context context = new Context();

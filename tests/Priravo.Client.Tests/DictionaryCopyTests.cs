@@ -112,7 +112,7 @@ namespace Priravo.Client.Tests
             }
         }
 
-        private class Swap : ExpressionVisitor
+        internal class Swap : ExpressionVisitor
         {
             public ParameterExpression From;
             public Expression To;
