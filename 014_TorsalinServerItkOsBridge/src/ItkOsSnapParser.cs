@@ -30,7 +30,7 @@ namespace Torsalin.Server.ItkOs.Bridge
 
     public class DataSendTicketEventArgs : EventArgs
     {
-        public DataSendTicketEventArgs(object key, int packetKey, int source, int dest)
+        public DataSendTicketEventArgs(object key, long packetKey, int source, int dest)
         {
             Key = key;
             SourceAbonent = source;
@@ -44,7 +44,7 @@ namespace Torsalin.Server.ItkOs.Bridge
 
         public int DestAbonent { get; private set; }
 
-        public int PacketKey { get; private set; }
+        public long PacketKey { get; private set; }
     }
 
     public class ItkOsSnapParser
@@ -68,7 +68,7 @@ namespace Torsalin.Server.ItkOs.Bridge
         private Hashtable MissedData = new Hashtable();
         private byte nPacketID = 1;
         private Hashtable IDsToKey = new Hashtable();
-        private Dictionary<int, string> fhKeys = new Dictionary<int, string>();
+        private Dictionary<long, string> fhKeys = new Dictionary<long, string>();
         private int nSendID = 1;
 
         public void ClearCache()
@@ -296,7 +296,7 @@ namespace Torsalin.Server.ItkOs.Bridge
         public byte[] SnapSendPacket(object Key, int Source, int Dest, byte TotalCount, byte CurrentNumber,
                        byte UrgencyFlag, byte[] DataBytes, string fireHazardKey = "")
         {
-            int packetkey = PacketKey(nPacketID, Source, Dest);
+            long packetkey = PacketKey(nPacketID, Source, Dest);
             IDsToKey[packetkey] = Key;
 
             if (!string.IsNullOrEmpty(fireHazardKey))
@@ -452,20 +452,22 @@ namespace Torsalin.Server.ItkOs.Bridge
             return result;
         }
 
-        private int PacketKey(int PacketID, int Source, int Dest)
+        private long PacketKey(int PacketID, int Source, int Dest)
         {
-            return (PacketID << 16) + (Source << 8) + Dest;
+            // Each abonent address takes up to two bytes on the wire, so source and dest get 16 bits
+            // each and the one-byte packet id sits above them.
+            return ((long)PacketID << 32) + ((long)Source << 16) + Dest;
         }
 
         private object KeyFromTicket(byte PacketID, int Source, int Dest)
         {
-            int packetkey = PacketKey(PacketID, Source, Dest);
+            long packetkey = PacketKey(PacketID, Source, Dest);
             return IDsToKey[packetkey];
         }
 
         private string FireHazardKeyFromTicket(byte PacketID, int Source, int Dest)
         {
-            int packetkey = PacketKey(PacketID, Source, Dest);
+            long packetkey = PacketKey(PacketID, Source, Dest);
             if (!fhKeys.ContainsKey(packetkey))
                 return "";
 
@@ -474,7 +476,7 @@ namespace Torsalin.Server.ItkOs.Bridge
 
         private void RemoveFireHazardKeyFromDictionary(byte PacketID, int Source, int Dest)
         {
-            int packetkey = PacketKey(PacketID, Source, Dest);
+            long packetkey = PacketKey(PacketID, Source, Dest);
             fhKeys.Remove(packetkey);
         }
 

@@ -81,6 +81,15 @@ namespace Data.Galretia.Model.Tests
         }
 
         [Fact]
+        public void NewQuarterAndWorkRowsOfOneReport()
+        {
+            var report = new Dinamika();
+            BothNewStayListed(report.DinamikaKvartal, x => x.Dinamika = report, x => x.Dinamika = null);
+            BothNewStayListed(report.PeopleWork, x => x.Dinamika = report, x => x.Dinamika = null);
+            BothNewStayListed(report.TechnicWork, x => x.Dinamika = report, x => x.Dinamika = null);
+        }
+
+        [Fact]
         public void NewFlightLogsOfOneRoute()
         {
             var route = new Route();

@@ -90,5 +90,16 @@ namespace ELNOVIK.Tests
             var narrow = db.Sql.FindIndex(s => s.Contains("ALTER COLUMN [ter]"));
             Assert.InRange(narrow, 0, db.Sql.FindIndex(s => s.Contains("FK_ISDMFire_Ter")) - 1);
         }
+
+        [Fact]
+        public void Migration690RevertGivesTheContractBackTheColumnsItDropped()
+        {
+            var db = new RecordingProvider();
+
+            new v690 { Database = db }.Revert();
+
+            Assert.Contains("ALTER TABLE [dbo].[Dogovor] ADD [FlightTime] int NULL", db.Sql);
+            Assert.Contains("ALTER TABLE [dbo].[Dogovor] ADD [FinancingAmount] money NULL", db.Sql);
+        }
     }
 }

@@ -26,5 +26,18 @@ namespace Priravo.Common.Tests
 
             Assert.Empty(fires.SelectFiresActiveForDate(new System.DateTime(2020, 7, 1)));
         }
+
+        // liquidated on a date: the fire's last report up to that date is in state 7
+        [Fact]
+        public void LiquidatedForDateTakesTheLastReportUpToThatDate()
+        {
+            var fire = new Fires { nNumber = 1 };
+            fire.Dinamika.Add(new Dinamika { tDateTime = new System.DateTime(2020, 7, 1), kod = 1m });
+            fire.Dinamika.Add(new Dinamika { tDateTime = new System.DateTime(2020, 7, 5), kod = 7m });
+            var fires = new[] { new FireViewModel(fire) };
+
+            Assert.Empty(fires.SelectFiresLikvidForDate(new System.DateTime(2020, 7, 3)));
+            Assert.Single(fires.SelectFiresLikvidForDate(new System.DateTime(2020, 7, 6)));
+        }
     }
 }

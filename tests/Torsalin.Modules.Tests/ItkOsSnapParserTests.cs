@@ -26,5 +26,24 @@ namespace Torsalin.Modules.Tests
             Assert.Equal(new byte[] { 0xA1, 0xB2, 0xC3 }, e1.Data);
             Assert.Equal((byte)0x54, e1.Echo[0]);
         }
+
+        // packet 1 to abonent 300 and packet 2 to abonent 44: each ticket gives back its own packet's fire-hazard key
+        [Fact]
+        public void TicketsOfPacketsToDifferentAbonentsKeepTheirOwnKeys()
+        {
+            var bridge = new ItkOsSnapParser();
+            var abonent = new ItkOsSnapParser();
+            var echoes = new List<byte[]>();
+            abonent.SnapDataGot += (s, e) => echoes.Add(e.Echo);
+            var tickets = new List<object>();
+            bridge.SnapGotFireHazardTicket += (s, e) => tickets.Add(e.Key);
+
+            abonent.GotData(bridge.SnapSendPacket("k1", 300, 0, 1, 1, 0, new byte[] { 1 }, "FH-A"), "bridge");
+            abonent.GotData(bridge.SnapSendPacket("k2", 44, 0, 1, 1, 0, new byte[] { 2 }, "FH-B"), "bridge");
+            bridge.GotData(echoes[1], "abonent");
+            bridge.GotData(echoes[0], "abonent");
+
+            Assert.Equal(new object[] { "FH-B", "FH-A" }, tickets);
+        }
     }
 }

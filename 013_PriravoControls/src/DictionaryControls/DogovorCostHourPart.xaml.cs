@@ -307,6 +307,9 @@ namespace Priravo.Controls.DictionaryControls
 					var result = cc.SaveObjectBegin(saveList, null, null);
 					result.AsyncWaitHandle.WaitOne();
 					cc.SaveObjectEnd(result);
+					// The stored rows count as unchanged, so a later save does not insert them again.
+					foreach (var d in saveList)
+						d.MarkAsUnchanged();
 				}
 			}
 			catch (UIException uiex)

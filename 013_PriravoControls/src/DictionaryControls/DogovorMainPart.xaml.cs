@@ -282,6 +282,9 @@ namespace Priravo.Controls.DictionaryControls
                 var id = context.SaveObjectBegin(Dogovor, null, null);
                 id.AsyncWaitHandle.WaitOne();
                 context.SaveObjectEnd(id);
+                // The stored contract counts as unchanged, so a later save updates it instead of
+                // inserting it again.
+                Dogovor.MarkAsUnchanged();
             }
             catch (UIException)
             {

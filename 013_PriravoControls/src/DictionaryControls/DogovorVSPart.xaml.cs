@@ -516,6 +516,9 @@ namespace Priravo.Controls.DictionaryControls
 
                     asyncResult2.AsyncWaitHandle.WaitOne();
                     context.SaveObjectEnd(asyncResult2);
+                    // The stored rows count as unchanged, so a later save does not insert them again.
+                    foreach (var vs in vsList)
+                        vs.MarkAsUnchanged();
                 }
             }
             catch (UIException ex)

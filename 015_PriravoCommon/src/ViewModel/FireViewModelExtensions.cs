@@ -94,7 +94,8 @@ namespace Priravo.Common.ViewModel
 		/// <param name="q">Список загораний</param>
 		public static IQueryable<FireViewModel> SelectFiresLikvidForDate(this IEnumerable<FireViewModel> q, DateTime date)
 		{
-			return q.Select(x => x.Fire).IncludeActiveFires().filterVMList(q).AsQueryable();
+			// Ликвидирован на дату: последняя запись динамики не позже date в состоянии 7, как QueryExpressions.SelectFiresLikvidForDate.
+			return q.Select(x => x.Fire).Where(f => LastDinamikaToDate(f, date)?.kod == 7m).filterVMList(q).AsQueryable();
 		}
 
 

@@ -65,10 +65,11 @@ namespace Priravo.Regional.Server.Report
                 }
 
                 // These lines are written even when no records were found. Their rows come from
-                // the record count, not the group count: 3 records put them on rows 17 and 18, and
-                // an empty list puts them on rows 14 and 15.
-                AddExplanationText(ew, firePreventionLiabilitys.Count + 10 + 4, $@"Т {teror.Name} {teror.Address}",  Style.Bold);
-                AddExplanationText(ew, firePreventionLiabilitys.Count + 10 + 5, $@"Тел: Т {teror.Phone} {teror.Fax}", Style.Bold);
+                // the record count plus the liability count, not the group count: 3 records with
+                // one liability each put them on rows 20 and 21, and an empty list puts them on
+                // rows 14 and 15.
+                AddExplanationText(ew, firePreventionLiabilitys.Count + firePreventionLiabilitys.Sum(p => p.FireLiabilities.Count()) + 10 + 4, $@"Т {teror.Name} {teror.Address}",  Style.Bold);
+                AddExplanationText(ew, firePreventionLiabilitys.Count + firePreventionLiabilitys.Sum(p => p.FireLiabilities.Count()) + 10 + 5, $@"Тел: Т {teror.Phone} {teror.Fax}", Style.Bold);
 
                 // Runs only after all rows and totals are written, so grouping covers the whole
                 // table.
@@ -102,10 +103,10 @@ namespace Priravo.Regional.Server.Report
                         // Flattens the liabilities of every record in the group.
                         var fireLiabilities = w.SelectMany(sm => sm.FireLiabilities).ToList();
 
-                        // Every liability in the group writes to the same row, so each one
-                        // replaces the B–Q cells of the one before it.
+                        // Each liability in the group gets its own row below the period row.
                         foreach(var s in fireLiabilities.Select(fl => fl))
                         {
+                            ++rowNumber;
                             ew.SetCell("B" + rowNumber, s.isNotNull(f => f.ActionCategoryAr.isNotNull(a => a.AccountStatisticsGroup.Name, String.Empty)), Style.CellBorder);
                             ew.SetCell("C" + rowNumber, s.isNotNull(f => f.ActionCategoryAr.isNotNull(a => a.Name, String.Empty)), Style.CellBorder);
 

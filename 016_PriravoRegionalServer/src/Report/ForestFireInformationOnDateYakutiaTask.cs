@@ -232,8 +232,8 @@ namespace Priravo.Regional.Server.Report
 
 		/// <summary>
 		/// Layout of a non-forest section: a title row, a two-row header, then one row per fire
-		/// with a non-null type and a dynamics entry for the date. A single summary block follows,
-		/// which uses show = true.
+		/// with a dynamics entry for the date. A single summary block follows, which uses
+		/// show = true.
 		/// </summary>
 		private int BuildTable2(IExcelWriter ew, Dictionary<ExcelCelStyle, uint> styles, List<Data.Galretia.Model.Old.Fires> fires, DateTime reportDate, int rowNumber, string header, string totalText)
 		{
@@ -261,7 +261,6 @@ namespace Priravo.Regional.Server.Report
 			// Fires in the Avia and GuardedArea zones are left out here. AddTotalReportRow drops
 			// the same two zones when show is true, so the total matches the listed rows.
 			var firesWithoutFilter = fires
-				.Where(w => w.TypeFireCode != null)
 				.Where(w => w.Dinamika.Any(d => d.DateDinamika == reportDate))
 				.Where(w => w.BelongFireType != (long)SpravochnikCodes.ZonesPriravo.Avia)
 				.Where(w => w.BelongFireType != (long)SpravochnikCodes.ZonesPriravo.GuardedArea)

@@ -92,7 +92,8 @@ GO");
 
         /// <summary>
         /// Each aircraft gets back the price of any one of its VSCostByType rows. An aircraft with
-        /// no rows ends up with a null nPrice.
+        /// no rows ends up with a null nPrice. The Dogovor columns come back empty: Apply kept
+        /// none of their values.
         /// </summary>
         public void Revert()
         {
@@ -110,6 +111,10 @@ where VC.VSId = dbo.VS.id)");
 			
 			// Удаляем таблицу VSCostByType
 			Database.RemoveTable(vsCostByType);
+
+			// Возвращаем FlightTime&FinancingAmount в dogovor в том виде, в каком их добавила v670
+			Database.AddColumn(dogovor, new Column("FlightTime", new ColumnType(DbType.Int32), ColumnProperty.Null));
+			Database.AddColumn(dogovor, new Column("FinancingAmount", new ColumnType(DbType.Currency), ColumnProperty.Null));
         }
     }
 }

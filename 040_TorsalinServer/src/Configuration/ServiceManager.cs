@@ -197,7 +197,7 @@ namespace Torsalin.Server.Configuration {
 				// Is it Necessary to check dependency services first ?
 				if (info.Config.StartDependedSync == true) {
 					// Checking depended service, is it must to be started?
-					if (info.Config.Depend != null && info.Config.Depend.Length > 20) {						
+					if (info.Config.Depend != null && info.Config.Depend.Length > 0) {						
 						// Depend is a ';'-separated list of service names. For example, "A;B"
 						// starts A and then B, in that order, before this service. Names that are
 						// not in the container are skipped, because Start(string, bool) returns

@@ -403,8 +403,8 @@ namespace Priravo.Regional.Server.Services.FguData
                                     Data.Galretia.Model.Old.Dinamika firesNew;
                                     // This reuses an open dynamics entry, one with no end date,
                                     // that already contains this fire. Otherwise it falls back to
-                                    // the open dynamics entry of the ALO, and only when neither
-                                    // exists does it create a new one.
+                                    // the open dynamics entry of the ALO that contains this fire,
+                                    // and only when neither exists does it create a new one.
                                     var dinamikaYasen = (ul.Dinamika ?? new Dinamika[0]).FirstOrDefault(o =>
                                     o.DateEnd == null && o.Fires.Any(p => p.Id == fRes.Id));
                                     {
@@ -412,7 +412,7 @@ namespace Priravo.Regional.Server.Services.FguData
                                         {
                                             // The check on alo == null cannot succeed here,
                                             // because alo was either found or created above.
-                                            var cr = alo == null ? null : alo.Dinamika.FirstOrDefault(p => p.DateEnd == null);
+                                            var cr = alo == null ? null : alo.Dinamika.FirstOrDefault(p => p.DateEnd == null && p.Fires.Any(f => f.Id == fRes.Id));
                                             if (cr == null)
                                             {
                                                 Message += $"Идёт загрузка журнала 1-ЛО-1 - с записи с {uploadedCount - 100} по {uploadedCount} из {count}. для {fRes.Lesnichestva.Okato} динамика не найдена, создается\r\n";
@@ -563,10 +563,8 @@ namespace Priravo.Regional.Server.Services.FguData
                                             }
                                             else
                                             {
-                                                // This assumes the open dynamics entry already
-                                                // contains the fire. If it does not, existingFire is
-                                                // null and the next line throws, which also ends the
-                                                // task.
+                                                // cr was chosen because it contains the fire, so
+                                                // existingFire is found.
                                                 var existingFire = cr.Fires.FirstOrDefault(o => o.Id == fRes.Id);
                                                 // The handler feeds the sum of the fire's work areas
                                                 // into the computation of FiresWorkAreal while the

@@ -29,6 +29,11 @@ namespace Torsalin.GenUI.Controls
         /// </summary>
         private bool isManuallyIsDirtyChange = false;
 
+        /// <summary>
+        /// The tagged buttons registered with this part; their save and cancel ones follow IsDirty.
+        /// </summary>
+        private readonly List<Button> registeredButtons = new List<Button>();
+
         #endregion
 
         #region Dependency Properties
@@ -101,12 +106,13 @@ namespace Torsalin.GenUI.Controls
 
             if (tag != null)
             {
+                this.registeredButtons.Add(button);
                 // Matching ignores case, so "Save" and "SAVE" both count as save.
                 switch (tag.Name.ToLowerInvariant())
                 {
                     case "save":
                         // Save and cancel start enabled only when there are unsaved changes; a
-                        // clean part registers them disabled.
+                        // clean part registers them disabled, and IsDirtyChanged enables them later.
                         button.IsEnabled = this.IsDirty;
                         break;
                     case "cancel":
@@ -139,22 +145,25 @@ namespace Torsalin.GenUI.Controls
         /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs"/> instance containing the event data.</param>
         private static void IsDirtyChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Reads the tag attached to the part itself, not to each registered button, so only a
-            // part tagged save or cancel changes its enabled flag here.
+            // Every registered button tagged save or cancel is enabled exactly while the part is
+            // dirty, as OnRegisterAction set it.
             PersistablePart part = sender as PersistablePart;
             if (part != null)
             {
-                CustomCommandTag tag = part.GetValue(Behaviors.CustomCommandBehavior.CommandTagProperty) as CustomCommandTag;
-                if (tag != null)
+                foreach (Button button in part.registeredButtons)
                 {
-                    switch (tag.Name.ToLowerInvariant())
+                    CustomCommandTag tag = button.GetValue(Behaviors.CustomCommandBehavior.CommandTagProperty) as CustomCommandTag;
+                    if (tag != null)
                     {
-                        case "save":
-                            tag.IsEnabled = part.IsDirty;
-                            break;
-                        case "cancel":
-                            tag.IsEnabled = part.IsDirty;
-                            break;
+                        switch (tag.Name.ToLowerInvariant())
+                        {
+                            case "save":
+                                button.IsEnabled = part.IsDirty;
+                                break;
+                            case "cancel":
+                                button.IsEnabled = part.IsDirty;
+                                break;
+                        }
                     }
                 }
             }

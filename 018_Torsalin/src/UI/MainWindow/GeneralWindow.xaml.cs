@@ -132,9 +132,9 @@ namespace Torsalin.UI.MainWindow
         }
 
         /// <summary>
-        /// Closing is allowed only on an explicit Yes, or when ExitWhenCloseFrameWindow is off and
-        /// no dialog was shown. If the behavior is on but Settings.Legacy skips the dialog, the
-        /// result stays None and the close is cancelled.
+        /// Closing is allowed only on an explicit Yes, or when no dialog was shown because
+        /// ExitWhenCloseFrameWindow is off or Settings.Legacy (the old interface, which closes
+        /// without confirmation) is on.
         /// </summary>
         private void MainWindow_Closing(object sender, CancelEventArgs e)
         {
@@ -147,10 +147,10 @@ namespace Torsalin.UI.MainWindow
                     button: MessageBoxButton.YesNo,
                     icon: MessageBoxImage.Question);
 
-            // && binds tighter than ||, so this reads as Yes || (behavior off && result != No).
+            // && binds tighter than ||, so this reads as Yes || ((legacy or behavior off) && result != No).
             if (messageBoxResult == MessageBoxResult.Yes ||
-                !Settings.Config.Get<Settings.Behaviors>().Value.Contains(BehaviorType
-                    .ExitWhenCloseFrameWindow) &&
+                (Settings.Legacy || !Settings.Config.Get<Settings.Behaviors>().Value.Contains(BehaviorType
+                    .ExitWhenCloseFrameWindow)) &&
                 messageBoxResult != MessageBoxResult.No)
             {
                 e.Cancel = false;

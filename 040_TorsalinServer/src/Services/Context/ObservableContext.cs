@@ -385,9 +385,9 @@ namespace Torsalin.Server.Services.Context
 
                                     try
                                     {
-                                        // The change entity is cast to IIdentifiable here; any
-                                        // other entity type throws and ends the notify thread.
-                                        x.StateChanged(((IIdentifiable)i.change.Entity).Id.ToString(), EventData);
+                                        // The change's Id is the IIdentifiable Id or the first
+                                        // entity-key property, as GetObjectId took it.
+                                        x.StateChanged(i.change.Id.ToString(), EventData);
                                     }
                                     catch (ServerException sex)
                                     {
@@ -403,7 +403,7 @@ namespace Torsalin.Server.Services.Context
                             {
                                 try
                                 {
-                                    x.StateChanged(((IIdentifiable)i.change.Entity).Id.ToString(),
+                                    x.StateChanged(i.change.Id.ToString(),
                                         (x.LastContext.DataSources[i.queryData.DataSource.GetType()].ObservableQuery.ElementAt(0).GetType().Name.Equals(i.queryData.DataSource.ElementAt(0).GetType().Name) &&
                                         (i.queryData.EntityState == System.Data.EntityState.Deleted && i.change.EntityState == i.queryData.EntityState)) ||
                                         (i.queryData.EntityState == System.Data.EntityState.Added && i.change.EntityState == i.queryData.EntityState) ||

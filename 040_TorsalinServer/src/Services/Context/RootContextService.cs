@@ -155,11 +155,11 @@ namespace Torsalin.Server.Services.Context
                     new XElement(
                         "DataSourceSetting",
                         new XAttribute("Name", x.Key),
-                        new XAttribute("DataSource", x.Value.DataSource),
-                        new XAttribute("InitialCatalog", x.Value.InitialCatalog),
-                        new XAttribute("UserId", x.Value.UserID),
-                        new XAttribute("Password", x.Value.Password),
-                        new XAttribute("IntegratedSecurity", x.Value.IntegratedSecurity),
+                        x.Value.DataSource == null ? null : new XAttribute("DataSource", x.Value.DataSource),
+                        x.Value.InitialCatalog == null ? null : new XAttribute("InitialCatalog", x.Value.InitialCatalog),
+                        x.Value.UserID == null ? null : new XAttribute("UserId", x.Value.UserID),
+                        x.Value.Password == null ? null : new XAttribute("Password", x.Value.Password),
+                        x.Value.IntegratedSecurity == null ? null : new XAttribute("IntegratedSecurity", x.Value.IntegratedSecurity),
                         new XAttribute("Provider", x.Value.Provider)))
                         .Cast<object>()
                         .ToList();

@@ -455,6 +455,10 @@ public class SyncTablesTask : Torsalin.Server.Services.Processing.MessageDriven.
                                                     }
                                                     objects.Add(i);
                                                 }
+                                                foreach (var i in changedTable.ObjectsSetToUpdate)
+                                                {
+                                                    objects.Add(i);
+                                                }
                                                 // The initialisers run before the objects are
                                                 // attached, so the assigned values are part of the
                                                 // saved state.
@@ -521,6 +525,10 @@ public class SyncTablesTask : Torsalin.Server.Services.Processing.MessageDriven.
                                                 pc.MetaData.StoreDefaultValuesAsItIs = false;
                                                 System.Collections.IList objects = (System.Collections.IList)(Activator.CreateInstance(typeof(List<>).MakeGenericType((((Type)(ei.Type))))));
                                                 foreach (var i in changedTable.ObjectsSetToInsert)
+                                                {
+                                                    objects.Add(i);
+                                                }
+                                                foreach (var i in changedTable.ObjectsSetToUpdate)
                                                 {
                                                     objects.Add(i);
                                                 }

@@ -100,19 +100,19 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
             try
             {
                 var context = RC.GetContext<YasenOldEntities>();
-                // The first record returned with a different id is compared for the year. The record being
-                // saved is excluded, so editing a record without changing its date does not count
-                // as a duplicate.
+                // The stored copy of the record being saved is compared for the year; a new record
+                // has none yet. The duplicate check excludes the record being saved, so editing a
+                // record without changing its date does not count as a duplicate.
                 var records = context.GetList<AvailabilityResources>();
-                var element = records.FirstOrDefault(w => w.AvailabilityResourcesId != AvailabilityResources.AvailabilityResourcesId);
+                var element = records.FirstOrDefault(w => w.AvailabilityResourcesId == AvailabilityResources.AvailabilityResourcesId);
                 //Проверка наличия записи субъекта за введенную дату
                 if (records.Any(w => w.AvailabilityResourcesId != AvailabilityResources.AvailabilityResourcesId && w.TerId == AvailabilityResources.TerId && w.Date == AvailabilityResources.Date))
                 {
                     ErrorMessage = "Запись за указанную дату уже сохранена в базе данных.";
                     return false;
                 }
-                // A record whose year differs from the compared record's year is refused. For
-                // example, a compared record dated 2021 blocks saving a date in 2022.
+                // A stored record whose date is moved to another year is refused. For example, a
+                // record stored with a date in 2021 cannot be saved with a date in 2022.
                 if (element != null && (element.Date.Year != AvailabilityResources.Date.Year))
                 {
                     ErrorMessage = $"Запись {element.Date.Year} года. Менять год нельзя.";
@@ -126,6 +126,9 @@ namespace Priravo.Controls.PolpControls.AvailabilityResources.ViewModel.Card
                 foreach (var obj in changedObjects)
                     context.ValidateObject(obj);
                 context.SaveObject(changedObjects);
+                // The stored record counts as unchanged, so a later save updates it instead of
+                // inserting it again.
+                AvailabilityResources.MarkAsUnchanged();
 
                 // Other subscribers are told after a successful save so that lists showing this
                 // record can refresh.

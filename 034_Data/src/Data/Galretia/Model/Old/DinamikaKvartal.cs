@@ -133,8 +133,9 @@ namespace Data.Galretia.Model.Old
         {
             var other = obj as DinamikaKvartal;
             // During deserialization keys may not be filled yet, so reference equality is used.
-            // This keeps collection lookups from matching half-built objects.
-            if (other == null || IsDeserializing)
+            // This keeps collection lookups from matching half-built objects. The same holds for a
+            // new row whose key is not yet assigned.
+            if (other == null || IsDeserializing || DinamikaKvartalId == Guid.Empty)
             {
                 return base.Equals(obj);
             }

@@ -341,14 +341,14 @@ namespace Data.Galretia.Model.Old
 
         /// <summary>
         /// While deserializing, reference equality is used, because PeopleWorkId may still be
-        /// unset.
+        /// unset. The same holds for a new row whose PeopleWorkId is not yet assigned.
         /// </summary>
         public override bool Equals(object obj)
         {
             PeopleWork other = obj as PeopleWork;
             if (other == null)
                 return base.Equals(obj);
-            if (IsDeserializing)
+            if (IsDeserializing || PeopleWorkId == Guid.Empty)
                 return base.Equals(obj);
 
             return this.PeopleWorkId.Equals(other.PeopleWorkId);

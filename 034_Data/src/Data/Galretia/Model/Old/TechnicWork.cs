@@ -659,10 +659,11 @@ using Torsalin.Common.Attributes;
         {
             // The 'as' keyword returns null if obj (on the right) is not the same type as TechnicWork (on the left)
             var other = obj as TechnicWork;
-            // Since we are going to compare properties in this type we should ensure that the other object is not null and is not deserializing
-            if (other == null || IsDeserializing)
+            // Since we are going to compare properties in this type we should ensure that the other object is not null and is not deserializing,
+            // and that this object has a key: new rows without one are compared by reference
+            if (other == null || IsDeserializing || TechnicWorkId == Guid.Empty)
             {
-                // Since the obj is either null or is not the same type as TechnicWork we simply return the default comparison
+                // Since the obj is either null, is not the same type as TechnicWork or cannot be compared by key yet, we simply return the default comparison
                 return base.Equals(obj);
             }
 
