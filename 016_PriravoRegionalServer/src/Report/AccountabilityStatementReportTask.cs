@@ -68,8 +68,9 @@ namespace Priravo.Regional.Server.Report
                 // the record count plus the liability count, not the group count: 3 records with
                 // one liability each put them on rows 20 and 21, and an empty list puts them on
                 // rows 14 and 15.
-                AddExplanationText(ew, firePreventionLiabilitys.Count + firePreventionLiabilitys.Sum(p => p.FireLiabilities.Count()) + 10 + 4, $@"Т {teror.Name} {teror.Address}",  Style.Bold);
-                AddExplanationText(ew, firePreventionLiabilitys.Count + firePreventionLiabilitys.Sum(p => p.FireLiabilities.Count()) + 10 + 5, $@"Тел: Т {teror.Phone} {teror.Fax}", Style.Bold);
+                int tableRows = firePreventionLiabilitys.Count + firePreventionLiabilitys.Sum(p => p.FireLiabilities.Count());
+                AddExplanationText(ew, tableRows + 10 + 4, $@"Т {teror.Name} {teror.Address}",  Style.Bold);
+                AddExplanationText(ew, tableRows + 10 + 5, $@"Тел: Т {teror.Phone} {teror.Fax}", Style.Bold);
 
                 // Runs only after all rows and totals are written, so grouping covers the whole
                 // table.

@@ -30,9 +30,9 @@ namespace Torsalin.GenUI.Controls
         private bool isManuallyIsDirtyChange = false;
 
         /// <summary>
-        /// The tagged buttons registered with this part; their save and cancel ones follow IsDirty.
+        /// The save and cancel buttons registered with this part; they follow IsDirty.
         /// </summary>
-        private readonly List<Button> registeredButtons = new List<Button>();
+        private readonly List<Button> saveCancelButtons = new List<Button>();
 
         #endregion
 
@@ -106,7 +106,6 @@ namespace Torsalin.GenUI.Controls
 
             if (tag != null)
             {
-                this.registeredButtons.Add(button);
                 // Matching ignores case, so "Save" and "SAVE" both count as save.
                 switch (tag.Name.ToLowerInvariant())
                 {
@@ -114,9 +113,11 @@ namespace Torsalin.GenUI.Controls
                         // Save and cancel start enabled only when there are unsaved changes; a
                         // clean part registers them disabled, and IsDirtyChanged enables them later.
                         button.IsEnabled = this.IsDirty;
+                        this.saveCancelButtons.Add(button);
                         break;
                     case "cancel":
                         button.IsEnabled = this.IsDirty;
+                        this.saveCancelButtons.Add(button);
                         break;
                     // Previous, next, printreport and unknown tags keep whatever enabled state the
                     // button already has.
@@ -145,27 +146,13 @@ namespace Torsalin.GenUI.Controls
         /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs"/> instance containing the event data.</param>
         private static void IsDirtyChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Every registered button tagged save or cancel is enabled exactly while the part is
-            // dirty, as OnRegisterAction set it.
+            // Every registered save and cancel button is enabled exactly while the part is dirty,
+            // as OnRegisterAction set it.
             PersistablePart part = sender as PersistablePart;
             if (part != null)
             {
-                foreach (Button button in part.registeredButtons)
-                {
-                    CustomCommandTag tag = button.GetValue(Behaviors.CustomCommandBehavior.CommandTagProperty) as CustomCommandTag;
-                    if (tag != null)
-                    {
-                        switch (tag.Name.ToLowerInvariant())
-                        {
-                            case "save":
-                                button.IsEnabled = part.IsDirty;
-                                break;
-                            case "cancel":
-                                button.IsEnabled = part.IsDirty;
-                                break;
-                        }
-                    }
-                }
+                foreach (Button button in part.saveCancelButtons)
+                    button.IsEnabled = part.IsDirty;
             }
         }
 
