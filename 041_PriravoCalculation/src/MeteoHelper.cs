@@ -410,9 +410,9 @@ namespace Priravo.Calculation
                 return mskpo ?? 2;
             }
 
-            // Without meteoscales, or with no records, the result is always 0. The kppo computed
-            // above is not used on this path.
-            return kpo;
+            // Without meteoscales, or with no records, the result is the kppo computed above (2
+            // when there are no records or the method number is unknown).
+            return kppo;
 
         }
 #if METEOSCALE_YEAR // another model version: Meteostation.MeteoscaleYear and its WForestFires are declared nowhere in this model (034); nothing calls GetWeight

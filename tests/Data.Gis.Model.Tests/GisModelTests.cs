@@ -144,5 +144,24 @@ namespace Data.Gis.Model.Tests
                 Assert.Equal(start, player.CurrentDateTime);
             }
         }
+
+        [Fact]
+        public void ClonedStyleSetDrawsLikeTheOriginal()
+        {
+            var style = new StyleSet();
+            style.PointStyle.Radius = 5;
+            style.PointStyle.RotateVector = 30;
+            style.PointStyle.Enabled = false;
+            style.PolygonStyle.Enabled = false;
+            style.Label.Enabled = false;
+
+            var copy = (StyleSet)style.Clone();
+
+            Assert.Equal(5, copy.PointStyle.Radius);
+            Assert.Equal(30, copy.PointStyle.RotateVector);
+            Assert.False(copy.PointStyle.Enabled);
+            Assert.False(copy.PolygonStyle.Enabled);
+            Assert.False(copy.Label.Enabled);
+        }
     }
 }

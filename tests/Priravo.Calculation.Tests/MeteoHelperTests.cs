@@ -39,5 +39,16 @@ namespace Priravo.Calculation.Tests
             Assert.Null(MeteoHelper.Kpo(null, 1m));
             Assert.Null(MeteoHelper.Kpo(scale, null));
         }
+
+        [Fact]
+        public void AverageClassWithoutMeteoscalesIsTheMethodsClass()
+        {
+            var day = new System.DateTime(2024, 7, 1);
+            var records = new System.Collections.Generic.List<Meteo> { new Meteo { Date = day, Precipitation = 2m, Temperature = 20, DewPoint = 15 } };
+
+            // Nesterov: over 1 mm of rain is wet (3); with no records the class is 2
+            Assert.Equal(3, records.GetAvgKpo(null, false, 3, day));
+            Assert.Equal(2, new System.Collections.Generic.List<Meteo>().GetAvgKpo(null, false, 3, day));
+        }
     }
 }

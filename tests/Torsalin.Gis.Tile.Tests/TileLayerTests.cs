@@ -165,5 +165,17 @@ namespace Torsalin.Gis.Tile.Tests
             Assert.Equal(-7, res.Offset.Y);
             Assert.Same(res, LayerHelper.ConvertLabelStyle(label, "Пожар 12"));
         }
+
+        [Fact]
+        public void LayerHelper_GivesEachPointOfOneStyleSetItsOwnRotation()
+        {
+            var style = new Data.Gis.Model.Style.StyleSet();
+
+            var first = (SymbolStyle)LayerHelper.ConvertStyle(style, true, 10);
+            var second = (SymbolStyle)LayerHelper.ConvertStyle(style, true, 200);
+
+            Assert.Equal(10, first.SymbolRotation);
+            Assert.Equal(200, second.SymbolRotation);
+        }
     }
 }

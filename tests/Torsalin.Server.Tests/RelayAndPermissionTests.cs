@@ -58,8 +58,54 @@ namespace Torsalin.Server.Tests
             Assert.Equal(TranslatorCommand.RemoveChainRequest, removeRequest.Command);
             Assert.Equal(TranslatorCommand.RemoveChainResponse, removeResponse.Command);
             Assert.Equal(new byte[] { 5 }, removeResponse.Payload);
-            Assert.Equal(TranslatorCommand.SyncRequest, Packet.CreateSyncRequestPacket(new byte[] { 9, 4, 6 }).Command);
-            Assert.Equal(TranslatorCommand.SyncResponse, Packet.CreateSyncResponsePacket(new byte[] { 0, 4 }).Command);
+            // sync and ack packets go on chain 0
+            Assert.Equal(TranslatorCommand.SyncRequest, Packet.FromBytes(Packet.CreateSyncRequestPacket(new byte[] { 9, 4, 6 }).Bytes).Command);
+            Assert.Equal(TranslatorCommand.SyncResponse, Packet.FromBytes(Packet.CreateSyncResponsePacket(new byte[] { 0, 4 }).Bytes).Command);
+            Assert.NotNull(Packet.FromBytes(Packet.CreateAckPacket().Bytes));
+        }
+
+        // the proxy passes on what a client sends at once, and closes the client's connection when its
+        // remote end refuses the connection
+        [Fact]
+        public void SocketProxy_PassesWhatTheClientSendsAtOnceAndClosesTheClientWhenTheRemoteRefuses()
+        {
+            var service = new Torsalin.Server.Services.Net.SocketProxyService { Name = "Proxy", LocalAddress = "127.0.0.1", LocalPort = "17106", RemoteAddress = "127.0.0.1", RemotePort = "17107" };
+            Action<string> call = name => service.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, null);
+            var remote = new TcpListener(IPAddress.Loopback, 17107);
+            remote.Start();
+            call("InitializeService");
+            call("StartService");
+            try
+            {
+                for (int n = 0; n < 10; n++)
+                {
+                    using (var client = new TcpClient("127.0.0.1", 17106))
+                    {
+                        client.GetStream().Write(new byte[] { 1, 2, 3 }, 0, 3);
+                        using (TcpClient peer = remote.AcceptTcpClient())
+                        {
+                            peer.ReceiveTimeout = 5000;
+                            var got = new byte[3];
+                            for (int read = 0; read < got.Length; )
+                                read += peer.GetStream().Read(got, read, got.Length - read);
+                            Assert.Equal(new byte[] { 1, 2, 3 }, got);
+                        }
+                    }
+                }
+
+                remote.Stop();
+                using (var client = new TcpClient("127.0.0.1", 17106))
+                {
+                    client.ReceiveTimeout = 10000;
+                    Assert.Equal(0, client.GetStream().Read(new byte[4], 0, 4));
+                }
+            }
+            finally
+            {
+                remote.Stop();
+                call("StopService");
+                call("UnInitializeService");
+            }
         }
 
         // a bridge link connects itself to its peer on 127.0.0.1, hands what the peer sends to DataGot under its chain id, and stops

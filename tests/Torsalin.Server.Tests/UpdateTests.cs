@@ -30,6 +30,8 @@ namespace Torsalin.Server.Tests
                 using (var zip = new Ionic.Zip.ZipFile())
                 {
                     zip.AddEntry("Torsalin.Server.config", old.Replace("TorsalinApplicationServer", "UpdatedServer"));
+                    // a file of a full archive that is the same as the installed one
+                    zip.AddEntry("Torsalin.Server.Application.exe.config", File.ReadAllBytes(Path.Combine(root, "Torsalin.Server.Application.exe.config")));
                     zip.Save(archive);
                 }
 
@@ -48,6 +50,7 @@ namespace Torsalin.Server.Tests
                 string backup = Directory.GetDirectories(Path.Combine(root, "Backup")).Single();
                 Assert.Equal(old, File.ReadAllText(Path.Combine(backup, "Torsalin.Server.config")));
                 Assert.True(File.Exists(Path.Combine(root, "Temp", "Torsalin.Server.config")));
+                Assert.DoesNotContain("update failed", File.ReadAllText(Path.Combine(root, "Temp", "ServerUpdaterLog.txt")));
             }
             finally
             {

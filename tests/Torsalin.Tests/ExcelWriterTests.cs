@@ -72,5 +72,26 @@ namespace Torsalin.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void SavingATemplateWithoutFillsAddsTheHeaderStyleAfterTheTemplatesOwn()
+        {
+            using (var document = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Create(new MemoryStream(), DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
+            {
+                var styles = document.AddWorkbookPart().AddNewPart<DocumentFormat.OpenXml.Packaging.WorkbookStylesPart>();
+                styles.Stylesheet = new DocumentFormat.OpenXml.Spreadsheet.Stylesheet(
+                    new DocumentFormat.OpenXml.Spreadsheet.Fonts(new DocumentFormat.OpenXml.Spreadsheet.Font()),
+                    new DocumentFormat.OpenXml.Spreadsheet.CellFormats(new DocumentFormat.OpenXml.Spreadsheet.CellFormat()));
+
+                typeof(ExcelManager).GetMethod("GenerateWorkbookStylesPart", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { styles });
+
+                var header = (DocumentFormat.OpenXml.Spreadsheet.CellFormat)styles.Stylesheet.CellFormats.LastChild;
+                Assert.Equal(2, styles.Stylesheet.CellFormats.ChildElements.Count);
+                Assert.Equal(2u, header.FillId.Value);
+                Assert.Equal(3, styles.Stylesheet.Fills.ChildElements.Count);
+                Assert.Equal("Tahoma", ((DocumentFormat.OpenXml.Spreadsheet.Font)styles.Stylesheet.Fonts.ChildElements[(int)header.FontId.Value]).FontName.Val.Value);
+                Assert.Null(((DocumentFormat.OpenXml.Spreadsheet.Font)styles.Stylesheet.Fonts.FirstChild).FontName);
+            }
+        }
     }
 }

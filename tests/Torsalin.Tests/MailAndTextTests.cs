@@ -38,5 +38,12 @@ namespace Torsalin.Tests
             Assert.Equal("Марии", "Мария".InPrepositionalCase());
             Assert.Equal("Анны", "Анна".InPossessiveCase());
         }
+
+        [Fact]
+        public void SearchGivesTheFirstMatchOrNothing()
+        {
+            Assert.Equal("17", "пожар 17 и 18".Search(@"\d+"));
+            Assert.Null("пожар".Search(@"\d+"));
+        }
     }
 }

@@ -104,5 +104,26 @@ namespace Torsalin.Tests
             Assert.Empty(ScheduleParser.ToSchedule("Monthly;1"));
             Assert.Throws<ArgumentException>(() => ScheduleParser.ToSchedule(""));
         }
+
+        [Fact]
+        public void WeeklyScheduleThatHasNotStartedRunsOnItsFirstFlaggedDayAtStartTimeAndNotPastItsEnd()
+        {
+            // starts on Wednesday 2024-01-03, runs on Mondays at 09:00
+            var weekly = new WeeklySchedule(new DateTime(2024, 1, 3), null, new TimeSpan(9, 0, 0), null, 0, true);
+            weekly.Days[1] = true;
+
+            var task = new ScheduledTask(new Job(), new List<ISchedule> { weekly });
+            task.UpdateNextExecutionTime(new DateTime(2024, 1, 1, 7, 0, 0));
+            Assert.Equal(new DateTime(2024, 1, 8, 9, 0, 0), task.NextExecutionTime);
+
+            // a daily schedule that has not started runs at its start time
+            var daily = new DailySchedule(new DateTime(2024, 1, 3), null, new TimeSpan(8, 0, 0), null, 0, true);
+            Assert.Equal(new DateTime(2024, 1, 3, 8, 0, 0), daily.NextExecution(new DateTime(2024, 1, 1, 7, 0, 0)));
+
+            // ends on Wednesday 2024-01-03, runs on Fridays: nothing is left after Tuesday
+            var ending = new WeeklySchedule(null, new DateTime(2024, 1, 3), new TimeSpan(9, 0, 0), null, 0, true);
+            ending.Days[5] = true;
+            Assert.Null(ending.NextExecution(new DateTime(2024, 1, 2, 7, 0, 0)));
+        }
     }
 }

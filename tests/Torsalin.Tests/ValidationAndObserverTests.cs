@@ -50,5 +50,16 @@ namespace Torsalin.Tests
                 subject.StopNotify();
             }
         }
+
+        [Fact]
+        public void ValidateFaultCarriesTheValidationEntries()
+        {
+            var fault = new Torsalin.Common.Querying.ValidateFault(new ValidationException("Дата пожара не указана"));
+            Assert.Equal("Дата пожара не указана", Assert.Single(fault.ErrorList).Message);
+
+            var entry = new ValidationErrorInfo { NativePropertyName = "Площадь", Message = "меньше нуля" };
+            var listFault = new Torsalin.Common.Querying.ValidateFault(new ValidationListException(new System.Collections.Generic.List<ValidationErrorInfo> { entry }));
+            Assert.Same(entry, Assert.Single(listFault.ErrorList));
+        }
     }
 }

@@ -214,8 +214,8 @@ namespace Data.Gis.Model.Style
 
         }
         /// <summary>
-        /// Copy constructor: the font is cloned so each style can dispose its own, and colours and
-        /// value settings are copied.
+        /// Copy constructor: the font is cloned so each style can dispose its own, and colours,
+        /// value settings, Enabled and the visible scale range are copied.
         /// </summary>
         public LabelStyle(LabelStyle copyLabel)
         {
@@ -233,6 +233,9 @@ namespace Data.Gis.Model.Style
             RectangleOffset = copyLabel.RectangleOffset;
             RectangleType = copyLabel.RectangleType;
             VerticalAlignment = copyLabel.VerticalAlignment;
+            Enabled = copyLabel.Enabled;
+            MinVisible = copyLabel.MinVisible;
+            MaxVisible = copyLabel.MaxVisible;
         }
         
         /// <summary>

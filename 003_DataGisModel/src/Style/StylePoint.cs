@@ -248,7 +248,7 @@ namespace Data.Gis.Model.Style{
             StylePoint result = null;
             if (_bitmap != null) {
                 // The bitmap is cloned so that disposing one style doesn't dispose the other's
-                // symbol. Radius and RotateVector are not copied.
+                // symbol.
                 result =
                     new StylePoint(PointType, (Bitmap)_bitmap.Clone(), BitmapSize, Color, Transparent, VectorType, VectorSize) { MinVisible = MinVisible, MaxVisible = MaxVisible };
                 // Bitmap.Clone does not keep Tag, so it is copied by hand.
@@ -259,6 +259,9 @@ namespace Data.Gis.Model.Style{
                     new StylePoint(PointType, null, BitmapSize, Color, Transparent, VectorType, VectorSize) { MinVisible = MinVisible, MaxVisible = MaxVisible };
             }
             result.UseRotateVector = UseRotateVector;
+            result.RotateVector = RotateVector;
+            result.Radius = Radius;
+            result.Enabled = Enabled;
             return result;
            
         }

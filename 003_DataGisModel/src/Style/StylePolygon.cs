@@ -135,7 +135,7 @@ namespace Data.Gis.Model.Style{
             // Deep-copies the outline. Throws if OutlineStyle is null, which only happens when
             // null is passed in or set.
             return new StylePolygon((StyleLine) OutlineStyle.Clone(), FillColor, FillTrasparent, Outline)
-                   { MaxVisible = MaxVisible, MinVisible = MinVisible };
+                   { MaxVisible = MaxVisible, MinVisible = MinVisible, Enabled = Enabled };
         }
     }
 }

@@ -122,12 +122,20 @@ namespace Torsalin.Gis.Tile.Helpers
 			}
 
 			var pstyle = vector as SymbolStyle;
-			// Rotation is written onto the cached shared instance, so it changes the rotation for
-			// every user of this style set.
+			// A rotation goes onto a copy of the cached symbol, so it does not change the rotation
+			// for the other users of this style set.
 			if (pstyle != null)
 			{
 				if (rotate.HasValue)
-					pstyle.SymbolRotation = rotate.Value;
+					return new SymbolStyle
+					{
+						BitmapId = pstyle.BitmapId,
+						SymbolType = pstyle.SymbolType,
+						UnitType = pstyle.UnitType,
+						SymbolScale = pstyle.SymbolScale,
+						Fill = pstyle.Fill,
+						SymbolRotation = rotate.Value
+					};
 			}
 
 			return vector;

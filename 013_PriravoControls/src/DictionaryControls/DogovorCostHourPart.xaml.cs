@@ -350,6 +350,9 @@ namespace Priravo.Controls.DictionaryControls
 				// This is the field set in LoadData, not the local variable in Initialize.
 				vscost.DogovorId = dogovorId;
 				VSCostByTypeList.Add(vscost);
+				// A row added here is not in the list when DataContext is set, so its edits are
+				// watched from here on, also after a save has cleared IsDirty.
+				((System.ComponentModel.INotifyPropertyChanged)vscost).PropertyChanged += Data_PropertyChanged;
 
 				NotifyPropertyChanged("VSCostList");
 
@@ -495,7 +498,7 @@ namespace Priravo.Controls.DictionaryControls
 				if (vm != null)
 				{
 					// Only rows present when the context changes are subscribed. Rows added later
-					// mark the part dirty through AddVSCost itself.
+					// are subscribed by AddVSCost itself.
 					foreach (var item in vm.VSCostByTypeList.Cast<System.ComponentModel.INotifyPropertyChanged>())
 					{
 						item.PropertyChanged += Data_PropertyChanged;

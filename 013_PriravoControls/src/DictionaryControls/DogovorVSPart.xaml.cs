@@ -291,6 +291,9 @@ namespace Priravo.Controls.DictionaryControls
                 vs.DateModify = DateTime.Now;
 
                 VSList.Add(vs);
+                // A new aircraft is not watched by PersistablePart_DataContextChanged, so its edits
+                // are watched from here on, also after a save has cleared IsDirty.
+                ((INotifyPropertyChanged)vs).PropertyChanged += Data_PropertyChanged;
 
                 NotifyPropertyChanged("VSList");
 
@@ -564,12 +567,12 @@ namespace Priravo.Controls.DictionaryControls
             var newValue = e.NewValue as INotifyPropertyChanged;
             if (newValue != null)
             {
-                // When the new context is the contract card, every aircraft of its contract is
+                // When the new context is the part itself, every aircraft it loaded is
                 // watched, so a property edit sets IsDirty.
-                DogovorDictionaryCard ctrl = newValue as DogovorDictionaryCard;
+                DogovorVSPart ctrl = newValue as DogovorVSPart;
                 if (ctrl != null)
                 {
-                    foreach (var item in ctrl.Dogovor.VS.Cast<INotifyPropertyChanged>())
+                    foreach (var item in ctrl.VSList.Cast<INotifyPropertyChanged>())
                     {
                         item.PropertyChanged += Data_PropertyChanged;
                     }

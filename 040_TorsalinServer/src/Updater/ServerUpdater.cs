@@ -84,6 +84,8 @@ namespace Torsalin.Server.Updater
                 log("backUpFiles");
                 // The logics are migrated only where the management library carries the migrator.
                 var tryLogicsUpdate = managementLib.GetType("Torsalin.AutoUpgrade.MigratorManager") != null;
+                // After the fallback succeeds, the full update is tried once more, not again and again.
+                var logicsUpdateRetried = false;
                 
                 while (tryLogicsUpdate)
                 {
@@ -100,7 +102,8 @@ namespace Torsalin.Server.Updater
                         try
                         {
                             log("Try UpdateLogics2");
-                            tryLogicsUpdate = true;
+                            tryLogicsUpdate = !logicsUpdateRetried;
+                            logicsUpdateRetried = true;
                             managementLib.GetType("Torsalin.AutoUpgrade.MigratorManager").InvokeStatic("UpdateLogics", root.FullName, new string[]{});
                         }
                         catch (Exception exUpdate2)

@@ -41,12 +41,11 @@ namespace Torsalin.Common.Helpers
     public static class FileHelper
     {
         /// <summary>
-        /// Files are identical when both exist and hold the same bytes.
+        /// Files are identical when both paths name the same file (the updater must not copy a file onto itself).
         /// </summary>
         public static FileCompareResult CompareFiles(string path1, string path2)
         {
-            bool identical = File.Exists(path1) && File.Exists(path2)
-                && File.ReadAllBytes(path1).SequenceEqual(File.ReadAllBytes(path2));
+            bool identical = string.Equals(Path.GetFullPath(path1), Path.GetFullPath(path2), StringComparison.OrdinalIgnoreCase);
             return new FileCompareResult { IsIdentical = identical };
         }
     }

@@ -43,9 +43,9 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
         /// </summary>
         public void Save(IList<Data.GalnoLin.Model.Old.avia_21_day> data)
         {
-            // Every exception thrown while building, adding or saving the batch is caught here and
-            // not rethrown. The caller therefore gets no signal whether the rows were stored. A
-            // null list also ends up here, since Select throws on a null source.
+            // Every exception thrown while building, adding or saving the batch is rethrown, so the
+            // caller learns that the rows were not stored. A null list also ends up here, since
+            // Select throws on a null source.
             try
             {
                 // A fresh context per batch keeps entities from one form type from being tracked
@@ -91,6 +91,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -136,6 +137,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
 
         }
@@ -182,6 +184,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -218,6 +221,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -253,6 +257,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -289,6 +294,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -315,6 +321,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -350,6 +357,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -374,6 +382,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -416,6 +425,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -444,6 +454,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -464,6 +475,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -485,6 +497,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -506,6 +519,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -526,6 +540,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -550,6 +565,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -570,6 +586,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -590,6 +607,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -610,6 +628,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -630,6 +649,7 @@ namespace Priravo.Regional.Server.Services.ISDMImportData
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
     }

@@ -248,7 +248,7 @@ namespace Torsalin.UI.Notification
             // graphics made above are not disposed on this path.
             if (count == 0)
             {
-                _notifyIcon.Icon = _defIcon;
+                SetIcon(_defIcon);
             }
             else
             {
@@ -291,7 +291,7 @@ namespace Torsalin.UI.Notification
                 }
                 // The new icon wraps a handle made from the bitmap, so the bitmap can be disposed
                 // right after this line.
-                _notifyIcon.Icon = Icon.FromHandle(m.GetHicon());
+                SetIcon(Icon.FromHandle(m.GetHicon()));
                 m.Dispose();
                 g.Dispose();
             }
@@ -308,7 +308,7 @@ namespace Torsalin.UI.Notification
 
             if (count == 0)
             {
-                _notifyIcon.Icon = _defIcon;
+                SetIcon(_defIcon);
             }
             else
             {
@@ -340,11 +340,30 @@ namespace Torsalin.UI.Notification
                             new Font("Segoe UI", 6), Brushes.White, 16, 6);
                         break;
                 }
-                _notifyIcon.Icon = Icon.FromHandle(m.GetHicon());
+                SetIcon(Icon.FromHandle(m.GetHicon()));
                 m.Dispose();
                 g.Dispose();
             }
         }
+
+        /// <summary>
+        /// Puts the icon in the tray and frees the badge icon it replaces: a badge made by
+        /// GetHicon owns a native handle that Icon.FromHandle never destroys. The base icon is kept.
+        /// </summary>
+        private void SetIcon(Icon icon)
+        {
+            var old = _notifyIcon.Icon;
+            _notifyIcon.Icon = icon;
+            if (old != null && old != _defIcon && old != icon)
+            {
+                DestroyIcon(old.Handle);
+                old.Dispose();
+            }
+        }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
         /// <summary>
         /// The tray icon follows the element's Visibility (hidden or collapsed hides it).
         /// </summary>

@@ -102,9 +102,9 @@ namespace Torsalin.Common.Extensions
             Regex regex = GetRegex(searchPattern);
             Match m = regex.Match(item);
 
-            // Match always returns a Match object, but a failed match has no captures, so indexing
-            // the first capture throws when the pattern is not found.
-            return m.Captures[0].Value;
+            // Match always returns a Match object, but a failed match has no captures, so null is
+            // returned when the pattern is not found.
+            return m.Success ? m.Captures[0].Value : null;
         }
 
         /// <summary>

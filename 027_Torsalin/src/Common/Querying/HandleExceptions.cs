@@ -46,6 +46,11 @@ namespace Torsalin.Common.Querying
     {
         public ValidateFault(Exception ex) : base(ex)
         {
+            // A list exception gives its entries; a validation exception gives its entry, or one
+            // holding its message when the rule gave only a message.
+            ErrorList = ex is Exceptions.ValidationListException ? ((Exceptions.ValidationListException)ex).ErrorList : new List<Exceptions.ValidationErrorInfo>();
+            if (ex is Exceptions.ValidationException)
+                ErrorList.Add(((Exceptions.ValidationException)ex).ErrorInfo ?? new Exceptions.ValidationErrorInfo { Message = ex.Message });
         }
 
         /// <summary>

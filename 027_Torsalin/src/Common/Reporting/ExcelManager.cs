@@ -454,14 +454,12 @@ namespace Torsalin.Common.Reporting
 
                 fillElement.PatternFill = patternFill;
 
-                /* Get first element one to set it, other wise we might get an exception. */
-                ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fonts.FirstChild.Remove();
-                ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fonts.InsertBefore(fontElement, ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fonts.ChildElements[0]);
+                /* The header font goes after the fonts already there, so their indexes stay. */
+                ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fonts.Append(fontElement);
                 ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fonts.Count = (uint)((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fonts.ChildElements.Count;
 
-                /* Get first element one to set it, other wise we might get an exception. */
-                ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fills.FirstChild.Remove();
-                ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fills.InsertAfter(fillElement, ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fills.ChildElements[0]);
+                /* The new Fills list is empty: the two fills Excel reserves (none, gray125) come first, so the header fill is at index 2. */
+                ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fills.Append(new Fill(new PatternFill { PatternType = PatternValues.None }), new Fill(new PatternFill { PatternType = PatternValues.Gray125 }), fillElement);
                 ((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fills.Count = (uint)((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fills.ChildElements.Count;
 
                 // FontId, FillId and BorderId are indexes into the Fonts, Fills and Borders lists.
@@ -470,12 +468,12 @@ namespace Torsalin.Common.Reporting
                 {
                     BorderId = 1,
                     FillId = 2,
-                    FontId = 1,
+                    FontId = (uint)((WorkbookStylesPart)workbookStylesPart).Stylesheet.Fonts.ChildElements.Count - 1,
                     ApplyFill = true,
                     Alignment = new Alignment { WrapText = true, Vertical = VerticalAlignmentValues.Center, Horizontal = HorizontalAlignmentValues.Center }
                 };
 
-                ((WorkbookStylesPart)workbookStylesPart).Stylesheet.CellFormats.InsertAfter(headerRowFormat, ((WorkbookStylesPart)workbookStylesPart).Stylesheet.CellFormats.ChildElements[0]);
+                ((WorkbookStylesPart)workbookStylesPart).Stylesheet.CellFormats.Append(headerRowFormat);
                 ((WorkbookStylesPart)workbookStylesPart).Stylesheet.CellFormats.Count = (uint)((WorkbookStylesPart)workbookStylesPart).Stylesheet.CellFormats.ChildElements.Count;
             }
 

@@ -70,10 +70,11 @@ namespace Torsalin.Common.Scheduling
       if(this.IsAfterEndDateTime(checkDate)) return null;
 
       // Определение ближайшей даты
+      // Before StartDate the first run is on StartDate at StartTime, when one is set.
       if(StartDate == null || StartDate.Value < checkDate)
         return checkDate;
       else
-        return StartDate.Value;
+        return StartTime.HasValue ? StartDate.Value.Date.Add(StartTime.Value) : StartDate.Value;
     }
 
     /// <summary>

@@ -83,15 +83,16 @@ namespace Torsalin.Common.Scheduling
                     continue;
                 }
 
-                // A schedule without a StartDate has started. One that has not started yet offers its StartDate, and the earliest such
+                // A schedule without a StartDate has started. One that has not started yet offers its first run from StartDate on, and the earliest such
                 // date is kept. This value can later be replaced by the first started schedule
                 // that yields a date, which stops the loop.
                 bool isStarted = (schedule.StartDate.HasValue == false || schedule.StartDate <= checkTime);
                 if (isStarted == false)
                 {
-                    if (result.HasValue == false || schedule.StartDate < result)
+                    DateTime? firstDate = schedule.NextExecution(checkTime);
+                    if (result.HasValue == false || firstDate < result)
                     {
-                        result = schedule.StartDate;
+                        result = firstDate;
                     }
                     continue;
                 }

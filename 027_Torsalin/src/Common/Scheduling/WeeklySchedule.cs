@@ -72,7 +72,9 @@ namespace Torsalin.Common.Scheduling
         {
             if (checkDate < StartDate)
             {
-                return StartDate;
+                // Before StartDate the search starts one tick before it, so the first run is the
+                // first flagged weekday from StartDate on, at StartTime.
+                checkDate = StartDate.Value.AddTicks(-1);
             }
 
             DateTime nextDate = checkDate.Date;
@@ -84,7 +86,8 @@ namespace Torsalin.Common.Scheduling
                 // not returned again.
                 if ((bool)Days[(int)nextDate.DayOfWeek] && nextDate.Add(startTime) > checkDate)
                 {
-                    return nextDate.Add(startTime);
+                    // A run past EndDate is not offered.
+                    return IsAfterEndDateTime(nextDate.Add(startTime)) ? (DateTime?)null : nextDate.Add(startTime);
                 }
 
                 nextDate = nextDate.AddDays(1);

@@ -416,7 +416,8 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
 
         /// <summary>
         /// Runs on a BackgroundWorker thread and edits bluetoothDeviceList in place, the same list
-        /// GetBlueToothList hands to kvBluets as ItemsSource.
+        /// GetBlueToothList hands to kvBluets as ItemsSource, so each removal and the picker's
+        /// refresh are made on the UI thread.
         /// </summary>
         private void getBluetoothBackground_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -449,7 +450,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                                         // Removing at i and then stepping i back keeps the loop
                                         // index on the element that slid into the freed slot;
                                         // dropping the decrement would skip the next device.
-                                        bluetoothDeviceList.RemoveAt(i);
+                                        dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(i); ctrSecondWiz.kvBluets.Items.Refresh(); });
                                         i--;
                                         continue;
                                     }
@@ -470,7 +471,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                                         catch (Exception ex)
                                         {
                                             Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Warn(string.Format("{0} cihazına bağlanamadı {1}", bluetoothDeviceList[i].DeviceName, ex));
-                                            bluetoothDeviceList.RemoveAt(i);
+                                            dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(i); ctrSecondWiz.kvBluets.Items.Refresh(); });
                                             i--;
                                         }
                                     }
@@ -490,14 +491,14 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                                         catch (Exception ex)
                                         {
                                             Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Warn(string.Format("{0} cihazına bağlanamadı {1}", bluetoothDeviceList[i].DeviceName, ex));
-                                            bluetoothDeviceList.RemoveAt(i);
+                                            dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(i); ctrSecondWiz.kvBluets.Items.Refresh(); });
                                             i--;
                                             continue;
                                         }
                                     }
                                     else
                                     {
-                                        bluetoothDeviceList.RemoveAt(i);
+                                        dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(i); ctrSecondWiz.kvBluets.Items.Refresh(); });
                                         i--;
                                         continue;
                                     }

@@ -168,13 +168,14 @@ namespace Torsalin.Server.Services.Echo {
 
      try {
 
+      // Следующий приём запускается первым: сбой приёма одного соединения не останавливает приём
+      listener.BeginAcceptTcpClient(AcceptTcpClient, listener);
+
       EchoTcpClientInfo info = new EchoTcpClientInfo(listener.EndAcceptTcpClient(asyncResult), BufferSize);
 
       connections.Add(info.Client, info);
 
       log.Md(() => string.Format("Открыто соединение c {0}", info.Client.Client.RemoteEndPoint.ToString()));
-
-      listener.BeginAcceptTcpClient(AcceptTcpClient, listener);
 
       if (info.Client.GetStream().CanRead) {
 

@@ -158,19 +158,6 @@ namespace Torsalin.Server.Services.Net
             
 
                 {
-                    NetworkStream inStream = inClient.GetStream();
-                    // begin reading data from incoming client
-                    log.Debug("запущен read {0}.", inClient.Client.RemoteEndPoint);
-                    // Reading from the incoming side starts before the outgoing connection exists,
-                    // so data can arrive first; the read callback then writes to the outgoing
-                    // client, which may not be connected yet.
-                    inStream.BeginRead(readBuffers[inClient], 0,
-                        inClient.ReceiveBufferSize, Guarded(readDataCallback), inClient);
-
-                }
-
-
-                {
                     // begin connection outgoing tcpClient
                     log.Debug("запущен подключение к {0}:{1}.", remoteAddress, remotePort);
                     // The incoming client and its map entries are already registered at this
@@ -221,14 +208,27 @@ namespace Torsalin.Server.Services.Net
 
             try
             {
-                // If the remote connect fails, the pair stays in both dictionaries and the
-                // incoming read keeps running.
+                // If the remote connect fails, the pair leaves both dictionaries and both
+                // clients are closed.
                 outClient.EndConnect(ar);
             }
             catch (Exception ex)
             {
                 // грохнулся EndConnect
                 log.Error(ex.Message);
+                lock (inToOutClientsSyncRoot)
+                {
+                    inToOutClients.Remove(inClient);
+                    inToOutClients.Remove(outClient);
+
+                    outClient.Close();
+                    SafeCloseTcpClient(inClient);
+                }
+                lock (readBuffersSyncRoot)
+                {
+                    readBuffers.Remove(inClient);
+                    readBuffers.Remove(outClient);
+                }
                 return;
             }
 
@@ -242,6 +242,14 @@ namespace Torsalin.Server.Services.Net
             // side is relayed only once the connection exists.
             outStream.BeginRead(readBuffers[outClient], 0,
                 outClient.ReceiveBufferSize, Guarded(readDataCallback), outClient);
+
+            NetworkStream inStream = inClient.GetStream();
+            // begin reading data from incoming client
+            log.Debug("запущен read {0}.", inClient.Client.RemoteEndPoint);
+            // Reading from the incoming side also starts only after EndConnect succeeds, so the
+            // read callback always writes to a connected outgoing client.
+            inStream.BeginRead(readBuffers[inClient], 0,
+                inClient.ReceiveBufferSize, Guarded(readDataCallback), inClient);
         }
         /// <summary>
         /// Ж: Обработчик чтения данных
@@ -319,10 +327,10 @@ namespace Torsalin.Server.Services.Net
                 }
                 lock (readBuffersSyncRoot)
                 {
-                    // Only the reading side's buffer is removed here; the peer's buffer entry
-                    // remains.
+                    // Both sides' buffers are removed here, the reading side's and its peer's.
                     if (readBuffers.ContainsKey(readClient))
                         readBuffers.Remove(readClient);
+                    readBuffers.Remove(writeClient);
                 }
             }
             else // read next available data

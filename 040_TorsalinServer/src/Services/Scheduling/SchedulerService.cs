@@ -25,7 +25,7 @@ namespace Torsalin.Server.Services.Scheduling
         
         private IDictionary extension;
 
-        Logger log;
+        Logger log = Logger.GetLogger(typeof(SchedulerService));
 
         public SchedulerService()
         {

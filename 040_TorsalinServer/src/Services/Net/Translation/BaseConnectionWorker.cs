@@ -148,7 +148,6 @@ namespace Torsalin.Server.Services.Net.Translation
 
         /// <summary>
         /// Bytes are from bridge chain. Need to send them to some chain.
-        /// If bytes are bigger then bufferLength - fragment them.
         /// </summary>
         protected void BridgeDataGot(byte senderChainId, byte[] bytes)
         {
@@ -175,7 +174,7 @@ namespace Torsalin.Server.Services.Net.Translation
 
             if (findedBridgeChainLink != null)
             {
-                FragmentAndSendToBridge(senderChainId, bytes);
+                findedBridgeChainLink.SendDataAndCheck(bytes);
             }
             else
             {

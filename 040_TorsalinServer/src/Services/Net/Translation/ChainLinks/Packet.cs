@@ -188,7 +188,8 @@ namespace Torsalin.Server.Services.Net.Translation.ChainLinks
             // First CRC
             if (chainId == 0)
             {
-                if (crc1 != 0)
+                // Bytes writes the same XOR for chain 0 (sync, ack) as for any other chain
+                if (crc1 != packetCRC1)
                     return null;
             }
             else
