@@ -309,7 +309,6 @@ namespace Priravo.Calculation
         {
             // Class 2 is the default when the method number is unknown or the list is empty.
             int kppo = 2;
-            int kpo = 0;
             switch (meteoMethod)
             {
                 //4-ПВ1

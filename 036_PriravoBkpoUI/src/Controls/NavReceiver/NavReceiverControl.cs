@@ -425,6 +425,9 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
             // back.
             hasGpsReceiver = false;
 
+            // Removes a device from the picker's list on the UI thread and refreshes the picker.
+            Action<int> removeDevice = index => dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(index); ctrSecondWiz.kvBluets.Items.Refresh(); });
+
             if (bluetoothDeviceList != null && bluetoothDeviceList.Count > 0)
             {
                 using (BluetoothRadio radio = BluetoothRadio.PrimaryRadio)
@@ -450,7 +453,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                                         // Removing at i and then stepping i back keeps the loop
                                         // index on the element that slid into the freed slot;
                                         // dropping the decrement would skip the next device.
-                                        dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(i); ctrSecondWiz.kvBluets.Items.Refresh(); });
+                                        removeDevice(i);
                                         i--;
                                         continue;
                                     }
@@ -471,7 +474,7 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                                         catch (Exception ex)
                                         {
                                             Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Warn(string.Format("{0} cihazına bağlanamadı {1}", bluetoothDeviceList[i].DeviceName, ex));
-                                            dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(i); ctrSecondWiz.kvBluets.Items.Refresh(); });
+                                            removeDevice(i);
                                             i--;
                                         }
                                     }
@@ -491,14 +494,14 @@ namespace Priravo.Bkpo.UI.Controls.NavReceiver
                                         catch (Exception ex)
                                         {
                                             Torsalin.ReferenceCollector.RC.Get<Torsalin.Interfaces.Logging.ILog>().Warn(string.Format("{0} cihazına bağlanamadı {1}", bluetoothDeviceList[i].DeviceName, ex));
-                                            dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(i); ctrSecondWiz.kvBluets.Items.Refresh(); });
+                                            removeDevice(i);
                                             i--;
                                             continue;
                                         }
                                     }
                                     else
                                     {
-                                        dispatcher.Invoke((Action)delegate { bluetoothDeviceList.RemoveAt(i); ctrSecondWiz.kvBluets.Items.Refresh(); });
+                                        removeDevice(i);
                                         i--;
                                         continue;
                                     }
